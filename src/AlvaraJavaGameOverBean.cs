@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+/// <summary>
+/// Game-over message holding one entry per player.
+/// </summary>
+public class AlvaraJavaGameOverBean
+{
+    public List<AlvaraJavaGameOverPlayerBean> gameresults;
+}

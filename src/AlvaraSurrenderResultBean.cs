@@ -1,0 +1,9 @@
+/// <summary>
+/// Reply to a surrender request.
+/// </summary>
+public class AlvaraSurrenderResultBean
+{
+    public int failedStatusCode;
+    public int surrenderPlayerId;
+    public int leftTime;
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+using UnityEngine.UI;
+using UnityEngine.Assertions;
+using LitJson;
+
+public class BearsPark_MapPiceControl : MonoBehaviour {
+
+	[HideInInspector]
+    public BearsPark_MapPiceBean bean = new BearsPark_MapPiceBean();
+
+    public GameObject highlightFlag;
+
+    // Use this for initialization
+    void Start () 
+	{
+		
+	}
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+}

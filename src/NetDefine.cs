@@ -1,0 +1,16 @@
+using XMPP;
+
+/// <summary>
+/// 定义网络标准消息
+/// </summary>
+
+public class NetDefine
+{
+    /// <summary>
+    /// Returns the same value on every build; no platform check is made.
+    /// </summary>
+    public static int GetClientType()
+    {
+        return 2;   //标识是安卓端，根据ProtocalType定义
+    }
+}
