@@ -1,4 +1,3 @@
-using GVoice4Unity;
 using LitJson;
 using System.Collections.Generic;
 using System.Collections;

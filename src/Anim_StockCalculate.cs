@@ -60,7 +60,7 @@ public class Anim_StockCalculate
                     PanelPlayer player = Teamtsf.GetChild(j).GetComponent<PanelPlayer>();
                     if (player.GetPlayerInfoData() != null)
                     {
-                        StockData[] array = player.GetPlayerInfoData().stocks;
+                        StockData[] array = player.GetPlayerInfoData().stocks.ToArray();
 
                         foreach (StockData child in array)
                         {

@@ -3,9 +3,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
-using FiberNetCore;
-using CardGamePlay.Net;
-using Logic;
 
 /// <summary>
 /// Dimmed backdrop placed behind dialogs; it is a child object named GameAlphaBg under Canvas.

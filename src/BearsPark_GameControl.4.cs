@@ -3,10 +3,8 @@ using System;
 using LitJson;
 using DG.Tweening;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Extension;
 using System.Linq;
 using UnityEngine.UI;
-using UnityEngine.Purchasing.Security;
 using UnityEngine.EventSystems;
 
 public partial class BearsPark_GameControl : AlvaraNormalGameControl

@@ -3,7 +3,6 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Xmpp;
 using System;
 
 using DG.Tweening;

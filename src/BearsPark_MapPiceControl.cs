@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Assertions;
 using LitJson;
 
 public class BearsPark_MapPiceControl : MonoBehaviour {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using NetProto;
 
 /// <summary>
 /// Computer opponent. It tries every free back tile, each of its candidate edges and each rotation,

@@ -5,7 +5,16 @@ public enum RunMode
 	Network,
 	Free,
 	Tutorial,
-    Self
+    Self,
+    None,
+    Online,
+    Watch,
+    Replay,
+    Single,
+    AI,
+    Human2machine,
+    Good,
+    Test
 }
 
 public class CCS_TileFlagData

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using lvl.xl;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -24,7 +23,7 @@ public class Cita_AnimScoreChange
     private int userid;
     private int changeScore;
     
-    public Cita_AnimScoreChange(MonoBehaviour monoBehaviour,int userid,int changeScore,EventOnAnimFinish eventOnAnimFinish)
+    public Cita_AnimScoreChange(MonoBehaviour monoBehaviour,int userid,int changeScore,EventOnAnimFinish eventOnAnimFinish = null)
 {
         this.monoBehaviour = monoBehaviour;
         this.userid = userid;

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using lvl.xl;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

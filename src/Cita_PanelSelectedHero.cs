@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using XLib.XContainer;
 
 /// <summary>
 /// Shows the role cards still open this round. Only the master user's view can pick one; other

@@ -41,7 +41,7 @@ public class Cita_PlayerData
     /// 重置角色信息与技能
     /// </summary>
     /// <param name="heroid"></param>
-    public void ResetHeroInfo(int heroid, bool isHeroAppear)
+    public void ResetHeroInfo(int heroid, bool isHeroAppear = false)
     {
         // Clears skills and resets build and pick counts to 1 before adding the hero's own. Cards,
         // buildCards, coin and score are kept.

@@ -55,7 +55,7 @@ public class Cita_ScrollHeros : MonoBehaviour
 		}
 	}
 
-	public void Init(EventOnAnimFinish eventOnAnimFinish)
+	public void Init(EventOnAnimFinish eventOnAnimFinish = null)
 	{
 		if (!hasInit)
 		{

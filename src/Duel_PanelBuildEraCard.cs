@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Protocol;
 
 public class Duel_PanelBuildEraCard : MonoBehaviour
 {

@@ -5,7 +5,6 @@ using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.UI;
 using LitJson;
-using xlz;
 
 /// <summary>
 /// Details screen for the game in NetManager.Instance().userData.DescribeData. Every enable refills

@@ -6,7 +6,6 @@ using UnityEngine.Events;
 
 using LitJson;
 using DG.Tweening;
-using xlz;
 
 /// <summary>
 /// List row used for two kinds of data: a game entry (Refresh with GameItemData) or a player's

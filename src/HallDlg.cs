@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
 using UnityEngine.SceneManagement;
-using xlUnityPlugin;
 
 [DisallowMultipleComponent]
 [RequireComponent(typeof(LoopScrollRect))]

@@ -4,8 +4,6 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using cn.sharesdk.unity3d;
-using Gang;
-using XGame;
 
 public class LoginTemp : MonoBehaviour
 {

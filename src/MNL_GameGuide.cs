@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using Manila;
-using Manila.GameInfo;
+using static Manila.GameInfo;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 

@@ -2,10 +2,8 @@ using System.Collections.Generic;
 using XMPP;
 using XMPP.protocol.x.muc;
 using XMPP.protocol.client;
-using XMPP.Serialization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using XMPP.protocol.extensions.commands;
 using LitJson;
 
 /// <summary>

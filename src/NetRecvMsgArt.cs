@@ -1,4 +1,3 @@
-using fairygui;
 using LitJson;
 using System.Collections.Generic;
 using UnityEngine;

@@ -214,7 +214,7 @@ public class NetRecvMsgSaboteur : NetRecvMsgBase
         JsonData jd = JsonMapper.ToObject(msg.body);
         // These body fields are JSON text stored as strings, so each one is cast to string and
         // parsed a second time.
-        Saboteur_GameData.Instance().PlayerDataList = JsonMapper.ToObject<List<PlayerData>>((string)jd["playerdatalist"]);
+        Saboteur_GameData.Instance().PlayerDataList = JsonMapper.ToObject<List<Saboteur.PlayerData>>((string)jd["playerdatalist"]);
         Saboteur_GameData.Instance().mapInfo = JsonMapper.ToObject<Dictionary<string, int>>((string)jd["mapinfo"]);
         Saboteur_GameData.Instance().playerScoresList= JsonMapper.ToObject<List<PlayerScores>>((string)jd["playerscoreslist"]);
         Saboteur_GameData.Instance().cardStackCount = (int)jd["cardstackcount"];
@@ -418,7 +418,7 @@ public class NetRecvMsgSaboteur : NetRecvMsgBase
     {
         Debug.Log("<color=#ff0000ff>" + "断线重连" + "</color>");
         JsonData jd = JsonMapper.ToObject(msg.body);
-        Saboteur_GameData.Instance().PlayerDataList = JsonMapper.ToObject<List<PlayerData>>((string)jd["playerdatalist"]);
+        Saboteur_GameData.Instance().PlayerDataList = JsonMapper.ToObject<List<Saboteur.PlayerData>>((string)jd["playerdatalist"]);
         Saboteur_GameData.Instance().mapInfo = JsonMapper.ToObject<Dictionary<string, int>>((string)jd["mapinfo"]);
         Saboteur_GameData.Instance().playerScoresList = JsonMapper.ToObject<List<PlayerScores>>((string)jd["playerscoreslist"]);
         Saboteur_GameData.Instance().cardStackCount = (int)jd["cardstackcount"];

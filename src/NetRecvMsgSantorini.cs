@@ -81,7 +81,7 @@ public class NetRecvMsgSantorini: NetRecvMsgBase
     /// <summary>
     /// 设置游戏模式并初始化玩家信息
     /// </summary>
-    public static void ResetBeforeLoadSantorini(Santorini.GameMode mode)
+    public static void ResetBeforeLoadSantorini(GameMode mode)
     {
         // Copies the current room settings before the scene loads. The room's maxNum becomes
         // playerNum.

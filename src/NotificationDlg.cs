@@ -5,7 +5,6 @@ using SuperScrollView;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using xly;
 
 /// <summary>
 /// Loudspeaker dialog. It lists the broadcast records and lets the player send one, tagged with the

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using LitJson;
 using Manila;
-using xlXmpp;
 
 /// <summary>
 /// Shows the buy-stock choice, then sends the pick or a skip. In tutorial mode only stock 0 can be

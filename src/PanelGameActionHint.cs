@@ -3,7 +3,6 @@ using UnityEngine.UI;
 using LitJson;
 
 using Manila;
-using xlXmpp;
 using DG.Tweening;
 
 /// <summary>

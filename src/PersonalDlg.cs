@@ -1,4 +1,3 @@
-using xl_lib_xmpp;
 using DG.Tweening;
 using cn.sharesdk.unity3d;
 using LitJson;

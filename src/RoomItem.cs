@@ -5,7 +5,6 @@ using UnityEngine.Networking;
 using DG.Tweening;
 using UnityEngine.Purchasing;
 using SG;
-using UnityEngine.Purchasing.Security;
 
 /// <summary>
 /// Row in the lobby room list, refreshed by the loop scroll rect through ScrollCellIndex; roomID is

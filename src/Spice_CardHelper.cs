@@ -4,7 +4,6 @@ using DG.Tweening;
 using LitJson;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Purchasing.Security;
 using UnityEngine.UI;
 
 public class Spice_CardHelper

@@ -1,4 +1,3 @@
-using Assets.Scripts.Spice_Game1;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

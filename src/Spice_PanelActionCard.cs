@@ -72,17 +72,17 @@ public class Spice_PanelActionCard : MonoBehaviour
 
 				switch (cardData.type)
 				{
-				case (int)Spice_CardHelper.CardType.PRODUCE:
+				case (int)Spice_CardType.Produce:
 					{
 						objectTitlePickTraderProduce.SetActive(true);
 						break;
 					}
-				case (int)Spice_CardHelper.CardType.TRANSFORM:
+				case (int)Spice_CardType.Transform:
 					{
 						objectTitlePickTraderTransform.SetActive(true);
 						break;
 					}
-				case (int)Spice_CardHelper.CardType.UPGRADE:
+				case (int)Spice_CardType.Upgrade:
 					{
 						objectTitlePickTraderUpgrade.SetActive(true);
 						break;
@@ -98,7 +98,7 @@ public class Spice_PanelActionCard : MonoBehaviour
 				objectTitlePickTraderTransform.SetActive(false);
 				objectTitlePickTraderUpgrade.SetActive(false);
 
-				if (cardData.type == (int)Spice_CardHelper.CardType.TRANSFORM)
+				if (cardData.type == (int)Spice_CardType.Transform)
 				{
 					objectButtonRepeat.SetActive(true);
 					objectTraderCardRepeat.SetActive(true);
@@ -246,7 +246,7 @@ public class Spice_PanelActionCard : MonoBehaviour
 		case TYPE_DISCARD_TRADER_CARD:
 			{
 				actionData.actionid = 0;
-				if (cardData.type == (int)Spice_CardHelper.CardType.TRANSFORM)
+				if (cardData.type == (int)Spice_CardType.Transform)
 				{
 					// A count of 0 is never sent, so transformTimes keeps its default.
 					if (currentTransformTimes > 0)
@@ -299,7 +299,7 @@ public class Spice_PanelActionCard : MonoBehaviour
 	{
 		int ret = 1000;
 		Spice_CardData cardData = Spice_CardHelper.Instance().GetCardDataByID(cardid);
-		if (cardData.type == (int)Spice_CardHelper.CardType.TRANSFORM)
+		if (cardData.type == (int)Spice_CardType.Transform)
 		{
 			Spice_SpiceGroup costSpice = Spice_CardHelper.Instance().GetSpiceGroup(cardData.content1);
 			Spice_SpiceGroup myKingdomSpice = Spice_Game.Instance().GetPlayerDataByUserid(Spice_Game.Instance().GetMasterUserid()).spiceGroup;

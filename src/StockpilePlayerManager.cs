@@ -2,8 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
-using Alvara.Helpers;
-using Alvara.Base;
 using DG.Tweening;
 
 public class StockpilePlayerManager : AlvaraBasePlayerControl

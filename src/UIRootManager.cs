@@ -2,7 +2,6 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using Av;
 
 /// <summary>
 /// 挂在UIRoot上，管理所有窗体的生成

@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using OurRoomProto;
 using Random = UnityEngine.Random;
 
 public class Uno_GameController : MonoBehaviour

@@ -6,7 +6,6 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
-using XLXmpp;
 using UnityEngine.Purchasing;
 using System.Security.Cryptography;
 using System.Text;

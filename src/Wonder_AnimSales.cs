@@ -21,7 +21,7 @@ public class Wonder_AnimSales
     private int coinNum;
     private Wonder_ResourceBean resBean;
 
-    public Wonder_AnimSales(MonoBehaviour monoBehaviour, int userid, int targetUserid, int coinNum, Wonder_ResourceBean resBean, EventOnAnimFinish eventOnAnimFinish)
+    public Wonder_AnimSales(MonoBehaviour monoBehaviour, int userid, int targetUserid, int coinNum, Wonder_ResourceBean resBean, EventOnAnimFinish eventOnAnimFinish = null)
     {
         this.monoBehaviour = monoBehaviour;
         this.userid = userid;

@@ -17,7 +17,7 @@ public class Wonder_AnimSkillBuildAbandon
     private int userid;
     private int eraCardid;
 
-    public Wonder_AnimSkillBuildAbandon(MonoBehaviour monoBehaviour, int userid, int eraCardid, EventOnAnimFinish eventOnAnimFinish)
+    public Wonder_AnimSkillBuildAbandon(MonoBehaviour monoBehaviour, int userid, int eraCardid, EventOnAnimFinish eventOnAnimFinish = null)
     {
         this.monoBehaviour = monoBehaviour;
         this.userid = userid;

@@ -19,7 +19,7 @@ public class Wonder_AnimSkillBuildFree
 
     private Wonder_EraCard_Data eraCardData;
 
-    public Wonder_AnimSkillBuildFree(MonoBehaviour monoBehaviour, Wonder_ActionData actionData, EventOnAnimFinish eventOnAnimFinish)
+    public Wonder_AnimSkillBuildFree(MonoBehaviour monoBehaviour, Wonder_ActionData actionData, EventOnAnimFinish eventOnAnimFinish = null)
     {
         this.monoBehaviour = monoBehaviour;
         this.eventOnAnimFinish = eventOnAnimFinish;

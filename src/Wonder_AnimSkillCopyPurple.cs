@@ -18,7 +18,7 @@ public class Wonder_AnimSkillCopyPurple
     private int eraCardid;
     private Wonder_EraCard_Data eraCardData;
 
-    public Wonder_AnimSkillCopyPurple(MonoBehaviour monoBehaviour, Wonder_ActionData actionData, EventOnAnimFinish eventOnAnimFinish)
+    public Wonder_AnimSkillCopyPurple(MonoBehaviour monoBehaviour, Wonder_ActionData actionData, EventOnAnimFinish eventOnAnimFinish = null)
     {
         this.monoBehaviour = monoBehaviour;
         this.eventOnAnimFinish = eventOnAnimFinish;

@@ -18,6 +18,22 @@ public class Wonder_EraCard_Data
     public Need need = new Need();
     public Worth worth = new Worth();
 
+    // 时代 (eraAge)
+    public class ERA_LEVEL
+    {
+        public const int LOW = 1;
+        public const int MIDDLE = 2;
+        public const int TOP = 3;
+    }
+
+    // Card types as Wonder_Element_Type numbers them: green cards, and the tribe upgrades that
+    // guild rewards count.
+    public enum ElementType
+    {
+        Science = 4,
+        Guilds = 8
+    }
+
     public class Need
     {
         public int[] resources;

@@ -192,8 +192,8 @@ public class Wonder_PanelPlayer : MonoBehaviour
     }
 
     //按需高亮art,功能
-    public void PlayAnimUpdateAllImagesLight(bool isLight, List<int> cardids, List<int> functions, int warScore,
-        int otherElementType, int otherElementNum)
+    public void PlayAnimUpdateAllImagesLight(bool isLight, List<int> cardids, List<int> functions, int warScore = 0,
+        int otherElementType = 0, int otherElementNum = 0)
     {
         PlayAnimUpdateCardsLight(isLight, cardids);
         PlayAnimUpdateFunctionsLightStart(isLight, functions);

@@ -82,7 +82,7 @@ public class Wonder_PanelSelectEraCard : MonoBehaviour
         Show();
     }
 
-    public void AnimToShow(List<int> toSelectEraCardids, bool isSkill)
+    public void AnimToShow(List<int> toSelectEraCardids, bool isSkill = false)
     {
         InitToShow(toSelectEraCardids, isSkill);
         Wonder_AudioManager.Instance.PlayClickAudioSource("music_click_display");

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using LitJson;
 using System.Linq;
 using System;
-using GameBaseCore;
 
 #region 玩家数据
 [Serializable]
@@ -805,7 +804,7 @@ public class Wonder_ResourceBean
         }
     }
 
-    public Wonder_ResourceBean(int[] resources, bool canSell)
+    public Wonder_ResourceBean(int[] resources, bool canSell = true)
     {
         for (int i = 0; i < rsInfos.Length; i++)
         {

@@ -159,7 +159,7 @@ namespace CatanIsland
 
 		//发送资源到建筑
 		private void SendResourceToBuild(int playerSeat, int resourceType, Vector3 toPosition, 
-			float delayTime, Action callback)
+			float delayTime = 0f, Action callback = null)
 		{
 			CatanPlayerControl playerControl = playerControls [playerSeat];
 			// The count drops at once, before the flight; nothing here keeps it from going below
@@ -665,7 +665,7 @@ namespace CatanIsland
 		}
 
 		//抽卡方法
-		private void PlayerBuyCard(int playerSeat, int cardType, Action callBack)
+		private void PlayerBuyCard(int playerSeat, int cardType, Action callBack = null)
 		{
 			CatanPlayerControl playerControl = playerControls [playerSeat];
 			//先将卡片发送到玩家身上

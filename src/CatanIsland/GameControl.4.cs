@@ -410,7 +410,7 @@ namespace CatanIsland
 			playerControl.riderCountLabel.text = "侠客 " + playerControl.riderNum;
 		}
 
-		void PlayerAddScore(int playerSeat, int score, Action callback)
+		void PlayerAddScore(int playerSeat, int score, Action callback = null)
 		{
 			audioPlayer.playSound(sound_addScore);
 			var playerScript = playerControls[playerSeat];
@@ -544,7 +544,7 @@ namespace CatanIsland
 
 
 
-		void ShowGameOver(GameOverBean gameOverBean)
+		void ShowGameOver(GameOverBean gameOverBean = null)
 		{
 			ToForbidActionState();
 			actionState = PlayerActionState.GameOver;

@@ -5,7 +5,6 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using DG.Tweening;
 using LitJson;
-using xlXmpp;
 using System.Linq;
 
 namespace CatanIsland

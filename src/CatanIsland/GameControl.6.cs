@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using DG.Tweening;
 using LitJson;
-using MusWebSocket4Net;
 using UnityEngine;
 using UnityEngine.Purchasing;
-using UnityEngine.Scripting;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 

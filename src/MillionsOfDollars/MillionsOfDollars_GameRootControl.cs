@@ -6,12 +6,9 @@ using UnityEngine.UI;
 using DG.Tweening;
 using LitJson;
 using UnityEngine.SceneManagement;
-using xfXmppPacket;
 using UnityEngine.EventSystems;
-using AIComponent.Request;
 using System.IO;
 using UnityEngine.Purchasing;
-using Prime31.ZestKit;
 
 namespace MillionsOfDollars
 {

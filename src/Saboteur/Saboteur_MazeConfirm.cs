@@ -63,7 +63,7 @@ namespace Saboteur
         public void ShowMazeConfirmWindow(int posIndex, bool bCanRotate,
             System.Action confirmCallback,
             System.Action cancelCallback,
-            System.Action rotateCallback,
+            System.Action rotateCallback = null,
             bool bCanCancel = false)
         {
             this.confirmCallback = confirmCallback;

@@ -5,7 +5,6 @@ using LitJson;
 using System;
 using DG.Tweening;
 using System.Collections;
-using xlxmpp;
 
 namespace Stockpile
 {

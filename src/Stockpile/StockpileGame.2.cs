@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Codon;
 using DG.Tweening;
 using LitJson;
-using ScratchGame;
-using ui.Origami;
 using UnityEngine;
 using UnityEngine.UI;
 using Random = System.Random;

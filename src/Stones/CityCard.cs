@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using UnityEngine.UI;
 using EventSystems = UnityEngine.EventSystems;
-using Spine.Unity;
 
 namespace Stones
 {

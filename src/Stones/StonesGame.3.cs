@@ -3,11 +3,9 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
-using UnityEngine.Video;
 using LitJson;
 using DG.Tweening;
 using UnityEngine.EventSystems;
-using AlvaraHTTP;
 #region Gold Feature
 using UnityEngine.Purchasing;
 #endregion

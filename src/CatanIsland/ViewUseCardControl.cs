@@ -1,0 +1,5 @@
+using UnityEngine;
+namespace CatanIsland
+{
+    public class ViewUseCardControl : MonoBehaviour {}
+}

@@ -1,0 +1,4 @@
+public partial class Gizmos_GameControl : AlvaraBaseGameControl
+{
+    public override void InitGuideData() {}
+}
