@@ -14,6 +14,9 @@ public class AllGameDlg : MonoBehaviour
     private int mod = 0;
     private int page = 1;
 
+    /// <summary>Values of Mod (NewDirDlg sets them).</summary>
+    public static class Mode { public const int NORMAL = 0; public const int UNLOCK = 1; }
+
     public int Mod
     {
         get { return mod; }

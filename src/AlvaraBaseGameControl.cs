@@ -796,7 +796,7 @@ public abstract class AlvaraBaseGameControl : AlvaraBaseControl
         CommonFunc.RunReplayMsg(2f);
     }
 
-    public void InvokeCompleteMessage(float afterTime)
+    public void InvokeCompleteMessage(float afterTime = 0f)
     {
         // Invoke looks the method up by its string name, so renaming CompleteMessage silently
         // breaks the message queue.

@@ -94,7 +94,7 @@ public class AlvaraGameControl : AlvaraBaseControl
     {
 
     }
-    public void InvokeCompleteMessage(float afterTime)
+    public void InvokeCompleteMessage(float afterTime = 0f)
     {
         // Invoked by method name, so renaming CompleteMessage breaks this without a compile error.
         Invoke("CompleteMessage", afterTime);

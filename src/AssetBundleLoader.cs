@@ -84,7 +84,7 @@ public class AssetBundleLoader : MonoBehaviour
     }
 
     public delegate void AfterDownloadAction();
-    public void DownloadAssetBundle(string bundleName, int resourceVersion, AfterDownloadAction act)
+    public void DownloadAssetBundle(string bundleName, int resourceVersion, AfterDownloadAction act = null)
     {
         numVersion = CommonFunc.GetVersionNumWithString(Application.version);
         commonVersion = numVersion;

@@ -30,7 +30,7 @@ public class CCS_GameEndDlg : MonoBehaviour
         if (CCS_Data.runMode == RunMode.Single) {
             ResetData();
             // 启动是否引导系统
-            GuideSystem cache = CommonFunc.GetGuideCache();
+            GuideCache cache = CommonFunc.GetGuideCache();
             // A cached guide sends the player back to Login instead of Hall.
             if (cache != null) {
                 SceneManager.LoadScene("Login");

@@ -21,7 +21,7 @@ public class ChangeAvatar : MonoBehaviour
     private void PickImageCallBack(List<XLPhotos.XLPhoto> photos, XLPhotos.Result result)
     {
         // Cancelled or failed picks do nothing.
-        if (result == XLPhotos.Result.Succeeded)
+        if (result == XLPhotos.Result.Success)
         {
             if (photos != null && photos.Count > 0)
             {

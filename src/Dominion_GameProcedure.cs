@@ -777,7 +777,7 @@ public class Dominion_GameProcedure : MonoBehaviour
     public void GiveUp()
     {
         Dominion_AudioManager.Instance().PlayExfSound(Dominion_AudioManager.AudioType.commonButton);
-        Dominion_ConfirmController.CreateWithContentAndAction(ConfirmType.Giveup, panelConfirmPrefab, () =>
+        Dominion_ConfirmController.CreateWithContentAndAction(ConfirmType.Surrender, panelConfirmPrefab, () =>
         {
             //派出的时候客户端直接输掉
             if (Dominion_Data.GetPlayerIndex(NetManager.Instance().userData.userid) != -1)
@@ -801,7 +801,7 @@ public class Dominion_GameProcedure : MonoBehaviour
     public void ReturnBtnClick()
     {
         Dominion_AudioManager.Instance().PlayExfSound(Dominion_AudioManager.AudioType.commonButton);
-        Dominion_ConfirmController.CreateWithContentAndAction(ConfirmType.Return, panelConfirmPrefab, () =>
+        Dominion_ConfirmController.CreateWithContentAndAction(ConfirmType.Exit, panelConfirmPrefab, () =>
         {
             Dominion_Data.Instance().ResetData();
             Dominion_Data.runMode = Dominion_RunMode.Net;

@@ -561,7 +561,7 @@ public class HallDlg : MonoBehaviour
                     isAIGame = true;
                 break;
 			case GameType.SpiceRoad:
-				if (Spice_Game.runMode == Spice_RunMode.AI)
+				if (Spice_Game.runMode == RunMode.AI)
 				{
 					isAIGame = true;
 				}

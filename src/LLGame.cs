@@ -431,7 +431,7 @@ public class LLGame : MonoBehaviour
     public void GiveUp()
     {
         LLAudioManager.Instance().PlayExfSound(LLAudioManager.AudioType.commonButton);
-        LLConfirmController.CreateWithContentAndAction(ConfirmType.Giveup, panelConfirmPrefab, () =>
+        LLConfirmController.CreateWithContentAndAction(ConfirmType.Surrender, panelConfirmPrefab, () =>
         {
             if (LLData.GetPlayerIndex(NetManager.Instance().userData.userid) != -1)
                 NetManager.Instance().netSendMsg.loveLetter.Send_Giveup();
@@ -453,7 +453,7 @@ public class LLGame : MonoBehaviour
     public void ReturnBtnClick()
     {
         LLAudioManager.Instance().PlayExfSound(LLAudioManager.AudioType.commonButton);
-        LLConfirmController.CreateWithContentAndAction(ConfirmType.Return, panelConfirmPrefab, () =>
+        LLConfirmController.CreateWithContentAndAction(ConfirmType.Exit, panelConfirmPrefab, () =>
         {
             LLData.Instance().ResetData();
             LLData.runMode = LLRunMode.Net;

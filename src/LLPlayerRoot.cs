@@ -431,7 +431,7 @@ public class LLPlayerRoot : MonoBehaviour
                         // to the local player, hence needTrun is the negated self check.
                         if (cardCode > toCardCode)
                         {
-                            LLAudioManager.Instance().PlayExfSound(isUserIsNowPlayer ? LLAudioManager.AudioType.win : LLAudioManager.AudioType.lose);
+                            LLAudioManager.Instance().PlayExfSound(isUserIsNowPlayer ? LLAudioManager.AudioType.show3 : LLAudioManager.AudioType.showWrong);
                             MoveCardToAbandon(toCard, toCardCanvas, toCardLayoutElement, blocker, () =>
                             {
                                 PutCompareCardBack(!isUserIsNowPlayer, card, cardParent, startPosition, cardScale, blocker, () =>
@@ -448,7 +448,7 @@ public class LLPlayerRoot : MonoBehaviour
                         }
                         else if (cardCode < toCardCode)
                         {
-                            LLAudioManager.Instance().PlayExfSound(isSelfIsToUser ? LLAudioManager.AudioType.win : LLAudioManager.AudioType.lose);
+                            LLAudioManager.Instance().PlayExfSound(isSelfIsToUser ? LLAudioManager.AudioType.show3 : LLAudioManager.AudioType.showWrong);
                             MoveCardToAbandon(card, cardCanvas, cardlayoutElement, blocker, () =>
                             {
                                 PutCompareCardBack(!isSelfIsToUser, toCard, toCardParent, toStartPosition, toCardScale, blocker, () =>

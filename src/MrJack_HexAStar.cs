@@ -7,7 +7,7 @@ using LitJson;
 /// Works out which cells a piece may step to on the hex board, highlights and clears them, and
 /// sends route results to the game room.
 /// </summary>
-public class MrJack_HexAStar
+public partial class MrJack_HexAStar
 {
     //棋子
     public GameObject chess;

@@ -1147,8 +1147,8 @@ public class MrJack_Map : MonoBehaviour {
                     // Each piece is greyed only once, tracked by _isExclude. Only kinds whose enum
                     // value lies from John_Smith to Sherlock_Holmes inclusive swap to the gray
                     // icon.
-                    if (unit_p._grayIcon != null && (int) chessUnitKind >= (int) ChessUnitKind.John_Smith &&
-                        (int) chessUnitKind <= (int) ChessUnitKind.Sherlock_Holmes)
+                    if (unit_p._grayIcon != null && (int) chessUnitKind >= (int) ChessUnitKind.Sherlock_Holmes &&
+                        (int) chessUnitKind <= (int) ChessUnitKind.Jeremy_Bert)
                         chess_p.GetComponent<Image>().sprite = unit_p._grayIcon;
                 }
             }

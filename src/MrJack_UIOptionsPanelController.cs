@@ -54,20 +54,20 @@ public class MrJack_UIOptionsPanelController : MonoBehaviour {
     void Start () {
         _backBtn.onClick.AddListener(BackBtnClick);
 
-        _musicBtn.GetComponent<ToggleButtonController>()._toggleButtonClickCallBack = MusicBtnClick;
-        _soundBtn.GetComponent<ToggleButtonController>()._toggleButtonClickCallBack = SoundBtnClick;
+        _musicBtn.GetComponent<Mr_Jack.ToggleButtonController>()._toggleButtonClickCallBack = MusicBtnClick;
+        _soundBtn.GetComponent<Mr_Jack.ToggleButtonController>()._toggleButtonClickCallBack = SoundBtnClick;
 
         // The "defaultValue" fallback is not "false", so sound and music start switched on when
         // nothing has been saved yet. The callbacks are assigned above first, so any callback
         // these clicks raise reaches the handlers below.
         if (PlayerPrefs.GetString("SoundStatus", "defaultValue") != "false")
         {
-            _soundBtn.GetComponent<ToggleButtonController>().ToggleButtonClick();
+            _soundBtn.GetComponent<Mr_Jack.ToggleButtonController>().ToggleButtonClick();
         }
 
         if (PlayerPrefs.GetString("MusicStatus", "defaultValue") != "false")
         {
-            _musicBtn.GetComponent<ToggleButtonController>().ToggleButtonClick();
+            _musicBtn.GetComponent<Mr_Jack.ToggleButtonController>().ToggleButtonClick();
         }
     }
 

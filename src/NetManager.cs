@@ -518,7 +518,7 @@ public class NetManager
         if (GVoiceController.Instance() != null)
         {
             string roomName = GetVoiceRoomName();
-            var ret = GVoiceController.Instance().JoinRoom(roomName);
+            GVoiceController.Instance().JoinRoom(roomName);
         }
     }
 

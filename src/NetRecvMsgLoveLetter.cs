@@ -172,7 +172,7 @@ public class NetRecvMsgLoveLetter : NetRecvMsgBase
         JsonData jsonData = JsonMapper.ToObject(msg.body);
         LLGame game;
         bool isVideo;
-        RoomData roomData = NetManager.Instance().userData;
+        UserData roomData = NetManager.Instance().userData;
         // There is one entry per room member, in room-member order. This order is the index used
         // by the per-player arrays in RefreshPlayerData.
         foreach (RoomMemberData roommemberdata in roomData.roomMemberDataList) 
@@ -802,7 +802,7 @@ public class NetRecvMsgLoveLetter : NetRecvMsgBase
                 game.RefreshRound(gamenum);
             }
 
-            game.RefreshAllPlayerGameUI();
+            game.RefreshAllPlayerGameUI(null);
             game.playerRoot.GetComponent<LLPlayerRoot>().ExchangeFrameAnimaForTurn();
 
             // The tip is shown only to the local player whose turn it is, and only while
@@ -1171,7 +1171,7 @@ public class NetRecvMsgLoveLetter : NetRecvMsgBase
         // userid 0 seat for a single-member room, then apply the snapshot.
         LLData.Instance().ResetData();
 
-        RoomData roomData = NetManager.Instance().userData;
+        UserData roomData = NetManager.Instance().userData;
         foreach (RoomMemberData roommemberdata in roomData.roomMemberDataList)
         {
             LLPlayerData playerdata = new LLPlayerData();

@@ -200,12 +200,12 @@ public class NetRecvMsgMillionsOfDollars : NetRecvMsgBase
         JsonData data = JsonMapper.ToObject(msg.body);
         MillionsOfDollars_Data.Instance().gameRound = (int)data["round"];
         MillionsOfDollars_Data.Instance().roundTargetData = JsonMapper.ToObject<RoundTargetData>((string)data["roundtarget"]);
-        List<PlayerData> players = MillionsOfDollars_Data.Instance().playerDataList = JsonMapper.ToObject<List<PlayerData>>((string)data["playerdatalist"]);
+        List<MillionsOfDollars.PlayerData> players = MillionsOfDollars_Data.Instance().playerDataList = JsonMapper.ToObject<List<MillionsOfDollars.PlayerData>>((string)data["playerdatalist"]);
         MillionsOfDollars_Data.Instance().playerCount = MillionsOfDollars_Data.Instance().playerDataList.Count;
         // myIndex is -1 when this user is not in playerDataList. players[myIndex] further down
         // would then throw, so a snapshot reaches that code only for a seated player; the
         // non-Online branch returns before it.
-        int myIndex = MillionsOfDollars_Data.Instance().myIndex = MillionsOfDollars_Data.Instance().playerDataList.FindIndex((PlayerData p) => { return p.userid == NetManager.Instance().userData.userid; });
+        int myIndex = MillionsOfDollars_Data.Instance().myIndex = MillionsOfDollars_Data.Instance().playerDataList.FindIndex((MillionsOfDollars.PlayerData p) => { return p.userid == NetManager.Instance().userData.userid; });
         int gameState = MillionsOfDollars_Data.Instance().gameState = (int)data["state"];
         MillionsOfDollars_GameRootControl.Instance().playerRoot.GetComponent<MillionsOfDollars_PlayerRootControl>().Init();
         // randomroles is present only in some states. When it is missing, the earlier value of
@@ -229,7 +229,7 @@ public class NetRecvMsgMillionsOfDollars : NetRecvMsgBase
             case (int)GameState.COUNT_ROLE:
                 {
                     bool needChooseRole = (bool)data["chooserole"];
-                    PlayerData playerData = players[myIndex];
+                    MillionsOfDollars.PlayerData playerData = players[myIndex];
                     // The role panel reopens only if the server still expects a choice and this
                     // player has not chosen yet. Otherwise the title just says to wait.
                     if (!playerData.chooseRole && needChooseRole)
@@ -247,7 +247,7 @@ public class NetRecvMsgMillionsOfDollars : NetRecvMsgBase
             case (int)GameState.ROB:
                 {
                     bool needKickRole = (bool)data["kickrole"];
-                    PlayerData playerData = players[myIndex];
+                    MillionsOfDollars.PlayerData playerData = players[myIndex];
                     if (needKickRole)
                     {
                         // In the ROB state, when a kick is still pending, only a player whose role
@@ -292,7 +292,7 @@ public class NetRecvMsgMillionsOfDollars : NetRecvMsgBase
         JsonData data = JsonMapper.ToObject(msg.body);
         MillionsOfDollars_Data.Instance().gameRound = (int)data["round"];
         MillionsOfDollars_Data.Instance().roundTargetData = JsonMapper.ToObject<RoundTargetData>((string)data["roundtarget"]);
-        MillionsOfDollars_Data.Instance().playerDataList = JsonMapper.ToObject<List<PlayerData>>((string)data["playerdatalist"]);
+        MillionsOfDollars_Data.Instance().playerDataList = JsonMapper.ToObject<List<MillionsOfDollars.PlayerData>>((string)data["playerdatalist"]);
         // enablerolelist is optional here. When it is missing, the previous list stays in place.
         if (data.Keys.Contains("enablerolelist"))
         {
@@ -301,7 +301,7 @@ public class NetRecvMsgMillionsOfDollars : NetRecvMsgBase
         MillionsOfDollars_Data.Instance().playerCount = MillionsOfDollars_Data.Instance().playerDataList.Count;
         // myIndex is -1 when this user is not in the player list, which is the case for a
         // spectator.
-        MillionsOfDollars_Data.Instance().myIndex = MillionsOfDollars_Data.Instance().playerDataList.FindIndex((PlayerData p) => { return p.userid == NetManager.Instance().userData.userid; });
+        MillionsOfDollars_Data.Instance().myIndex = MillionsOfDollars_Data.Instance().playerDataList.FindIndex((MillionsOfDollars.PlayerData p) => { return p.userid == NetManager.Instance().userData.userid; });
         MillionsOfDollars_Data.Instance().gameState = (int)data["state"];
         if (MillionsOfDollars_Data.Instance().gameRound != 1)
         {
@@ -648,7 +648,7 @@ public class NetRecvMsgMillionsOfDollars : NetRecvMsgBase
                     List<int> moushilist = JsonMapper.ToObject<List<int>>((string)data["moushilist"]);
                     MillionsOfDollars_GameRootControl.Instance().KickPlayer(moushilist, 5, () =>
                     {
-                        List<PlayerData> robList = JsonMapper.ToObject<List<PlayerData>>((string)data["roblist"]);
+                        List<MillionsOfDollars.PlayerData> robList = JsonMapper.ToObject<List<MillionsOfDollars.PlayerData>>((string)data["roblist"]);
                         if (robList.Count > 0)
                         {
                             for (int i = 0; i < robList.Count; i++)
@@ -661,7 +661,7 @@ public class NetRecvMsgMillionsOfDollars : NetRecvMsgBase
                                 }
                             }
                         }
-                        List<PlayerData> quitList = JsonMapper.ToObject<List<PlayerData>>((string)data["quitlist"]);
+                        List<MillionsOfDollars.PlayerData> quitList = JsonMapper.ToObject<List<MillionsOfDollars.PlayerData>>((string)data["quitlist"]);
                         if (quitList.Count > 0)
                         {
                             for (int i = 0; i < quitList.Count; i++)
@@ -685,7 +685,7 @@ public class NetRecvMsgMillionsOfDollars : NetRecvMsgBase
                             case 1:
                                 // For outcome 1, robList must contain at least one entry, since
                                 // robList[0] is read without a check.
-                                PlayerData player = robList[0];
+                                MillionsOfDollars.PlayerData player = robList[0];
                                 int ticket = player.dollars;
                                 int dollars = player.deltaDollars;
                                 int index = player.seatNum;
@@ -700,7 +700,7 @@ public class NetRecvMsgMillionsOfDollars : NetRecvMsgBase
                                 // res starts as null. Concatenating onto null in C# gives just the
                                 // appended text, so seats 1 and 3 produce "2 4 ".
                                 string res = null;
-                                foreach (PlayerData p in robList)
+                                foreach (MillionsOfDollars.PlayerData p in robList)
                                 {
                                     res += (p.seatNum + 1).ToString() + " ";
                                 }

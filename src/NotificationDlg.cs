@@ -221,7 +221,7 @@ public class NotificationDlg : MonoBehaviour
         {
             AssetBundleLoader.Instance().DownloadAssetBundle(((GameType)gameId).ToString().ToLower(), gameVersion, () =>
             {
-                NetManager.Instance().JumpIntoRoomForNormalMode(gameId, roomId);
+                NetManager.Instance().JumpIntoRoomForNormalMode(gameId, roomId, "");
             });
         });
     }

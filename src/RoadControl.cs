@@ -40,6 +40,14 @@ public class RoadControl : MonoBehaviour {
 		}
 	}
 	
+	/// <summary>
+	/// Lights the road slot for a seat's free road (the seat's colour is not drawn).
+	/// </summary>
+	public void ShowColor(int playerSeat, bool toLight)
+	{
+		ShowTag(toLight);
+	}
+
 	public void ShowTag(bool toLight)
 	{
 		if (toLight)

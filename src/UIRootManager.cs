@@ -269,7 +269,7 @@ public class UIRootManager : MonoBehaviour
         if (NetManager.Instance().userData.fightList == null ||
             NetManager.Instance().userData.fightList.Count == 0)
         {
-            transReUseUI.Find("AllGame").GetComponent<AllGameDlg>().SendFreshGameList();
+            transReUseUI.Find("AllGame").GetComponent<AllGameDlg>().SendFreshGameList(true);
         }
     }
 
@@ -489,7 +489,7 @@ public class UIRootManager : MonoBehaviour
             // 马尼拉向导模式
             case GameType.Manila:
                 {
-                    Manila.MNL_MainGame.mode = Manila.RunMode.Tutorial;
+                    Manila.MNL_MainGame.mode = RunMode.Tutorial;
                     Manila.MNL_MainGame.gameScenceFine = true;
                     break;
                 }
@@ -546,19 +546,19 @@ public class UIRootManager : MonoBehaviour
             // 破坏者向导模式
             case GameType.Saboteur:
                 {
-                    Saboteur.Saboteur_GameData.Instance().runMode = Saboteur.RunMode.Tutorial;
+                    Saboteur.Saboteur_GameData.Instance().runMode = RunMode.Tutorial;
                     break;
                 }
             // 神奇机械向导模式
             case GameType.Gizmos:
                 {
-                    AlvaraBaseGameControl.mode = Alvara.RunMode.Tutorial;
+                    AlvaraBaseGameControl.mode = RunMode.Tutorial;
                     break;
                 }
             // 老牌向导模式
             case GameType.Stockpile:
                 {
-                    AlvaraBaseGameControl.mode = Alvara.RunMode.Tutorial;
+                    AlvaraBaseGameControl.mode = RunMode.Tutorial;
                     break;
                 }
             // 新模式向导

@@ -1298,13 +1298,13 @@ public class WebManager {
 			}	
 		case GameType.Santorini: {
 				if ((int)jsData ["maxnum"] == 1) {
-					Santorini.GameSettingControl.Instance ().mode = Santorini.GameMode.AI;
+					Santorini.GameSettingControl.Instance ().mode = GameMode.AI;
 					RoomData roomData = NetManager.Instance ().userData.curRoomData;
 					ParseRoomData (jsData, roomData);
 					NetManager.Instance ().watchModeWhenJoin = false;
 					NetManager.Instance ().XMPPConnect (roomData.host, roomData.port);
 				} else {
-					Santorini.GameSettingControl.Instance ().mode = Santorini.GameMode.Online;
+					Santorini.GameSettingControl.Instance ().mode = GameMode.Online;
 					ShowRooms (jsData, jsonData);
 				}
 				break;

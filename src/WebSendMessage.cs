@@ -501,7 +501,7 @@ public class WebSendMessage : MonoBehaviour
 
     //创建房间请求
     public void SendCreateRoomService(string strRoomName, int gameMode, int bountyMode, int teammode,
-                                      int maxMemberCount, int roundTime, string strRoomPwd)
+                                      int maxMemberCount, int roundTime, string strRoomPwd = "")
     {
         JsonData jd = new JsonData();
 

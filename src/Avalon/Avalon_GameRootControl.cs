@@ -926,7 +926,7 @@ namespace Avalon
         /// </summary>
         public void StartAvalonSendGiftAnim(ReceiveGiftData receiveGiftData)
         {
-            Transform tranGiftDlg = transform.Find("ImageGift");
+            Transform tranGiftDlg = this.transform.Find("ImageGift");
             // Does nothing if the gift dialog is not open under the root.
             if (tranGiftDlg == null)
             {

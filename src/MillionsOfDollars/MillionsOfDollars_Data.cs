@@ -34,6 +34,18 @@ using UnityEngine;
         public int gameRound;
         public RoundTargetData roundTargetData;
 
+        // gameState values (GameState), playerState values (PlayerState), the ACTION_SEND choices,
+        // and 0, the unset declared role and attitude (index 0 of roleSprites/attitudeprites).
+        public const int GAMESTATE_DISCUSS = (int)GameState.DISCUSS;
+        public const int GAMESTATE_STARTROB = (int)GameState.ROB;
+        public const int PLAYERSTATE_PLAYING = (int)PlayerState.SPEAK;
+        public const int PLAYERSTATE_INSIST = (int)PlayerState.INSISIT;
+        public const int PLAYERSTATE_CONFLICT = (int)PlayerState.CONFLICT;
+        public const int ACTION_INSIST = 1;
+        public const int ACTION_QUIT = 2;
+        public const int ROLE_UNKNOWN = 0;
+        public const int ATTITUDE_UNKOWN = 0;
+
         /// <summary>
         /// Values start at 1, so 0 never names a state or role.
         /// </summary>

@@ -930,7 +930,7 @@ namespace MillionsOfDollars
             playerRoot.GetChild(index).Find("TextThreaten").GetComponent<Text>().text = MillionsOfDollars_Data.Instance().playerDataList[index].threatenCardCount.ToString();
         }
 
-        internal void ShowChooseKickPanel(List<int> randomroles, Action callback)
+        internal void ShowChooseKickPanel(List<int> randomroles, Action callback = null)
         {
             ChangeTitle("踢出一种角色");
             chooseKick.GetComponent<MillionsOfDollars_KickPanelControl>().Init(randomroles);

@@ -7,7 +7,7 @@ namespace DG.Tweening
 {
     public static class DOTween
     {
-        public static float timeScale = 1f;
+        internal static float timeScale = 1f;
 
         public static Sequence Sequence() { return new Sequence(); }
 
@@ -45,14 +45,14 @@ namespace DG.Tweening
         public static int Pause(object targetOrId)
         {
             int n = 0;
-            foreach (Tween t in TweenManager.Filter(targetOrId)) if (t.playing) { t.playing = false; Tween.Fire(t.onPause); n++; }
+            foreach (Tween t in TweenManager.Filter(targetOrId)) if (t.playing) { t.playing = false; n++; }
             return n;
         }
 
         public static int Play(object targetOrId)
         {
             int n = 0;
-            foreach (Tween t in TweenManager.Filter(targetOrId)) if (!t.playing && !t.complete) { t.playing = true; Tween.Fire(t.onPlay); n++; }
+            foreach (Tween t in TweenManager.Filter(targetOrId)) if (!t.playing && !t.complete) { t.playing = true; n++; }
             return n;
         }
 
@@ -75,7 +75,7 @@ namespace DG.Tweening
     {
         public static T SetEase<T>(this T t, Ease ease) where T : Tween
         {
-            if (t != null) { t.ease = ease; if (t is Tweener tw) tw.customEase = null; }
+            if (t != null) t.ease = ease;
             return t;
         }
         public static T SetLoops<T>(this T t, int loops) where T : Tween
@@ -98,38 +98,22 @@ namespace DG.Tweening
             if (t != null) t.unscaled = isIndependentUpdate;
             return t;
         }
-        public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween
-        {
-            if (t != null) t.autoKill = autoKillOnCompletion;
-            return t;
-        }
         public static T SetId<T>(this T t, object id) where T : Tween
         {
             if (t == null) return t;
             t.id = id;
             if (id is int i) t.intId = i;
-            if (id is string s) t.stringId = s;
-            return t;
-        }
-        public static T SetTarget<T>(this T t, object target) where T : Tween
-        {
-            if (t != null) t.target = target;
             return t;
         }
 
         public static T OnStart<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStart = action; return t; }
-        public static T OnPlay<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onPlay = action; return t; }
-        public static T OnUpdate<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onUpdate = action; return t; }
-        public static T OnStepComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onStepComplete = action; return t; }
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onComplete = action; return t; }
         public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { if (t != null) t.onKill = action; return t; }
 
         public static Sequence Append(this Sequence s, Tween t) { s?.AppendTween(t); return s; }
         public static Sequence Join(this Sequence s, Tween t) { s?.JoinTween(t); return s; }
         public static Sequence Insert(this Sequence s, float atPosition, Tween t) { s?.InsertTween(atPosition, t, true); return s; }
-        public static Sequence Prepend(this Sequence s, Tween t) { s?.PrependTween(t); return s; }
         public static Sequence AppendInterval(this Sequence s, float interval) { s?.AppendSpace(interval); return s; }
-        public static Sequence PrependInterval(this Sequence s, float interval) { s?.PrependSpace(interval); return s; }
         public static Sequence AppendCallback(this Sequence s, TweenCallback callback) { s?.AddCallback(s.duration, callback); return s; }
         public static Sequence InsertCallback(this Sequence s, float atPosition, TweenCallback callback) { s?.AddCallback(atPosition, callback); return s; }
     }
@@ -152,40 +136,17 @@ namespace DG.Tweening
 
         public static T Pause<T>(this T t) where T : Tween
         {
-            if (t != null && t.active && t.parent == null && t.playing) { t.playing = false; Tween.Fire(t.onPause); }
+            if (t != null && t.active && t.parent == null) t.playing = false;
             return t;
         }
 
         public static T Play<T>(this T t) where T : Tween
         {
-            if (t != null && t.active && t.parent == null && !t.playing && !t.complete)
-            {
-                t.playing = true; t.backwards = false;
-                Tween.Fire(t.onPlay);
-            }
+            if (t != null && t.active && t.parent == null && !t.complete) t.playing = true;
             return t;
-        }
-
-        public static void Restart(this Tween t, bool includeDelay = true)
-        {
-            if (t == null || !t.active || t.parent != null) return;
-            t.Restart();
-            if (!includeDelay) t.delayDone = true;
-        }
-
-        public static void Rewind(this Tween t, bool includeDelay = true)
-        {
-            if (t == null || !t.active || t.parent != null) return;
-            t.Rewind();
         }
 
         public static bool IsActive(this Tween t) { return t != null && t.active; }
         public static bool IsPlaying(this Tween t) { return t != null && t.active && t.playing; }
-        public static bool IsComplete(this Tween t) { return t != null && t.active && t.complete; }
-        public static float Duration(this Tween t, bool includeLoops = true)
-        {
-            if (t == null) return 0f;
-            return includeLoops ? (t.loops < 0 ? float.PositiveInfinity : t.LoopsLength) : t.duration;
-        }
     }
 }

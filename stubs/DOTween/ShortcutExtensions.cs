@@ -1,5 +1,6 @@
 // Stand-in for DOTween's shortcut extensions on engine types (ShortcutExtensions): moves, scales,
-// rotations, jumps, paths, shakes and punches of a Transform, and DOKill on any component.
+// rotations, jumps, paths, shakes and punches of a Transform, RectTransform size, SpriteRenderer colour,
+// AudioSource volume, and DOKill on any component.
 using System;
 using DG.Tweening.Core;
 using UnityEngine;
@@ -67,9 +68,7 @@ namespace DG.Tweening
         static float Wrap180(float a) { a %= 360f; if (a > 180f) a -= 360f; else if (a < -180f) a += 360f; return a; }
         static Func<Vector3, Vector3, float, Vector3> RotLerp(RotateMode mode)
         {
-            if (mode == RotateMode.Fast)
-                return (a, b, t) => new Vector3(a.x + Wrap180(b.x - a.x) * t, a.y + Wrap180(b.y - a.y) * t, a.z + Wrap180(b.z - a.z) * t);
-            return LerpV3;
+            return (a, b, t) => new Vector3(a.x + Wrap180(b.x - a.x) * t, a.y + Wrap180(b.y - a.y) * t, a.z + Wrap180(b.z - a.z) * t);
         }
         public static Tweener DORotate(this Transform target, Vector3 endValue, float duration, RotateMode mode = RotateMode.Fast)
         {
@@ -183,6 +182,17 @@ namespace DG.Tweening
         {
             return To(target, () => target.sizeDelta, v => target.sizeDelta = v, endValue, duration,
                 snapping ? (a, b, t) => { Vector2 p = LerpV2(a, b, t); return new Vector2((float)Math.Round(p.x), (float)Math.Round(p.y)); } : (Func<Vector2, Vector2, float, Vector2>)LerpV2);
+        }
+
+        // ---- SpriteRenderer, AudioSource ----
+        public static Tweener DOColor(this SpriteRenderer target, Color endValue, float duration)
+        {
+            return To(target, () => target.color, v => target.color = v, endValue, duration, LerpC);
+        }
+        public static Tweener DOFade(this AudioSource target, float endValue, float duration)
+        {
+            if (endValue < 0f) endValue = 0f; else if (endValue > 1f) endValue = 1f;
+            return To(target, () => target.volume, v => target.volume = v, endValue, duration, LerpF);
         }
 
         // ---- killing by target ----

@@ -32,13 +32,15 @@ namespace DG.Tweening
             return ShortcutExtensions.To(target, () => target.fillAmount, v => target.fillAmount = v, endValue, duration, ShortcutExtensions.LerpF);
         }
         /// <summary>Types the end text over the current one, character by character.</summary>
-        public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true, ScrambleMode scrambleMode = ScrambleMode.None, string scrambleChars = null)
+        public static Tweener DOText(this Text target, string endValue, float duration, bool richTextEnabled = true)
         {
             return ShortcutExtensions.To(target, () => target.text, v => target.text = v, endValue ?? "", duration, (a, b, t) =>
             {
                 int n = (int)System.Math.Round(b.Length * (double)t);
                 if (n < 0) n = 0; else if (n > b.Length) n = b.Length;
-                return b.Substring(0, n) + (a != null && a.Length > n ? a.Substring(n) : "");
+                if (n >= b.Length) return b;
+                int keep = a == null ? 0 : System.Math.Min(a.Length - n, (int)System.Math.Round(a.Length * (1.0 - t)));
+                return b.Substring(0, n) + (keep > 0 ? a.Substring(n, keep) : "");
             });
         }
         public static Tweener DOVerticalNormalizedPos(this ScrollRect target, float endValue, float duration, bool snapping = false)

@@ -19,28 +19,25 @@ namespace DG.Tweening
     public delegate void TweenCallback<in T>(T value);
 
     public enum LoopType { Restart = 0, Yoyo = 1 }
-    public enum RotateMode { Fast = 0, FastBeyond360 = 1, WorldAxisAdd = 2, LocalAxisAdd = 3 }
+    public enum RotateMode { Fast = 0 }
     public enum PathType { Linear = 0, CatmullRom = 1 }
-    public enum PathMode { Ignore = 0, Full3D = 1, TopDown2D = 2, Sidescroller2D = 3 }
-    public enum ScrambleMode { None = 0, All = 1, Uppercase = 2, Lowercase = 3, Numerals = 4, Custom = 5 }
+    public enum PathMode { Full3D = 1 }
 
     /// <summary>Anything that runs on the tween clock: a single Tweener or a Sequence.</summary>
     public abstract class Tween
     {
-        public object id;
-        public string stringId;
         public int intId = -999;
-        public object target;
         public float timeScale = 1f;
-        public TweenCallback onPlay, onPause, onRewind, onUpdate, onStepComplete, onComplete, onKill;
-        internal TweenCallback onStart;
+        public TweenCallback onComplete;
+        internal object id, target;
+        internal TweenCallback onStart, onKill;
 
         internal float delay, duration;
         internal int loops = 1;
         internal LoopType loopType = LoopType.Restart;
         internal Ease ease = Ease.OutQuad;
         internal bool autoKill = true, unscaled;
-        internal bool active = true, playing = true, started, delayDone, complete, backwards;
+        internal bool active = true, playing = true, started, delayDone, complete;
         internal float elapsedDelay, fullPosition;
         internal int currentLoop;
         internal Sequence parent;
@@ -72,7 +69,7 @@ namespace DG.Tweening
         {
             if (!active || !playing) return;
             if (TargetDead()) { active = false; playing = false; TweenManager.Remove(this); return; }
-            if (!backwards && !delayDone)
+            if (!delayDone)
             {
                 elapsedDelay += dt;
                 if (elapsedDelay < delay) return;
@@ -80,18 +77,19 @@ namespace DG.Tweening
                 elapsedDelay = delay;
                 delayDone = true;
             }
-            Goto(fullPosition + (backwards ? -dt : dt), true);
+            Goto(fullPosition + dt, true);
         }
 
-        /// <summary>Moves the tween (past its delay) to a position over all its loops, firing callbacks.</summary>
-        internal void Goto(float to, bool callbacks)
+        /// <summary>Moves the tween (past its delay) to a position over all its loops, firing callbacks
+        /// (a Sequence's inner ones only when inner is set).</summary>
+        internal void Goto(float to, bool callbacks, bool inner = true)
         {
             if (!active) return;
             if (!started)
             {
                 started = true;
                 Startup();
-                if (callbacks) { Fire(onStart); Fire(onPlay); }
+                if (callbacks) Fire(onStart);
                 if (!active) return;
             }
             bool infinite = loops < 0;
@@ -107,35 +105,22 @@ namespace DG.Tweening
             // loops finished on the way (forward only)
             while (currentLoop < loop && active)
             {
-                ApplyAt(duration, currentLoop, callbacks);
-                if (callbacks) Fire(onStepComplete);
+                ApplyAt(duration, currentLoop, callbacks && inner);
                 currentLoop++;
                 ResetForLoop();
             }
             if (!active) return;
             currentLoop = loop;
             fullPosition = to;
-            ApplyAt(duration <= 0f ? 0f : pos, loop, callbacks);
+            ApplyAt(duration <= 0f ? 0f : pos, loop, callbacks && inner);
             if (!active) return;
-            if (callbacks) Fire(onUpdate);
-            if (atEnd && !backwards)
+            if (!atEnd) complete = false;
+            else if (!complete)
             {
-                if (!complete)
-                {
-                    complete = true;
-                    if (parent == null) playing = false;
-                    if (callbacks) { Fire(onStepComplete); Fire(onComplete); }
-                    if (parent == null && autoKill && active) Kill(false);
-                }
-            }
-            else
-            {
-                complete = false;
-                if (backwards && to <= 0f && parent == null)
-                {
-                    playing = false;
-                    if (callbacks) Fire(onRewind);
-                }
+                complete = true;
+                if (parent == null) playing = false;
+                if (callbacks) Fire(onComplete);
+                if (parent == null && autoKill && active) Kill(false);
             }
         }
 
@@ -148,7 +133,7 @@ namespace DG.Tweening
             Goto(Math.Min(t, LoopsLength), callbacks);
         }
 
-        /// <summary>Back to the state before the first play (for Restart/Rewind and looping sequences).</summary>
+        /// <summary>Back to the state before the first play (for a looping Sequence's children).</summary>
         internal void ResetNested()
         {
             if (started) ApplyAt(0f, 0, false);
@@ -159,8 +144,8 @@ namespace DG.Tweening
         internal void Complete(bool withCallbacks)
         {
             if (!active || loops < 0) return;
-            delayDone = true; backwards = false;
-            Goto(LoopsLength, true);
+            delayDone = true;
+            Goto(LoopsLength, true, withCallbacks || !(this is Sequence));
         }
 
         internal void Kill(bool completeFirst)
@@ -172,34 +157,9 @@ namespace DG.Tweening
             TweenManager.Remove(this);
             Fire(onKill);
         }
-
-        internal void Restart()
-        {
-            if (!active) return;
-            ResetNested();
-            backwards = false; complete = false;
-            elapsedDelay = 0f; delayDone = false;
-            fullPosition = 0f;
-            playing = true;
-        }
-
-        internal void Rewind()
-        {
-            if (!active) return;
-            ResetNested();
-            elapsedDelay = 0f; delayDone = false;
-            playing = false;
-        }
     }
 
-    public abstract class Tweener : Tween
-    {
-        internal Func<float, float> customEase;
-        internal float Eased(float t)
-        {
-            return customEase != null ? customEase(t) : Easing.Evaluate(ease, t);
-        }
-    }
+    public abstract class Tweener : Tween { }
 
     /// <summary>A Tweener moving one value of a target from where it is when it starts to an end value.</summary>
     internal sealed class ValueTweener<T> : Tweener
@@ -227,7 +187,7 @@ namespace DG.Tweening
             if (TargetDead()) return;
             float p = duration <= 0f ? 1f : position / duration;
             if (loopType == LoopType.Yoyo && loop % 2 == 1) p = 1f - p;
-            float t = p >= 1f ? 1f : p <= 0f ? 0f : Eased(p);
+            float t = p >= 1f ? 1f : p <= 0f ? 0f : Easing.Evaluate(ease, p);
             setter(t >= 1f ? lerp(startValue, endValue, 1f) : lerp(startValue, endValue, t));
         }
     }
@@ -268,23 +228,6 @@ namespace DG.Tweening
         internal void AppendTween(Tween t) { float at = duration; if (Adopt(t)) { items.Add(new Item { time = at, tween = t }); lastTweenStart = at; Recalc(); } }
         internal void JoinTween(Tween t) { InsertTween(lastTweenStart, t, false); }
         internal void AppendSpace(float seconds) { lastTweenStart = duration; duration += seconds; }
-        internal void PrependTween(Tween t)
-        {
-            if (!Adopt(t)) return;
-            float shift = t.FullLength;
-            foreach (Item i in items) i.time += shift;
-            items.Insert(0, new Item { time = 0f, tween = t });
-            lastTweenStart = 0f;
-            duration += shift;
-            sorted = null;
-        }
-        internal void PrependSpace(float seconds)
-        {
-            foreach (Item i in items) i.time += seconds;
-            lastTweenStart = 0f;
-            duration += seconds;
-            sorted = null;
-        }
         internal void AddCallback(float time, TweenCallback cb)
         {
             items.Add(new Item { time = time, callback = cb });
@@ -377,7 +320,6 @@ namespace DG.Tweening
             if (targetOrId is Tween tw) return ReferenceEquals(t, tw);
             if (t.target != null && ReferenceEquals(t.target, targetOrId)) return true;
             if (targetOrId is int i) return t.intId == i || Equals(t.id, i);
-            if (targetOrId is string s) return t.stringId == s || Equals(t.id, s);
             return t.id != null && t.id.Equals(targetOrId);
         }
 

@@ -13,7 +13,7 @@ namespace UnityEngine
 
     public sealed class Texture2D : Texture
     {
-        readonly Color[] pixels;
+        Color[] pixels;
         public Texture2D() : this(2, 2) { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; }
         public static Texture2D whiteTexture { get { var t = new Texture2D(4, 4); for (int i = 0; i < t.pixels.Length; i++) t.pixels[i] = Color.white; return t; } }
@@ -22,6 +22,7 @@ namespace UnityEngine
         public Color GetPixel(int x, int y) { return pixels.Length == 0 ? Color.clear : pixels[Index(x, y)]; }
         public void SetPixel(int x, int y, Color color) { if (pixels.Length > 0) pixels[Index(x, y)] = color; }
         public void Apply() { }
+        public bool Resize(int width, int height) { this.width = width; this.height = height; pixels = new Color[width * height]; return true; }
         /// <summary>No image is decoded here: the texture keeps its size and the data is accepted.</summary>
         public bool LoadImage(byte[] data) { return data != null && data.Length > 0; }
         /// <summary>A blank encoding: a short header standing for the picture (nothing is drawn here).</summary>

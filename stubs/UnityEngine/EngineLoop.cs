@@ -46,11 +46,11 @@ namespace UnityEngine
             return timers.Any(t => t.owner == (object)mb && (method == null || t.method == method));
         }
 
-        /// <summary>Runs frames until the simulated clock has moved the given seconds on.</summary>
+        /// <summary>Runs frames until the given seconds of real (unscaled) simulated time have passed.</summary>
         public static void RunFor(float seconds)
         {
-            float end = Time.time + seconds - FrameStep / 2f;
-            do RunFrame(); while (Time.time < end);
+            float end = Time.unscaledTime + seconds - FrameStep / 2f;
+            do RunFrame(); while (Time.unscaledTime < end);
         }
 
         /// <summary>Runs one frame of the player loop.</summary>

@@ -1,4 +1,0 @@
-public partial class Gizmos_GameControl : AlvaraBaseGameControl
-{
-    public override void InitGuideData() {}
-}
