@@ -64,11 +64,15 @@ namespace Host
             return true;
         }
 
-        /// <summary>Finds a live object by its path from a root ("Canvas/LoginDlg/BtnLogin") or by name.</summary>
+        /// <summary>Finds an active object by name, or by its path from a live root ("Canvas/UIRoot/ReUseUI/Login");
+        /// what the unwritten scene would hold below the root is made on first use, as Transform.Find does.</summary>
         public static GameObject Find(string path)
         {
             GameObject go = GameObject.Find(path);
-            if (go == null) throw new ArgumentException("no active object " + path);
+            int slash = path.IndexOf('/', 1);
+            if (go == null && slash > 0 && GameObject.Find(path.Substring(0, slash)) is GameObject root)
+                go = root.transform.Find(path.Substring(slash + 1)).gameObject;
+            if (go == null || !go.activeInHierarchy) throw new ArgumentException("no active object " + path);
             return go;
         }
 

@@ -784,10 +784,10 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
 		// The first map in hand with a matching type is placed and moved to finishedMaps.
 		for (int i = 0; i < count; i++)
 		{
-			var map = playerBean.maps[i];
-			if (map.type == type)
+			var handMap = playerBean.maps[i];
+			if (handMap.type == type)
 			{
-				mapBean = map;
+				mapBean = handMap;
 				mapBean.placeXy = placeXy;
 				playerBean.maps.RemoveAt(i);
 				playerBean.finishedMaps.Add(mapBean);

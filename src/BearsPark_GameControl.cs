@@ -111,8 +111,8 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
     //黄金令牌
     private List<List<BearsPark_GoldCardBean>> goldCardBeansList;
 
-    private List<GameObject> scoreCards;
-    private List<List<GameObject>> goldCards;
+    private List<GameObject> scoreCards = new List<GameObject>();
+    private List<List<GameObject>> goldCards = NewGoldCardsLists();
 
     //————进程控制————//
     private float timeNow = 0f;

@@ -1,8 +1,83 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
-/// The Carcassonne tutorial (/Canvas/Tutorial).
+/// The Carcassonne tutorial (/Canvas/Tutorial). It walks the player through one round: 4 put the
+/// tile on a free cell, 5 turn it, 6 confirm it, 7 put a marker, 8 confirm the marker. Each step's
+/// prompt is shown in the Hint text; an action for any other step than the expected one is refused.
 /// </summary>
 public class CCS_Tutorial : MonoBehaviour
 {
+    const int FirstStep = 4;
+    const int LastStep = 8;
+
+    static readonly string[] prompts =
+    {
+        "点击高亮的空位，放下这张地块",
+        "点击地块可以旋转它，让边缘与相邻地块吻合",
+        "点击确定，放好这张地块",
+        "点击地块上的圆框，放下一个小人",
+        "点击确定，结束这一回合",
+    };
+
+    int step = FirstStep;
+
+    void Start()
+    {
+        ShowPrompt();
+    }
+
+    /// <summary>Offers the tutorial: the ask panel under this object is shown.</summary>
+    public void ShowAskGuide()
+    {
+        gameObject.SetActive(true);
+        transform.Find("AskGuide").gameObject.SetActive(true);
+    }
+
+    /// <summary>
+    /// Whether the action of step nStep may go on. The step the player is at may also be done
+    /// again (turning the tile more than once); the next step moves the tutorial on.
+    /// </summary>
+    public bool GoNextStep(int nStep)
+    {
+        if (step > LastStep)
+        {
+            return true;
+        }
+        if (nStep == step - 1 && nStep == FirstStep + 1)
+        {
+            return true;
+        }
+        if (nStep != step)
+        {
+            return false;
+        }
+        step++;
+        ShowPrompt();
+        return true;
+    }
+
+    /// <summary>The OK/Cancel buttons show once the tile has been turned to fit.</summary>
+    public bool GetBtmBtnVisible()
+    {
+        return step > FirstStep + 1;
+    }
+
+    public int GetStep()
+    {
+        return step;
+    }
+
+    void ShowPrompt()
+    {
+        Text hint = transform.Find("Hint").GetComponentInChildren<Text>();
+        if (step <= LastStep)
+        {
+            hint.text = prompts[step - FirstStep];
+        }
+        else
+        {
+            hint.text = "教学完成！";
+        }
+    }
 }

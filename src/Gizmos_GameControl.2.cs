@@ -374,7 +374,7 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
     /// from a plain pay that is sent right away. Only colour-1..4 balls are ever added to the pay
     /// list.
     /// </summary>
-    private bool JudgePlayerDerectBuildCard(Gizmos_CardBean theCard, Gizmos_PlayerBean thePlayer, int cardFrom, int chooseIndex, bool isSearch)
+    private bool JudgePlayerDerectBuildCard(Gizmos_CardBean theCard, Gizmos_PlayerBean thePlayer, int cardFrom, int chooseIndex, bool isSearch = false)
     {
         int targetColor = theCard.payColor;
         // Index k holds exchange cards able to turn colour k+1 into something; start1 collects

@@ -45,6 +45,12 @@ public class NetRecvMsgDominion : NetRecvMsgBase
         }
     }
 
+    /// <summary>Seconds a replay waits after the message: a buy plays its animation, the rest a short beat.</summary>
+    public float GetReplayMessageDelayTime(string msg)
+    {
+        return JsonMapper.ToObject<MessageBaseBean>(msg).code == CODE_MAIPAI ? 2f : 1f;
+    }
+
     public override void RecvMessageInGame(string message, MessageBaseBean msg)
     {
         if (!bmessageIsExecutting)

@@ -85,6 +85,17 @@ namespace Stones
             // Cleared on every release so a stale press cannot later trigger a long tap.
             touched = false;
         }
+
+        /// <summary>
+        /// A tap made by code (the computer's move): reports the card as a tap would.
+        /// </summary>
+        public void cardClick()
+        {
+            if (clickCallBack != null)
+            {
+                clickCallBack(this);
+            }
+        }
         
     }
 }

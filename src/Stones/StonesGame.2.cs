@@ -251,9 +251,9 @@ namespace Stones
                                         // card here; each fortress on the card adds one to the
                                         // picker's count.
                                         if (GameRuleSetting.instance().stoneVersion == StoneGameVersion.HonourExPand &&
-                                            showCards[chooseResult.cardid].GetComponent<Card>().bean.fortresses.Count > 0)
+                                            (showCards[chooseResult.cardid] ?? actionBean.card_click).GetComponent<Card>().bean.fortresses.Count > 0)
                                         {
-                                            thePlayer.GetComponent<Player>().bean.fortressNum += showCards[chooseResult.cardid]
+                                            thePlayer.GetComponent<Player>().bean.fortressNum += (showCards[chooseResult.cardid] ?? actionBean.card_click)
                                                 .GetComponent<Card>()
                                                 .bean.fortresses.Count;
                                             ShowPlayerFortressNum(thePlayer);
@@ -343,9 +343,9 @@ namespace Stones
                                         // Unlike the pick branch this check is not limited to the
                                         // honour expansion, and the reserved card's fortress limit
                                         // is lifted for this player.
-                                        if (showCards[chooseResult.cardid].GetComponent<Card>().bean.fortresses.Count > 0)
+                                        if ((showCards[chooseResult.cardid] ?? actionBean.card_click).GetComponent<Card>().bean.fortresses.Count > 0)
                                         {
-                                            thePlayer.GetComponent<Player>().bean.fortressNum += showCards[chooseResult.cardid]
+                                            thePlayer.GetComponent<Player>().bean.fortressNum += (showCards[chooseResult.cardid] ?? actionBean.card_click)
                                                 .GetComponent<Card>()
                                                 .bean.fortresses.Count;
                                             PlayerRemoveFortress(thePlayer, chooseResult.cardid); //解除可能得要塞限制
@@ -608,9 +608,9 @@ namespace Stones
                                                     InvokeCompleteMessage(2f);
                                                 };
                                             }
-                                            if (showCards[chooseResult.cardid].GetComponent<Card>().bean.fortresses.Count > 0)
+                                            if ((showCards[chooseResult.cardid] ?? actionBean.card_click).GetComponent<Card>().bean.fortresses.Count > 0)
                                             {
-                                                thePlayer.GetComponent<Player>().bean.fortressNum += showCards[chooseResult.cardid]
+                                                thePlayer.GetComponent<Player>().bean.fortressNum += (showCards[chooseResult.cardid] ?? actionBean.card_click)
                                                     .GetComponent<Card>()
                                                     .bean.fortresses.Count;
                                                 ShowPlayerFortressNum(thePlayer);

@@ -84,9 +84,10 @@ public class EnhanceScrollView : MonoBehaviour
         laidOut = false;
     }
 
+    /// <summary>Lays out a list given before the first frame, unless ShowAds already did.</summary>
     protected virtual void Start()
     {
-        if (m_list != null && m_list.Count > 0) ShowAds();
+        if (!laidOut && m_list != null && m_list.Count > 0) ShowAds();
     }
 
     void Update()

@@ -56,6 +56,8 @@ namespace UnityEngine
         /// <summary>Runs one frame of the player loop.</summary>
         public static void RunFrame()
         {
+            if (!(System.Threading.SynchronizationContext.Current is FrameContext))
+                System.Threading.SynchronizationContext.SetSynchronizationContext(new FrameContext());
             Time.Advance(FrameStep);
             SceneManagement.SceneManager.LoadPending();
             Action[] queued;
@@ -119,6 +121,14 @@ namespace UnityEngine
         }
 
         internal static void Log(Exception e) { Errors.Add(e); }
+    }
+
+    /// <summary>The main thread's context, as the engine's: work posted from other threads runs at the next frame.</summary>
+    sealed class FrameContext : System.Threading.SynchronizationContext
+    {
+        public override void Post(System.Threading.SendOrPostCallback d, object state) { EngineLoop.NextFrame(() => d(state)); }
+        public override void Send(System.Threading.SendOrPostCallback d, object state) { d(state); }
+        public override System.Threading.SynchronizationContext CreateCopy() { return this; }
     }
 
     public sealed class Coroutine : YieldInstruction

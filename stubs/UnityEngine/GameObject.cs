@@ -12,6 +12,8 @@ namespace UnityEngine
     {
         internal readonly List<Component> components = new List<Component>();
         internal bool dontDestroy;
+        /// <summary>A prefab: an object outside every scene whose scripts do not run until it is copied.</summary>
+        internal bool isAsset;
         bool active = true;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -32,7 +34,13 @@ namespace UnityEngine
         }
 
         public bool activeSelf { get { return active; } }
-        public bool activeInHierarchy { get { return active && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        public bool activeInHierarchy { get { return active && !destroyed && !isAsset && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
+        internal static GameObject Asset(string name)
+        {
+            var go = new GameObject(name) { isAsset = true };
+            SceneManager.RemoveRoot(go);
+            return go;
+        }
         public bool isStatic { get; set; }
         public void SetActive(bool value)
         {

@@ -33,9 +33,7 @@ namespace UnityEngine
             string name = path.Substring(path.LastIndexOf('/') + 1);
             if (type == typeof(GameObject))
             {
-                var go = new GameObject(name);
-                SceneManagement.SceneManager.RemoveRoot(go);
-                return go;
+                return GameObject.Asset(name);
             }
             if (typeof(Component).IsAssignableFrom(type)) return null;
             if (type.IsAbstract || type.GetConstructor(Type.EmptyTypes) == null) return null;

@@ -1,7 +1,8 @@
 // Part of the engine stand-in: what an unwritten scene or prefab would have set in a component's
 // serialized fields. A serialized field (public or [SerializeField]) of an engine object type that
 // is null when the component is added gets a blank one named after the field; arrays, lists and
-// strings are empty rather than null, as the engine's serializer leaves them.
+// strings are empty rather than null, as the engine's serializer leaves them. A GameObject field
+// named as a prefab gets a blank prefab (an object outside the scene) rather than a child.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -49,7 +50,7 @@ namespace UnityEngine
         static Object Blank(Component owner, Type type, string name)
         {
             if (type.IsAbstract || type.IsInterface) return null;
-            if (type == typeof(GameObject)) return Child(owner, name);
+            if (type == typeof(GameObject)) return name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? GameObject.Asset(name) : Child(owner, name);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 if (type.Assembly != engine && !type.Assembly.GetName().Name.StartsWith("Stubs"))
