@@ -2,6 +2,7 @@
 using System.IO;
 using System.Linq;
 using Host;
+using XMPP;
 using UnityEngine;
 using UnityEngine.UI;
 using WebServerStandIn;
@@ -31,6 +32,35 @@ namespace Tests
         public static string[] Messages()
         {
             return Object.FindObjectsOfType<MessageBoxDlg>().Select(m => m.GetComponentInChildren<Text>().text).ToArray();
+        }
+
+        public const string LoginDlg = "Canvas/UIRoot/ReUseUI/Login";
+
+        /// <summary>Starts and logs in as user 7, "Ann", with 1200 gold: the main panel shows.</summary>
+        public static Session LoggedIn(int userid = 7)
+        {
+            Session s = Start();
+            WebServer.SetResponse("LoginService", Ok("{\"userid\":" + userid + ",\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true}"));
+            s.Do("type " + LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + LoginDlg + "/LoginPanel/PasswordLine/Password pw",
+                "tap " + LoginDlg + " LoginDlg.OnClick_Login", "wait 1");
+            return s;
+        }
+
+        /// <summary>Logged in, then into room 11 of the game (as a room item does): the Hall scene,
+        /// the join request answered, the game server connected and the room joined.</summary>
+        public static Session InRoom(GameType game, int userid = 7)
+        {
+            Session s = LoggedIn(userid);
+            WebServer.SetResponse("JoinRoomService", Ok("{\"roomid\":11,\"gameid\":" + (int)game + ",\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"r\",\"maxnum\":4,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":30,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
+            NetManager.Instance().JumpIntoRoomForNormalMode((int)game, 11, "");
+            s.Do("wait 2");
+            return s;
+        }
+
+        /// <summary>The game server's message: code and body (JSON text), as the server sends it.</summary>
+        public static string Msg(int code, string body)
+        {
+            return LitJson.JsonMapper.ToJson(new System.Collections.Generic.Dictionary<string, object> { { "code", code }, { "body", body }, { "fromserver", true } });
         }
 
         public static string Text(string path) { return Session.Find(path).GetComponent<Text>().text; }
