@@ -17,6 +17,25 @@ namespace Host
                 Global();
                 Transform root = UIRoot();
                 Make(root, "ReUseUI/Login", typeof(LoginDlg));
+                // The main panel's pages, named by MainPage; MainPanelDlg shows the start page.
+                foreach (var page in new[] { ("PK", typeof(PKGameDlg)), ("Encyclopedia", typeof(EncyclopediaDlg)), ("Info", typeof(InfoDlg)), ("Personal", typeof(MainUI_PersonalDlg)) })
+                {
+                    Transform t = root.Find("MainPanel/UpPanel/" + page.Item1);
+                    t.gameObject.SetActive(false);
+                    t.gameObject.AddComponent(page.Item2);
+                }
+                root.Find("MainPanel").gameObject.AddComponent<MainPanelDlg>();
+                // Dialog prefabs whose script the code does not ask for before the player uses it.
+                var manager = root.GetComponent<UIRootManager>();
+                manager.prefabFindPwd.GetComponent<FindPwdDlg>();
+                manager.prefabBindPhoneSetPwd.GetComponent<BindPhoneSetPwdDlg>();
+                // The settings dialog's phone-binding prefab: WebManager finds its copy by the prefab's name.
+                GameObject bind = Resources.Load<GameObject>("BindMobileDlg");
+                bind.GetComponent<BindMobileDlg>();
+                var setup = Resources.Load<GameObject>("SetupDlg").GetComponent<SetupDlg>();
+                Set(setup, "prefabBindMoblie", bind);
+                Set(manager, "prefabSetup", setup.gameObject);
+                Make(Canvas(), "FPS", typeof(FPSShower));
             });
             SceneManager.Register("Hall", () =>
             {
@@ -24,11 +43,24 @@ namespace Host
                 UIRoot();
                 Make(Canvas(), "Hall", typeof(HallDlg));
                 Make(Canvas(), "HallBottom", typeof(HallBottomDlg));
+                // The room panel, hidden until HallDlg.EnterRoom: a seat per player (up to 10), and
+                // four under the team-mode root.
+                Transform room = Canvas().Find("Room");
+                room.gameObject.SetActive(false);
+                room.gameObject.AddComponent<RoomDlg>();
+                for (int i = 0; i < 10; i++) Set(Make(room, "PlayerInfoRoot/Seat" + i, typeof(RoomMemberItem)), "seatID", i);
+                for (int i = 0; i < 4; i++) Set(Make(room, "Player2VS2Root/PlayerInfoRoot/Seat" + i, typeof(RoomMemberItem)), "seatID", i);
             });
             SceneManager.Register("Switch", () =>
             {
                 Global();
-                Make(Canvas(), "Switch", typeof(SwitchCanvasController));
+                var switcher = Make(Canvas(), "Switch", typeof(SwitchCanvasController));
+                // Each orientation's loading image, its progress bar starting empty.
+                foreach (string side in new[] { "Vertical", "Horizontal" })
+                {
+                    Transform canvas = (Transform)typeof(SwitchCanvasController).GetField("canvas" + side, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(switcher);
+                    Make(canvas, "Image" + side, typeof(SwitchDlg)).transform.Find("progressbar").GetComponent<UnityEngine.UI.Image>().fillAmount = 0;
+                }
             });
             SceneManager.Register("Shop", () =>
             {
@@ -38,7 +70,7 @@ namespace Host
             SceneManager.Register("WebGame", () =>
             {
                 Global();
-                Make(Canvas(), "WebGame", typeof(Games.WebGame.WebGame));
+                BuildWebGame();
             });
             // Each game's scene: what its part's file (Scenes.<Part>.cs) builds in a method Build<GameType name>.
             foreach (string game in Enum.GetNames(typeof(GameType)))
@@ -55,6 +87,7 @@ namespace Host
             new GameObject("WebSendMessage", typeof(WebSendMessage));
             new GameObject("MOBMessageReceiver", typeof(MobMessageReceive), typeof(cn.sharesdk.unity3d.ShareSDK), typeof(cn.sharesdk.unity3d.MobSDK));
             new GameObject("GlobalListener", typeof(GlobalListener));
+            new GameObject("Receiver", typeof(Receiver));
             new GameObject("GVoiceController", typeof(GVoiceController));
             new GameObject("AudioManager", typeof(AudioManager));
             new GameObject("AssetBundleLoader", typeof(AssetBundleLoader));

@@ -12,9 +12,9 @@ public enum RunMode
     Replay,
     Single,
     AI,
-    Human2machine,
     Good,
-    Test
+    Test,
+    Human2machine = Single,   // Uno's cards and colour dialog name the game against the computer so; the controller and the hall call it Single
 }
 
 public class CCS_TileFlagData

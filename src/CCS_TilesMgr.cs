@@ -111,6 +111,21 @@ public class CCS_TilesMgr : MonoBehaviour
         curTileIndex = 0;
         turnIndex = -1;
 
+        // The players: alone, the player against the computer; otherwise the room's members.
+        if (CCS_Data.runMode == RunMode.Single || CCS_Data.runMode == RunMode.Tutorial || CCS_Data.runMode == RunMode.Test)
+        {
+            data.InitPlayersFromAI();
+        }
+        else
+        {
+            data.InitPlayersFromNet();
+        }
+        GameObject top = GameObject.Find("/Canvas/GameTop");
+        if (top != null)
+        {
+            top.GetComponent<CCS_GameTopDlg>().Refresh();
+        }
+
         for (int i = 0; i < data.playerList.Count; i++)
         {
             data.playerList[i].score = 0;
@@ -216,22 +231,22 @@ public class CCS_TilesMgr : MonoBehaviour
         List<string> names = new List<string>();
         List<string> urls = new List<string>();
         List<int> scores = new List<int>();
-        List<int> awards = new List<int>();
         foreach (CCS_Player p in players)
         {
             string name = p.userid == CCS_Data.AIUserID ? CCS_Data.AIUserNickName : NetManager.Instance().userData.nickname;
             names.Add(name);
             urls.Add("");
             scores.Add(p.score);
-            awards.Add(0);
             if (p.score == players[0].score) winners.Add(name);
         }
         GameObject canvas = GameObject.Find("Canvas");
         if (canvas != null)
         {
-            Transform end = canvas.transform.Find("GameEndDlg");
+            // The same end dialog the online game shows (NetRecvMsgCarcassonne); a game on the
+            // device has no gold, experience or standing awards.
+            Transform end = canvas.transform.Find("GameEnd");
             end.gameObject.SetActive(true);
-            end.GetComponent<CCS_GameEndDlg>().RefreshScoreNormal(winners, names, urls, scores, awards);
+            end.GetComponent<CCS_GameEndDlg>().RefreshScoreNormal(winners, names, urls, scores, null);
         }
     }
 

@@ -3,7 +3,9 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 序列帧动画: shows the sprites one after another on this object's Image.
+/// 序列帧动画: shows the sprites one after another on this object's Image, once or looping until
+/// stopped. The other games' frame animations (Spice_Anim_Frame, Duel_Frame_Anim, Wonder_Anim_Frame)
+/// are this one under their names.
 /// </summary>
 public class Ciat_Anim_Frame : MonoBehaviour
 {
@@ -27,6 +29,18 @@ public class Ciat_Anim_Frame : MonoBehaviour
 	{
 		this.onFinish = onFinish;
 		Play(false);
+	}
+
+	// 循环播放
+	public void play_loop()
+	{
+		Play(true);
+	}
+
+	// 停止播放
+	public void stop_anim()
+	{
+		isPlaying = false;
 	}
 
 	private void Play(bool loop)

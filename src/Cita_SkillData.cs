@@ -7,8 +7,8 @@ using System.Collections.Generic;
 [System.Serializable]
 public class Cita_SkillData
 {
-    public int skillid;
-    public int targetHeroid;                      // 刺杀、偷窃的角色
+    public int skillid = -1;                      // -1: none (a robot skill that found no target)
+    public int targetHeroid = -1;                 // 刺杀、偷窃的角色
     public int targetUserid;                      // 交换手牌、破坏建筑的玩家
     public int destroyCardid;                     // 被破坏的建筑
     public List<int> cards = new List<int>();     // 重置的手牌

@@ -6,7 +6,8 @@ public enum GameMode
 {
     Online,
     Single,
-    SingleGame,
+    // Bricks reads the mode the hall's AI button sets (Single) under this name: one value.
+    SingleGame = Single,
     AI,
     Guide,
     History,

@@ -80,6 +80,7 @@ public class NetRecvMsgDominion : NetRecvMsgBase
                 }
                 break;
             case CODE_RECOVER:
+            case (int)MessageBaseBean.MSG_CODE.MSG_MOBILE_DATA_SYNC:   // DataSync hands the sync on with its own code
                 RecoverData(msg);
                 break;
             default:
@@ -104,6 +105,13 @@ public class NetRecvMsgDominion : NetRecvMsgBase
         if (data.Keys.Contains("pointcardsnum")) gameData.pointcardsnum = JsonMapper.ToObject<List<int>>(data["pointcardsnum"].ToJson());
         if (data.Keys.Contains("allPlayerData")) gameData.allPlayerData = JsonMapper.ToObject<List<PlayerData>>(data["allPlayerData"].ToJson());
         if (data.Keys.Contains("NowActionUserid")) gameData.NowActionUserid = (int)data["NowActionUserid"];
+        if (data.Keys.Contains("actionNum")) gameData.actionNum = (int)data["actionNum"];
+        if (data.Keys.Contains("buyNum")) gameData.buyNum = (int)data["buyNum"];
+        if (data.Keys.Contains("goldNum")) gameData.goldNum = (int)data["goldNum"];
+        // The turn is open to this client when the acting player is this user (StartTurn then
+        // offers the hand and the buttons); a watcher or a replay never acts.
+        gameData.isOpenInteraction = gameData.NowActionUserid == NetManager.Instance().userData.userid
+            && (Dominion_Data.runMode == Dominion_RunMode.Net || Dominion_Data.runMode == Dominion_RunMode.AI);
         gameData.isRecoverGame = true;
 
         GameObject canvas = GameObject.Find("Canvas");

@@ -36,11 +36,13 @@ namespace Tests
         }
 
         [Fact]
-        public void EmptyAccountShowsMessageAndSendsNothing()
+        public void EmptyAccountOrPasswordShowsMessageAndSendsNothing()
         {
             var s = Play.Start();
             s.Do("tap " + Login + " LoginDlg.OnClick_Login");
             Assert.Contains("用户名不可为空", Play.Messages());
+            s.Do("type " + Login + "/LoginPanel/AccountLine/Account ann", "tap " + Login + " LoginDlg.OnClick_Login");
+            Assert.Contains("密码不可为空", Play.Messages());
             Assert.Empty(WebServer.RequestsTo("LoginService"));
         }
     }

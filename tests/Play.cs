@@ -14,9 +14,12 @@ namespace Tests
 {
     public static class Play
     {
-        /// <summary>A fresh start: empty saved settings, the Login scene loaded.</summary>
+        /// <summary>A fresh start, as a new run of the program: the managers made anew, empty saved
+        /// settings (unless kept), the Login scene loaded.</summary>
         public static Session Start(bool keepPrefs = false)
         {
+            foreach (System.Type manager in new[] { typeof(NetManager), typeof(WebManager) })
+                manager.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             if (!keepPrefs) PlayerPrefs.DeleteAll();
             var session = new Session(System.Console.Error);
             session.Start();

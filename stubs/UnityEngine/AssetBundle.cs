@@ -1,6 +1,8 @@
 // Stand-in for the engine's AssetBundle, AssetBundleManifest, Hash128 and Caching: a bundle read
-// from a file that exists holds no scenes or assets (nothing is unpacked here); a missing file gives null.
+// from a file that exists, or downloaded, holds the scene of the host's scene list named as the
+// bundle (a game's bundle is its scene), and no assets (nothing is unpacked here); a missing file gives null.
 using System.IO;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -11,7 +13,11 @@ namespace UnityEngine
             if (string.IsNullOrEmpty(path) || !File.Exists(path)) return null;
             return new AssetBundle { name = Path.GetFileName(path) };
         }
-        public string[] GetAllScenePaths() { return new string[0]; }
+        public string[] GetAllScenePaths()
+        {
+            return SceneManagement.SceneManager.Names().Where(n => n.ToLowerInvariant() == name)
+                .Select(n => "Assets/Scenes/" + n + ".unity").Take(1).ToArray();
+        }
         public T LoadAsset<T>(string name) where T : Object { return null; }
         public void Unload(bool unloadAllLoadedObjects) { Destroy(this); }
     }

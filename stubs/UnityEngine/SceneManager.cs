@@ -42,6 +42,7 @@ namespace UnityEngine.SceneManagement
 
         /// <summary>The host's scene list: what each scene holds that the code does not create.</summary>
         public static void Register(string name, Action build) { builders.Add(new KeyValuePair<string, Action>(name, build)); }
+        internal static IEnumerable<string> Names() { return builders.Select(b => b.Key); }
         internal static int BuildIndex(string name) { return builders.FindIndex(b => b.Key == name); }
 
         internal static void AddRoot(GameObject go) { if (!roots.Contains(go)) roots.Add(go); }

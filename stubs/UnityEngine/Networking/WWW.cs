@@ -29,7 +29,7 @@ namespace UnityEngine
                 return image ?? (image = BlankTexture());
             }
         }
-        /// <summary>A downloaded bundle, like one read from a file, holds no scenes or assets here.</summary>
+        /// <summary>A downloaded bundle, like one read from a file, holds the scene named as it (see AssetBundle).</summary>
         public AssetBundle assetBundle
         {
             get

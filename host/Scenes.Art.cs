@@ -1,0 +1,86 @@
+// The Art scene: what it holds that nothing in the code creates (the controller on "Game", the
+// panels the code finds under Canvas by name, the five player panels, the sprite tables), and the
+// array fields the scene fills. Also the array helper the other board-game builders here use.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildArt()
+        {
+            Transform canvas = Canvas();
+            canvas.gameObject.SetActive(false);
+            var sprites = new GameObject("SpriteManager").AddComponent<Art_SpriteManager>();
+            foreach (string f in new[] { "card_0", "card_1", "card_2", "card_3", "card_4" }) Fill(sprites, f, 16);
+            foreach (string f in new[] { "bidTitle", "buyerFlag", "numIcon", "seasonIcon", "cardNumIcon", "bidPriceIcon" }) Fill(sprites, f, 10);
+            Fill(Make(canvas, "PanelEmoji", typeof(Art_PanelEmoji)), "spriteEmoji", 6);
+            Make(canvas, "GameAlphaBg", typeof(Art_GameAlphaBg));
+            Make(canvas, "GameGuide", typeof(Art_GameGuide)).gameObject.SetActive(false);
+            var table = (Art_PanelTable)Make(canvas, "PanelTable", typeof(Art_PanelTable));
+            Fill(table, "objectBidPos", 3);
+            Fill(table, "slideViewTableCards", 3);
+            var progress = Make(canvas, "PanelLandProgress", typeof(Art_PanelLandProgress));
+            Fill(progress, "proTransform", 5);
+            var gameOver = Make(canvas, "PanelGameOver", typeof(Art_PanelGameOver));
+            foreach (string f in new[] { "nickname", "flagme", "score", "skin" }) Fill(gameOver, f, 5);
+            gameOver.gameObject.SetActive(false);
+
+            var bid = Make(canvas, "PanelBidLandDialog", typeof(Art_PanelBidLandDialog));
+            Fill(Field<InfinityGridLayoutGroup>(bid, "scrollPrice"), "scrollPriceItems", 8);
+            canvas.Find("HandOutCard");
+            var hand = (Art_SlideView)Make(canvas, "PanelPlayerSelfInfo/HandCards", typeof(Art_SlideView));
+            hand.gameObject.AddComponent<HorizontalLayoutGroup>();
+            Set(hand, "panelTable", table);
+            canvas.gameObject.SetActive(true);
+            GameObject game = new GameObject("Game");
+            game.SetActive(false);
+            var art = game.AddComponent<Art_Game>();
+            Set(art, "panelTable", table);
+            Set(art, "panelLandProgress", progress);
+            Set(art, "slideView", hand);
+            Set(art, "panelBidLandDialog", bid);
+            for (int i = 0; i < 5; i++)
+            {
+                var panel = (Art_PanelPlayerInfo)Make(canvas, "PanelPlayers/Player" + i, typeof(Art_PanelPlayerInfo));
+                panel.gameObject.AddComponent<AsyncImageDownload>();
+                Fill(panel, "imageCardNum", 5);
+                Fill(panel, "rootCrardNum", 5);
+                art.panelPlayers.Add(panel);
+            }
+            Art_ResourceRoot res = art.resourceRoot;
+            res.prefab_AudioManager.AddComponent<Art_AudioManager>();
+            for (int i = 0; i < 4; i++) res.prefab_AudioManager.AddComponent<AudioSource>();
+            var moneyX = res.prefab_Anim_Money_X.AddComponent<Art_AnimMoneyX>();
+            Fill(moneyX, "objectMoney10s", 5);
+            Fill(moneyX, "objectMoneyXs", 5);
+            res.prefab_HandCard.AddComponent<Art_SlideViewItem>();
+            game.SetActive(true);
+        }
+
+        internal static T Field<T>(Component c, string field)
+        {
+            return (T)c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
+        }
+
+        /// <summary>Fills an array field with n elements named after the field: blank sprites, or
+        /// children of the component's object (with the element's component).</summary>
+        internal static void Fill(Component c, string field, int n)
+        {
+            FieldInfo f = c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            Type t = f.FieldType.GetElementType();
+            Array a = Array.CreateInstance(t, n);
+            for (int i = 0; i < n; i++)
+            {
+                string name = field + i;
+                if (t == typeof(Sprite)) { a.SetValue(new Sprite { name = name }, i); continue; }
+                Transform child = c.transform.Find(name);
+                a.SetValue(t == typeof(GameObject) ? child.gameObject : t == typeof(Transform) ? (object)child : child.gameObject.AddComponent(t), i);
+            }
+            f.SetValue(c, a);
+        }
+    }
+}

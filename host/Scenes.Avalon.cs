@@ -1,0 +1,41 @@
+// The Avalon scene: Canvas/GameRoot (found by path by the handler and Avalon_GameRootControl.Instance)
+// with the root and voice controls (two audio sources: cues, music), ten seats under playerRoot
+// (hidden until the room's players fill them), the mission grids and the sprite arrays the code indexes.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildAvalon()
+        {
+            GameObject go = Canvas().Find("GameRoot").gameObject;
+            go.AddComponent<AudioSource>();
+            go.AddComponent<AudioSource>();
+            var voice = go.AddComponent<Avalon.Avalon_GVoiceControl>();
+            voice.fayanAudio = ModClips(12); voice.playerAudio = ModClips(12); voice.audios = ModClips(20); voice.bgMusic = ModClips(2);
+            voice.micBtnBgs = ModSprites("mic", 2); voice.speakerBtnBgs = ModSprites("speaker", 2);
+            var g = go.AddComponent<Avalon.Avalon_GameRootControl>();
+            var seats = g.playerRoot.gameObject.AddComponent<Avalon.Avalon_PlayerRootControl>();
+            seats.RoleSprites = new System.Collections.Generic.List<Sprite>(ModSprites("role", 10));
+            for (int i = 0; i < 10; i++)
+            {
+                Transform seat = g.playerRoot.Find("Player" + i);
+                seat.Find("ImageChoose").gameObject.SetActive(false);
+                seat.gameObject.AddComponent<Avalon.Avalon_PlayerItemControl>();
+                seat.gameObject.SetActive(false);
+            }
+            for (int i = 0; i < 5; i++)
+            {
+                g.bottom.Find("MissionCountGrid/Count" + i).gameObject.AddComponent<Text>();
+                g.bottom.Find("MissionGrid/Mission" + i).gameObject.AddComponent<Image>();
+            }
+            g.bottom.Find("ButtonConfirm").gameObject.SetActive(false);
+            g.missionSprites = ModSprites("mission", 3);
+            g.endBgs = ModSprites("end", 2);
+            foreach (Transform hidden in new[] { g.gameEnd, g.explain })
+                hidden.gameObject.SetActive(false);
+        }
+    }
+}

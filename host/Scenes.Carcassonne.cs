@@ -1,0 +1,42 @@
+// The Carcassonne scene: the board (TileRoot with the tile, free-cell, marker-place and marker-border
+// prefabs), the camera, and the Canvas dialogs the code finds by name: GameTop, GameBottom,
+// Tutorial (with Hint and AskGuide), GameEnd, TileLibrary, HintBG.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildCarcassonne()
+        {
+            var root = new GameObject("TileRoot");
+            root.SetActive(false);
+            var tiles = root.AddComponent<CCS_TilesMgr>();
+            Prefab(tiles, "tile_Prefab").AddComponent<CCS_TileController>();
+            Prefab(tiles, "backTile_Prefab").AddComponent<CCS_BackTileController>();
+            Prefab(tiles, "flagBorder_Prefab").AddComponent<CCS_FlagBorderController>();
+            root.SetActive(true);
+
+            Transform canvas = Canvas();
+            canvas.gameObject.AddComponent<GraphicRaycaster>();
+            if (Object.FindObjectOfType<CCS_AudioManager>() == null) new GameObject("AudioManager_CCS", typeof(CCS_AudioManager));
+            foreach (var (name, type, open) in new (string, System.Type, bool)[] {
+                ("GameTop", typeof(CCS_GameTopDlg), true), ("GameBottom", typeof(CCS_GameBottomDlg), true),
+                ("Tutorial", typeof(CCS_Tutorial), false), ("GameEnd", typeof(CCS_GameEndDlg), false),
+                ("TileLibrary", typeof(CCS_GameTileLibraryDlg), false) })
+            {
+                GameObject dlg = canvas.Find(name).gameObject;
+                dlg.SetActive(open);
+                dlg.AddComponent(type);
+            }
+            canvas.Find("Tutorial/Hint/Text").gameObject.AddComponent<Text>();
+            canvas.Find("GameTop/ImageBg/Title").gameObject.AddComponent<Text>();
+            canvas.Find("Tutorial/AskGuide").gameObject.SetActive(false);
+            canvas.Find("HintBG").gameObject.SetActive(false);
+            var camera = new GameObject("Main Camera", typeof(Camera));
+            camera.tag = "MainCamera";
+            camera.AddComponent<CCS_CameraController>();
+        }
+    }
+}

@@ -1,0 +1,68 @@
+// The CatanIsland scene: Root (found by name by NetRecvMsgCatan) with its GameControl, and what the
+// editor would have set under it: four seats, the 19 tiles, 54 building spots and 72 road slots with
+// their highlight tags (hidden until lit) in the child order MapPropertys documents, the prefab and sprite tables, the stock counters' starting texts, the panels and turn buttons hidden until a turn shows them, and
+// the audio player's sounds. The stand-in runs Awake as the component is added (an inactive Root
+// would make the views' back-references to GameControl recurse), so InitGame, which Awake calls to
+// link the board, runs again once the board is there.
+using UnityEngine;
+using UnityEngine.UI;
+using CatanIsland;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildCatanIsland()
+        {
+            var root = new GameObject("Root");
+            var game = root.AddComponent<GameControl>();
+            for (int i = 0; i < 4; i++) Make(game.PlayersLayer, "Player" + i, typeof(CatanPlayerControl));
+            for (int i = 0; i < 19; i++)
+            {
+                Make(game.ResourcesLayer, "Pice" + i, typeof(PiceCoontrol));
+                Make(game.ResourcesTagLayer, "Tag" + i, typeof(ChooseTagControl)).gameObject.SetActive(false);
+                game.NumsLayer.Find("Num" + i);
+            }
+            for (int i = 0; i < 54; i++)
+            {
+                ((BuildControl)Make(game.BuildsLayer, "Build" + i, typeof(BuildControl))).index = i;
+                Make(game.BuildsTagLayer, "Tag" + i, typeof(ChooseTagControl)).gameObject.SetActive(false);
+            }
+            for (int i = 0; i < 72; i++)
+            {
+                Make(game.RoadsLayer, "Road" + i, typeof(RoadControl));
+                Make(game.RoadsTagLayer, "Tag" + i, typeof(ChooseTagControl)).gameObject.SetActive(false);
+            }
+            game.Prefabs_Resource = CatanPrefabs(6, "Resource");
+            game.Prefabs_Num = CatanPrefabs(10, "Num");
+            game.Prefabs_Road = CatanPrefabs(4, "Road");
+            game.Prefabs_Build1 = CatanPrefabs(4, "Village");
+            game.Prefabs_Build2 = CatanPrefabs(4, "City");
+            game.Prefabs_UIResource = CatanPrefabs(5, "UIResource");
+            game.countNums = CatanSprites(10, "count");
+            game.timeNums = CatanSprites(10, "time");
+            game.CardImgs = CatanSprites(5, "card");
+            foreach (GameObject view in new[] { game.chooseResourceControl.gameObject, game.useCardControl.gameObject, game.buyResourceControl.gameObject,
+                game.view_Sure, game.view_SureExit, game.view_SureSurrender, game.toastView, game.guideView, game.Btn_Dice.gameObject, game.Btn_FinishAction.gameObject })
+                view.SetActive(false);
+            game.text_roadNum.text = "15"; game.text_build1Num.text = "5"; game.text_build2Num.text = "4"; game.CardsNum.text = "25";
+            game.audioPlayer.sounds = new[] { new AudioClip() };
+            game.toast.transform.Find("Text").gameObject.AddComponent<Text>();
+            typeof(GameControl).GetMethod("InitGame", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(game, null);
+        }
+
+        static GameObject[] CatanPrefabs(int n, string name)
+        {
+            var a = new GameObject[n];
+            for (int i = 0; i < n; i++) a[i] = Resources.Load<GameObject>("Catan/" + name + i);
+            return a;
+        }
+
+        static Sprite[] CatanSprites(int n, string name)
+        {
+            var a = new Sprite[n];
+            for (int i = 0; i < n; i++) a[i] = new Sprite { name = name + i };
+            return a;
+        }
+    }
+}

@@ -1,0 +1,65 @@
+// The Dominion scene: the Canvas holds the game's audio, procedure and animation scripts and its
+// card areas (found by name and wired to the animation's area fields), UIRoot with its controller,
+// action buttons and four seats; one card prefab per CardKind name (back, and front with the card
+// script, image, count and highlight). The audio manager and procedure go first: the area
+// controllers look them up when they wake.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildDominion()
+        {
+            Transform canvas = Canvas();
+            var areas = new Dictionary<string, string>
+            {
+                { "transPlayerShowRoot", "PlayerShowRoot" }, { "transCashRoot", "CashCardRoot" }, { "transScoreRoot", "ScoreCardRoot" },
+                { "transPurchaseRoot", "PurchaseCardRoot" }, { "transAbandonRoot", "AbandonRoot" }, { "transReadyRoot", "ReadyRoot" },
+                { "transShownRoot", "ShownRoot" }, { "transHandRoot", "HandCardRoot" }, { "transUIRoot", "UIRoot" },
+                { "transHarbingerRoot", "HarbingerRoot" }, { "transTempRoot", "TempRoot" }, { "transDestroyRoot", "DestroyRoot" },
+                { "transTopAnimationRoot", "TopAnimationRoot" }, { "transBg", "Bg" },
+            };
+            Transform ui = canvas.Find("UIRoot");
+            foreach (string info in new[] { "actionnum", "buynum", "goldnum" }) ui.Find("Infos/" + info).gameObject.AddComponent<Text>();
+            foreach (string name in Enum.GetNames(typeof(Buttons)))
+                ui.Find("Actions/" + name).gameObject.AddComponent<Button>().gameObject.SetActive(false);
+            for (int i = 0; i < 4; i++)
+            {
+                foreach (string seat in new[] { "Players/ImagePlayer" + i, "Players/TextPlayer" + i, "Players/Avatar" + i })
+                    ui.Find(seat).gameObject.SetActive(false);
+                canvas.Find("PlayerShowRoot/ImagePlayer" + i).gameObject.SetActive(false);
+            }
+            var audio = canvas.gameObject.AddComponent<Dominion_AudioManager>();
+            audio.actionAudio = ModClips(12); audio.cardAudio = ModClips(40); audio.bgAudio = ModClips(6);
+            var procedure = canvas.gameObject.AddComponent<Dominion_GameProcedure>();
+            var cards = new List<GameObject>();
+            foreach (string name in Enum.GetNames(typeof(CardKind)))
+            {
+                var prefab = (GameObject)Resources.Load("Dominion/" + name);
+                prefab.name = name;
+                prefab.transform.Find("back");
+                Transform front = prefab.transform.Find("front");
+                front.Find("CardImage").gameObject.AddComponent<Image>();
+                front.Find("TextNum").gameObject.AddComponent<Text>();
+                front.Find("ImageHighLight").gameObject.SetActive(false);
+                if (front.GetComponents<Dominion_Card>().Length == 0) front.gameObject.AddComponent<Dominion_Card>();
+                cards.Add(prefab);
+            }
+            procedure.cardPrefabs = cards.ToArray();
+            procedure.NumberSprites = ModSprites("num", 10);
+            canvas.Find("HandCardRoot").gameObject.AddComponent<Dominion_HandCardController>();
+            canvas.Find("AbandonRoot").gameObject.AddComponent<Dominion_AbandonController>();
+            canvas.Find("ReadyRoot").gameObject.AddComponent<Dominion_ReadyController>();
+            canvas.Find("HarbingerRoot").gameObject.AddComponent<Dominion_HarbingerController>();
+            canvas.Find("TempRoot").gameObject.AddComponent<Dominion_TempController>();
+            var uiController = ui.gameObject.AddComponent<Dominion_UIRootController>();
+            Set(uiController, "childTransforms", new[] { ui.Find("Players"), ui.Find("Infos"), ui.Find("Actions") });
+            var anim = canvas.gameObject.AddComponent<Dominion_Animation>();
+            foreach (var area in areas) Set(anim, area.Key, canvas.Find(area.Value));
+        }
+    }
+}

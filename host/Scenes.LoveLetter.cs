@@ -1,0 +1,55 @@
+// The LoveLetter scene: Canvas/GameRoot with the table (LLGame), its four seats named 0 to 3, the
+// hand, pile, discard and guess panels, and the eight card prefabs (named by card code) it deals from.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static GameObject[] llCards;
+
+        static void BuildLoveLetter()
+        {
+            var go = new GameObject("GameRoot");
+            go.SetActive(false);
+            go.transform.SetParent(Canvas(), false);
+            var game = go.AddComponent<LLGame>();
+            Transform t = go.transform;
+            Set(game, "playerRoot", t.Find("PlayerRoot"));
+            Set(game, "removeCardRoot", t.Find("RemoveCardRoot"));
+            Set(game, "handCardRoot", t.Find("HandCardRoot"));
+            Set(game, "toPlayer", null);
+            Set(game.playerRoot.gameObject.AddComponent<LLPlayerRoot>(), "lightfire", Resources.Load<GameObject>("LoveLetter/lightfire"));
+            for (int i = 0; i < 4; i++) ArtLists(Make(game.playerRoot, i.ToString(), typeof(LLPlayer)), 4);
+            game.handCardRoot.gameObject.AddComponent<LLHandCardRoot>();
+            game.readyCardRoot.gameObject.AddComponent<LLReadyCardRootController>();
+            game.abandonCardRoot.gameObject.AddComponent<LLAbandonCardController>();
+            game.guardGuessRoot.gameObject.AddComponent<LLGuardGuessPanel>();
+            Prefab(game, "MessageBoxPrefab").AddComponent<LLMessageBox>();
+            Prefab(game, "panelConfirmPrefab").AddComponent<LLConfirmController>();
+            if (llCards == null)
+            {
+                llCards = new GameObject[8];
+                for (int code = 1; code <= 8; code++)
+                {
+                    GameObject card = Resources.Load<GameObject>("LoveLetter/Cards/" + code);
+                    card.name = code.ToString();
+                    card.AddComponent<Image>().sprite = new Sprite { name = "card" + code };
+                    card.AddComponent<LLCard>().cardCode = code;
+                    card.transform.Find("ImageBack");
+                    llCards[code - 1] = card;
+                }
+            }
+            game.cardsList = llCards;
+            ArtLists(new GameObject("LLAudioManager").AddComponent<LLAudioManager>(), 20);
+            go.SetActive(true);
+        }
+
+        /// <summary>The blank prefab the stand-in put in a component's field.</summary>
+        static GameObject Prefab(Component c, string field)
+        {
+            return (GameObject)c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(c);
+        }
+    }
+}

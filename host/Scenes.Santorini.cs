@@ -1,0 +1,44 @@
+// The Santorini scene: Root (found by name by NetRecvMsgSantorini) with its GameControl, and the
+// lists the scene fills in the editor: 25 board squares, 4 builders, 10 god cards, 2 player panels.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildSantorini()
+        {
+            var root = new GameObject("Root");
+            var game = root.AddComponent<Santorini.GameControl>();
+            for (int i = 0; i < 25; i++)
+            {
+                var d = Make(root.transform, "DeskLayer/Desk" + i, typeof(Santorini.DeskControl)) as Santorini.DeskControl;
+                d.deskIndex = i;
+                game.desk.Add(d.gameObject);
+            }
+            for (int i = 0; i < 5; i++)
+            {
+                var p = Make(root.transform, "PlayerLayer/Builder" + i, typeof(Santorini.PlayerControl)) as Santorini.PlayerControl;
+                p.playerIndex = i;
+                p.transform.Find("Model"); p.transform.Find("Mark");
+                game.players.Add(p.gameObject);
+            }
+            for (int i = 0; i < 10; i++)
+                game.godCards.Add(Make(root.transform, "UILayer/Canvas/CardGroup/Card" + i, typeof(Santorini.CardControl)).gameObject);
+            for (int i = 0; i < 2; i++)
+            {
+                Transform info = root.transform.Find("UILayer/Canvas/PlayersInfo/Player" + i);
+                for (int k = 0; k < 13; k++) { info.Find("Item" + k + "/A"); info.Find("Item" + k + "/B"); }
+                game.playerInfos.Add(info.gameObject);
+            }
+            game.gameHint.transform.Find("Text").gameObject.AddComponent<Text>();
+            game.arrCardSprite = new Sprite[10];
+            for (int i = 0; i < 10; i++) game.arrCardSprite[i] = new Sprite { name = "card" + (46 + i) };
+            game.audioPlayer.sounds = new AudioClip[20];
+            for (int i = 0; i < 20; i++) game.audioPlayer.sounds[i] = new AudioClip();
+            game.toast.transform.Find("Text").gameObject.AddComponent<Text>();
+        }
+    }
+}

@@ -1,0 +1,65 @@
+// The Stockpile scene: Canvas/Root (found by path by NetRecvMsgStockpile) with its StockpileGame;
+// the five seats and five bidding areas the game trims to the player count, each with the child
+// slots the code reaches by index, the card prefab's script, and the sprite lists it indexes.
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>Makes children "0".."n-1" below t (the slots the code reaches by GetChild).</summary>
+        static Transform StockpileKids(Transform t, int n)
+        {
+            for (int i = 0; i < n; i++) t.Find(i.ToString());
+            return t;
+        }
+
+        static void BuildStockpile()
+        {
+            var g = (Stockpile.StockpileGame)Make(Canvas(), "Root", typeof(Stockpile.StockpileGame));
+            Transform root = g.transform;
+            for (int i = 0; i < 5; i++)
+            {
+                Transform seat = StockpileKids(root.Find("Players/Player" + i), 8);
+                StockpileKids(seat.Find("5"), 5);
+                seat.Find("7").gameObject.AddComponent<Text>();
+                var p = seat.gameObject.AddComponent<StockpilePlayerManager>();
+                p.flag_turn.AddComponent<Image>();
+                g.playerControls.Add(p);
+                Transform area = StockpileKids(root.Find("BiddingLayer/Area" + i), 2);
+                StockpileKids(area.Find("1"), 8);
+                foreach (Transform price in area.Find("1")) price.gameObject.AddComponent<Image>();
+                var b = area.gameObject.AddComponent<StockpileBiddingManager>();
+                b.biddingIndex = i;
+                for (int k = 0; k < 8; k++) b.priceButton.Add(area.Find("1/" + k).gameObject);
+                g.biddingArea.Add(area.gameObject);
+            }
+            StockpileKids(g.prefab_card.transform, 3);
+            var card = g.prefab_card.AddComponent<StockpileCardManager>();
+            Set(card, "mFront", g.prefab_card.transform.Find("0").gameObject);
+            Set(card, "mBack", g.prefab_card.transform.Find("1").gameObject);
+            foreach (List<Sprite> list in new[] { g.playerSeatSprites, g.companyCardsSprites, g.forecastCardsSprite, g.actionCardsUpOrDown,
+                g.actionCardsPay, g.stockpileCardsSprite, g.roundNumSprite, g.companyValueSprite, g.playerBtnBgSprite, g.doubleCompanySprite })
+                for (int i = 0; i < 40; i++) list.Add(new Sprite { name = "s" + i });
+            StockpileKids(g.view_nowRound.transform, 2).Find("1").gameObject.AddComponent<Image>();
+            for (int i = 0; i < 6; i++)
+            {
+                Transform company = StockpileKids(g.comPanyValueLayer.transform.Find("Company" + i), 4);
+                StockpileKids(company.Find("0"), 1).Find("0").gameObject.AddComponent<Text>();
+                Transform button = StockpileKids(g.view_chooseCompany.transform.Find("0").parent, 3).Find("2/Company" + i);
+                StockpileKids(StockpileKids(button, 3).Find("2"), 1);
+                button.gameObject.AddComponent<StockpileCompanyButtonManager>().index = i;
+            }
+            StockpileKids(g.view_sendMoney.transform, 3);
+            StockpileKids(g.view_showMyCardsLayer.transform, 3);
+            StockpileKids(StockpileKids(g.view_playCards.transform, 2).Find("1"), 1);
+            StockpileKids(g.cardsLayer.transform, 3);
+            g.toast.transform.Find("Text").gameObject.AddComponent<Text>();
+            foreach (GameObject hidden in new[] { g.view_SureExit, g.alertView_exit, g.alertView_surrender, g.view_playCards, g.view_chooseCompany,
+                g.checkCardView, g.view_showMyCardsLayer, g.guideView, g.otherViews, g.Btn_FinishAction })
+                hidden.SetActive(false);
+        }
+    }
+}

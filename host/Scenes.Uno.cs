@@ -1,0 +1,51 @@
+// The Uno scene: the game controller with the seats, the table's card stack, the dialogs and the
+// card prefabs its fields point at. Sprite and sound lists get blank entries, as the scene's art would.
+using System;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildUno()
+        {
+            var go = new GameObject("Uno");
+            go.SetActive(false);
+            go.transform.SetParent(Canvas(), false);
+            var game = go.AddComponent<Uno_GameController>();
+            Transform t = go.transform;
+            for (int i = 0; i < 6; i++) { ArtLists(Make(t, "playerRoot/Player" + i, typeof(Uno_Player)), 10); t.Find("playerRoot/Player" + i + "/cardsRoot/Back"); }
+            for (int i = 0; i < 10; i++) t.Find("available/Card" + i);
+            for (int i = 0; i < 4; i++) t.Find("colorTip/Tip" + i);
+            for (int i = 0; i < 6; i++) t.Find("chooseColor/Color" + i);
+            t.Find("chooseColor").gameObject.AddComponent<Uno_ChooseColorDlg>();
+            Set(game, "choosePlayerNum", Make(t, "ChoosePlayerNum", typeof(Uno_ChoosePlayerNumDlg)).transform);
+            ((RectTransform)t.Find("cardsBtmRoot")).sizeDelta = new Vector2(560, 150);
+            t.Find("cardsBtmRoot").gameObject.AddComponent<Uno_CardsBtmController>();
+            t.Find("gameEnd").gameObject.AddComponent<Uno_GameEndDlg>();
+            GameObject card = Prefab(game, "prefab_cardBtm");
+            card.AddComponent<Image>();
+            card.AddComponent<Uno_CardInHand>();
+            ArtLists(game, 13);
+            ArtLists(t.GetComponentInChildren<Uno_AudioManager>(true), 20);
+            foreach (string closed in new[] { "gameEnd", "chooseColor", "tutorial", "imgColorFly", "imgCastCard", "otherTipRoot" }) t.Find(closed).gameObject.SetActive(false);
+            go.SetActive(true);
+        }
+
+        /// <summary>Fills a component's empty art lists (sprites, sounds) with n blank entries.</summary>
+        static void ArtLists(Component c, int n)
+        {
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+            {
+                Type e = f.FieldType.GetElementType();
+                if (!f.FieldType.IsArray || !(typeof(Sprite).IsAssignableFrom(e) || typeof(AudioClip).IsAssignableFrom(e))) continue;
+                if (((Array)f.GetValue(c)).Length > 0) continue;
+                Array a = Array.CreateInstance(e, n);
+                for (int i = 0; i < n; i++) { var o = (UnityEngine.Object)Activator.CreateInstance(e); o.name = f.Name + i; a.SetValue(o, i); }
+                f.SetValue(c, a);
+            }
+        }
+    }
+}

@@ -1,0 +1,50 @@
+// The Wonder scene: "Game" with its panels on the Canvas, the three seat panels, "SpriteManager" with
+// its sprite sheets, "PrefabsManager" with its prefabs (the audio prefab with its five sources) and
+// the tutorial's step prompts.
+using System;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static Transform[] Transforms(GameObject[] slots) { return Array.ConvertAll(slots, g => g.transform); }
+
+        static void BuildWonder()
+        {
+            Transform canvas = Canvas();
+            foreach (FieldInfo f in typeof(Wonder_Game).GetFields())
+                if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Name.StartsWith("Wonder_Panel"))
+                    Make(canvas, f.FieldType.Name.Replace("Wonder_", ""), f.FieldType);
+            Transform Panel(string name) { return canvas.Find(name); }
+            Panel("PanelRandomTribe").GetComponent<Wonder_PanelRandomTribe>().transPlayer = Transforms(BoardSlots(Panel("PanelRandomTribe"), "Players/Player", 7));
+            Panel("PanelRank").GetComponent<Wonder_PanelRank>().transGameSeatNums = Transforms(BoardSlots(Panel("PanelRank"), "Seats/Seat", 7));
+            Panel("PanelSelectEraCard").GetComponent<Wonder_PanelSelectEraCard>().transEraCards = Transforms(BoardSlots(Panel("PanelSelectEraCard"), "Cards/Card", 7));
+            Panel("PanelSelectTribeCard").GetComponent<Wonder_PanelSelectTribeCard>().transTribeCards = Transforms(BoardSlots(Panel("PanelSelectTribeCard"), "Cards/Card", 2));
+            Panel("PanelBuildNotice").GetComponent<Wonder_PanelBuildNotice>().transRows = Transforms(BoardSlots(Panel("PanelBuildNotice"), "Rows/Row", 4));
+            var players = new System.Collections.Generic.List<Wonder_PanelPlayer>();
+            for (int i = 0; i < 3; i++)
+            {
+                var p = (Wonder_PanelPlayer)Make(canvas, "PanelPlayers/PanelPlayer" + i, typeof(Wonder_PanelPlayer));
+                players.Add(p);
+                for (int c = 0; c < 8; c++) BoardSlots(p.transTopEraCards, "Column" + c + "/Card", 4);
+                BoardSlots(p.transLeftWarScore, "War", 3);
+                BoardSlots(p.transRightWarScore, "War", 3);
+                BoardSlots(p.transTribe, "Function/Function", 4);
+            }
+
+            var sprites = new GameObject("SpriteManager").AddComponent<Wonder_SpriteManager>();
+            BoardSprites(sprites, 100);
+            var prefabs = new GameObject("PrefabsManager").AddComponent<Wonder_PrefabsManager>();
+            BoardPrefabs(prefabs, "Wonder");
+            for (int i = 0; i < 5; i++) prefabs.audioManager.AddComponent<AudioSource>();
+            prefabs.audioManager.AddComponent<Wonder_AudioManager>();
+            BoardSlots(prefabs.cardStackBig.transform, "Card", 7);
+            BoardSlots(prefabs.cardStackSmall.transform, "Card", 7);
+
+            var game = new GameObject("Game").AddComponent<Wonder_Game>();
+            game.panelPlayerList = players;
+        }
+    }
+}

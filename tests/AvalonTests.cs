@@ -1,0 +1,59 @@
+// Issue 8: Avalon online (room from the hall, the game server's messages, the leader's team choice).
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using WebServerStandIn;
+using XMPP;
+using Xunit;
+
+namespace Tests
+{
+    public class AvalonTests
+    {
+        static string P(int id, string name, int seat) { return "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]}"; }
+        static readonly string Five = "{\"playerlist\":[" + P(7, "Ann", 0) + "," + P(8, "Bob", 1) + "," + P(9, "Cid", 2) + "," + P(10, "Dee", 3) + "," + P(11, "Eve", 4) + "]}";
+        const string Unplayed = "[{\"issucess\":0},{\"issucess\":0},{\"issucess\":0},{\"issucess\":0},{\"issucess\":0}]";
+
+        static Transform Root() { return GameObject.Find("Canvas/GameRoot").transform; }
+        static string Title() { return Root().Find("bottom/TextProcessTip").GetComponent<Text>().text; }
+        static void Pick(int seat) { Root().Find("playerRoot").GetChild(seat).Find("ButtonSkin").GetComponent<Button>().onClick.Invoke(); }
+
+        [Fact]
+        public void OnlineLeaderPicksTeamWithinLimitSendsItShowsResultAndLeaves()
+        {
+            var s = Seated.Start(GameType.Avalon, Five);
+            Assert.Equal("Avalon", SceneManager.GetActiveScene().name);
+            GameServer.Deliver(Play.Msg(1300, "{\"playerroles\":[1,2,3,4,6],\"teammaker\":7,\"state\":2,\"actionresult\":" + Unplayed + "}"));
+            s.Do("wait 5");
+            Assert.Equal("Eve", Root().Find("playerRoot/Player4/TextName").GetComponent<Text>().text);
+            Assert.Equal("正在选择执行队伍的队员", Title());
+
+            // Five players, first mission: two members. A third pick is refused.
+            Pick(0);
+            Pick(2);
+            Pick(3);
+            Assert.False(Root().Find("playerRoot/Player3/ImageChoose").gameObject.activeSelf);
+            Transform confirm = Root().Find("bottom/ButtonConfirm");
+            Assert.True(confirm.gameObject.activeSelf);
+            confirm.GetComponent<Button>().onClick.Invoke();
+            s.Do("wait 0.5");
+            Assert.Equal("{\"code\":1304,\"fromserver\":false,\"body\":\"{\\\"teammembers\\\":[0,2],\\\"userid\\\":\\\"7\\\"}\"}", GameServer.TakeSent()[0]);
+
+            GameServer.Deliver(Play.Msg(1399, "{\"wintype\":2,\"playerroles\":[1,2,3,4,6],\"stand_7\":-6,\"exp_7\":3,\"gold_7\":0,"
+                + "\"players\":[{\"seatnum\":0,\"nickname\":\"Ann\"},{\"seatnum\":1,\"nickname\":\"Bob\"},{\"seatnum\":2,\"nickname\":\"Cid\"},{\"seatnum\":3,\"nickname\":\"Dee\"},{\"seatnum\":4,\"nickname\":\"Eve\"}]}"));
+            s.Do("wait 3");
+            Assert.Equal("游戏结束", Title());
+            Transform end = Root().Find("gameEnd/ImageBg");
+            Assert.True(end.Find("TiTle/ImageLoyalLose").gameObject.activeSelf);
+            Assert.Equal("-6", end.Find("Goods/TextStand").GetComponent<Text>().text);
+            Assert.Equal("Cid", end.Find("LoyalItem0/TextNickName").GetComponent<Text>().text);
+            Assert.Equal("Eve", end.Find("LackeyItem2/TextNickName").GetComponent<Text>().text);
+
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
+            end.Find("Buttons/ButtonReturn").GetComponent<Button>().onClick.Invoke();
+            s.Do("wait 3");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Seated.NoErrorsIn("Avalon");
+        }
+    }
+}

@@ -1,0 +1,103 @@
+// Issue 11: Carcassonne — the online game and the game against the computer.
+using System.Collections.Generic;
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using XMPP;
+using Xunit;
+
+namespace Tests
+{
+    public class CarcassonneTests : System.IDisposable
+    {
+        public void Dispose() { NetManager.Instance().RequestLeaveRoom(); }
+
+        static string Member(int id, string name, int seat) =>
+            "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true}";
+        static bool Shown(string path) { try { return Session.Find(path) != null; } catch (System.ArgumentException) { return false; } }
+        static CCS_TilesMgr Tiles() => GameObject.Find("TileRoot").GetComponent<CCS_TilesMgr>();
+
+        /// <summary>The player taps a free cell beside the board (away from the buttons), as a touch on the board does.</summary>
+        static void TapCell(Session s, GameObject cell)
+        {
+            Input.mousePosition = new Vector3(500, 500, 0);
+            s.Do("tap TileRoot/" + cell.name + " CCS_BackTileController.OnMouseUp");
+        }
+
+        static Session Online()
+        {
+            var s = Play.InRoom(GameType.Carcassonne);
+            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 3");
+            return s;
+        }
+
+        [Fact]
+        public void OnlineGameDealsPlacesReportsAndEnds()
+        {
+            var s = Online();
+            Assert.Equal("Carcassonne", SceneManager.GetActiveScene().name);
+            Assert.Equal("Bob", Play.Text("Canvas/GameTop/ImageBg/Player/PlayerInfo1/TextName"));
+            Assert.NotNull(Tiles().GetTile(0, 0));
+            GameServer.TakeSent();
+
+            GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"7,0,4\"}"));       // Ann draws a tile with one city side
+            s.Do("wait 1");
+            Assert.True(CCS_Data.Instance().netControllClickable);
+            GameObject cell = Tiles().GetBackTileList()[0];
+            TapCell(s, cell);
+            Assert.NotNull(Tiles().NewTile);
+            s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1", "tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
+            var tc = Tiles().NewTile.GetComponent<CCS_TileController>();
+            string sent = GameServer.TakeSent().Single(m => m.Contains("\"action\":203"));
+            Assert.Contains("\"roundData\":\"7,4," + tc.GetIndexX() + "," + tc.GetIndexY() + "," + tc.GetDirect() + ",", sent);
+
+            GameServer.Deliver(Play.Msg(220, "{\"gameRound\":0,\"cardover\":false,\"roundData\":\"7,4," + tc.GetIndexX() + "," + tc.GetIndexY() + "," + tc.GetDirect() + ",-1\"}"));
+            GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"8,1,20\"}"));      // Bob's turn: Ann may not place
+            s.Do("wait 2");
+            Assert.NotNull(Tiles().GetTile(tc.GetIndexX(), tc.GetIndexY()));
+            Assert.False(CCS_Data.Instance().netControllClickable);
+            Assert.Equal("70", Play.Text("Canvas/GameBottom/TileLeftCount"));
+
+            GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"8,2,-1\"}"));      // no tile left: the client reports the end
+            s.Do("wait 1");
+            Assert.Contains(GameServer.TakeSent(), m => m.Contains("\"action\":204"));
+            GameServer.Deliver(Play.Msg(214, "{\"count\":2,\"winner\":\"7\",\"data\":[{\"userid\":7,\"score\":4,\"gold\":10,\"exp\":5,\"standing\":3},{\"userid\":8,\"score\":0,\"gold\":0,\"exp\":5,\"standing\":-3}]}"));
+            s.Do("wait 2");
+            Assert.Equal("Ann", Play.Text("Canvas/GameEnd/playerScore1/TextName"));
+            Assert.Equal("4", Play.Text("Canvas/GameEnd/playerScore1/TextScore"));
+            WebServerStandIn.WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1210}"));
+            s.Do("tap Canvas/GameEnd CCS_GameEndDlg.OnClick_Return", "wait 2");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
+        }
+
+        [Fact]
+        public void GameAgainstComputerRunsFromDealToResult()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.Carcassonne;
+            SceneManager.LoadScene("Hall");
+            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
+            Assert.Equal("Carcassonne", SceneManager.GetActiveScene().name);
+            Assert.Equal("聪明的电脑", Play.Text("Canvas/GameTop/ImageBg/Player/PlayerInfo1/TextName"));
+            CCS_TilesMgr tiles = Tiles();
+            int mine = 0;
+            for (int t = 0; t < 800 && !Shown("Canvas/GameEnd"); t++)
+            {
+                if (Shown("Canvas/GameBottom/ButtonOK")) s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK");
+                else if (tiles.NewTile == null && tiles.GetBackTileList().Count > 0 && CCS_Data.Instance().netControllClickable) { TapCell(s, tiles.GetBackTileList()[0]); mine++; }
+                s.Do("wait 0.5");
+            }
+            Assert.InRange(mine, 30, 40);                // the turns alternate with the computer's
+            Assert.True(Shown("Canvas/GameEnd"));
+            var names = new[] { Play.Text("Canvas/GameEnd/playerScore1/TextName"), Play.Text("Canvas/GameEnd/playerScore2/TextName") };
+            Assert.Contains("Ann", names);
+            Assert.Contains("聪明的电脑", names);
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
+        }
+    }
+}

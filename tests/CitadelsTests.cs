@@ -1,0 +1,182 @@
+// Issue 13: Citadels — online, against the computer, the tutorial, watching and replay, and the
+// build rules the action panel enforces. Messages are made from what EmRecvMsgCitadels parses.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WebServerStandIn;
+using XMPP;
+using Xunit;
+
+namespace Tests
+{
+    public class CitadelsTests
+    {
+        const string Sel = "Canvas/PanelSelectedHero", Act = "Canvas/PanelPlayerAction", P0 = "Canvas/PanelPlayers/PanelPlayer0";
+        const string Table = "{\"heroRoles\":[1,2,3,4,5,6,7,8],\"selectedHeroRoles\":[],\"showHeroRoles\":[],\"hideHeroRoles\":[],\"killheroId\":-1,\"stealheroId\":-1,\"freeCards\":[2,3,4],\"abandonCards\":[]}";
+
+        static string Member(int id, string name, int seat) { return "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true}"; }
+        static string Seat(int id, string name, int seat, int coin = 2, string built = "") { return "{\"nickName\":\"" + name + "\",\"userid\":" + id + ",\"skinUrlList\":[],\"seatNum\":" + seat + ",\"coin\":" + coin + ",\"score\":0,\"cards\":[1,5,9,12],\"buildCards\":[" + built + "],\"heroid\":0}"; }
+        static string Init(string a, string b) { return Play.Msg(301, "{\"playerDatas\":[" + a + "," + b + "],\"tableData\":" + Table + "}"); }
+
+        /// <summary>In room 11 with the given members, the server starts the game: the Citadels scene through Switch.</summary>
+        static Host.Session Started(int me, string members)
+        {
+            var s = Play.InRoom(GameType.Citadels, me);
+            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + members + "]}"));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 5");
+            GameServer.TakeSent();
+            return s;
+        }
+
+        [Fact]
+        public void OnlineGameSeatsPlayersSendsActionsAndEndsWithResult()
+        {
+            var s = Started(7, Member(7, "Ann", 0) + "," + Member(8, "Bob", 1));
+            Assert.Equal("Citadels", SceneManager.GetActiveScene().name);
+            GameServer.Deliver(Init(Seat(7, "Ann", 0), Seat(8, "Bob", 1)));
+            s.Do("wait 5");
+            Assert.Equal("Ann", Play.Text(P0 + "/textPlayerName"));
+            Assert.Equal("Bob", Play.Text("Canvas/PanelPlayers/PanelPlayer3/textPlayerName"));
+
+            GameServer.Deliver(Play.Msg(303, "{\"userid\":7,\"timeout\":30,\"isLast\":false}"));
+            s.Do("wait 3", "tap " + Sel + " Cita_PanelSelectedHero.OnSelectedHero 1", "tap " + Sel + " Cita_PanelSelectedHero.OnConfirm");
+            Assert.Contains("\\\"heroid\\\":2", GameServer.TakeSent().Single(m => m.Contains("\"code\":304")));
+            GameServer.Deliver(Play.Msg(304, "{\"userid\":7,\"heroid\":2,\"isLast\":false}"));
+            s.Do("wait 4");
+            GameServer.Deliver(Play.Msg(305, "{\"heroid\":2,\"timeout\":30}"));
+            s.Do("wait 6", "tap " + Act + " Cita_PanelPlayerAction.OnClickedSelectCoinOrCard",
+                "tap Canvas/PanelSelectCoinOrCardAction Cita_PanelSelectCoinOrCardAction.OnClickedPickCoin");
+            Assert.Contains(GameServer.TakeSent(), m => m.Contains("\"code\":307"));
+            GameServer.Deliver(Play.Msg(307, "{\"userid\":7}"));
+            s.Do("wait 3", "tap Canvas/PanelTop Cita_PanelTop.OnClickedQuit");
+            Assert.Equal("4", Play.Text(P0 + "/textCoinNum"));
+            Assert.Contains("您正在游戏中不能退出游戏！", Play.Messages());
+
+            GameServer.Deliver(Play.Msg(125, "{\"gameOver\":[{\"playerId\":8,\"nickname\":\"Bob\",\"iswin\":1,\"scoreSet\":{\"totalScore\":12}},{\"playerId\":7,\"nickname\":\"Ann\",\"iswin\":0,\"scoreSet\":{\"totalScore\":3}}]}"));
+            s.Do("wait 16");
+            Assert.Equal("Bob", Play.Text("Canvas/GameOver/Players/Player0/TextName"));
+            Assert.Equal("12", Play.Text("Canvas/GameOver/Players/Player0/TextScore"));
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1250}"));
+            s.Do("tap Canvas/GameOver GameOverDlg.OnClick_Confirm", "wait 2");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void BuildIsRefusedForRepeatOrTooFewCoins()
+        {
+            var s = Started(7, Member(7, "Ann", 0) + "," + Member(8, "Bob", 1));
+            GameServer.Deliver(Init(Seat(7, "Ann", 0, 2, "5"), Seat(8, "Bob", 1)));
+            s.Do("wait 5");
+            GameServer.Deliver(Play.Msg(304, "{\"userid\":7,\"heroid\":2,\"isLast\":false}"));
+            s.Do("wait 4");
+            GameServer.Deliver(Play.Msg(305, "{\"heroid\":2,\"timeout\":30}"));
+            s.Do("wait 6", "tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
+            Assert.Contains("请选择需要建造的卡牌！", Play.Messages());
+            var hand = Session(P0 + "/Content/Cards").GetComponentsInChildren<Cita_HandCard>();
+            hand[1].OnPointerClick(null);   // card 5, already built
+            s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
+            Assert.Contains("您不能建造相同的建筑！", Play.Messages());
+            hand[1].OnPointerClick(null);
+            hand[3].OnPointerClick(null);   // card 12 costs 1: affordable
+            hand[2].OnPointerClick(null);   // card 9 costs 3 with 2 coins; the first selected is built
+            s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
+            Assert.Contains("金币不足，无法建造！", Play.Messages());
+            Assert.DoesNotContain(GameServer.TakeSent(), m => m.Contains("\"code\":310"));
+        }
+
+        static GameObject Session(string path) { return Host.Session.Find(path); }
+
+        [Fact]
+        public void AgainstTheComputerRunsFromDealToResult()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.Citadels;
+            NetManager.Instance().userData.curRoomData.roomid = 0;   // in no room (an earlier test's room stays in the user data)
+            SceneManager.LoadScene("Hall");
+            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 5");
+            Assert.Equal("Citadels", SceneManager.GetActiveScene().name);
+            Assert.Equal("机器人1号", Play.Text("Canvas/PanelPlayers/PanelPlayer2/textPlayerName"));
+            // The player picks the first open hero and takes two coins each turn; the robots play by their own rules.
+            for (int t = 0; t < 1500 && GameObject.Find("Canvas/GameOver") == null; t++)
+            {
+                var sel = GameObject.Find(Sel);
+                if (sel != null && sel.GetComponent<Cita_PanelSelectedHero>().textTitle.text == "请选择一张身份卡")
+                {
+                    s.Do("tap " + Sel + " Cita_PanelSelectedHero.OnSelectedHero 0");
+                    if (GameObject.Find(Sel + "/Content/Heros/Hero0/Comfirm") != null) s.Do("tap " + Sel + " Cita_PanelSelectedHero.OnConfirm");
+                }
+                var act = GameObject.Find(Act);
+                if (act != null && Cita_Game.Instance().GetCurrentUserid() == 7)
+                {
+                    if (act.GetComponent<Cita_PanelPlayerAction>().btnCoinOrCard.interactable)
+                        s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedSelectCoinOrCard", "tap Canvas/PanelSelectCoinOrCardAction Cita_PanelSelectCoinOrCardAction.OnClickedPickCoin", "wait 2");
+                    s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedActionComplete");
+                }
+                s.Do("wait 1");
+            }
+            var names = Enumerable.Range(0, 4).Select(i => Play.Text("Canvas/GameOver/Players/Player" + i + "/TextName")).ToList();
+            Assert.Contains("Ann", names);
+            Assert.Contains("机器人3号", names);
+            Assert.Empty(GameServer.Sent);
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Cita"));
+        }
+
+        [Fact]
+        public void TutorialStepsRunToTheEnd()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.Citadels;
+            UIRootManager.AfterDownloadAction();
+            s.Do("wait 5");
+            Transform guide = Session("Canvas/GameGuide").transform;
+            string[] taps = { "tap Canvas/PanelGuideNotice Cita_PanelGameGuideNotice.BtnConfirm", "wait 11",
+                "tap " + Sel + " Cita_PanelSelectedHero.OnSelectedHero 0", "tap " + Sel + " Cita_PanelSelectedHero.OnConfirm", "wait 2",
+                "tap " + Act + " Cita_PanelPlayerAction.OnClickedSelectCoinOrCard", "wait 1",
+                "tap Canvas/PanelSelectCoinOrCardAction Cita_PanelSelectCoinOrCardAction.OnClickedPickCoin", "wait 2",
+                "click " + P0 + "/Content/Cards/prefab_HandCard(Clone)", "wait 1",
+                "tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild", "wait 4",
+                "tap " + P0 + "/Content/Hero/Skill1 Cita_ButtonHeroSkill.OnPointerClick", "wait 2",
+                "tap " + P0 + "/Content/Hero/Skill2 Cita_ButtonHeroSkill.OnPointerClick", "wait 1",
+                "tap Canvas/PanelPlayers/PanelPlayer2 Cita_PanelPlayer.OnClickedPanelPlayer", "wait 1",
+                "tap Canvas/PanelPreviewOrDestroyCard Cita_PanelPreviewOrDestroyCard.Click_Card 0", "wait 1",
+                "tap Canvas/PanelPreviewOrDestroyCard Cita_PanelPreviewOrDestroyCard.Confirm_DestroyCard", "wait 3",
+                "tap " + Act + " Cita_PanelPlayerAction.OnClickedActionComplete", "wait 2",
+                "tap Canvas/GameGuide Cita_GameGuide.OnStepFinish", "wait 2" };
+            int step = 0;
+            foreach (string t in taps)
+            {
+                s.Do(t);
+                if (t.StartsWith("wait")) Assert.True(guide.GetChild(++step).gameObject.activeSelf, "prompt " + step);
+            }
+            Assert.Equal(13, step);
+            s.Do("wait 16");
+            // Ann: builds worth 23, five types +3, seven built +2; seat 2 (first to seven) 20 + 4 + 2 = 26.
+            Assert.Equal("Ann", Play.Text("Canvas/GameOver/Players/Player0/TextName"));
+            Assert.Equal("28", Play.Text("Canvas/GameOver/Players/Player0/TextScore"));
+        }
+
+        [Fact]
+        public void WatcherSeesTableAndReplayPlaysThroughTheHandler()
+        {
+            var s = Started(7, Member(9, "Cy", 0) + "," + Member(8, "Bob", 1));
+            GameServer.Deliver(Init(Seat(9, "Cy", 0), Seat(8, "Bob", 1)));
+            s.Do("wait 5");
+            GameServer.Deliver(Play.Msg(303, "{\"userid\":8,\"timeout\":30,\"isLast\":false}"));
+            s.Do("wait 3", "tap " + Sel + " Cita_PanelSelectedHero.OnSelectedHero 1", "tap " + Sel + " Cita_PanelSelectedHero.OnConfirm");
+            Assert.Equal("Cy", Play.Text(P0 + "/textPlayerName"));
+            Assert.Contains("正在选择身份", Play.Text(Sel + "/textTitle"));
+            Assert.Empty(GameServer.TakeSent());
+            s.Do("tap Canvas/PanelTop Cita_PanelTop.OnClickedQuit", "wait 2");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+
+            WebServer.SetResponse("rec15.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Init(Seat(7, "Ann", 0), Seat(8, "Bob", 1)),
+                Play.Msg(303, "{\"userid\":8,\"timeout\":30,\"isLast\":false}"), Play.Msg(304, "{\"userid\":8,\"heroid\":4,\"isLast\":false}")));
+            CommonFunc.StartLoadReplay("http://records/rec15.txt", 15);
+            s.Do("wait 20");
+            Assert.Equal("Bob", Play.Text("Canvas/PanelPlayers/PanelPlayer3/textPlayerName"));
+            Assert.Equal(7, Enumerable.Range(0, 8).Count(i => GameObject.Find(Sel + "/Content/Heros/Hero" + i) != null));
+        }
+    }
+}

@@ -1,0 +1,127 @@
+// Issue 15: Duel — online, the robot room, watching and replay, with the draft rule the wonder
+// panel enforces. Messages are made from what NetRecvMsgDuel parses.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WebServerStandIn;
+using XMPP;
+using Xunit;
+
+namespace Tests
+{
+    public class DuelTests
+    {
+        const string Wonders = "Canvas/PanelSelectWonderCard", Table = "Game/TableEraCard_1/EraCard_", Over = "Canvas/PanelGameOver/";
+        static readonly string Draft = Play.Msg(201, "{\"playerId\":7,\"wonders\":[1,2,3,4,5,6,7,8],\"develops\":[401,402,403,404,405],\"turn\":0}");
+        static readonly string EraOne = Play.Msg(203, "{\"playerId\":7,\"eraAge\":1,\"conflictIndicator\":0,\"eraData\":[101,102,103,104,105,106,107,108,109,110,111,112,113,114,115,116,117,118,120,121]}");
+
+        static string Member(int id, string name, int seat) { return "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true}"; }
+        static string Drafted(int who, string cards) { return Play.Msg(202, "{\"playerId\":8,\"turn\":-1,\"confirmId\":" + who + ",\"cardNo\":[" + cards + "]}"); }
+
+        /// <summary>The server seats Ann (when 7 is a member) and Bob and starts the game: the Duel scene through Switch.</summary>
+        static Host.Session Started(Host.Session s, int ann)
+        {
+            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(ann, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 5");
+            GameServer.TakeSent();
+            return s;
+        }
+
+        /// <summary>The wonders are drafted (four each) and the first era's twenty cards are laid out.</summary>
+        static void EraOneLaidOut(Host.Session s, int ann)
+        {
+            GameServer.Deliver(Drafted(ann, "1,3,5,7"));
+            s.Do("wait 3");
+            GameServer.Deliver(Drafted(8, "2,4,6,8"));
+            s.Do("wait 3");
+            GameServer.Deliver(EraOne);
+            s.Do("wait 8");
+        }
+
+        [Fact]
+        public void OnlineGameDraftsBuildsAndEndsWithResult()
+        {
+            var s = Started(Play.InRoom(GameType.Duel), 7);
+            Assert.Equal("Duel", SceneManager.GetActiveScene().name);
+            GameServer.Deliver(Draft);
+            s.Do("wait 3", "tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_CardSelected 0", "tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_Confirm");
+            Assert.Equal("请选择1张奇观卡", Play.Text(Wonders + "/Content/TextTitle"));
+            Assert.Contains("\\\"cardNo\\\":[1],\\\"turn\\\":0", GameServer.TakeSent().Single(m => m.Contains("\"code\":301")));
+            EraOneLaidOut(s, 7);
+            GameServer.Deliver(Play.Msg(211, "{\"playerId\":7}"));
+            s.Do("wait 2", "tap " + Table + "120 Duel_TableEraCard.OnMouseUpAsButton", "tap Canvas/PanelBuildEraCard Duel_PanelBuildEraCard.OnClick_Build");
+            Assert.Contains("\\\"eraCard\\\":120,\\\"wonderCard\\\":-1,\\\"actionType\\\":0", GameServer.TakeSent().Single(m => m.Contains("\"code\":302")));
+
+            GameServer.Deliver(Play.Msg(210, "{\"playerId\":7,\"eraCard\":120,\"wonderCard\":-1,\"actionType\":0,\"action\":{\"actionType\":0}}"));
+            s.Do("wait 6");
+            Assert.Contains("sprite=spriteEraCards_120", Describe("Canvas/PanelPlayerSelfInfo/EraCards/Heap2"));   // the tavern, built
+            GameServer.Deliver(Play.Msg(213, "{\"winner\":7,\"winType\":2,\"playerlist\":[{\"playerId\":7,\"score\":12,\"addGold\":5},{\"playerId\":8,\"score\":9}]}"));
+            s.Do("wait 3");
+            Assert.Equal("Ann", Play.Text(Over + "textName_1"));
+            Assert.Equal("11", Play.Text(Over + "textGold_1"));   // 7 to start and 4 from the tavern
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1250}"));
+            s.Do("tap Canvas/PanelGameOver Duel_PanelGameOver.BtnGameContinue", "wait 2");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+        }
+
+        static string Describe(string path)
+        {
+            var w = new System.IO.StringWriter();
+            new Host.Session(w).Run("show " + path);
+            return w.ToString();
+        }
+
+        [Fact]
+        public void DraftConfirmNeedsTheTurnsCardCount()
+        {
+            var s = Started(Play.InRoom(GameType.Duel), 7);
+            GameServer.Deliver(Play.Msg(201, "{\"playerId\":7,\"wonders\":[1,2,3,4,5,6,7,8],\"develops\":[401,402,403,404,405],\"turn\":1}"));
+            s.Do("wait 3", "tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_Confirm",
+                "tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_CardSelected 0", "tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_Confirm");
+            Assert.Contains("请选择2张！", Play.Messages());
+            s.Do("tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_CardSelected 1", "tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_CardSelected 2");
+            Assert.Contains("最多选取2张", Play.Messages());
+            Assert.Empty(GameServer.TakeSent());
+            s.Do("tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_Confirm");
+            Assert.Contains("\\\"cardNo\\\":[1,2],\\\"turn\\\":1", GameServer.TakeSent().Single());
+        }
+
+        [Fact]
+        public void RobotRoomIsAskedJoinedAndPlayedAsSingle()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.Duel;
+            NetManager.Instance().userData.curRoomData.roomid = 0;   // in no room (an earlier test's room stays in the user data)
+            SceneManager.LoadScene("Hall");
+            WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":13,\"gameid\":8,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":45,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
+            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
+            Assert.Contains("\"maxnum\":1,", DESEncrypt.Decrypt(WebServer.RequestsTo("CreateRoomService").Single().Body));
+            Assert.NotEmpty(GameServer.Rooms);
+            Started(s, 7);
+            Assert.Equal(RunMode.Single, Duel_Game.runMode);
+            GameServer.Deliver(Draft);
+            s.Do("wait 3", "tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_CardSelected 3", "tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_Confirm");
+            Assert.Contains("\\\"cardNo\\\":[4]", GameServer.TakeSent().Single(m => m.Contains("\"code\":301")));
+        }
+
+        [Fact]
+        public void WatcherSeesTableAndReplayPlaysThroughTheHandler()
+        {
+            var s = Started(Play.InRoom(GameType.Duel), 6);
+            Assert.Equal(RunMode.Watch, Duel_Game.runMode);
+            EraOneLaidOut(s, 6);
+            Assert.NotNull(GameObject.Find(Table + "120"));
+            Assert.Empty(GameServer.TakeSent());
+
+            WebServer.SetResponse("rec8.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Drafted(7, "1,3,5,7"), Drafted(8, "2,4,6,8"), EraOne));
+            CommonFunc.StartLoadReplay("http://records/rec8.txt", 8);
+            s.Do("wait 25");
+            Assert.Equal(RunMode.Replay, Duel_Game.runMode);
+            Assert.NotNull(GameObject.Find(Table + "121"));
+            Object.FindObjectOfType<ReplayDlg>().OnClick_Return();
+            s.Do("wait 2");
+        }
+    }
+}

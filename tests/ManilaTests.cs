@@ -1,0 +1,168 @@
+// Issue 18: the Manila game: online play, the tutorial, watching and replay.
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WebServerStandIn;
+using XMPP;
+using Xunit;
+
+namespace Tests
+{
+    public class ManilaTests
+    {
+        const string Players = "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true},{\"userid\":9,\"nickname\":\"Cy\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true}]}";
+        const string Stocks = "[{\"flag\":0,\"num\":5,\"price\":0},{\"flag\":1,\"num\":5,\"price\":0},{\"flag\":2,\"num\":5,\"price\":0},{\"flag\":3,\"num\":5,\"price\":0}]";
+        // Game init (code 7): 30 coins, 3 partners and two shares each.
+        const string Init = "{\"playerlist\":[{\"userid\":7,\"seatnum\":0,\"money\":30,\"partnernum\":3,\"stocknum\":2,\"stocks\":[{\"flag\":0,\"num\":1},{\"flag\":2,\"num\":1}]},{\"userid\":8,\"seatnum\":1,\"money\":30,\"partnernum\":3,\"stocknum\":2,\"stocks\":[{\"flag\":1,\"num\":1},{\"flag\":3,\"num\":1}]},{\"userid\":9,\"seatnum\":2,\"money\":30,\"partnernum\":3,\"stocknum\":2,\"stocks\":[{\"flag\":0,\"num\":1},{\"flag\":1,\"num\":1}]}],\"stocks\":" + Stocks + "}";
+        const string Info = "Canvas/PlayerInfo/";
+
+        static Host.Session Started(string players = Players)
+        {
+            var s = Play.InRoom(GameType.Manila);
+            GameServer.Deliver(Play.Msg(101, players));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 5");
+            GameServer.Deliver(Play.Msg(7, Init));
+            s.Do("wait 3");
+            GameServer.TakeSent();
+            return s;
+        }
+
+        static JsonData Sent(int code)
+        {
+            string m = GameServer.TakeSent().Last(x => (int)JsonMapper.ToObject(x)["code"] == code);
+            return JsonMapper.ToObject((string)JsonMapper.ToObject(m)["body"]);
+        }
+
+        static bool Shown(string path) { return Host.Session.Find("Game").transform.Find(path).gameObject.activeInHierarchy; }
+
+        [Fact]
+        public void OnlineGameFromInitToResultAndBackToTheRoom()
+        {
+            var s = Started();
+            Assert.Equal("Manila", SceneManager.GetActiveScene().name);
+            Assert.Equal("30", Play.Text(Info + "player2/textGoldNum"));
+            Assert.Equal("30", Play.Text("Game/panelPlayerSelf/textGoldNum"));
+
+            GameServer.Deliver(Play.Msg(8, "{\"seatnum\":0,\"price\":0,\"timeout\":30}"));
+            s.Do("wait 1");
+            Assert.Equal("0", Play.Text("Game/panelBidDirector/textCurrentPrice"));
+            for (int i = 0; i < 5; i++) s.Do("tap Game/panelBidDirector PanelBidDirector.OnClickInc");
+            s.Do("tap Game/panelBidDirector PanelBidDirector.Confirm");
+            JsonData bid = Sent(9);
+            Assert.Equal(6, (int)bid["price"]);                                  // the dialog starts one above the current price
+            Assert.False((bool)bid["isskip"]);
+
+            GameServer.Deliver(Play.Msg(10, "{\"seatnum\":0,\"price\":5}"));
+            s.Do("wait 3");
+            Assert.Equal("25", Play.Text(Info + "player0/textGoldNum"));
+            Assert.True(Host.Session.Find(Info + "player0/imageDirectorIcon").activeSelf);
+            GameServer.Deliver(Play.Msg(11, "{\"seatnum\":1,\"stocks\":" + Stocks + ",\"timeout\":30}"));
+            s.Do("wait 1");
+            Assert.Contains("Bob", Play.Text("Game/panelGameActionHint/gameObjectHint/TextHint"));
+
+            GameServer.Deliver(Play.Msg(125, "[{\"userid\":7,\"nickname\":\"Ann\",\"seatnum\":0,\"money\":60,\"gold\":5,\"iscomplete\":false},{\"userid\":8,\"nickname\":\"Bob\",\"seatnum\":1,\"money\":40,\"iscomplete\":false},{\"userid\":9,\"nickname\":\"Cy\",\"seatnum\":2,\"money\":20,\"iscomplete\":false}]"));
+            s.Do("wait 3");
+            Assert.Equal("Ann", Play.Text("Game/panelGameOver/playerRankInfo0/TextNickname"));
+            Assert.Equal("60", Play.Text("Game/panelGameOver/playerRankInfo0/TextGoldNum"));
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1205,\"stone\":3}"));
+            s.Do("tap Game/panelGameOver PanelGameOver.BtnGameContinue", "wait 3");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.Equal("Ann", Play.Text("Canvas/Room/PlayerInfoRoot/Seat0/TextName"));
+        }
+
+        [Fact]
+        public void BidAboveCoinsOffersALoanOrRefusesAndSkipSendsPass()
+        {
+            var s = Started();
+            GameServer.Deliver(Play.Msg(8, "{\"seatnum\":0,\"price\":0,\"timeout\":30}"));
+            s.Do("wait 1");
+            for (int i = 0; i < 41; i++) s.Do("tap Game/panelBidDirector PanelBidDirector.OnClickInc");
+            s.Do("tap Game/panelBidDirector PanelBidDirector.Confirm");       // 41 > 30 coins, but two shares lend 24
+            Assert.True(Shown("panelBidDirector/panelHintMessage"));
+            for (int i = 0; i < 20; i++) s.Do("tap Game/panelBidDirector PanelBidDirector.OnClickInc");
+            s.Do("tap Game/panelBidDirector PanelBidDirector.Confirm");       // 61 is beyond even a loan
+            Assert.True(Shown("panelBidDirector/panelUnableActionHintMessage"));
+            Assert.DoesNotContain(GameServer.TakeSent(), m => m.Contains("\"code\":9,"));
+            s.Do("tap Game/panelBidDirector PanelBidDirector.Cancel");
+            Assert.True((bool)Sent(9)["isskip"]);
+        }
+
+        [Fact]
+        public void RejoinSyncRestoresPlayersAndReopensTheCurrentStep()
+        {
+            var s = Started();
+            // Ann rejoins while it is her turn to buy a share; Bob is harbour master for 8.
+            string players = JsonMapper.ToObject(Init)["playerlist"].ToJson().Replace("\"userid\":8,\"seatnum\":1,\"money\":30", "\"userid\":8,\"seatnum\":1,\"money\":22");
+            GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"action\":11,\"timeout\":20,\"player\":{\"seatnum\":0},\"playerlist\":" + players + ",\"gameinfo\":{\"stocks\":" + Stocks + ",\"positions\":[],\"harborMaster\":{\"seatnum\":1,\"price\":8},\"ships\":[]}}"));
+            s.Do("wait 2");
+            Assert.Equal("22", Play.Text(Info + "player1/textGoldNum"));
+            Assert.True(Host.Session.Find(Info + "player1/imageDirectorIcon").activeSelf);
+            Assert.True(Shown("panelBuyStock"));
+            s.Do("tap Game/panelBuyStock PanelBuyStock.Cancel");
+            Assert.True((bool)Sent(12)["isskip"]);
+        }
+
+        [Fact]
+        public void TutorialRunsItsRecordedStepsToTheEnd()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.DescribeData.gameLaunchId = (int)GameType.Manila;
+            UIRootManager.NormalStart();
+            UIRootManager.AfterDownloadAction();                                  // first launch: the tutorial
+            s.Do("wait 2");
+            Transform guide = Host.Session.Find("GameGuide").transform;
+            System.Func<int> shown = () => Enumerable.Range(0, guide.childCount).Single(i => guide.GetChild(i).gameObject.activeSelf);
+            System.Action<string[]> step = taps => { s.Do(taps); s.Do("wait 4"); };
+            Assert.Equal(0, shown());
+            step(new[] { "tap Canvas/PanelGuideNotice MNL_PanelGameGuideNotice.BtnConfirm" });
+            Assert.Equal("40", Play.Text(Info + "player2/textGoldNum"));            // the robots are seated
+            step(new[] { "tap Game/panelBidDirector PanelBidDirector.OnClickInc", "tap Game/panelBidDirector PanelBidDirector.Confirm" });
+            step(new[] { "tap Game/panelBuyStock PanelBuyStock.Onclick 1" });   // the tutorial wants the first share
+            Assert.Equal(2, shown());
+            step(new[] { "tap Game/panelBuyStock PanelBuyStock.Onclick 0", "tap Game/panelBuyStock PanelBuyStock.Confirm" });
+            step(new[] { "tap Game/panelSelectStock PanelSelectStock.Onclick 0", "tap Game/panelSelectStock PanelSelectStock.Onclick 1", "tap Game/panelSelectStock PanelSelectStock.Onclick 2", "tap Game/panelSelectStock PanelSelectStock.Confirm" });
+            Assert.Equal(4, shown());
+            string inc = "tap Game/panelShipSetPoint PanelShipSetPoint.OnClickInc ";
+            step(new[] { inc + 0, inc + 0, inc + 0, inc + 1, inc + 1, inc + 1, inc + 2, inc + 2, inc + 2, "tap Game/panelShipSetPoint PanelShipSetPoint.Confirm" });
+            step(new[] { "tap Game/Pirates Pirates.OnMouseUpAsButton" });
+            step(new[] { "tap Game/panelPayCoinHint PanelPayCoinHint.Confirm", "wait 25" });   // two dice rolls play out
+            Assert.Equal(9, shown());
+            step(new[] { "tap Game/panelPirateRobberyAction PanelPirateRobberyAction.Confirm", "wait 30" });
+            Assert.Equal(11, shown());
+            Assert.Equal("Ann", Play.Text("Game/panelGameOver/playerRankInfo0/TextNickname"));
+            Assert.DoesNotContain(GameServer.TakeSent(), m => m.Contains("\"code\":9,") || m.Contains("\"code\":12,"));   // the tutorial sends no moves
+        }
+
+        const string Watched = "{\"playerlist\":[{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},{\"userid\":9,\"nickname\":\"Cy\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true},{\"userid\":10,\"nickname\":\"Dee\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true}]}";
+
+        [Fact]
+        public void WatcherSeesTheTableWithoutOwnPanelAndMayLeave()
+        {
+            var s = Started(Watched);                                                 // Ann is in the room, not seated
+            Assert.Equal(RunMode.Watch, Manila.MNL_MainGame.mode);
+            Assert.False(Host.Session.Find("Game").transform.Find("panelPlayerSelf").gameObject.activeSelf);
+            Assert.Equal("30", Play.Text(Info + "player1/textGoldNum"));
+            GameServer.Deliver(Play.Msg(8, "{\"seatnum\":0,\"price\":0,\"timeout\":30}"));
+            s.Do("wait 1");
+            Assert.False(Shown("panelBidDirector"));
+            Assert.True(Host.Session.Find("Canvas/RoomTop/Content/BtnGameBack").activeSelf);
+            s.Do("tap Game MNL_MainGame.Btn_BackGame", "wait 1");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void ReplayPlaysRecordedMessagesThroughTheGameHandler()
+        {
+            var s = Play.LoggedIn();
+            WebServer.SetResponse("manila1.rec", "head\nhead\n" + Play.Msg(101, Players) + "\n" + Play.Msg(7, Init) + "\n" + Play.Msg(10, "{\"seatnum\":1,\"price\":7}") + "\n");
+            CommonFunc.StartLoadReplay("http://files.example/record/manila1.rec", (int)GameType.Manila);
+            s.Do("wait 30");
+            Assert.Equal("Manila", SceneManager.GetActiveScene().name);
+            Assert.Equal("3/3", Play.Text("Canvas/Replay/num"));
+            Assert.Equal("23", Play.Text(Info + "player1/textGoldNum"));
+            Assert.Empty(GameServer.TakeSent());
+        }
+    }
+}

@@ -1,0 +1,66 @@
+// Issue 19: MillionsOfDollars online (room from the hall, the game server's messages, the client's role choice).
+// The game server's codes are the ServerCode values chosen this session (none is in the code); the tests use the names.
+using System.Collections.Generic;
+using LitJson;
+using MillionsOfDollars;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using WebServerStandIn;
+using XMPP;
+using Xunit;
+
+namespace Tests
+{
+    public class MillionsOfDollarsTests
+    {
+        const string Three = "{\"playerlist\":["
+            + "{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]},"
+            + "{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]},"
+            + "{\"userid\":9,\"nickname\":\"Cid\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]}]}";
+
+        static void Server(ServerCode code, object body) { GameServer.Deliver(Play.Msg((int)code, body as string ?? JsonMapper.ToJson(body))); }
+        static string Title() { return GameObject.Find("Canvas/GameRoot").transform.Find("bottom/TextProcessTip").GetComponent<Text>().text; }
+
+        [Fact]
+        public void OnlineGameSeatsPlayersSendsRoleChoiceShowsResultAndLeaves()
+        {
+            var s = Seated.Start(GameType.MillionsOfDollars, Three);
+            Assert.Equal("MillionsOfDollars", SceneManager.GetActiveScene().name);
+            string players = "[{\"userid\":7,\"nickName\":\"Ann\",\"dollars\":10},{\"userid\":8,\"nickName\":\"Bob\",\"dollars\":12},{\"userid\":9,\"nickName\":\"Cid\",\"dollars\":10}]";
+            Server(ServerCode.GAME_START, new Dictionary<string, object> { { "round", 1 }, { "state", (int)GameState.ROB }, { "roundtarget", "{\"dollars\":60,\"buffRole\":2,\"ticket\":5}" }, { "playerdatalist", players } });
+            s.Do("wait 3");
+            Transform root = GameObject.Find("Canvas/GameRoot").transform;
+            Assert.Equal("生辰纲已出现，请各路势力确认生辰纲信息", Title());
+            Assert.Equal("Bob", root.Find("playerRoot/Player1/TextName").GetComponent<Text>().text);
+            Assert.Equal("12", root.Find("playerRoot/Player1/TextDollars").GetComponent<Text>().text);
+
+            // Roles 1-3 are offered: the fourth button is off; picking the second sends role 2.
+            Server(ServerCode.CHOOSE_ROLE_START, "{\"enablerolelist\":\"[1,2,3]\"}");
+            s.Do("wait 2");
+            Assert.Equal("请各方势力选择己方要上场的好汉", Title());
+            Transform roles = root.Find("ChooseRole/Roles");
+            Assert.True(roles.GetChild(2).GetComponent<Button>().interactable);
+            Assert.False(roles.GetChild(3).GetComponent<Button>().interactable);
+            var picker = root.Find("ChooseRole").GetComponent<MillionsOfDollars_ChooseResultPanelCtrl>();
+            picker.OnClick_Role(1);
+            picker.OnClick_Confirm();
+            s.Do("wait 0.5");
+            Assert.Equal("{\"code\":" + (int)ServerCode.CHOOSE_ROLE + ",\"fromserver\":false,\"body\":\"{\\\"role\\\":2,\\\"userid\\\":\\\"7\\\"}\"}", GameServer.TakeSent()[0]);
+            Assert.False(root.Find("ChooseRole").gameObject.activeSelf);
+
+            Server(ServerCode.GAME_OVER, "[{\"userid\":8,\"nickname\":\"Bob\",\"score\":70,\"iswin\":1,\"addStanding\":8},{\"userid\":7,\"nickname\":\"Ann\",\"score\":20,\"addStanding\":-4}]");
+            s.Do("wait 2");
+            Assert.Equal("游戏结束", Title());
+            var over = root.GetComponentInChildren<GameOverDlg>();
+            Assert.Equal("Bob", over.transform.Find("Players/Player0/TextName").GetComponent<Text>().text);
+            Assert.True(over.transform.Find("Players/Player1/ImageMe").gameObject.activeSelf);
+
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
+            over.OnClick_Confirm();
+            s.Do("wait 3");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Seated.NoErrorsIn("MillionsOfDollars");
+        }
+    }
+}

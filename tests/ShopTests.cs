@@ -1,0 +1,148 @@
+// Issue 6: the shop, charging and VIP.
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WebServerStandIn;
+using Xunit;
+
+namespace Tests
+{
+    public class ShopTests
+    {
+        const string Goods = "[{\"id\":31,\"classid\":1,\"goodsname\":\"海盗帽\",\"goodsdec\":\"\",\"goodstype\":1,\"iconurl\":\"\",\"userurl\":\"\",\"gameurl\":\"\",\"goldnum\":0,\"stonenum\":6,\"canbuy\":true,\"issingle\":true}]";
+        const string Charges = "[{\"id\":2,\"title\":\"60钻石\",\"iconurl\":\"\",\"costmoney\":6,\"stonenum\":60,\"iostitle\":\"\",\"iosiconurl\":\"\",\"ioscostmoney\":6,\"iosstonenum\":60,\"iosproductidnew\":\"d60\"}]";
+
+        /// <summary>The days of this week (Monday 1 to Sunday 7) up to today: earlier ones signed in, today as given.</summary>
+        static string Week(int todayStatus)
+        {
+            int today = System.DateTime.Now.DayOfWeek == System.DayOfWeek.Sunday ? 7 : (int)System.DateTime.Now.DayOfWeek;
+            var days = Enumerable.Range(1, 7).Select(d => "{\"day\":" + d + ",\"darkIcon\":\"\",\"lightIcon\":\"\",\"num\":" + (d * 10) + ",\"description\":\"\",\"status\":" + (d < today ? 1 : d == today ? todayStatus : 0) + ",\"itemClass\":1}");
+            return Play.Ok("{\"week\":0,\"day\":" + (today - 1) + ",\"signstone\":5,\"weekConfig\":[],\"dayConfig\":[" + string.Join(",", days) + "]}");
+        }
+
+        static string Body(string service) { return DESEncrypt.Decrypt(WebServer.RequestsTo(service).Last().Body); }
+
+        [Fact]
+        public void ShopFromTheHallListsGoodsBuysOneAndChargesThroughThePaymentStandIn()
+        {
+            Session s = PlatformPlay.LogIn();
+            PlatformPlay.IntoHall(s);
+            WebServer.SetResponse("GetGoodsListService", Play.Ok(Goods));
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Shop", "wait 1");
+            Assert.Equal("Shop", SceneManager.GetActiveScene().name);
+            PlatformPlay.Cells("Canvas/Shop/Loop Vertical Scroll Rect", "SkinInfoItem", typeof(SkinInfoItem));
+            s.Do("tap Canvas/Shop ShopDlg.OnClick_Skin");
+            Assert.Equal("海盗帽", Play.Text("Canvas/Shop/Loop Vertical Scroll Rect/Content/SkinInfoItem/textName"));
+            WebServer.SetResponse("BuyGoodsService", Play.Ok("\"\""));
+            Session.Find("Canvas/Shop/Loop Vertical Scroll Rect/Content/SkinInfoItem").GetComponent<SkinInfoItem>().OnClick_Buy();
+            Assert.Equal("6", Play.Text("Canvas/AskBuy/ImageBG/TextNum"));
+            s.Do("tap Canvas/Shop ShopDlg.OnClick_ConfirmAskBuy", "wait 1");
+            Assert.Contains("\"goodsid\":31", Body("BuyGoodsService"));
+            Assert.Contains("购买成功", Play.Messages());
+
+            WebServer.SetResponse("GetChargeInfoService", Play.Ok(Charges));
+            WebServer.SetResponse("CreatePayOrderService", Play.Ok("\"order-1\""));
+            s.Do("tap Canvas/Shop ShopDlg.OnClick_AddDiamond", "wait 1", "tap Canvas/Shop/ImageCharge ChargeInfoDlg.OnClick_LoginZhifubao", "wait 1");
+            Assert.Contains("\"paytype\":1,\"chargeid\":2,\"paymoney\":6", Body("CreatePayOrderService"));
+            Assert.Equal("order-1", XLPay.Pay.Orders.Last());
+            Assert.Contains("支付失败，请重试", Play.Messages());
+            XLPay.Pay.NextResult = XLPay.Pay.PayResult.Success;
+            WebServer.TakeRequests();
+            s.Do("tap Canvas/Shop/ImageCharge ChargeInfoDlg.OnClick_LoginZhifubao", "wait 1");
+            Assert.Contains("支付成功", Play.Messages());
+            Assert.Single(WebServer.RequestsTo("QueryUserInfoService"));
+
+            s.Do("tap Canvas/Shop ShopDlg.OnClick_Return", "wait 1");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void DailySignInClaimsTodaysRewardOnceOnly()
+        {
+            Session s = ProfileTests.HallPages();
+            // The sign-in panel as the scene holds it: its script, the four digits of the total and their sprites.
+            Transform panel = GameObject.Find("Canvas").transform.Find("UIRoot/ReUseUI/SignIn");
+            panel.gameObject.SetActive(false);
+            var dlg = panel.gameObject.AddComponent<SignInDlg>();
+            for (int i = 0; i < 4; i++) panel.Find("ImageBg/TotalTime/Digit" + i);
+            ProfileTests.Field(dlg, "signNums", Enumerable.Range(0, 10).Select(i => Resources.Load<Sprite>("num" + i)).ToArray());
+            foreach (string sprites in new[] { "rewards", "golds" }) ProfileTests.Field(dlg, sprites, Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>(sprites + i)).ToArray());
+            int today = System.DateTime.Now.DayOfWeek == System.DayOfWeek.Sunday ? 7 : (int)System.DateTime.Now.DayOfWeek;
+
+            WebServer.SetResponse("QuerySignInService", Week(0));
+            WebServer.SetResponse("SignInService", Play.Ok("{\"weekIndex\":-1,\"dayInWeek\":" + today + "}"));
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_PersonGoSign", "wait 1");
+            Assert.True(panel.gameObject.activeSelf);
+            s.Do("click Canvas/UIRoot/ReUseUI/SignIn/buttonSignIn", "wait 1");
+            Assert.Contains("\"dayInWeek\":" + today, Body("SignInService"));
+            Assert.Equal("金币：+" + today * 10, Play.Text("Canvas/UIRoot/ReUseUI/SignIn/dayConfirm/Text"));
+
+            WebServer.SetResponse("QuerySignInService", Week(1));
+            s.Do("click Canvas/UIRoot/ReUseUI/SignIn/dayConfirm/Button", "wait 1");
+            WebServer.TakeRequests();
+            s.Do("click Canvas/UIRoot/ReUseUI/SignIn/buttonSignIn", "wait 1");
+            Assert.Contains("今天已经签到过了", Play.Messages());
+            Assert.Empty(WebServer.RequestsTo("SignInService"));
+        }
+
+        [Fact]
+        public void NoticesPageListsArticlesAndTheAdStrip()
+        {
+            Session s = PlatformPlay.LogIn();
+            // The ad strip's five cells, as its prefab holds them.
+            Transform ads = GameObject.Find("Canvas").transform.Find("UIRoot/MainPanel/UpPanel/Info/ScrollRect/Viewport/Content/Ads(Clone)");
+            ads.gameObject.AddComponent<AdsScrollView>();
+            for (int i = 0; i < 5; i++) ads.Find("Ad" + i).gameObject.AddComponent<MyUGUIEnhanceItem>().transform.Find("Text").gameObject.AddComponent<UnityEngine.UI.Text>();
+            WebServer.SetResponse("GetAds", Play.Ok("[{\"id\":1,\"adContent\":\"新游戏上线\",\"adUrl\":\"http://ads.example/1\",\"adImageUrl\":\"\",\"adType\":1}]"));
+            WebServer.SetResponse("GetInfomations", Play.Ok("{\"page\":1,\"total\":1,\"content\":[{\"id\":5,\"infoTitle\":\"周末活动\",\"infoTitleImageUrl\":\"\",\"infoUrl\":\"http://news.example/5\",\"infoOwnerId\":1,\"infoOwner\":\"官方\",\"infoCreateDate\":\"2026-12-01\",\"commentNum\":3,\"infoType\":1,\"gameid\":3}]}"));
+            s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Info", "wait 1");
+            Assert.Contains("page=1", WebServer.RequestsTo("GetInfomations").Single().ToString());
+            Assert.Equal("周末活动", Play.Text("Canvas/UIRoot/MainPanel/UpPanel/Info/m_view/Viewport/Content/ListItemUI/TextName"));
+            Assert.Equal("官方", Play.Text("Canvas/UIRoot/MainPanel/UpPanel/Info/m_view/Viewport/Content/ListItemUI/Detail/Owener"));
+            Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("新游戏上线", ads.Find("Ad" + i + "/Text").GetComponent<UnityEngine.UI.Text>().text));
+        }
+
+        [Fact]
+        public void CompetitionsAreListedAndOneIsJoined()
+        {
+            Session s = PlatformPlay.LogIn();
+            // The competition panel as the Login scene holds it, with its list's cells.
+            Transform panel = GameObject.Find("Canvas").transform.Find("UIRoot/ReUseUI/Competition");
+            panel.gameObject.SetActive(false);
+            panel.gameObject.AddComponent<CompetitionDlg>().sprItemBg = new[] { Resources.Load<Sprite>("itemBg") };
+            PlatformPlay.Cells("Canvas/UIRoot/ReUseUI/Competition/Loop Vertical Scroll Rect", "CompetitionItem", typeof(CompetitionItem));
+            long end = System.DateTimeOffset.Now.AddDays(2).ToUnixTimeMilliseconds();
+            WebServer.SetResponse("GetRaceListService", Play.Ok("[{\"raceinfo\":{\"raceid\":4,\"title\":\"周末赛\",\"gameid\":3,\"state\":0,\"currentstepid\":1,\"signcostgold\":100,\"signcoststone\":0},"
+                + "\"racesteps\":[{\"starttime\":0,\"endtime\":" + end + ",\"lasttime\":0,\"racecount\":1,\"raceid\":4,\"stepid\":1,\"steptype\":0,\"title\":\"报名中\"}],"
+                + "\"racerewardinfos\":[],\"racerewardplayerinfos\":[],\"raceplayerinfo\":null}]"));
+            WebServer.SetResponse("CheckUserInRoomService", Play.Ok("\"\""));
+            s.Do("tap " + PlatformPlay.PK + " PKGameDlg.OnClick_Competition", "wait 1");
+            const string item = "Canvas/UIRoot/ReUseUI/Competition/Loop Vertical Scroll Rect/Content/CompetitionItem";
+            Assert.Equal("周末赛", Play.Text(item + "/title"));
+            Assert.Equal("比赛进度：报名中", Play.Text(item + "/process"));
+            Assert.Equal("报名参赛", Play.Text(item + "/action"));
+            WebServer.SetResponse("SignUpRaceService", Play.Ok("\"\""));
+            Session.Find(item).GetComponent<CompetitionItem>().OnClick_Action();
+            Assert.Equal("需要花费100金币，确定报名？", Play.Text("Canvas/UIRoot/ReUseUI/Competition/askSignUp/TextContent"));
+            s.Do("tap Canvas/UIRoot/ReUseUI/Competition CompetitionDlg.OnClick_AskSignUpDlgConfirm", "wait 1");
+            Assert.Contains("\"raceid\":4,\"costtype\":1", Body("SignUpRaceService"));
+        }
+
+        [Fact]
+        public void VipPlansAreShownAndTheirPurchaseIsAnsweredUnpaid()
+        {
+            Session s = PlatformPlay.LogIn();
+            GameObject.Find("Canvas").transform.Find("UIRoot/ReUseUI/Support/Image/VIPItems/Plan0");
+            WebServer.SetResponse("GetVipInfoService", Play.Ok("[{\"id\":8,\"title\":\"月卡\",\"iconurl\":\"\",\"costmoney\":30,\"vipdays\":30,\"iostitle\":\"\",\"iosiconurl\":\"\",\"ioscostmoney\":30,\"iosvipdays\":30,\"iosproductidnew\":\"vip30\"}]"));
+            WebServer.SetResponse("CreateVipPayOrderService", Play.Ok("\"vip-order\""));
+            s.Do("tap Canvas/UIRoot/ReUseUI/AllGame AllGameDlg.OnClick_Support", "wait 1");
+            Assert.Equal("月卡", Play.Text("Canvas/UIRoot/ReUseUI/Support/Image/VIPItems/Plan0/TextTitle"));
+            Assert.Equal("¥30元", Play.Text("Canvas/UIRoot/ReUseUI/Support/Image/VIPItems/Plan0/Button/Text"));
+            s.Do("tap Canvas/UIRoot/ReUseUI/Support SupportDlg.OnClick_AliPay 0", "wait 1");
+            Assert.Contains("\"paytype\":1,\"vipid\":8,\"paymoney\":30", Body("CreateVipPayOrderService"));
+            Assert.Equal("vip-order", XLPay.Pay.Orders.Last());
+            Assert.Contains("支付失败，请重试", Play.Messages());
+        }
+    }
+}

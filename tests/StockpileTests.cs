@@ -1,0 +1,93 @@
+// Issue 24: Stockpile online (room from the hall, the game server's messages, the client's bid) and against the computer.
+using System.Diagnostics;
+using Stockpile;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using WebServerStandIn;
+using XMPP;
+using Xunit;
+
+namespace Tests
+{
+    public class StockpileTests
+    {
+        const string Three = "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},"
+            + "{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true},"
+            + "{\"userid\":9,\"nickname\":\"Cid\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true}]}";
+
+        [Fact]
+        public void OnlineGameStartsTurnsSendsBidShowsResultAndLeaves()
+        {
+            var s = Play.InRoom(GameType.Stockpile);
+            NetManager.Instance().userData.curRoomData.maxNum = 3;
+            GameServer.Deliver(Play.Msg(101, Three));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 5");
+            Assert.Equal("Stockpile", SceneManager.GetActiveScene().name);
+            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
+            Assert.Equal(3, g.playerControls.Count);
+            Assert.Equal("Ann", g.playerControls[0].label_nickname.text);
+
+            GameServer.Deliver(Play.Msg(1, "{\"nowGameRound\":7,\"companyValue\":[5,5,5,5,5,5]}"));
+            GameServer.Deliver(Play.Msg(6, "{\"playerSeat\":1,\"nowGameStep\":6}"));
+            s.Do("wait 1");
+            Assert.Equal("等待2号玩家拖动手牌至竞价区", g.Text_gameHint.text);
+            Assert.True(g.playerControls[1].flag_turn.activeSelf);
+
+            GameServer.Deliver(Play.Msg(6, "{\"playerSeat\":0,\"nowGameStep\":7}"));
+            s.Do("wait 1");
+            Assert.Equal("请点击你要选择的竞价按钮", g.Text_gameHint.text);
+            GameServer.TakeSent();
+            // No money yet: a 6 bid is refused, only "no bid" is offered.
+            g.biddingArea[2].GetComponent<StockpileBiddingManager>().clickPriceButton(3);
+            Assert.Equal("此竞价按钮不能点击", g.toast.transform.Find("Text").GetComponent<Text>().text);
+            Assert.False(g.Btn_FinishAction.activeSelf);
+            g.biddingArea[2].GetComponent<StockpileBiddingManager>().clickPriceButton(0);
+            Assert.True(g.Btn_FinishAction.activeSelf);
+            g.clickEndActionButton();
+            s.Do("wait 0.5");
+            var bid = LitJson.JsonMapper.ToObject(GameServer.TakeSent()[0]);
+            Assert.Equal(301, (int)bid["code"]);
+            var body = LitJson.JsonMapper.ToObject((string)bid["body"]);
+            Assert.Equal(new[] { 7, 0, 7, 2, 0 }, new[] { (int)body["playerId"], (int)body["playerSeat"], (int)body["nowGameStep"], (int)body["biddingIndex"], (int)body["biddingMoney"] });
+
+            GameServer.Deliver(Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":90,\"standings\":9,\"skinUrlList\":[\"s\"]},"
+                + "{\"playerId\":7,\"nickname\":\"Ann\",\"money\":70,\"standings\":-3,\"skinUrlList\":[\"s\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]}]}"));
+            s.Do("wait 1");
+            var over = Object.FindObjectOfType<GameOverDlg>();
+            Assert.Equal("回合：7", over.transform.Find("TextRound").GetComponent<Text>().text);
+            Assert.Equal("Bob", over.transform.Find("Players/Player0/TextName").GetComponent<Text>().text);
+            Assert.Equal("-3", over.transform.Find("Players/Player1/TextStanding").GetComponent<Text>().text);
+
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
+            over.OnClick_Confirm();
+            s.Do("wait 3");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Seated.NoErrorsIn("Stockpile");
+        }
+
+        [Fact]
+        public void AgainstComputerDealsAndComputersMoveUntilThePlayersTurn()
+        {
+            var s = Seated.InHall(GameType.Stockpile);
+            Object.FindObjectOfType<HallDlg>().OnClick_AIGame();
+            s.Do("wait 3");
+            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
+            Assert.Equal(3, g.playerControls.Count);
+            // The computer master deals and plays on real-time threads (its own delays), so real time must pass.
+            var clock = Stopwatch.StartNew();
+            while (g.Text_gameHint.text != "请拖动手牌至竞价区" && clock.Elapsed.TotalSeconds < 60)
+            {
+                EngineLoop.RunFrame();
+                System.Threading.Thread.Sleep(5);
+            }
+            Assert.Equal("请拖动手牌至竞价区", g.Text_gameHint.text);
+            Assert.Equal(g.meSeat, g.turnSeat);
+            Assert.True(g.playerControls[g.meSeat].transform.GetChild(5).GetChild(3).childCount > 0);
+            Assert.Empty(GameServer.Sent);
+            Seated.NoErrorsIn("Stockpile");
+        }
+    }
+}
