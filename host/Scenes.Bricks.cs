@@ -1,5 +1,5 @@
 // The Bricks scene: Root (found by name by NetRecvMsgBricks) with its GameControl; the prefabs'
-// scripts and slots (a home: 15 line slots, 25 wall cells, 7 floor slots; a plate: 4 tile slots;
+// scripts and slots (a home: 15 line slots, 25 wall cells, 8 floor slots; a plate: 4 tile slots;
 // the centre plate: one tile container) and the position lists (a 4-player block then a
 // 3-player block, as InitGame trims them).
 using System.Collections.Generic;
@@ -28,9 +28,9 @@ namespace Host
             for (int i = 0; i < 5; i++)
             {
                 g.Prefab_Brakes[i] = (GameObject)Resources.Load("Bricks/Brake" + i);
-                g.Prefab_Brakes[i].AddComponent<Bricks.BrakeControl>();
+                g.Prefab_Brakes[i].GetComponent<Bricks.BrakeControl>();   // the engine stand-in adds it once (Resources.Load keeps the asset)
                 g.Prefab_UIBrakes[i] = (GameObject)Resources.Load("Bricks/UIBrake" + i);
-                g.Prefab_UIBrakes[i].AddComponent<UIBrakeControl>().color = i;
+                g.Prefab_UIBrakes[i].GetComponent<UIBrakeControl>().color = i;
                 g.Prefab_UIBrakes[i].transform.Find("Mark").gameObject.SetActive(false);
             }
             Transform t = root.transform;
@@ -42,7 +42,7 @@ namespace Host
                 g.aims.Add(t.Find("Positions/Aim" + i).gameObject);
             }
             for (int i = 0; i < 18; i++) g.dishPositions.Add(t.Find("Positions/Dish" + i).gameObject);
-            Transform ui = t.Find("Canvas");
+            Transform ui = t.Find("UILayer/Canvas");
             for (int i = 0; i < 4; i++)
             {
                 var info = Make(ui, "HomeInfos/Info" + i, typeof(Bricks.InfoControl)) as Bricks.InfoControl;
@@ -85,6 +85,7 @@ namespace Host
             g.audioPlayer.sounds = new AudioClip[20];
             for (int i = 0; i < 20; i++) g.audioPlayer.sounds[i] = new AudioClip();
             g.toast.transform.Find("Text").gameObject.AddComponent<Text>();
+            g.btn_submit.AddComponent<Button>().interactable = false;   // offered once a line is chosen
             foreach (GameObject hidden in new[] { g.panel_gameOver, g.view_SureExit, g.view_SureSurrender, g.btn_zlbh, g.btn_zsjl, g.guideView, g.btn_skipGuid, g.panel_choose })
                 hidden.SetActive(false);
         }

@@ -13,9 +13,9 @@ namespace Host
             var root = new GameObject("TileRoot");
             root.SetActive(false);
             var tiles = root.AddComponent<CCS_TilesMgr>();
-            Prefab(tiles, "tile_Prefab").AddComponent<CCS_TileController>();
-            Prefab(tiles, "backTile_Prefab").AddComponent<CCS_BackTileController>();
-            Prefab(tiles, "flagBorder_Prefab").AddComponent<CCS_FlagBorderController>();
+            FieldPrefabOf(tiles, "tile_Prefab").AddComponent<CCS_TileController>();
+            FieldPrefabOf(tiles, "backTile_Prefab").AddComponent<CCS_BackTileController>();
+            FieldPrefabOf(tiles, "flagBorder_Prefab").AddComponent<CCS_FlagBorderController>();
             root.SetActive(true);
 
             Transform canvas = Canvas();

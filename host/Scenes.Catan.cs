@@ -1,9 +1,10 @@
 // The CatanIsland scene: Root (found by name by NetRecvMsgCatan) with its GameControl, and what the
-// editor would have set under it: four seats, the 19 tiles, 54 building spots and 72 road slots with
-// their highlight tags (hidden until lit) in the child order MapPropertys documents, the prefab and sprite tables, the stock counters' starting texts, the panels and turn buttons hidden until a turn shows them, and
-// the audio player's sounds. The stand-in runs Awake as the component is added (an inactive Root
-// would make the views' back-references to GameControl recurse), so InitGame, which Awake calls to
-// link the board, runs again once the board is there.
+// editor would have set under it: four seats; the 19 tiles, 54 building spots and 72 road slots with
+// their highlight tags (hidden until lit) in the child order MapPropertys documents; the prefab and
+// sprite tables; the stock counters' starting texts; the panels and turn buttons hidden until a turn
+// shows them; the audio player's sounds. The stand-in runs Awake as the component is added (an
+// inactive Root would make the views' back-references to GameControl recurse), so InitGame, which
+// Awake calls to link the board, runs again once the board is there.
 using UnityEngine;
 using UnityEngine.UI;
 using CatanIsland;

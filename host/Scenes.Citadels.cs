@@ -1,5 +1,7 @@
 // The Citadels scene: the objects the code finds by name ("Game", "SpriteManager", "RobotGameJudge",
-// the Canvas panels), the seven seat panels, the tutorial's fourteen step prompts, the sprite tables and the audio prefab's four sources.
+// the Canvas panels), the seven seat panels, the tutorial's notice and fourteen step prompts, the
+// sprite tables and the audio prefab's four sources. Also the Board* helpers the Wonder and Duel
+// scenes share: slot lists, blank sprites, prefab fields and panel wiring.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -70,7 +72,7 @@ namespace Host
         /// <summary>Every GameObject field of c becomes a prefab (an asset outside the scene) named after it.</summary>
         internal static void BoardPrefabs(Component c, string folder)
         {
-            foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 if (f.FieldType == typeof(GameObject)) Set(c, f.Name, Resources.Load("Prefabs/" + folder + "/" + f.Name) as GameObject);
         }
 
@@ -94,7 +96,7 @@ namespace Host
         /// <summary>Every Sprite[] field of c gets n blank sprites, as the sprite sheets would hold.</summary>
         internal static void BoardSprites(Component c, int n)
         {
-            foreach (var f in c.GetType().GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic))
+            foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                 if (f.FieldType == typeof(Sprite[])) f.SetValue(c, BoardBlanks<Sprite>(n, f.Name));
         }
     }

@@ -1,8 +1,8 @@
 // The Dominion scene: the Canvas holds the game's audio, procedure and animation scripts and its
 // card areas (found by name and wired to the animation's area fields), UIRoot with its controller,
 // action buttons and four seats; one card prefab per CardKind name (back, and front with the card
-// script, image, count and highlight). The audio manager and procedure go first: the area
-// controllers look them up when they wake.
+// script, image, count and highlight). The audio manager, procedure and animation go first: the
+// area controllers look them up when they wake.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -34,7 +34,8 @@ namespace Host
                 canvas.Find("PlayerShowRoot/ImagePlayer" + i).gameObject.SetActive(false);
             }
             var audio = canvas.gameObject.AddComponent<Dominion_AudioManager>();
-            audio.actionAudio = ModClips(12); audio.cardAudio = ModClips(40); audio.bgAudio = ModClips(6);
+            audio.actionAudio = ModClips(12); audio.cardAudio = new AudioClip[33];
+            for (int i = 0; i < 33; i++) audio.cardAudio[i] = new AudioClip { name = "card" + (101 + i) }; audio.bgAudio = ModClips(6);
             var procedure = canvas.gameObject.AddComponent<Dominion_GameProcedure>();
             var cards = new List<GameObject>();
             foreach (string name in Enum.GetNames(typeof(CardKind)))
@@ -43,23 +44,25 @@ namespace Host
                 prefab.name = name;
                 prefab.transform.Find("back");
                 Transform front = prefab.transform.Find("front");
-                front.Find("CardImage").gameObject.AddComponent<Image>();
-                front.Find("TextNum").gameObject.AddComponent<Text>();
+                front.Find("CardImage").GetComponent<Image>();   // GetComponent adds once: Resources.Load keeps the asset
+                front.Find("TextNum").GetComponent<Text>();
                 front.Find("ImageHighLight").gameObject.SetActive(false);
-                if (front.GetComponents<Dominion_Card>().Length == 0) front.gameObject.AddComponent<Dominion_Card>();
+                front.GetComponent<Dominion_Card>();
                 cards.Add(prefab);
             }
             procedure.cardPrefabs = cards.ToArray();
             procedure.NumberSprites = ModSprites("num", 10);
-            canvas.Find("HandCardRoot").gameObject.AddComponent<Dominion_HandCardController>();
+            // The animation goes before the area controllers, which look it up on the root when they wake.
+            foreach (string area in areas.Values) canvas.Find(area);
+            var anim = canvas.gameObject.AddComponent<Dominion_Animation>();
+            foreach (var area in areas) Set(anim, area.Key, canvas.Find(area.Value));
+            Set(anim, "handCtrl", canvas.Find("HandCardRoot").gameObject.AddComponent<Dominion_HandCardController>());
             canvas.Find("AbandonRoot").gameObject.AddComponent<Dominion_AbandonController>();
             canvas.Find("ReadyRoot").gameObject.AddComponent<Dominion_ReadyController>();
             canvas.Find("HarbingerRoot").gameObject.AddComponent<Dominion_HarbingerController>();
             canvas.Find("TempRoot").gameObject.AddComponent<Dominion_TempController>();
             var uiController = ui.gameObject.AddComponent<Dominion_UIRootController>();
             Set(uiController, "childTransforms", new[] { ui.Find("Players"), ui.Find("Infos"), ui.Find("Actions") });
-            var anim = canvas.gameObject.AddComponent<Dominion_Animation>();
-            foreach (var area in areas) Set(anim, area.Key, canvas.Find(area.Value));
         }
     }
 }

@@ -21,13 +21,17 @@ namespace Host
             Set(game, "handCardRoot", t.Find("HandCardRoot"));
             Set(game, "toPlayer", null);
             Set(game.playerRoot.gameObject.AddComponent<LLPlayerRoot>(), "lightfire", Resources.Load<GameObject>("LoveLetter/lightfire"));
-            for (int i = 0; i < 4; i++) ArtLists(Make(game.playerRoot, i.ToString(), typeof(LLPlayer)), 4);
+            for (int i = 0; i < 4; i++)
+            {
+                BlankArtLists(Make(game.playerRoot, i.ToString(), typeof(LLPlayer)), 4);
+                for (int pip = 0; pip < 7; pip++) Make(game.playerRoot, i + "/Score/" + pip, typeof(Image));   // the score pips
+            }
             game.handCardRoot.gameObject.AddComponent<LLHandCardRoot>();
             game.readyCardRoot.gameObject.AddComponent<LLReadyCardRootController>();
             game.abandonCardRoot.gameObject.AddComponent<LLAbandonCardController>();
             game.guardGuessRoot.gameObject.AddComponent<LLGuardGuessPanel>();
-            Prefab(game, "MessageBoxPrefab").AddComponent<LLMessageBox>();
-            Prefab(game, "panelConfirmPrefab").AddComponent<LLConfirmController>();
+            FieldPrefabOf(game, "MessageBoxPrefab").AddComponent<LLMessageBox>();
+            FieldPrefabOf(game, "panelConfirmPrefab").AddComponent<LLConfirmController>();
             if (llCards == null)
             {
                 llCards = new GameObject[8];
@@ -42,12 +46,12 @@ namespace Host
                 }
             }
             game.cardsList = llCards;
-            ArtLists(new GameObject("LLAudioManager").AddComponent<LLAudioManager>(), 20);
+            BlankArtLists(new GameObject("LLAudioManager").AddComponent<LLAudioManager>(), 20);
             go.SetActive(true);
         }
 
         /// <summary>The blank prefab the stand-in put in a component's field.</summary>
-        static GameObject Prefab(Component c, string field)
+        static GameObject FieldPrefabOf(Component c, string field)
         {
             return (GameObject)c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).GetValue(c);
         }

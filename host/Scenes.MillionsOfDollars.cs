@@ -36,6 +36,7 @@ namespace Host
             var picker = panel.gameObject.AddComponent<MillionsOfDollars.MillionsOfDollars_ChooseResultPanelCtrl>();
             Set(picker, "transRoles", roles);
             Set(g, "chooseRole", panel);
+            for (int i = 0; i < 7; i++) g.table.Find("Roles/Role" + i).gameObject.AddComponent<UnityEngine.UI.Image>();
             g.roleSprites = ModSprites("role", 8);
             g.attitudeprites = ModSprites("attitude", 8);
             g.cardSprites = ModSprites("card", 8);
@@ -46,7 +47,7 @@ namespace Host
         static AudioClip[] ModClips(int n)
         {
             var list = new AudioClip[n];
-            for (int i = 0; i < n; i++) list[i] = new AudioClip();
+            for (int i = 0; i < n; i++) list[i] = new AudioClip { name = "clip" + i };
             return list;
         }
 

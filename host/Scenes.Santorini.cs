@@ -1,5 +1,6 @@
 // The Santorini scene: Root (found by name by NetRecvMsgSantorini) with its GameControl, and the
-// lists the scene fills in the editor: 25 board squares, 4 builders, 10 god cards, 2 player panels.
+// lists the scene fills in the editor: 25 board squares (each with its four level anchors), 5
+// builders, 10 god cards, 2 player panels; and the block prefabs' script.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -14,7 +15,9 @@ namespace Host
             var game = root.AddComponent<Santorini.GameControl>();
             for (int i = 0; i < 25; i++)
             {
-                var d = Make(root.transform, "DeskLayer/Desk" + i, typeof(Santorini.DeskControl)) as Santorini.DeskControl;
+                Transform square = root.transform.Find("DeskLayer/Desk" + i);
+                for (int level = 0; level < 4; level++) square.Find("Level" + level);
+                var d = square.gameObject.AddComponent<Santorini.DeskControl>();
                 d.deskIndex = i;
                 game.desk.Add(d.gameObject);
             }
@@ -33,6 +36,8 @@ namespace Host
                 for (int k = 0; k < 13; k++) { info.Find("Item" + k + "/A"); info.Find("Item" + k + "/B"); }
                 game.playerInfos.Add(info.gameObject);
             }
+            foreach (GameObject block in new[] { game.Prefab_firstFloors, game.Prefab_secondFloors, game.Prefab_thirdFloors, game.Prefab_housetops })
+                if (block.GetComponents<Santorini.BuildingControl>().Length == 0) block.AddComponent<Santorini.BuildingControl>();
             game.gameHint.transform.Find("Text").gameObject.AddComponent<Text>();
             game.arrCardSprite = new Sprite[10];
             for (int i = 0; i < 10; i++) game.arrCardSprite[i] = new Sprite { name = "card" + (46 + i) };

@@ -16,7 +16,7 @@ namespace Host
             go.transform.SetParent(Canvas(), false);
             var game = go.AddComponent<Uno_GameController>();
             Transform t = go.transform;
-            for (int i = 0; i < 6; i++) { ArtLists(Make(t, "playerRoot/Player" + i, typeof(Uno_Player)), 10); t.Find("playerRoot/Player" + i + "/cardsRoot/Back"); }
+            for (int i = 0; i < 6; i++) { BlankArtLists(Make(t, "playerRoot/Player" + i, typeof(Uno_Player)), 10); t.Find("playerRoot/Player" + i + "/cardsRoot/Back"); }
             for (int i = 0; i < 10; i++) t.Find("available/Card" + i);
             for (int i = 0; i < 4; i++) t.Find("colorTip/Tip" + i);
             for (int i = 0; i < 6; i++) t.Find("chooseColor/Color" + i);
@@ -25,17 +25,17 @@ namespace Host
             ((RectTransform)t.Find("cardsBtmRoot")).sizeDelta = new Vector2(560, 150);
             t.Find("cardsBtmRoot").gameObject.AddComponent<Uno_CardsBtmController>();
             t.Find("gameEnd").gameObject.AddComponent<Uno_GameEndDlg>();
-            GameObject card = Prefab(game, "prefab_cardBtm");
+            GameObject card = FieldPrefabOf(game, "prefab_cardBtm");
             card.AddComponent<Image>();
             card.AddComponent<Uno_CardInHand>();
-            ArtLists(game, 13);
-            ArtLists(t.GetComponentInChildren<Uno_AudioManager>(true), 20);
+            BlankArtLists(game, 13);
+            BlankArtLists(t.GetComponentInChildren<Uno_AudioManager>(true), 20);
             foreach (string closed in new[] { "gameEnd", "chooseColor", "tutorial", "imgColorFly", "imgCastCard", "otherTipRoot" }) t.Find(closed).gameObject.SetActive(false);
             go.SetActive(true);
         }
 
         /// <summary>Fills a component's empty art lists (sprites, sounds) with n blank entries.</summary>
-        static void ArtLists(Component c, int n)
+        static void BlankArtLists(Component c, int n)
         {
             foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
             {

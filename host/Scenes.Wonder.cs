@@ -1,6 +1,6 @@
 // The Wonder scene: "Game" with its panels on the Canvas, the three seat panels, "SpriteManager" with
 // its sprite sheets, "PrefabsManager" with its prefabs (the audio prefab with its five sources) and
-// the tutorial's step prompts.
+// the tutorial's notice and step prompts (Step_0..Step_20).
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -9,7 +9,7 @@ namespace Host
 {
     public static partial class Scenes
     {
-        static Transform[] Transforms(GameObject[] slots) { return Array.ConvertAll(slots, g => g.transform); }
+        static Transform[] BoardTransforms(GameObject[] slots) { return Array.ConvertAll(slots, g => g.transform); }
 
         static void BuildWonder()
         {
@@ -18,11 +18,14 @@ namespace Host
                 if (typeof(Component).IsAssignableFrom(f.FieldType) && f.FieldType.Name.StartsWith("Wonder_Panel"))
                     Make(canvas, f.FieldType.Name.Replace("Wonder_", ""), f.FieldType);
             Transform Panel(string name) { return canvas.Find(name); }
-            Panel("PanelRandomTribe").GetComponent<Wonder_PanelRandomTribe>().transPlayer = Transforms(BoardSlots(Panel("PanelRandomTribe"), "Players/Player", 7));
-            Panel("PanelRank").GetComponent<Wonder_PanelRank>().transGameSeatNums = Transforms(BoardSlots(Panel("PanelRank"), "Seats/Seat", 7));
-            Panel("PanelSelectEraCard").GetComponent<Wonder_PanelSelectEraCard>().transEraCards = Transforms(BoardSlots(Panel("PanelSelectEraCard"), "Cards/Card", 7));
-            Panel("PanelSelectTribeCard").GetComponent<Wonder_PanelSelectTribeCard>().transTribeCards = Transforms(BoardSlots(Panel("PanelSelectTribeCard"), "Cards/Card", 2));
-            Panel("PanelBuildNotice").GetComponent<Wonder_PanelBuildNotice>().transRows = Transforms(BoardSlots(Panel("PanelBuildNotice"), "Rows/Row", 4));
+            Panel("PanelRandomTribe").GetComponent<Wonder_PanelRandomTribe>().transPlayer = BoardTransforms(BoardSlots(Panel("PanelRandomTribe"), "Players/Player", 7));
+            Panel("PanelRank").GetComponent<Wonder_PanelRank>().transGameSeatNums = BoardTransforms(BoardSlots(Panel("PanelRank"), "Seats/Seat", 7));
+            Panel("PanelSelectEraCard").GetComponent<Wonder_PanelSelectEraCard>().transEraCards = BoardTransforms(BoardSlots(Panel("PanelSelectEraCard"), "Cards/Card", 7));
+            Panel("PanelSelectTribeCard").GetComponent<Wonder_PanelSelectTribeCard>().transTribeCards = BoardTransforms(BoardSlots(Panel("PanelSelectTribeCard"), "Cards/Card", 2));
+            Panel("PanelBuildNotice").GetComponent<Wonder_PanelBuildNotice>().transRows = BoardTransforms(BoardSlots(Panel("PanelBuildNotice"), "Rows/Row", 4));
+            Make(canvas, "PanelGuideNotice", typeof(Wonder_PanelGameGuideNotice)).gameObject.SetActive(false);
+            var guide = Make(canvas, "GameGuide", typeof(Wonder_GameGuide));
+            for (int i = 0; i <= 20; i++) guide.transform.Find("Step_" + i).gameObject.SetActive(false);
             var players = new System.Collections.Generic.List<Wonder_PanelPlayer>();
             for (int i = 0; i < 3; i++)
             {
@@ -45,6 +48,7 @@ namespace Host
 
             var game = new GameObject("Game").AddComponent<Wonder_Game>();
             game.panelPlayerList = players;
+            BoardWire(canvas, 20);
         }
     }
 }

@@ -12,6 +12,8 @@ namespace Host
     {
         public static void Register()
         {
+            // The build's first scene on a device (the code checks its name): the start logs in a saved account.
+            SceneManager.Register("Splash", Splash);
             SceneManager.Register("Login", () =>
             {
                 Global();

@@ -90,7 +90,7 @@ namespace Host
             if (a.Length > 2)
             {
                 Type t = m.GetParameters()[0].ParameterType;
-                args = new[] { t == typeof(string) ? a[2] : t.IsEnum ? Enum.Parse(t, a[2]) : t == typeof(GameObject) ? Find(a[2]) : Convert.ChangeType(a[2], t, CultureInfo.InvariantCulture) };
+                args = new[] { t == typeof(string) ? a[2] : t.IsEnum ? Enum.Parse(t, a[2]) : t == typeof(GameObject) ? Find(a[2]) : t == typeof(Transform) ? Find(a[2]).transform : Convert.ChangeType(a[2], t, CultureInfo.InvariantCulture) };
             }
             m.Invoke(c, args);
         }

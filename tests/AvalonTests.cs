@@ -37,7 +37,7 @@ namespace Tests
             Assert.True(confirm.gameObject.activeSelf);
             confirm.GetComponent<Button>().onClick.Invoke();
             s.Do("wait 0.5");
-            Assert.Equal("{\"code\":1304,\"fromserver\":false,\"body\":\"{\\\"teammembers\\\":[0,2],\\\"userid\\\":\\\"7\\\"}\"}", GameServer.TakeSent()[0]);
+            Assert.Equal("{\"code\":1304,\"fromserver\":false,\"body\":\"{\\\"teammembers\\\":[0,2],\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(1304));
 
             GameServer.Deliver(Play.Msg(1399, "{\"wintype\":2,\"playerroles\":[1,2,3,4,6],\"stand_7\":-6,\"exp_7\":3,\"gold_7\":0,"
                 + "\"players\":[{\"seatnum\":0,\"nickname\":\"Ann\"},{\"seatnum\":1,\"nickname\":\"Bob\"},{\"seatnum\":2,\"nickname\":\"Cid\"},{\"seatnum\":3,\"nickname\":\"Dee\"},{\"seatnum\":4,\"nickname\":\"Eve\"}]}"));
@@ -52,6 +52,26 @@ namespace Tests
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
             end.Find("Buttons/ButtonReturn").GetComponent<Button>().onClick.Invoke();
             s.Do("wait 3");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Seated.NoErrorsIn("Avalon");
+        }
+
+        [Fact]
+        public void WatcherSeesTableAndReturnLeavesRoom()
+        {
+            string others = "{\"playerlist\":[" + P(8, "Bob", 0) + "," + P(9, "Cid", 1) + "," + P(10, "Dee", 2) + "," + P(11, "Eve", 3) + "," + P(12, "Fay", 4) + "]}";
+            var s = Seated.Start(GameType.Avalon, others);
+            GameServer.Deliver(Play.Msg(1300, "{\"playerroles\":[1,2,3,4,6],\"teammaker\":9,\"state\":2,\"actionresult\":" + Unplayed + "}"));
+            s.Do("wait 5");
+            Assert.Equal("等待队长：2号玩家选择队员", Title());
+            Assert.Equal("Fay", Root().Find("playerRoot/Player4/TextName").GetComponent<Text>().text);
+            Transform back = Root().Find("top/ButtonReturn");
+            Assert.True(back.gameObject.activeSelf);
+
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
+            back.GetComponent<Button>().onClick.Invoke();
+            s.Do("wait 3");
+            Assert.Empty(GameServer.Rooms);
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Avalon");
         }

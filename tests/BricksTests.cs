@@ -57,7 +57,7 @@ namespace Tests
             Assert.True(g.btn_submit.GetComponent<UnityEngine.UI.Button>().interactable);
             g.Btn_click_sure();
             s.Do("wait 1");
-            Assert.Equal("{\"code\":202,\"body\":\"{\\\"playerId\\\":7,\\\"choiceFrom\\\":1,\\\"choiceTiling\\\":0,\\\"choiceLine\\\":2,\\\"isRobort\\\":false,\\\"dish\\\":null}\"}", GameServer.TakeSent().Single());
+            Assert.Equal("{\"code\":202,\"body\":\"{\\\"playerId\\\":7,\\\"choiceFrom\\\":1,\\\"choiceTiling\\\":0,\\\"choiceLine\\\":2,\\\"isRobort\\\":false,\\\"dish\\\":null}\"}", Seated.SentWith(202));
 
             GameServer.Deliver(Play.Msg(208, "{\"surrenderPlayerId\":0,\"gamecosttime\":125,\"countor\":5,\"winner\":[7],\"playerlist\":[{\"playerId\":7,\"addStanding\":15,\"addExp\":4,\"addGold\":20},{\"playerId\":8,\"addStanding\":-15}]}"));
             s.Do("wait 2");
@@ -91,6 +91,58 @@ namespace Tests
             }
             Assert.True(g.panel_gameOver.activeSelf);
             Assert.EndsWith("获胜", g.text_winner.text);
+            Assert.Empty(GameServer.Sent);
+            Seated.NoErrorsIn("Bricks");
+        }
+
+        static string Lines(string second) { return "[{\"tilingLimit\":1,\"nowNum\":0,\"tiling\":0}," + second + ",{\"tilingLimit\":3,\"nowNum\":0,\"tiling\":0},{\"tilingLimit\":4,\"nowNum\":0,\"tiling\":0},{\"tilingLimit\":5,\"nowNum\":0,\"tiling\":0}]"; }
+
+        [Fact]
+        public void RejoinSyncRestoresBoardsAndLineRulesRefuseBadPlacements()
+        {
+            var s = Play.InRoom(GameType.Bricks);
+            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            GameServer.Deliver(Play.Msg(101, Seated.Players));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 5");
+            var g = GameObject.Find("Root").GetComponent<GameControl>();
+            string trays = Trays.Substring(Trays.IndexOf('['), Trays.LastIndexOf(']') - Trays.IndexOf('[') + 1);
+            GameServer.Deliver(Play.Msg(100, "{\"playerId\":7,\"trays\":" + trays + ",\"table\":{\"index\":0,\"tilingsNum\":0,\"tilings\":[]},\"currentPlayerId\":7,\"round\":2,\"timeLeft\":20,\"playerDatas\":["
+                + "{\"playerId\":7,\"score\":3,\"floorLine\":[],\"wall\":[{\"x\":0,\"y\":0,\"tiling\":0}],\"designLines\":" + Lines("{\"tilingLimit\":2,\"nowNum\":1,\"tiling\":3}") + "},"
+                + "{\"playerId\":8,\"score\":5,\"floorLine\":[-99],\"wall\":[],\"designLines\":" + Lines("{\"tilingLimit\":2,\"nowNum\":0,\"tiling\":0}") + "}]}"));
+            s.Do("wait 2");
+            Assert.Equal("PlayerTurn", Field(g, "state").ToString());
+            GameObject myHome = ((List<GameObject>)Field(g, "homes"))[0];
+            Assert.Single(myHome.transform.GetChild(1).GetChild(0).GetComponentsInChildren<BrakeControl>());
+            Assert.Single(myHome.transform.GetChild(0).GetChild(1).GetComponentsInChildren<BrakeControl>());
+
+            Plates(g)[0].GetComponent<DishControl>().Click();
+            s.Do("wait 0.3");
+            Object.FindObjectsOfType<UIBrakeControl>().First(u => u.color == 0 && u.gameObject.activeInHierarchy).OnPointerClick(null);
+            s.Do("wait 0.3");
+            var submit = g.btn_submit.GetComponent<UnityEngine.UI.Button>();
+            g.view_showBoard_Lines[0].GetComponent<UIPlaceControl>().OnPointerClick(null);   // wall row 0 already holds this colour
+            g.view_showBoard_Lines[1].GetComponent<UIPlaceControl>().OnPointerClick(null);   // line 2 holds another colour
+            Assert.False(submit.interactable);
+            g.view_showBoard_Lines[2].GetComponent<UIPlaceControl>().OnPointerClick(null);
+            Assert.True(submit.interactable);
+            Seated.NoErrorsIn("Bricks");
+        }
+
+        [Fact]
+        public void RecordReplaysThroughTheHandlerToTheResult()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.roomMemberDataList.Clear();
+            WebServer.SetResponse("rec4", "{}\n{}\n" + Play.Msg(201, Trays) + "\n"
+                + Play.Msg(208, "{\"gamecosttime\":61,\"countor\":5,\"winner\":[],\"playerlist\":[]}") + "\n");
+            CommonFunc.StartLoadReplay(WebManager.BaseURL + "rec4", (int)GameType.Bricks);
+            s.Do("wait 30");
+            Assert.Equal("Bricks", SceneManager.GetActiveScene().name);
+            var g = GameObject.Find("Root").GetComponent<GameControl>();
+            Assert.Equal(4, Plates(g)[0].transform.GetChild(0).GetComponentsInChildren<BrakeControl>().Length);
+            Assert.True(g.panel_gameOver.activeSelf);
+            Assert.Equal("1分1秒", g.text_useTime.text);
             Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Bricks");
         }

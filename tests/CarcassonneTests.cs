@@ -99,5 +99,70 @@ namespace Tests
             Assert.Contains("聪明的电脑", names);
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
         }
+        [Fact]
+        public void RecordReplaysThroughTheSameHandler()
+        {
+            var s = Play.LoggedIn();
+            string record = string.Join("\n", "{\"head\":1}", "{\"head\":2}",
+                Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"),
+                Play.Msg(221, "{\"roundCard\":\"8,0,1\"}"),                                   // Bob draws a monastery
+                Play.Msg(220, "{\"gameRound\":0,\"cardover\":false,\"roundData\":\"8,1,0,1,0,-1\"}"));
+            WebServerStandIn.WebServer.SetResponse("ccs-record.txt", record);
+            CommonFunc.StartLoadReplay("http://records.invalid/ccs-record.txt", (int)GameType.Carcassonne);
+            s.Do("wait 20");
+            Assert.Equal("Carcassonne", SceneManager.GetActiveScene().name);
+            Assert.Equal(RunMode.Watch, CCS_Data.runMode);
+            Assert.NotNull(Tiles().GetTile(0, 1));
+            Assert.False(CCS_Data.Instance().netControllClickable);
+            Assert.Empty(GameServer.TakeSent());
+        }
+        [Fact]
+        public void TutorialGuidesOneRoundStepByStep()
+        {
+            var s = Play.LoggedIn();
+            PlayerPrefs.DeleteKey("Carcassonne");
+            NetManager.Instance().userData.gameid = (int)GameType.Carcassonne;
+            UIRootManager.AfterDownloadAction();
+            s.Do("wait 2");
+            Assert.Equal(RunMode.Tutorial, CCS_Data.runMode);
+            Assert.True(Shown("Canvas/Tutorial/AskGuide"));
+            // The ask panel's buttons are not in the code; the guided round starts as a game on the device does.
+            UnityEngine.Random.InitState(3);
+            ((NetRecvMsgCarcassonne)NetManager.Instance().netRecvMsg.gameRecvMsg).RootGameStart();
+            s.Do("wait 1");
+            string Hint() => Play.Text("Canvas/Tutorial/Hint/Text");
+            Assert.Equal("点击高亮的空位，放下这张地块", Hint());
+            GameObject[] cells = Tiles().GetBackTileList().ToArray();
+            GameObject off = cells.FirstOrDefault(c => !c.name.StartsWith("BackTile_0_") && !c.name.EndsWith("_1"));
+            if (off != null) { TapCell(s, off); Assert.Null(Tiles().NewTile); }     // a cell off the lesson's row or column is ignored
+            TapCell(s, cells.First(c => c.name.StartsWith("BackTile_0_") || c.name.EndsWith("_1")));
+            Assert.Equal("点击地块可以旋转它，让边缘与相邻地块吻合", Hint());
+            s.Do("tap TileRoot/" + Tiles().NewTile.name + " CCS_TileController.OnMouseUp");
+            Assert.Equal("点击确定，放好这张地块", Hint());
+            s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
+            Assert.Equal("点击地块上的圆框，放下一个小人", Hint());
+            var border = Tiles().NewTile.GetComponentsInChildren<CCS_FlagBorderController>().First();
+            Input.mousePosition = new Vector3(500, 500, 0);
+            s.Do("tap TileRoot/" + Tiles().NewTile.name + "/" + border.name + " CCS_FlagBorderController.OnMouseUp");
+            Assert.Equal("点击确定，结束这一回合", Hint());
+            s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
+            Assert.Equal("教学完成！", Hint());
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
+        }
+        [Fact]
+        public void TileDealtOutOfOrderReloadsAndAsksTheRoomStatus()
+        {
+            var s = Online();
+            GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"7,0,4\"}"));
+            s.Do("wait 1");
+            GameServer.TakeSent();
+            GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"8,2,20\"}"));   // tile 1 never came
+            s.Do("wait 0.3");
+            Assert.Contains("正在同步最新游戏数据", Play.Messages());
+            Assert.Null(Tiles().NewTile);
+            s.Do("wait 4");
+            Assert.Equal("Carcassonne", SceneManager.GetActiveScene().name);
+            Assert.Contains(GameServer.TakeSent(), m => m.StartsWith("{\"code\":112,"));
+        }
     }
 }

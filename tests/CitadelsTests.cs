@@ -1,5 +1,6 @@
-// Issue 13: Citadels — online, against the computer, the tutorial, watching and replay, and the
-// build rules the action panel enforces. Messages are made from what EmRecvMsgCitadels parses.
+// Issue 13: Citadels — online (with the build rules the action panel enforces and a rejoin's sync),
+// against the computer, the tutorial, watching and replay. Messages are made from what
+// EmRecvMsgCitadels parses.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -61,6 +62,7 @@ namespace Tests
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1250}"));
             s.Do("tap Canvas/GameOver GameOverDlg.OnClick_Confirm", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Cita"));
         }
 
         [Fact]
@@ -79,11 +81,29 @@ namespace Tests
             s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
             Assert.Contains("您不能建造相同的建筑！", Play.Messages());
             hand[1].OnPointerClick(null);
-            hand[3].OnPointerClick(null);   // card 12 costs 1: affordable
-            hand[2].OnPointerClick(null);   // card 9 costs 3 with 2 coins; the first selected is built
+            hand[2].OnPointerClick(null);   // card 9 costs 3, Ann has 2 coins
             s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
             Assert.Contains("金币不足，无法建造！", Play.Messages());
-            Assert.DoesNotContain(GameServer.TakeSent(), m => m.Contains("\"code\":310"));
+            Assert.Empty(GameServer.TakeSent());
+            hand[2].OnPointerClick(null);
+            hand[3].OnPointerClick(null);   // card 12 costs 1
+            s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
+            Assert.Contains("\\\"cardid\\\":12", GameServer.TakeSent().Single(m => m.Contains("\"code\":310")));
+        }
+
+        [Fact]
+        public void RejoinSyncRestoresTheTableAndThePlayersTurn()
+        {
+            var s = Started(7, Member(7, "Ann", 0) + "," + Member(8, "Bob", 1));
+            string ann = Seat(7, "Ann", 0, 5, "1,5").Replace("\"heroid\":0", "\"heroid\":2"), bob = Seat(8, "Bob", 1, 3).Replace("\"heroid\":0", "\"heroid\":4");
+            GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"gameRecoverData\":{\"currentPlayerId\":7,\"currentHeroId\":2,\"currentCrownPlayerID\":8,\"tableData\":" + Table
+                + ",\"playerDataList\":[" + ann + "," + bob + "],\"timeLeft\":20,\"nowMsgCode\":307,\"roundNum\":3}}"));
+            s.Do("wait 2");
+            Assert.Equal("5", Play.Text(P0 + "/textCoinNum"));
+            Assert.Equal("3", Play.Text("Canvas/PanelPlayers/PanelPlayer3/textCoinNum"));
+            Assert.Equal(3, Cita_Game.Instance().roundNum);
+            // Ann's turn resumes after taking income (pickNum 1 in the data: income still open), so the action panel is back.
+            Assert.True(Session(Act).GetComponent<Cita_PanelPlayerAction>().btnCoinOrCard.interactable);
         }
 
         static GameObject Session(string path) { return Host.Session.Find(path); }

@@ -15,7 +15,6 @@ namespace Tests
     {
         const string ReUse = "Canvas/UIRoot/ReUseUI/", Pop = "Canvas/UIRoot/PopWindow/";
         const string Code = "{\"status\":1,\"message\":\"\"}";
-        static bool splash;
 
         static string[] Sent(string service)
         {
@@ -25,11 +24,9 @@ namespace Tests
         /// <summary>The build's first scene with a saved account; the web server answers the configuration and the login.</summary>
         static Session FromSplash(string login)
         {
-            if (!splash) { SceneManager.Register("Splash", Scenes.Splash); splash = true; }
             PlayerPrefs.DeleteAll();
             PlayerPrefs.SetString("account", "ann"); PlayerPrefs.SetString("password", "pw"); PlayerPrefs.SetString("logintype", "1");
             var s = Play.Start(keepPrefs: true);
-            NetManager.Instance().userData.ResetData(); // a new start: no one logged in yet
             WebServer.SetResponse("GetSysConfigService", Play.Ok("{\"common_source_version\":\"1\",\"louder_server\":\"localhost\",\"louder_port\":\"5222\",\"modify_nickname_cost\":\"0\",\"modify_icon_cost\":\"0\",\"create_room_nopwd_cost\":\"0\",\"create_room_pwd_cost\":\"0\",\"speak_louder_cost\":\"0\",\"kick_user_cost\":\"0\",\"stone_ex_gold_rate\":\"10\",\"is_game_open\":true,\"louder_default_message\":\"\",\"official_website\":\"\",\"share_reward_gold\":\"0\",\"welcome_pic_url\":\"\",\"welcome_pic_delay\":\"0\",\"ad_stone_limit\":\"0\",\"ad_standings_limit\":\"0\",\"ad_stone_count\":\"0\",\"ad_gold_count\":\"0\",\"ad_gold_limit\":\"0\",\"ad_gold_delay\":\"0\",\"gift_daily_gold_count\":\"0\",\"gift_daily_gold_limit\":\"0\",\"gift_sys_gold_count\":\"0\",\"gift_sys_gamecard_count\":\"0\",\"web_charge_url\":\"\"}"));
             WebServer.SetResponse("LoginService", login);
             SceneManager.LoadScene("Splash");

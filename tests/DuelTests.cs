@@ -1,5 +1,5 @@
-// Issue 15: Duel — online, the robot room, watching and replay, with the draft rule the wonder
-// panel enforces. Messages are made from what NetRecvMsgDuel parses.
+// Issue 15: Duel — online (with the draft rule the wonder panel enforces and a rejoin's sync), the
+// robot room, the tutorial, watching and replay. Messages are made from what NetRecvMsgDuel parses.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -64,6 +64,7 @@ namespace Tests
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1250}"));
             s.Do("tap Canvas/PanelGameOver Duel_PanelGameOver.BtnGameContinue", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Duel_"));
         }
 
         static string Describe(string path)
@@ -89,6 +90,21 @@ namespace Tests
         }
 
         [Fact]
+        public void RejoinSyncRestoresTheTableAndTheGold()
+        {
+            var s = Started(Play.InRoom(GameType.Duel), 7);
+            string Player(int id, int gold, string built) { return "{\"playerId\":" + id + ",\"rGold\":" + gold + ",\"earCards\":{" + built + "},\"militaryGoldPunishment\":[0,2,5]}"; }
+            GameServer.Deliver(Play.Msg(100, "{\"playerId\":7,\"resumeType\":1,\"currentPlayerId\":7,\"data\":{\"earAge\":1,\"conflictIndicator\":0,\"turn\":0,"
+                + "\"eraGameTable\":[101,102,103,104,105,106,107,108,109,110,111,112,113,114,115,116,117,118,-1,121],\"wonders\":[1,2,3,4,5,6,7,8],\"develops\":[401,402,403,404,405],"
+                + "\"players\":[" + Player(7, 11, "\"3\":[120]") + "," + Player(8, 7, "") + "]}}"));
+            s.Do("wait 3");
+            Assert.Equal("11", Play.Text("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/Gold/TextGold"));
+            Assert.Equal("7", Play.Text("Canvas/PanelPlayerOpponentInfo/BtnMenu/PlayerInfo/Gold/TextGold"));
+            Assert.NotNull(GameObject.Find(Table + "121"));   // the free card stays on the table; 120 is Ann's
+            Assert.Null(GameObject.Find(Table + "120"));
+        }
+
+        [Fact]
         public void RobotRoomIsAskedJoinedAndPlayedAsSingle()
         {
             var s = Play.LoggedIn();
@@ -104,6 +120,36 @@ namespace Tests
             GameServer.Deliver(Draft);
             s.Do("wait 3", "tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_CardSelected 3", "tap " + Wonders + " Duel_PanelSelectWonderCard.OnClicked_Confirm");
             Assert.Contains("\\\"cardNo\\\":[4]", GameServer.TakeSent().Single(m => m.Contains("\"code\":301")));
+        }
+
+        [Fact]
+        public void TutorialStepsRunToTheEnd()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.Duel;
+            UIRootManager.AfterDownloadAction();
+            s.Do("wait 5");
+            const string W = "tap " + Wonders + " Duel_PanelSelectWonderCard.", B = "tap Canvas/PanelBuildEraCard Duel_PanelBuildEraCard.", Step = "tap Canvas/GameGuide Duel_Guide.OnStepFinish";
+            string Card(int id) { return "tap Game/TableEraCard_" + (id > 300 ? 3 : 1) + "/EraCard_" + id + " Duel_TableEraCard.OnMouseUpAsButton"; }
+            // The taps of steps 0 to 20, each followed by the next step's prompt (step 8 moves on by itself).
+            string[][] taps = {
+                new[] { "tap Canvas/PanelGuideNotice Duel_PanelGuideNotice.BtnConfirm" }, new[] { W + "OnClicked_CardSelected 0", W + "OnClicked_Confirm", "wait 5" },
+                new[] { W + "OnClicked_CardSelected 0", W + "OnClicked_CardSelected 3", W + "OnClicked_Confirm", "wait 3" },
+                new[] { Card(203) }, new[] { B + "OnClick_Build", "wait 3" }, new[] { Card(216) }, new[] { B + "OnClick_Build", "wait 6" },
+                new[] { "tap Canvas/PanelBuildDevelopCard Duel_PanelBuildDevelopCard.BuildDevelopCard", "wait 5" }, new[] { Step },
+                new[] { Card(212) }, new[] { B + "OnClick_Build", "wait 8" }, new[] { Step }, new[] { Card(206) }, new[] { B + "OnClick_Build", "wait 3" },
+                new[] { Card(202) }, new[] { B + "OnClick_Abandon" }, new[] { "tap Canvas/PanelPlayerSelfInfo/panelPlayerWondersCard Duel_PanelPlayerWondersCard.OnClicked_SelectCard 2" },
+                new[] { "tap Canvas/PanelSeeOrBuildWonderCard Duel_PanelSeeOrBuildWonderCard.OnClick_Build" }, new[] { Card(301) } };
+            int step = 0;
+            foreach (string[] t in taps)
+            {
+                s.Do(t);
+                step += step == 7 ? 2 : 1;
+                Assert.True(Host.Session.Find("Canvas/GameGuide/Step" + step).activeSelf, "prompt " + step);
+            }
+            s.Do("tap Canvas/PanelConfirmWonderFoundation Duel_PanelConfirmWonderFoundation.ConfirmBuildWonder", "wait 20");
+            Assert.Equal(RunMode.Online, Duel_Game.runMode);   // the tutorial is over
+            Assert.Equal("Ann", Play.Text(Over + "textName_1"));
         }
 
         [Fact]

@@ -138,7 +138,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PrinceOnOneselfWhileHoldingPrincessAndHandmaidOnOthersAreRefused()
+        public void PrinceOnOneselfWhileHoldingThePrincessIsRefused()
         {
             var s = MyTurnHolding(8, 5);
             Drag(5, 0);
@@ -158,6 +158,40 @@ namespace Tests
             Assert.Empty(Sent());
             s.Do("tap Canvas/PanelConfirm LLConfirmController.OnClick_Confirm");
             Assert.Contains("\"code\":1009", Sent().Single());
+        }
+        [Fact]
+        public void WatcherSeesTheTableAndRecordReplaysThroughTheSameHandler()
+        {
+            var s = Play.InRoom(GameType.LoveLetter);
+            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(8, "Bob", 0) + "," + Member(9, "Cy", 1) + "]}"));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 3");
+            GameServer.Deliver(Play.Msg(1000, Start.Replace("\"7\":", "\"9\":")));
+            s.Do("wait 4");
+            Assert.Equal(LLRunMode.Watch, LLData.runMode);
+            Assert.True(Session.Find(Root + "/returnBtn").activeSelf);
+            Assert.Equal("Cy", Play.Text(Root + "/PlayerRoot/1/TextName"));
+            Dispose();
+
+            string record = string.Join("\n", "{\"head\":1}", "{\"head\":2}", Play.Msg(101, Players), Play.Msg(1000, Start),
+                Play.Msg(1005, "{\"userid\":7,\"cardcode\":3,\"playerhandcards\":{\"7\":[5,3],\"8\":[2]}}"));
+            WebServerStandIn.WebServer.SetResponse("ll-record.txt", record);
+            CommonFunc.StartLoadReplay("http://records.invalid/ll-record.txt", (int)GameType.LoveLetter);
+            s.Do("wait 20");
+            Assert.Equal(LLRunMode.PlayVideo, LLData.runMode);
+            Assert.Equal(new[] { 5, 3 }, Hand());
+            Assert.False(LLData.Instance().isOpenInteraction);
+        }
+        [Fact]
+        public void RejoinRebuildsTheTableFromTheSnapshot()
+        {
+            var s = Online();
+            GameServer.Deliver(Play.Msg(100, Start.Replace("{\"paiduicards\"", "{\"userid\":7,\"nowactionuserid\":7,\"paiduicards\"")
+                .Replace("\"7\":[5]", "\"7\":[5,3]").Replace("\"playerscore\":[0,0]", "\"playerscore\":[2,1]")));
+            s.Do("wait 4");
+            Assert.Equal(new[] { 5, 3 }, Hand());
+            Assert.True(LLData.Instance().isOpenInteraction);
+            Assert.Equal(2, Session.Find(Root + "/PlayerRoot/0/Score").GetComponentsInChildren<Image>().Count(i => i.sprite != null && i.sprite.name == "scoreFull"));
         }
     }
 }

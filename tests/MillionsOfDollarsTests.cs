@@ -46,8 +46,14 @@ namespace Tests
             picker.OnClick_Role(1);
             picker.OnClick_Confirm();
             s.Do("wait 0.5");
-            Assert.Equal("{\"code\":" + (int)ServerCode.CHOOSE_ROLE + ",\"fromserver\":false,\"body\":\"{\\\"role\\\":2,\\\"userid\\\":\\\"7\\\"}\"}", GameServer.TakeSent()[0]);
+            Assert.Equal("{\"code\":" + (int)ServerCode.CHOOSE_ROLE + ",\"fromserver\":false,\"body\":\"{\\\"role\\\":2,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith((int)ServerCode.CHOOSE_ROLE));
             Assert.False(root.Find("ChooseRole").gameObject.activeSelf);
+
+            Server(ServerCode.DISCUSS_START, new Dictionary<string, object> { { "state", (int)GameState.DISCUSS }, { "playerdollars", "[5,7,5]" }, { "randomroles", "[1,2]" }, { "ticket", 5 } });
+            s.Do("wait 8");
+            Assert.Equal("谈判阶段，请各方势力在限定时间内进行谈判", Title());
+            root.GetComponent<MillionsOfDollars_GameRootControl>().OnClick_Insist();
+            Assert.Equal("{\"code\":" + (int)ServerCode.ACTION_SEND + ",\"fromserver\":false,\"body\":\"{\\\"action\\\":1,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith((int)ServerCode.ACTION_SEND));
 
             Server(ServerCode.GAME_OVER, "[{\"userid\":8,\"nickname\":\"Bob\",\"score\":70,\"iswin\":1,\"addStanding\":8},{\"userid\":7,\"nickname\":\"Ann\",\"score\":20,\"addStanding\":-4}]");
             s.Do("wait 2");
@@ -60,6 +66,27 @@ namespace Tests
             over.OnClick_Confirm();
             s.Do("wait 3");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Seated.NoErrorsIn("MillionsOfDollars");
+        }
+
+        [Fact]
+        public void WatcherGetsNoRolePickerAndDiscussButtonsIgnoreOutOfPhase()
+        {
+            string others = Three.Replace("\"userid\":7,\"nickname\":\"Ann\"", "\"userid\":10,\"nickname\":\"Dee\"");
+            var s = Seated.Start(GameType.MillionsOfDollars, others);
+            Transform root = GameObject.Find("Canvas/GameRoot").transform;
+            Assert.Equal(RunMode.Watch, MillionsOfDollars_Data.Instance().runMode);
+            Assert.True(root.Find("top/ButtonReturn").gameObject.activeSelf);
+            Server(ServerCode.GAME_START, new Dictionary<string, object> { { "round", 1 }, { "state", (int)GameState.ROB }, { "roundtarget", "{\"dollars\":60,\"buffRole\":1,\"ticket\":5}" },
+                { "playerdatalist", "[{\"userid\":10,\"dollars\":10},{\"userid\":8,\"dollars\":10},{\"userid\":9,\"dollars\":10}]" } });
+            Server(ServerCode.CHOOSE_ROLE_START, "{\"enablerolelist\":\"[1,2,3]\"}");
+            s.Do("wait 3");
+            Assert.Equal("请各方势力选择己方要上场的好汉", Title());
+            Assert.False(root.Find("ChooseRole").gameObject.activeSelf);
+            // Insist and quit only count in the discussion.
+            GameServer.TakeSent();
+            root.GetComponent<MillionsOfDollars_GameRootControl>().OnClick_Insist();
+            Assert.DoesNotContain(GameServer.TakeSent(), m => m.StartsWith("{\"code\":" + (int)ServerCode.ACTION_SEND + ","));
             Seated.NoErrorsIn("MillionsOfDollars");
         }
     }

@@ -42,6 +42,12 @@ namespace Tests
             return s;
         }
 
+        /// <summary>The one message with this code the client sent to the game server since the last take (others, such as voice status, are left out).</summary>
+        public static string SentWith(int code)
+        {
+            return GameServer.TakeSent().Single(m => (int)LitJson.JsonMapper.ToObject(m)["code"] == code);
+        }
+
         /// <summary>No exception thrown from the part's own code (by its namespace or file names).</summary>
         public static void NoErrorsIn(string part)
         {
@@ -80,7 +86,7 @@ namespace Tests
             g.desk[12].GetComponent<DeskControl>().Click(); s.Do("wait 2");
             g.players[3].GetComponent<PlayerControl>().Click(); s.Do("wait 0.2");
             g.desk[13].GetComponent<DeskControl>().Click(); s.Do("wait 2");
-            Assert.Equal("{\"code\":10,\"body\":\"{\\\"positionindex\\\":12,\\\"positionindex1\\\":13,\\\"userid\\\":7}\",\"fromserver\":false,\"timestamp\":0}", GameServer.TakeSent().Single());
+            Assert.Equal("{\"code\":10,\"body\":\"{\\\"positionindex\\\":12,\\\"positionindex1\\\":13,\\\"userid\\\":7}\",\"fromserver\":false,\"timestamp\":0}", Seated.SentWith(10));
             Assert.Equal("请等待其他玩家操作", Hint(g));
 
             GameServer.Deliver(Play.Msg(24, "{\"gamecosttime\":65,\"countor\":9,\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"standings\":12,\"gold\":30,\"exp\":5,\"sortnum\":0},{\"userid\":8,\"nickname\":\"Bob\",\"standings\":-12,\"sortnum\":1}]}"));
@@ -94,6 +100,89 @@ namespace Tests
             g.Btn_click_exitGame();
             s.Do("wait 3");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Seated.NoErrorsIn("Santorini");
+        }
+
+        [Fact]
+        public void AIButtonAsksRobotRoomJoinsAndPlaysAsOnline()
+        {
+            var s = Seated.InHall(GameType.Santorini);
+            WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":12,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":45,\"chatid\":\"\",\"bountyid\":0}"));
+            Object.FindObjectOfType<HallDlg>().OnClick_AIGame();
+            s.Do("wait 3");
+            Assert.Contains("\"timeout\":45", DESEncrypt.Decrypt(WebServer.RequestsTo("CreateRoomService").Single().Body));
+            Assert.Equal(GameMode.AI, GameSettingControl.Instance().mode);
+            Assert.Single(GameServer.Rooms);
+            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},{\"userid\":0,\"nickname\":\"AI\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true,\"isrobot\":true}]}"));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 5");
+            GameControl g = Dealt(s);
+            GameServer.Deliver(Play.Msg(9, "{\"userid\":7,\"playerindex\":0,\"possibleindexs\":[0]}"));
+            s.Do("wait 1");
+            Assert.Equal("请移动自己的建造师", Hint(g));
+            Seated.NoErrorsIn("Santorini");
+        }
+
+        static string Stamped(int code, string body, long timestamp)
+        {
+            return LitJson.JsonMapper.ToJson(new System.Collections.Generic.Dictionary<string, object> { { "code", code }, { "body", body }, { "fromserver", true }, { "timestamp", timestamp } });
+        }
+
+        [Fact]
+        public void StaleMessageIsIgnoredAndRefusedSetupAsksForRecovery()
+        {
+            var s = Seated.Start(GameType.Santorini);
+            GameControl g = Dealt(s);
+            GameServer.Deliver(Stamped(9, "{\"userid\":8,\"playerindex\":1}", 50));
+            s.Do("wait 1");
+            Assert.Equal("请等待其他玩家操作", Hint(g));
+            // Older than the last one handled (10 < 50): dropped, the prompt stays.
+            GameServer.Deliver(Stamped(9, "{\"userid\":7,\"playerindex\":0,\"possibleindexs\":[1]}", 10));
+            s.Do("wait 1");
+            Assert.Equal("请等待其他玩家操作", Hint(g));
+            GameServer.TakeSent();
+
+            // A refused placement with nothing to undo: the table reloads and asks the room's status.
+            GameServer.Deliver(Stamped(25, "{\"userid\":7,\"message\":\"还没轮到你执行设置动作\"}", 60));
+            s.Do("wait 5");
+            Assert.Equal("Santorini", SceneManager.GetActiveScene().name);
+            Assert.NotSame(g, GameObject.Find("Root").GetComponent<GameControl>());
+            Assert.Contains(GameServer.TakeSent(), m => m.StartsWith("{\"code\":112,") && m.Contains("playerid"));
+            Seated.NoErrorsIn("Santorini");
+        }
+
+        [Fact]
+        public void RejoinSyncRebuildsBoardAndResumesThePlacement()
+        {
+            var s = Seated.Start(GameType.Santorini);
+            string board = "[{\"floor\":2}," + string.Join(",", Enumerable.Repeat("{\"floor\":0}", 24)) + "]";
+            GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"players\":" + Pair + ",\"gameData\":" + board + ",\"floor1count\":21,\"floor2count\":17,\"floor3count\":14,\"capcount\":18,"
+                + "\"currentCode\":9,\"delay\":12,\"currentCodeData\":{\"userid\":7,\"playerindex\":0,\"possibleindexs\":[3,4]}}"));
+            s.Do("wait 2");
+            GameControl g = GameObject.Find("Root").GetComponent<GameControl>();
+            Assert.Equal("x17", g.secondFloorsCount.GetComponent<TextMesh>().text);
+            Assert.Equal(1, g.desk[0].transform.GetChild(1).childCount);
+            Assert.Equal("请移动自己的建造师", Hint(g));
+            Assert.Equal("Ann", g.playerInfos[1].transform.GetChild(2).GetComponent<Text>().text);
+            Seated.NoErrorsIn("Santorini");
+        }
+
+        [Fact]
+        public void RecordReplaysThroughTheHandlerToTheResult()
+        {
+            var s = Play.LoggedIn();
+            string others = Pair.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid");
+            WebServer.SetResponse("rec1", "{\"gameid\":12}\n{}\n"
+                + Play.Msg(4, "{\"players\":" + others + ",\"gameData\":" + Board + ",\"floor1count\":22,\"floor2count\":18,\"floor3count\":14,\"capcount\":18}") + "\n"
+                + Play.Msg(24, "{\"gamecosttime\":65,\"countor\":9,\"playerlist\":[{\"userid\":8,\"nickname\":\"Bob\",\"sortnum\":0},{\"userid\":9,\"nickname\":\"Cid\",\"sortnum\":1}]}") + "\n");
+            CommonFunc.StartLoadReplay(WebManager.BaseURL + "rec1", (int)GameType.Santorini);
+            s.Do("wait 20");
+            Assert.Equal("Santorini", SceneManager.GetActiveScene().name);
+            GameControl g = GameObject.Find("Root").GetComponent<GameControl>();
+            Assert.Equal("Cid", g.playerInfos[0].transform.GetChild(2).GetComponent<Text>().text);
+            Assert.True(g.panel_gameOver.activeSelf);
+            Assert.Equal("Bob", g.firstPlayerNickName.GetComponent<Text>().text);
+            Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Santorini");
         }
     }

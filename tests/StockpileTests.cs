@@ -12,9 +12,10 @@ namespace Tests
 {
     public class StockpileTests
     {
-        const string Three = "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},"
-            + "{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true},"
-            + "{\"userid\":9,\"nickname\":\"Cid\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true}]}";
+        static string Seat(int id, string name, int seat) { return "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]}"; }
+        const string Three = "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]},"
+            + "{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]},"
+            + "{\"userid\":9,\"nickname\":\"Cid\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]}]}";
 
         [Fact]
         public void OnlineGameStartsTurnsSendsBidShowsResultAndLeaves()
@@ -48,7 +49,7 @@ namespace Tests
             Assert.True(g.Btn_FinishAction.activeSelf);
             g.clickEndActionButton();
             s.Do("wait 0.5");
-            var bid = LitJson.JsonMapper.ToObject(GameServer.TakeSent()[0]);
+            var bid = LitJson.JsonMapper.ToObject(Seated.SentWith(301));
             Assert.Equal(301, (int)bid["code"]);
             var body = LitJson.JsonMapper.ToObject((string)bid["body"]);
             Assert.Equal(new[] { 7, 0, 7, 2, 0 }, new[] { (int)body["playerId"], (int)body["playerSeat"], (int)body["nowGameStep"], (int)body["biddingIndex"], (int)body["biddingMoney"] });
@@ -87,6 +88,31 @@ namespace Tests
             Assert.Equal(g.meSeat, g.turnSeat);
             Assert.True(g.playerControls[g.meSeat].transform.GetChild(5).GetChild(3).childCount > 0);
             Assert.Empty(GameServer.Sent);
+            Seated.NoErrorsIn("Stockpile");
+        }
+
+        [Fact]
+        public void RejoinSyncRestoresMoneyAndTheBiddingTurn()
+        {
+            // Five seats: the sync runs InitGame again, and a table trimmed for three or four
+            // seats would be trimmed a second time (the first-commit handler does so).
+            var s = Play.InRoom(GameType.Stockpile);
+            NetManager.Instance().userData.curRoomData.maxNum = 5;
+            GameServer.Deliver(Play.Msg(101, Three.Substring(0, Three.Length - 2) + "," + Seat(10, "Dee", 3) + "," + Seat(11, "Eve", 4) + "]}"));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 5");
+            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
+            string P(int id, int seat, int money) { return "{\"playerId\":" + id + ",\"seatNum\":" + seat + ",\"money\":" + money + ",\"nickname\":\"p" + id + "\",\"skinUrlList\":[\"s\"]}"; }
+            string bid(int seat, int area, int money) { return "{\"playerSeat\":" + seat + ",\"biddingIndex\":" + area + ",\"biddingMoney\":" + money + ",\"biddingCards\":[]}"; }
+            string free = bid(-1, -1, -1);
+            GameServer.Deliver(Play.Msg(100, "{\"playerId\":7,\"companyValue\":[5,6,7,8,9,10],\"playersData\":[" + P(7, 0, 12) + "," + P(8, 1, 20) + "," + P(9, 2, 4) + "," + P(10, 3, 4) + "," + P(11, 4, 4) + "],"
+                + "\"showCompanyCards\":[],\"showForecastCards\":[],\"biddingBeans\":[" + bid(0, 1, 3) + "," + free + "," + free + "," + free + "," + free + "],"
+                + "\"currentSeatNum\":0,\"leftTime\":20,\"nowGameRound\":5,\"nowGameStep\":7}"));
+            s.Do("wait 2");
+            Assert.Equal("12", g.playerControls[0].text_score.text);
+            Assert.Equal("10", g.comPanyValueLayer.transform.GetChild(5).GetChild(0).GetChild(0).GetComponent<Text>().text);
+            Assert.Equal("请点击你要选择的竞价按钮", g.Text_gameHint.text);
+            Assert.True(g.Btn_FinishAction.activeSelf);
             Seated.NoErrorsIn("Stockpile");
         }
     }

@@ -13,7 +13,7 @@ namespace Tests
 {
     public class UnoTests : System.IDisposable
     {
-        public void Dispose() { NetManager.Instance().RequestLeaveRoom(); }
+        public void Dispose() { NetManager.Instance().RequestLeaveRoom(); Uno_GameController.runMode = RunMode.Online; }
 
         static string Member(int id, string name, int seat) =>
             "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true,\"skinurl\":[\"\"]}";
@@ -186,6 +186,42 @@ namespace Tests
             s.Do("tap " + Game + " Uno_GameController.OnClick_JumpAfterDraw");
             Assert.Contains("{\\\"cardid\\\":-1,", Sent().Single());
             Assert.Equal(9, Hand().Length);
+        }
+        [Fact]
+        public void RecordReplaysThroughTheSameHandler()
+        {
+            var s = Play.LoggedIn();
+            string record = string.Join("\n", "{\"head\":1}", "{\"head\":2}", Play.Msg(101, Players), Play.Msg(301, Deal), Play.Msg(302, "{\"userid\":7}"),
+                Play.Msg(304, "{\"userid\":7,\"cardid\":2,\"drawcardidlist\":\"[]\",\"unodrawcards\":\"\"}"), Play.Msg(302, "{\"userid\":8}"),
+                Play.Msg(304, "{\"userid\":8,\"cardid\":15,\"drawcardidlist\":\"[]\",\"unodrawcards\":\"\"}"));
+            WebServerStandIn.WebServer.SetResponse("uno-record.txt", record);
+            CommonFunc.StartLoadReplay("http://records.invalid/uno-record.txt", (int)GameType.Uno);
+            s.Do("wait 25");
+            Assert.Equal("Uno", SceneManager.GetActiveScene().name);
+            Assert.Equal(RunMode.Replay, Uno_GameController.runMode);
+            Assert.Equal("Ann", Play.Text(Game + "/playerRoot/Player0/TextName"));
+            Assert.Equal(new[] { 0, 1, 3, 4, 5, 27 }, HandIds().Where(i => Hand().First(c => c.GetCardID() == i).gameObject.activeSelf).ToArray());
+            Assert.Equal("sprGreen2", Session.Find(Game + "/imgRevealCard").GetComponent<Image>().sprite.name);
+            Assert.Empty(Sent());
+        }
+        [Fact]
+        public void WatcherSeesTheTableAndCannotPlay()
+        {
+            var s = Play.InRoom(GameType.Uno);
+            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(8, "Bob", 0) + "," + Member(9, "Cy", 1) + "," + Member(10, "Di", 2) + "]}"));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 3");
+            Assert.Equal(RunMode.Watch, Uno_GameController.runMode);
+            Assert.True(Shown(Game + "/goWatch"));
+            GameServer.Deliver(Play.Msg(301, Deal.Replace("\"userid\":7,", "\"userid\":10,")));
+            s.Do("wait 8");
+            Assert.Equal(7, Hand().Length);
+            GameServer.Deliver(Play.Msg(302, "{\"userid\":8}"));
+            s.Do("wait 1");
+            Sent();
+            Drag(Hand()[0]);
+            s.Do("tap " + Game + " Uno_GameController.OnClick_Draw");
+            Assert.Empty(Sent());
         }
     }
 }

@@ -1,5 +1,5 @@
-// Issue 27: Wonder — online, the robot room, watching and replay, with the build rules the card
-// panel enforces. Messages are made from what NetRecvMsgWonder parses.
+// Issue 27: Wonder — online (with the build rules the card panel enforces and a rejoin's sync), the
+// robot room, the tutorial, watching and replay. Messages are made from what NetRecvMsgWonder parses.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -15,11 +15,12 @@ namespace Tests
         const string Room = "{\"roomid\":12,\"gameid\":21,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":45,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}";
 
         static string Member(int id, string name, int seat) { return "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true}"; }
-        static string Seat(int id, string name, int seat) { return "{\"nickName\":\"" + name + "\",\"userid\":" + id + ",\"skinUrlList\":[],\"seatNum\":" + seat + ",\"coin\":3,\"eraCards\":{\"1\":[],\"2\":[],\"3\":[],\"4\":[],\"5\":[],\"6\":[],\"7\":[]}}"; }
+        static string Seat(int id, string name, int seat, string more = "") { return "{\"nickName\":\"" + name + "\",\"userid\":" + id + ",\"skinUrlList\":[],\"seatNum\":" + seat + ",\"gameSeatNum\":" + seat + more + ",\"coin\":3,\"eraCards\":{\"1\":[],\"2\":[],\"3\":[],\"4\":[],\"5\":[],\"6\":[],\"7\":[]}}"; }
         const string Table = "\"eraAge\":1,\"roundNum\":1,\"gameSeatNums\":[0,1,2],\"gameTribeIDs\":[1,2,3]";
         static readonly string Init = Play.Msg(301, "{\"playerDatas\":[" + Seat(7, "Ann", 0) + "," + Seat(8, "Bob", 1) + "," + Seat(9, "Cy", 2) + "],\"tableData\":{" + Table + "}}");
-        static readonly string Deal = Play.Msg(304, "{\"timeout\":40,\"tableData\":{" + Table + ",\"playerCanSelectEraCards\":[{\"userid\":7,\"eraCardids\":[143,101,122,142,130,103,124]},"
-            + "{\"userid\":8,\"eraCardids\":[102,136,106,114,115,117,138]},{\"userid\":9,\"eraCardids\":[105,121,131,123,137,132,126]}]}}");
+        const string Hands = "\"playerCanSelectEraCards\":[{\"userid\":7,\"eraCardids\":[143,101,122,142,130,103,124]},"
+            + "{\"userid\":8,\"eraCardids\":[102,136,106,114,115,117,138]},{\"userid\":9,\"eraCardids\":[105,121,131,123,137,132,126]}]";
+        static readonly string Deal = Play.Msg(304, "{\"timeout\":40,\"tableData\":{" + Table + "," + Hands + "}}");
         static string Act(int u, int a, int c) { return "\"" + u + "\":{\"userid\":" + u + ",\"actionid\":" + a + ",\"eraCardid\":" + c + "}"; }
 
         /// <summary>The server seats Ann, Bob and Cy (Ann only when a member) and starts the game: the Wonder scene through Switch.</summary>
@@ -70,6 +71,19 @@ namespace Tests
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1250}"));
             s.Do("tap Canvas/GameOver GameOverDlg.OnClick_Confirm", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Wonder_"));
+        }
+
+        [Fact]
+        public void RejoinSyncRestoresTheTableAndTheCardChoice()
+        {
+            var s = Started(Play.InRoom(GameType.Wonder), 7);
+            const string Chosen = ",\"tribeCardID\":102,\"tribeID\":1";   // each player has chosen a tribe card
+            GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"gameRecoverData\":{\"nowMsgCode\":304,\"timeLeft\":30,\"roundNum\":1,\"playerDataList\":["
+                + Seat(7, "Ann", 0, Chosen).Replace("\"coin\":3", "\"coin\":6") + "," + Seat(8, "Bob", 1, Chosen) + "," + Seat(9, "Cy", 2, Chosen) + "],\"tableData\":{" + Table + "," + Hands + "}}}"));
+            s.Do("wait 3");
+            Assert.Equal("6", Play.Text(P0 + "/textCoin"));
+            Assert.Equal(new[] { 143, 101, 122, 142, 130, 103, 124 }, Host.Session.Find(Era).GetComponent<Wonder_PanelSelectEraCard>().toSelectEraCardids);
         }
 
         [Fact]
@@ -89,6 +103,38 @@ namespace Tests
             s.Do("tap Canvas/PanelButtons Wonder_PanelButtons.OnClickedQuit", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
         }
+
+        [Fact]
+        public void TutorialStepsRunToTheEnd()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.Wonder;
+            UIRootManager.AfterDownloadAction();
+            s.Do("wait 5");
+            Assert.Equal(RunMode.Tutorial, Wonder_Game.runMode);
+            const string Next = "tap Canvas/GameGuide Wonder_GameGuide.OnClickNextStep ", Card = "tap " + Era + " Wonder_PanelSelectEraCard.OnClickCard 0";
+            // Each stage: the player's taps, then the prompt that shows next (the scripted cards come first in each dealt hand).
+            var stages = new (string[] taps, int prompt)[] {
+                (new[] { "tap Canvas/PanelGuideNotice Wonder_PanelGameGuideNotice.BtnConfirm", "wait 6" }, 2),
+                (new[] { "tap " + Tribe + " Wonder_PanelSelectTribeCard.OnSelectTribeCard 1", "tap " + Tribe + " Wonder_PanelSelectTribeCard.OnClickConfirm", "wait 3" }, 3),
+                (new[] { Next + "3", "wait 12" }, 5),
+                (new[] { Next + "5", "wait 1" }, 6),
+                (new[] { Card, "tap " + Era + " Wonder_PanelSelectEraCard.OnClickBuildEraCard", "wait 25" }, 8),     // the farm, 143
+                (new[] { Card, "tap " + Era + " Wonder_PanelSelectEraCard.OnClickBuildEraCard", "wait 25" }, 10),    // the outpost, 136
+                (new[] { Card, "tap " + Era + " Wonder_PanelSelectEraCard.OnClickAbandon", "wait 25" }, 12),         // the apothecary, 131
+                (new[] { Card, "tap " + Era + " Wonder_PanelSelectEraCard.OnClickBuildTribeCard", "wait 20" }, 13),  // the temple, 142
+                (new[] { Next + "13", "wait 15" }, 15),
+                (new[] { Next + "15", "wait 20" }, 16) };
+            foreach (var stage in stages)
+            {
+                s.Do(stage.taps);
+                Assert.True(Session("Canvas/GameGuide/Step_" + stage.prompt).activeSelf, "prompt " + stage.prompt);
+            }
+            Assert.Equal("回合：18", Play.Text("Canvas/GameOver/TextRound"));
+            Assert.Equal(NetManager.Instance().userData.nickname, Play.Text("Canvas/GameOver/Players/Player0/TextName"));
+        }
+
+        static GameObject Session(string path) { return Host.Session.Find(path); }
 
         [Fact]
         public void WatcherSeesTableAndReplayPlaysThroughTheHandler()

@@ -67,6 +67,8 @@ namespace Santorini
         MessageType_PRE_USE_GOD_CARD = 26,
         MessageType_USE_GOD_CARD = 27,
         MessageType_USER_GIVE_UP = 28,
-        MessageType_DATA_SYN = 29,
+        // A rejoin's sync reaches the game only as the platform's data sync (code 100, which
+        // NetRecvMessage hands to NetRecvMsgSantorini.DataSync), as Bricks' twin handler reads it.
+        MessageType_DATA_SYN = 100,
     }
 }

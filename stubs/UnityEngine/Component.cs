@@ -97,14 +97,17 @@ namespace UnityEngine
             }
         }
 
+        internal void Disable()
+        {
+            if (!live) return;
+            live = false;
+            (this as MonoBehaviour)?.StopAllCoroutines();
+            Messages.Call(this, "OnDisable", null);
+        }
+
         internal void Shutdown()
         {
-            if (live)
-            {
-                live = false;
-                (this as MonoBehaviour)?.StopAllCoroutines();
-                Messages.Call(this, "OnDisable", null);
-            }
+            Disable();
             (this as MonoBehaviour)?.CancelInvoke();
             if (awoken) Messages.Call(this, "OnDestroy", null);
             EngineLoop.Unregister(this);

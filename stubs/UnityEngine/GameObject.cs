@@ -144,8 +144,16 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (destroyed) return;
-            foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyNow();
-            bool wasActive = activeInHierarchy;
+            // The engine disables the whole tree before it destroys any of it.
+            foreach (Transform t in transform.SelfAndDescendants())
+                foreach (Component c in t.gameObject.components.ToArray()) (c as Behaviour)?.Disable();
+            DestroyTree();
+        }
+
+        void DestroyTree()
+        {
+            if (destroyed) return;
+            foreach (Transform child in transform.children.ToArray()) child.gameObject.DestroyTree();
             foreach (Component c in components.ToArray()) c.DestroyNow();
             destroyed = true;
             transform.DetachFromParent();

@@ -88,7 +88,7 @@ namespace UnityEngine.SceneManagement
             EngineLoop.Guard(builders[BuildIndex(name)].Value);
             activeSceneChanged?.Invoke(old, active);
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
-            op?.Finish();
+            if (op != null) EngineLoop.Guard(op.Finish);
         }
     }
 }

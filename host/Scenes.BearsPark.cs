@@ -1,0 +1,56 @@
+// The BearsPark scene: Root (found by name by NetRecvMsgBearsPark) with its game control, the four
+// seats and their four map areas, three gold-card slots, the sprite tables, and the prefabs: the park
+// map with its 16 cells under child 0/0 and a resource sprite per cell, the hand-card map with 16
+// cells, one park-card prefab per card type, and the card prefabs' face (child 0).
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildBearsPark()
+        {
+            var root = new GameObject("Root");
+            var game = root.AddComponent<BearsPark_GameControl>();
+            for (int i = 0; i < 4; i++)
+            {
+                game.players.Add((BearsPark_PlayerControl)Make(Canvas(), "Players/Player" + i, typeof(BearsPark_PlayerControl)));
+                Transform map = root.transform.Find("PlayersMaps/Map" + i);
+                map.Find("Maps"); map.Find("Cards");
+                game.transform_playersMaps.Add(map);
+            }
+            for (int i = 0; i < 3; i++) game.transform_golds.Add(Canvas().Find("Golds/Gold" + i));
+            game.view_touchMarker.Find("TopLeft"); game.view_touchMarker.Find("BottomRight");
+            game.transform_center.Find("C0"); game.transform_center.Find("C1");
+            game.resourceSprites = CatanSprites(6, "resource");
+            game.cardSprites_UI = CatanSprites(20, "card");
+            game.bjxHouseSprites_UI = CatanSprites(6, "bjx");
+            game.xmHouseSprites_UI = CatanSprites(6, "xm");
+            game.gbxHouseSprites_UI = CatanSprites(6, "gbx");
+            game.wwxHouseSprites_UI = CatanSprites(6, "wwx");
+            game.goldSprites_UI = CatanSprites(40, "gold");
+            game.numSprites = CatanSprites(20, "num");
+            game.seatNumSprites = CatanSprites(4, "seat");
+
+            GameObject map0 = game.Prefab_Map;
+            if (map0.GetComponents<BearsPark_MapControl>().Length == 0)
+            {
+                for (int i = 0; i < 16; i++) map0.transform.Find("Board/Cells/Cell" + i).gameObject.AddComponent<BearsPark_MapPiceControl>();
+                var mapControl = map0.AddComponent<BearsPark_MapControl>();
+                for (int i = 0; i < 16; i++) mapControl.theResoucesSpriteRender.Add(map0.transform.Find("Resources/R" + i).gameObject.AddComponent<SpriteRenderer>());
+                for (int i = 0; i < 4; i++) mapControl.chooseSides.Add(map0.transform.Find("Sides/S" + i).gameObject);
+            }
+            if (game.Prefab_Map_UI.transform.childCount == 0)
+                for (int i = 0; i < 16; i++) game.Prefab_Map_UI.transform.Find("Cell" + i).gameObject.SetActive(false);
+            foreach (GameObject prefab in new[] { game.Prefab_ScoreCard, game.Prefab_ScoreCard_UI, game.Prefab_GoldCard_UI, game.Prefab_Score, game.Prefab_Card_UI, game.Prefab_ChooseCard, game.Prefab_ChooseMap })
+                if (prefab.transform.childCount == 0) prefab.transform.Find("Face");
+            for (int i = 0; i < 12; i++)
+            {
+                GameObject card = Resources.Load<GameObject>("BearsPark/Card" + i);
+                if (card.transform.childCount == 0) card.transform.Find("Shape/Cell");
+                game.Prefab_Cards.Add(card);
+            }
+        }
+    }
+}

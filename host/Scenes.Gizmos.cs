@@ -1,0 +1,70 @@
+// The Gizmos scene: Root (found by name by NetRecvMsgGizmos) with its game control, the four player
+// panels, the table's slots (4/3/2 face-up card slots per level, six ball slots), the five skill
+// rows of the local player and of the skills panel (ten slots each: slot child 1 the skill image),
+// the pulled-ball flags, the action flags' and buffs' highlight (child 0), the card prefabs' ten
+// star slots (slot 8 the full-colour mark), and every sprite table the editor fills (blank sprites,
+// enough for each index used).
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildGizmos()
+        {
+            var root = new GameObject("Root");
+            var game = root.AddComponent<Gizmos_GameControl>();
+            for (int i = 0; i < 4; i++)
+            {
+                var player = (Gizmos_PlayerControl)Make(Canvas(), "Players/Player" + i, typeof(Gizmos_PlayerControl));
+                Jg4SpriteLists(player);
+                game.playerControls.Add(player);
+            }
+            for (int i = 0; i < 4; i++) game.transform_card1_show.Add(game.transform_deskCard1.Find("Show" + i));
+            for (int i = 0; i < 3; i++) game.transform_card2_show.Add(game.transform_deskCard2.Find("Show" + i));
+            for (int i = 0; i < 2; i++) game.transform_card3_show.Add(game.transform_deskCard3.Find("Show" + i));
+            for (int i = 0; i < 6; i++) game.transform_balls.Add(game.transform_ballBox.Find("Ball" + i));
+            Jg4SkillRows(game.transform_skillBox, game.transform_skills);
+            Jg4SkillRows(game.showPlayerSillControl.transform, game.showPlayerSillControl.transform_skills);
+            for (int i = 0; i < 4; i++) game.pullStoneFlag.Add(root.transform.Find("PullFlags/Flag" + i).gameObject);
+            game.btn_skillBox.transform.Find("Arrow");
+            foreach (GameObject flag in new[] { game.flag_chooseNum, game.flag_searchNum, game.flag_orderNum, game.buff_forbidOrder, game.buff_forbidSearch,
+                game.buff_freeBuildCard1Num, game.buff_buildCard2Minus1Ball, game.buff_buildOrderCardMinus1Ball, game.buff_buildSearchCardMinus1Ball })
+                flag.transform.Find("Highlight");
+            foreach (GameObject prefab in new[] { game.Prefab_Card, game.Prefab_DeskCard })
+                if (prefab.GetComponents<Gizmos_CardControl>().Length == 0)
+                {
+                    var card = prefab.AddComponent<Gizmos_CardControl>();
+                    for (int i = 0; i < 10; i++) card.stars.Add(prefab.transform.Find("Stars/Star" + i).gameObject);
+                }
+            Jg4SpriteLists(game);
+            game.audioPlayer.sounds = Jg4Clips(1);
+        }
+
+        /// <summary>Five skill rows of ten slots (child 1 of a slot shows the skill), each with its Gizmos_SkillControl.</summary>
+        static void Jg4SkillRows(Transform parent, List<Transform> rows)
+        {
+            for (int t = 0; t < 5; t++)
+            {
+                Transform row = parent.Find("Row" + t);
+                for (int j = 0; j < 10; j++)
+                {
+                    Transform slot = row.Find("Skill" + j);
+                    slot.Find("Bg"); slot.Find("Image");
+                    slot.gameObject.AddComponent<Gizmos_SkillControl>();
+                }
+                rows.Add(row);
+            }
+        }
+
+        /// <summary>Fills each empty List&lt;Sprite&gt; field of a component with blank sprites.</summary>
+        static void Jg4SpriteLists(Component c)
+        {
+            foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
+                if (f.FieldType == typeof(List<Sprite>) && ((List<Sprite>)f.GetValue(c)).Count == 0)
+                    f.SetValue(c, new List<Sprite>(CatanSprites(100, f.Name)));
+        }
+    }
+}

@@ -1,0 +1,51 @@
+// The Saboteur scene: Canvas/GameRoot (found by path by NetRecvMsgSaboteur and by name by the guide)
+// with the root control, its voice control (three audio sources, the clip and button tables) and guide, the 10 seats, the 45 maze cells, the 11 role cards dealt at a round's start (5 rows of 9;
+// mapinfo keys are their sibling indexes), the sprite tables, and the card prefabs "card<id>", each
+// with its Saboteur_Card (and the Button it listens to).
+using UnityEngine;
+using UnityEngine.UI;
+using Saboteur;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildSaboteur()
+        {
+            Transform gameRoot = Canvas().Find("GameRoot");
+            for (int i = 0; i < 3; i++) gameRoot.gameObject.AddComponent<AudioSource>();
+            var voice = gameRoot.gameObject.AddComponent<Saboteur_GVoiceControl>();
+            voice.processAudio = Jg4Clips(20); voice.clickAudio = Jg4Clips(20); voice.bgAudio = Jg4Clips(1);
+            voice.micBtnBgs = CatanSprites(2, "mic"); voice.speakerBtnBgs = CatanSprites(2, "speaker");
+            var root = gameRoot.gameObject.AddComponent<Saboteur_GameRootControl>();
+            for (int i = 0; i < 10; i++) root.playerRoot.Find("Player" + i);
+            for (int i = 0; i < 45; i++) root.mazeRoot.Find("Maze" + i).gameObject.AddComponent<Saboteur_PosAchor>();
+            for (int i = 0; i < 11; i++) { root.chooseRoot.transform.Find("Role" + i + "/ImageFront"); root.chooseRoot.transform.Find("Role" + i + "/ImageBack"); }
+            root.imageNumBgs = CatanSprites(2, "numbg");
+            root.playerRoles = CatanSprites(3, "playerrole");
+            root.brokenTags = CatanSprites(3, "broken");
+            root.tileCards = CatanSprites(45, "tile");
+            root.tileUtils = CatanSprites(2, "tileutil");
+            root.roles = CatanSprites(3, "role");
+            root.numbers = CatanSprites(10, "number");
+            root.roundNums = CatanSprites(4, "roundnum");
+            root.roundTitles = CatanSprites(4, "roundtitle");
+            root.TurnFrameAnimSprites = CatanSprites(8, "turnframe");
+            for (int id = 0; id <= 40; id++)
+            {
+                GameObject card = Resources.Load<GameObject>("Saboteur/card" + id);
+                card.name = "card" + id;
+                if (card.GetComponents<Saboteur_Card>().Length == 0) card.AddComponent<Saboteur_Card>().cardId = id;
+                root.cardPrefabs.Add(card);
+            }
+            root.bottom.Find("ButtonRemove").gameObject.SetActive(false);
+        }
+
+        static AudioClip[] Jg4Clips(int n)
+        {
+            var a = new AudioClip[n];
+            for (int i = 0; i < n; i++) a[i] = new AudioClip();
+            return a;
+        }
+    }
+}

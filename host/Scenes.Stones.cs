@@ -1,0 +1,43 @@
+// The Stones scene: Canvas/Root (found by path by NetRecvMsgStones) with its StonesGame, laid out
+// by child index as StonesGame.6.cs documents: four player panels (hidden until a seat uses one; child 0 turn ring, child 1 choose
+// box with a card slot and three stone slots, child 7 fortress count), the card group's face-up
+// slots, draw piles, noble and reserve slots (and the east layout's), and the prefabs (cards read
+// by child index, each with an audio player that has a sound).
+using UnityEngine;
+using Stones;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void BuildStones()
+        {
+            Transform rootT = Canvas().Find("Root");
+            var game = rootT.gameObject.AddComponent<StonesGame>();
+            for (int i = 0; i < 4; i++)
+            {
+                Transform p = game.playersLayer.transform.Find("Player" + i);
+                for (int k = 0; k < 8; k++) p.Find("C" + k);
+                for (int k = 0; k < 4; k++) p.GetChild(1).Find("Slot" + k);
+                p.gameObject.AddComponent<Player>();
+                p.gameObject.SetActive(false);
+            }
+            for (int i = 0; i < 40; i++) game.cardGroup.transform.Find("Slot" + i);
+            for (int i = 0; i < 45; i++) game.cardGroup_east.transform.Find("Slot" + i);
+            game.audioPlayer.sounds = Jg4Clips(30);
+            foreach (GameObject prefab in new[] { game.Prefab_card, game.Prefab_cards, game.Prefab_stone, game.Prefab_noble, game.Prefab_city, game.Prefab_skillcard })
+            {
+                if (prefab != game.Prefab_stone && prefab.transform.childCount == 0) Jg4Tree(prefab.transform, 10, 4, 2);
+                var audio = prefab.GetComponent<AlvaraAudioPlayer>();
+                if (audio.sounds.Length == 0) audio.sounds = Jg4Clips(5);
+            }
+        }
+
+        /// <summary>Children by index, as a prefab read by GetChild(i).GetChild(j)... would have them.</summary>
+        internal static void Jg4Tree(Transform t, params int[] breadths)
+        {
+            if (breadths.Length == 0) return;
+            for (int i = 0; i < breadths[0]; i++) Jg4Tree(t.Find("C" + i), breadths[1..]);
+        }
+    }
+}

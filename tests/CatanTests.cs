@@ -1,0 +1,124 @@
+// Issue 12: Catan (CatanIsland) online from a hall room, against the computer, and replay.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using XMPP;
+using Xunit;
+using CatanIsland;
+
+namespace Tests
+{
+    public class CatanTests
+    {
+        internal const string Players = "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s7\"]},"
+            + "{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s8\"]}]}";
+
+        // 19 tiles: tile 9 is the desert (resource 0, no number), the rest wood..stone with numbers 2-12 but 7.
+        static string Map()
+        {
+            return "{\"resourceAndIndex\":[" + string.Join(",", Enumerable.Range(0, 19).Select(i => "{\"hexagonIndex\":" + i
+                + ",\"hexagonResource\":" + (i == 9 ? 0 : 1 + i % 5) + ",\"diceResourceNum\":" + (i == 9 ? 0 : new[] { 2, 3, 4, 5, 6, 8, 9, 10, 11, 12 }[i % 10]) + "}")) + "]}";
+        }
+
+        static GameControl Game() { return GameObject.Find("Root").GetComponent<GameControl>(); }
+
+        static Host.Session Started()
+        {
+            var s = Play.InRoom(GameType.CatanIsland);
+            GameServer.Deliver(Play.Msg(101, Players));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 3");
+            GameServer.TakeSent();
+            return s;
+        }
+
+        [Fact]
+        public void OnlineGameSeatsPlayersShowsMapTakesTurnAndEnds()
+        {
+            var s = Started();
+            Assert.Equal("CatanIsland", SceneManager.GetActiveScene().name);
+            GameControl game = Game();
+            Assert.Equal(0, game.meSeat);
+            Assert.Equal("Bob", game.playerControls[1].nicknameLabel.text);
+
+            GameServer.Deliver(Play.Msg(201, Map()));
+            s.Do("wait 2");
+            Assert.All(game.Pices, p => Assert.Equal(1, p.childCount));
+            Assert.Equal(9, game.RobberPosition);
+            Assert.Equal(0, game.Nums[9].childCount);
+
+            GameServer.Deliver(Play.Msg(202, "{\"nextPlayerId\":7,\"nextSeatNum\":0,\"actionType\":1,\"leftTime\":30}"));
+            s.Do("wait 1");
+            Assert.Equal("请点击放置建筑!", Play.Text("Root/text_toast"));
+            s.Do("tap Root/BuildsLayer/Build10 BuildControl.ClickBuild", "tap Root GameControl.Btn_Sure_Click", "wait 2");
+            var sent = GameServer.TakeSent().Single();
+            Assert.Contains("\"code\":301", sent);
+            Assert.Contains("\\\"actionType\\\":1", sent);
+            Assert.Contains("\\\"position\\\":10", sent);
+            Assert.Equal(1, game.playerControls[0].Builded1Num);
+
+            // Bob's village and turn: his build shows on the board.
+            GameServer.Deliver(Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":1,\"position\":30}"));
+            GameServer.Deliver(Play.Msg(202, "{\"nextPlayerId\":8,\"nextSeatNum\":1,\"actionType\":2,\"leftTime\":30}"));
+            s.Do("wait 3");
+            Assert.Equal(1, game.buildControls[30].playerSeat);
+            Assert.Equal("等待2号玩家修建道路", Play.Text("Root/text_toast"));
+
+            GameServer.Deliver(Play.Msg(206, "{\"surrenderPlayerId\":0,\"winnerId\":7,\"gamecosttime\":60,\"gameround\":3,\"playerlist\":[{\"playerId\":7,\"score\":10,\"addGold\":5,\"addStanding\":2,\"addExp\":1},{\"playerId\":8,\"score\":4,\"addGold\":-5,\"addStanding\":-2,\"addExp\":1}]}"));
+            s.Do("wait 8");
+            var over = Object.FindObjectOfType<GameOverDlg>();
+            Assert.Equal("Ann", over.transform.Find("Players/Player0/TextName").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("4", over.transform.Find("Players/Player1/TextScore").GetComponent<UnityEngine.UI.Text>().text);
+            over.OnClick_Confirm();
+            s.Do("wait 2");
+            Assert.NotEmpty(WebServerStandIn.WebServer.RequestsTo("QueryUserInfoService"));
+        }
+    
+        /// <summary>The player's part in a game on the device: what the prompts on screen ask for.</summary>
+        static void Act(GameControl g)
+        {
+            if (g.chooseResourceControl.gameObject.activeSelf)
+            {
+                for (int k = 1; k <= 5; k++) for (int j = 0; j < 8; j++) g.chooseResourceControl.ResourceClick(k);
+                g.chooseResourceControl.Btn_sure_Click();
+                return;
+            }
+            if (g.turnSeat != g.meSeat) return;
+            var build = g.buildControls.FirstOrDefault(x => x.HightlightTagControl.gameObject.activeSelf && x.clickType != 0);
+            var road = g.roadControls.FirstOrDefault(x => x.HightlightTagControl.gameObject.activeSelf);
+            var pice = g.piceCoontrols.FirstOrDefault(x => x.HightlightTagControl.gameObject.activeSelf);
+            if (build != null) { build.ClickBuild(); g.Btn_Sure_Click(); }
+            else if (road != null) { road.ClickRoad(); g.Btn_Sure_Click(); }
+            else if (pice != null) { pice.ClickPice(); g.Btn_Sure_Click(); }
+            else if (g.text_toast.text == "请投骰子" && g.Btn_Dice.gameObject.activeSelf && g.Btn_Dice.interactable) g.Btn_Dice_Click();
+            else if (g.Btn_FinishAction.gameObject.activeSelf && g.Btn_FinishAction.interactable) g.Btn_FinishAction_Click();
+        }
+
+        [Fact]
+        public void AIGameFromHallRunsSetupAndTurnsWithComputerPlayers()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.CatanIsland;
+            SceneManager.LoadScene("Hall");
+            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
+            EngineLoop.Errors.Clear();
+            GameControl g = Game();
+            Assert.Equal(3, g.playerControls.Count);
+            Assert.Equal("机器人" + ((g.meSeat + 1) % 3 + 1) + "号", g.playerControls[(g.meSeat + 1) % 3].nicknameLabel.text);
+            int myDice = 0, rounds = 0;
+            for (int t = 0; t < 300 && rounds < 3; t++)
+            {
+                bool dice = g.turnSeat == g.meSeat && g.text_toast.text == "请投骰子" && g.Btn_Dice.interactable;
+                Act(g);
+                if (dice && !g.Btn_Dice.interactable) myDice++;
+                if (dice && myDice > rounds) rounds = myDice;
+                s.Do("wait 0.5");
+            }
+            // Every seat placed its two setup villages and roads; the turn went round the table three times.
+            Assert.All(g.playerControls, p => Assert.True(p.Builded1Num + p.Builded2Num >= 2 && p.RoadedNum >= 2));
+            Assert.Equal(3, rounds);
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+}
