@@ -1,7 +1,8 @@
-// The BearsPark scene: Root (found by name by NetRecvMsgBearsPark) with its game control, the four
-// seats and their four map areas, three gold-card slots, the sprite tables, and the prefabs: the park
-// map with its 16 cells under child 0/0 and a resource sprite per cell, the hand-card map with 16
-// cells, one park-card prefab per card type, and the card prefabs' face (child 0).
+// The BearsPark scene: Root (found by name by NetRecvMsgBearsPark) with its game control and UI root (UI/Canvas/UI), the four
+// seats and their four map areas, three gold-card slots, the card and map panels (hidden; child 1
+// holds their 12 slots), the sprite tables, and the prefabs: the park map with its 16 cells under
+// child 0/0 and a resource sprite per cell, the hand-card map with 16 cells, one park-card prefab
+// per card type, and the other card prefabs' face (child 0).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -12,6 +13,7 @@ namespace Host
         static void BuildBearsPark()
         {
             var root = new GameObject("Root");
+            root.transform.Find("UI/Canvas/UI"); // the UI root: replay panel and result dialog go under it
             var game = root.AddComponent<BearsPark_GameControl>();
             for (int i = 0; i < 4; i++)
             {
@@ -23,6 +25,12 @@ namespace Host
             for (int i = 0; i < 3; i++) game.transform_golds.Add(Canvas().Find("Golds/Gold" + i));
             game.view_touchMarker.Find("TopLeft"); game.view_touchMarker.Find("BottomRight");
             game.transform_center.Find("C0"); game.transform_center.Find("C1");
+            foreach (GameObject view in new[] { game.view_cards, game.view_map })
+            {
+                view.transform.Find("Title");
+                for (int i = 0; i < 12; i++) view.transform.Find("Slots/Slot" + i);
+                view.SetActive(false);
+            }
             game.resourceSprites = CatanSprites(6, "resource");
             game.cardSprites_UI = CatanSprites(20, "card");
             game.bjxHouseSprites_UI = CatanSprites(6, "bjx");

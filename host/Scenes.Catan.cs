@@ -1,5 +1,5 @@
 // The CatanIsland scene: Root (found by name by NetRecvMsgCatan) with its GameControl, and what the
-// editor would have set under it: four seats; the 19 tiles, 54 building spots and 72 road slots with
+// editor would have set under it: its UI canvas; four seats; the 19 tiles, 54 building spots and 72 road slots with
 // their highlight tags (hidden until lit) in the child order MapPropertys documents; the prefab and
 // sprite tables; the stock counters' starting texts; the panels and turn buttons hidden until a turn
 // shows them; the audio player's sounds. The stand-in runs Awake as the component is added (an
@@ -16,6 +16,7 @@ namespace Host
         static void BuildCatanIsland()
         {
             var root = new GameObject("Root");
+            root.transform.Find("Canvas"); // the UI canvas: replay panel and result dialog go under it
             var game = root.AddComponent<GameControl>();
             for (int i = 0; i < 4; i++) Make(game.PlayersLayer, "Player" + i, typeof(CatanPlayerControl));
             for (int i = 0; i < 19; i++)

@@ -1,4 +1,4 @@
-// The Gizmos scene: Root (found by name by NetRecvMsgGizmos) with its game control, the four player
+// The Gizmos scene: Root (found by name by NetRecvMsgGizmos) with its game control and UI root (Canvas/RootScale), the four player
 // panels, the table's slots (4/3/2 face-up card slots per level, six ball slots), the five skill
 // rows of the local player and of the skills panel (ten slots each: slot child 1 the skill image),
 // the pulled-ball flags, the action flags' and buffs' highlight (child 0), the card prefabs' ten
@@ -15,6 +15,7 @@ namespace Host
         static void BuildGizmos()
         {
             var root = new GameObject("Root");
+            root.transform.Find("Canvas/RootScale"); // the UI root: replay panel and result dialog go under it
             var game = root.AddComponent<Gizmos_GameControl>();
             for (int i = 0; i < 4; i++)
             {

@@ -1,6 +1,6 @@
 // The Saboteur scene: Canvas/GameRoot (found by path by NetRecvMsgSaboteur and by name by the guide)
-// with the root control, its voice control (three audio sources, the clip and button tables) and guide, the 10 seats, the 45 maze cells, the 11 role cards dealt at a round's start (5 rows of 9;
-// mapinfo keys are their sibling indexes), the sprite tables, and the card prefabs "card<id>", each
+// with the root control, its voice control (three audio sources, the clip and button tables) and guide, the 10 seats (tapped to pick a player, framed when pickable), the 45 maze cells, the 11 role cards dealt at a round's start (5 rows of 9;
+// mapinfo keys are their sibling indexes), the sprite tables, the maze confirm window (hidden; its buttons under Root), the repair window (hidden), the guide's six lesson buttons, and the card prefabs "card<id>", each
 // with its Saboteur_Card (and the Button it listens to).
 using UnityEngine;
 using UnityEngine.UI;
@@ -17,8 +17,15 @@ namespace Host
             var voice = gameRoot.gameObject.AddComponent<Saboteur_GVoiceControl>();
             voice.processAudio = Jg4Clips(20); voice.clickAudio = Jg4Clips(20); voice.bgAudio = Jg4Clips(1);
             voice.micBtnBgs = CatanSprites(2, "mic"); voice.speakerBtnBgs = CatanSprites(2, "speaker");
+            // The guide sits on GameRoot (its Instance() finds it there) and is the control's gameGuide.
+            gameRoot.gameObject.AddComponent<Saboteur_GameGuide>();
             var root = gameRoot.gameObject.AddComponent<Saboteur_GameRootControl>();
-            for (int i = 0; i < 10; i++) root.playerRoot.Find("Player" + i);
+            for (int i = 0; i < 10; i++)
+            {
+                Transform seat = root.playerRoot.Find("Player" + i);
+                seat.gameObject.AddComponent<Saboteur_PlayerItem>();
+                seat.Find("ImageFrame").gameObject.SetActive(false);
+            }
             for (int i = 0; i < 45; i++) root.mazeRoot.Find("Maze" + i).gameObject.AddComponent<Saboteur_PosAchor>();
             for (int i = 0; i < 11; i++) { root.chooseRoot.transform.Find("Role" + i + "/ImageFront"); root.chooseRoot.transform.Find("Role" + i + "/ImageBack"); }
             root.imageNumBgs = CatanSprites(2, "numbg");
@@ -39,6 +46,16 @@ namespace Host
                 root.cardPrefabs.Add(card);
             }
             root.bottom.Find("ButtonRemove").gameObject.SetActive(false);
+            var confirm = root.mazeConfirm.gameObject.AddComponent<Saboteur_MazeConfirm>();
+            foreach (string b in new[] { "Confirm", "Cancel", "Rotate" })
+                Set(confirm, "button" + b, root.mazeConfirm.Find("Root/Button" + b).gameObject.AddComponent<Button>());
+            root.mazeConfirm.gameObject.SetActive(false);
+            root.repairConfirm.gameObject.AddComponent<Saboteur_RepairConfirm>();
+            root.repairConfirm.gameObject.SetActive(false);
+            var guide = gameRoot.GetComponent<Saboteur_GameGuide>();
+            for (int i = 0; i < 6; i++) guide.switchRoot.Find("Lesson" + i).gameObject.AddComponent<Image>();
+            guide.switchRoot.gameObject.SetActive(false);
+            guide.enterBtnBgs = CatanSprites(2, "enter");
         }
 
         static AudioClip[] Jg4Clips(int n)

@@ -1,8 +1,9 @@
 // The Stones scene: Canvas/Root (found by path by NetRecvMsgStones) with its StonesGame, laid out
-// by child index as StonesGame.6.cs documents: four player panels (hidden until a seat uses one; child 0 turn ring, child 1 choose
-// box with a card slot and three stone slots, child 7 fortress count), the card group's face-up
-// slots, draw piles, noble and reserve slots (and the east layout's), and the prefabs (cards read
-// by child index, each with an audio player that has a sound).
+// by child index as StonesGame.6.cs documents: four player panels (hidden until a seat uses one;
+// child 0 turn ring, child 1 choose box with a card slot and three stone slots, child 7 fortress
+// count), the card group's face-up slots, draw piles, noble and reserve slots (and the east
+// layout's), the result panel's four rows (ten cells each, read by index), and the prefabs (cards
+// read by child index, each with an audio player that has a sound).
 using UnityEngine;
 using Stones;
 
@@ -25,6 +26,10 @@ namespace Host
             for (int i = 0; i < 40; i++) game.cardGroup.transform.Find("Slot" + i);
             for (int i = 0; i < 45; i++) game.cardGroup_east.transform.Find("Slot" + i);
             game.audioPlayer.sounds = Jg4Clips(30);
+            var result = game.view_gameOver.GetComponent<GameResult>();
+            Jg4Tree(result.playerResultGroup.transform, 4, 10, 1);
+            result.audioPlayer.sounds = Jg4Clips(2);
+            game.view_gameOver.SetActive(false);
             foreach (GameObject prefab in new[] { game.Prefab_card, game.Prefab_cards, game.Prefab_stone, game.Prefab_noble, game.Prefab_city, game.Prefab_skillcard })
             {
                 if (prefab != game.Prefab_stone && prefab.transform.childCount == 0) Jg4Tree(prefab.transform, 10, 4, 2);

@@ -146,5 +146,29 @@ namespace Tests
             Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Bricks");
         }
+
+        [Fact]
+        public void WatcherSeesTurnsAndLeavesTheRoom()
+        {
+            var s = Play.InRoom(GameType.Bricks);
+            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            GameServer.Deliver(Play.Msg(101, Seated.Players.Replace("\"userid\":7,\"nickname\":\"Ann\"", "\"userid\":9,\"nickname\":\"Cid\"")));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 5");
+            var g = GameObject.Find("Root").GetComponent<GameControl>();
+            Assert.Equal("Cid", g.playersName[0].transform.GetChild(1).GetComponent<UnityEngine.UI.Text>().text);
+            GameServer.Deliver(Play.Msg(201, Trays));
+            GameServer.Deliver(Play.Msg(213, "{\"playerId\":8}"));
+            s.Do("wait 3");
+            Assert.Equal("Wait", Field(g, "state").ToString());
+            Assert.Equal("等待2号玩家执行", g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
+            g.Btn_SureExit_Click();
+            s.Do("wait 3");
+            Assert.Empty(GameServer.Rooms);
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Seated.NoErrorsIn("Bricks");
+        }
     }
 }

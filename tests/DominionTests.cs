@@ -72,5 +72,20 @@ namespace Tests
             Assert.Equal("Dominion", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Dominion");
         }
+
+        [Fact]
+        public void WatcherSyncShowsFirstPlayersTableWithoutActions()
+        {
+            var s = Seated.Start(GameType.Dominion, "{\"playerlist\":[{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},"
+                + "{\"userid\":9,\"nickname\":\"Cid\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true}]}");
+            GameServer.Deliver(Play.Msg(100, Sync(8).Replace("\"userid\":7", "\"userid\":9").Replace("{" + Supply, "{\"userid\":7," + Supply)));
+            s.Do("wait 3");
+            Assert.Equal(Dominion_RunMode.Watch, Dominion_Data.runMode);
+            Assert.Equal(8, Dominion_Data.Instance().watchUserid);
+            Assert.Equal(10, Canvas().Find("PurchaseCardRoot").childCount);
+            Assert.Equal(2, Canvas().Find("HandCardRoot").childCount);
+            Assert.False(Shown("JieShuGouMai") || Shown("ZiDongDaChuQianBi"));
+            Seated.NoErrorsIn("Dominion");
+        }
     }
 }

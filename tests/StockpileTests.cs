@@ -70,7 +70,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AgainstComputerDealsAndComputersMoveUntilThePlayersTurn()
+        public void AgainstComputerDealsComputersMoveUntilThePlayersTurnAndLeaving()
         {
             var s = Seated.InHall(GameType.Stockpile);
             Object.FindObjectOfType<HallDlg>().OnClick_AIGame();
@@ -88,6 +88,12 @@ namespace Tests
             Assert.Equal(g.meSeat, g.turnSeat);
             Assert.True(g.playerControls[g.meSeat].transform.GetChild(5).GetChild(3).childCount > 0);
             Assert.Empty(GameServer.Sent);
+
+            // Leaving stops the computer master and returns to the hall.
+            g.btn_eixtGame.GetComponent<Button>().onClick.Invoke();
+            g.btn_sureEixtGame.GetComponent<Button>().onClick.Invoke();
+            s.Do("wait 2");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Stockpile");
         }
 
@@ -113,6 +119,56 @@ namespace Tests
             Assert.Equal("10", g.comPanyValueLayer.transform.GetChild(5).GetChild(0).GetChild(0).GetComponent<Text>().text);
             Assert.Equal("请点击你要选择的竞价按钮", g.Text_gameHint.text);
             Assert.True(g.Btn_FinishAction.activeSelf);
+            Seated.NoErrorsIn("Stockpile");
+        }
+
+        [Fact]
+        public void WatcherSeesTurnsAndLeavesTheRoom()
+        {
+            var s = Play.InRoom(GameType.Stockpile);
+            NetManager.Instance().userData.curRoomData.maxNum = 3;
+            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Seat(8, "Bob", 0) + "," + Seat(9, "Cid", 1) + "," + Seat(10, "Dee", 2) + "]}"));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 5");
+            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
+            Assert.Equal(RunMode.Watch, AlvaraBaseGameControl.mode);
+            Assert.Equal("Cid", g.playerControls[1].label_nickname.text);
+            Assert.True(g.btn_eixtGame.activeSelf);
+            Assert.False(g.btn_surrenderGame.activeSelf);
+            GameServer.Deliver(Play.Msg(6, "{\"playerSeat\":2,\"nowGameStep\":8}"));
+            s.Do("wait 1");
+            Assert.Equal("等待3号玩家出行动卡", g.Text_gameHint.text);
+
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
+            g.btn_eixtGame.GetComponent<Button>().onClick.Invoke();
+            g.btn_sureEixtGame.GetComponent<Button>().onClick.Invoke();
+            s.Do("wait 3");
+            Assert.Empty(GameServer.Rooms);
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Seated.NoErrorsIn("Stockpile");
+        }
+
+        [Fact]
+        public void RecordReplaysThroughTheHandlerToTheResult()
+        {
+            var s = Play.LoggedIn();
+            WebServer.SetResponse("rec17", "{}\n{}\n" + Play.Msg(1, "{\"nowGameRound\":7,\"companyValue\":[5,5,5,5,5,5]}") + "\n"
+                + Play.Msg(6, "{\"playerSeat\":1,\"nowGameStep\":6}") + "\n"
+                + Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":90,\"skinUrlList\":[\"s\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]},{\"playerId\":10,\"nickname\":\"Dee\",\"money\":30,\"skinUrlList\":[\"s\"]}]}") + "\n");
+            CommonFunc.StartLoadReplay(WebManager.BaseURL + "rec17", (int)GameType.Stockpile);
+            s.Do("wait 5");
+            Assert.Equal("Stockpile", SceneManager.GetActiveScene().name);
+            // The game does not ask for the next step itself: the viewer steps with Next.
+            var replay = Object.FindObjectOfType<ReplayDlg>();
+            replay.OnClick_PlayNext();
+            s.Do("wait 2");
+            Assert.Equal("等待2号玩家拖动手牌至竞价区", GameObject.Find("Canvas/Root").GetComponent<StockpileGame>().Text_gameHint.text);
+            replay.OnClick_PlayNext();
+            s.Do("wait 2");
+            var over = Object.FindObjectOfType<GameOverDlg>();
+            Assert.NotNull(over);
+            Assert.Equal("90", over.transform.Find("Players/Player0/TextScore").GetComponent<Text>().text);
+            Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Stockpile");
         }
     }

@@ -56,7 +56,7 @@ namespace UnityEngine
         /// <summary>Runs one frame of the player loop.</summary>
         public static void RunFrame()
         {
-            if (!(System.Threading.SynchronizationContext.Current is FrameContext))
+            if (!(System.Threading.SynchronizationContext.Current is FrameContext context) || context.ended)
                 System.Threading.SynchronizationContext.SetSynchronizationContext(new FrameContext());
             Time.Advance(FrameStep);
             SceneManagement.SceneManager.LoadPending();
@@ -102,6 +102,7 @@ namespace UnityEngine
             lock (nextFrame) nextFrame.Clear();
             behaviours.Clear();
             Errors.Clear();
+            if (System.Threading.SynchronizationContext.Current is FrameContext context) context.ended = true;
         }
 
         static Behaviour[] Live() { return behaviours.ToArray(); }
@@ -126,7 +127,9 @@ namespace UnityEngine
     /// <summary>The main thread's context, as the engine's: work posted from other threads runs at the next frame.</summary>
     sealed class FrameContext : System.Threading.SynchronizationContext
     {
-        public override void Post(System.Threading.SendOrPostCallback d, object state) { EngineLoop.NextFrame(() => d(state)); }
+        /// <summary>Set by a fresh start: what the old run's threads post then is dropped.</summary>
+        internal bool ended;
+        public override void Post(System.Threading.SendOrPostCallback d, object state) { if (!ended) EngineLoop.NextFrame(() => d(state)); }
         public override void Send(System.Threading.SendOrPostCallback d, object state) { d(state); }
         public override System.Threading.SynchronizationContext CreateCopy() { return this; }
     }
