@@ -32,28 +32,31 @@ namespace UnityEngine
         internal static void Fill(Component c)
         {
             if (c.GetType().Assembly == engine) return;
-            foreach (FieldInfo f in AllFields(c.GetType()))
+            FieldInfo[] fields = AllFields(c.GetType()).Where(Serialized).ToArray();
+            foreach (FieldInfo f in fields)
             {
-                if (!Serialized(f) || f.GetValue(c) != null) continue;
+                if (f.GetValue(c) != null) continue;
                 Type t = f.FieldType;
                 object value = null;
                 if (t == typeof(string)) value = "";
                 else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
-                else if (typeof(Object).IsAssignableFrom(t)) value = Blank(c, t, f.Name);
+                else if (typeof(Object).IsAssignableFrom(t)) value = Blank(c, t, f.Name, fields.Count(o => o.FieldType == t) == 1);
                 else if (t.IsClass && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(t))
                     value = Activator.CreateInstance(t);
                 if (value != null) f.SetValue(c, value);
             }
         }
 
-        static Object Blank(Component owner, Type type, string name)
+        /// <summary>A blank for the field; a script's one field of a scene script's type (a manager)
+        /// points at the live one, as the scene would have wired it.</summary>
+        static Object Blank(Component owner, Type type, string name, bool single)
         {
             if (type.IsAbstract || type.IsInterface) return null;
             if (type == typeof(GameObject)) return name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0 ? GameObject.Asset(name) : Child(owner, name);
             if (typeof(Component).IsAssignableFrom(type))
             {
-                if (type.Assembly != engine && !type.Assembly.GetName().Name.StartsWith("Stubs"))
+                if (single && type.Assembly != engine && !type.Assembly.GetName().Name.StartsWith("Stubs"))
                 {
                     Object live = Object.FindObjectOfType(type);
                     if (live != null) return live;
