@@ -43,6 +43,7 @@ namespace Tests
         public static Session LoggedIn(int userid = 7)
         {
             Session s = Start();
+            WebServer.SetResponse("user/LoginService", 404, "");       // the social SDK's login: not reached
             WebServer.SetResponse("LoginService", Ok("{\"userid\":" + userid + ",\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true}"));
             s.Do("type " + LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + LoginDlg + "/LoginPanel/PasswordLine/Password pw",
                 "tap " + LoginDlg + " LoginDlg.OnClick_Login", "wait 1");

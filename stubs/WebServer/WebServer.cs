@@ -137,8 +137,11 @@ namespace WebServerStandIn
         internal static WebAnswer Answer(WebRequestRecord r, bool wantsImage)
         {
             WebAnswer set = null;
-            if (once.TryGetValue(r.Service, out var q) && q.Count > 0) set = q.Dequeue();
-            else responses.TryGetValue(r.Service, out set);
+            // An answer set for a path ("user/LoginService") is for URLs ending in it, before the last segment's.
+            string path = (r.Url ?? "").Split('?', '#')[0];
+            string key = responses.Keys.Concat(once.Keys).FirstOrDefault(k => k.IndexOf('/') > 0 && path.EndsWith("/" + k, StringComparison.Ordinal)) ?? r.Service;
+            if (once.TryGetValue(key, out var q) && q.Count > 0) set = q.Dequeue();
+            else responses.TryGetValue(key, out set);
             if (set == null)
             {
                 if (wantsImage || IsImage(r.Service)) return new WebAnswer { IsImage = true, Bytes = new byte[0] };
