@@ -1,8 +1,9 @@
-// The BearsPark scene: Root (found by name by NetRecvMsgBearsPark) with its game control and UI root (UI/Canvas/UI), the four
-// seats and their four map areas, three gold-card slots, the card and map panels (hidden; child 1
-// holds their 12 slots), the sprite tables, and the prefabs: the park map with its 16 cells under
-// child 0/0 and a resource sprite per cell, the hand-card map with 16 cells, one park-card prefab
-// per card type, and the other card prefabs' face (child 0).
+// The BearsPark scene: Root (found by name by NetRecvMsgBearsPark) with its game control and UI root
+// (UI/Canvas/UI), the four seats and their four map areas, three gold-card slots, the card and map
+// panels (hidden; child 1 holds their 12 slots), the sprite tables, and the prefabs: the park map
+// with its 16 cells under child 0/0 and a resource sprite per cell, the hand-card map with 16 cells,
+// one park-card prefab per card type (child 0 the shape, its child 1 the score mark), and the other
+// card prefabs' face (child 0).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -31,15 +32,15 @@ namespace Host
                 for (int i = 0; i < 12; i++) view.transform.Find("Slots/Slot" + i);
                 view.SetActive(false);
             }
-            game.resourceSprites = CatanSprites(6, "resource");
-            game.cardSprites_UI = CatanSprites(20, "card");
-            game.bjxHouseSprites_UI = CatanSprites(6, "bjx");
-            game.xmHouseSprites_UI = CatanSprites(6, "xm");
-            game.gbxHouseSprites_UI = CatanSprites(6, "gbx");
-            game.wwxHouseSprites_UI = CatanSprites(6, "wwx");
-            game.goldSprites_UI = CatanSprites(40, "gold");
-            game.numSprites = CatanSprites(20, "num");
-            game.seatNumSprites = CatanSprites(4, "seat");
+            game.resourceSprites = BlankSpriteArray(6, "resource");
+            game.cardSprites_UI = BlankSpriteArray(20, "card");
+            game.bjxHouseSprites_UI = BlankSpriteArray(6, "bjx");
+            game.xmHouseSprites_UI = BlankSpriteArray(6, "xm");
+            game.gbxHouseSprites_UI = BlankSpriteArray(6, "gbx");
+            game.wwxHouseSprites_UI = BlankSpriteArray(6, "wwx");
+            game.goldSprites_UI = BlankSpriteArray(40, "gold");
+            game.numSprites = BlankSpriteArray(20, "num");
+            game.seatNumSprites = BlankSpriteArray(4, "seat");
 
             GameObject map0 = game.Prefab_Map;
             if (map0.GetComponents<BearsPark_MapControl>().Length == 0)
@@ -56,7 +57,7 @@ namespace Host
             for (int i = 0; i < 12; i++)
             {
                 GameObject card = Resources.Load<GameObject>("BearsPark/Card" + i);
-                if (card.transform.childCount == 0) card.transform.Find("Shape/Cell");
+                card.transform.Find("Shape/Cell"); card.transform.Find("Shape/Score"); // child 0: the shape; its child 1 the score mark
                 game.Prefab_Cards.Add(card);
             }
         }

@@ -1,9 +1,9 @@
-// The Gizmos scene: Root (found by name by NetRecvMsgGizmos) with its game control and UI root (Canvas/RootScale), the four player
-// panels, the table's slots (4/3/2 face-up card slots per level, six ball slots), the five skill
-// rows of the local player and of the skills panel (ten slots each: slot child 1 the skill image),
-// the pulled-ball flags, the action flags' and buffs' highlight (child 0), the card prefabs' ten
-// star slots (slot 8 the full-colour mark), and every sprite table the editor fills (blank sprites,
-// enough for each index used).
+// The Gizmos scene: Root (found by name by NetRecvMsgGizmos) with its game control and UI root
+// (Canvas/RootScale), the four player panels, the table's slots (4/3/2 face-up card slots per level,
+// six ball slots, ten slots for paid balls), the five skill rows of the local player and of the
+// skills panel (ten slots each: slot child 1 the skill image), the pulled-ball flags, the action
+// flags' and buffs' highlight (child 0), the card prefabs' ten star slots (slot 8 the full-colour
+// mark), and every sprite table the editor fills (blank sprites, enough for each index used).
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
@@ -20,15 +20,16 @@ namespace Host
             for (int i = 0; i < 4; i++)
             {
                 var player = (Gizmos_PlayerControl)Make(Canvas(), "Players/Player" + i, typeof(Gizmos_PlayerControl));
-                Jg4SpriteLists(player);
+                BlankSpriteLists(player);
                 game.playerControls.Add(player);
             }
             for (int i = 0; i < 4; i++) game.transform_card1_show.Add(game.transform_deskCard1.Find("Show" + i));
             for (int i = 0; i < 3; i++) game.transform_card2_show.Add(game.transform_deskCard2.Find("Show" + i));
             for (int i = 0; i < 2; i++) game.transform_card3_show.Add(game.transform_deskCard3.Find("Show" + i));
             for (int i = 0; i < 6; i++) game.transform_balls.Add(game.transform_ballBox.Find("Ball" + i));
-            Jg4SkillRows(game.transform_skillBox, game.transform_skills);
-            Jg4SkillRows(game.showPlayerSillControl.transform, game.showPlayerSillControl.transform_skills);
+            for (int i = 0; i < 10; i++) game.transform_exchangeBalls.Find("Slot" + i); // where paid balls fly
+            GizmosSkillRows(game.transform_skillBox, game.transform_skills);
+            GizmosSkillRows(game.showPlayerSillControl.transform, game.showPlayerSillControl.transform_skills);
             for (int i = 0; i < 4; i++) game.pullStoneFlag.Add(root.transform.Find("PullFlags/Flag" + i).gameObject);
             game.btn_skillBox.transform.Find("Arrow");
             foreach (GameObject flag in new[] { game.flag_chooseNum, game.flag_searchNum, game.flag_orderNum, game.buff_forbidOrder, game.buff_forbidSearch,
@@ -40,12 +41,12 @@ namespace Host
                     var card = prefab.AddComponent<Gizmos_CardControl>();
                     for (int i = 0; i < 10; i++) card.stars.Add(prefab.transform.Find("Stars/Star" + i).gameObject);
                 }
-            Jg4SpriteLists(game);
-            game.audioPlayer.sounds = Jg4Clips(1);
+            BlankSpriteLists(game);
+            game.audioPlayer.sounds = BlankClips(1);
         }
 
         /// <summary>Five skill rows of ten slots (child 1 of a slot shows the skill), each with its Gizmos_SkillControl.</summary>
-        static void Jg4SkillRows(Transform parent, List<Transform> rows)
+        static void GizmosSkillRows(Transform parent, List<Transform> rows)
         {
             for (int t = 0; t < 5; t++)
             {
@@ -61,11 +62,11 @@ namespace Host
         }
 
         /// <summary>Fills each empty List&lt;Sprite&gt; field of a component with blank sprites.</summary>
-        static void Jg4SpriteLists(Component c)
+        static void BlankSpriteLists(Component c)
         {
             foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
                 if (f.FieldType == typeof(List<Sprite>) && ((List<Sprite>)f.GetValue(c)).Count == 0)
-                    f.SetValue(c, new List<Sprite>(CatanSprites(100, f.Name)));
+                    f.SetValue(c, new List<Sprite>(BlankSpriteArray(100, f.Name)));
         }
     }
 }

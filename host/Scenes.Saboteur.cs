@@ -1,7 +1,10 @@
 // The Saboteur scene: Canvas/GameRoot (found by path by NetRecvMsgSaboteur and by name by the guide)
-// with the root control, its voice control (three audio sources, the clip and button tables) and guide, the 10 seats (tapped to pick a player, framed when pickable), the 45 maze cells, the 11 role cards dealt at a round's start (5 rows of 9;
-// mapinfo keys are their sibling indexes), the sprite tables, the maze confirm window (hidden; its buttons under Root), the repair window (hidden), the guide's six lesson buttons, and the card prefabs "card<id>", each
-// with its Saboteur_Card (and the Button it listens to).
+// with the guide, the root control and its voice control (three audio sources, the clip and button
+// tables); the 10 seats (tapped to pick a player, framed when pickable); the 45 maze cells (5 rows
+// of 9; mapinfo keys are their sibling indexes); the 11 role cards dealt at a round's start; the
+// sprite tables; the maze confirm window (hidden; its buttons under Root); the repair window
+// (hidden); the guide's six lesson buttons; and the card prefabs "card<id>", each with its
+// Saboteur_Card (and the Button it listens to).
 using UnityEngine;
 using UnityEngine.UI;
 using Saboteur;
@@ -15,8 +18,8 @@ namespace Host
             Transform gameRoot = Canvas().Find("GameRoot");
             for (int i = 0; i < 3; i++) gameRoot.gameObject.AddComponent<AudioSource>();
             var voice = gameRoot.gameObject.AddComponent<Saboteur_GVoiceControl>();
-            voice.processAudio = Jg4Clips(20); voice.clickAudio = Jg4Clips(20); voice.bgAudio = Jg4Clips(1);
-            voice.micBtnBgs = CatanSprites(2, "mic"); voice.speakerBtnBgs = CatanSprites(2, "speaker");
+            voice.processAudio = BlankClips(20); voice.clickAudio = BlankClips(20); voice.bgAudio = BlankClips(1);
+            voice.micBtnBgs = BlankSpriteArray(2, "mic"); voice.speakerBtnBgs = BlankSpriteArray(2, "speaker");
             // The guide sits on GameRoot (its Instance() finds it there) and is the control's gameGuide.
             gameRoot.gameObject.AddComponent<Saboteur_GameGuide>();
             var root = gameRoot.gameObject.AddComponent<Saboteur_GameRootControl>();
@@ -28,16 +31,16 @@ namespace Host
             }
             for (int i = 0; i < 45; i++) root.mazeRoot.Find("Maze" + i).gameObject.AddComponent<Saboteur_PosAchor>();
             for (int i = 0; i < 11; i++) { root.chooseRoot.transform.Find("Role" + i + "/ImageFront"); root.chooseRoot.transform.Find("Role" + i + "/ImageBack"); }
-            root.imageNumBgs = CatanSprites(2, "numbg");
-            root.playerRoles = CatanSprites(3, "playerrole");
-            root.brokenTags = CatanSprites(3, "broken");
-            root.tileCards = CatanSprites(45, "tile");
-            root.tileUtils = CatanSprites(2, "tileutil");
-            root.roles = CatanSprites(3, "role");
-            root.numbers = CatanSprites(10, "number");
-            root.roundNums = CatanSprites(4, "roundnum");
-            root.roundTitles = CatanSprites(4, "roundtitle");
-            root.TurnFrameAnimSprites = CatanSprites(8, "turnframe");
+            root.imageNumBgs = BlankSpriteArray(2, "numbg");
+            root.playerRoles = BlankSpriteArray(3, "playerrole");
+            root.brokenTags = BlankSpriteArray(3, "broken");
+            root.tileCards = BlankSpriteArray(45, "tile");
+            root.tileUtils = BlankSpriteArray(2, "tileutil");
+            root.roles = BlankSpriteArray(3, "role");
+            root.numbers = BlankSpriteArray(10, "number");
+            root.roundNums = BlankSpriteArray(4, "roundnum");
+            root.roundTitles = BlankSpriteArray(4, "roundtitle");
+            root.TurnFrameAnimSprites = BlankSpriteArray(8, "turnframe");
             for (int id = 0; id <= 40; id++)
             {
                 GameObject card = Resources.Load<GameObject>("Saboteur/card" + id);
@@ -55,10 +58,10 @@ namespace Host
             var guide = gameRoot.GetComponent<Saboteur_GameGuide>();
             for (int i = 0; i < 6; i++) guide.switchRoot.Find("Lesson" + i).gameObject.AddComponent<Image>();
             guide.switchRoot.gameObject.SetActive(false);
-            guide.enterBtnBgs = CatanSprites(2, "enter");
+            guide.enterBtnBgs = BlankSpriteArray(2, "enter");
         }
 
-        static AudioClip[] Jg4Clips(int n)
+        static AudioClip[] BlankClips(int n)
         {
             var a = new AudioClip[n];
             for (int i = 0; i < n; i++) a[i] = new AudioClip();

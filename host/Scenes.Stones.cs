@@ -25,24 +25,24 @@ namespace Host
             }
             for (int i = 0; i < 40; i++) game.cardGroup.transform.Find("Slot" + i);
             for (int i = 0; i < 45; i++) game.cardGroup_east.transform.Find("Slot" + i);
-            game.audioPlayer.sounds = Jg4Clips(30);
+            game.audioPlayer.sounds = BlankClips(30);
             var result = game.view_gameOver.GetComponent<GameResult>();
-            Jg4Tree(result.playerResultGroup.transform, 4, 10, 1);
-            result.audioPlayer.sounds = Jg4Clips(2);
+            IndexedChildren(result.playerResultGroup.transform, 4, 10, 1);
+            result.audioPlayer.sounds = BlankClips(2);
             game.view_gameOver.SetActive(false);
             foreach (GameObject prefab in new[] { game.Prefab_card, game.Prefab_cards, game.Prefab_stone, game.Prefab_noble, game.Prefab_city, game.Prefab_skillcard })
             {
-                if (prefab != game.Prefab_stone && prefab.transform.childCount == 0) Jg4Tree(prefab.transform, 10, 4, 2);
+                if (prefab != game.Prefab_stone && prefab.transform.childCount == 0) IndexedChildren(prefab.transform, 10, 4, 2);
                 var audio = prefab.GetComponent<AlvaraAudioPlayer>();
-                if (audio.sounds.Length == 0) audio.sounds = Jg4Clips(5);
+                if (audio.sounds.Length == 0) audio.sounds = BlankClips(5);
             }
         }
 
         /// <summary>Children by index, as a prefab read by GetChild(i).GetChild(j)... would have them.</summary>
-        internal static void Jg4Tree(Transform t, params int[] breadths)
+        internal static void IndexedChildren(Transform t, params int[] breadths)
         {
             if (breadths.Length == 0) return;
-            for (int i = 0; i < breadths[0]; i++) Jg4Tree(t.Find("C" + i), breadths[1..]);
+            for (int i = 0; i < breadths[0]; i++) IndexedChildren(t.Find("C" + i), breadths[1..]);
         }
     }
 }

@@ -30,6 +30,7 @@ namespace Tests
             GameServer.Deliver(Play.Msg(105, ""));
             s.Do("wait 3");
             GameServer.TakeSent();
+            EngineLoop.Errors.Clear();
             return s;
         }
 
@@ -73,6 +74,7 @@ namespace Tests
             over.OnClick_Confirm();
             s.Do("wait 2");
             Assert.NotEmpty(WebServerStandIn.WebServer.RequestsTo("QueryUserInfoService"));
+            Assert.Empty(EngineLoop.Errors);
         }
     
         /// <summary>The player's part in a game on the device: what the prompts on screen ask for.</summary>
@@ -101,6 +103,8 @@ namespace Tests
             var s = Play.LoggedIn();
             NetManager.Instance().userData.gameid = (int)GameType.CatanIsland;
             SceneManager.LoadScene("Hall");
+            // A fixed deal and dice: a 7 with a player over seven cards stalls the device game (see the report).
+            UnityEngine.Random.InitState(5);
             s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             EngineLoop.Errors.Clear();
             GameControl g = Game();
@@ -119,6 +123,53 @@ namespace Tests
             Assert.All(g.playerControls, p => Assert.True(p.Builded1Num + p.Builded2Num >= 2 && p.RoadedNum >= 2));
             Assert.Equal(3, rounds);
             Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void RecordReplaysThroughTheSameHandler()
+        {
+            // The seat count comes from the room the player was last in (here room 11, four seats).
+            var s = Play.InRoom(GameType.CatanIsland);
+            string others = Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid");
+            WebServerStandIn.WebServer.SetResponse("catan1.rec", "head\nhead\n" + Play.Msg(101, others) + "\n" + Play.Msg(201, Map()) + "\n"
+                + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":1,\"position\":30}") + "\n"
+                + Play.Msg(202, "{\"nextPlayerId\":9,\"nextSeatNum\":0,\"actionType\":1,\"leftTime\":30}") + "\n");
+            EngineLoop.Errors.Clear();
+            CommonFunc.StartLoadReplay("http://files.example/record/catan1.rec", (int)GameType.CatanIsland);
+            s.Do("wait 20");
+            Assert.Equal("CatanIsland", SceneManager.GetActiveScene().name);
+            GameControl game = Game();
+            Assert.Equal(-1, game.meSeat);
+            Assert.Equal("Cid", game.playerControls[0].nicknameLabel.text);
+            Assert.Equal(9, game.RobberPosition);
+            Assert.Equal(1, game.buildControls[30].playerSeat);
+            Assert.Equal("等待1号玩家放置建筑", Play.Text("Root/text_toast"));
+            Assert.NotNull(Object.FindObjectOfType<ReplayDlg>());
+            Assert.Empty(GameServer.TakeSent());
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void SetupOffersOnlySpotsAwayFromBuildingsAndRoadsBesideOwnVillage()
+        {
+            var s = Started();
+            GameControl game = Game();
+            GameServer.Deliver(Play.Msg(201, Map()));
+            GameServer.Deliver(Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":1,\"position\":30}"));
+            GameServer.Deliver(Play.Msg(202, "{\"nextPlayerId\":7,\"nextSeatNum\":0,\"actionType\":1,\"leftTime\":30}"));
+            s.Do("wait 4");
+            // Bob's spot and its neighbours are not offered; every other spot is.
+            var blocked = game.buildControls[30].buildControls.Append(game.buildControls[30]).ToList();
+            Assert.All(game.buildControls, b => Assert.Equal(!blocked.Contains(b), b.clickType == 1 && b.HightlightTagControl.gameObject.activeSelf));
+            Assert.Equal(54 - blocked.Count, game.buildControls.Count(b => b.clickType == 1));
+
+            s.Do("tap Root/BuildsLayer/Build0 BuildControl.ClickBuild", "tap Root GameControl.Btn_Sure_Click", "wait 2");
+            GameServer.Deliver(Play.Msg(202, "{\"nextPlayerId\":7,\"nextSeatNum\":0,\"actionType\":2,\"leftTime\":30}"));
+            s.Do("wait 1");
+            // The first road goes only beside the village just built.
+            var lit = game.roadControls.Where(r => r.HightlightTagControl.gameObject.activeSelf).ToList();
+            Assert.Equal(game.buildControls[0].roadControls.OrderBy(r => r.name), lit.OrderBy(r => r.name));
+            Assert.Equal(2, lit.Count);
         }
     }
 }

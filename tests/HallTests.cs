@@ -17,13 +17,16 @@ namespace Tests
         public const string Config = "{\"common_source_version\":\"1\",\"louder_server\":\"louder.example\",\"louder_port\":\"5222\",\"modify_nickname_cost\":\"10\",\"modify_icon_cost\":\"10\",\"create_room_nopwd_cost\":\"0\",\"create_room_pwd_cost\":\"5\",\"speak_louder_cost\":\"2\",\"kick_user_cost\":\"1\",\"stone_ex_gold_rate\":\"100\",\"is_game_open\":true,\"louder_default_message\":\"\",\"official_website\":\"\",\"share_reward_gold\":\"10\",\"welcome_pic_url\":\"\",\"welcome_pic_delay\":\"0\",\"ad_stone_limit\":\"1\",\"ad_standings_limit\":\"1\",\"ad_stone_count\":\"1\",\"ad_gold_count\":\"1\",\"ad_gold_limit\":\"1\",\"ad_gold_delay\":\"1\",\"gift_daily_gold_count\":\"1\",\"gift_daily_gold_limit\":\"1\",\"gift_sys_gold_count\":\"1\",\"gift_sys_gamecard_count\":\"1\",\"web_charge_url\":\"\"";
         public const string Games = "{\"fromType\":2,\"content\":[{\"id\":3,\"gameLaunchId\":3,\"gameNameCh\":\"璀璨宝石\",\"unLocked\":true},{\"id\":6,\"gameLaunchId\":6,\"gameNameCh\":\"卡坦岛\",\"unLocked\":false},{\"id\":24,\"gameLaunchId\":24,\"gameNameCh\":\"水果\",\"unLocked\":true}]}";
 
-        public static Session LogIn(string configExtra = "")
+        public static Session LogIn(string configExtra = "", System.Action beforeLogin = null, string loginExtra = "")
         {
             Session s = Play.Start();
+            // The icon cache's icons, one a game, as the first scene holds them.
+            ProfileTests.Field(GameIconsCache.Instance(), "sprGameIcon", Enumerable.Range(1, 30).Select(i => Resources.Load<Sprite>("gameicon" + i)).ToArray());
+            beforeLogin?.Invoke();
             WebServer.SetResponse("GetSysConfigService", Play.Ok(Config + configExtra + "}"));
             WebServer.SetResponse("GetBoardGamesInfo", Play.Ok(Games));
             WebSendMessage.Instance().SendGetSysConfigService();
-            WebServer.SetResponse("LoginService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true}"));
+            WebServer.SetResponse("LoginService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true" + loginExtra + "}"));
             s.Do("wait 0.5", "type " + Play.LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + Play.LoginDlg + "/LoginPanel/PasswordLine/Password pw",
                 "tap " + Play.LoginDlg + " LoginDlg.OnClick_Login", "wait 1");
             return s;
@@ -52,14 +55,40 @@ namespace Tests
         const string Players = "{\"playerlist\":[{\"userid\":9,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":false,\"isonline\":true}]}";
 
         /// <summary>In the hall of Stones, with its room list answered and the room's seats as the scene holds them.</summary>
-        static Session HallWithRoomList(int game = 0)
+        static Session HallWithRoomList(int game = 0, bool pages = false)
         {
-            Session s = PlatformPlay.LogIn();
-            PlatformPlay.IntoHall(s, game);
+            Session s = pages ? ProfileTests.HallPages() : PlatformPlay.LogIn();
+            if (!pages) PlatformPlay.IntoHall(s, game);
             PlatformPlay.Cells("Canvas/Hall/scrollView", "RoomItem", typeof(RoomItem));
             WebServer.SetResponse("GetRoomListService", Play.Ok("{\"page\":1,\"total\":1,\"custom\":{\"lightAchievement\":false},\"content\":[" + Room11 + "]}"));
             s.Do("tap Canvas/Hall HallDlg.OnDragDownEnd", "wait 1");
             return s;
+        }
+
+        /// <summary>Ann in Bob's room 11 of Stones, its members shown (with the hall's pages, as ProfileTests.HallPages holds them).</summary>
+        internal static Session InRoom11(bool pages = false)
+        {
+            Session s = HallWithRoomList(0, pages);
+            WebServer.SetResponse("JoinRoomService", Play.Ok(Room11));
+            s.Do("wait 3", "tap Canvas/Hall/scrollView/Content/RoomItem RoomItem.OnClick_EnterRoom", "wait 2", "server " + Play.Msg(101, Players));
+            return s;
+        }
+
+        /// <summary>The room's player panel (gifts, kick) as the scene holds it, shown over the room.</summary>
+        static Transform GiftPanel()
+        {
+            Transform panel = GameObject.Find("Canvas").transform.Find("Room/ImageGift");
+            panel.gameObject.AddComponent<GiftDlg>();
+            return panel;
+        }
+
+        /// <summary>The room's chat panel as the scene holds it (no replay comment view there).</summary>
+        static Transform ChatPanel()
+        {
+            Transform chat = GameObject.Find("Canvas").transform.Find("Room/Chat");
+            chat.gameObject.SetActive(false);
+            ProfileTests.Field(chat.gameObject.AddComponent<ChatDlg>(), "goCommentScrollView", null);
+            return chat;
         }
 
         static string Body(string service) { return DESEncrypt.Decrypt(WebServer.RequestsTo(service).Last().Body); }
@@ -117,9 +146,7 @@ namespace Tests
         [Fact]
         public void GameStartTakesTheRoomThroughSwitchIntoTheGame()
         {
-            Session s = HallWithRoomList();
-            WebServer.SetResponse("JoinRoomService", Play.Ok(Room11));
-            s.Do("wait 3", "tap Canvas/Hall/scrollView/Content/RoomItem RoomItem.OnClick_EnterRoom", "wait 2", "server " + Play.Msg(101, Players));
+            Session s = InRoom11();
             s.Do("server " + Play.Msg(105, "{\"roomid\":11}"));
             Assert.Equal("Switch", SceneManager.GetActiveScene().name);
             s.Do("wait 3");
@@ -160,9 +187,7 @@ namespace Tests
         {
             Session s = HallWithRoomList();
             // The room's chat panel as the scene holds it (no replay comment view there).
-            Transform chat = GameObject.Find("Canvas").transform.Find("Room/Chat");
-            chat.gameObject.SetActive(false);
-            ProfileTests.Field(chat.gameObject.AddComponent<ChatDlg>(), "goCommentScrollView", null);
+            Transform chat = ChatPanel();
             WebServer.SetResponse("JoinRoomService", Play.Ok(Room11));
             s.Do("wait 3", "tap Canvas/Hall/scrollView/Content/RoomItem RoomItem.OnClick_EnterRoom", "wait 2", "server " + Play.Msg(101, Players));
             GameServer.TakeSent();
@@ -174,5 +199,282 @@ namespace Tests
             Assert.Contains(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text == "开始吧" && t.name == "TextLine");
             Assert.Contains(Object.FindObjectsOfType<UnityEngine.UI.Text>(), t => t.text.EndsWith(">Bob</color>:开始吧"));
         }
-    }
+    
+        [Fact]
+        public void MatchRequestIsSentAfterTheBundleDownloadAndAFoundMatchJoinsItsRoom()
+        {
+            Session s = PlatformPlay.LogIn();
+            // The match dialog and the download progress dialog as the Login scene holds them.
+            Transform reuse = GameObject.Find("Canvas").transform.Find("UIRoot/ReUseUI");
+            GameObject match = reuse.Find("Match").gameObject;
+            match.SetActive(false);
+            ProfileTests.Field(match.AddComponent<MatchGameDlg>(), "sprAnim", new[] { Resources.Load<Sprite>("match0") });
+            GameObject.Find("Canvas").transform.Find("UIRoot/PopWindow/AssetBundleSync").gameObject.AddComponent<AssetBundleSyncDlg>();
+            WebServer.SetResponse("GetQuickMatchInfo", Play.Ok("{\"gameInfoWithUnlocks\":[{\"id\":3,\"goldprice\":0,\"stoneprice\":0,\"iconurl\":\"\",\"unlock\":true,\"sourceversion\":7}],\"bountyInfo\":[]}"));
+            WebServer.SetResponse("_commonres", "bundle");
+            WebServer.SetResponse("stones", "bundle");
+            WebServer.SetResponse("QuickMatchSerivce", Play.Ok("{\"estimatedSecond\":95}"));
+            WebServer.SetResponse("CheckUserInRoomService", Play.Ok("\"\""));
+            s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Match", "wait 1");
+            Assert.True(match.activeSelf);
+            match.GetComponent<MatchGameDlg>().chooseGameList[2] = true;
+            // The first match downloads the game's bundle and reopens the dialog; the second is sent.
+            s.Do("tap Canvas/UIRoot/ReUseUI/Match MatchGameDlg.OnClick_Match", "wait 1");
+            Assert.Empty(WebServer.RequestsTo("QuickMatchSerivce"));
+            Assert.True(match.activeSelf);
+            s.Do("tap Canvas/UIRoot/ReUseUI/Match MatchGameDlg.OnClick_Match", "wait 1");
+            Assert.Contains("\"gameIds\":[3]", Body("QuickMatchSerivce"));
+            Assert.Equal("预估时间：01:35", Play.Text("Canvas/UIRoot/ReUseUI/Match/textEstimate"));
+
+            WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[1]}"));
+            GameServer.Broadcast("{\"code\":1,\"countDown\":10,\"players\":[{\"userId\":7,\"gameId\":3,\"standings\":0,\"startMatchTime\":0,\"iconurl\":\"\",\"rivalLevel\":1,\"gameBountyLevel\":0,\"endMatchTime\":0,\"robot\":false}],\"roomInfo\":" + Room11.Replace("}", ",\"password\":\"\"}") + "}");
+            s.Do("wait 1");
+            Assert.Equal("宝石商人", Play.Text("Canvas/UIRoot/ReUseUI/Match/textGameName"));
+            Assert.True(GameServer.Rooms.Single().joined);
+            Assert.Equal(11, NetManager.Instance().userData.curRoomData.roomid);
+        }
+
+        [Fact]
+        public void EncyclopediaGameShowsItsDetailsAndItsUnlockIsAsked()
+        {
+            Session s = PlatformPlay.LogIn();
+            // The encyclopedia's row prefab as the scene holds it: five row styles.
+            var page = GameObject.Find("Canvas").transform.Find("UIRoot/MainPanel/UpPanel/Encyclopedia").GetComponent<EncyclopediaDlg>();
+            var item = ((GameObject)typeof(EncyclopediaDlg).GetField("gameItemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page)).AddComponent<GameItem>();
+            foreach (string f in new[] { "backgrounds", "shadows", "locks" }) ProfileTests.Field(item, f, Enumerable.Range(0, 5).Select(i => Resources.Load<Sprite>(f + i)).ToArray());
+            foreach (string f in new[] { "colors", "onlineTextColors" }) ProfileTests.Field(item, f, Enumerable.Repeat("ffffff", 5).ToArray());
+            const string catan = "\"id\":6,\"gameLaunchId\":6,\"gameNameCh\":\"卡坦岛\",\"gameNameEn\":\"Catan\",\"unLocked\":false,\"gameBelongType\":1,\"gameMinPlayer\":3,\"gameMaxPlayer\":4,\"gameOptimumPlayer\":4,\"gameMinDuration\":60,\"gameMaxDuration\":90,\"gameGrade\":7,\"gameRanking\":2";
+            WebServer.SetResponse("GetBoardGamesInfo", Play.Ok("{\"fromType\":1,\"content\":[{" + catan + "}]}"));
+            s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Encyclopedia", "wait 1");
+            const string row = "Canvas/UIRoot/MainPanel/UpPanel/Encyclopedia/ScrollView/Viewport/Content/Game0";
+            Assert.Equal("卡坦岛", Play.Text(row + "/TextName"));
+            WebServer.SetResponse("GetBoardGameInfo", Play.Ok("{" + catan + ",\"gameDescription\":\"开拓 岛屿\",\"recommendNum\":5,\"unRecommendNum\":1,\"recommendStatus\":0}"));
+            // The details prefab's five stars, named 1 to 5.
+            Transform stars = UIRootManager.Instance.prefabGameDetailsDlg.GetComponent<GameDetailsDlg>().transform.Find("starYellowRoot");
+            for (int i = 1; i <= 5; i++) stars.Find(i.ToString());
+            s.Do("tap " + row + " GameItem.OnClick_Item", "wait 1");
+            Assert.Contains("boardGameId=6", WebServer.RequestsTo("GetBoardGameInfo").Single().ToString());
+            Assert.False(GameObject.Find("Canvas").transform.Find("UIRoot/MainPanel").gameObject.activeSelf);
+            const string dlg = "Canvas/UIRoot/ReUseUI/GameDetailsDlg";
+            Assert.Equal(new[] { "卡坦岛/Catan", "排名： 2", "3-4（推荐4人）", "时长 ：60-90分钟", "　　开拓岛屿", "5" },
+                new[] { "textName", "textRank", "textNum", "textTime", "textDescribe", "numRecommend" }.Select(t => Play.Text(dlg + "/" + t)));
+            Assert.Equal(new[] { true, true, true, true, false }, Enumerable.Range(1, 5).Select(i => Session.Find(dlg).transform.Find("starYellowRoot/" + i).gameObject.activeSelf));
+            Assert.Equal("解锁", Session.Find(dlg + "/buttonStart").GetComponentInChildren<UnityEngine.UI.Text>().text);
+            s.Do("tap " + dlg + " GameDetailsDlg.Onclick_ButtonStart", "wait 1");
+            Assert.Contains("boardGameId=6", WebServer.RequestsTo("GetGameUnlockCost").Single().ToString());
+            s.Do("tap " + dlg + " GameDetailsDlg.Onclick_Return");
+            Assert.True(Session.Find("Canvas/UIRoot/MainPanel").activeSelf);
+        }
+
+        [Fact]
+        public void AMemberIsKickedFromItsPanelAndAKickedPlayerLeavesTheRoom()
+        {
+            Session s = InRoom11();
+            GiftPanel();
+            WebServer.SetResponse("GetGiftListService", Play.Ok("[]"));
+            s.Do("tap Canvas/Room/PlayerInfoRoot/Seat0 RoomMemberItem.OnClick_Avatar", "wait 1");
+            Assert.Equal("每次踢人需消耗  1", Play.Text("Canvas/Room/ImageGift/BoomGiftInfo/ImageTop/TextTip"));
+            s.Do("tap Canvas/Room/ImageGift GiftDlg.OnClick_Kick", "wait 1");
+            Assert.Contains("\"kickuserid\":9", Body("KickUserService"));
+            s.Do("server " + Play.Msg(103, "{\"userid\":9}"), "server " + Play.Msg(103, "{\"userid\":7}"), "wait 1");
+            Assert.Equal(new[] { "您已经被踢出房间" }, Play.Messages());
+            Assert.Null(GameObject.Find("Canvas/Room"));
+            Assert.Empty(GameServer.Rooms);
+        }
+
+        [Fact]
+        public void GameServerRefusingTheJoinShowsTheFailure()
+        {
+            Session s = HallWithRoomList();
+            GameServer.RefuseJoins = true;
+            WebServer.SetResponse("JoinRoomService", Play.Ok(Room11));
+            s.Do("wait 3", "tap Canvas/Hall/scrollView/Content/RoomItem RoomItem.OnClick_EnterRoom", "wait 1");
+            GameServer.RefuseJoins = false;
+            Assert.Contains("加入房间失败", Play.Messages());
+            Assert.Equal(-1, NetManager.Instance().userData.curRoomData.roomid);
+        }
+
+        [Fact]
+        public void GiftsSentAndReceivedFlyBetweenTheSeats()
+        {
+            Session s = InRoom11();
+            GiftPanel().Find("BoomGiftInfo/ImageGiftInfos/Gift0/Button0");
+            WebServer.SetResponse("GetGiftListService", Play.Ok("[{\"id\":1,\"title\":\"鲜花\",\"info\":\"\",\"iconurl\":\"\",\"meili\":1,\"stone\":0,\"gold\":20}]"));
+            WebServer.SetResponse("SendGiftService", Play.Ok("\"\""));
+            s.Do("tap Canvas/Room/PlayerInfoRoot/Seat0 RoomMemberItem.OnClick_Avatar", "wait 1");
+            Assert.Equal("20", Play.Text("Canvas/Room/ImageGift/BoomGiftInfo/ImageGiftInfos/Gift0/TextPrice"));
+            s.Do("tap Canvas/Room/ImageGift GiftDlg.OnClick_SendGift 0", "wait 1");
+            Assert.Contains("\"giftid\":1,\"targetuserid\":9,\"roomid\":11", Body("SendGiftService"));
+            Transform bob = Session.Find("Canvas/Room/PlayerInfoRoot/Seat0").transform, ann = Session.Find("Canvas/Room/PlayerInfoRoot/Seat1").transform;
+            bob.position = new Vector3(100, 0, 0);
+            s.Do("server " + Play.Msg(104, "{\"userid\":7,\"targetuserid\":9,\"giftid\":1}"), "wait 2.5");
+            Assert.Equal(bob.position, Session.Find("Canvas/ImageGift1(Clone)").transform.position);
+            s.Do("wait 1.5", "server " + Play.Msg(104, "{\"userid\":9,\"targetuserid\":7,\"giftid\":2}"), "wait 2.5");
+            Assert.Null(GameObject.Find("Canvas/ImageGift1(Clone)"));
+            Assert.Equal(ann.position, Session.Find("Canvas/ImageGift2(Clone)").transform.position);
+        }
+
+        [Fact]
+        public void FriendsAndRecentPlayersAreInvitedFromTheRoom()
+        {
+            Session s = InRoom11();
+            // The invite dialog's prefab as the scene holds it: its script, the two tabs and the list's cells.
+            var prefab = ((GameObject)typeof(RoomDlg).GetField("invitePrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .GetValue(Session.Find("Canvas/Room").GetComponent<RoomDlg>())).AddComponent<InviteSubDlg>().transform;
+            prefab.Find("Info/ToggleGroup/Friends");
+            prefab.Find("Info/ToggleGroup/Recent");
+            prefab.Find("Info/ScrollView").GetComponent<UnityEngine.UI.LoopVerticalScrollRect>().prefabSource.prefabName = "InvitePlayerItemUI";
+            Resources.Load<GameObject>("InvitePlayerItemUI").AddComponent<InvitePlayerItemUI>();
+            // The friend list's answer reaches the room's dialog only where no UIRoot layer is live (it is the Login scene's).
+            GameObject.Find("Canvas/UIRoot").SetActive(false);
+            WebServer.SetResponse("GetFriendListFromGameService", "{\"json\":\"" + DESEncrypt.GangsdkEncrypt("{\"status\":1,\"data\":[{\"friendid\":3,\"gameuserid\":12,\"iconurl\":\"\",\"nickname\":\"Cat\"}]}") + "\"}");
+            WebServer.SetResponse("InviteUserService", Play.Ok("\"\""));
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Invite", "tap Canvas/Room RoomDlg.OnClick_InviteType_GameFriend", "wait 1");
+            const string cell = "Canvas/Room/Invite/Info/ScrollView/Content/InvitePlayerItemUI";
+            Assert.Equal("Cat", Play.Text(cell + "/Head/Nickname"));
+            s.Do("tap Canvas/Room/Invite InviteSubDlg.OnClick_Invite");
+            Assert.Contains("你还没有选择好友~！", Play.Messages());
+            s.Do("tap " + cell + " InvitePlayerItemUI.OnValueChange true", "tap Canvas/Room/Invite InviteSubDlg.OnClick_Invite", "wait 1");
+            Assert.Contains("\"targetuserids\":\"12\",\"nickname\":\"Ann\"", Body("InviteUserService"));
+            Assert.Contains("\"roomid\":11", Body("InviteUserService"));
+            Assert.Contains("邀请成功", Play.Messages());
+            Assert.Null(GameObject.Find("Canvas/Room/Invite"));
+
+            WebServer.SetResponse("QueryRecentOnlineUsers", Play.Ok("[{\"userid\":15,\"nickname\":\"Dan\",\"iconurl\":\"\"}]"));
+            s.Do("tap Canvas/Room RoomDlg.OnClick_InviteType_GameFriend", "wait 1");
+            Session.Find("Canvas/Room/Invite/Info/ToggleGroup/Recent").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
+            Session.Find("Canvas/Room/Invite/Info/ToggleGroup/Friends").GetComponent<UnityEngine.UI.Toggle>().isOn = false;
+            s.Do("tap Canvas/Room/Invite InviteSubDlg.OnValueChanged true", "wait 1");
+            Assert.Equal("Dan", Play.Text(cell + "/Head/Nickname"));
+            s.Do("tap " + cell + " InvitePlayerItemUI.OnValueChange true", "tap Canvas/Room/Invite InviteSubDlg.OnClick_Invite", "wait 1");
+            Assert.Contains("\"targetuserids\":\"15\"", Body("InviteUserService"));
+            Assert.Contains("\"invitetype\":2", Body("InviteUserService"));
+        }
+
+        [Fact]
+        public void AnInvitePushedToThePlayerOpensAndItsAcceptJoinsTheRoom()
+        {
+            // The push plugin's notification, kept until the loudspeaker connection is made.
+            Session s = PlatformPlay.LogIn("", () => NetManager.Instance().userData.pushData =
+                new PushData { pushtype = "roomInvite", fromnick = "Bob", gameid = "3", roomid = "11", inviteid = "5", password = "" });
+            const string dlg = "Canvas/UIRoot/PopWindow/ReceiveInviteDlg";
+            Assert.Equal("Bob邀请你一起玩宝石商人\n是否加入？", Play.Text(dlg + "/Text"));
+            WebServer.SetResponse("CheckGameUnlocked", Play.Ok("{\"unLocked\":true}"));
+            WebServer.SetResponse("JoinRoomService", Play.Ok(Room11));
+            s.Do("tap " + dlg + " ReceiveInviteDlg.OnClick_Accept", "wait 3");
+            Assert.Contains("\"inviteid\":5,\"invitestate\":1", Body("UpdateInviteStateService"));
+            Assert.Contains("\"roomid\":11", Body("JoinRoomService"));
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.True(GameServer.Rooms.Single().joined);
+        }
+
+        [Fact]
+        public void TheRoomsWatchersAreListed()
+        {
+            Session s = InRoom11();
+            GameObject watch = GameObject.Find("Canvas").transform.Find("Room/Watch").gameObject;
+            watch.SetActive(false);
+            watch.AddComponent<WatchSubDlg>().giftObject = Enumerable.Range(0, 5).Select(i => watch.transform.Find("Looker" + i).gameObject).ToArray();
+            foreach (GameObject slot in watch.GetComponent<WatchSubDlg>().giftObject) slot.SetActive(false);
+            WebServer.SetResponse("GetLookerListService", Play.Ok("[{\"userid\":20,\"iconurl\":\"\",\"nickname\":\"Eve\"}]"));
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Watch", "wait 1");
+            Assert.Contains("\"roomid\":11", Body("GetLookerListService"));
+            Assert.Equal("Eve", Play.Text("Canvas/Room/Watch/Looker0/Text"));
+            Assert.False(watch.transform.Find("Looker1").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void StartingAGameWhileInAnotherGamesRoomOffersToGoBackToIt()
+        {
+            Session s = PlatformPlay.LogIn();
+            GameObject.Find("Canvas").transform.Find("UIRoot/PopWindow/AssetBundleSync").gameObject.AddComponent<AssetBundleSyncDlg>();
+            WebServer.SetResponse("CheckUserInRoomService", Play.Ok(Room11.Replace("\"gameid\":3", "\"gameid\":6").Replace("}", ",\"password\":\"\"}")));
+            s.Do("click " + PlatformPlay.PK + "/GameList/Viewport/Content/Game0", "wait 1");
+            const string dlg = "Canvas/UIRoot/PopWindow/CheckInOtherGameDlg";
+            Assert.Equal("系统发现你正在玩坎探岛\n是否回去继续？", Play.Text(dlg + "/Text"));
+            WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[2]}"));
+            WebServer.SetResponse("_commonres", "bundle");
+            WebServer.SetResponse("catanisland", "bundle");
+            s.Do("tap " + dlg + " CheckInOtherGameDlg.OnClick_GoBack", "wait 2");
+            Assert.Contains("\"gameid\":6", Body("GetGameSourceVersion"));
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void LoudspeakerIsSentWithTheOpenRoomAndOthersAreListedInTheChat()
+        {
+            Session s = InRoom11();
+            Transform chat = ChatPanel();
+            WebServer.SetResponse("SendLouderService", Play.Ok("\"\""));
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Chat", "tap Canvas/Room/Chat ChatDlg.OnClick_Trumpet", "type Canvas/Room/Chat/inputText 来玩宝石", "tap Canvas/Room/Chat ChatDlg.OnClick_SendMsg", "wait 1");
+            Assert.Contains("\"roominfo\":\"3,11\"", Body("SendLouderService"));
+            GameServer.Broadcast("{\"code\":1,\"data\":\"{\\\"msg\\\":\\\"一起来\\\",\\\"nickname\\\":\\\"Cat\\\",\\\"roominfo\\\":\\\"3,12\\\",\\\"userid\\\":12}\"}");
+            s.Do("wait 0.5");
+            Assert.Contains(chat.Find("ImageBg/Scroll View trumpet").GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "一起来" && t.name == "TextLine");
+        }
+
+        [Fact]
+        public void VoiceRoomIsJoinedWhenTheSpeakerOpensAndLeftWithTheRoom()
+        {
+            Session s = InRoom11();
+            var engine = (gcloud_voice.VoiceEngine)gcloud_voice.IGCloudVoice.GCloudVoice.GetEngine();
+            GameServer.TakeSent();
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Speaker", "wait 0.5");
+            Assert.Equal("3_11", engine.room);
+            // A new player's saved setting (1 under "7_closeMic") opens the mic with the room; its button closes it.
+            Assert.True(engine.speakerOn && engine.micOn);
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Mic");
+            Assert.False(engine.micOn);
+            Assert.Contains(GameServer.TakeSent(), m => m.Contains("\"code\":117") && m.Contains("\\\"userid\\\":7"));
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Return", "wait 1");
+            Assert.Null(engine.room);
+            Assert.Empty(GameServer.Rooms);
+        }
+
+        [Fact]
+        public void LeavingTheGameReturnsToItsRoomAndAnEndedRoomToTheHall()
+        {
+            Session s = InRoom11();
+            s.Do("server " + Play.Msg(105, "{\"roomid\":11}"), "wait 3");
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1300}"));
+            s.Do("tap Canvas/Root StonesGame.Btn_SureExit_Click", "wait 2");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.True(Session.Find("Canvas/Room").activeSelf);
+            Assert.NotEmpty(WebServer.RequestsTo("ReGameService"));
+
+            // The server finds the room's game ended (status 2): the room is left and the Hall shows its list.
+            s.Do("server " + Play.Msg(105, "{\"roomid\":11}"), "wait 3");
+            Assert.Equal("Stones", SceneManager.GetActiveScene().name);
+            s.Do("server " + Play.Msg(113, "{\"playerid\":7,\"roomstatus\":2}"), "wait 0.5");
+            Assert.Contains("游戏已结束", Play.Messages());
+            s.Do("wait 4");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.True(Session.Find("Canvas/Hall").activeSelf);
+            Assert.False(GameObject.Find("Canvas").transform.Find("Room").gameObject.activeSelf);
+            Assert.Empty(GameServer.Rooms);
+        }
+
+        [Fact]
+        public void AnotherPlayersSharedRecordIsOfferedOnReturningToTheAppAndWatched()
+        {
+            Session s = PlatformPlay.LogIn();
+            GameObject.Find("Canvas").transform.Find("UIRoot/PopWindow/AssetBundleSync").gameObject.AddComponent<AssetBundleSyncDlg>();
+            GUIUtility.systemCopyBuffer = "来看战报¥" + DESEncrypt.Encrypt("9#12#Bob") + "¥";
+            WebServer.SetResponse("GetGameRecordInfoService", Play.Ok("{\"userid\":9,\"gameid\":3,\"recordid\":12,\"gamereport\":\"http://files.example/record/r12.rec\",\"createtime\":1764547200000,\"comments\":[],\"supports\":[]}"));
+            WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[3]}"));
+            WebServer.SetResponse("_commonres", "bundle");
+            WebServer.SetResponse("stones", "bundle");
+            WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(6, "") + "\n");
+            // The app gains focus again (the engine's call to GlobalListener).
+            typeof(GlobalListener).GetMethod("OnApplicationFocus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                .Invoke(GameObject.Find("GlobalListener").GetComponent<GlobalListener>(), new object[] { true });
+            s.Do("wait 2");
+            Assert.Contains("\"recordid\":12", Body("GetGameRecordInfoService"));
+            Assert.Equal("你将通过Bob分享的游戏口令播放", Play.Text("Canvas/WatchShareRelayDlg/TextBy"));
+            Assert.Equal("【宝石商人】精彩录像对战", Play.Text("Canvas/WatchShareRelayDlg/Name"));
+            s.Do("tap Canvas/WatchShareRelayDlg WatchShareRelayDlg.OnClick_ButtonGo", "wait 6");
+            Assert.Single(WebServer.RequestsTo("r12.rec"));
+            Assert.Equal("Stones", SceneManager.GetActiveScene().name);
+        }
+}
 }

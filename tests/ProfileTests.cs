@@ -2,6 +2,7 @@
 using System.Linq;
 using Host;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WebServerStandIn;
 using Xunit;
@@ -12,9 +13,9 @@ namespace Tests
     {
         /// <summary>In the hall, with the bottom bar's pages as the Hall scene holds them: the room list,
         /// the rank page (its three type buttons and list) and the personal page (its twelve texts).</summary>
-        internal static Session HallPages()
+        internal static Session HallPages(string configExtra = "")
         {
-            Session s = PlatformPlay.LogIn();
+            Session s = PlatformPlay.LogIn(configExtra);
             PlatformPlay.IntoHall(s);
             Transform canvas = GameObject.Find("Canvas").transform;
             Transform rank = canvas.Find("Rank"), personal = canvas.Find("Personal");
@@ -94,22 +95,31 @@ namespace Tests
             Assert.Equal("Ann", NetManager.Instance().userData.nickname);
         }
 
-        [Fact]
-        public void RecordsPageListsTheGamesPlayed()
+        /// <summary>The hall's records page (as the scene holds it, with its item prefab's four player rows), opened from the
+        /// personal page with one record of Bob and Ann.</summary>
+        static Transform RecordsPage(out Session s, string configExtra = "")
         {
-            Session s = HallPages();
-            // The records page and its item prefab (four player rows) as the scene holds them.
+            s = HallPages(configExtra);
             Transform page = GameObject.Find("Canvas").transform.Find("RecordInfo");
             page.gameObject.SetActive(false);
             GameObject item = Resources.Load<GameObject>("RecordInfoItem");
-            item.AddComponent<RecordInfoItem>();
+            if (item.GetComponent<RecordInfoItem>() == null) item.AddComponent<RecordInfoItem>();
             for (int i = 0; i < 4; i++) item.transform.Find("Rows/Row" + i);
             page.gameObject.AddComponent<RecordInfoDlg>().recordInfoItemPrefab = item;
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\"}"));
             WebServer.SetResponse("GetUserGameRecordService", Play.Ok("[{\"datetime\":1764547200000,\"isfavourite\":false,\"recordid\":12,\"players\":["
-                + "{\"userid\":9,\"nickname\":\"Bob\",\"sortnum\":0,\"gold\":10,\"exp\":5,\"score\":30,\"standings\":1,\"isescape\":false,\"iswin\":true,\"reprot\":\"r12\"},"
-                + "{\"userid\":7,\"nickname\":\"Ann\",\"sortnum\":1,\"gold\":0,\"exp\":5,\"score\":21,\"standings\":0,\"isescape\":false,\"iswin\":false,\"reprot\":\"r12\"}]}]"));
+                + "{\"userid\":9,\"nickname\":\"Bob\",\"sortnum\":0,\"gold\":10,\"exp\":5,\"score\":30,\"standings\":1,\"isescape\":false,\"iswin\":true,\"reprot\":\"" + RecordUrl + "\"},"
+                + "{\"userid\":7,\"nickname\":\"Ann\",\"sortnum\":1,\"gold\":0,\"exp\":5,\"score\":21,\"standings\":0,\"isescape\":false,\"iswin\":false,\"reprot\":\"" + RecordUrl + "\"}]}]"));
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_RecordInfo", "wait 1");
+            return page;
+        }
+
+        const string RecordUrl = "http://files.example/record/r12.rec";
+
+        [Fact]
+        public void RecordsPageListsTheGamesPlayed()
+        {
+            Transform page = RecordsPage(out Session s);
             Assert.Contains("\"page\":1", DESEncrypt.Decrypt(WebServer.RequestsTo("GetUserGameRecordService").Single().Body));
             Transform rows = page.Find("Scroll View/Viewport/Content").GetChild(0).Find("Rows");
             Assert.Equal(new[] { "Bob", "Ann" }, new[] { 0, 1 }.Select(i => rows.GetChild(i).Find("TextName").GetComponent<Text>().text));
@@ -117,5 +127,114 @@ namespace Tests
             Assert.True(rows.GetChild(1).Find("ImageMe").gameObject.activeSelf);
             Assert.False(rows.GetChild(2).gameObject.activeSelf);
         }
-    }
+    
+        [Fact]
+        public void ARecordIsReplayedInItsGamesScene()
+        {
+            Transform page = RecordsPage(out Session s);
+            WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(6, "") + "\n");
+            page.Find("Scroll View/Viewport/Content").GetChild(0).GetComponent<RecordInfoItem>().OnClick_WatchRecord();
+            s.Do("wait 1");
+            Assert.Single(WebServer.RequestsTo("r12.rec"));
+            Assert.Equal("Switch", SceneManager.GetActiveScene().name);
+            s.Do("wait 5");
+            Assert.Equal("Stones", SceneManager.GetActiveScene().name);
+            Assert.NotNull(Object.FindObjectOfType<ReplayDlg>());
+        }
+
+        [Fact]
+        public void ARecordsShareCopiesItsTokenAndWeChatIsRefusedWithoutItsClient()
+        {
+            Transform page = RecordsPage(out Session s, ",\"record_share_key\":\"来看战报$$$$$$\"");
+            Transform share = page.Find("Share");
+            share.gameObject.SetActive(false);
+            page.Find("Scroll View/Viewport/Content").GetChild(0).GetComponent<RecordInfoItem>().OnClick_Share();
+            Assert.Equal("来看战报" + DESEncrypt.Encrypt("7#12#Ann"), GUIUtility.systemCopyBuffer);
+            Assert.True(share.gameObject.activeSelf);
+            s.Do("tap Canvas/RecordInfo/Share ShareRecordDlg.BtnClick 1", "wait 0.5");
+            Assert.Contains("未安装微信", Play.Messages());
+            Assert.False(share.gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void ATitleIsChosenAndShownOnThePersonalPage()
+        {
+            Session s = HallPages();
+            // The title picker as the Hall scene holds it, with its list's cells.
+            GameObject picker = GameObject.Find("Canvas").transform.Find("TitleOption").gameObject;
+            picker.SetActive(false);
+            picker.AddComponent<TitleDlg>();
+            PlatformPlay.Cells("Canvas/TitleOption/Loop Vertical Scroll Rect", "TitleItem", typeof(TitleItem));
+            WebServer.SetResponse("GetAllUserHonor", Play.Ok("[{\"honorid\":2,\"title\":\"宝石大师\"}]"));
+            WebServer.SetResponse("ActiveUserHonor", Play.Ok("\"\""));
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Title", "wait 1");
+            Transform cells = picker.transform.Find("Loop Vertical Scroll Rect/Content");
+            Assert.Equal(new[] { "宝石大师", "无" }, new[] { 0, 1 }.Select(i => cells.GetChild(i).Find("textName").GetComponent<Text>().text));
+            cells.GetChild(0).GetComponent<TitleItem>().OnClick_Choose();
+            s.Do("tap Canvas/TitleOption TitleDlg.OnClick_Confirm", "wait 1");
+            Assert.Contains("\"honorid\":2", DESEncrypt.Decrypt(WebServer.RequestsTo("ActiveUserHonor").Single().Body));
+            Assert.Contains("称号设置成功", Play.Messages());
+            Assert.Equal("宝石大师", Play.Text("Canvas/Personal/Info/Text11"));
+        }
+
+        [Fact]
+        public void SoundAndMusicSwitchesAreKeptForTheNextStart()
+        {
+            // Each scene's canvas carries CanvasController, which reads the saved switches when the scene starts.
+            Session s = HallPages();
+            GameObject.Find("Canvas").AddComponent<CanvasController>();
+            Assert.True(NetManager.Instance().userData.musicSwitcher && NetManager.Instance().userData.audioSwitcher);
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Music", "tap Canvas/Personal PersonalDlg.OnClick_Audio");
+            Assert.Equal(new[] { 0, 0 }, new[] { PlayerPrefs.GetInt("music"), PlayerPrefs.GetInt("audio") });
+            Play.Start(keepPrefs: true);
+            GameObject.Find("Canvas").AddComponent<CanvasController>();
+            Assert.False(NetManager.Instance().userData.musicSwitcher);
+            Assert.False(NetManager.Instance().userData.audioSwitcher);
+        }
+
+        [Fact]
+        public void AchievementsAreListedAndAFinishedOnesRewardClaimed()
+        {
+            Session s = HallPages();
+            GameObject page = GameObject.Find("Canvas").transform.Find("Achievement").gameObject;
+            page.SetActive(false);
+            page.AddComponent<AchievementDlg>();
+            PlatformPlay.Cells("Canvas/Achievement/ImageBg/Loop Vertical Scroll Rect", "AchievementItem", typeof(AchievementItem));
+            string Ach(int series, string name, int now, int finished) => "{\"gameid\":3,\"achievementid\":" + (series + 100) + ",\"name\":\"" + name + "\",\"description\":\"\",\"icon\":\"\",\"gold\":50,\"stone\":0,\"meili\":0,\"skin\":\"\",\"honor\":null,\"honorid\":null,\"asknum\":4,\"series\":" + series + ",\"nownum\":" + now + ",\"isaward\":0,\"isfinished\":" + finished + "}";
+            WebServer.SetResponse("GetAllUserAchievement", Play.Ok("[" + Ach(1, "初出茅庐", 4, 1) + "," + Ach(2, "百战百胜", 3, 0) + "]"));
+            WebServer.SetResponse("ActiveAchievement", Play.Ok("\"\""));
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Achievement", "wait 1");
+            Assert.Equal("达成的成就：<color=#00FF2AFF>1/2</color>", Play.Text("Canvas/Achievement/total"));
+            Transform cells = page.transform.Find("ImageBg/Loop Vertical Scroll Rect/Content");
+            Assert.Equal(new[] { "初出茅庐 4/4 50", "百战百胜 3/4 50" }, new[] { 0, 1 }.Select(i => string.Join(" ", new[] { "achName", "progress", "title" }.Select(t => cells.GetChild(i).Find(t).GetComponent<Text>().text))));
+            cells.GetChild(1).GetComponent<AchievementItem>().OnClick_Get();
+            Assert.Contains("请完成后再来领取", Play.Messages());
+            cells.GetChild(0).GetComponent<AchievementItem>().OnClick_Get();
+            s.Do("wait 1");
+            Assert.Contains("\"achievementid\":101", DESEncrypt.Decrypt(WebServer.RequestsTo("ActiveAchievement").Single().Body));
+            Assert.Contains("成就奖励领取成功", Play.Messages());
+        }
+
+        [Fact]
+        public void APickedPhotoIsScaledUploadedAndBecomesTheAvatar()
+        {
+            Session s = HallPages();
+            WebServer.SetResponse("face.png", "png");
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Head");
+            // The phone's photo picker (a native library, no stand-in) calls back with the picked file.
+            typeof(XLPhotos).GetMethod("HandleXLPhotoNitaveCallback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                .Invoke(null, new object[] { "[{\"path\":\"/photos/face.png\"}]", 0 });
+            s.Do("wait 0.5");
+            var dlg = Session.Find("Canvas/Personal/ChangeHead").GetComponent<AvatarChangeDlg>();
+            Assert.Equal(new[] { 200, 200 }, new[] { dlg.texture2D.width, dlg.texture2D.height });
+            Assert.Equal("修改头像需消耗 10 \n确认修改", dlg.diamondCost.GetComponent<Text>().text);
+            WebServer.SetResponse("FileUpload", Play.Ok("{\"url\":\"http://img.example/7.png\"}"));
+            WebServer.SetResponse("ModifyIconService", Play.Ok("\"\""));
+            s.Do("tap Canvas/Personal/ChangeHead AvatarChangeDlg.OnClick_HallGo", "wait 1");
+            Assert.NotEmpty(WebServer.RequestsTo("FileUpload").Single().Files["file"]);
+            Assert.Contains("http://img.example/7.png", DESEncrypt.Decrypt(WebServer.RequestsTo("ModifyIconService").Single().Body));
+            Assert.Contains("头像设置成功", Play.Messages());
+            Assert.Equal("http://img.example/7.png", NetManager.Instance().userData.iconurl);
+        }
+}
 }

@@ -144,5 +144,81 @@ namespace Tests
             Assert.Equal("vip-order", XLPay.Pay.Orders.Last());
             Assert.Contains("支付失败，请重试", Play.Messages());
         }
-    }
+    
+        [Fact]
+        public void TooLittleGoldToBeReadyLeadsToTheGemExchange()
+        {
+            Session s = HallTests.InRoom11(pages: true);
+            // The hall's not-enough-gold dialog and the personal page's gem exchange, as the scene holds them.
+            Transform canvas = GameObject.Find("Canvas").transform, exchange = canvas.Find("Personal/StoneExchangeGoldDlg");
+            canvas.Find("NotEnoughGold").gameObject.SetActive(false);
+            canvas.Find("NotEnoughGold").gameObject.AddComponent<NotEnoughGoldDlg>();
+            exchange.gameObject.SetActive(false);
+            exchange.gameObject.AddComponent<StoneExchangeGoldDlg>();
+            WebServer.SetResponse("ReadyService", "{\"status\":2,\"msg\":\"金币不足\",\"data\":{\"needgold\":1500}}");
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Ready", "wait 1");
+            Assert.Equal("此房间需要拥有<color=#0098d7ff>1500</color>金币才能游戏", Play.Text("Canvas/NotEnoughGold/textNeed"));
+            // Recharging opens the exchange on the personal page, which the room hides until the player goes there.
+            s.Do("tap Canvas/NotEnoughGold NotEnoughGoldDlg.OnClick_Recharge");
+            Assert.True(exchange.gameObject.activeSelf);
+            Assert.False(exchange.gameObject.activeInHierarchy);
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Return", "tap Canvas/HallBottom HallBottomDlg.OnClick_Personal");
+            Assert.True(exchange.gameObject.activeInHierarchy);
+            const string dlg = "Canvas/Personal/StoneExchangeGoldDlg";
+            s.Do("type " + dlg + "/InputField 5", "tap " + dlg + " StoneExchangeGoldDlg.OnClick_Exchange");
+            Assert.Contains("宝石不足", Play.Messages());
+            WebServer.SetResponse("StoneToGoldExchangeService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1400,\"stone\":1}"));
+            s.Do("type " + dlg + "/InputField 2", "tap " + dlg + " StoneExchangeGoldDlg.OnValueChanged_Stone 2");
+            Assert.Equal("200", Play.Text(dlg + "/TextGold"));
+            s.Do("tap " + dlg + " StoneExchangeGoldDlg.OnClick_Exchange", "wait 1");
+            Assert.Contains("\"stonenum\":2", Body("StoneToGoldExchangeService"));
+            Assert.Contains("兑换成功", Play.Messages());
+            Assert.Equal("1400", Play.Text("Canvas/Personal/Info/Text3"));
+        }
+
+        [Fact]
+        public void RoomCardsAreBoughtFromTheRoom()
+        {
+            Session s = HallTests.InRoom11();
+            GameObject dlg = GameObject.Find("Canvas").transform.Find("BuyRoomCard").gameObject;
+            dlg.SetActive(false);
+            dlg.AddComponent<BuyRoomCardDlg>();
+            WebServer.SetResponse("GetGameCardInfoService", Play.Ok(Goods.Trim('[', ']').Replace("\"id\":31", "\"id\":40").Replace("\"goldnum\":0", "\"goldnum\":10")));
+            s.Do("tap Canvas/Room RoomDlg.OnClick_RoomCard", "wait 1");
+            Assert.Equal("价格：10金币", Play.Text("Canvas/BuyRoomCard/textDetail"));
+            s.Do("type Canvas/BuyRoomCard/inputField 0", "tap Canvas/BuyRoomCard BuyRoomCardDlg.OnClick_Buy");
+            Assert.Contains("输入的局卡数量需要大于0！", Play.Messages());
+            WebServer.SetResponse("BuyGoodsService", Play.Ok("\"\""));
+            WebServer.SetResponse("GetMyGameCardNumService", Play.Ok("{\"userid\":7,\"num\":3}"));
+            s.Do("type Canvas/BuyRoomCard/inputField 3", "tap Canvas/BuyRoomCard BuyRoomCardDlg.Refresh");
+            Assert.Equal("需要消耗的金币：30\u0003", Play.Text("Canvas/BuyRoomCard/textGold"));
+            s.Do("tap Canvas/BuyRoomCard BuyRoomCardDlg.OnClick_Buy", "wait 1");
+            Assert.Contains("\"goodsid\":40,\"goodsnum\":3", Body("BuyGoodsService"));
+            Assert.Contains("购买成功", Play.Messages());
+            Assert.Equal("x3", Play.Text("Canvas/Room/textRoomCardNum"));
+        }
+
+        [Fact]
+        public void NotEnoughGoldsAdAsksOnlyTheServerAndItsFreeGoldIsShownAsAReward()
+        {
+            Session s = HallTests.InRoom11();
+            GameObject dlg = GameObject.Find("Canvas").transform.Find("NotEnoughGold").gameObject;
+            dlg.SetActive(false);
+            dlg.AddComponent<NotEnoughGoldDlg>();
+            WebServer.SetResponse("AdGetCount", Play.Ok("{\"stonecountlimit\":1,\"stonecount\":0,\"standingscountlimit\":1,\"standingscount\":0,\"freegoldcountlimit\":3,\"freegoldcount\":2}"));
+            WebServer.SetResponse("ReadyService", "{\"status\":2,\"msg\":\"金币不足\",\"data\":{\"needgold\":1500}}");
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Ready", "wait 1");
+            Assert.Equal("(2)免费领取", Play.Text("Canvas/NotEnoughGold/textGetFree"));
+            // No ad plays (the code has no ad player): the ad button only asks the server, whose answer does nothing.
+            WebServer.SetResponse("AdCanGetGold", Play.Ok("{\"gold\":100}"));
+            s.Do("tap Canvas/NotEnoughGold NotEnoughGoldDlg.OnClick_PlayAd", "wait 1");
+            Assert.Single(WebServer.RequestsTo("AdCanGetGold"));
+            Assert.False(dlg.activeSelf);
+            Assert.Null(GameObject.Find("Canvas/AdReward"));
+            WebServer.SetResponse("GetFreeGold", Play.Ok("{\"gold\":200}"));
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Ready", "wait 1", "tap Canvas/NotEnoughGold NotEnoughGoldDlg.OnClick_GetFree", "wait 1");
+            Assert.Equal("金币：+200", Play.Text("Canvas/AdReward/gold"));
+            Assert.True(Session.Find("Canvas/AdReward/goGold").activeSelf);
+        }
+}
 }

@@ -1,8 +1,11 @@
-// Issue 25: Stones against the computer, from the hall's AI game button.
+// Issue 25: Stones online from a hall room, against the computer from the hall's AI game button, and a
+// record's replay.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
+using LitJson;
+using XMPP;
 using Xunit;
 using Stones;
 
@@ -10,6 +13,8 @@ namespace Tests
 {
     public class StonesTests
     {
+        static string Toast(StonesGame g) { return g.toast.transform.Find("Text").GetComponent<Text>().text; }
+
         [Fact]
         public void AIGameFromHallSeatsPlayersAndDealsTheTable()
         {
@@ -29,6 +34,118 @@ namespace Tests
             // The decks and the twelve face-up cards are dealt onto the table.
             Assert.True(game.showCardsLayer.transform.childCount >= 12);
             Assert.Empty(EngineLoop.Errors);
+        }
+
+        static GameData Deal(int white = 4)
+        {
+            // Decks from the game's own card tables, three nobles, stones of each colour.
+            var d = DataResources.instance();
+            return new GameData
+            {
+                cardList = new CardsData { levelOne = d.level1CardDatas.Take(20).ToList(), levelTwo = d.level2CardDatas.Take(15).ToList(), levelThree = d.level3CardDatas.Take(10).ToList() },
+                nobleList = d.nobleDatas.Take(3).ToList(),
+                chips = new StonesBean { white = white, blue = 4, green = 4, red = 4, brown = 4, gold = 5 }
+            };
+        }
+
+        /// <summary>Seated in room 11 with Bob, the game started and dealt.</summary>
+        static StonesGame Dealt(out Host.Session s, int white = 4)
+        {
+            s = Play.InRoom(GameType.Stones);
+            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            GameServer.Deliver(Play.Msg(101, CatanTests.Players));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 3");
+            Assert.Equal("Stones", SceneManager.GetActiveScene().name);
+            EngineLoop.Errors.Clear();
+            GameServer.TakeSent();
+            GameServer.Deliver(Play.Msg(6, ""));
+            GameServer.Deliver(Play.Msg(7, JsonMapper.ToJson(Deal(white))));
+            s.Do("wait 5");
+            return GameObject.Find("Canvas/Root").GetComponent<StonesGame>();
+        }
+
+        static void Take(StonesGame game, GameObject box) { box.GetComponent<StoneBox>().clickCallBack(box.GetComponent<StoneBox>().index); }
+
+        [Fact]
+        public void OnlineGameDealsTableSendsTakenStonesAndEnds()
+        {
+            var game = Dealt(out Host.Session s);
+            Assert.Equal(45, game.showCardsLayer.transform.childCount);
+
+            GameServer.Deliver(Play.Msg(8, "{\"userid\":7,\"seatnum\":0}"));
+            s.Do("wait 2");
+            Assert.Equal("该你选了!", Toast(game));
+            // Taking three stones of different colours: the move goes to the server as a code-9 choose result.
+            foreach (GameObject box in new[] { game.stoneBox_white, game.stoneBox_blue, game.stoneBox_green }) Take(game, box);
+            game.Btn_Submit_Click();
+            s.Do("wait 1");
+            string sent = GameServer.TakeSent().Single();
+            Assert.Contains("\"code\":9", sent);
+            Assert.Contains("\\\"action\\\":2", sent);
+            Assert.Contains("\\\"white\\\":1,\\\"blue\\\":1,\\\"green\\\":1,\\\"red\\\":0", sent);
+
+            GameServer.Deliver(Play.Msg(8, "{\"userid\":8,\"seatnum\":1}"));
+            s.Do("wait 2");
+            Assert.Equal("等待2号玩家选!", Toast(game));
+
+            GameServer.Deliver(Play.Msg(12, "{\"surrenderPlayerId\":0,\"gamecosttime\":125,\"playerlist\":[{\"userid\":7,\"score\":15,\"gold\":6,\"exp\":2},{\"userid\":8,\"score\":9,\"gold\":-6,\"exp\":1}]}"));
+            s.Do("wait 2");
+            Assert.True(game.view_gameOver.activeSelf);
+            var result = game.view_gameOver.GetComponent<GameResult>();
+            Assert.Equal("2分5秒", result.gameTime.GetComponentInChildren<Text>().text);
+            Assert.Equal("6", result.game_golds.GetComponentInChildren<Text>().text);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void RecordReplaysThroughTheSameHandler()
+        {
+            // Seats come from the room the player is in (Cid and Bob); the record holds the game's messages.
+            var s = Play.InRoom(GameType.Stones);
+            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
+            s.Do("wait 1");
+            var deal = Deal();
+            WebServerStandIn.WebServer.SetResponse("st.rec", "head\nhead\n" + Play.Msg(6, "") + "\n" + Play.Msg(7, JsonMapper.ToJson(deal)) + "\n"
+                + Play.Msg(8, "{\"userid\":8,\"seatnum\":1}") + "\n"
+                + Play.Msg(9, "{\"userid\":8,\"action\":2,\"cardid\":-1,\"white\":1,\"blue\":1,\"green\":1,\"red\":0,\"brown\":0,\"gold\":0}") + "\n");
+            EngineLoop.Errors.Clear();
+            GameServer.TakeSent();
+            CommonFunc.StartLoadReplay("http://files.example/record/st.rec", (int)GameType.Stones);
+            s.Do("wait 25");
+            Assert.Equal("Stones", SceneManager.GetActiveScene().name);
+            var game = GameObject.Find("Canvas/Root").GetComponent<StonesGame>();
+            var bob = game.playersLayer.GetComponentsInChildren<Player>().Single(p => p.bean.userid == 8).bean;
+            Assert.Equal(45, game.showCardsLayer.transform.childCount);
+            Assert.Equal(new[] { 1, 1, 1, 0, 0 }, new[] { bob.stones.white, bob.stones.blue, bob.stones.green, bob.stones.red, bob.stones.brown });
+            Assert.NotNull(Object.FindObjectOfType<ReplayDlg>());
+            Assert.Empty(GameServer.TakeSent());
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void TakingStonesKeepsToTheColourRules()
+        {
+            var game = Dealt(out Host.Session s, white: 3);
+            GameServer.Deliver(Play.Msg(8, "{\"userid\":7,\"seatnum\":0}"));
+            s.Do("wait 2");
+            Take(game, game.stoneBox_white);
+            s.Do("wait 1");
+            Take(game, game.stoneBox_white);
+            Assert.Equal("这种宝石不足4个，不能选2个", Toast(game));
+            Take(game, game.stoneBox_blue);
+            s.Do("wait 1");
+            Take(game, game.stoneBox_blue);
+            Assert.Equal("不能再选这种宝石", Toast(game));
+            Take(game, game.stoneBox_green);
+            s.Do("wait 1");
+            Take(game, game.stoneBox_red);
+            Assert.Equal("最多选3个宝石", Toast(game));
+            game.Btn_Submit_Click();
+            s.Do("wait 1");
+            Assert.Contains("\\\"white\\\":1,\\\"blue\\\":1,\\\"green\\\":1,\\\"red\\\":0", GameServer.TakeSent().Single());
         }
     }
 }

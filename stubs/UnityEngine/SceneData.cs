@@ -49,7 +49,7 @@ namespace UnityEngine
         }
 
         /// <summary>A blank for the field; a script's one field of a scene script's type (a manager)
-        /// points at the live one, as the scene would have wired it.</summary>
+        /// points at the one in its own tree, or else the live one, as the scene would have wired it.</summary>
         static Object Blank(Component owner, Type type, string name, bool single)
         {
             if (type.IsAbstract || type.IsInterface) return null;
@@ -58,7 +58,8 @@ namespace UnityEngine
             {
                 if (single && type.Assembly != engine && !type.Assembly.GetName().Name.StartsWith("Stubs"))
                 {
-                    Object live = Object.FindObjectOfType(type);
+                    Object live = owner.transform.root.GetComponentsInChildren<Component>(true).FirstOrDefault(type.IsInstanceOfType)
+                        ?? Object.FindObjectOfType(type);
                     if (live != null) return live;
                 }
                 GameObject go = Child(owner, name);

@@ -1,0 +1,119 @@
+// Issue 9: BearsPark online from a hall room (the deal made by the game's own master, in the form the
+// server sends it), against the computer, and a record's replay.
+using System.Linq;
+using LitJson;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using XMPP;
+using Xunit;
+
+namespace Tests
+{
+    public class BearsParkTests
+    {
+        static string Toast(BearsPark_GameControl g) { return g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text; }
+
+        static BearsPark_GameControl Game() { return GameObject.Find("Root").GetComponent<BearsPark_GameControl>(); }
+
+        [Fact]
+        public void OnlineGameDealsMapsAndCardsTurnsAndEnds()
+        {
+            var s = Play.InRoom(GameType.BearsPark);
+            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            GameServer.Deliver(Play.Msg(101, CatanTests.Players));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 3");
+            Assert.Equal("BearsPark", SceneManager.GetActiveScene().name);
+            EngineLoop.Errors.Clear();
+            var game = Game();
+            Assert.Equal(2, game.players.Count);
+            Assert.Equal("Bob", game.players[1].nicknameLabel.text);
+
+            var master = new BearsPark_Master { playerNum = 2 };
+            master.InitGameData();
+            GameServer.Deliver(Play.Msg(1, JsonMapper.ToJson(master.game)));
+            GameServer.Deliver(Play.Msg(2, "[1,2]"));
+            GameServer.Deliver(Play.Msg(3, "[1,1]"));
+            s.Do("wait 6");
+            Assert.All(game.players, p => Assert.Single(p.bean.finishedMaps));
+            Assert.All(game.players, p => Assert.Single(p.bean.cards_wc));
+            Assert.Equal(new[] { 1, 2 }, game.players.Select(p => p.bean.finishedMaps[0].type));
+
+            GameServer.Deliver(Play.Msg(4, "{\"code\":1,\"seatNum\":0}"));
+            s.Do("wait 1");
+            Assert.Equal("该你执行了", Toast(game));
+            GameServer.Deliver(Play.Msg(4, "{\"code\":1,\"seatNum\":1}"));
+            s.Do("wait 1");
+            Assert.Equal("等待2号玩家执行", Toast(game));
+
+            GameServer.Deliver(Play.Msg(125, "{\"useTime\":\"75秒\",\"useStep\":4,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"score\":9,\"iswin\":1},{\"playerId\":7,\"nickname\":\"Ann\",\"score\":5,\"iswin\":0}]}"));
+            s.Do("wait 2");
+            var over = Object.FindObjectOfType<GameOverDlg>();
+            Assert.Equal("用时：1:15", over.transform.Find("TextTime").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("Bob", over.transform.Find("Players/Player0/TextName").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void AIGameFromHallDealsAndTheComputerTakesItsTurns()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.BearsPark;
+            NetManager.Instance().userData.wearedUrlList.Add("skin0"); // the worn skin a login's "goods" gives
+            SceneManager.LoadScene("Hall");
+            s.Do("wait 1");
+            EngineLoop.Errors.Clear();
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 1");
+            var game = Game();
+            var end = System.DateTime.UtcNow.AddSeconds(20);
+            System.Func<bool> myTurn = () => Toast(game) == "该你执行了";
+            // The deal: each seat gets its start map and a first card; then the first turn (a random seat).
+            while (!myTurn() && !Toast(game).StartsWith("等待") && System.DateTime.UtcNow < end) { s.Do("wait 0.2"); System.Threading.Thread.Sleep(50); }
+            Assert.All(game.players, p => Assert.Single(p.bean.finishedMaps));
+            Assert.Contains(game.players, p => p.nicknameLabel.text == "Ann");
+            Assert.Contains(game.players, p => p.nicknameLabel.text.StartsWith("机器人"));
+            if (!myTurn())
+            {
+                // The computer lays its cards by its own rules, then the turn comes to the player.
+                var robot = game.players.First(p => p.bean.isrobot).bean;
+                while (!myTurn() && System.DateTime.UtcNow < end) { s.Do("wait 0.2"); System.Threading.Thread.Sleep(50); }
+                Assert.True(myTurn());
+                Assert.NotEmpty(robot.finishedCards);
+            }
+            Assert.True(game.falg_Resource1.activeSelf);
+            // Leaving through the exit confirm stops the computer and returns to the hall.
+            game.Btn_AlertExit_Sure_Click();
+            s.Do("wait 1");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void RecordReplaysThroughTheSameHandler()
+        {
+            // Seats come from the room the player is in (Cid and Bob); the record holds the game's messages.
+            var s = Play.InRoom(GameType.BearsPark);
+            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
+            s.Do("wait 1");
+            var master = new BearsPark_Master { playerNum = 2 };
+            master.InitGameData();
+            WebServerStandIn.WebServer.SetResponse("bp.rec", "head\nhead\n" + Play.Msg(1, JsonMapper.ToJson(master.game)) + "\n" + Play.Msg(2, "[3,4]") + "\n"
+                + Play.Msg(3, "[1,1]") + "\n" + Play.Msg(4, "{\"code\":1,\"seatNum\":1}") + "\n");
+            EngineLoop.Errors.Clear();
+            GameServer.TakeSent();
+            CommonFunc.StartLoadReplay("http://files.example/record/bp.rec", (int)GameType.BearsPark);
+            s.Do("wait 25");
+            Assert.Equal("BearsPark", SceneManager.GetActiveScene().name);
+            var game = Game();
+            Assert.Equal("Cid", game.players[0].nicknameLabel.text);
+            Assert.Equal(new[] { 3, 4 }, game.players.Select(p => p.bean.finishedMaps[0].type));
+            Assert.All(game.players, p => Assert.Single(p.bean.cards_wc));
+            Assert.Equal("等待2号玩家执行", Toast(game));
+            Assert.NotNull(Object.FindObjectOfType<ReplayDlg>());
+            Assert.Empty(GameServer.TakeSent());
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+}

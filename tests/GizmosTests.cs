@@ -1,0 +1,131 @@
+// Issue 16: Gizmos online from a hall room, against the computer from the hall's AI game button, and
+// a record's replay.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using XMPP;
+using Xunit;
+
+namespace Tests
+{
+    public class GizmosTests
+    {
+        /// <summary>Runs frames, letting real time pass for the computer's threads, until the condition holds.</summary>
+        static bool Until(Host.Session s, Func<bool> done, double seconds = 30)
+        {
+            var end = DateTime.UtcNow.AddSeconds(seconds);
+            while (!done() && DateTime.UtcNow < end) { s.Do("wait 0.2"); System.Threading.Thread.Sleep(50); }
+            return done();
+        }
+
+        [Fact]
+        public void AIGameFromHallTakesABallAndTheComputerPlays()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.Gizmos;
+            NetManager.Instance().userData.wearedUrlList.Add("skin0"); // the worn skin a login's "goods" gives
+            SceneManager.LoadScene("Hall");
+            s.Do("wait 1");
+            EngineLoop.Errors.Clear();
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 1");
+            var g = GameObject.Find("Root").GetComponent<Gizmos_GameControl>();
+            Gizmos_PlayerBean me = g.playerControls[g.meSeat].playerBean, robot = g.playerControls[1 - g.meSeat].playerBean;
+            Assert.Equal("Ann", g.playerControls[g.meSeat].label_nickname.text);
+
+            // Whoever starts, the turn comes to the player: take a ball from the table and finish.
+            Assert.True(Until(s, () => g.turnSeat == g.meSeat && g.playerActionState == 1));
+            Assert.Equal("该你执行了", g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+            var ball = UnityEngine.Object.FindObjectsOfType<Gizmos_BallControl>().First(b => b.callback_click != null);
+            ball.Btn_Ball_Click();
+            Assert.True(Until(s, () => me.BallNum == 1, 5));
+            Func<string> robotState = () => robot.BallNum + "/" + robot.CardNum + "/" + robot.wantCards.Count;
+            string robotBefore = robotState();
+            g.Btn_FinishAction_Click();
+            // The computer takes its turn by its own rules, and the turn comes back.
+            Assert.True(Until(s, () => g.turnSeat == g.meSeat && g.playerActionState == 1));
+            Assert.NotEqual(robotBefore, robotState()); // it took a ball, built or ordered a card
+            // Leaving through the exit confirm stops the computer and returns to the hall.
+            g.btn_sureEixtGame.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+            s.Do("wait 1");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void OnlineGameDealsTableTakesABallAndEnds()
+        {
+            var s = Play.InRoom(GameType.Gizmos);
+            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            GameServer.Deliver(Play.Msg(101, CatanTests.Players));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 3");
+            Assert.Equal("Gizmos", SceneManager.GetActiveScene().name);
+            EngineLoop.Errors.Clear();
+            GameServer.TakeSent();
+            var g = GameObject.Find("Root").GetComponent<Gizmos_GameControl>();
+            Assert.Equal(0, g.meSeat);
+            Assert.Equal("Bob", g.playerControls[1].label_nickname.text);
+
+            // The deal, made by the game's own master as the server makes it.
+            var sent = new System.Collections.Generic.List<string>();
+            var master = new Gizmos_Master { callback_SendMsg = sent.Add, needDestroy = true };
+            master.StartMaster(new System.Collections.Generic.List<AlvaraBasePlayerBean> { new AlvaraBasePlayerBean { playerId = 7, seatNum = 0 }, new AlvaraBasePlayerBean { playerId = 8, seatNum = 1 } });
+            GameServer.Deliver(sent[0]);
+            s.Do("wait 4");
+            // Rows of 4, 3 and 2 face-up cards over the three decks, and six balls on the table.
+            var faceUp = UnityEngine.Object.FindObjectsOfType<Gizmos_CardControl>().Where(c => c.cardFrom < 4).GroupBy(c => c.cardFrom).OrderBy(r => r.Key);
+            Assert.Equal(new[] { 4, 3, 2 }, faceUp.Select(r => r.Count()));
+            Assert.Equal(6, UnityEngine.Object.FindObjectsOfType<Gizmos_BallControl>().Length);
+            GameServer.Deliver(Play.Msg(3, "0"));
+            s.Do("wait 1");
+            Assert.Equal("该你执行了", g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
+            var ball = UnityEngine.Object.FindObjectsOfType<Gizmos_BallControl>().First(b => b.callback_click != null);
+            ball.Btn_Ball_Click();
+            s.Do("wait 1");
+            var action = GameServer.TakeSent().Single();
+            Assert.Contains("\\\"actionType\\\":1", action);
+            Assert.Equal(1, g.playerControls[0].playerBean.BallNum);
+            // One ball a turn: a second one is refused and nothing more is sent.
+            UnityEngine.Object.FindObjectsOfType<Gizmos_BallControl>().First(b => b.callback_click != null).Btn_Ball_Click();
+            s.Do("wait 1");
+            Assert.Empty(GameServer.TakeSent());
+            Assert.Equal(1, g.playerControls[0].playerBean.BallNum);
+
+            GameServer.Deliver(Play.Msg(125, "{\"useTime\":75,\"useStep\":6,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"score\":12,\"skinUrlList\":[\"s8\"]},{\"playerId\":7,\"nickname\":\"Ann\",\"score\":7,\"skinUrlList\":[\"s7\"]}]}"));
+            s.Do("wait 2");
+            var over = UnityEngine.Object.FindObjectOfType<GameOverDlg>();
+            Assert.Equal("Bob", over.transform.Find("Players/Player0/TextName").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("12", over.transform.Find("Players/Player0/TextScore").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void RecordReplaysThroughTheSameHandler()
+        {
+            // Seats come from the room the player is in (Cid and Bob); the record holds the game's messages.
+            var s = Play.InRoom(GameType.Gizmos);
+            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
+            s.Do("wait 1");
+            var deal = new System.Collections.Generic.List<string>();
+            new Gizmos_Master { callback_SendMsg = deal.Add, needDestroy = true }.StartMaster(new System.Collections.Generic.List<AlvaraBasePlayerBean> { new AlvaraBasePlayerBean { playerId = 9, seatNum = 0 }, new AlvaraBasePlayerBean { playerId = 8, seatNum = 1 } });
+            WebServerStandIn.WebServer.SetResponse("giz.rec", "head\nhead\n" + deal[0] + "\n" + Play.Msg(3, "1") + "\n"
+                + Play.Msg(125, "{\"useTime\":75,\"useStep\":6,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"score\":12,\"skinUrlList\":[\"s8\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"score\":7,\"skinUrlList\":[\"s7\"]}]}") + "\n");
+            EngineLoop.Errors.Clear();
+            GameServer.TakeSent();
+            CommonFunc.StartLoadReplay("http://files.example/record/giz.rec", (int)GameType.Gizmos);
+            s.Do("wait 20");
+            Assert.Equal("Gizmos", SceneManager.GetActiveScene().name);
+            var g = GameObject.Find("Root").GetComponent<Gizmos_GameControl>();
+            Assert.Equal(-1, g.meSeat);
+            Assert.Equal("Cid", g.playerControls[0].label_nickname.text);
+            Assert.Equal(9, UnityEngine.Object.FindObjectsOfType<Gizmos_CardControl>().Count(c => c.cardFrom < 4));
+            Assert.Equal(1, g.turnSeat);
+            Assert.Equal("Bob", UnityEngine.Object.FindObjectOfType<GameOverDlg>().transform.Find("Players/Player0/TextName").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Empty(GameServer.TakeSent());
+            Assert.Empty(EngineLoop.Errors);
+        }
+    }
+}
