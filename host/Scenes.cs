@@ -93,14 +93,15 @@ namespace Host
             new GameObject("GVoiceController", typeof(GVoiceController));
             new GameObject("AudioManager", typeof(AudioManager));
             new GameObject("AssetBundleLoader", typeof(AssetBundleLoader));
-            new GameObject("GameIconsCache", typeof(GameIconsCache));
+            var icons = new GameObject("GameIconsCache", typeof(GameIconsCache)).GetComponent<GameIconsCache>();
+            Set(icons, "sprGameIcon", Array.ConvertAll(Enum.GetNames(typeof(GameType)), n => new Sprite { name = n }));
             new GameObject("UnityPurchaseHelper", typeof(UnityPurchaseHelper), typeof(UnityVIPPurchaseHelper));
         }
 
         internal static Transform Canvas()
         {
             GameObject canvas = GameObject.Find("/Canvas");
-            return canvas != null ? canvas.transform : new GameObject("Canvas", typeof(Canvas), typeof(UnityEngine.UI.CanvasScaler)).transform;
+            return canvas != null ? canvas.transform : new GameObject("Canvas", typeof(Canvas), typeof(UnityEngine.UI.CanvasScaler), typeof(CanvasController)).transform;
         }
 
         /// <summary>Canvas/UIRoot with its three layers wired to UIRootManager.</summary>
