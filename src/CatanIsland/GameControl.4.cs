@@ -191,6 +191,7 @@ namespace CatanIsland
 			{
 				dropPlayerSeats = new List<int>();
 			}
+			dropPlayerSeats.Clear();
 			for (int i = 0; i < playerControls.Count; i++)
 			{
 				// More than 7 means a player with 8 or more resource cards has to discard.
