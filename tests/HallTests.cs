@@ -19,17 +19,13 @@ namespace Tests
 
         public static Session LogIn(string configExtra = "", System.Action beforeLogin = null, string loginExtra = "")
         {
-            Session s = Play.Start();
-            // The icon cache's icons, one a game, as the first scene holds them.
-            ProfileTests.Field(GameIconsCache.Instance(), "sprGameIcon", Enumerable.Range(1, 30).Select(i => Resources.Load<Sprite>("gameicon" + i)).ToArray());
-            beforeLogin?.Invoke();
-            WebServer.SetResponse("GetSysConfigService", Play.Ok(Config + configExtra + "}"));
-            WebServer.SetResponse("GetBoardGamesInfo", Play.Ok(Games));
-            WebSendMessage.Instance().SendGetSysConfigService();
-            WebServer.SetResponse("LoginService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true" + loginExtra + "}"));
-            s.Do("wait 0.5", "type " + Play.LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + Play.LoginDlg + "/LoginPanel/PasswordLine/Password pw",
-                "tap " + Play.LoginDlg + " LoginDlg.OnClick_Login", "wait 1");
-            return s;
+            return Play.LoggedIn(loginExtra: loginExtra, beforeLogin: () =>
+            {
+                beforeLogin?.Invoke();
+                WebServer.SetResponse("GetSysConfigService", Play.Ok(Config + configExtra + "}"));
+                WebServer.SetResponse("GetBoardGamesInfo", Play.Ok(Games));
+                WebSendMessage.Instance().SendGetSysConfigService();
+            });
         }
 
         /// <summary>What the scene gives the list at PATH: its cell prefab NAME carrying the cell's script.</summary>

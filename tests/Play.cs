@@ -39,13 +39,15 @@ namespace Tests
 
         public const string LoginDlg = "Canvas/UIRoot/ReUseUI/Login";
 
-        /// <summary>Starts and logs in as user 7, "Ann", with 1200 gold: the main panel shows.</summary>
-        public static Session LoggedIn(int userid = 7)
+        /// <summary>Starts and logs in as user 7, "Ann", with 1200 gold (and what LOGINEXTRA adds to the
+        /// login answer): the main panel shows. BEFORELOGIN runs on the started program first.</summary>
+        public static Session LoggedIn(int userid = 7, string loginExtra = "", System.Action beforeLogin = null)
         {
             Session s = Start();
+            beforeLogin?.Invoke();
             WebServer.SetResponse("user/LoginService", 404, "");       // the social SDK's login: not reached
-            WebServer.SetResponse("LoginService", Ok("{\"userid\":" + userid + ",\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true}"));
-            s.Do("type " + LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + LoginDlg + "/LoginPanel/PasswordLine/Password pw",
+            WebServer.SetResponse("LoginService", Ok("{\"userid\":" + userid + ",\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true" + loginExtra + "}"));
+            s.Do("wait 0.5", "type " + LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + LoginDlg + "/LoginPanel/PasswordLine/Password pw",
                 "tap " + LoginDlg + " LoginDlg.OnClick_Login", "wait 1");
             return s;
         }
