@@ -14,11 +14,11 @@ namespace Host
             go.AddComponent<AudioSource>();
             go.AddComponent<AudioSource>();
             var voice = go.AddComponent<Avalon.Avalon_GVoiceControl>();
-            voice.fayanAudio = ModClips(12); voice.playerAudio = ModClips(12); voice.audios = ModClips(20); voice.bgMusic = ModClips(2);
-            voice.micBtnBgs = ModSprites("mic", 2); voice.speakerBtnBgs = ModSprites("speaker", 2);
+            voice.fayanAudio = Blanks<AudioClip>(12, "clip"); voice.playerAudio = Blanks<AudioClip>(12, "clip"); voice.audios = Blanks<AudioClip>(20, "clip"); voice.bgMusic = Blanks<AudioClip>(2, "clip");
+            voice.micBtnBgs = Blanks<Sprite>(2, "mic"); voice.speakerBtnBgs = Blanks<Sprite>(2, "speaker");
             var g = go.AddComponent<Avalon.Avalon_GameRootControl>();
             var seats = g.playerRoot.gameObject.AddComponent<Avalon.Avalon_PlayerRootControl>();
-            seats.RoleSprites = new System.Collections.Generic.List<Sprite>(ModSprites("role", 10));
+            seats.RoleSprites = new System.Collections.Generic.List<Sprite>(Blanks<Sprite>(10, "role"));
             for (int i = 0; i < 10; i++)
             {
                 Transform seat = g.playerRoot.Find("Player" + i);
@@ -32,8 +32,8 @@ namespace Host
                 g.bottom.Find("MissionGrid/Mission" + i).gameObject.AddComponent<Image>();
             }
             g.bottom.Find("ButtonConfirm").gameObject.SetActive(false);
-            g.missionSprites = ModSprites("mission", 3);
-            g.endBgs = ModSprites("end", 2);
+            g.missionSprites = Blanks<Sprite>(3, "mission");
+            g.endBgs = Blanks<Sprite>(2, "end");
             foreach (Transform hidden in new[] { g.gameEnd, g.explain })
                 hidden.gameObject.SetActive(false);
         }

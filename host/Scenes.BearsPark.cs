@@ -32,15 +32,15 @@ namespace Host
                 for (int i = 0; i < 12; i++) view.transform.Find("Slots/Slot" + i);
                 view.SetActive(false);
             }
-            game.resourceSprites = BlankSpriteArray(6, "resource");
-            game.cardSprites_UI = BlankSpriteArray(20, "card");
-            game.bjxHouseSprites_UI = BlankSpriteArray(6, "bjx");
-            game.xmHouseSprites_UI = BlankSpriteArray(6, "xm");
-            game.gbxHouseSprites_UI = BlankSpriteArray(6, "gbx");
-            game.wwxHouseSprites_UI = BlankSpriteArray(6, "wwx");
-            game.goldSprites_UI = BlankSpriteArray(40, "gold");
-            game.numSprites = BlankSpriteArray(20, "num");
-            game.seatNumSprites = BlankSpriteArray(4, "seat");
+            game.resourceSprites = Blanks<Sprite>(6, "resource");
+            game.cardSprites_UI = Blanks<Sprite>(20, "card");
+            game.bjxHouseSprites_UI = Blanks<Sprite>(6, "bjx");
+            game.xmHouseSprites_UI = Blanks<Sprite>(6, "xm");
+            game.gbxHouseSprites_UI = Blanks<Sprite>(6, "gbx");
+            game.wwxHouseSprites_UI = Blanks<Sprite>(6, "wwx");
+            game.goldSprites_UI = Blanks<Sprite>(40, "gold");
+            game.numSprites = Blanks<Sprite>(20, "num");
+            game.seatNumSprites = Blanks<Sprite>(4, "seat");
 
             GameObject map0 = game.Prefab_Map;
             if (map0.GetComponents<BearsPark_MapControl>().Length == 0)

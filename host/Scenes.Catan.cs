@@ -41,9 +41,9 @@ namespace Host
             game.Prefabs_Build1 = CatanPrefabs(4, "Village");
             game.Prefabs_Build2 = CatanPrefabs(4, "City");
             game.Prefabs_UIResource = CatanPrefabs(5, "UIResource");
-            game.countNums = BlankSpriteArray(10, "count");
-            game.timeNums = BlankSpriteArray(10, "time");
-            game.CardImgs = BlankSpriteArray(5, "card");
+            game.countNums = Blanks<Sprite>(10, "count");
+            game.timeNums = Blanks<Sprite>(10, "time");
+            game.CardImgs = Blanks<Sprite>(5, "card");
             foreach (GameObject view in new[] { game.chooseResourceControl.gameObject, game.useCardControl.gameObject, game.buyResourceControl.gameObject,
                 game.view_Sure, game.view_SureExit, game.view_SureSurrender, game.toastView, game.guideView, game.Btn_Dice.gameObject, game.Btn_FinishAction.gameObject })
                 view.SetActive(false);
@@ -57,13 +57,6 @@ namespace Host
         {
             var a = new GameObject[n];
             for (int i = 0; i < n; i++) a[i] = Resources.Load<GameObject>("Catan/" + name + i);
-            return a;
-        }
-
-        static Sprite[] BlankSpriteArray(int n, string name)
-        {
-            var a = new Sprite[n];
-            for (int i = 0; i < n; i++) a[i] = new Sprite { name = name + i };
             return a;
         }
     }

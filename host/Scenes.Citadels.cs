@@ -28,7 +28,7 @@ namespace Host
             selected.objectHeros = BoardSlots(selected.transform, "Content/Heros/Hero", 8);
             var byHero = (Cita_PanelImplementActionByHero)Make(canvas, "PanelImplementActionByHero", typeof(Cita_PanelImplementActionByHero));
             byHero.objectHeros = BoardSlots(byHero.transform, "Content/Heros/Hero", 8);
-            byHero.actionFlag = BoardBlanks<Sprite>(8, "flag");
+            byHero.actionFlag = Blanks<Sprite>(8, "flag");
             var preview = (Cita_PanelPreviewOrDestroyCard)Make(canvas, "PanelPreviewOrDestroyCard", typeof(Cita_PanelPreviewOrDestroyCard));
             preview.gameObjectCards = BoardSlots(preview.transform, "Content/Cards/Card", 8);
             foreach (var t in new[] { typeof(Cita_PanelPlayerAction), typeof(Cita_PanelPlayerAcitonHint), typeof(Cita_PanelSelectCard),
@@ -40,9 +40,9 @@ namespace Host
             canvas.gameObject.AddComponent<Cita_FitScene>();
 
             var sprites = new GameObject("SpriteManager").AddComponent<Cita_SpriteManager>();
-            sprites.heros = BoardBlanks<Sprite>(9, "hero");
-            sprites.cards = BoardBlanks<Sprite>(31, "card");
-            sprites.skills = BoardBlanks<Sprite>(20, "skill");
+            sprites.heros = Blanks<Sprite>(9, "hero");
+            sprites.cards = Blanks<Sprite>(31, "card");
+            sprites.skills = Blanks<Sprite>(20, "skill");
             new GameObject("RobotGameJudge", typeof(Cita_RobotGameJudge));
 
             var game = new GameObject("Game").AddComponent<Cita_Game>();
@@ -62,13 +62,6 @@ namespace Host
 
         static UnityEngine.UI.Image[] BoardImages(GameObject[] slots) { return System.Array.ConvertAll(slots, g => g.AddComponent<UnityEngine.UI.Image>()); }
 
-        internal static T[] BoardBlanks<T>(int n, string name) where T : Object, new()
-        {
-            var a = new T[n];
-            for (int i = 0; i < n; i++) a[i] = new T { name = name + i };
-            return a;
-        }
-
         /// <summary>Every GameObject field of c becomes a prefab (an asset outside the scene) named after it.</summary>
         internal static void BoardPrefabs(Component c, string folder)
         {
@@ -86,7 +79,7 @@ namespace Host
                     foreach (FieldInfo f in t.GetFields(all | BindingFlags.DeclaredOnly))
                     {
                         object v = f.GetValue(c);
-                        if (f.FieldType == typeof(Sprite[]) && ((Sprite[])v).Length == 0) f.SetValue(c, BoardBlanks<Sprite>(n, f.Name));
+                        if (f.FieldType == typeof(Sprite[]) && ((Sprite[])v).Length == 0) f.SetValue(c, Blanks<Sprite>(n, f.Name));
                         if (!(v is Component blank) || blank.name != f.Name || blank.transform.parent != c.transform) continue;
                         Component[] panels = Canvas().Cast<Transform>().SelectMany(p => p.GetComponents<Component>()).Where(p => f.FieldType.IsInstanceOfType(p)).ToArray();
                         if (panels.Length == 1) Set(c, f.Name, panels[0]);
@@ -97,7 +90,7 @@ namespace Host
         internal static void BoardSprites(Component c, int n)
         {
             foreach (var f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                if (f.FieldType == typeof(Sprite[])) f.SetValue(c, BoardBlanks<Sprite>(n, f.Name));
+                if (f.FieldType == typeof(Sprite[])) f.SetValue(c, Blanks<Sprite>(n, f.Name));
         }
     }
 }

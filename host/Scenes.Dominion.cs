@@ -34,8 +34,8 @@ namespace Host
                 canvas.Find("PlayerShowRoot/ImagePlayer" + i).gameObject.SetActive(false);
             }
             var audio = canvas.gameObject.AddComponent<Dominion_AudioManager>();
-            audio.actionAudio = ModClips(12); audio.cardAudio = new AudioClip[33];
-            for (int i = 0; i < 33; i++) audio.cardAudio[i] = new AudioClip { name = "card" + (101 + i) }; audio.bgAudio = ModClips(6);
+            audio.actionAudio = Blanks<AudioClip>(12, "clip"); audio.cardAudio = new AudioClip[33];
+            for (int i = 0; i < 33; i++) audio.cardAudio[i] = new AudioClip { name = "card" + (101 + i) }; audio.bgAudio = Blanks<AudioClip>(6, "clip");
             var procedure = canvas.gameObject.AddComponent<Dominion_GameProcedure>();
             var cards = new List<GameObject>();
             foreach (string name in Enum.GetNames(typeof(CardKind)))
@@ -51,7 +51,7 @@ namespace Host
                 cards.Add(prefab);
             }
             procedure.cardPrefabs = cards.ToArray();
-            procedure.NumberSprites = ModSprites("num", 10);
+            procedure.NumberSprites = Blanks<Sprite>(10, "num");
             // The animation goes before the area controllers, which look it up on the root when they wake.
             foreach (string area in areas.Values) canvas.Find(area);
             var anim = canvas.gameObject.AddComponent<Dominion_Animation>();

@@ -52,7 +52,7 @@ namespace Host
             var face = card.AddComponent<Duel_EraCard>();
             var table = card.AddComponent<Duel_TableEraCard>();
             Set(table, "eraCard", face);
-            table.spriteHighLight = BoardBlanks<Sprite>(3, "highLight");
+            table.spriteHighLight = Blanks<Sprite>(3, "highLight");
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Host
                     for (int i = 0; i < 10; i++) card.stars.Add(prefab.transform.Find("Stars/Star" + i).gameObject);
                 }
             BlankSpriteLists(game);
-            game.audioPlayer.sounds = BlankClips(1);
+            game.audioPlayer.sounds = Blanks<AudioClip>(1, "clip");
         }
 
         /// <summary>Five skill rows of ten slots (child 1 of a slot shows the skill), each with its Gizmos_SkillControl.</summary>
@@ -66,7 +66,7 @@ namespace Host
         {
             foreach (FieldInfo f in c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
                 if (f.FieldType == typeof(List<Sprite>) && ((List<Sprite>)f.GetValue(c)).Count == 0)
-                    f.SetValue(c, new List<Sprite>(BlankSpriteArray(100, f.Name)));
+                    f.SetValue(c, new List<Sprite>(Blanks<Sprite>(100, f.Name)));
         }
     }
 }

@@ -13,8 +13,8 @@ namespace Host
             // The voice control plays through the root's three audio sources: process, click, background.
             for (int i = 0; i < 3; i++) go.AddComponent<AudioSource>();
             var voice = go.AddComponent<MillionsOfDollars.MillionsOfDollars_GVoiceControl>();
-            voice.processAudio = ModClips(20); voice.clickAudio = ModClips(20); voice.bgAudio = ModClips(20); voice.bgMusic = ModClips(20);
-            voice.micBtnBgs = ModSprites("mic", 2); voice.speakerBtnBgs = ModSprites("speaker", 2);
+            voice.processAudio = Blanks<AudioClip>(20, "clip"); voice.clickAudio = Blanks<AudioClip>(20, "clip"); voice.bgAudio = Blanks<AudioClip>(20, "clip"); voice.bgMusic = Blanks<AudioClip>(20, "clip");
+            voice.micBtnBgs = Blanks<Sprite>(2, "mic"); voice.speakerBtnBgs = Blanks<Sprite>(2, "speaker");
             var g = go.AddComponent<MillionsOfDollars.MillionsOfDollars_GameRootControl>();
             for (int i = 0; i < 6; i++)
             {
@@ -37,25 +37,11 @@ namespace Host
             Set(picker, "transRoles", roles);
             Set(g, "chooseRole", panel);
             for (int i = 0; i < 7; i++) g.table.Find("Roles/Role" + i).gameObject.AddComponent<UnityEngine.UI.Image>();
-            g.roleSprites = ModSprites("role", 8);
-            g.attitudeprites = ModSprites("attitude", 8);
-            g.cardSprites = ModSprites("card", 8);
+            g.roleSprites = Blanks<Sprite>(8, "role");
+            g.attitudeprites = Blanks<Sprite>(8, "attitude");
+            g.cardSprites = Blanks<Sprite>(8, "card");
             foreach (Transform hidden in new[] { g.chooseRole, g.deal, g.dealDetail, g.dealRecv, g.chooseKick, g.explain })
                 hidden.gameObject.SetActive(false);
-        }
-
-        static AudioClip[] ModClips(int n)
-        {
-            var list = new AudioClip[n];
-            for (int i = 0; i < n; i++) list[i] = new AudioClip { name = "clip" + i };
-            return list;
-        }
-
-        static Sprite[] ModSprites(string name, int n)
-        {
-            var list = new Sprite[n];
-            for (int i = 0; i < n; i++) list[i] = new Sprite { name = name + i };
-            return list;
         }
     }
 }

@@ -18,8 +18,8 @@ namespace Host
             Transform gameRoot = Canvas().Find("GameRoot");
             for (int i = 0; i < 3; i++) gameRoot.gameObject.AddComponent<AudioSource>();
             var voice = gameRoot.gameObject.AddComponent<Saboteur_GVoiceControl>();
-            voice.processAudio = BlankClips(20); voice.clickAudio = BlankClips(20); voice.bgAudio = BlankClips(1);
-            voice.micBtnBgs = BlankSpriteArray(2, "mic"); voice.speakerBtnBgs = BlankSpriteArray(2, "speaker");
+            voice.processAudio = Blanks<AudioClip>(20, "clip"); voice.clickAudio = Blanks<AudioClip>(20, "clip"); voice.bgAudio = Blanks<AudioClip>(1, "clip");
+            voice.micBtnBgs = Blanks<Sprite>(2, "mic"); voice.speakerBtnBgs = Blanks<Sprite>(2, "speaker");
             // The guide sits on GameRoot (its Instance() finds it there) and is the control's gameGuide.
             gameRoot.gameObject.AddComponent<Saboteur_GameGuide>();
             var root = gameRoot.gameObject.AddComponent<Saboteur_GameRootControl>();
@@ -31,16 +31,16 @@ namespace Host
             }
             for (int i = 0; i < 45; i++) root.mazeRoot.Find("Maze" + i).gameObject.AddComponent<Saboteur_PosAchor>();
             for (int i = 0; i < 11; i++) { root.chooseRoot.transform.Find("Role" + i + "/ImageFront"); root.chooseRoot.transform.Find("Role" + i + "/ImageBack"); }
-            root.imageNumBgs = BlankSpriteArray(2, "numbg");
-            root.playerRoles = BlankSpriteArray(3, "playerrole");
-            root.brokenTags = BlankSpriteArray(3, "broken");
-            root.tileCards = BlankSpriteArray(45, "tile");
-            root.tileUtils = BlankSpriteArray(2, "tileutil");
-            root.roles = BlankSpriteArray(3, "role");
-            root.numbers = BlankSpriteArray(10, "number");
-            root.roundNums = BlankSpriteArray(4, "roundnum");
-            root.roundTitles = BlankSpriteArray(4, "roundtitle");
-            root.TurnFrameAnimSprites = BlankSpriteArray(8, "turnframe");
+            root.imageNumBgs = Blanks<Sprite>(2, "numbg");
+            root.playerRoles = Blanks<Sprite>(3, "playerrole");
+            root.brokenTags = Blanks<Sprite>(3, "broken");
+            root.tileCards = Blanks<Sprite>(45, "tile");
+            root.tileUtils = Blanks<Sprite>(2, "tileutil");
+            root.roles = Blanks<Sprite>(3, "role");
+            root.numbers = Blanks<Sprite>(10, "number");
+            root.roundNums = Blanks<Sprite>(4, "roundnum");
+            root.roundTitles = Blanks<Sprite>(4, "roundtitle");
+            root.TurnFrameAnimSprites = Blanks<Sprite>(8, "turnframe");
             for (int id = 0; id <= 40; id++)
             {
                 GameObject card = Resources.Load<GameObject>("Saboteur/card" + id);
@@ -58,14 +58,7 @@ namespace Host
             var guide = gameRoot.GetComponent<Saboteur_GameGuide>();
             for (int i = 0; i < 6; i++) guide.switchRoot.Find("Lesson" + i).gameObject.AddComponent<Image>();
             guide.switchRoot.gameObject.SetActive(false);
-            guide.enterBtnBgs = BlankSpriteArray(2, "enter");
-        }
-
-        static AudioClip[] BlankClips(int n)
-        {
-            var a = new AudioClip[n];
-            for (int i = 0; i < n; i++) a[i] = new AudioClip();
-            return a;
+            guide.enterBtnBgs = Blanks<Sprite>(2, "enter");
         }
     }
 }

@@ -25,16 +25,16 @@ namespace Host
             }
             for (int i = 0; i < 40; i++) game.cardGroup.transform.Find("Slot" + i);
             for (int i = 0; i < 45; i++) game.cardGroup_east.transform.Find("Slot" + i);
-            game.audioPlayer.sounds = BlankClips(30);
+            game.audioPlayer.sounds = Blanks<AudioClip>(30, "clip");
             var result = game.view_gameOver.GetComponent<GameResult>();
             IndexedChildren(result.playerResultGroup.transform, 4, 10, 1);
-            result.audioPlayer.sounds = BlankClips(2);
+            result.audioPlayer.sounds = Blanks<AudioClip>(2, "clip");
             game.view_gameOver.SetActive(false);
             foreach (GameObject prefab in new[] { game.Prefab_card, game.Prefab_cards, game.Prefab_stone, game.Prefab_noble, game.Prefab_city, game.Prefab_skillcard })
             {
                 if (prefab != game.Prefab_stone && prefab.transform.childCount == 0) IndexedChildren(prefab.transform, 10, 4, 2);
                 var audio = prefab.GetComponent<AlvaraAudioPlayer>();
-                if (audio.sounds.Length == 0) audio.sounds = BlankClips(5);
+                if (audio.sounds.Length == 0) audio.sounds = Blanks<AudioClip>(5, "clip");
             }
         }
 

@@ -120,6 +120,14 @@ namespace Host
             return parent.Find(path).gameObject.AddComponent(component);
         }
 
+        /// <summary>n blank assets (sprites, sounds) named NAME0, NAME1, ...: the art the scene would list.</summary>
+        internal static T[] Blanks<T>(int n, string name) where T : UnityEngine.Object, new()
+        {
+            var a = new T[n];
+            for (int i = 0; i < n; i++) a[i] = new T { name = name + i };
+            return a;
+        }
+
         /// <summary>Sets a serialized field as the scene would, dropping the blank the stand-in made for it.</summary>
         internal static void Set(Component c, string field, object value)
         {
