@@ -18,9 +18,12 @@ public class EncyclopediaDlg : MonoBehaviour
     /// </summary>
     public static void CreateUpdateDlg(Transform transParent, GameObject prefab)
     {
-        if (transParent.Find("UpdateDlg") != null)
+        foreach (Transform child in transParent)
         {
-            return;
+            if (child.name == "UpdateDlg")
+            {
+                return;
+            }
         }
         GameObject go = Instantiate(prefab);
         go.name = "UpdateDlg";

@@ -42,7 +42,7 @@ namespace UnityEngine
                 else if (t.IsArray) value = Array.CreateInstance(t.GetElementType(), 0);
                 else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(t);
                 else if (typeof(Object).IsAssignableFrom(t)) value = Blank(c, t, f.Name, fields.Count(o => o.FieldType == t) == 1);
-                else if (t.IsClass && t.IsSerializable && t.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(t))
+                else if (t.IsClass && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null && !typeof(Delegate).IsAssignableFrom(t))
                     value = Activator.CreateInstance(t);
                 if (value != null) f.SetValue(c, value);
             }
