@@ -126,6 +126,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ComputerOverSevenCardsDiscardsHalfOnceThenRobberStepFollows()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.CatanIsland;
+            SceneManager.LoadScene("Hall");
+            UnityEngine.Random.InitState(5);
+            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
+            GameControl g = Game();
+            // Play through the setup until it is the player's own roll; the computer waits for it.
+            for (int t = 0; t < 200 && !(g.turnSeat == g.meSeat && g.text_toast.text == "请投骰子"); t++) { Act(g); s.Do("wait 0.5"); }
+            EngineLoop.Errors.Clear();
+            var bot = g.playerControls[(g.meSeat + 1) % 3];
+            foreach (var p in g.playerControls) { p.wood = 0; p.brick = 0; p.sheep = 0; p.rice = 0; p.stone = 0; }
+            bot.wood = 10;
+            // The step a rolled 7 runs: the computer discards half (5) once, then the player is asked to place the robber.
+            typeof(GameControl).GetMethod("SingleGamePlayersDropResources", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(g, null);
+            s.Do("wait 5");
+            Assert.Equal(5, bot.ResourceCount);
+            Assert.Equal("请点击放置强盗", g.text_toast.text);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
         public void RecordReplaysThroughTheSameHandler()
         {
             // The seat count comes from the room the player was last in (here room 11, four seats).
