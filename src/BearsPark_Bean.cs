@@ -92,6 +92,23 @@ public class BearsPark_PlayerBean : AlvaraBasePlayerBean
     public List<BearsPark_MapPiceBean> allMapPices = new List<BearsPark_MapPiceBean>();
     public List<BearsPark_GoldCardBean> goldCards = new List<BearsPark_GoldCardBean>();
     public List<BearsPark_ScoreCardBean> scoreCards = new List<BearsPark_ScoreCardBean>();
+
+    /// <summary>The hand pile of a card type: 1-4 small, 5-8 houses, the rest fences.</summary>
+    public List<BearsPark_CardBean> HandCards(int type)
+    {
+        switch (type)
+        {
+            case 1: return cards_wc;
+            case 2: return cards_playerground;
+            case 3: return cards_foodStreet;
+            case 4: return cards_river;
+            case 5: return cards_bjx;
+            case 6: return cards_xm;
+            case 7: return cards_gbx;
+            case 8: return cards_wwx;
+            default: return cards_fence;
+        }
+    }
 }
 
 /// <summary>The table at the deal (code 1): the centre piles, top card last.</summary>

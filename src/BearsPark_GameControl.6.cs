@@ -19,23 +19,6 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
         return lists;
     }
 
-    /// <summary>The hand pile of a card type: 1-4 small, 5-8 houses, the rest fences.</summary>
-    private static List<BearsPark_CardBean> HandCards(BearsPark_PlayerBean bean, int type)
-    {
-        switch (type)
-        {
-            case 1: return bean.cards_wc;
-            case 2: return bean.cards_playerground;
-            case 3: return bean.cards_foodStreet;
-            case 4: return bean.cards_river;
-            case 5: return bean.cards_bjx;
-            case 6: return bean.cards_xm;
-            case 7: return bean.cards_gbx;
-            case 8: return bean.cards_wwx;
-            default: return bean.cards_fence;
-        }
-    }
-
     private List<BearsPark_CardBean> CenterCards(int type)
     {
         switch (type)
@@ -70,7 +53,7 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
         pile.Remove(cardBean);
         BearsPark_Tool.ChangeCardBeanForRotateCard(cardBean, cardBean.rotateIndex);
         var playerControl = players[seatNum];
-        HandCards(playerControl.bean, type).Add(cardBean);
+        playerControl.bean.HandCards(type).Add(cardBean);
 
         if (seatNum == meSeat)
         {
@@ -157,7 +140,7 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
         var holder = transform_playersMaps[seatNum].GetChild(1);
         card.transform.SetParent(holder, false);
         playerControl.cardControls.Add(card);
-        HandCards(playerBean, cardBean.type).Remove(cardBean);
+        playerBean.HandCards(cardBean.type).Remove(cardBean);
         playerBean.finishedCards.Add(cardBean);
         if (seatNum == meSeat)
         {

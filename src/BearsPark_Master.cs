@@ -368,22 +368,6 @@ public class BearsPark_Master : AlvaraBaseMaster
         return copy;
     }
 
-    private static List<BearsPark_CardBean> HandCards(BearsPark_PlayerBean bean, int type)
-    {
-        switch (type)
-        {
-            case 1: return bean.cards_wc;
-            case 2: return bean.cards_playerground;
-            case 3: return bean.cards_foodStreet;
-            case 4: return bean.cards_river;
-            case 5: return bean.cards_bjx;
-            case 6: return bean.cards_xm;
-            case 7: return bean.cards_gbx;
-            case 8: return bean.cards_wwx;
-            default: return bean.cards_fence;
-        }
-    }
-
     private List<BearsPark_CardBean> CenterCards(int type)
     {
         switch (type)
@@ -422,7 +406,7 @@ public class BearsPark_Master : AlvaraBaseMaster
         var card = type > 8 ? pile.Find(c => c.type == type) : (pile.Count > 0 ? pile[pile.Count - 1] : null);
         if (card == null) return null;
         pile.Remove(card);
-        HandCards(playerBeans[seat], type).Add(card);
+        playerBeans[seat].HandCards(type).Add(card);
         BearsPark_Tool.ChangeCardBeanForRotateCard(card, rotateIndex);
         return card;
     }
@@ -506,7 +490,7 @@ public class BearsPark_Master : AlvaraBaseMaster
     public List<int> PutCard(int seat, int type, int rotateIndex, int[] xy)
     {
         var player = playerBeans[seat];
-        var hand = HandCards(player, type);
+        var hand = player.HandCards(type);
         var card = type > 8 ? hand.Find(c => c.type == type) : (hand.Count > 0 ? hand[0] : null);
         if (card == null || xy == null) return null;
         BearsPark_Tool.ChangeCardBeanForRotateCard(card, rotateIndex);
@@ -669,7 +653,7 @@ public class BearsPark_Master : AlvaraBaseMaster
         var candidates = new List<BearsPark_CardBean>();
         for (int t = 1; t <= 8; t++)
         {
-            var hand = HandCards(player, t);
+            var hand = player.HandCards(t);
             if (hand.Count > 0) candidates.Add(hand[0]);
         }
         candidates.AddRange(player.cards_fence);

@@ -19,24 +19,8 @@ public class FriendListDlg : MonoBehaviour
 
     public void Refresh()
     {
-        Transform content = transform.Find("ScrollView/Viewport/Content");
-        for (int i = content.childCount - 1; i >= 0; i--)
-        {
-            Destroy(content.GetChild(i).gameObject);
-        }
         List<FriendData.FriendBean> list = FriendData.Instance().FriendDefaultList;
-        for (int i = 0; i < list.Count; i++)
-        {
-            FriendData.FriendBean bean = list[i];
-            GameObject go = Instantiate(friendItemPrefab);
-            go.name = "Friend" + i;
-            go.transform.SetParent(content, false);
-            go.SetActive(true);
-            go.transform.Find("TextName").GetComponent<Text>().text = bean.nickname;
-            RectangleImage head = go.transform.Find("Head/Avatar").GetComponent<RectangleImage>();
-            go.GetComponent<AsyncImageDownload>().SetAsyncRectangleImage(bean.iconurl, head);
-            go.GetComponent<Button>().onClick.AddListener(() => FriendDlg.OpenChat(bean));
-        }
+        FriendDlg.ShowFriends(transform, friendItemPrefab, list);
         if (list.Count == 0)
         {
             CommonFunc.ShowMessage("你还有没添加好友，添加好友后可查看");
