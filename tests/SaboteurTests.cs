@@ -172,6 +172,30 @@ namespace Tests
             Assert.Empty(EngineLoop.Errors);
         }
 
+        /// <summary>Cid and Bob's game as the server sends it (Cid in Ann's seat 0).</summary>
+        static string CidAndBob(string m) { return m.Replace("\"userid\\\":7", "\"userid\\\":9").Replace("\"playerId\\\":7", "\"playerId\\\":9").Replace("Ann", "Cid"); }
+
+        [Fact]
+        public void WatcherOfTheNextGameSeesNoRoleOfItsFormerSeat()
+        {
+            var s = Seated();
+            GameServer.Deliver(Play.Msg(1900, Start()));
+            s.Do("wait 15");
+            GameServer.Deliver(Play.Msg(125, "[{\"userid\":7,\"nickname\":\"Ann\",\"score\":3,\"iswin\":1},{\"userid\":8,\"nickname\":\"Bob\",\"score\":0,\"iswin\":0}]"));
+            s.Do("wait 1", "tap GameOver GameOverDlg.OnClick_Confirm");
+            // Ann stands up: Cid takes seat 0 and the next game starts with Ann watching.
+            GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 3");
+            GameServer.Deliver(Play.Msg(1900, CidAndBob(Start())));
+            s.Do("wait 15");
+            var r = Saboteur_GameRootControl.Instance();
+            Assert.Equal(RunMode.Watch, Saboteur_GameData.Instance().runMode);
+            Assert.Equal("Cid", Play.Text("Canvas/GameRoot/playerRoot/Player0/TextName"));
+            Assert.All(new[] { 0, 1 }, i => Assert.Same(r.roles[2], r.playerRoot.GetChild(i).Find("ImageRole").GetComponent<Image>().sprite));
+            Assert.Equal(0, r.handCardRoot.childCount);
+        }
+
         [Fact]
         public void BrokenToolRefusesPathCardsButAllowsDiscard()
         {
@@ -186,6 +210,30 @@ namespace Tests
             Assert.False(r.mazeRoot.GetChild(37).Find("ImageAvaliable").gameObject.activeSelf);
             s.Do("click Canvas/GameRoot/bottom/ButtonRemove", "wait 1");
             Assert.Contains("\\\"action\\\":6", GameServer.TakeSent().Single());
+        }
+
+        [Fact]
+        public void JoiningARunningRoomFromTheListWatchesItsGame()
+        {
+            const string room = "{\"roomid\":11,\"gameid\":18,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"r\",\"maxnum\":4,\"nownum\":2,\"status\":1,\"gamemode\":0,\"teammode\":0,\"timeout\":30,\"nickname\":\"Bob\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}";
+            var s = Play.LoggedIn(beforeLogin: () => WebServerStandIn.WebServer.SetResponse("GetAllRoomListService", Play.Ok("{\"page\":1,\"total\":1,\"content\":[" + room + "]}")));
+            WebServerStandIn.WebServer.SetResponse("encyclopaedia/CheckGameUnlocked", Play.Ok("{\"unLocked\":true}"));
+            WebServerStandIn.WebServer.SetResponse("JoinRoomService", Play.Ok(room));
+            s.Do("click Canvas/UIRoot/MainPanel/UpPanel/PK/RoomList/Viewport/Content/Room0", "wait 3");
+            Assert.True(NetManager.Instance().watchModeWhenJoin);
+            Assert.Equal("Saboteur", SceneManager.GetActiveScene().name);
+            GameServer.TakeSent();
+            GameServer.Deliver(Play.Msg(113, "{\"playerid\":7,\"roomstatus\":1}"));
+            s.Do("wait 1");
+            Assert.Contains("\"code\":1991", GameServer.TakeSent().Single());   // the watch request
+            GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"nowactionindex\":1," + CidAndBob(Start()).Substring(1)));
+            s.Do("wait 3");
+            var r = Saboteur_GameRootControl.Instance();
+            Assert.Equal(RunMode.Watch, Saboteur_GameData.Instance().runMode);
+            Assert.Equal("Bob", Play.Text("Canvas/GameRoot/playerRoot/Player1/TextName"));
+            Assert.Same(r.roles[2], r.playerRoot.GetChild(0).Find("ImageRole").GetComponent<Image>().sprite);
+            Assert.Equal(0, r.handCardRoot.childCount);
+            Assert.True(r.top.Find("ButtonReturn").gameObject.activeSelf);
         }
     }
 }

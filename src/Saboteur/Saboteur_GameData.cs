@@ -43,6 +43,7 @@ namespace Saboteur
             set
             {
                 playerDataList = value;
+                myIndex = -100; // a watcher has no seat; Online and Tutorial take theirs below
                 if (runMode == RunMode.Online)
                 {
                     // In online play the local seat is the entry whose userid matches the
