@@ -48,9 +48,9 @@ public class NetRecvMsgStockpile : NetRecvMsgBase
         {
             return;
         }
-        // The game is reinitialised first, then the sync message is replayed through the normal
-        // in-game path; a null bean is fine because only the raw string is used there.
-        gameController.InitGame();
+        // The scene's Start has already set the game up (trimming the seats to the player count),
+        // so the sync message is only replayed through the normal in-game path; a null bean is
+        // fine because only the raw string is used there.
         RecvMessageInGame(message, null);
     }
 

@@ -100,25 +100,27 @@ namespace Tests
         [Fact]
         public void RejoinSyncRestoresMoneyAndTheBiddingTurn()
         {
-            // Five seats: the sync runs InitGame again, and a table trimmed for three or four
-            // seats would be trimmed a second time (the first-commit handler does so).
+            // Four seats: the table the scene trimmed at its start stays as it is through the sync.
             var s = Play.InRoom(GameType.Stockpile);
-            NetManager.Instance().userData.curRoomData.maxNum = 5;
-            GameServer.Deliver(Play.Msg(101, Three.Substring(0, Three.Length - 2) + "," + Seat(10, "Dee", 3) + "," + Seat(11, "Eve", 4) + "]}"));
+            GameServer.Deliver(Play.Msg(101, Three.Substring(0, Three.Length - 2) + "," + Seat(10, "Dee", 3) + "]}"));
             GameServer.Deliver(Play.Msg(105, ""));
             s.Do("wait 5");
             var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
             string P(int id, int seat, int money) { return "{\"playerId\":" + id + ",\"seatNum\":" + seat + ",\"money\":" + money + ",\"nickname\":\"p" + id + "\",\"skinUrlList\":[\"s\"]}"; }
             string bid(int seat, int area, int money) { return "{\"playerSeat\":" + seat + ",\"biddingIndex\":" + area + ",\"biddingMoney\":" + money + ",\"biddingCards\":[]}"; }
             string free = bid(-1, -1, -1);
-            GameServer.Deliver(Play.Msg(100, "{\"playerId\":7,\"companyValue\":[5,6,7,8,9,10],\"playersData\":[" + P(7, 0, 12) + "," + P(8, 1, 20) + "," + P(9, 2, 4) + "," + P(10, 3, 4) + "," + P(11, 4, 4) + "],"
-                + "\"showCompanyCards\":[],\"showForecastCards\":[],\"biddingBeans\":[" + bid(0, 1, 3) + "," + free + "," + free + "," + free + "," + free + "],"
+            GameServer.Deliver(Play.Msg(100, "{\"playerId\":7,\"companyValue\":[5,6,7,8,9,10],\"playersData\":[" + P(7, 0, 12) + "," + P(8, 1, 20) + "," + P(9, 2, 4) + "," + P(10, 3, 4) + "],"
+                + "\"showCompanyCards\":[],\"showForecastCards\":[],\"biddingBeans\":[" + bid(0, 1, 3) + "," + free + "," + free + "," + free + "],"
                 + "\"currentSeatNum\":0,\"leftTime\":20,\"nowGameRound\":5,\"nowGameStep\":7}"));
             s.Do("wait 2");
             Assert.Equal("12", g.playerControls[0].text_score.text);
             Assert.Equal("10", g.comPanyValueLayer.transform.GetChild(5).GetChild(0).GetChild(0).GetComponent<Text>().text);
             Assert.Equal("请点击你要选择的竞价按钮", g.Text_gameHint.text);
             Assert.True(g.Btn_FinishAction.activeSelf);
+            Assert.Equal(4, g.playerControls.Count);
+            GameServer.Deliver(Play.Msg(6, "{\"playerSeat\":3,\"nowGameStep\":6}"));   // the game goes on
+            s.Do("wait 1");
+            Assert.Equal("等待4号玩家拖动手牌至竞价区", g.Text_gameHint.text);
             Seated.NoErrorsIn("Stockpile");
         }
 
