@@ -173,6 +173,19 @@ namespace Tests
         }
 
         [Fact]
+        public void OnlineResultShowsTheServersTimeAndRound()
+        {
+            var s = Started();
+            GameServer.Deliver(Play.Msg(201, Map()));
+            GameServer.Deliver(Play.Msg(202, "{\"nextPlayerId\":8,\"nextSeatNum\":1,\"actionType\":1,\"leftTime\":30}"));
+            s.Do("wait 3");
+            GameServer.Deliver(Play.Msg(206, "{\"surrenderPlayerId\":0,\"winnerId\":8,\"gamecosttime\":754,\"gameround\":12,\"playerlist\":[{\"playerId\":8,\"score\":10},{\"playerId\":7,\"score\":4}]}"));
+            s.Do("wait 8");
+            Assert.Equal("回合：12", Play.Text("Root/Canvas/GameOver/TextRound"));
+            Assert.Equal("用时：12:34", Play.Text("Root/Canvas/GameOver/TextTime"));
+        }
+
+        [Fact]
         public void SetupOffersOnlySpotsAwayFromBuildingsAndRoadsBesideOwnVillage()
         {
             var s = Started();

@@ -573,7 +573,7 @@ namespace CatanIsland
 				int rankingIndex = 0;
 				// There are 10,000 ticks per millisecond, so this divides by 10^7 to get whole
 				// seconds. For example, 6,000,000,000 ticks gives 600.
-				int gameTime = (int)((DateTime.UtcNow.Ticks - dateStart.Ticks) / (10000L * 1000L));
+				int gameTime = gameOverBean != null ? gameOverBean.gamecosttime : (int)((DateTime.UtcNow.Ticks - dateStart.Ticks) / (10000L * 1000L));
 				if (gameOverBean == null)
 				{
 					// The sort works on a copy so that playerControls keeps its seat order, which
@@ -684,7 +684,7 @@ namespace CatanIsland
 
 				CommonFunc.ShowGameOverDlg("Root/Canvas",
 				GameSettingControl.Instance().mode == GameMode.Online && meSeat != -1,
-				rankingIndex, results, gameTime, () =>
+				gameOverBean != null ? gameOverBean.gameround : rankingIndex, results, gameTime, () =>
 				{
 					Btn_Continue_Click();
 				});
