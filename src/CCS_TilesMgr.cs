@@ -398,6 +398,9 @@ public class CCS_TilesMgr : MonoBehaviour
     void Tiles_PutNewInGrid()
     {
         CCS_TileController tc = newTile.GetComponent<CCS_TileController>();
+        // Named after the cell it is laid in: the new tile is made on the first free cell tried
+        // and moved from cell to cell (by the player's taps, or the computer's search) since.
+        tc.name = string.Format("Tile_{0}_{1}", tc.GetIndexX(), tc.GetIndexY());
         tiles[(tc.GetIndexX(), tc.GetIndexY())] = tc;
     }
 

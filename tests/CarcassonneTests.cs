@@ -150,6 +150,35 @@ namespace Tests
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
         }
         [Fact]
+        public void ComputerLaysEachTileOnAFreeCellThatFitsItsNeighbours()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.Carcassonne;
+            SceneManager.LoadScene("Hall");
+            UnityEngine.Random.InitState(2);
+            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
+            CCS_TilesMgr tiles = Tiles();
+            List<CCS_TileController> Laid() => tiles.GetComponentsInChildren<CCS_TileController>().Where(t => t.gameObject != tiles.NewTile).ToList();
+            for (int t = 0; t < 100 && Laid().Count < 11; t++)     // the start tile, then five turns each
+            {
+                if (Shown("Canvas/GameBottom/ButtonOK")) s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK");
+                else if (tiles.NewTile == null && tiles.GetBackTileList().Count > 0 && CCS_Data.Instance().netControllClickable) TapCell(s, tiles.GetBackTileList()[0]);
+                s.Do("wait 0.5");
+            }
+            var info = CCS_Data.Instance().tileInfoMgr;
+            int[] dx = { -1, 0, 1, 0 }, dy = { 0, -1, 0, 1 };
+            Assert.Equal(11, Laid().Count);
+            foreach (CCS_TileController tc in Laid())
+            {
+                int x = tc.GetIndexX(), y = tc.GetIndexY();
+                Assert.Equal("Tile_" + x + "_" + y, tc.name);           // one tile a cell, shown where it lies
+                Assert.Same(tc, tiles.GetTile(x, y));
+                for (int d = 0; d < 4; d++)
+                    if (tiles.GetTile(x + dx[d], y + dy[d]) is CCS_TileController nb)
+                        Assert.Equal(info.GetSideType(nb.GetTileID(), d + 2 - nb.GetDirect()), info.GetSideType(tc.GetTileID(), d - tc.GetDirect()));
+            }
+        }
+        [Fact]
         public void TileDealtOutOfOrderReloadsAndAsksTheRoomStatus()
         {
             var s = Online();
