@@ -80,7 +80,8 @@ public enum RouteForm
 }
 
 /// <summary>
-/// How a game ended, the game_end message's overtype.
+/// How a game ended, the game_end message's overtype (numbers chosen; 5 is giving up, the end that
+/// MrJack_Map shows at once, the queue left waiting).
 /// </summary>
 public enum EndMode
 {
@@ -88,7 +89,7 @@ public enum EndMode
     CatchJackCorrect = 1,
     CatchJackWrong = 2,
     TimeOut = 3,
-    GiveUp = 4,
+    GiveUp = 5,
 }
 
 /// <summary>

@@ -5,7 +5,7 @@ using UnityEngine;
 /// The route search of MrJack_HexAStar: the cells the piece can reach in one to _totalSteps steps
 /// (Miss Stealthy one more), walking by GetNeighborList's rules. A piece may pass a cell another
 /// character stands on but not stop there. Each cell it can stop on is highlighted and kept in the
-/// step list of its distance.
+/// step list of its distance. A piece that is not a character goes to the free places of its kind.
 /// </summary>
 public partial class MrJack_HexAStar
 {
@@ -27,6 +27,26 @@ public partial class MrJack_HexAStar
         }
         current_mapTrans = start;
         current_mapUnit = start.GetComponent<MrJack_MapUnit>();
+
+        // A lamp, a manhole cover or a police board goes to any free place of its kind: an unlit
+        // lamp holder, an open manhole, an exit whose board is empty.
+        if (chessUnit.chessUnitKind < ChessUnitKind.Sherlock_Holmes || chessUnit.chessUnitKind > ChessUnitKind.Jeremy_Bert)
+        {
+            foreach (Transform cell in map_trans)
+            {
+                MrJack_MapUnit unit = cell.GetComponent<MrJack_MapUnit>();
+                GameObject put = unit._putOnObject;
+                bool free = unit.mapUnitKind == MapUnitKind.PoliceBoardHolder
+                    ? put != null && put.GetComponent<MrJack_ChessUnit>().chessUnitKind == ChessUnitKind.PoliceBoardEmpty
+                    : put == null;
+                if (free && unit.mapUnitKind == ThingPlace(chessUnit.chessUnitKind))
+                {
+                    _firstSteps.Add(cell);
+                    HighlightImage(cell, unit);
+                }
+            }
+            return;
+        }
 
         int maxSteps = MrJack_GameDefaultManager.Instance._totalSteps;
         if (chessUnit.chessUnitKind == ChessUnitKind.Miss_Stealthy)
@@ -60,5 +80,18 @@ public partial class MrJack_HexAStar
             layer = next;
         }
         chessUnit._canMoveOn = true;
+    }
+
+    static MapUnitKind ThingPlace(ChessUnitKind kind)
+    {
+        if (kind >= ChessUnitKind.Lamp_1 && kind <= ChessUnitKind.Lamp_6)
+        {
+            return MapUnitKind.LightHolder;
+        }
+        if (kind >= ChessUnitKind.ManholeCover_1 && kind <= ChessUnitKind.ManholeCover_2)
+        {
+            return MapUnitKind.Well;
+        }
+        return MapUnitKind.PoliceBoardHolder;
     }
 }
