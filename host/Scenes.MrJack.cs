@@ -90,12 +90,13 @@ namespace Host
                     unit._mapNumber = units.Count;
                     units.Add(unit);
                 }
-            // Neighbours as the code counts them (MrJack_HexAStar's cube distance 2), a manhole also
-            // reaching every other manhole.
+            // Neighbours as MrJack_HexAStar counts them: a street, lamp or manhole cell has the cells at
+            // cube distance 2 beside it, and a manhole also every other manhole.
             foreach (MrJack_MapUnit a in units)
                 foreach (MrJack_MapUnit b in units)
                     if (a != b && (a.mapUnitKind == MapUnitKind.Well && b.mapUnitKind == MapUnitKind.Well
-                        || Mathf.Abs(a.mapUnitXYZ.x - b.mapUnitXYZ.x) + Mathf.Abs(a.mapUnitXYZ.y - b.mapUnitXYZ.y) + Mathf.Abs(a.mapUnitXYZ.z - b.mapUnitXYZ.z) == 2))
+                        || (a.mapUnitKind == MapUnitKind.Street || a.mapUnitKind == MapUnitKind.LightHolder || a.mapUnitKind == MapUnitKind.Well)
+                        && Mathf.Abs(a.mapUnitXYZ.x - b.mapUnitXYZ.x) + Mathf.Abs(a.mapUnitXYZ.y - b.mapUnitXYZ.y) + Mathf.Abs(a.mapUnitXYZ.z - b.mapUnitXYZ.z) == 2))
                         a.neighborsList.Add(b.transform);
 
             foreach (var p in Pieces)

@@ -1,4 +1,6 @@
 // Issue 20: MrJack — the online game: sides dealt, Jack's identity drawn, the rounds' cards, the result.
+// Issue 34: on the scene's plain board, moves along the shown route, a skill, the other side's move,
+// each end's text, and two turns against the computer.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -12,11 +14,121 @@ namespace Tests
 {
     public class MrJackTests : System.IDisposable
     {
-        public void Dispose() { NetManager.Instance().RequestLeaveRoom(); }
+        // A game left without its end panel keeps the match state; the next test starts as a new run.
+        public void Dispose() { NetManager.Instance().RequestLeaveRoom(); MrJack_GameDefaultManager.Instance = null; }
         static string Member(int id, string name, int seat) =>
             "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true}";
         static string Act(string json) => Play.Msg(200, json);
         const string Panel = "UIMain/Camera/Canvas/PanelMain";
+        const string Board = Panel + "/PanelBottom/UIGamePanel/map_root_mask/map_root";
+        static Vector3 At(string path) => Session.Find(Board + "/" + path).transform.localPosition;
+
+        /// <summary>Ann (7) against Bob (8): the sides dealt, Jack's card drawn (Miss Stealthy) and
+        /// the eight round cards dealt (Deal); day 1, round 1, the detective's pick.</summary>
+        static Session Dealt(bool annIsJack)
+        {
+            var s = Play.InRoom(GameType.MrJack);
+            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"));
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 3");
+            return Deal(s, annIsJack ? "7" : "8");
+        }
+
+        static Session Deal(Session s, string jack)
+        {
+            GameServer.Deliver(Act("{\"action\":\"allocation_role\",\"userid\":\"" + jack + "\",\"jack_cards\":\"1,2,3,4,5,6,7,8\"}"));
+            s.Do("wait 7");
+            GameServer.Deliver(Act("{\"action\":\"jack_choose_card\",\"userid\":\"" + jack + "\",\"jack_choose_card\":6}"));
+            s.Do("wait 6");
+            GameServer.Deliver(Act("{\"action\":\"system_allocation_card\",\"userid\":\"" + jack + "\",\"game_cards\":\"1,4,2,3,5,6,7,8\"}"));
+            s.Do("wait 5");
+            GameServer.TakeSent();
+            return s;
+        }
+
+        /// <summary>The server hands on a pick, the route search of the piece it moves, and its move.</summary>
+        static void PickAndMove(Session s, string user, int piece, int cell, bool deliverMove = true)
+        {
+            GameServer.Deliver(Act("{\"action\":\"player_choosed_card\",\"userid\":\"" + user + "\",\"player_choosed_card\":" + piece + "}"));
+            s.Do("wait 3");
+            GameServer.Deliver(Act("{\"action\":\"search_route\",\"userid\":\"" + user + "\",\"move_chess\":" + piece + ",\"route_form\":3,\"chess_kind\":\"person\"}"));
+            s.Do("wait 1");
+            if (deliverMove) Move(s, user, piece, cell, "person");
+        }
+
+        static void Move(Session s, string user, int piece, int cell, string kind)
+        {
+            GameServer.Deliver(Act("{\"action\":\"move_chess\",\"userid\":\"" + user + "\",\"move_chess\":" + piece + ",\"target_position\":" + cell + ",\"chess_kind\":\"" + kind + "\",\"IsGoodlayCall\":0}"));
+            s.Do("wait 3");
+        }
+
+        [Fact]
+        public void ChosenCharacterMovesAlongItsShownRouteAndNotElsewhere()
+        {
+            var s = Dealt(annIsJack: false);
+            s.Do("tap " + Panel + "/PanelTop/UICardListPanel/RoleCardList/CardList/Sherlock_Holmes MrJack_RoleCard.FrontCardChoosed");
+            Assert.Contains("\\\"player_choosed_card\\\":1", GameServer.TakeSent().Single());
+            PickAndMove(s, "7", 1, 31, deliverMove: false);
+            Assert.Equal(19, Session.Find(Board + "/route").transform.childCount);
+            s.Do("click " + Board + "/map/25", "click " + Board + "/map/0");
+            Assert.Empty(GameServer.TakeSent());
+            s.Do("click " + Board + "/map/31");
+            string sent = GameServer.TakeSent().Single();
+            Assert.Contains("\\\"target_position\\\":31", sent);
+            Assert.Contains("\\\"move_chess\\\":1", sent);
+            Move(s, "7", 1, 31, "person");
+            Assert.Equal(At("map/31"), At("chess/Sherlock_Holmes"));
+            Assert.Equal(0, Session.Find(Board + "/route").transform.childCount);
+        }
+
+        [Fact]
+        public void SmithsSkillShowsItsTextAndMovesALampToTheUnlitHolder()
+        {
+            var s = Dealt(annIsJack: false);
+            s.Do("tap " + Panel + "/PanelTop/UICardListPanel/RoleCardList/CardList/John_Smith MrJack_RoleCard.FrontCardChoosed");
+            GameServer.Deliver(Act("{\"action\":\"player_choosed_card\",\"userid\":\"7\",\"player_choosed_card\":4}"));
+            s.Do("wait 3");
+            Assert.Contains("选择一个路灯，将其移动到一个熄灭的路灯处", Play.Text(Panel + "/PanelPopupWindow/MessageBox/_labelText"));
+            s.Do("click " + Panel + "/PanelPopupWindow/MessageBox/_confirmBtn", "wait 1");
+            Assert.True(Session.Find(Board + "/chess/light3/select_effect").activeSelf);
+            GameServer.TakeSent();
+            s.Do("click " + Board + "/chess/light3");
+            Assert.Contains("\\\"chess_kind\\\":\\\"thing\\\"", GameServer.TakeSent().Single());
+            GameServer.Deliver(Act("{\"action\":\"search_route\",\"userid\":\"7\",\"move_chess\":14,\"route_form\":5,\"chess_kind\":\"thing\"}"));
+            s.Do("wait 1");
+            Assert.Equal(1, Session.Find(Board + "/route").transform.childCount);
+            s.Do("click " + Board + "/map/30");
+            Assert.Contains("\\\"target_position\\\":30", GameServer.TakeSent().Single());
+            Move(s, "7", 14, 30, "thing");
+            Assert.Equal(At("map/30"), At("chess/light3"));
+        }
+
+        [Fact]
+        public void TheOtherPlayersMoveAndLanternTurnShowOnTheBoard()
+        {
+            var s = Dealt(annIsJack: true);
+            PickAndMove(s, "8", 2, 21);
+            Assert.Equal(At("map/21"), At("chess/John_H_Watson"));
+            Assert.True(Session.Find(Board + "/chess/John_H_Watson/RotateAngle").activeSelf);
+            GameServer.Deliver(Act("{\"action\":\"john_H_Waston_rotate\",\"userid\":\"8\",\"john_H_Waston_angle_index\":1}"));
+            s.Do("wait 1");
+            Assert.Equal(Quaternion.AngleAxis(90, Vector3.forward), Session.Find(Board + "/chess/John_H_Watson/arrow").transform.localRotation);
+            Assert.False(Session.Find(Board + "/chess/John_H_Watson").transform.Find("RotateAngle").gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void EachEndShowsItsText()
+        {
+            var s = Dealt(annIsJack: false);
+            var texts = new Dictionary<int, string> { { 0, "杰克成功逃走，杰克胜利！" }, { 1, "杰克被成功逮捕，警探胜利！" }, { 2, "未能抓到真正的杰克，杰克胜利！" }, { 3, "未能抓到真正的杰克，杰克胜利！" }, { 5, "对手认输，游戏胜利！" } };
+            foreach (var end in texts)
+            {
+                GameServer.Deliver(Act("{\"action\":\"game_end\",\"userid\":\"8\",\"winner\":1,\"overtype\":" + end.Key + ",\"stand_7\":3}"));
+                s.Do("wait 1");
+                Assert.Equal(end.Value, Session.Find(Panel + "/PanelPopupWindow/UIEndGamePanel").transform.GetChild(0).Find("EndText(Clone)").GetComponent<Text>().text);
+            }
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("MrJack"));
+        }
 
         [Fact]
         public void OnlineGameDealsSidesDrawsJackAndEnds()
@@ -55,7 +167,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GameAgainstComputerAsksForTheRobotRoomAndLeavesItAtTheEnd()
+        public void GameAgainstComputerPlaysTwoTurnsInTheRobotRoomAndLeavesItAtTheEnd()
         {
             var s = Play.LoggedIn();
             NetManager.Instance().userData.gameid = (int)GameType.MrJack;
@@ -68,8 +180,23 @@ namespace Tests
             s.Do("wait 3");
             Assert.Equal("MrJack", SceneManager.GetActiveScene().name);
             Assert.Equal("機器人J", Play.Text(Panel + "/PanelBottom/UIGamePanel/Left_bar/UserInfoLeft/nickname/RivalNameTxt"));
+            // Two turns: Ann, the detective, moves Holmes; the computer, Jack, moves Watson.
+            Deal(s, "0");
+            s.Do("tap " + Panel + "/PanelTop/UICardListPanel/RoleCardList/CardList/Sherlock_Holmes MrJack_RoleCard.FrontCardChoosed");
+            PickAndMove(s, "7", 1, 31, deliverMove: false);
+            GameServer.TakeSent();
+            s.Do("click " + Board + "/map/25", "click " + Board + "/map/31");
+            Assert.Contains("\\\"target_position\\\":31", GameServer.TakeSent().Single());
+            Move(s, "7", 1, 31, "person");
+            Assert.Equal(At("map/31"), At("chess/Sherlock_Holmes"));
+            GameServer.Deliver(Act("{\"action\":\"end_round\",\"userid\":\"7\",\"day\":1,\"round\":2,\"isAddedDay\":0}"));
+            s.Do("wait 1");
+            PickAndMove(s, "0", 2, 21);
+            Assert.Equal(At("map/21"), At("chess/John_H_Watson"));
             GameServer.Deliver(Act("{\"action\":\"game_end\",\"userid\":\"0\",\"winner\":1,\"overtype\":5}"));
-            s.Do("wait 2", "tap " + Panel + "/PanelPopupWindow/UIEndGamePanel MrJack_UIEndGamePanel.OnClick_Confirm", "wait 2");
+            s.Do("wait 1");
+            Assert.Equal("对手认输，游戏胜利！", Play.Text(Panel + "/PanelPopupWindow/UIEndGamePanel/bg_game_win(Clone)/EndText(Clone)"));
+            s.Do("wait 1", "tap " + Panel + "/PanelPopupWindow/UIEndGamePanel MrJack_UIEndGamePanel.OnClick_Confirm", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Assert.Equal(-1, NetManager.Instance().userData.curRoomData.roomid);
         }
