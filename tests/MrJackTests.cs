@@ -46,14 +46,13 @@ namespace Tests
             return s;
         }
 
-        /// <summary>The server hands on a pick, the route search of the piece it moves, and its move.</summary>
-        static void PickAndMove(Session s, string user, int piece, int cell, bool deliverMove = true)
+        /// <summary>The server hands on a pick and the route search of the piece it moves.</summary>
+        static void Pick(Session s, string user, int piece)
         {
             GameServer.Deliver(Act("{\"action\":\"player_choosed_card\",\"userid\":\"" + user + "\",\"player_choosed_card\":" + piece + "}"));
             s.Do("wait 3");
             GameServer.Deliver(Act("{\"action\":\"search_route\",\"userid\":\"" + user + "\",\"move_chess\":" + piece + ",\"route_form\":3,\"chess_kind\":\"person\"}"));
             s.Do("wait 1");
-            if (deliverMove) Move(s, user, piece, cell, "person");
         }
 
         static void Move(Session s, string user, int piece, int cell, string kind)
@@ -68,7 +67,7 @@ namespace Tests
             var s = Dealt(annIsJack: false);
             s.Do("tap " + Panel + "/PanelTop/UICardListPanel/RoleCardList/CardList/Sherlock_Holmes MrJack_RoleCard.FrontCardChoosed");
             Assert.Contains("\\\"player_choosed_card\\\":1", GameServer.TakeSent().Single());
-            PickAndMove(s, "7", 1, 31, deliverMove: false);
+            Pick(s, "7", 1);
             Assert.Equal(19, Session.Find(Board + "/route").transform.childCount);
             s.Do("click " + Board + "/map/25", "click " + Board + "/map/0");
             Assert.Empty(GameServer.TakeSent());
@@ -107,7 +106,8 @@ namespace Tests
         public void TheOtherPlayersMoveAndLanternTurnShowOnTheBoard()
         {
             var s = Dealt(annIsJack: true);
-            PickAndMove(s, "8", 2, 21);
+            Pick(s, "8", 2);
+            Move(s, "8", 2, 21, "person");
             Assert.Equal(At("map/21"), At("chess/John_H_Watson"));
             Assert.True(Session.Find(Board + "/chess/John_H_Watson/RotateAngle").activeSelf);
             GameServer.Deliver(Act("{\"action\":\"john_H_Waston_rotate\",\"userid\":\"8\",\"john_H_Waston_angle_index\":1}"));
@@ -183,7 +183,7 @@ namespace Tests
             // Two turns: Ann, the detective, moves Holmes; the computer, Jack, moves Watson.
             Deal(s, "0");
             s.Do("tap " + Panel + "/PanelTop/UICardListPanel/RoleCardList/CardList/Sherlock_Holmes MrJack_RoleCard.FrontCardChoosed");
-            PickAndMove(s, "7", 1, 31, deliverMove: false);
+            Pick(s, "7", 1);
             GameServer.TakeSent();
             s.Do("click " + Board + "/map/25", "click " + Board + "/map/31");
             Assert.Contains("\\\"target_position\\\":31", GameServer.TakeSent().Single());
@@ -191,7 +191,8 @@ namespace Tests
             Assert.Equal(At("map/31"), At("chess/Sherlock_Holmes"));
             GameServer.Deliver(Act("{\"action\":\"end_round\",\"userid\":\"7\",\"day\":1,\"round\":2,\"isAddedDay\":0}"));
             s.Do("wait 1");
-            PickAndMove(s, "0", 2, 21);
+            Pick(s, "0", 2);
+            Move(s, "0", 2, 21, "person");
             Assert.Equal(At("map/21"), At("chess/John_H_Watson"));
             GameServer.Deliver(Act("{\"action\":\"game_end\",\"userid\":\"0\",\"winner\":1,\"overtype\":5}"));
             s.Do("wait 1");
