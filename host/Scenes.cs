@@ -27,6 +27,7 @@ namespace Host
                     t.gameObject.AddComponent(page.Item2);
                 }
                 root.Find("MainPanel").gameObject.AddComponent<MainPanelDlg>();
+                BuildMain(root);
                 // Dialog prefabs whose script the code does not ask for before the player uses it.
                 var manager = root.GetComponent<UIRootManager>();
                 manager.prefabFindPwd.GetComponent<FindPwdDlg>();
@@ -67,7 +68,7 @@ namespace Host
             SceneManager.Register("Shop", () =>
             {
                 Global();
-                Make(Canvas(), "Shop", typeof(ShopDlg));
+                BuildShop();
             });
             SceneManager.Register("WebGame", () =>
             {

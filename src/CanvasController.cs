@@ -238,6 +238,13 @@ public class CanvasController : MonoBehaviour
             {
                 Destroy(destoryGo);
             }
+            // The main panel's game page shows the new balance and asks again for its list.
+            Transform pk = UIRootManager.Instance.transMainPanel.Find("UpPanel/PK");
+            if (pk.gameObject.activeSelf)
+            {
+                pk.GetComponent<PKGameDlg>().RefreshPlayerInfo();
+                pk.GetComponent<PKGameDlg>().SendFreshGameList();
+            }
         }
         // After the purchase the server is asked whether the user is already in a room.
         WebSendMessage.Instance().SendCheckUserInRoomService();

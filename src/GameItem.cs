@@ -97,6 +97,14 @@ public class GameItem : MonoBehaviour
         }
         
     }
+    /// <summary>
+    /// A row of AllGame's loop list, which sends each cell its index: the fight list's entry.
+    /// </summary>
+    void ScrollCellIndex(int idx)
+    {
+        Refresh(NetManager.Instance().userData.fightList[idx], idx);
+    }
+
     public void Refresh(GameItemData data, int idx)
     {
         gameid = data.id;

@@ -113,10 +113,13 @@ public class LoginTemp : MonoBehaviour
 		LoginXMPP();
 		GVoiceController.Instance ().Setup ();
 		if (NetManager.Instance ().userData.bNewbieForGift) {
-			Invoke ("ShowNewbieReward", 0.5f);
+			// LoginXMPP has just loaded the next scene, which destroys this dialog: the delay runs on
+			// the object that lives across scenes.
+			WebSendMessage.Instance ().StartCoroutine (ShowNewbieReward ());
 		}
 	}
-	private void ShowNewbieReward() {
+	private IEnumerator ShowNewbieReward() {
+		yield return new WaitForSeconds (0.5f);
 		CommonFunc.ShowNewbieReward ();
 	}
 	public void LoginXMPP()

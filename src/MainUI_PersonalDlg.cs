@@ -54,4 +54,22 @@ public class MainUI_PersonalDlg : ChangeAvatar
         AudioManager.Instance().PlayBtnClick();
         ChangeAvatarRequest();
     }
+
+    public void OnClick_ChangeNickname()
+    {
+        AudioManager.Instance().PlayBtnClick();
+        UIRootManager.Instance.CreatUpdateNickName();
+    }
+
+    public void OnClick_SetTitle()
+    {
+        AudioManager.Instance().PlayBtnClick();
+        UIRootManager.Instance.CreatSetTitle();
+    }
+
+    public void OnClick_Setup()
+    {
+        AudioManager.Instance().PlayBtnClick();
+        UIRootManager.Instance.CreatSetup(transform);
+    }
 }

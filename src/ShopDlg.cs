@@ -131,6 +131,8 @@ public class ShopDlg : MonoBehaviour
         {
             goChild.gameObject.SetActive(true);
             gameObject.SetActive(false);
+            // Support's return shows the shop again, as it does for AllGame.
+            goChild.GetComponent<SupportDlg>().OnClickReturnCallback = () => { gameObject.SetActive(true); };
         }
     }
 

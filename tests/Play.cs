@@ -23,6 +23,8 @@ namespace Tests
             if (!keepPrefs) PlayerPrefs.DeleteAll();
             var session = new Session(System.Console.Error);
             session.Start();
+            // The login dialog is hidden in the scene: the personal page asks a logged-out player to log in.
+            session.Run("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Personal");
             return session;
         }
 
@@ -47,7 +49,7 @@ namespace Tests
             beforeLogin?.Invoke();
             WebServer.SetResponse("user/LoginService", 404, "");       // the social SDK's login: not reached
             WebServer.SetResponse("LoginService", Ok("{\"userid\":" + userid + ",\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true" + loginExtra + "}"));
-            s.Do("wait 0.5", "type " + LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + LoginDlg + "/LoginPanel/PasswordLine/Password pw",
+            s.Do("wait 0.5", "tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Personal", "type " + LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + LoginDlg + "/LoginPanel/PasswordLine/Password pw",
                 "tap " + LoginDlg + " LoginDlg.OnClick_Login", "wait 1");
             return s;
         }

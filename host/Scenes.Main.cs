@@ -1,0 +1,76 @@
+// Platform: what the Login scene's main panel and the Shop scene hold beyond their root objects:
+// the dialogs the code shows when needed (hidden in the scene), the lists' cell prefabs with their
+// item script, the encyclopedia rows' five styles, the ad strip's cells and the dialog prefabs'
+// scripts.
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        /// <summary>The text colours of the game rows' five styles (scene data the code does not hold: chosen).</summary>
+        static readonly string[] RowColors = { "8a5a2b", "2b6a8a", "6a2b8a", "2b8a4a", "8a2b2b" };
+
+        /// <summary>The Login scene's reused dialogs and main panel pages, below UIRoot.</summary>
+        static void BuildMain(Transform root)
+        {
+            // Shown by UIRootManager.CreatLogin and PKGameDlg.OnClick_GetMore; hidden until then,
+            // so the scene loaded again after a login shows the main panel.
+            root.Find("ReUseUI/Login").gameObject.SetActive(false);
+            Transform allGame = root.Find("ReUseUI/AllGame");
+            allGame.gameObject.SetActive(false);
+            allGame.gameObject.AddComponent<AllGameDlg>();
+            VipPanel(root.Find("ReUseUI/Support"));
+            allGame.Find("Loop Vertical Scroll Rect").GetComponent<LoopVerticalScrollRect>().prefabSource.prefabName = GameRow("AllGameItem").name;
+            Set(root.Find("MainPanel/UpPanel/Encyclopedia").GetComponent<EncyclopediaDlg>(), "gameItemPrefab", GameRow("EncyclopediaItem").gameObject);
+            var manager = root.GetComponent<UIRootManager>();
+            // The details dialog's five stars, named 1 to 5 as GameDetailsDlg reads them.
+            var details = manager.prefabGameDetailsDlg.GetComponent<GameDetailsDlg>();
+            Transform stars = details.transform.Find("starYellowRoot");
+            for (int i = 1; i <= 5; i++) stars.Find(i.ToString());
+            Set(details, "starYellowRoot", stars);
+            manager.prefabSetTitle.GetComponent<SetTitleDlg>();
+            manager.prefabNickNameChange.GetComponent<NicknameChangeDlg>();
+            // The Info page's ad strip (found by WebManager and InfoDlg under this name): five cells.
+            Transform ads = root.Find("MainPanel/UpPanel/Info/ScrollRect/Viewport/Content/Ads(Clone)");
+            for (int i = 0; i < 5; i++) ads.Find("Ad" + i).gameObject.AddComponent<MyUGUIEnhanceItem>().transform.Find("Text").GetComponent<Text>();
+            ads.gameObject.AddComponent<AdsScrollView>();
+        }
+
+        /// <summary>A game row prefab (GameItem) with the five styles' art and colours, and five stars named 1 to 5.</summary>
+        static GameItem GameRow(string name)
+        {
+            var item = Resources.Load<GameObject>(name).GetComponent<GameItem>();
+            foreach (string art in new[] { "backgrounds", "shadows", "locks" }) Set(item, art, Blanks<Sprite>(5, name + "_" + art));
+            Set(item, "colors", RowColors);
+            Set(item, "onlineTextColors", RowColors);
+            for (int i = 1; i <= 5; i++) item.transform.Find("StarYellowRoot/" + i);
+            return item;
+        }
+
+        /// <summary>The Shop scene: the shop with its goods cells and charge dialog, the buy prompt and the VIP panel.</summary>
+        static void BuildShop()
+        {
+            Transform canvas = Canvas();
+            Resources.Load<GameObject>("SkinInfoItem").GetComponent<SkinInfoItem>();
+            canvas.Find("Shop/Loop Vertical Scroll Rect").GetComponent<LoopVerticalScrollRect>().prefabSource.prefabName = "SkinInfoItem";
+            canvas.Find("AskBuy").gameObject.SetActive(false);
+            // The charge plans' slots (six: a count the code does not fix), each a button with its texts.
+            Transform charge = canvas.Find("Shop/ImageCharge");
+            charge.gameObject.SetActive(false);
+            for (int i = 0; i < 6; i++) charge.Find("Image/ChargeItems/Item" + i).GetComponent<Button>();
+            charge.gameObject.AddComponent<ChargeInfoDlg>();
+            VipPanel(canvas.Find("Support"));
+            Make(canvas, "Shop", typeof(ShopDlg));
+        }
+
+        /// <summary>The VIP panel, hidden until a VIP button shows it, with its plans' slots (three: a count the code does not fix).</summary>
+        static void VipPanel(Transform support)
+        {
+            support.gameObject.SetActive(false);
+            for (int i = 0; i < 3; i++) support.Find("Image/VIPItems/Plan" + i);
+            support.gameObject.AddComponent<SupportDlg>();
+        }
+    }
+}
