@@ -24,26 +24,37 @@ namespace Tests
         static string Body(string service) { return DESEncrypt.Decrypt(WebServer.RequestsTo(service).Last().Body); }
 
         [Fact]
-        public void ShopFromTheHallListsGoodsBuysOneAndChargesThroughThePaymentStandIn()
+        public void ShopFromTheHallListsGoodsBuysOneRefusesOneChargesAndShowsTheVipTab()
         {
             Session s = PlatformPlay.LogIn();
             PlatformPlay.IntoHall(s);
-            WebServer.SetResponse("GetGoodsListService", Play.Ok(Goods));
+            WebServer.SetResponse("GetGoodsListService", Play.Ok(Goods.TrimEnd(']') + "," + Goods.Trim('[', ']').Replace("\"id\":31", "\"id\":32").Replace("海盗帽", "王冠") + "]"));
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Shop", "wait 1");
             Assert.Equal("Shop", SceneManager.GetActiveScene().name);
-            PlatformPlay.Cells("Canvas/Shop/Loop Vertical Scroll Rect", "SkinInfoItem", typeof(SkinInfoItem));
-            s.Do("tap Canvas/Shop ShopDlg.OnClick_Skin");
-            Assert.Equal("海盗帽", Play.Text("Canvas/Shop/Loop Vertical Scroll Rect/Content/SkinInfoItem/textName"));
+            Transform cells = Session.Find("Canvas/Shop/Loop Vertical Scroll Rect/Content").transform;
+            Assert.Equal(new[] { "海盗帽", "王冠" }, new[] { 0, 1 }.Select(i => cells.GetChild(i).Find("textName").GetComponent<UnityEngine.UI.Text>().text));
             WebServer.SetResponse("BuyGoodsService", Play.Ok("\"\""));
-            Session.Find("Canvas/Shop/Loop Vertical Scroll Rect/Content/SkinInfoItem").GetComponent<SkinInfoItem>().OnClick_Buy();
+            cells.GetChild(0).GetComponent<SkinInfoItem>().OnClick_Buy();
             Assert.Equal("6", Play.Text("Canvas/AskBuy/ImageBG/TextNum"));
             s.Do("tap Canvas/Shop ShopDlg.OnClick_ConfirmAskBuy", "wait 1");
             Assert.Contains("\"goodsid\":31", Body("BuyGoodsService"));
             Assert.Contains("购买成功", Play.Messages());
+            WebServer.SetResponse("BuyGoodsService", "{\"status\":0,\"msg\":\"金币不足\",\"data\":\"\"}");
+            cells.GetChild(1).GetComponent<SkinInfoItem>().OnClick_Buy();
+            s.Do("tap Canvas/Shop ShopDlg.OnClick_ConfirmAskBuy", "wait 1");
+            Assert.Contains("\"goodsid\":32", Body("BuyGoodsService"));
+            Assert.Contains("金币不足", Play.Messages());
+            Assert.False(GameObject.Find("Canvas").transform.Find("AskBuy").gameObject.activeSelf);
 
+            // The charge plans fill the dialog's slots; a slot's tip pays through the payment stand-in, which answers unpaid.
             WebServer.SetResponse("GetChargeInfoService", Play.Ok(Charges));
             WebServer.SetResponse("CreatePayOrderService", Play.Ok("\"order-1\""));
-            s.Do("tap Canvas/Shop ShopDlg.OnClick_AddDiamond", "wait 1", "tap Canvas/Shop/ImageCharge ChargeInfoDlg.OnClick_LoginZhifubao", "wait 1");
+            s.Do("tap Canvas/Shop ShopDlg.OnClick_AddDiamond", "wait 1");
+            const string plans = "Canvas/Shop/ImageCharge/Image/ChargeItems/";
+            Assert.Equal("60钻石", Play.Text(plans + "Item0/TextDiamond"));
+            Assert.Equal("¥6元", Play.Text(plans + "Item0/Button/Text"));
+            Assert.False(GameObject.Find("Canvas").transform.Find("Shop/ImageCharge/Image/ChargeItems/Item1").gameObject.activeSelf);
+            s.Do("click " + plans + "Item0", "click Canvas/Shop/ImageTip/ButtonZhifubao", "wait 1");
             Assert.Contains("\"paytype\":1,\"chargeid\":2,\"paymoney\":6", Body("CreatePayOrderService"));
             Assert.Equal("order-1", XLPay.Pay.Orders.Last());
             Assert.Contains("支付失败，请重试", Play.Messages());
@@ -53,6 +64,13 @@ namespace Tests
             Assert.Contains("支付成功", Play.Messages());
             Assert.Single(WebServer.RequestsTo("QueryUserInfoService"));
 
+            // The VIP tab shows the VIP panel in the shop's place (asking for the plans); its return shows the shop again.
+            s.Do("tap Canvas/Shop ShopDlg.OnClick_VIP", "wait 1");
+            Assert.True(Session.Find("Canvas/Support").activeSelf);
+            Assert.False(GameObject.Find("Canvas").transform.Find("Shop").gameObject.activeSelf);
+            Assert.NotEmpty(WebServer.RequestsTo("GetVipInfoService"));
+            s.Do("tap Canvas/Support SupportDlg.OnClick_Return");
+            Assert.True(Session.Find("Canvas/Shop").activeSelf);
             s.Do("tap Canvas/Shop ShopDlg.OnClick_Return", "wait 1");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
         }
@@ -90,10 +108,7 @@ namespace Tests
         public void NoticesPageListsArticlesAndTheAdStrip()
         {
             Session s = PlatformPlay.LogIn();
-            // The ad strip's five cells, as its prefab holds them.
             Transform ads = GameObject.Find("Canvas").transform.Find("UIRoot/MainPanel/UpPanel/Info/ScrollRect/Viewport/Content/Ads(Clone)");
-            ads.gameObject.AddComponent<AdsScrollView>();
-            for (int i = 0; i < 5; i++) ads.Find("Ad" + i).gameObject.AddComponent<MyUGUIEnhanceItem>().transform.Find("Text").gameObject.AddComponent<UnityEngine.UI.Text>();
             WebServer.SetResponse("GetAds", Play.Ok("[{\"id\":1,\"adContent\":\"新游戏上线\",\"adUrl\":\"http://ads.example/1\",\"adImageUrl\":\"\",\"adType\":1}]"));
             WebServer.SetResponse("GetInfomations", Play.Ok("{\"page\":1,\"total\":1,\"content\":[{\"id\":5,\"infoTitle\":\"周末活动\",\"infoTitleImageUrl\":\"\",\"infoUrl\":\"http://news.example/5\",\"infoOwnerId\":1,\"infoOwner\":\"官方\",\"infoCreateDate\":\"2026-12-01\",\"commentNum\":3,\"infoType\":1,\"gameid\":3}]}"));
             s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Info", "wait 1");
@@ -107,11 +122,6 @@ namespace Tests
         public void CompetitionsAreListedAndOneIsJoined()
         {
             Session s = PlatformPlay.LogIn();
-            // The competition panel as the Login scene holds it, with its list's cells.
-            Transform panel = GameObject.Find("Canvas").transform.Find("UIRoot/ReUseUI/Competition");
-            panel.gameObject.SetActive(false);
-            panel.gameObject.AddComponent<CompetitionDlg>().sprItemBg = new[] { Resources.Load<Sprite>("itemBg") };
-            PlatformPlay.Cells("Canvas/UIRoot/ReUseUI/Competition/Loop Vertical Scroll Rect", "CompetitionItem", typeof(CompetitionItem));
             long end = System.DateTimeOffset.Now.AddDays(2).ToUnixTimeMilliseconds();
             WebServer.SetResponse("GetRaceListService", Play.Ok("[{\"raceinfo\":{\"raceid\":4,\"title\":\"周末赛\",\"gameid\":3,\"state\":0,\"currentstepid\":1,\"signcostgold\":100,\"signcoststone\":0},"
                 + "\"racesteps\":[{\"starttime\":0,\"endtime\":" + end + ",\"lasttime\":0,\"racecount\":1,\"raceid\":4,\"stepid\":1,\"steptype\":0,\"title\":\"报名中\"}],"
@@ -133,16 +143,17 @@ namespace Tests
         public void VipPlansAreShownAndTheirPurchaseIsAnsweredUnpaid()
         {
             Session s = PlatformPlay.LogIn();
-            GameObject.Find("Canvas").transform.Find("UIRoot/ReUseUI/Support/Image/VIPItems/Plan0");
             WebServer.SetResponse("GetVipInfoService", Play.Ok("[{\"id\":8,\"title\":\"月卡\",\"iconurl\":\"\",\"costmoney\":30,\"vipdays\":30,\"iostitle\":\"\",\"iosiconurl\":\"\",\"ioscostmoney\":30,\"iosvipdays\":30,\"iosproductidnew\":\"vip30\"}]"));
             WebServer.SetResponse("CreateVipPayOrderService", Play.Ok("\"vip-order\""));
-            s.Do("tap Canvas/UIRoot/ReUseUI/AllGame AllGameDlg.OnClick_Support", "wait 1");
+            s.Do("tap " + PlatformPlay.PK + " PKGameDlg.OnClick_GetMore", "tap Canvas/UIRoot/ReUseUI/AllGame AllGameDlg.OnClick_Support", "wait 1");
             Assert.Equal("月卡", Play.Text("Canvas/UIRoot/ReUseUI/Support/Image/VIPItems/Plan0/TextTitle"));
             Assert.Equal("¥30元", Play.Text("Canvas/UIRoot/ReUseUI/Support/Image/VIPItems/Plan0/Button/Text"));
             s.Do("tap Canvas/UIRoot/ReUseUI/Support SupportDlg.OnClick_AliPay 0", "wait 1");
             Assert.Contains("\"paytype\":1,\"vipid\":8,\"paymoney\":30", Body("CreateVipPayOrderService"));
             Assert.Equal("vip-order", XLPay.Pay.Orders.Last());
             Assert.Contains("支付失败，请重试", Play.Messages());
+            s.Do("tap Canvas/UIRoot/ReUseUI/Support SupportDlg.OnClick_Return");
+            Assert.True(Session.Find("Canvas/UIRoot/ReUseUI/AllGame").activeSelf);
         }
     
         [Fact]
