@@ -73,7 +73,8 @@ namespace Host
             for (int i = 0; i < 6; i++) charge.Find("Image/ChargeItems/Item" + i).GetComponent<Button>();
             charge.gameObject.AddComponent<ChargeInfoDlg>();
             VipPanel(canvas.Find("Support"));
-            Make(canvas, "Shop", typeof(ShopDlg));
+            // The balance RefreshDiamond writes is the one the top bar shows.
+            Set(Make(canvas, "Shop", typeof(ShopDlg)), "TextDiamond", canvas.Find("Shop/Top/Diamond/TextDiamond").GetComponent<Text>());
         }
 
         /// <summary>The VIP panel, hidden until a VIP button shows it, with its plans' slots (three: a count the code does not fix).</summary>
