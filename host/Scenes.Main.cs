@@ -24,6 +24,15 @@ namespace Host
             VipPanel(root.Find("ReUseUI/Support"));
             allGame.Find("Loop Vertical Scroll Rect").GetComponent<LoopVerticalScrollRect>().prefabSource.prefabName = GameRow("AllGameItem").name;
             Set(root.Find("MainPanel/UpPanel/Encyclopedia").GetComponent<EncyclopediaDlg>(), "gameItemPrefab", GameRow("EncyclopediaItem").gameObject);
+            // The daily sign-in panel: the four digits of the total, the digits' sprites 0 to 9, and
+            // each reward kind's two icons (dark, light) and its pop-up icon.
+            Transform signIn = root.Find("ReUseUI/SignIn");
+            signIn.gameObject.SetActive(false);
+            for (int i = 0; i < 4; i++) signIn.Find("ImageBg/TotalTime/Digit" + i).GetComponent<Image>();
+            var signInDlg = signIn.gameObject.AddComponent<SignInDlg>();
+            Set(signInDlg, "signNums", Blanks<Sprite>(10, "num"));
+            foreach (string icons in new[] { "golds", "jukas", "meilis" }) Set(signInDlg, icons, Blanks<Sprite>(2, icons));
+            Set(signInDlg, "rewards", Blanks<Sprite>(3, "rewards"));
             // The competitions panel (PKGameDlg.ShowCompetitionDlg), its rows' backgrounds (three, chosen) and cells.
             Transform competition = root.Find("ReUseUI/Competition");
             competition.gameObject.SetActive(false);

@@ -67,6 +67,15 @@ public class MainUI_PersonalDlg : ChangeAvatar
         UIRootManager.Instance.CreatSetTitle();
     }
 
+    /// <summary>
+    /// The daily sign-in, as on the hall's personal page: WebManager shows ReUseUI/SignIn with the answer.
+    /// </summary>
+    public void OnClick_SignIn()
+    {
+        AudioManager.Instance().PlayBtnClick();
+        WebSendMessage.Instance().SendQuerySignInService();
+    }
+
     public void OnClick_Setup()
     {
         AudioManager.Instance().PlayBtnClick();

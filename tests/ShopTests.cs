@@ -76,30 +76,23 @@ namespace Tests
         }
 
         [Fact]
-        public void DailySignInClaimsTodaysRewardOnceOnly()
+        public void DailySignInFromTheMainPanelClaimsTodaysRewardOnceOnly()
         {
-            Session s = ProfileTests.HallPages();
-            // The sign-in panel as the scene holds it: its script, the four digits of the total and their sprites.
-            Transform panel = GameObject.Find("Canvas").transform.Find("UIRoot/ReUseUI/SignIn");
-            panel.gameObject.SetActive(false);
-            var dlg = panel.gameObject.AddComponent<SignInDlg>();
-            for (int i = 0; i < 4; i++) panel.Find("ImageBg/TotalTime/Digit" + i);
-            ProfileTests.Field(dlg, "signNums", Enumerable.Range(0, 10).Select(i => Resources.Load<Sprite>("num" + i)).ToArray());
-            foreach (string sprites in new[] { "rewards", "golds" }) ProfileTests.Field(dlg, sprites, Enumerable.Range(0, 3).Select(i => Resources.Load<Sprite>(sprites + i)).ToArray());
+            Session s = PlatformPlay.LogIn();
             int today = System.DateTime.Now.DayOfWeek == System.DayOfWeek.Sunday ? 7 : (int)System.DateTime.Now.DayOfWeek;
-
+            const string panel = "Canvas/UIRoot/ReUseUI/SignIn";
             WebServer.SetResponse("QuerySignInService", Week(0));
             WebServer.SetResponse("SignInService", Play.Ok("{\"weekIndex\":-1,\"dayInWeek\":" + today + "}"));
-            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_PersonGoSign", "wait 1");
-            Assert.True(panel.gameObject.activeSelf);
-            s.Do("click Canvas/UIRoot/ReUseUI/SignIn/buttonSignIn", "wait 1");
+            s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Personal", "tap Canvas/UIRoot/MainPanel/UpPanel/Personal MainUI_PersonalDlg.OnClick_SignIn", "wait 1");
+            Assert.Equal("num" + (today - 1), Session.Find(panel + "/ImageBg/TotalTime/Digit3").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            s.Do("click " + panel + "/buttonSignIn", "wait 1");
             Assert.Contains("\"dayInWeek\":" + today, Body("SignInService"));
-            Assert.Equal("金币：+" + today * 10, Play.Text("Canvas/UIRoot/ReUseUI/SignIn/dayConfirm/Text"));
+            Assert.Equal("金币：+" + today * 10, Play.Text(panel + "/dayConfirm/Text"));
 
             WebServer.SetResponse("QuerySignInService", Week(1));
-            s.Do("click Canvas/UIRoot/ReUseUI/SignIn/dayConfirm/Button", "wait 1");
+            s.Do("click " + panel + "/dayConfirm/Button", "wait 1");
             WebServer.TakeRequests();
-            s.Do("click Canvas/UIRoot/ReUseUI/SignIn/buttonSignIn", "wait 1");
+            s.Do("click " + panel + "/buttonSignIn", "wait 1");
             Assert.Contains("今天已经签到过了", Play.Messages());
             Assert.Empty(WebServer.RequestsTo("SignInService"));
         }
