@@ -1,7 +1,7 @@
 // Platform: what the Login scene's main panel and the Shop scene hold beyond their root objects:
-// the dialogs the code shows when needed (hidden in the scene), the lists' cell prefabs with their
-// item script, the encyclopedia rows' five styles, the ad strip's cells and the dialog prefabs'
-// scripts.
+// the dialogs the code shows when needed (login, all games, VIP, sign-in, competitions, charge;
+// hidden in the scene), the lists' cell prefabs with their item script, the game rows' five styles,
+// the ad strip's cells and the dialog prefabs' scripts.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -21,8 +21,8 @@ namespace Host
             Transform allGame = root.Find("ReUseUI/AllGame");
             allGame.gameObject.SetActive(false);
             allGame.gameObject.AddComponent<AllGameDlg>();
-            VipPanel(root.Find("ReUseUI/Support"));
             allGame.Find("Loop Vertical Scroll Rect").GetComponent<LoopVerticalScrollRect>().prefabSource.prefabName = GameRow("AllGameItem").name;
+            VipPanel(root.Find("ReUseUI/Support"));
             Set(root.Find("MainPanel/UpPanel/Encyclopedia").GetComponent<EncyclopediaDlg>(), "gameItemPrefab", GameRow("EncyclopediaItem").gameObject);
             // The daily sign-in panel: the four digits of the total, the digits' sprites 0 to 9, and
             // each reward kind's two icons (dark, light) and its pop-up icon.
