@@ -54,4 +54,31 @@ public class MainUI_PersonalDlg : ChangeAvatar
         AudioManager.Instance().PlayBtnClick();
         ChangeAvatarRequest();
     }
+
+    public void OnClick_ChangeNickname()
+    {
+        AudioManager.Instance().PlayBtnClick();
+        UIRootManager.Instance.CreatUpdateNickName();
+    }
+
+    public void OnClick_SetTitle()
+    {
+        AudioManager.Instance().PlayBtnClick();
+        UIRootManager.Instance.CreatSetTitle();
+    }
+
+    /// <summary>
+    /// The daily sign-in, as on the hall's personal page: WebManager shows ReUseUI/SignIn with the answer.
+    /// </summary>
+    public void OnClick_SignIn()
+    {
+        AudioManager.Instance().PlayBtnClick();
+        WebSendMessage.Instance().SendQuerySignInService();
+    }
+
+    public void OnClick_Setup()
+    {
+        AudioManager.Instance().PlayBtnClick();
+        UIRootManager.Instance.CreatSetup(transform);
+    }
 }
