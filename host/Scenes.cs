@@ -42,7 +42,6 @@ namespace Host
             SceneManager.Register("Hall", () =>
             {
                 Global();
-                UIRoot();
                 Make(Canvas(), "Hall", typeof(HallDlg));
                 Make(Canvas(), "HallBottom", typeof(HallBottomDlg));
                 // The room panel, hidden until HallDlg.EnterRoom: a seat per player (up to 10), and
@@ -52,6 +51,8 @@ namespace Host
                 room.gameObject.AddComponent<RoomDlg>();
                 for (int i = 0; i < 10; i++) Set(Make(room, "PlayerInfoRoot/Seat" + i, typeof(RoomMemberItem)), "seatID", i);
                 for (int i = 0; i < 4; i++) Set(Make(room, "Player2VS2Root/PlayerInfoRoot/Seat" + i, typeof(RoomMemberItem)), "seatID", i);
+                RoomDialogs(room);
+                HallPages(Canvas());
             });
             SceneManager.Register("Switch", () =>
             {
@@ -112,6 +113,7 @@ namespace Host
             Set(manager, "transMainPanel", root.Find("MainPanel"));
             Set(manager, "transReUseUI", root.Find("ReUseUI"));
             Set(manager, "transPopWindow", root.Find("PopWindow"));
+            UIRootDialogs(root);
             return root;
         }
 

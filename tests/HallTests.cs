@@ -50,41 +50,23 @@ namespace Tests
         const string Room11 = "{\"roomid\":11,\"gameid\":3,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"Bob的房间\",\"maxnum\":4,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":30,\"nickname\":\"Bob\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}";
         const string Players = "{\"playerlist\":[{\"userid\":9,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":false,\"isonline\":true}]}";
 
-        /// <summary>In the hall of Stones, with its room list answered and the room's seats as the scene holds them.</summary>
-        static Session HallWithRoomList(int game = 0, bool pages = false)
+        /// <summary>In the hall of Stones, with its room list answered.</summary>
+        static Session HallWithRoomList(int game = 0)
         {
-            Session s = pages ? ProfileTests.HallPages() : PlatformPlay.LogIn();
-            if (!pages) PlatformPlay.IntoHall(s, game);
-            PlatformPlay.Cells("Canvas/Hall/scrollView", "RoomItem", typeof(RoomItem));
+            Session s = PlatformPlay.LogIn();
+            PlatformPlay.IntoHall(s, game);
             WebServer.SetResponse("GetRoomListService", Play.Ok("{\"page\":1,\"total\":1,\"custom\":{\"lightAchievement\":false},\"content\":[" + Room11 + "]}"));
             s.Do("tap Canvas/Hall HallDlg.OnDragDownEnd", "wait 1");
             return s;
         }
 
-        /// <summary>Ann in Bob's room 11 of Stones, its members shown (with the hall's pages, as ProfileTests.HallPages holds them).</summary>
-        internal static Session InRoom11(bool pages = false)
+        /// <summary>Ann in Bob's room 11 of Stones, its members shown.</summary>
+        internal static Session InRoom11()
         {
-            Session s = HallWithRoomList(0, pages);
+            Session s = HallWithRoomList(0);
             WebServer.SetResponse("JoinRoomService", Play.Ok(Room11));
             s.Do("wait 3", "tap Canvas/Hall/scrollView/Content/RoomItem RoomItem.OnClick_EnterRoom", "wait 2", "server " + Play.Msg(101, Players));
             return s;
-        }
-
-        /// <summary>The room's player panel (gifts, kick) as the scene holds it, shown over the room.</summary>
-        static Transform GiftPanel()
-        {
-            Transform panel = GameObject.Find("Canvas").transform.Find("Room/ImageGift");
-            panel.gameObject.AddComponent<GiftDlg>();
-            return panel;
-        }
-
-        /// <summary>The room's chat panel as the scene holds it (no replay comment view there).</summary>
-        static Transform ChatPanel()
-        {
-            Transform chat = GameObject.Find("Canvas").transform.Find("Room/Chat");
-            chat.gameObject.SetActive(false);
-            ProfileTests.Field(chat.gameObject.AddComponent<ChatDlg>(), "goCommentScrollView", null);
-            return chat;
         }
 
         static string Body(string service) { return DESEncrypt.Decrypt(WebServer.RequestsTo(service).Last().Body); }
@@ -182,8 +164,6 @@ namespace Tests
         public void ChatInTheRoomGoesToTheGameServerAndOthersLinesAreShown()
         {
             Session s = HallWithRoomList();
-            // The room's chat panel as the scene holds it (no replay comment view there).
-            Transform chat = ChatPanel();
             WebServer.SetResponse("JoinRoomService", Play.Ok(Room11));
             s.Do("wait 3", "tap Canvas/Hall/scrollView/Content/RoomItem RoomItem.OnClick_EnterRoom", "wait 2", "server " + Play.Msg(101, Players));
             GameServer.TakeSent();
@@ -200,12 +180,7 @@ namespace Tests
         public void MatchRequestIsSentAfterTheBundleDownloadAndAFoundMatchJoinsItsRoom()
         {
             Session s = PlatformPlay.LogIn();
-            // The match dialog and the download progress dialog as the Login scene holds them.
-            Transform reuse = GameObject.Find("Canvas").transform.Find("UIRoot/ReUseUI");
-            GameObject match = reuse.Find("Match").gameObject;
-            match.SetActive(false);
-            ProfileTests.Field(match.AddComponent<MatchGameDlg>(), "sprAnim", new[] { Resources.Load<Sprite>("match0") });
-            GameObject.Find("Canvas").transform.Find("UIRoot/PopWindow/AssetBundleSync").gameObject.AddComponent<AssetBundleSyncDlg>();
+            GameObject match = GameObject.Find("Canvas").transform.Find("UIRoot/ReUseUI/Match").gameObject;
             WebServer.SetResponse("GetQuickMatchInfo", Play.Ok("{\"gameInfoWithUnlocks\":[{\"id\":3,\"goldprice\":0,\"stoneprice\":0,\"iconurl\":\"\",\"unlock\":true,\"sourceversion\":7}],\"bountyInfo\":[]}"));
             WebServer.SetResponse("_commonres", "bundle");
             WebServer.SetResponse("stones", "bundle");
@@ -213,7 +188,8 @@ namespace Tests
             WebServer.SetResponse("CheckUserInRoomService", Play.Ok("\"\""));
             s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Match", "wait 1");
             Assert.True(match.activeSelf);
-            match.GetComponent<MatchGameDlg>().chooseGameList[2] = true;
+            // The game list's third cell, Stones.
+            Session.Find("Canvas/UIRoot/ReUseUI/Match/scrollView/Content").transform.GetChild(2).GetComponent<ChooseGameItem>().OnClick_Choose();
             // The first match downloads the game's bundle and reopens the dialog; the second is sent.
             s.Do("tap Canvas/UIRoot/ReUseUI/Match MatchGameDlg.OnClick_Match", "wait 1");
             Assert.Empty(WebServer.RequestsTo("QuickMatchSerivce"));
@@ -266,7 +242,6 @@ namespace Tests
         public void AMemberIsKickedFromItsPanelAndAKickedPlayerLeavesTheRoom()
         {
             Session s = InRoom11();
-            GiftPanel();
             WebServer.SetResponse("GetGiftListService", Play.Ok("[]"));
             s.Do("tap Canvas/Room/PlayerInfoRoot/Seat0 RoomMemberItem.OnClick_Avatar", "wait 1");
             Assert.Equal("每次踢人需消耗  1", Play.Text("Canvas/Room/ImageGift/BoomGiftInfo/ImageTop/TextTip"));
@@ -294,7 +269,6 @@ namespace Tests
         public void GiftsSentAndReceivedFlyBetweenTheSeats()
         {
             Session s = InRoom11();
-            GiftPanel().Find("BoomGiftInfo/ImageGiftInfos/Gift0/Button0");
             WebServer.SetResponse("GetGiftListService", Play.Ok("[{\"id\":1,\"title\":\"鲜花\",\"info\":\"\",\"iconurl\":\"\",\"meili\":1,\"stone\":0,\"gold\":20}]"));
             WebServer.SetResponse("SendGiftService", Play.Ok("\"\""));
             s.Do("tap Canvas/Room/PlayerInfoRoot/Seat0 RoomMemberItem.OnClick_Avatar", "wait 1");
@@ -314,15 +288,6 @@ namespace Tests
         public void FriendsAndRecentPlayersAreInvitedFromTheRoom()
         {
             Session s = InRoom11();
-            // The invite dialog's prefab as the scene holds it: its script, the two tabs and the list's cells.
-            var prefab = ((GameObject)typeof(RoomDlg).GetField("invitePrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .GetValue(Session.Find("Canvas/Room").GetComponent<RoomDlg>())).AddComponent<InviteSubDlg>().transform;
-            prefab.Find("Info/ToggleGroup/Friends");
-            prefab.Find("Info/ToggleGroup/Recent");
-            prefab.Find("Info/ScrollView").GetComponent<UnityEngine.UI.LoopVerticalScrollRect>().prefabSource.prefabName = "InvitePlayerItemUI";
-            Resources.Load<GameObject>("InvitePlayerItemUI").AddComponent<InvitePlayerItemUI>();
-            // The friend list's answer reaches the room's dialog only where no UIRoot layer is live (it is the Login scene's).
-            GameObject.Find("Canvas/UIRoot").SetActive(false);
             WebServer.SetResponse("GetFriendListFromGameService", "{\"json\":\"" + DESEncrypt.GangsdkEncrypt("{\"status\":1,\"data\":[{\"friendid\":3,\"gameuserid\":12,\"iconurl\":\"\",\"nickname\":\"Cat\"}]}") + "\"}");
             WebServer.SetResponse("InviteUserService", Play.Ok("\"\""));
             s.Do("tap Canvas/Room RoomDlg.OnClick_Invite", "tap Canvas/Room RoomDlg.OnClick_InviteType_GameFriend", "wait 1");
@@ -368,22 +333,17 @@ namespace Tests
         public void TheRoomsWatchersAreListed()
         {
             Session s = InRoom11();
-            GameObject watch = GameObject.Find("Canvas").transform.Find("Room/Watch").gameObject;
-            watch.SetActive(false);
-            watch.AddComponent<WatchSubDlg>().giftObject = Enumerable.Range(0, 5).Select(i => watch.transform.Find("Looker" + i).gameObject).ToArray();
-            foreach (GameObject slot in watch.GetComponent<WatchSubDlg>().giftObject) slot.SetActive(false);
             WebServer.SetResponse("GetLookerListService", Play.Ok("[{\"userid\":20,\"iconurl\":\"\",\"nickname\":\"Eve\"}]"));
             s.Do("tap Canvas/Room RoomDlg.OnClick_Watch", "wait 1");
             Assert.Contains("\"roomid\":11", Body("GetLookerListService"));
             Assert.Equal("Eve", Play.Text("Canvas/Room/Watch/Looker0/Text"));
-            Assert.False(watch.transform.Find("Looker1").gameObject.activeSelf);
+            Assert.False(GameObject.Find("Canvas").transform.Find("Room/Watch/Looker1").gameObject.activeSelf);
         }
 
         [Fact]
         public void StartingAGameWhileInAnotherGamesRoomOffersToGoBackToIt()
         {
             Session s = PlatformPlay.LogIn();
-            GameObject.Find("Canvas").transform.Find("UIRoot/PopWindow/AssetBundleSync").gameObject.AddComponent<AssetBundleSyncDlg>();
             WebServer.SetResponse("CheckUserInRoomService", Play.Ok(Room11.Replace("\"gameid\":3", "\"gameid\":6").Replace("}", ",\"password\":\"\"}")));
             s.Do("click " + PlatformPlay.PK + "/GameList/Viewport/Content/Game0", "wait 1");
             const string dlg = "Canvas/UIRoot/PopWindow/CheckInOtherGameDlg";
@@ -400,13 +360,12 @@ namespace Tests
         public void LoudspeakerIsSentWithTheOpenRoomAndOthersAreListedInTheChat()
         {
             Session s = InRoom11();
-            Transform chat = ChatPanel();
             WebServer.SetResponse("SendLouderService", Play.Ok("\"\""));
             s.Do("tap Canvas/Room RoomDlg.OnClick_Chat", "tap Canvas/Room/Chat ChatDlg.OnClick_Trumpet", "type Canvas/Room/Chat/inputText 来玩宝石", "tap Canvas/Room/Chat ChatDlg.OnClick_SendMsg", "wait 1");
             Assert.Contains("\"roominfo\":\"3,11\"", Body("SendLouderService"));
             GameServer.Broadcast("{\"code\":1,\"data\":\"{\\\"msg\\\":\\\"一起来\\\",\\\"nickname\\\":\\\"Cat\\\",\\\"roominfo\\\":\\\"3,12\\\",\\\"userid\\\":12}\"}");
             s.Do("wait 0.5");
-            Assert.Contains(chat.Find("ImageBg/Scroll View trumpet").GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "一起来" && t.name == "TextLine");
+            Assert.Contains(GameObject.Find("Canvas").transform.Find("Room/Chat/ImageBg/Scroll View trumpet").GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "一起来" && t.name == "TextLine");
         }
 
         [Fact]
@@ -454,7 +413,6 @@ namespace Tests
         public void AnotherPlayersSharedRecordIsOfferedOnReturningToTheAppAndWatched()
         {
             Session s = PlatformPlay.LogIn();
-            GameObject.Find("Canvas").transform.Find("UIRoot/PopWindow/AssetBundleSync").gameObject.AddComponent<AssetBundleSyncDlg>();
             GUIUtility.systemCopyBuffer = "来看战报¥" + DESEncrypt.Encrypt("9#12#Bob") + "¥";
             WebServer.SetResponse("GetGameRecordInfoService", Play.Ok("{\"userid\":9,\"gameid\":3,\"recordid\":12,\"gamereport\":\"http://files.example/record/r12.rec\",\"createtime\":1764547200000,\"comments\":[],\"supports\":[]}"));
             WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[3]}"));

@@ -11,22 +11,11 @@ namespace Tests
 {
     public class ProfileTests
     {
-        /// <summary>In the hall, with the bottom bar's pages as the Hall scene holds them: the room list,
-        /// the rank page (its three type buttons and list) and the personal page (its twelve texts).</summary>
+        /// <summary>In the hall of Stones, its bottom bar's pages as the Hall scene holds them.</summary>
         internal static Session HallPages(string configExtra = "")
         {
             Session s = PlatformPlay.LogIn(configExtra);
             PlatformPlay.IntoHall(s);
-            Transform canvas = GameObject.Find("Canvas").transform;
-            Transform rank = canvas.Find("Rank"), personal = canvas.Find("Personal");
-            rank.gameObject.SetActive(false);
-            personal.gameObject.SetActive(false);
-            var rankDlg = rank.gameObject.AddComponent<RankDlg>();
-            rankDlg.btns = new[] { "Meili", "Score", "Power" }.Select(b => rank.Find("Buttons/" + b).gameObject).ToArray();
-            PlatformPlay.Cells("Canvas/Rank/ScrollView", "RankItem", typeof(RankItem));
-            var dlg = personal.gameObject.AddComponent<PersonalDlg>();
-            Field(dlg, "userData", Enumerable.Range(0, 12).Select(i => personal.Find("Info/Text" + i).gameObject.AddComponent<Text>()).ToArray());
-            Field(canvas.Find("HallBottom").GetComponent<HallBottomDlg>(), "pages", new[] { canvas.Find("Hall"), null, rank, null, personal });
             return s;
         }
 
@@ -79,19 +68,11 @@ namespace Tests
             Session s = HallPages();
             WebServer.SetResponse("GetGameSortedListService", Rank("3", Bob));
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Rank", "wait 1");
-            // The page (Transform.Find makes it, so the code never copies its prefab) with the portrait widgets it names.
-            GameObject prefab = GameObject.Find("Canvas").transform.Find("OtherPlayer").gameObject;
-            prefab.SetActive(false);
-            var values = new OtherPlayerObject();
-            foreach (var f in typeof(OtherPlayerObject).GetFields())
-                f.SetValue(values, f.FieldType == typeof(Text) ? prefab.transform.Find("V/" + f.Name).gameObject.AddComponent<Text>() : (object)prefab.transform.Find("V/" + f.Name).gameObject);
-            prefab.AddComponent<OtherPlayerDlg>().verticalValues = values;
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":9,\"nickname\":\"Bob\",\"meili\":77,\"gamedatas\":[]}"));
             s.Do("tap Canvas/Rank/ScrollView/Content/RankItem RankItem.OnClick_Head", "wait 1");
             Assert.Contains("\"targetuserid\":9", DESEncrypt.Decrypt(WebServer.RequestsTo("QueryUserInfoService").Last().Body));
-            var other = Object.FindObjectOfType<OtherPlayerDlg>();
-            Assert.Equal("Bob", other.verticalValues.tName.text);
-            Assert.Equal("77", other.verticalValues.tMeili.text);
+            Assert.Equal("Bob", Play.Text("Canvas/OtherPlayer/vertical/tName"));
+            Assert.Equal("77", Play.Text("Canvas/OtherPlayer/vertical/tMeili"));
             Assert.Equal("Ann", NetManager.Instance().userData.nickname);
         }
 
@@ -101,11 +82,6 @@ namespace Tests
         {
             s = HallPages(configExtra);
             Transform page = GameObject.Find("Canvas").transform.Find("RecordInfo");
-            page.gameObject.SetActive(false);
-            GameObject item = Resources.Load<GameObject>("RecordInfoItem");
-            if (item.GetComponent<RecordInfoItem>() == null) item.AddComponent<RecordInfoItem>();
-            for (int i = 0; i < 4; i++) item.transform.Find("Rows/Row" + i);
-            page.gameObject.AddComponent<RecordInfoDlg>().recordInfoItemPrefab = item;
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\"}"));
             WebServer.SetResponse("GetUserGameRecordService", Play.Ok("[{\"datetime\":1764547200000,\"isfavourite\":false,\"recordid\":12,\"players\":["
                 + "{\"userid\":9,\"nickname\":\"Bob\",\"sortnum\":0,\"gold\":10,\"exp\":5,\"score\":30,\"standings\":1,\"isescape\":false,\"iswin\":true,\"reprot\":\"" + RecordUrl + "\"},"
@@ -147,7 +123,6 @@ namespace Tests
         {
             Transform page = RecordsPage(out Session s, ",\"record_share_key\":\"来看战报$$$$$$\"");
             Transform share = page.Find("Share");
-            share.gameObject.SetActive(false);
             page.Find("Scroll View/Viewport/Content").GetChild(0).GetComponent<RecordInfoItem>().OnClick_Share();
             Assert.Equal("来看战报" + DESEncrypt.Encrypt("7#12#Ann"), GUIUtility.systemCopyBuffer);
             Assert.True(share.gameObject.activeSelf);
@@ -160,11 +135,7 @@ namespace Tests
         public void ATitleIsChosenAndShownOnThePersonalPage()
         {
             Session s = HallPages();
-            // The title picker as the Hall scene holds it, with its list's cells.
             GameObject picker = GameObject.Find("Canvas").transform.Find("TitleOption").gameObject;
-            picker.SetActive(false);
-            picker.AddComponent<TitleDlg>();
-            PlatformPlay.Cells("Canvas/TitleOption/Loop Vertical Scroll Rect", "TitleItem", typeof(TitleItem));
             WebServer.SetResponse("GetAllUserHonor", Play.Ok("[{\"honorid\":2,\"title\":\"宝石大师\"}]"));
             WebServer.SetResponse("ActiveUserHonor", Play.Ok("\"\""));
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Title", "wait 1");
@@ -182,12 +153,10 @@ namespace Tests
         {
             // Each scene's canvas carries CanvasController, which reads the saved switches when the scene starts.
             Session s = HallPages();
-            GameObject.Find("Canvas").AddComponent<CanvasController>();
             Assert.True(NetManager.Instance().userData.musicSwitcher && NetManager.Instance().userData.audioSwitcher);
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Music", "tap Canvas/Personal PersonalDlg.OnClick_Audio");
             Assert.Equal(new[] { 0, 0 }, new[] { PlayerPrefs.GetInt("music"), PlayerPrefs.GetInt("audio") });
             Play.Start(keepPrefs: true);
-            GameObject.Find("Canvas").AddComponent<CanvasController>();
             Assert.False(NetManager.Instance().userData.musicSwitcher);
             Assert.False(NetManager.Instance().userData.audioSwitcher);
         }
@@ -197,9 +166,6 @@ namespace Tests
         {
             Session s = HallPages();
             GameObject page = GameObject.Find("Canvas").transform.Find("Achievement").gameObject;
-            page.SetActive(false);
-            page.AddComponent<AchievementDlg>();
-            PlatformPlay.Cells("Canvas/Achievement/ImageBg/Loop Vertical Scroll Rect", "AchievementItem", typeof(AchievementItem));
             string Ach(int series, string name, int now, int finished) => "{\"gameid\":3,\"achievementid\":" + (series + 100) + ",\"name\":\"" + name + "\",\"description\":\"\",\"icon\":\"\",\"gold\":50,\"stone\":0,\"meili\":0,\"skin\":\"\",\"honor\":null,\"honorid\":null,\"asknum\":4,\"series\":" + series + ",\"nownum\":" + now + ",\"isaward\":0,\"isfinished\":" + finished + "}";
             WebServer.SetResponse("GetAllUserAchievement", Play.Ok("[" + Ach(1, "初出茅庐", 4, 1) + "," + Ach(2, "百战百胜", 3, 0) + "]"));
             WebServer.SetResponse("ActiveAchievement", Play.Ok("\"\""));

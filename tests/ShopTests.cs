@@ -148,13 +148,8 @@ namespace Tests
         [Fact]
         public void TooLittleGoldToBeReadyLeadsToTheGemExchange()
         {
-            Session s = HallTests.InRoom11(pages: true);
-            // The hall's not-enough-gold dialog and the personal page's gem exchange, as the scene holds them.
-            Transform canvas = GameObject.Find("Canvas").transform, exchange = canvas.Find("Personal/StoneExchangeGoldDlg");
-            canvas.Find("NotEnoughGold").gameObject.SetActive(false);
-            canvas.Find("NotEnoughGold").gameObject.AddComponent<NotEnoughGoldDlg>();
-            exchange.gameObject.SetActive(false);
-            exchange.gameObject.AddComponent<StoneExchangeGoldDlg>();
+            Session s = HallTests.InRoom11();
+            Transform exchange = GameObject.Find("Canvas").transform.Find("Personal/StoneExchangeGoldDlg");
             WebServer.SetResponse("ReadyService", "{\"status\":2,\"msg\":\"金币不足\",\"data\":{\"needgold\":1500}}");
             s.Do("tap Canvas/Room RoomDlg.OnClick_Ready", "wait 1");
             Assert.Equal("此房间需要拥有<color=#0098d7ff>1500</color>金币才能游戏", Play.Text("Canvas/NotEnoughGold/textNeed"));
@@ -180,9 +175,6 @@ namespace Tests
         public void RoomCardsAreBoughtFromTheRoom()
         {
             Session s = HallTests.InRoom11();
-            GameObject dlg = GameObject.Find("Canvas").transform.Find("BuyRoomCard").gameObject;
-            dlg.SetActive(false);
-            dlg.AddComponent<BuyRoomCardDlg>();
             WebServer.SetResponse("GetGameCardInfoService", Play.Ok(Goods.Trim('[', ']').Replace("\"id\":31", "\"id\":40").Replace("\"goldnum\":0", "\"goldnum\":10")));
             s.Do("tap Canvas/Room RoomDlg.OnClick_RoomCard", "wait 1");
             Assert.Equal("价格：10金币", Play.Text("Canvas/BuyRoomCard/textDetail"));
@@ -203,8 +195,6 @@ namespace Tests
         {
             Session s = HallTests.InRoom11();
             GameObject dlg = GameObject.Find("Canvas").transform.Find("NotEnoughGold").gameObject;
-            dlg.SetActive(false);
-            dlg.AddComponent<NotEnoughGoldDlg>();
             WebServer.SetResponse("AdGetCount", Play.Ok("{\"stonecountlimit\":1,\"stonecount\":0,\"standingscountlimit\":1,\"standingscount\":0,\"freegoldcountlimit\":3,\"freegoldcount\":2}"));
             WebServer.SetResponse("ReadyService", "{\"status\":2,\"msg\":\"金币不足\",\"data\":{\"needgold\":1500}}");
             s.Do("tap Canvas/Room RoomDlg.OnClick_Ready", "wait 1");

@@ -1,0 +1,104 @@
+// The Hall scene's pages and dialogs, as the scene and its prefabs hold them: the bottom bar's
+// pages (the room list, ranks, the personal page), the pages opened from them (achievements,
+// records, titles, sign-in, another player's page), the room panel's sub-dialogs (chat, invite,
+// watchers, gifts, room cards) and the gold dialogs. Each starts hidden where the code shows it.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        static void HallPages(Transform canvas)
+        {
+            Cells(canvas.Find("Hall/scrollView"), "RoomItem", typeof(RoomItem));
+            // HallBottomDlg.pages is indexed by HallPageEnum: main 0, rank 2, personal 4.
+            var rank = (RankDlg)Hidden(canvas, "Rank", typeof(RankDlg));
+            rank.btns = new[] { "Meili", "Score", "Power" }.Select(b => rank.transform.Find("Buttons/" + b).gameObject).ToArray();
+            rank.sprCup = Blanks<Sprite>(3, "cup");
+            Cells(rank.transform.Find("ScrollView"), "RankItem", typeof(RankItem));
+            var personal = Hidden(canvas, "Personal", typeof(PersonalDlg));
+            Set(personal, "userData", Enumerable.Range(0, 12).Select(i => personal.transform.Find("Info/Text" + i).gameObject.AddComponent<Text>()).ToArray());
+            Hidden(personal.transform, "ChangeHead", typeof(AvatarChangeDlg));
+            Hidden(personal.transform, "StoneExchangeGoldDlg", typeof(StoneExchangeGoldDlg));
+            Set(canvas.Find("HallBottom").GetComponent<HallBottomDlg>(), "pages", new[] { canvas.Find("Hall"), null, rank.transform, null, personal.transform });
+
+            Cells(Hidden(canvas, "Achievement", typeof(AchievementDlg)).transform.Find("ImageBg/Loop Vertical Scroll Rect"), "AchievementItem", typeof(AchievementItem));
+            Cells(Hidden(canvas, "TitleOption", typeof(TitleDlg)).transform.Find("Loop Vertical Scroll Rect"), "TitleItem", typeof(TitleItem));
+            // The records page's item prefab: a row for each of up to four players.
+            GameObject item = Resources.Load<GameObject>("RecordInfoItem");
+            item.GetComponent<RecordInfoItem>();
+            for (int i = 0; i < 4; i++) item.transform.Find("Rows/Row" + i);
+            var records = (RecordInfoDlg)Hidden(canvas, "RecordInfo", typeof(RecordInfoDlg));
+            Set(records, "recordInfoItemPrefab", item);
+            records.transform.Find("Share").gameObject.SetActive(false);
+            // The personal page's sign-in: the four digits of the total and the art read by index.
+            var sign = Hidden(personal.transform, "SignIn", typeof(SignInDlg));
+            for (int i = 0; i < 4; i++) sign.transform.Find("ImageBg/TotalTime/Digit" + i);
+            Set(sign, "signNums", Blanks<Sprite>(10, "num"));
+            foreach (string art in new[] { "golds", "jukas", "meilis", "rewards" }) Set(sign, art, Blanks<Sprite>(3, art));
+
+            // Another player's page, its prefab's copy (Transform.Find would make a blank one): the widgets of each orientation.
+            var other = (OtherPlayerDlg)Hidden(canvas, "OtherPlayer", typeof(OtherPlayerDlg));
+            foreach (string side in new[] { "vertical", "horizontal" })
+            {
+                var values = new OtherPlayerObject();
+                foreach (var f in typeof(OtherPlayerObject).GetFields())
+                {
+                    GameObject go = other.transform.Find(side + "/" + f.Name).gameObject;
+                    f.SetValue(values, f.FieldType == typeof(Text) ? go.AddComponent<Text>() : (object)go);
+                }
+                typeof(OtherPlayerDlg).GetField(side + "Values").SetValue(other, values);
+            }
+
+            Hidden(canvas, "CreateRoom", typeof(CreateRoomDlg));
+            Hidden(canvas, "NotEnoughGold", typeof(NotEnoughGoldDlg));
+            Hidden(canvas, "BuyRoomCard", typeof(BuyRoomCardDlg));
+            Hidden(canvas, "AssetBundleSync", typeof(AssetBundleSyncDlg));
+        }
+
+        /// <summary>The room panel's sub-dialogs, hidden until its buttons.</summary>
+        static void RoomDialogs(Transform room)
+        {
+            // A room's chat has no replay comment view.
+            Set(Hidden(room, "Chat", typeof(ChatDlg)), "goCommentScrollView", null);
+            var watch = (WatchSubDlg)Hidden(room, "Watch", typeof(WatchSubDlg));
+            watch.giftObject = Enumerable.Range(0, 5).Select(i => watch.transform.Find("Looker" + i).gameObject).ToArray();
+            foreach (GameObject slot in watch.giftObject) slot.SetActive(false);
+            // The player panel stays live: a seat's touch finds it with GameObject.Find.
+            var gift = Make(room, "ImageGift", typeof(GiftDlg));
+            for (int i = 0; i < 6; i++) gift.transform.Find("BoomGiftInfo/ImageGiftInfos/Gift" + i + "/Button" + i);
+            // The invite dialog's prefab: its two tabs and the list's cells.
+            GameObject invite = Resources.Load<GameObject>("InviteSubDlg");
+            invite.GetComponent<InviteSubDlg>();
+            invite.transform.Find("Info/ToggleGroup/Friends");
+            invite.transform.Find("Info/ToggleGroup/Recent");
+            Cells(invite.transform.Find("Info/ScrollView"), "InvitePlayerItemUI", typeof(InvitePlayerItemUI));
+            Set(room.GetComponent<RoomDlg>(), "invitePrefab", invite);
+        }
+
+        /// <summary>The Login scene's match dialog and download progress dialog.</summary>
+        static void UIRootDialogs(Transform root)
+        {
+            var match = Hidden(root, "ReUseUI/Match", typeof(MatchGameDlg));
+            Set(match, "sprAnim", Blanks<Sprite>(4, "match"));
+            Cells(match.transform.Find("scrollView"), "ChooseGameItem", typeof(ChooseGameItem));
+            Hidden(root, "PopWindow/AssetBundleSync", typeof(AssetBundleSyncDlg));
+        }
+
+        static Component Hidden(Transform parent, string path, Type component)
+        {
+            parent.Find(path).gameObject.SetActive(false);
+            return Make(parent, path, component);
+        }
+
+        /// <summary>The list's cell prefab NAME, carrying the cell's script.</summary>
+        static void Cells(Transform list, string name, Type script)
+        {
+            Resources.Load<GameObject>(name).GetComponent(script);
+            list.GetComponent<LoopVerticalScrollRect>().prefabSource.prefabName = name;
+        }
+    }
+}
