@@ -53,7 +53,12 @@ namespace Host
                 typeof(OtherPlayerDlg).GetField(side + "Values").SetValue(other, values);
             }
 
-            Hidden(canvas, "CreateRoom", typeof(CreateRoomDlg));
+            // The create-room dialog: each option list's buttons and, last, one that is not an option.
+            var create = Hidden(canvas, "CreateRoom", typeof(CreateRoomDlg));
+            foreach (var list in new[] { ("goRoomMode", 2), ("goGameMode", 6), ("goBountyMode", 3), ("goNum", 9), ("goTime", 4) })
+                for (int i = 0; i <= list.Item2; i++) create.transform.Find(list.Item1 + "/" + (i < list.Item2 ? "Option" + i : "End"));
+            Set(create, "inputName", create.transform.Find("ImageBG/subRoot/InputFieldRoomName").GetComponent<InputField>());
+            Set(create, "inputPWD", create.transform.Find("ImageBG/subRoot/InputFieldRoomPwd").GetComponent<InputField>());
             Hidden(canvas, "NotEnoughGold", typeof(NotEnoughGoldDlg));
             Hidden(canvas, "BuyRoomCard", typeof(BuyRoomCardDlg));
             Hidden(canvas, "AssetBundleSync", typeof(AssetBundleSyncDlg));

@@ -15,7 +15,7 @@ namespace Tests
     {
         public const string PK = "Canvas/UIRoot/MainPanel/UpPanel/PK";
         public const string Config = "{\"common_source_version\":\"1\",\"louder_server\":\"louder.example\",\"louder_port\":\"5222\",\"modify_nickname_cost\":\"10\",\"modify_icon_cost\":\"10\",\"create_room_nopwd_cost\":\"0\",\"create_room_pwd_cost\":\"5\",\"speak_louder_cost\":\"2\",\"kick_user_cost\":\"1\",\"stone_ex_gold_rate\":\"100\",\"is_game_open\":true,\"louder_default_message\":\"\",\"official_website\":\"\",\"share_reward_gold\":\"10\",\"welcome_pic_url\":\"\",\"welcome_pic_delay\":\"0\",\"ad_stone_limit\":\"1\",\"ad_standings_limit\":\"1\",\"ad_stone_count\":\"1\",\"ad_gold_count\":\"1\",\"ad_gold_limit\":\"1\",\"ad_gold_delay\":\"1\",\"gift_daily_gold_count\":\"1\",\"gift_daily_gold_limit\":\"1\",\"gift_sys_gold_count\":\"1\",\"gift_sys_gamecard_count\":\"1\",\"web_charge_url\":\"\"";
-        public const string Games = "{\"fromType\":2,\"content\":[{\"id\":3,\"gameLaunchId\":3,\"gameNameCh\":\"璀璨宝石\",\"unLocked\":true},{\"id\":6,\"gameLaunchId\":6,\"gameNameCh\":\"卡坦岛\",\"unLocked\":false},{\"id\":24,\"gameLaunchId\":24,\"gameNameCh\":\"水果\",\"unLocked\":true}]}";
+        public const string Games = "{\"fromType\":2,\"content\":[{\"id\":3,\"gameLaunchId\":3,\"gameNameCh\":\"璀璨宝石\",\"unLocked\":true},{\"id\":6,\"gameLaunchId\":6,\"gameNameCh\":\"卡坦岛\",\"unLocked\":false},{\"id\":24,\"gameLaunchId\":24,\"gameNameCh\":\"水果\",\"unLocked\":true},{\"id\":10,\"gameLaunchId\":10,\"gameNameCh\":\"现代艺术\",\"unLocked\":true}]}";
 
         public static Session LogIn(string configExtra = "", System.Action beforeLogin = null, string loginExtra = "")
         {
@@ -36,10 +36,15 @@ namespace Tests
             GameObject.Find("Canvas").transform.Find(path.Substring(7)).GetComponent<UnityEngine.UI.LoopVerticalScrollRect>().prefabSource.prefabName = name;
         }
 
-        /// <summary>Starts the first listed game (Stones, its tutorial already seen): the Hall scene.</summary>
+        /// <summary>Starts a listed game (Stones first; its tutorial, and Art's, already seen; Art's bundle
+        /// downloaded first): the Hall scene.</summary>
         public static void IntoHall(Session s, int game = 0)
         {
             PlayerPrefs.SetInt("Stones", 1);
+            PlayerPrefs.SetInt("Art", 1);
+            WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[1]}"));
+            WebServer.SetResponse("_commonres", "bundle");
+            WebServer.SetResponse("art", "bundle");
             WebServer.SetResponse("CheckUserInRoomService", Play.Ok("\"\""));
             s.Do("click " + PK + "/GameList/Viewport/Content/Game" + game, "wait 1");
         }
@@ -109,6 +114,24 @@ namespace Tests
             Assert.Equal("Ann", Play.Text("Canvas/Room/PlayerInfoRoot/Seat1/TextName"));
             s.Do("tap Canvas/Room RoomDlg.OnClick_Ready");
             Assert.Contains("\"isready\":true", Body("ReadyService"));
+        }
+
+        [Fact]
+        public void ARoomCreatedWithATitleIsJoinedAndAnEmptyTitleRefused()
+        {
+            Session s = HallWithRoomList();
+            s.Do("tap Canvas/Hall HallDlg.OnClick_CreatRoom");
+            Assert.Equal(new[] { "2人", "3人", "4人" }, Enumerable.Range(0, 3).Select(i => Play.Text("Canvas/CreateRoom/goNum/Option" + i + "/Text")));
+            s.Do("tap Canvas/CreateRoom CreateRoomDlg.OnClick_Create");
+            Assert.Contains("房间名字不可为空", Play.Messages());
+            Assert.Empty(WebServer.RequestsTo("CreateRoomService"));
+            WebServer.SetResponse("CreateRoomService", Play.Ok(Room11.Replace("Bob的房间", "宝石局")));
+            s.Do("type Canvas/CreateRoom/ImageBG/subRoot/InputFieldRoomName 宝石局", "tap Canvas/CreateRoom CreateRoomDlg.OnClick_Create", "wait 2");
+            var sent = LitJson.JsonMapper.ToObject(Body("CreateRoomService"));
+            Assert.Equal(("宝石局", 2, 45), ((string)sent["title"], (int)sent["maxnum"], (int)sent["timeout"]));
+            Assert.False(GameObject.Find("Canvas").transform.Find("CreateRoom").gameObject.activeSelf);
+            Assert.True(GameServer.Rooms.Single().joined);
+            Assert.True(Session.Find("Canvas/Room").activeSelf);
         }
 
         [Fact]

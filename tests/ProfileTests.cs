@@ -12,10 +12,10 @@ namespace Tests
     public class ProfileTests
     {
         /// <summary>In the hall of Stones, its bottom bar's pages as the Hall scene holds them.</summary>
-        internal static Session HallPages(string configExtra = "")
+        internal static Session HallPages(string configExtra = "", int game = 0)
         {
             Session s = PlatformPlay.LogIn(configExtra);
-            PlatformPlay.IntoHall(s);
+            PlatformPlay.IntoHall(s, game);
             return s;
         }
 
@@ -40,10 +40,15 @@ namespace Tests
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "wait 1");
             Assert.Equal(new[] { "Ann", "42", "1500", "8" }, new[] { 0, 2, 3, 4 }.Select(i => Play.Text("Canvas/Personal/Info/Text" + i)));
             Assert.Equal("新手", Play.Text("Canvas/Personal/Info/Text11"));
+            // The server refuses an empty name: the page keeps the old one.
+            WebServer.SetResponse("ModifyNicknameService", "{\"status\":0,\"msg\":\"昵称不能为空\",\"data\":\"\"}");
+            s.Do("tap Canvas/Personal PersonalDlg.OnClick_ChangeName", "type Canvas/Personal/Nickname/ImageBG/InputField", "tap Canvas/Personal PersonalDlg.OnClick_ConfirmNickname", "wait 1");
+            Assert.Contains("昵称不能为空", Play.Messages());
+            Assert.Equal("Ann", Play.Text("Canvas/Personal/Info/Text0"));
             WebServer.SetResponse("ModifyNicknameService", Play.Ok("\"\""));
-            s.Do("tap Canvas/Personal PersonalDlg.OnClick_ChangeName", "type Canvas/Personal/Nickname/ImageBG/InputField Annie",
+            s.Do("type Canvas/Personal/Nickname/ImageBG/InputField Annie",
                 "tap Canvas/Personal PersonalDlg.OnClick_ConfirmNickname", "wait 1");
-            Assert.Contains("\"nickname\":\"Annie\"", DESEncrypt.Decrypt(WebServer.RequestsTo("ModifyNicknameService").Single().Body));
+            Assert.Contains("\"nickname\":\"Annie\"", DESEncrypt.Decrypt(WebServer.RequestsTo("ModifyNicknameService").Last().Body));
             Assert.Equal("Annie", Play.Text("Canvas/Personal/Info/Text0"));
             Assert.False(GameObject.Find("Canvas").transform.Find("Personal/Nickname").gameObject.activeSelf);
         }
@@ -78,9 +83,9 @@ namespace Tests
 
         /// <summary>The hall's records page (as the scene holds it, with its item prefab's four player rows), opened from the
         /// personal page with one record of Bob and Ann.</summary>
-        static Transform RecordsPage(out Session s, string configExtra = "")
+        static Transform RecordsPage(out Session s, string configExtra = "", int game = 0)
         {
-            s = HallPages(configExtra);
+            s = HallPages(configExtra, game);
             Transform page = GameObject.Find("Canvas").transform.Find("RecordInfo");
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\"}"));
             WebServer.SetResponse("GetUserGameRecordService", Play.Ok("[{\"datetime\":1764547200000,\"isfavourite\":false,\"recordid\":12,\"players\":["
@@ -104,18 +109,21 @@ namespace Tests
             Assert.False(rows.GetChild(2).gameObject.activeSelf);
         }
     
-        [Fact]
-        public void ARecordIsReplayedInItsGamesScene()
+        [Theory]
+        [InlineData(0, "Stones", "Canvas/Root")]
+        [InlineData(3, "Art", "Canvas")]
+        public void ARecordIsReplayedInItsGamesScene(int game, string scene, string root)
         {
-            Transform page = RecordsPage(out Session s);
-            WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(6, "") + "\n");
+            Transform page = RecordsPage(out Session s, "", game);
+            WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(101, "{\"playerlist\":[{\"userid\":9,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},"
+                + "{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true},{\"userid\":8,\"nickname\":\"Cy\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true}]}") + "\n");
             page.Find("Scroll View/Viewport/Content").GetChild(0).GetComponent<RecordInfoItem>().OnClick_WatchRecord();
             s.Do("wait 1");
             Assert.Single(WebServer.RequestsTo("r12.rec"));
             Assert.Equal("Switch", SceneManager.GetActiveScene().name);
-            s.Do("wait 5");
-            Assert.Equal("Stones", SceneManager.GetActiveScene().name);
-            Assert.NotNull(Object.FindObjectOfType<ReplayDlg>());
+            s.Do("wait 15");
+            Assert.Equal(scene, SceneManager.GetActiveScene().name);
+            Assert.Equal("1/1", Play.Text(root + "/Replay/num"));
         }
 
         [Fact]
@@ -185,12 +193,8 @@ namespace Tests
         public void APickedPhotoIsScaledUploadedAndBecomesTheAvatar()
         {
             Session s = HallPages();
-            WebServer.SetResponse("face.png", "png");
-            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Head");
-            // The phone's photo picker (a native library, no stand-in) calls back with the picked file.
-            typeof(XLPhotos).GetMethod("HandleXLPhotoNitaveCallback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                .Invoke(null, new object[] { "[{\"path\":\"/photos/face.png\"}]", 0 });
-            s.Do("wait 0.5");
+            // The photo picker's stand-in picks a blank picture.
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Head", "wait 0.5");
             var dlg = Session.Find("Canvas/Personal/ChangeHead").GetComponent<AvatarChangeDlg>();
             Assert.Equal(new[] { 200, 200 }, new[] { dlg.texture2D.width, dlg.texture2D.height });
             Assert.Equal("修改头像需消耗 10 \n确认修改", dlg.diamondCost.GetComponent<Text>().text);
