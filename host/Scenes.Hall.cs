@@ -22,6 +22,8 @@ namespace Host
             var personal = Hidden(canvas, "Personal", typeof(PersonalDlg));
             Set(personal, "userData", Enumerable.Range(0, 12).Select(i => personal.transform.Find("Info/Text" + i).gameObject.AddComponent<Text>()).ToArray());
             Hidden(personal.transform, "ChangeHead", typeof(AvatarChangeDlg));
+            personal.transform.Find("Nickname/ImageBG/InputField").GetComponent<InputField>();
+            personal.transform.Find("Nickname").gameObject.SetActive(false);
             Hidden(personal.transform, "StoneExchangeGoldDlg", typeof(StoneExchangeGoldDlg));
             Set(canvas.Find("HallBottom").GetComponent<HallBottomDlg>(), "pages", new[] { canvas.Find("Hall"), null, rank.transform, null, personal.transform });
 
@@ -33,7 +35,7 @@ namespace Host
             for (int i = 0; i < 4; i++) item.transform.Find("Rows/Row" + i);
             var records = (RecordInfoDlg)Hidden(canvas, "RecordInfo", typeof(RecordInfoDlg));
             Set(records, "recordInfoItemPrefab", item);
-            records.transform.Find("Share").gameObject.SetActive(false);
+            foreach (string dlg in new[] { "Share", "askDlg", "onListDlg" }) records.transform.Find(dlg).gameObject.SetActive(false);
             // The personal page's sign-in: the four digits of the total and the art read by index.
             var sign = Hidden(personal.transform, "SignIn", typeof(SignInDlg));
             for (int i = 0; i < 4; i++) sign.transform.Find("ImageBg/TotalTime/Digit" + i);
@@ -52,6 +54,8 @@ namespace Host
                 }
                 typeof(OtherPlayerDlg).GetField(side + "Values").SetValue(other, values);
             }
+            foreach (string list in new[] { "ImageVBg/ImageScrollView", "ImageHBg/ImageInfo" })
+                Cells(other.transform.Find(list + "/Loop Vertical Scroll Rect"), "OtherPlayerItem", typeof(OtherPlayerItem));
 
             // The create-room dialog: each option list's buttons and, last, one that is not an option.
             var create = Hidden(canvas, "CreateRoom", typeof(CreateRoomDlg));
@@ -67,8 +71,15 @@ namespace Host
         /// <summary>The room panel's sub-dialogs, hidden until its buttons.</summary>
         static void RoomDialogs(Transform room)
         {
-            // A room's chat has no replay comment view.
-            Set(Hidden(room, "Chat", typeof(ChatDlg)), "goCommentScrollView", null);
+            // A room's chat has no replay comment view; its channels' lists, the room's shown first.
+            var chat = Hidden(room, "Chat", typeof(ChatDlg));
+            Set(chat, "goCommentScrollView", null);
+            foreach (var view in new[] { ("goRoomScrollView", ""), ("goGangScrollView", " Gang"), ("goTrumpetScrollView", " trumpet") })
+            {
+                GameObject list = chat.transform.Find("ImageBg/Scroll View" + view.Item2).gameObject;
+                Set(chat, view.Item1, list);
+                list.SetActive(view.Item2 == "");
+            }
             var watch = (WatchSubDlg)Hidden(room, "Watch", typeof(WatchSubDlg));
             watch.giftObject = Enumerable.Range(0, 5).Select(i => watch.transform.Find("Looker" + i).gameObject).ToArray();
             foreach (GameObject slot in watch.giftObject) slot.SetActive(false);
@@ -78,8 +89,9 @@ namespace Host
             // The invite dialog's prefab: its two tabs and the list's cells.
             GameObject invite = Resources.Load<GameObject>("InviteSubDlg");
             invite.GetComponent<InviteSubDlg>();
-            invite.transform.Find("Info/ToggleGroup/Friends");
-            invite.transform.Find("Info/ToggleGroup/Recent");
+            var tabs = invite.transform.Find("Info/ToggleGroup").GetComponent<ToggleGroup>();
+            foreach (string tab in new[] { "Friends", "Recent" }) invite.transform.Find("Info/ToggleGroup/" + tab).GetComponent<Toggle>().group = tabs;
+            tabs.transform.Find("Friends").GetComponent<Toggle>().isOn = true;
             Cells(invite.transform.Find("Info/ScrollView"), "InvitePlayerItemUI", typeof(InvitePlayerItemUI));
             Set(room.GetComponent<RoomDlg>(), "invitePrefab", invite);
         }

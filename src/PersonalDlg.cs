@@ -114,7 +114,7 @@ public class PersonalDlg :  ChangeAvatar
     public void OnClick_ChangeName()
     {
         AudioManager.Instance().PlayBtnClick();
-        GameObject.Find("Canvas/Personal/Nickname").transform.gameObject.SetActive(true);
+        transform.Find("Nickname").gameObject.SetActive(true);
     }
 
     //点击确认改名

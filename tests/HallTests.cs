@@ -326,9 +326,8 @@ namespace Tests
 
             WebServer.SetResponse("QueryRecentOnlineUsers", Play.Ok("[{\"userid\":15,\"nickname\":\"Dan\",\"iconurl\":\"\"}]"));
             s.Do("tap Canvas/Room RoomDlg.OnClick_InviteType_GameFriend", "wait 1");
-            Session.Find("Canvas/Room/Invite/Info/ToggleGroup/Recent").GetComponent<UnityEngine.UI.Toggle>().isOn = true;
-            Session.Find("Canvas/Room/Invite/Info/ToggleGroup/Friends").GetComponent<UnityEngine.UI.Toggle>().isOn = false;
-            s.Do("tap Canvas/Room/Invite InviteSubDlg.OnValueChanged true", "wait 1");
+            s.Do("click Canvas/Room/Invite/Info/ToggleGroup/Recent", "tap Canvas/Room/Invite InviteSubDlg.OnValueChanged true", "wait 1");
+            Assert.False(Session.Find("Canvas/Room/Invite/Info/ToggleGroup/Friends").GetComponent<UnityEngine.UI.Toggle>().isOn);
             Assert.Equal("Dan", Play.Text(cell + "/Head/Nickname"));
             s.Do("tap " + cell + " InvitePlayerItemUI.OnValueChange true", "tap Canvas/Room/Invite InviteSubDlg.OnClick_Invite", "wait 1");
             Assert.Contains("\"targetuserids\":\"15\"", Body("InviteUserService"));

@@ -73,11 +73,13 @@ namespace Tests
             Session s = HallPages();
             WebServer.SetResponse("GetGameSortedListService", Rank("3", Bob));
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Rank", "wait 1");
-            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":9,\"nickname\":\"Bob\",\"meili\":77,\"gamedatas\":[]}"));
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":9,\"nickname\":\"Bob\",\"meili\":77,\"gamedatas\":[{\"gameid\":3,\"userid\":9,\"gamename\":\"宝石商人\",\"gameiconurl\":\"\","
+                + "\"score\":0,\"exp\":0,\"level\":4,\"totalbout\":9,\"winbout\":5,\"losebout\":4,\"escapebout\":0,\"standings\":0,\"unlocked\":true}]}"));
             s.Do("tap Canvas/Rank/ScrollView/Content/RankItem RankItem.OnClick_Head", "wait 1");
             Assert.Contains("\"targetuserid\":9", DESEncrypt.Decrypt(WebServer.RequestsTo("QueryUserInfoService").Last().Body));
             Assert.Equal("Bob", Play.Text("Canvas/OtherPlayer/vertical/tName"));
             Assert.Equal("77", Play.Text("Canvas/OtherPlayer/vertical/tMeili"));
+            Assert.Equal("Lv.4", GameObject.Find("Canvas").transform.Find("OtherPlayer/ImageVBg/ImageScrollView/Loop Vertical Scroll Rect/Content/OtherPlayerItem/TextLevel").GetComponent<Text>().text);
             Assert.Equal("Ann", NetManager.Instance().userData.nickname);
         }
 
