@@ -11,22 +11,11 @@ namespace Tests
 {
     public class ProfileTests
     {
-        /// <summary>In the hall, with the bottom bar's pages as the Hall scene holds them: the room list,
-        /// the rank page (its three type buttons and list) and the personal page (its twelve texts).</summary>
-        internal static Session HallPages(string configExtra = "")
+        /// <summary>In the hall of Stones, its bottom bar's pages as the Hall scene holds them.</summary>
+        internal static Session HallPages(string configExtra = "", int game = 0)
         {
             Session s = PlatformPlay.LogIn(configExtra);
-            PlatformPlay.IntoHall(s);
-            Transform canvas = GameObject.Find("Canvas").transform;
-            Transform rank = canvas.Find("Rank"), personal = canvas.Find("Personal");
-            rank.gameObject.SetActive(false);
-            personal.gameObject.SetActive(false);
-            var rankDlg = rank.gameObject.AddComponent<RankDlg>();
-            rankDlg.btns = new[] { "Meili", "Score", "Power" }.Select(b => rank.Find("Buttons/" + b).gameObject).ToArray();
-            PlatformPlay.Cells("Canvas/Rank/ScrollView", "RankItem", typeof(RankItem));
-            var dlg = personal.gameObject.AddComponent<PersonalDlg>();
-            Field(dlg, "userData", Enumerable.Range(0, 12).Select(i => personal.Find("Info/Text" + i).gameObject.AddComponent<Text>()).ToArray());
-            Field(canvas.Find("HallBottom").GetComponent<HallBottomDlg>(), "pages", new[] { canvas.Find("Hall"), null, rank, null, personal });
+            PlatformPlay.IntoHall(s, game);
             return s;
         }
 
@@ -51,10 +40,15 @@ namespace Tests
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "wait 1");
             Assert.Equal(new[] { "Ann", "42", "1500", "8" }, new[] { 0, 2, 3, 4 }.Select(i => Play.Text("Canvas/Personal/Info/Text" + i)));
             Assert.Equal("新手", Play.Text("Canvas/Personal/Info/Text11"));
+            // The server refuses an empty name: the page keeps the old one.
+            WebServer.SetResponse("ModifyNicknameService", "{\"status\":0,\"msg\":\"昵称不能为空\",\"data\":\"\"}");
+            s.Do("tap Canvas/Personal PersonalDlg.OnClick_ChangeName", "type Canvas/Personal/Nickname/ImageBG/InputField", "tap Canvas/Personal PersonalDlg.OnClick_ConfirmNickname", "wait 1");
+            Assert.Contains("昵称不能为空", Play.Messages());
+            Assert.Equal("Ann", Play.Text("Canvas/Personal/Info/Text0"));
             WebServer.SetResponse("ModifyNicknameService", Play.Ok("\"\""));
-            s.Do("tap Canvas/Personal PersonalDlg.OnClick_ChangeName", "type Canvas/Personal/Nickname/ImageBG/InputField Annie",
+            s.Do("type Canvas/Personal/Nickname/ImageBG/InputField Annie",
                 "tap Canvas/Personal PersonalDlg.OnClick_ConfirmNickname", "wait 1");
-            Assert.Contains("\"nickname\":\"Annie\"", DESEncrypt.Decrypt(WebServer.RequestsTo("ModifyNicknameService").Single().Body));
+            Assert.Contains("\"nickname\":\"Annie\"", DESEncrypt.Decrypt(WebServer.RequestsTo("ModifyNicknameService").Last().Body));
             Assert.Equal("Annie", Play.Text("Canvas/Personal/Info/Text0"));
             Assert.False(GameObject.Find("Canvas").transform.Find("Personal/Nickname").gameObject.activeSelf);
         }
@@ -79,33 +73,22 @@ namespace Tests
             Session s = HallPages();
             WebServer.SetResponse("GetGameSortedListService", Rank("3", Bob));
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Rank", "wait 1");
-            // The page (Transform.Find makes it, so the code never copies its prefab) with the portrait widgets it names.
-            GameObject prefab = GameObject.Find("Canvas").transform.Find("OtherPlayer").gameObject;
-            prefab.SetActive(false);
-            var values = new OtherPlayerObject();
-            foreach (var f in typeof(OtherPlayerObject).GetFields())
-                f.SetValue(values, f.FieldType == typeof(Text) ? prefab.transform.Find("V/" + f.Name).gameObject.AddComponent<Text>() : (object)prefab.transform.Find("V/" + f.Name).gameObject);
-            prefab.AddComponent<OtherPlayerDlg>().verticalValues = values;
-            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":9,\"nickname\":\"Bob\",\"meili\":77,\"gamedatas\":[]}"));
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":9,\"nickname\":\"Bob\",\"meili\":77,\"gamedatas\":[{\"gameid\":3,\"userid\":9,\"gamename\":\"宝石商人\",\"gameiconurl\":\"\","
+                + "\"score\":0,\"exp\":0,\"level\":4,\"totalbout\":9,\"winbout\":5,\"losebout\":4,\"escapebout\":0,\"standings\":0,\"unlocked\":true}]}"));
             s.Do("tap Canvas/Rank/ScrollView/Content/RankItem RankItem.OnClick_Head", "wait 1");
             Assert.Contains("\"targetuserid\":9", DESEncrypt.Decrypt(WebServer.RequestsTo("QueryUserInfoService").Last().Body));
-            var other = Object.FindObjectOfType<OtherPlayerDlg>();
-            Assert.Equal("Bob", other.verticalValues.tName.text);
-            Assert.Equal("77", other.verticalValues.tMeili.text);
+            Assert.Equal("Bob", Play.Text("Canvas/OtherPlayer/vertical/tName"));
+            Assert.Equal("77", Play.Text("Canvas/OtherPlayer/vertical/tMeili"));
+            Assert.Equal("Lv.4", GameObject.Find("Canvas").transform.Find("OtherPlayer/ImageVBg/ImageScrollView/Loop Vertical Scroll Rect/Content/OtherPlayerItem/TextLevel").GetComponent<Text>().text);
             Assert.Equal("Ann", NetManager.Instance().userData.nickname);
         }
 
         /// <summary>The hall's records page (as the scene holds it, with its item prefab's four player rows), opened from the
         /// personal page with one record of Bob and Ann.</summary>
-        static Transform RecordsPage(out Session s, string configExtra = "")
+        static Transform RecordsPage(out Session s, string configExtra = "", int game = 0)
         {
-            s = HallPages(configExtra);
+            s = HallPages(configExtra, game);
             Transform page = GameObject.Find("Canvas").transform.Find("RecordInfo");
-            page.gameObject.SetActive(false);
-            GameObject item = Resources.Load<GameObject>("RecordInfoItem");
-            if (item.GetComponent<RecordInfoItem>() == null) item.AddComponent<RecordInfoItem>();
-            for (int i = 0; i < 4; i++) item.transform.Find("Rows/Row" + i);
-            page.gameObject.AddComponent<RecordInfoDlg>().recordInfoItemPrefab = item;
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\"}"));
             WebServer.SetResponse("GetUserGameRecordService", Play.Ok("[{\"datetime\":1764547200000,\"isfavourite\":false,\"recordid\":12,\"players\":["
                 + "{\"userid\":9,\"nickname\":\"Bob\",\"sortnum\":0,\"gold\":10,\"exp\":5,\"score\":30,\"standings\":1,\"isescape\":false,\"iswin\":true,\"reprot\":\"" + RecordUrl + "\"},"
@@ -128,18 +111,21 @@ namespace Tests
             Assert.False(rows.GetChild(2).gameObject.activeSelf);
         }
     
-        [Fact]
-        public void ARecordIsReplayedInItsGamesScene()
+        [Theory]
+        [InlineData(0, "Stones", "Canvas/Root")]
+        [InlineData(3, "Art", "Canvas")]
+        public void ARecordIsReplayedInItsGamesScene(int game, string scene, string root)
         {
-            Transform page = RecordsPage(out Session s);
-            WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(6, "") + "\n");
+            Transform page = RecordsPage(out Session s, "", game);
+            WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(101, "{\"playerlist\":[{\"userid\":9,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},"
+                + "{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true},{\"userid\":8,\"nickname\":\"Cy\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true}]}") + "\n");
             page.Find("Scroll View/Viewport/Content").GetChild(0).GetComponent<RecordInfoItem>().OnClick_WatchRecord();
             s.Do("wait 1");
             Assert.Single(WebServer.RequestsTo("r12.rec"));
             Assert.Equal("Switch", SceneManager.GetActiveScene().name);
-            s.Do("wait 5");
-            Assert.Equal("Stones", SceneManager.GetActiveScene().name);
-            Assert.NotNull(Object.FindObjectOfType<ReplayDlg>());
+            s.Do("wait 15");
+            Assert.Equal(scene, SceneManager.GetActiveScene().name);
+            Assert.Equal("1/1", Play.Text(root + "/Replay/num"));
         }
 
         [Fact]
@@ -147,7 +133,6 @@ namespace Tests
         {
             Transform page = RecordsPage(out Session s, ",\"record_share_key\":\"来看战报$$$$$$\"");
             Transform share = page.Find("Share");
-            share.gameObject.SetActive(false);
             page.Find("Scroll View/Viewport/Content").GetChild(0).GetComponent<RecordInfoItem>().OnClick_Share();
             Assert.Equal("来看战报" + DESEncrypt.Encrypt("7#12#Ann"), GUIUtility.systemCopyBuffer);
             Assert.True(share.gameObject.activeSelf);
@@ -160,11 +145,7 @@ namespace Tests
         public void ATitleIsChosenAndShownOnThePersonalPage()
         {
             Session s = HallPages();
-            // The title picker as the Hall scene holds it, with its list's cells.
             GameObject picker = GameObject.Find("Canvas").transform.Find("TitleOption").gameObject;
-            picker.SetActive(false);
-            picker.AddComponent<TitleDlg>();
-            PlatformPlay.Cells("Canvas/TitleOption/Loop Vertical Scroll Rect", "TitleItem", typeof(TitleItem));
             WebServer.SetResponse("GetAllUserHonor", Play.Ok("[{\"honorid\":2,\"title\":\"宝石大师\"}]"));
             WebServer.SetResponse("ActiveUserHonor", Play.Ok("\"\""));
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Title", "wait 1");
@@ -182,12 +163,10 @@ namespace Tests
         {
             // Each scene's canvas carries CanvasController, which reads the saved switches when the scene starts.
             Session s = HallPages();
-            GameObject.Find("Canvas").AddComponent<CanvasController>();
             Assert.True(NetManager.Instance().userData.musicSwitcher && NetManager.Instance().userData.audioSwitcher);
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Music", "tap Canvas/Personal PersonalDlg.OnClick_Audio");
             Assert.Equal(new[] { 0, 0 }, new[] { PlayerPrefs.GetInt("music"), PlayerPrefs.GetInt("audio") });
             Play.Start(keepPrefs: true);
-            GameObject.Find("Canvas").AddComponent<CanvasController>();
             Assert.False(NetManager.Instance().userData.musicSwitcher);
             Assert.False(NetManager.Instance().userData.audioSwitcher);
         }
@@ -197,9 +176,6 @@ namespace Tests
         {
             Session s = HallPages();
             GameObject page = GameObject.Find("Canvas").transform.Find("Achievement").gameObject;
-            page.SetActive(false);
-            page.AddComponent<AchievementDlg>();
-            PlatformPlay.Cells("Canvas/Achievement/ImageBg/Loop Vertical Scroll Rect", "AchievementItem", typeof(AchievementItem));
             string Ach(int series, string name, int now, int finished) => "{\"gameid\":3,\"achievementid\":" + (series + 100) + ",\"name\":\"" + name + "\",\"description\":\"\",\"icon\":\"\",\"gold\":50,\"stone\":0,\"meili\":0,\"skin\":\"\",\"honor\":null,\"honorid\":null,\"asknum\":4,\"series\":" + series + ",\"nownum\":" + now + ",\"isaward\":0,\"isfinished\":" + finished + "}";
             WebServer.SetResponse("GetAllUserAchievement", Play.Ok("[" + Ach(1, "初出茅庐", 4, 1) + "," + Ach(2, "百战百胜", 3, 0) + "]"));
             WebServer.SetResponse("ActiveAchievement", Play.Ok("\"\""));
@@ -219,12 +195,8 @@ namespace Tests
         public void APickedPhotoIsScaledUploadedAndBecomesTheAvatar()
         {
             Session s = HallPages();
-            WebServer.SetResponse("face.png", "png");
-            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Head");
-            // The phone's photo picker (a native library, no stand-in) calls back with the picked file.
-            typeof(XLPhotos).GetMethod("HandleXLPhotoNitaveCallback", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                .Invoke(null, new object[] { "[{\"path\":\"/photos/face.png\"}]", 0 });
-            s.Do("wait 0.5");
+            // The photo picker's stand-in picks a blank picture.
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Head", "wait 0.5");
             var dlg = Session.Find("Canvas/Personal/ChangeHead").GetComponent<AvatarChangeDlg>();
             Assert.Equal(new[] { 200, 200 }, new[] { dlg.texture2D.width, dlg.texture2D.height });
             Assert.Equal("修改头像需消耗 10 \n确认修改", dlg.diamondCost.GetComponent<Text>().text);
