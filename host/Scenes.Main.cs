@@ -36,7 +36,7 @@ namespace Host
             // The competitions panel (PKGameDlg.ShowCompetitionDlg), its rows' backgrounds (three, chosen) and cells.
             Transform competition = root.Find("ReUseUI/Competition");
             competition.gameObject.SetActive(false);
-            ListCells<CompetitionItem>(competition.Find("Loop Vertical Scroll Rect"), "CompetitionItem");
+            Cells(competition.Find("Loop Vertical Scroll Rect"), "CompetitionItem", typeof(CompetitionItem));
             competition.gameObject.AddComponent<CompetitionDlg>().sprItemBg = Blanks<Sprite>(3, "CompetitionItemBg");
             var manager = root.GetComponent<UIRootManager>();
             // The details dialog's five stars, named 1 to 5 as GameDetailsDlg reads them.
@@ -50,13 +50,6 @@ namespace Host
             Transform ads = root.Find("MainPanel/UpPanel/Info/ScrollRect/Viewport/Content/Ads(Clone)");
             for (int i = 0; i < 5; i++) ads.Find("Ad" + i).gameObject.AddComponent<MyUGUIEnhanceItem>().transform.Find("Text").GetComponent<Text>();
             ads.gameObject.AddComponent<AdsScrollView>();
-        }
-
-        /// <summary>The loop list's cell prefab NAME, carrying the cell's script T.</summary>
-        static void ListCells<T>(Transform list, string name) where T : Component
-        {
-            Resources.Load<GameObject>(name).GetComponent<T>();
-            list.GetComponent<LoopVerticalScrollRect>().prefabSource.prefabName = name;
         }
 
         /// <summary>A game row prefab (GameItem) with the five styles' art and colours, and five stars named 1 to 5.</summary>
@@ -74,7 +67,7 @@ namespace Host
         static void BuildShop()
         {
             Transform canvas = Canvas();
-            ListCells<SkinInfoItem>(canvas.Find("Shop/Loop Vertical Scroll Rect"), "SkinInfoItem");
+            Cells(canvas.Find("Shop/Loop Vertical Scroll Rect"), "SkinInfoItem", typeof(SkinInfoItem));
             canvas.Find("AskBuy").gameObject.SetActive(false);
             // The charge plans' slots (six: a count the code does not fix), each a button with its texts.
             Transform charge = canvas.Find("Shop/ImageCharge");

@@ -50,7 +50,7 @@ namespace Host
         // (x + y + z = 0), 61 cells named by their index, drawn flat-topped so that Watson's lantern
         // angles (30 = x up, z down; 90 = y up, z down; ...) point along the axes the code walks.
         // Cells are Street but for the few below; the pieces stand where the list puts them.
-        static readonly Dictionary<(int, int), MapUnitKind> Cells = new Dictionary<(int, int), MapUnitKind>
+        static readonly Dictionary<(int, int), MapUnitKind> MapCells = new Dictionary<(int, int), MapUnitKind>
         {
             // (x, z): four exits at the corners, a police board holder beside each
             { (4, 0), MapUnitKind.EscapeRoute }, { (4, -4), MapUnitKind.EscapeRoute }, { (-4, 0), MapUnitKind.EscapeRoute }, { (-4, 4), MapUnitKind.EscapeRoute },
@@ -85,7 +85,7 @@ namespace Host
                     cell.transform.Find("highlight_img").GetComponent<Image>().color = new Color(1, 1, 1, 0);
                     var unit = cell.AddComponent<MrJack_MapUnit>();
                     foreach (string f in new[] { "movedChess", "startTransform", "_standOnRole", "_putOnObject", "_parentStep", "defaultRole" }) Set(unit, f, null);
-                    unit.mapUnitKind = Cells.TryGetValue((x, z), out MapUnitKind kind) ? kind : MapUnitKind.Street;
+                    unit.mapUnitKind = MapCells.TryGetValue((x, z), out MapUnitKind kind) ? kind : MapUnitKind.Street;
                     unit.mapUnitXYZ = new Vector3(x, -x - z, z);
                     unit._mapNumber = units.Count;
                     units.Add(unit);

@@ -28,14 +28,6 @@ namespace Tests
             });
         }
 
-        /// <summary>What the scene gives the list at PATH: its cell prefab NAME carrying the cell's script.</summary>
-        public static void Cells(string path, string name, System.Type script)
-        {
-            GameObject prefab = Resources.Load<GameObject>(name);
-            if (prefab.GetComponent(script) == null) prefab.AddComponent(script);
-            GameObject.Find("Canvas").transform.Find(path.Substring(7)).GetComponent<UnityEngine.UI.LoopVerticalScrollRect>().prefabSource.prefabName = name;
-        }
-
         /// <summary>Starts a listed game (Stones first; its tutorial, and Art's, already seen; Art's bundle
         /// downloaded first): the Hall scene.</summary>
         public static void IntoHall(Session s, int game = 0)
@@ -233,20 +225,12 @@ namespace Tests
         public void EncyclopediaGameShowsItsDetailsAndItsUnlockIsAsked()
         {
             Session s = PlatformPlay.LogIn();
-            // The encyclopedia's row prefab as the scene holds it: five row styles.
-            var page = GameObject.Find("Canvas").transform.Find("UIRoot/MainPanel/UpPanel/Encyclopedia").GetComponent<EncyclopediaDlg>();
-            var item = ((GameObject)typeof(EncyclopediaDlg).GetField("gameItemPrefab", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(page)).AddComponent<GameItem>();
-            foreach (string f in new[] { "backgrounds", "shadows", "locks" }) ProfileTests.Field(item, f, Enumerable.Range(0, 5).Select(i => Resources.Load<Sprite>(f + i)).ToArray());
-            foreach (string f in new[] { "colors", "onlineTextColors" }) ProfileTests.Field(item, f, Enumerable.Repeat("ffffff", 5).ToArray());
             const string catan = "\"id\":6,\"gameLaunchId\":6,\"gameNameCh\":\"卡坦岛\",\"gameNameEn\":\"Catan\",\"unLocked\":false,\"gameBelongType\":1,\"gameMinPlayer\":3,\"gameMaxPlayer\":4,\"gameOptimumPlayer\":4,\"gameMinDuration\":60,\"gameMaxDuration\":90,\"gameGrade\":7,\"gameRanking\":2";
             WebServer.SetResponse("GetBoardGamesInfo", Play.Ok("{\"fromType\":1,\"content\":[{" + catan + "}]}"));
             s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Encyclopedia", "wait 1");
             const string row = "Canvas/UIRoot/MainPanel/UpPanel/Encyclopedia/ScrollView/Viewport/Content/Game0";
             Assert.Equal("卡坦岛", Play.Text(row + "/TextName"));
             WebServer.SetResponse("GetBoardGameInfo", Play.Ok("{" + catan + ",\"gameDescription\":\"开拓 岛屿\",\"recommendNum\":5,\"unRecommendNum\":1,\"recommendStatus\":0}"));
-            // The details prefab's five stars, named 1 to 5.
-            Transform stars = UIRootManager.Instance.prefabGameDetailsDlg.GetComponent<GameDetailsDlg>().transform.Find("starYellowRoot");
-            for (int i = 1; i <= 5; i++) stars.Find(i.ToString());
             s.Do("tap " + row + " GameItem.OnClick_Item", "wait 1");
             Assert.Contains("boardGameId=6", WebServer.RequestsTo("GetBoardGameInfo").Single().ToString());
             Assert.False(GameObject.Find("Canvas").transform.Find("UIRoot/MainPanel").gameObject.activeSelf);

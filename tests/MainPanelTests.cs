@@ -35,8 +35,8 @@ namespace Tests
             WebServer.SetResponse("GetBoardGamesInfo", Play.Ok(PlatformPlay.Games.Replace("\"unLocked\"", "\"gameBelongType\":1,\"unLocked\"")));
             s.Do("tap " + PlatformPlay.PK + " PKGameDlg.OnClick_GetMore", "wait 1");
             Transform rows = Session.Find("Canvas/UIRoot/ReUseUI/AllGame/Loop Vertical Scroll Rect/Content").transform;
-            Assert.Equal(new[] { "璀璨宝石", "卡坦岛", "水果" }, Names(rows));
-            Assert.Equal(new[] { false, true, false }, Enumerable.Range(0, 3).Select(i => rows.GetChild(i).Find("ImageHead/ImageLock").gameObject.activeSelf));
+            Assert.Equal(new[] { "璀璨宝石", "卡坦岛", "水果", "现代艺术" }, Names(rows));
+            Assert.Equal(new[] { false, true, false, false }, Enumerable.Range(0, 4).Select(i => rows.GetChild(i).Find("ImageHead/ImageLock").gameObject.activeSelf));
             s.Do("tap Canvas/UIRoot/ReUseUI/AllGame AllGameDlg.OnClick_Return");
             Assert.True(Session.Find(PlatformPlay.PK).activeSelf);
 

@@ -19,11 +19,6 @@ namespace Tests
             return s;
         }
 
-        internal static void Field(object o, string name, object value)
-        {
-            o.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(o, value);
-        }
-
         static string Rank(string type, string list)
         {
             return Play.Ok("{\"sorttype\":" + type + ",\"sortedlist\":[" + list + "]}");
