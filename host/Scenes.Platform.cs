@@ -1,5 +1,5 @@
-// Platform core: the build's first scene, "Splash", which the code names (GlobalListener,
-// ConfirmDlg, LoginTemp) but never loads: /Canvas/Image with SplashCtrl, which WebManager finds
+// Platform core: the build's first scene, "Splash", which the host starts in (the code names it in
+// GlobalListener, ConfirmDlg, LoginTemp): /Canvas/Image with SplashCtrl, which WebManager finds
 // there when the system configuration and a saved account's login are answered.
 using UnityEngine;
 

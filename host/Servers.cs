@@ -15,6 +15,8 @@ namespace Host
             GameServer.Reset();
             WebServer.Reset();
             WebServer.EncryptFor(WebManager.BaseURL, DESEncrypt.Encrypt);
+            // The services WebManager names, each after its base URL: its LoginService is not the social one's user/LoginService.
+            WebServer.Serve(typeof(WebManager).GetFields().Where(f => f.IsLiteral && f.FieldType == typeof(string)).Select(f => (string)f.GetRawConstantValue()));
         }
 
         public static void DeliverGameMessage(string json) { GameServer.Deliver(json); }

@@ -21,14 +21,14 @@ namespace Host
 
         public Session(TextWriter output) { this.output = output; }
 
-        /// <summary>Registers the scene list once and loads the first scene, "Login".</summary>
+        /// <summary>Registers the scene list once and loads the build's first scene, "Splash", at the next frame: its
+        /// SplashCtrl asks for the system config then, so a session sets `web GetSysConfigService ...` first.</summary>
         public void Start()
         {
             if (!registered) { Scenes.Register(); registered = true; }
             EngineLoop.Reset();
             Servers.Reset();
-            SceneManager.LoadScene("Login");
-            EngineLoop.RunFor(0.5f);
+            SceneManager.LoadScene("Splash");
         }
 
         /// <summary>Runs one typed command; false on quit.</summary>
@@ -60,7 +60,7 @@ namespace Host
                 }
                 EngineLoop.RunFor(0.2f);
             }
-            catch (Exception e) { output.WriteLine("error: " + e.Message); }
+            catch (Exception e) { output.WriteLine("error: " + Program.Innermost(e)); }
             return true;
         }
 

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using com.moblink.unity3d;
 
 /// <summary>
-/// 启动画面（Splash 场景的 /Canvas/Image）：取系统配置，有保存的账号时自动登录，然后进入登录场景。
+/// 启动画面（Splash 场景的 /Canvas/Image）：取系统配置和网页游戏地址列表，有保存的账号时自动登录，然后进入登录场景。
 /// 另处理从邀请链接（MobLink）和推送进入的数据。
 /// </summary>
 public class SplashCtrl : MonoBehaviour
@@ -27,6 +27,7 @@ public class SplashCtrl : MonoBehaviour
             isRegistMiPush = true;
         }
         WebSendMessage.Instance().SendGetSysConfigService();
+        WebSendMessage.Instance().SendGetGameUrlListService();
     }
 
     /// <summary>

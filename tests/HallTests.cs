@@ -24,7 +24,7 @@ namespace Tests
                 beforeLogin?.Invoke();
                 WebServer.SetResponse("GetSysConfigService", Play.Ok(Config + configExtra + "}"));
                 WebServer.SetResponse("GetBoardGamesInfo", Play.Ok(Games));
-                WebSendMessage.Instance().SendGetSysConfigService();
+                Play.Splash();
             });
         }
 

@@ -4,6 +4,7 @@ using System.Linq;
 using Host;
 using XMPP;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WebServerStandIn;
 using Xunit;
@@ -14,16 +15,29 @@ namespace Tests
 {
     public static class Play
     {
+        /// <summary>The web server's system config (the loudspeaker server's address, costs, the game list open).</summary>
+        public const string Config = "{\"common_source_version\":\"1\",\"louder_server\":\"localhost\",\"louder_port\":\"5222\",\"modify_nickname_cost\":\"0\",\"modify_icon_cost\":\"0\",\"create_room_nopwd_cost\":\"0\",\"create_room_pwd_cost\":\"0\",\"speak_louder_cost\":\"0\",\"kick_user_cost\":\"0\",\"stone_ex_gold_rate\":\"10\",\"is_game_open\":true,\"louder_default_message\":\"\",\"official_website\":\"\",\"share_reward_gold\":\"0\",\"welcome_pic_url\":\"\",\"welcome_pic_delay\":\"0\",\"ad_stone_limit\":\"0\",\"ad_standings_limit\":\"0\",\"ad_stone_count\":\"0\",\"ad_gold_count\":\"0\",\"ad_gold_limit\":\"0\",\"ad_gold_delay\":\"0\",\"gift_daily_gold_count\":\"0\",\"gift_daily_gold_limit\":\"0\",\"gift_sys_gold_count\":\"0\",\"gift_sys_gamecard_count\":\"0\",\"web_charge_url\":\"\"}";
+
         /// <summary>A fresh start, as a new run of the program: the managers made anew, empty saved
-        /// settings (unless kept), the Login scene loaded.</summary>
-        public static Session Start(bool keepPrefs = false)
+        /// settings (unless kept), the web server answering the system config (CONFIG), the start run from
+        /// the Splash scene: with no saved account it loads Login.</summary>
+        public static Session Start(bool keepPrefs = false, string config = Config)
         {
             foreach (System.Type manager in new[] { typeof(NetManager), typeof(WebManager) })
                 manager.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             if (!keepPrefs) PlayerPrefs.DeleteAll();
             var session = new Session(System.Console.Error);
             session.Start();
+            session.Do("web GetSysConfigService " + Ok(config), "wait 1");
             return session;
+        }
+
+        /// <summary>The start run again from the Splash scene, as a new launch with the managers kept: the
+        /// system config asked anew (as the web server now answers it).</summary>
+        public static void Splash()
+        {
+            SceneManager.LoadScene("Splash");
+            EngineLoop.RunFor(1);
         }
 
         public static void Do(this Session s, params string[] commands)
@@ -45,7 +59,6 @@ namespace Tests
         {
             Session s = Start();
             beforeLogin?.Invoke();
-            WebServer.SetResponse("user/LoginService", 404, "");       // the social SDK's login: not reached
             WebServer.SetResponse("LoginService", Ok("{\"userid\":" + userid + ",\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true" + loginExtra + "}"));
             s.Do("wait 0.5", "type " + LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + LoginDlg + "/LoginPanel/PasswordLine/Password pw",
                 "tap " + LoginDlg + " LoginDlg.OnClick_Login", "wait 1");

@@ -1,6 +1,6 @@
-// Stand-in for the engine's bridge to Java on Android (AndroidJavaClass, AndroidJavaObject). A desktop
-// player has no Java side: calls do nothing and return the type's default (a blank object where a
-// Java object is asked for), and never throw.
+// Stand-in for the engine's bridge to Java on Android (AndroidJavaClass, AndroidJavaObject). The Java
+// plugins (push, share, native tools) are plain here: calls do nothing and return the type's default
+// (a blank object where a Java object is asked for), and never throw.
 using System;
 
 namespace UnityEngine

@@ -1,5 +1,6 @@
 // Stand-in for the engine's Application, Screen, SystemInfo, Handheld and ScreenCapture: the program
-// runs as a desktop player (no device-only branches), on a 1920x1080 screen; URLs opened and a quit
+// runs as on the phone it is built for (Android: the device branches run, on the plugins' stand-ins),
+// on a 1920x1080 screen; URLs opened and a quit
 // request are recorded for the host and tests, and the data folder is a temporary one.
 using System;
 using System.Collections.Generic;
@@ -15,7 +16,7 @@ namespace UnityEngine
     public static class Application
     {
         static string dataPath;
-        public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+        public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
         public static bool isPlaying { get { return true; } }
         public static string version { get; set; } = "1.0.0";
         public static string identifier { get; set; } = "com.boardgame.platform";
@@ -87,7 +88,7 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        /// <summary>How many times the code asked the device to vibrate (a desktop does not).</summary>
+        /// <summary>How many times the code asked the device to vibrate.</summary>
         public static int VibrateCount { get; private set; }
         public static void Vibrate() { VibrateCount++; }
     }

@@ -1,7 +1,9 @@
 // Stand-in for the project's web API servers (and any address the code downloads from). Nothing goes
 // over the network: UnityWebRequest and WWW hand each request here; the server keeps it and answers
-// with the response the host or a test set for its service (the URL's last path segment), a blank
-// texture for an image URL, or HTTP 404. For the URL prefixes given to EncryptFor, the `data` member
+// with the response the host or a test set for its service (the URL's last path segment, or a path such
+// as "user/LoginService"), a blank texture for an image URL, or HTTP 404. A service answers only for the
+// base URL it was set for: a name the code calls as a service of its own (given by the host) does not
+// answer another base URL's service ending in it. For the URL prefixes given to EncryptFor, the `data` member
 // of a JSON answer is encrypted as the real server does (the host passes the project's DESEncrypt).
 using System;
 using System.Collections.Generic;
@@ -62,6 +64,10 @@ namespace WebServerStandIn
         static readonly Dictionary<string, Queue<WebAnswer>> once = new Dictionary<string, Queue<WebAnswer>>();
         static readonly List<KeyValuePair<string, Func<string, string>>> encrypted = new List<KeyValuePair<string, Func<string, string>>>();
         static readonly string[] imageTypes = { ".png", ".jpg", ".jpeg", ".gif", ".bmp", ".tga" };
+        static readonly HashSet<string> services = new HashSet<string>();
+
+        /// <summary>The services the code calls, as paths after their base URL ("LoginService", "user/LoginService").</summary>
+        public static void Serve(IEnumerable<string> paths) { services.UnionWith(paths); }
 
         /// <summary>Fires when a request arrives (before it is answered).</summary>
         public static event Action<WebRequestRecord> RequestReceived;
@@ -103,8 +109,8 @@ namespace WebServerStandIn
         /// <summary>Returns the kept requests and forgets them.</summary>
         public static List<WebRequestRecord> TakeRequests() { var all = requests.ToList(); requests.Clear(); return all; }
         public static void ClearRequests() { requests.Clear(); }
-        /// <summary>Forgets requests, answers and encryption settings.</summary>
-        public static void Reset() { requests.Clear(); ClearResponses(); encrypted.Clear(); }
+        /// <summary>Forgets requests, answers, encryption settings and services.</summary>
+        public static void Reset() { requests.Clear(); ClearResponses(); encrypted.Clear(); services.Clear(); }
 
         /// <summary>The service a URL addresses: its last path segment, without query.</summary>
         public static string ServiceOf(string url)
@@ -137,10 +143,13 @@ namespace WebServerStandIn
         internal static WebAnswer Answer(WebRequestRecord r, bool wantsImage)
         {
             WebAnswer set = null;
-            // An answer set for a path ("user/LoginService") is for URLs ending in it, before the last segment's.
+            // An answer set for a path ("user/LoginService") is for URLs ending in it, before the last segment's;
+            // a service's own name does not answer a longer service path ending in it.
             string path = (r.Url ?? "").Split('?', '#')[0];
             string key = responses.Keys.Concat(once.Keys).FirstOrDefault(k => k.IndexOf('/') > 0 && path.EndsWith("/" + k, StringComparison.Ordinal)) ?? r.Service;
-            if (once.TryGetValue(key, out var q) && q.Count > 0) set = q.Dequeue();
+            bool another = key == r.Service && services.Contains(key) && services.Any(k => k.Length > key.Length && path.EndsWith("/" + k, StringComparison.Ordinal));
+            if (another) set = null;
+            else if (once.TryGetValue(key, out var q) && q.Count > 0) set = q.Dequeue();
             else responses.TryGetValue(key, out set);
             if (set == null)
             {
