@@ -100,7 +100,7 @@ namespace Tests
             var s = Play.LoggedIn();
             NetManager.Instance().userData.DescribeData.gameLaunchId = (int)GameType.Art;
             UIRootManager.NormalStart();
-            UIRootManager.AfterDownloadAction();       // the game's assets are in place: the first launch runs the tutorial
+            s.Launch(GameType.Art);       // the game's assets are in place: the first launch runs the tutorial
             s.Do("wait 6");
             Assert.Equal("Art", SceneManager.GetActiveScene().name);
             Assert.True(Host.Session.Find("Canvas/GameGuide").activeSelf);

@@ -122,7 +122,7 @@ namespace Tests
             var s = Play.LoggedIn();
             PlayerPrefs.DeleteKey("Carcassonne");
             NetManager.Instance().userData.gameid = (int)GameType.Carcassonne;
-            UIRootManager.AfterDownloadAction();
+            s.Launch(GameType.Carcassonne);
             s.Do("wait 2");
             Assert.Equal(RunMode.Tutorial, CCS_Data.runMode);
             Assert.True(Shown("Canvas/Tutorial/AskGuide"));

@@ -148,7 +148,7 @@ namespace Tests
         {
             var s = Play.LoggedIn();
             NetManager.Instance().userData.gameid = (int)GameType.Citadels;
-            UIRootManager.AfterDownloadAction();
+            s.Launch(GameType.Citadels);
             s.Do("wait 5");
             Transform guide = Session("Canvas/GameGuide").transform;
             string[] taps = { "tap Canvas/PanelGuideNotice Cita_PanelGameGuideNotice.BtnConfirm", "wait 11",

@@ -127,7 +127,7 @@ namespace Tests
         {
             var s = Play.LoggedIn();
             NetManager.Instance().userData.gameid = (int)GameType.Duel;
-            UIRootManager.AfterDownloadAction();
+            s.Launch(GameType.Duel);
             s.Do("wait 5");
             const string W = "tap " + Wonders + " Duel_PanelSelectWonderCard.", B = "tap Canvas/PanelBuildEraCard Duel_PanelBuildEraCard.", Step = "tap Canvas/GameGuide Duel_Guide.OnStepFinish";
             string Card(int id) { return "tap Game/TableEraCard_" + (id > 300 ? 3 : 1) + "/EraCard_" + id + " Duel_TableEraCard.OnMouseUpAsButton"; }

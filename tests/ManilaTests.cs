@@ -110,7 +110,7 @@ namespace Tests
             var s = Play.LoggedIn();
             NetManager.Instance().userData.DescribeData.gameLaunchId = (int)GameType.Manila;
             UIRootManager.NormalStart();
-            UIRootManager.AfterDownloadAction();                                  // first launch: the tutorial
+            s.Launch(GameType.Manila);                                  // first launch: the tutorial
             s.Do("wait 2");
             Transform guide = Host.Session.Find("GameGuide").transform;
             System.Func<int> shown = () => Enumerable.Range(0, guide.childCount).Single(i => guide.GetChild(i).gameObject.activeSelf);

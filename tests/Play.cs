@@ -65,6 +65,21 @@ namespace Tests
             return s;
         }
 
+        public const string PK = "Canvas/UIRoot/MainPanel/UpPanel/PK";
+
+        /// <summary>Logged in, a tap on GAME in the main panel's list (the list answered with it unlocked): the
+        /// player is in no room, its resources are checked (version 1) and its bundles downloaded; then the
+        /// game's Hall, or its tutorial on a first visit where it has one.</summary>
+        public static void Launch(this Session s, GameType game)
+        {
+            WebServer.SetResponse("GetBoardGamesInfo", Ok("{\"fromType\":2,\"content\":[{\"id\":" + (int)game + ",\"gameLaunchId\":" + (int)game + ",\"gameNameCh\":\"" + game + "\",\"unLocked\":true}]}"));
+            WebServer.SetResponse("CheckUserInRoomService", Ok("\"\""));
+            WebServer.SetResponse("GetGameSourceVersion", Ok("{\"sourceversion\":[1]}"));
+            WebServer.SetResponse("_commonres", "bundle");
+            WebServer.SetResponse(game.ToString().ToLower(), "bundle");
+            s.Do("tap " + PK + " PKGameDlg.SendFreshGameList", "wait 0.5", "click " + PK + "/GameList/Viewport/Content/Game0", "wait 1");
+        }
+
         /// <summary>Logged in, then into room 11 of the game (as a room item does): the Hall scene,
         /// the join request answered, the game server connected and the room joined.</summary>
         public static Session InRoom(GameType game, int userid = 7)

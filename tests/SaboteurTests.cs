@@ -115,7 +115,7 @@ namespace Tests
             var s = Play.LoggedIn();
             NetManager.Instance().userData.gameid = (int)GameType.Saboteur;
             EngineLoop.Errors.Clear();
-            UIRootManager.AfterDownloadAction(); // a first entry to the game (after its resources) starts the tutorial
+            s.Launch(GameType.Saboteur); // a first entry to the game (after its resources) starts the tutorial
             s.Do("wait 3");
             Assert.Equal("Saboteur", SceneManager.GetActiveScene().name);
             var guide = Saboteur_GameGuide.Instance();

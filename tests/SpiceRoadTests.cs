@@ -101,7 +101,7 @@ namespace Tests
             PlayerPrefs.SetInt("SpiceRoad", 1);                                 // the tutorial was played
             NetManager.Instance().userData.DescribeData.gameLaunchId = (int)GameType.SpiceRoad;
             UIRootManager.NormalStart();
-            UIRootManager.AfterDownloadAction();
+            s.Launch(GameType.SpiceRoad);
             s.Do("wait 2");
             WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":20,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":45,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
@@ -131,7 +131,7 @@ namespace Tests
             var s = Play.LoggedIn();
             NetManager.Instance().userData.DescribeData.gameLaunchId = (int)GameType.SpiceRoad;
             UIRootManager.NormalStart();
-            UIRootManager.AfterDownloadAction();                                 // first launch: the tutorial
+            s.Launch(GameType.SpiceRoad);                                 // first launch: the tutorial
             s.Do("wait 2");
             Transform guide = Host.Session.Find("GameGuide").transform;
             System.Action<string[]> step = taps => { s.Do(taps); s.Do("wait 6"); };

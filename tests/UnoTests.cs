@@ -124,7 +124,7 @@ namespace Tests
             var s = Play.LoggedIn();
             PlayerPrefs.DeleteKey("Uno");
             NetManager.Instance().userData.gameid = (int)GameType.Uno;
-            UIRootManager.AfterDownloadAction();
+            s.Launch(GameType.Uno);
             s.Do("wait 2");
             Assert.Equal("Uno", SceneManager.GetActiveScene().name);
             s.Do("tap " + Game + "/tutorial Uno_Tutorial.OnClick_Start", "wait 3");

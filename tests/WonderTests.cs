@@ -109,7 +109,7 @@ namespace Tests
         {
             var s = Play.LoggedIn();
             NetManager.Instance().userData.gameid = (int)GameType.Wonder;
-            UIRootManager.AfterDownloadAction();
+            s.Launch(GameType.Wonder);
             s.Do("wait 5");
             Assert.Equal(RunMode.Tutorial, Wonder_Game.runMode);
             const string Next = "tap Canvas/GameGuide Wonder_GameGuide.OnClickNextStep ", Card = "tap " + Era + " Wonder_PanelSelectEraCard.OnClickCard 0";
