@@ -1,4 +1,4 @@
-// Issue 3: the start's other paths (saved account, register, passwords, phone, third-party login,
+// Issues 3 and 30: the start's other paths (saved account, register, passwords, phone, third-party login,
 // back key) and a game start through the Switch scene.
 using System.Linq;
 using Host;
@@ -21,17 +21,12 @@ namespace Tests
             return WebServer.RequestsTo(service).Where(r => r.Url.StartsWith(WebManager.BaseURL)).Select(r => DESEncrypt.Decrypt(r.Body)).ToArray();
         }
 
-        /// <summary>The build's first scene with a saved account; the web server answers the configuration and the login.</summary>
+        /// <summary>The start with a saved account; the web server answers the configuration and the login.</summary>
         static Session FromSplash(string login)
         {
             PlayerPrefs.DeleteAll();
             PlayerPrefs.SetString("account", "ann"); PlayerPrefs.SetString("password", "pw"); PlayerPrefs.SetString("logintype", "1");
-            var s = Play.Start(keepPrefs: true);
-            WebServer.SetResponse("GetSysConfigService", Play.Ok("{\"common_source_version\":\"1\",\"louder_server\":\"localhost\",\"louder_port\":\"5222\",\"modify_nickname_cost\":\"0\",\"modify_icon_cost\":\"0\",\"create_room_nopwd_cost\":\"0\",\"create_room_pwd_cost\":\"0\",\"speak_louder_cost\":\"0\",\"kick_user_cost\":\"0\",\"stone_ex_gold_rate\":\"10\",\"is_game_open\":true,\"louder_default_message\":\"\",\"official_website\":\"\",\"share_reward_gold\":\"0\",\"welcome_pic_url\":\"\",\"welcome_pic_delay\":\"0\",\"ad_stone_limit\":\"0\",\"ad_standings_limit\":\"0\",\"ad_stone_count\":\"0\",\"ad_gold_count\":\"0\",\"ad_gold_limit\":\"0\",\"ad_gold_delay\":\"0\",\"gift_daily_gold_count\":\"0\",\"gift_daily_gold_limit\":\"0\",\"gift_sys_gold_count\":\"0\",\"gift_sys_gamecard_count\":\"0\",\"web_charge_url\":\"\"}"));
-            WebServer.SetResponse("LoginService", login);
-            SceneManager.LoadScene("Splash");
-            s.Do("wait 1");
-            return s;
+            return Play.Start(keepPrefs: true, beforeSplash: () => WebServer.SetResponse("LoginService", login));
         }
 
         [Fact]
@@ -39,8 +34,37 @@ namespace Tests
         {
             FromSplash(Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true}"));
             Assert.Contains("\"username\":\"ann\"", Sent("LoginService").Single());
+            Assert.True(NetManager.Instance().IsLoudspeakerClientConnected());
             Assert.Equal("Login", SceneManager.GetActiveScene().name);
             Assert.Equal("Ann", Play.Text("Canvas/UIRoot/MainPanel/UpPanel/PK/Top/TextName"));
+        }
+
+        [Fact]
+        public void TappedGameIsCheckedAndDownloadedThenItsHallOpens()
+        {
+            var s = Play.LoggedIn();
+            PlayerPrefs.SetInt("CatanIsland", 1);                             // its tutorial was played
+            Application.persistentDataPath = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.IO.Path.GetRandomFileName());   // no bundle kept yet
+            s.Launch(GameType.CatanIsland);
+            Assert.Single(WebServer.RequestsTo("CheckUserInRoomService"));
+            Assert.Contains("\"gameid\":6", Sent("GetGameSourceVersion").Single());
+            Assert.NotEmpty(WebServer.RequestsTo("catanisland"));
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void WebGameFromTheHallOpensItsAddressFromTheStartsListAndGetsItsMessages()
+        {
+            var s = Play.InRoom(GameType.GAME_Okey);
+            Assert.Empty(NetManager.Instance().webGameInfos);                  // unanswered at the start: asked again every 5 s
+            s.Do("web GetGameUrlListService " + Play.Ok("[{\"gameLaunchId\":25,\"gameDownloadUrl\":\"http://games.example/okey\"}]"), "wait 5");
+            s.Do("server " + Play.Msg(105, "{\"roomid\":11}"), "wait 1");
+            Assert.Equal("WebGame", SceneManager.GetActiveScene().name);
+            WebViewObject page = Object.FindObjectOfType<WebViewDlg_New>().webViewObject;
+            Assert.Equal("http://games.example/okey", page.url);
+            page.PageLoaded();
+            s.Do("server " + Play.Msg(5, "{\"tile\":7}"), "wait 0.5");
+            Assert.Contains(page.evaluated, js => js.StartsWith("CocosUnityBridge.tococos(") && js.Contains("tile"));
         }
 
         [Fact]

@@ -1,4 +1,4 @@
-// Issue 3: the start and logging in.
+// Issues 3 and 30: the start from Splash, logging in and out.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -13,13 +13,40 @@ namespace Tests
         const string User = "{\"userid\":7,\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true}";
 
         [Fact]
-        public void StartBringsUpLoginWithItsGlobalObjects()
+        public void StartAsksSplashsConfigAndWebGamesThenBringsUpLogin()
         {
             Play.Start();
+            Assert.Single(WebServer.RequestsTo("GetSysConfigService"), r => r.Url == WebManager.BaseURL + "GetSysConfigService");
+            Assert.Single(WebServer.RequestsTo("GetGameUrlListService"));
+            Assert.Equal("localhost", NetManager.Instance().systemConfigData.trumpetServer);
             Assert.Equal("Login", SceneManager.GetActiveScene().name);
             Assert.NotNull(GameObject.Find("GlobalListener").GetComponent<GlobalListener>().sharesdk);
             Assert.NotNull(UIRootManager.Instance);
             Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void UnansweredConfigShowsItsMessageAndIsAskedAgainUntilAnswered()
+        {
+            var s = Play.Start(config: null);
+            Assert.Equal("Splash", SceneManager.GetActiveScene().name);
+            Assert.Contains("网络异常，正在重新连接", Play.Messages());
+            s.Do("web GetSysConfigService " + Play.Ok(Play.Config), "wait 3");
+            Assert.Equal(2, WebServer.RequestsTo("GetSysConfigService").Count);
+            Assert.Equal("Login", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void LogoutFromSetupResetsTheUserAndShowsTheLoginPanel()
+        {
+            var s = Play.LoggedIn();
+            s.Do("tap Canvas/UIRoot UIRootManager.CreatSetup Canvas/UIRoot/MainPanel", "tap Canvas/UIRoot/ReUseUI/SetupDlg SetupDlg.OnClick_QuitTip",
+                "tap Canvas/UIRoot/PopWindow/ConfirmDlg ConfirmDlg.OnClick_Confirm", "wait 0.5");
+            Assert.Equal(-1, NetManager.Instance().userData.userid);
+            Assert.Equal("", PlayerPrefs.GetString("account", ""));
+            Assert.True(Host.Session.Find(Login + "/LoginPanel").activeInHierarchy);
+            Assert.Null(GameObject.Find("Canvas/UIRoot/ReUseUI/SetupDlg"));
+            Assert.Empty(EngineLoop.Errors);      // the login's push account and social login, and the logout
         }
 
         [Fact]

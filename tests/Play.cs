@@ -19,16 +19,18 @@ namespace Tests
         public const string Config = "{\"common_source_version\":\"1\",\"louder_server\":\"localhost\",\"louder_port\":\"5222\",\"modify_nickname_cost\":\"0\",\"modify_icon_cost\":\"0\",\"create_room_nopwd_cost\":\"0\",\"create_room_pwd_cost\":\"0\",\"speak_louder_cost\":\"0\",\"kick_user_cost\":\"0\",\"stone_ex_gold_rate\":\"10\",\"is_game_open\":true,\"louder_default_message\":\"\",\"official_website\":\"\",\"share_reward_gold\":\"0\",\"welcome_pic_url\":\"\",\"welcome_pic_delay\":\"0\",\"ad_stone_limit\":\"0\",\"ad_standings_limit\":\"0\",\"ad_stone_count\":\"0\",\"ad_gold_count\":\"0\",\"ad_gold_limit\":\"0\",\"ad_gold_delay\":\"0\",\"gift_daily_gold_count\":\"0\",\"gift_daily_gold_limit\":\"0\",\"gift_sys_gold_count\":\"0\",\"gift_sys_gamecard_count\":\"0\",\"web_charge_url\":\"\"}";
 
         /// <summary>A fresh start, as a new run of the program: the managers made anew, empty saved
-        /// settings (unless kept), the web server answering the system config (CONFIG), the start run from
-        /// the Splash scene: with no saved account it loads Login.</summary>
-        public static Session Start(bool keepPrefs = false, string config = Config)
+        /// settings (unless kept), the web server answering the system config (CONFIG; null: unanswered) and
+        /// what BEFORESPLASH sets, the start run from the Splash scene: with no saved account it loads Login.</summary>
+        public static Session Start(bool keepPrefs = false, string config = Config, System.Action beforeSplash = null)
         {
             foreach (System.Type manager in new[] { typeof(NetManager), typeof(WebManager) })
                 manager.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             if (!keepPrefs) PlayerPrefs.DeleteAll();
             var session = new Session(System.Console.Error);
             session.Start();
-            session.Do("web GetSysConfigService " + Ok(config), "wait 1");
+            beforeSplash?.Invoke();
+            if (config != null) session.Do("web GetSysConfigService " + Ok(config));
+            session.Do("wait 1");
             return session;
         }
 
