@@ -11,6 +11,7 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
+using XMPP;
 
 namespace Host
 {
@@ -51,7 +52,15 @@ namespace Host
                     case "click": Click(rest); break;
                     case "type": Type(rest); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
+                    case "drag": Drag(rest); break;
+                    case "touch":
+                        string[] xy = rest.Split(' ');
+                        Input.mousePosition = new Vector3(float.Parse(xy[0], CultureInfo.InvariantCulture), float.Parse(xy[1], CultureInfo.InvariantCulture), 0f);
+                        break;
                     case "server": Servers.DeliverGameMessage(rest); break;
+                    case "broadcast": GameServer.Broadcast(rest); break;
+                    case "kick": GameServer.Kick(rest); break;
+                    case "drop": GameServer.Drop((XMPPClient.DisConnType)Enum.Parse(typeof(XMPPClient.DisConnType), rest, true)); break;
                     case "web":
                         string[] w = rest.Split(new[] { ' ' }, 2);
                         Servers.SetWebResponse(w[0], w.Length > 1 ? w[1] : "");
@@ -76,38 +85,92 @@ namespace Host
             return go;
         }
 
+        /// <summary>The active object at PATH as it stands: a tap, click, drag or show on a path that does not exist says so.</summary>
+        static GameObject Existing(string path)
+        {
+            return GameObject.Find(path) ?? throw new ArgumentException("no active object " + path);
+        }
+
+        /// <summary>Takes the first word off REST: a path, where double quotes keep spaces ("A/Loop Vertical Scroll Rect/B").</summary>
+        static string Word(ref string rest)
+        {
+            var word = new StringBuilder();
+            bool quoted = false;
+            int i = 0;
+            for (; i < rest.Length && (quoted || rest[i] != ' '); i++)
+                if (rest[i] == '"') quoted = !quoted; else word.Append(rest[i]);
+            rest = rest.Substring(i).Trim();
+            return word.ToString();
+        }
+
         void Tap(string rest)
         {
-            string[] a = rest.Split(new[] { ' ' }, 3);
-            GameObject go = Find(a[0]);
-            string[] cm = a[1].Split('.');
+            string path = Word(ref rest);
+            string[] a = rest.Split(new[] { ' ' }, 2);
+            GameObject go = Existing(path);
+            string[] cm = a[0].Split('.');
             Component c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == cm[0]);
-            if (c == null) throw new ArgumentException(a[0] + " has no " + cm[0]);
+            if (c == null) throw new ArgumentException(path + " has no " + cm[0]);
             MethodInfo m = c.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-                .Where(x => x.Name == cm[1] && x.GetParameters().Length == (a.Length > 2 ? 1 : 0)).FirstOrDefault();
+                .Where(x => x.Name == cm[1] && x.GetParameters().Length == (a.Length > 1 ? 1 : 0)).FirstOrDefault();
             if (m == null) throw new ArgumentException(cm[0] + " has no method " + cm[1]);
             object[] args = null;
-            if (a.Length > 2)
+            if (a.Length > 1)
             {
                 Type t = m.GetParameters()[0].ParameterType;
-                args = new[] { t == typeof(string) ? a[2] : t.IsEnum ? Enum.Parse(t, a[2]) : t == typeof(GameObject) ? Find(a[2]) : t == typeof(Transform) ? Find(a[2]).transform : Convert.ChangeType(a[2], t, CultureInfo.InvariantCulture) };
+                args = new[] { t == typeof(string) ? a[1] : t.IsEnum ? Enum.Parse(t, a[1]) : t == typeof(GameObject) ? Existing(Word(ref a[1])) : t == typeof(Transform) ? Existing(Word(ref a[1])).transform : Convert.ChangeType(a[1], t, CultureInfo.InvariantCulture) };
             }
             m.Invoke(c, args);
         }
 
-        void Click(string path)
+        void Click(string rest)
         {
-            GameObject go = Find(path);
+            string path = Word(ref rest);
+            GameObject go = Existing(path);
             var handler = go.GetComponents<Component>().OfType<IPointerClickHandler>().FirstOrDefault();
             if (handler == null) throw new ArgumentException(path + " has nothing to click");
-            handler.OnPointerClick(new PointerEventData(EventSystem.current));
+            Vector2 at = Input.mousePosition;
+            handler.OnPointerClick(new PointerEventData(EventSystem.current) { position = at, pressPosition = at });
+        }
+
+        /// <summary>A pointer drag from the object at PATH to the object at TO (or to the touch position), as the
+        /// engine's input module delivers it: pointer down, begin-drag, a drag each frame on the way, trigger-enter
+        /// on TO as the dragged object comes over it, then pointer up and end-drag.</summary>
+        void Drag(string rest)
+        {
+            string path = Word(ref rest);
+            GameObject from = Existing(path), to = rest.Length > 0 ? Existing(Word(ref rest)) : null;
+            Vector2 start = ScreenPoint(from), end = to != null ? ScreenPoint(to) : (Vector2)Input.mousePosition;
+            var e = new PointerEventData(EventSystem.current) { position = start, pressPosition = start };
+            GameObject pressed = ExecuteEvents.ExecuteHierarchy(from, e, ExecuteEvents.pointerDownHandler);
+            GameObject dragged = ExecuteEvents.GetEventHandler<IDragHandler>(from);
+            if (pressed == null && dragged == null) throw new ArgumentException(path + " has nothing to drag");
+            EngineLoop.RunFrame();
+            e.dragging = true;
+            ExecuteEvents.Execute(dragged, e, ExecuteEvents.beginDragHandler);
+            for (int i = 1; i <= 4; i++)
+            {
+                Vector2 p = Vector2.Lerp(start, end, i / 4f);
+                e.delta = p - e.position;
+                e.position = p;
+                ExecuteEvents.Execute(dragged, e, ExecuteEvents.dragHandler);
+                EngineLoop.RunFrame();
+            }
+            if (to != null) to.SendMessage("OnTriggerEnter2D", from.GetComponents<Component>().OfType<Collider2D>().FirstOrDefault(), SendMessageOptions.DontRequireReceiver);
+            ExecuteEvents.Execute(pressed, e, ExecuteEvents.pointerUpHandler);
+            ExecuteEvents.Execute(dragged, e, ExecuteEvents.endDragHandler);
+        }
+
+        /// <summary>Where an object is on the screen: a UI object's position is in screen pixels, a world object's goes through the camera.</summary>
+        static Vector2 ScreenPoint(GameObject go)
+        {
+            return go.GetComponentInParent<Canvas>() != null ? go.transform.position : Camera.main.WorldToScreenPoint(go.transform.position);
         }
 
         void Type(string rest)
         {
-            string[] a = rest.Split(new[] { ' ' }, 2);
-            InputField field = Find(a[0]).GetComponent<InputField>();
-            field.text = a.Length > 1 ? a[1] : "";
+            InputField field = Find(Word(ref rest)).GetComponent<InputField>();
+            field.text = rest;
             field.onEndEdit.Invoke(field.text);
         }
 
@@ -119,7 +182,7 @@ namespace Host
         void Show(string path)
         {
             var sb = new StringBuilder();
-            if (path.Length > 0) Describe(Find(path).transform, 0, sb);
+            if (path.Length > 0) Describe(Existing(Word(ref path)).transform, 0, sb);
             else foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects().Concat(DontDestroyRoots()))
                     if (root.activeSelf) Describe(root.transform, 0, sb);
             output.Write(sb.ToString());
