@@ -85,10 +85,20 @@ namespace Host
             return go;
         }
 
-        /// <summary>The active object at PATH as it stands: a tap, click, drag or show on a path that does not exist says so.</summary>
+        /// <summary>The active object at PATH as it stands: a tap, click, drag or show on a path that does not exist says so.
+        /// A segment "[N]" is the parent's child at index N (of cells or cards that share one name).</summary>
         static GameObject Existing(string path)
         {
-            return GameObject.Find(path) ?? throw new ArgumentException("no active object " + path);
+            string[] parts = path.Split('/');
+            int first = Array.FindIndex(parts, p => p.StartsWith("["));
+            Transform t = GameObject.Find(first < 0 ? path : string.Join("/", parts, 0, first))?.transform;
+            for (int i = first; first >= 0 && t != null && i < parts.Length; i++)
+            {
+                int n = parts[i].StartsWith("[") ? int.Parse(parts[i].Trim('[', ']')) : -1;
+                t = n < 0 ? t.Cast<Transform>().FirstOrDefault(c => c.name == parts[i]) : n < t.childCount ? t.GetChild(n) : null;
+            }
+            if (t == null || !t.gameObject.activeInHierarchy) throw new ArgumentException("no active object " + path);
+            return t.gameObject;
         }
 
         /// <summary>Takes the first word off REST: a path, where double quotes keep spaces ("A/Loop Vertical Scroll Rect/B").</summary>

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Host;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using XMPP;
@@ -28,14 +27,9 @@ namespace Tests
         static string[] Sent() => GameServer.TakeSent().Where(m => m.StartsWith("{\"code\":3")).ToArray();
         static bool Shown(string path) { try { return Session.Find(path) != null; } catch (System.ArgumentException) { return false; } }
 
-        /// <summary>The player drags a card of the hand up onto the table.</summary>
-        static void Drag(int cardId) { Drag(Hand().First(c => c.GetCardID() == cardId)); }
-        static void Drag(Uno_CardInHand card)
-        {
-            var e = new PointerEventData(EventSystem.current) { position = new Vector2(300, 900) };
-            card.OnBeginDrag(e);
-            card.OnEndDrag(e);
-        }
+        /// <summary>The player drags a card of the hand up the screen onto the table.</summary>
+        static void Drag(Session s, int cardId) { Drag(s, Hand().First(c => c.GetCardID() == cardId)); }
+        static void Drag(Session s, Uno_CardInHand card) { s.Do("touch 300 900", "drag " + Game + "/cardsBtmRoot/[" + card.transform.GetSiblingIndex() + "]"); }
 
         /// <summary>In room 11 with Bob and Cy; the server starts the game: the Uno scene comes up through Switch.</summary>
         static Session Online()
@@ -64,9 +58,9 @@ namespace Tests
             s.Do("wait 1");
             Sent();
             Assert.True(Shown(Game + "/btnDraw"));
-            Drag(27);                                   // red 1 on blue 9: refused, nothing sent
+            Drag(s, 27);                                   // red 1 on blue 9: refused, nothing sent
             Assert.Empty(Sent());
-            Drag(2);
+            Drag(s, 2);
             Assert.Contains("{\"code\":303,\"fromserver\":false,\"body\":\"{\\\"cardid\\\":2,\\\"userid\\\":7}\"}", Sent());
 
             GameServer.Deliver(Play.Msg(304, "{\"userid\":7,\"cardid\":2,\"drawcardidlist\":\"[]\",\"unodrawcards\":\"\"}"));
@@ -110,7 +104,7 @@ namespace Tests
                 {
                     Uno_CardInHand card = Hand().FirstOrDefault(c => c.gameObject.activeSelf && game.gameData.CouldCastCard(c.GetCardID()));
                     if (Shown(Game + "/btnUno") && Session.Find(Game + "/btnUno").GetComponent<Button>().interactable) s.Do("tap " + Game + " Uno_GameController.OnClick_Uno");
-                    if (card != null) Drag(card.GetCardID());
+                    if (card != null) Drag(s, card);
                     else s.Do("tap " + Game + " Uno_GameController.OnClick_Draw");
                 }
                 s.Do("wait 1");
@@ -141,7 +135,7 @@ namespace Tests
                     if (tutorial.GetStep() == 8) s.Do("tap " + Game + " Uno_GameController.OnClick_Uno");
                     Uno_CardInHand card = tutorial.GetStep() == 0 ? hand.GetChild(0).GetComponent<Uno_CardInHand>() : tutorial.GetStep() <= 6 ? hand.GetChild(2).GetComponent<Uno_CardInHand>()
                         : hand.GetComponentsInChildren<Uno_CardInHand>().First(c => Uno_GameController.Instance().gameData.CouldCastCard(c.GetCardID()) && Uno_GameController.Instance().IsDrawCard(c.transform));
-                    Drag(card);
+                    Drag(s, card);
                 }
                 s.Do("wait 1");
             }
@@ -219,7 +213,7 @@ namespace Tests
             GameServer.Deliver(Play.Msg(302, "{\"userid\":8}"));
             s.Do("wait 1");
             Sent();
-            Drag(Hand()[0]);
+            Drag(s, Hand()[0]);
             s.Do("tap " + Game + " Uno_GameController.OnClick_Draw");
             Assert.Empty(Sent());
         }
