@@ -2,7 +2,6 @@
 using System.Linq;
 using LitJson;
 using UnityEngine;
-using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using WebServerStandIn;
 using XMPP;
@@ -30,12 +29,11 @@ namespace Tests
             return s;
         }
 
-        /// <summary>The player drags a hand card onto the table, as the hand's pointer handlers get it.</summary>
-        static void DragToTable(int card)
+        /// <summary>The player drags a hand card up the screen onto the table.</summary>
+        static void DragToTable(Host.Session s, int card)
         {
-            var item = Object.FindObjectsOfType<Art_SlideViewItem>().First(i => i.GetCardID() == card);
-            var ev = new PointerEventData(EventSystem.current) { position = new Vector2(0, 5000) };
-            item.OnPointerDown(ev); item.OnDrag(ev); item.OnPointerUp(ev);
+            var item = Object.FindObjectsOfType<Art_SlideViewItem>().First(i => i.GetCardID() == card && i.transform.parent.name == "HandCards");
+            s.Do("touch 960 900", "drag Canvas/PanelPlayerSelfInfo/HandCards/[" + item.transform.GetSiblingIndex() + "]");
         }
 
         static JsonData Sent(int code)
@@ -54,7 +52,7 @@ namespace Tests
 
             s.Do("tap Game Art_Game.Btn_HitCard");                       // nothing chosen: refused
             Assert.Contains("请选择要拍卖的地产！", Play.Messages());
-            DragToTable(1);
+            DragToTable(s, 1);
             s.Do("wait 1", "tap Game Art_Game.Btn_HitCard");
             JsonData lot = Sent(301);
             Assert.Equal(1, (int)lot["cardNo"]);

@@ -35,13 +35,12 @@ namespace Tests
         static string[] Sent() => GameServer.TakeSent().Where(m => m.StartsWith("{\"code\":10")).ToArray();
 
         /// <summary>The player drags a hand card onto a seat.</summary>
-        static void Drag(int cardCode, int seat)
+        static void Drag(Session s, int cardCode, int seat)
         {
-            LLCardDrag drag = Session.Find(Root + "/HandCardRoot").GetComponentsInChildren<LLCard>().First(c => c.cardCode == cardCode).GetComponent<LLCardDrag>();
-            var e = new PointerEventData(EventSystem.current) { position = new Vector2(300, 600) };
-            drag.OnBeginDrag(e);
-            LLGame.GetLLGameScript().toPlayer = Session.Find(Root + "/PlayerRoot/" + seat);
-            drag.OnEndDrag(e);
+            Transform hand = Session.Find(Root + "/HandCardRoot").transform, card = hand.GetComponentsInChildren<LLCard>().First(c => c.cardCode == cardCode).transform;
+            string path = "";
+            for (Transform t = card; t != hand; t = t.parent) path = "/[" + t.GetSiblingIndex() + "]" + path;
+            s.Do("drag " + Root + "/HandCardRoot" + path + " " + Root + "/PlayerRoot/" + seat);
         }
 
         [Fact]
@@ -63,10 +62,10 @@ namespace Tests
             Assert.Equal("你的回合，请出牌", Play.Text(Root + "/tipsRoot/Text"));
             Assert.Equal(new[] { 5, 3 }, Hand());
             Sent();
-            Drag(3, 0);                                       // a Baron on oneself is refused
+            Drag(s, 3, 0);                                       // a Baron on oneself is refused
             Assert.Empty(Sent());
             Assert.Equal("不可对自己打出王爷", Play.Text("Canvas/MessageBoxPrefab(Clone)/ImageMask/Text"));
-            Drag(3, 1);
+            Drag(s, 3, 1);
             s.Do("wait 1");
             Assert.Equal(new[] { "{\"code\":1002,\"fromserver\":false,\"body\":\"{\\\"touserid\\\":8,\\\"cardcode\\\":3,\\\"userid\\\":\\\"7\\\"}\"}" }, Sent());
 
@@ -127,12 +126,12 @@ namespace Tests
         public void GuardIsSentOnlyWithTheGuessAndCancelTakesItBack()
         {
             var s = MyTurnHolding(8, 1);
-            Drag(1, 1);
+            Drag(s, 1, 1);
             s.Do("wait 2");
             Assert.Empty(Sent());
             s.Do("tap " + Root + "/guardGuessRoot LLGuardGuessPanel.CancelClick", "wait 2");
             Assert.Null(LLGame.GetLLGameScript().handCardRoot.GetComponent<LLHandCardRoot>().PlayOutCardTrans);
-            Drag(1, 1);
+            Drag(s, 1, 1);
             s.Do("wait 2", "tap " + Root + "/guardGuessRoot LLGuardGuessPanel.CardClick 2", "wait 2");
             Assert.Equal(new[] { "{\"code\":1002,\"fromserver\":false,\"body\":\"{\\\"touserid\\\":8,\\\"cardcode\\\":1,\\\"tocardcode\\\":2,\\\"userid\\\":\\\"7\\\"}\"}" }, Sent());
         }
@@ -141,11 +140,11 @@ namespace Tests
         public void PrinceOnOneselfWhileHoldingThePrincessIsRefused()
         {
             var s = MyTurnHolding(8, 5);
-            Drag(5, 0);
+            Drag(s, 5, 0);
             s.Do("wait 2");
             Assert.Equal("打出皇子会弃掉公主，请给其他人打出", Play.Text("Canvas/MessageBoxPrefab(Clone)/ImageMask/Text"));
             Assert.Empty(Sent());
-            Drag(5, 1);
+            Drag(s, 5, 1);
             Assert.Contains("{\\\"touserid\\\":8,\\\"cardcode\\\":5,", Sent().Single());
         }
 
