@@ -12,6 +12,19 @@ namespace Tests
 {
     public class CarcassonneTests : System.IDisposable
     {
+        [Fact]
+        public void BoardTapUnderTheButtonsIsIgnoredAndBesideTheBoardPlacesTheTile()
+        {
+            var s = Online();
+            GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"7,0,4\"}"));
+            s.Do("wait 1");
+            string cell = "TileRoot/" + Tiles().GetBackTileList()[0].name + " CCS_BackTileController.OnMouseUp";
+            s.Do("touch 0 0", "tap " + cell);
+            Assert.Null(Tiles().NewTile);
+            s.Do("touch 500 500", "tap " + cell);
+            Assert.NotNull(Tiles().NewTile);
+        }
+
         public void Dispose() { NetManager.Instance().RequestLeaveRoom(); }
 
         static string Member(int id, string name, int seat) =>
@@ -22,7 +35,7 @@ namespace Tests
         /// <summary>The player taps a free cell beside the board (away from the buttons), as a touch on the board does.</summary>
         static void TapCell(Session s, GameObject cell)
         {
-            Input.mousePosition = new Vector3(500, 500, 0);
+            s.Do("touch 500 500");
             s.Do("tap TileRoot/" + cell.name + " CCS_BackTileController.OnMouseUp");
         }
 
@@ -142,7 +155,7 @@ namespace Tests
             s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
             Assert.Equal("点击地块上的圆框，放下一个小人", Hint());
             var border = Tiles().NewTile.GetComponentsInChildren<CCS_FlagBorderController>().First();
-            Input.mousePosition = new Vector3(500, 500, 0);
+            s.Do("touch 500 500");
             s.Do("tap TileRoot/" + Tiles().NewTile.name + "/" + border.name + " CCS_FlagBorderController.OnMouseUp");
             Assert.Equal("点击确定，结束这一回合", Hint());
             s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
