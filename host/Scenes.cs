@@ -85,6 +85,9 @@ namespace Host
         /// <summary>The objects the first scene makes and that live across scene loads.</summary>
         static void Global()
         {
+            // The lost-connection dialogs' prefabs (CommonFunc.ShowEnsureDlg, ShowOnlyEnsureDlg) with their scripts.
+            Resources.Load<GameObject>("Prefabs/UI/EnsureDlg").GetComponent<EnsureDlg>();
+            Resources.Load<GameObject>("Prefabs/UI/OnlyEnsureDlg").GetComponent<OnlyEnsureDlg>();
             if (GameObject.Find("GlobalListener") != null) return;
             new GameObject("WebSendMessage", typeof(WebSendMessage));
             new GameObject("MOBMessageReceiver", typeof(MobMessageReceive), typeof(cn.sharesdk.unity3d.ShareSDK), typeof(cn.sharesdk.unity3d.MobSDK));

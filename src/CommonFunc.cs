@@ -137,7 +137,8 @@ public class CommonFunc
         {
             return null;
         }
-        Transform trans = parent.Find(name);
+        Transform trans = null;
+        foreach (Transform child in parent) if (child.name == name) trans = child;
         if (trans == null)
         {
             GameObject go = GameObject.Instantiate(Resources.Load("Prefabs/UI/" + name) as GameObject);

@@ -1,0 +1,101 @@
+// Issue 32: the game server's own messages to the connection (host commands broadcast, kick, drop).
+using System.Linq;
+using Host;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using WebServerStandIn;
+using XMPP;
+using Xunit;
+
+namespace Tests
+{
+    public class ServerMessageTests : System.IDisposable
+    {
+        public void Dispose() { NetManager.Instance().RequestLeaveRoom(); }
+
+        /// <summary>A loudspeaker line from Cat; ROOM ("gameid,roomid") makes it an invite to that room.</summary>
+        static string Louder(string msg, string room) =>
+            "broadcast {\"code\":1,\"data\":\"{\\\"msg\\\":\\\"" + msg + "\\\",\\\"nickname\\\":\\\"Cat\\\",\\\"roominfo\\\":\\\"" + room + "\\\",\\\"userid\\\":12}\"}";
+        static string Room12(int game) => "{\"roomid\":12,\"gameid\":" + game + ",\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"Cat的房间\",\"maxnum\":2,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":30,\"nickname\":\"Cat\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0";
+        static bool Shown(string path) { return GameObject.Find(path) != null; }
+
+        [Fact]
+        public void LoudspeakerLineScrollsInTheHallAfterTheSystemNotice()
+        {
+            Session s = PlatformPlay.LogIn(",\"louder_default_message\":\"欢迎\"");
+            PlatformPlay.IntoHall(s);
+            s.Do(Louder("来玩", ""), "wait 1");
+            Transform scroller = Session.Find("Canvas/Hall/Top/ImageBG/ImageTrump/NotificationHall").transform;
+            Assert.Contains(scroller.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "[Cat]来玩");
+        }
+
+        [Fact]
+        public void InviteOverTheLoudspeakerShowsItsBannerInAGameAndItsButtonJoinsTheRoom()
+        {
+            Session s = Play.LoggedIn(beforeLogin: () =>
+            {
+                WebServer.SetResponse("GetSysConfigService", Play.Ok(PlatformPlay.Config + "}"));
+                WebServer.SetResponse("GetBoardGamesInfo", Play.Ok("{\"fromType\":2,\"content\":[{\"id\":16,\"gameLaunchId\":16,\"gameNameCh\":\"游诺牌\",\"unLocked\":true}]}"));
+                WebSendMessage.Instance().SendGetSysConfigService();
+            });
+            PlayerPrefs.SetInt("Uno", 1);
+            WebServer.SetResponse("CheckUserInRoomService", Play.Ok("\"\""));
+            WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[1]}"));
+            WebServer.SetResponse("_commonres", "bundle");
+            WebServer.SetResponse("uno", "bundle");
+            // Uno downloaded from the main panel, then played against the computer.
+            s.Do("click " + PlatformPlay.PK + "/GameList/Viewport/Content/Game0", "wait 2", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2",
+                "tap Canvas/Uno/ChoosePlayerNum Uno_ChoosePlayerNumDlg.OnClick_Choose 3", "wait 2");
+            s.Do(Louder("一起来", "16,12"), "wait 1");
+            Assert.Equal("[Cat]一起来", Play.Text("Canvas/LoudspeakerInGame/msgRoot/copy(Clone)/Text"));
+            Assert.True(Shown("Canvas/LoudspeakerInGame/btn"));
+            WebServer.SetResponse("JoinRoomService", Play.Ok(Room12(16) + "}"));
+            s.Do("tap Canvas/LoudspeakerInGame LoudspeakerInGame.OnClick_EnterRoom", "wait 3");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.True(GameServer.Rooms.Single().joined);
+            Assert.Equal(12, NetManager.Instance().userData.curRoomData.roomid);
+        }
+
+        [Fact]
+        public void MatchFoundShowsTheGameJoinsItsRoomAndTheServerStartsIt()
+        {
+            Session s = PlatformPlay.LogIn();
+            WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[1]}"));
+            WebServer.SetResponse("_commonres", "bundle");
+            WebServer.SetResponse("stones", "bundle");
+            string player = "{\"userId\":7,\"gameId\":3,\"standings\":0,\"startMatchTime\":0,\"iconurl\":\"\",\"rivalLevel\":1,\"gameBountyLevel\":0,\"endMatchTime\":0,\"robot\":false}";
+            s.Do("broadcast {\"code\":1,\"countDown\":10,\"players\":[" + player + "," + player.Replace("\"userId\":7", "\"userId\":12") + "],\"roomInfo\":" + Room12(3) + ",\"password\":\"\"}}", "wait 2");
+            Assert.Equal("宝石商人", Play.Text("Canvas/UIRoot/ReUseUI/Match/textGameName"));
+            Assert.Equal("0/2 已就绪", Play.Text("Canvas/UIRoot/ReUseUI/Match/textReadyCount"));
+            Assert.True(GameServer.Rooms.Single().joined);
+            string seat = "{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true}";
+            s.Do("server " + Play.Msg(101, "{\"playerlist\":[" + seat + "," + seat.Replace("\"userid\":7", "\"userid\":12").Replace("Ann", "Cat").Replace("\"seatnum\":0", "\"seatnum\":1") + "]}"),
+                "server " + Play.Msg(105, ""), "wait 3");
+            Assert.Equal("Stones", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void LostConnectionShowsItsDialogAndReconnectsOnceTheNetworkAnswers()
+        {
+            Session s = PlatformPlay.LogIn();
+            Assert.Single(GameServer.Clients);
+            s.Do("drop CONNECTION_LOST", "wait 0.3");
+            Assert.True(Shown("Canvas/UIRoot/PopWindow/EnsureDlg"));
+            Assert.Empty(GameServer.Clients);
+            s.Do("wait 3");
+            Assert.Single(GameServer.Clients);
+            Assert.False(Shown("Canvas/UIRoot/PopWindow/EnsureDlg"));
+        }
+
+        [Fact]
+        public void KickFromTheRoomReturnsToLoginAndAKickedConnectionShowsItsDialog()
+        {
+            Session s = Play.InRoom(GameType.Uno);
+            s.Do("kick idle", "wait 1");
+            Assert.Equal("Login", SceneManager.GetActiveScene().name);
+            Assert.Empty(GameServer.Rooms);
+            s.Do("drop BE_KICKED", "wait 0.3");
+            Assert.True(Shown("Canvas/UIRoot/PopWindow/OnlyEnsureDlg"));
+        }
+    }
+}
