@@ -24,7 +24,9 @@ namespace Host
                 game.transform_playersMaps.Add(map);
             }
             for (int i = 0; i < 3; i++) game.transform_golds.Add(Canvas().Find("Golds/Gold" + i));
-            game.view_touchMarker.Find("TopLeft"); game.view_touchMarker.Find("BottomRight");
+            // The area a held card may be dragged in (screen points, child 0 the lower corner): the whole screen.
+            game.view_touchMarker.Find("TopLeft").position = Vector3.zero;
+            game.view_touchMarker.Find("BottomRight").position = new Vector3(Screen.width, Screen.height, 0);
             game.transform_center.Find("C0"); game.transform_center.Find("C1");
             foreach (GameObject view in new[] { game.view_cards, game.view_map })
             {
@@ -45,7 +47,13 @@ namespace Host
             GameObject map0 = game.Prefab_Map;
             if (map0.GetComponents<BearsPark_MapControl>().Length == 0)
             {
-                for (int i = 0; i < 16; i++) map0.transform.Find("Board/Cells/Cell" + i).gameObject.AddComponent<BearsPark_MapPiceControl>();
+                for (int i = 0; i < 16; i++)
+                {
+                    // Row by row from the top left, a cell 2.48 units wide, in the order of the map bean's pieces.
+                    Transform cell = map0.transform.Find("Board/Cells/Cell" + i);
+                    cell.localPosition = new Vector3(i % 4 * 2.48f, -(i / 4) * 2.48f, 0);
+                    cell.gameObject.AddComponent<BearsPark_MapPiceControl>();
+                }
                 var mapControl = map0.AddComponent<BearsPark_MapControl>();
                 for (int i = 0; i < 16; i++) mapControl.theResoucesSpriteRender.Add(map0.transform.Find("Resources/R" + i).gameObject.AddComponent<SpriteRenderer>());
                 for (int i = 0; i < 4; i++) mapControl.chooseSides.Add(map0.transform.Find("Sides/S" + i).gameObject);

@@ -14,6 +14,44 @@ namespace Tests
         static string Toast(BearsPark_GameControl g) { return g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text; }
 
         static BearsPark_GameControl Game() { return GameObject.Find("Root").GetComponent<BearsPark_GameControl>(); }
+        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
+
+        /// <summary>The player takes the first card of the hand and drags it onto the cell at INDEX of the own map (in the map bean's piece order).</summary>
+        static BearsPark_CardControl DragCardOnto(Host.Session s, BearsPark_PlayerControl me, int index)
+        {
+            var laid = Object.FindObjectsOfType<BearsPark_CardControl>();
+            s.Do("tap Root/view_mineCards/[0] BearsPark_CardUIControl.Btn_Click");
+            var card = Object.FindObjectsOfType<BearsPark_CardControl>().Except(laid).Single();
+            s.Do("drag \"" + PathOf(card.transform) + "/Shape\" \"" + PathOf(me.mapPiceControls[index].transform) + "\"");
+            return card;
+        }
+
+        [Fact]
+        public void CardDraggedOntoTheMapIsConfirmedAndSent()
+        {
+            var s = Play.InRoom(GameType.BearsPark);
+            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            GameServer.Deliver(Play.Msg(101, CatanTests.Players));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 3");
+            var master = new BearsPark_Master { playerNum = 2 };
+            master.InitGameData();
+            GameServer.Deliver(Play.Msg(1, JsonMapper.ToJson(master.game)));
+            GameServer.Deliver(Play.Msg(2, "[1,2]"));
+            GameServer.Deliver(Play.Msg(3, "[1,1]"));
+            s.Do("wait 6");
+            GameServer.Deliver(Play.Msg(4, "{\"code\":1,\"seatNum\":0}"));
+            s.Do("wait 1");
+            GameServer.TakeSent();
+            var card = DragCardOnto(s, Game().players[0], 5);
+            Assert.True(card.btn_Sure.activeSelf);
+            Assert.Empty(GameServer.TakeSent());
+            s.Do("click \"" + PathOf(card.btn_Sure.transform) + "\"");
+            string sent = GameServer.TakeSent().Single();
+            Assert.Contains("\"code\":301", sent);
+            Assert.Contains("\\\"cardType\\\":1,\\\"cardRotateIndex\\\":0,\\\"mapIndex\\\":0,\\\"mapType\\\":0,\\\"xy\\\":[1,-1]", sent);
+        }
 
         [Fact]
         public void OnlineGameDealsMapsAndCardsTurnsAndEnds()
@@ -82,6 +120,11 @@ namespace Tests
                 Assert.NotEmpty(robot.finishedCards);
             }
             Assert.True(game.falg_Resource1.activeSelf);
+            // A card dragged onto the own map and confirmed goes to the computer's judge, which lays it.
+            var me = game.players.First(p => !p.bean.isrobot);
+            var card = DragCardOnto(s, me, me.mapPiceControls.FindIndex(p => p.bean.actionType != 5));   // a cell the one-cell card may cover
+            s.Do("click \"" + PathOf(card.btn_Sure.transform) + "\"", "wait 2");
+            Assert.Single(me.bean.finishedCards);
             // Leaving through the exit confirm stops the computer and returns to the hall.
             game.Btn_AlertExit_Sure_Click();
             s.Do("wait 1");
