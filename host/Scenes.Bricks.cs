@@ -1,7 +1,7 @@
 // The Bricks scene: Root (found by name by NetRecvMsgBricks) with its GameControl; the prefabs'
 // scripts and slots (a home: 15 line slots, 25 wall cells, 8 floor slots; a plate: 4 tile slots;
 // the centre plate: one tile container) and the position lists (a 4-player block then a
-// 3-player block, as InitGame trims them).
+// 3-player block, as InitGame trims them); the guide's stages and tips.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
@@ -86,6 +86,17 @@ namespace Host
             for (int i = 0; i < 20; i++) g.audioPlayer.sounds[i] = new AudioClip();
             g.toast.transform.Find("Text").gameObject.AddComponent<Text>();
             g.btn_submit.AddComponent<Button>().interactable = false;   // offered once a line is chosen
+            // The guide's two stages, read by index (GameControl.ShowNextGuide), each tip hidden until its step:
+            // stage 0 has three tips (the third with three parts, its second shown first), stage 1 two.
+            int[][] tips = { new[] { 2, 0, 3 }, new[] { 2, 2 } };
+            for (int stage = 0; stage < 2; stage++)
+                for (int tip = 0; tip < tips[stage].Length; tip++)
+                {
+                    Transform t2 = g.guideView.transform.Find("Stage" + stage + "/Tip" + tip);
+                    for (int k = 0; k < tips[stage][tip]; k++) t2.Find("Part" + k).gameObject.SetActive(k < 2);
+                    t2.gameObject.SetActive(false);
+                    t2.parent.gameObject.SetActive(false);
+                }
             foreach (GameObject hidden in new[] { g.panel_gameOver, g.view_SureExit, g.view_SureSurrender, g.btn_zlbh, g.btn_zsjl, g.guideView, g.btn_skipGuid, g.panel_choose })
                 hidden.SetActive(false);
         }

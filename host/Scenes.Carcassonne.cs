@@ -1,6 +1,6 @@
 // The Carcassonne scene: the board (TileRoot with the tile, free-cell, marker-place and marker-border
 // prefabs), the camera, and the Canvas dialogs the code finds by name: GameTop, GameBottom,
-// Tutorial (with Hint and AskGuide), GameEnd, TileLibrary, HintBG.
+// Tutorial (with Hint, and AskGuide whose start button deals the guided round), GameEnd, TileLibrary, HintBG.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -32,6 +32,8 @@ namespace Host
             }
             canvas.Find("Tutorial/Hint/Text").gameObject.AddComponent<Text>();
             canvas.Find("GameTop/ImageBg/Title").gameObject.AddComponent<Text>();
+            var tutorial = canvas.Find("Tutorial").GetComponent<CCS_Tutorial>();
+            canvas.Find("Tutorial/AskGuide/ButtonStart").gameObject.AddComponent<Button>().onClick.AddListener(tutorial.OnClick_StartGuide);
             canvas.Find("Tutorial/AskGuide").gameObject.SetActive(false);
             canvas.Find("HintBG").gameObject.SetActive(false);
             var camera = new GameObject("Main Camera", typeof(Camera));

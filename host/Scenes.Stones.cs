@@ -1,7 +1,7 @@
 // The Stones scene: Canvas/Root (found by path by NetRecvMsgStones) with its StonesGame, laid out
 // by child index as StonesGame.6.cs documents: four player panels (hidden until a seat uses one;
 // child 0 turn ring, child 1 choose box with a card slot and three stone slots, child 7 fortress
-// count), the card group's face-up slots, draw piles, noble and reserve slots (and the east
+// count), the guide's pages, the card group's face-up slots, draw piles, noble and reserve slots (and the east
 // layout's), the result panel's four rows (ten cells each, read by index), and the prefabs (cards
 // read by child index, each with an audio player that has a sound).
 using UnityEngine;
@@ -30,6 +30,17 @@ namespace Host
             IndexedChildren(result.playerResultGroup.transform, 4, 10, 1);
             result.audioPlayer.sounds = Blanks<AudioClip>(2, "clip");
             game.view_gameOver.SetActive(false);
+            // The guide's four pages, read by index (StonesGame.StartNextGuideStep), hidden until shown:
+            // pages 1 and 2 hold six screens, page 3 four; a page opens on its first screens.
+            int[] screens = { 0, 6, 6, 4 };
+            for (int page = 0; page < 4; page++)
+            {
+                Transform p = game.GuideView.transform.Find("Page" + page);
+                for (int k = 0; k < screens[page]; k++) p.Find("Screen" + k).gameObject.SetActive(k == 0 || page == 1 && k == 1);
+                p.gameObject.SetActive(false);
+            }
+            game.GuideView.SetActive(false);
+            game.GuideView_downArrow.SetActive(false);
             foreach (GameObject prefab in new[] { game.Prefab_card, game.Prefab_cards, game.Prefab_stone, game.Prefab_noble, game.Prefab_city, game.Prefab_skillcard })
             {
                 if (prefab != game.Prefab_stone && prefab.transform.childCount == 0) IndexedChildren(prefab.transform, 10, 4, 2);

@@ -34,6 +34,17 @@ public class CCS_Tutorial : MonoBehaviour
         transform.Find("AskGuide").gameObject.SetActive(true);
     }
 
+    /// <summary>The ask panel's start button: the panel closes and the guided round is dealt, as a
+    /// game against the computer starts once its scene has loaded.</summary>
+    public void OnClick_StartGuide()
+    {
+        transform.Find("AskGuide").gameObject.SetActive(false);
+        if (NetManager.Instance().netRecvMsg.gameRecvMsg is NetRecvMsgCarcassonne msgCarcassonne)
+        {
+            msgCarcassonne.RootGameStart();
+        }
+    }
+
     /// <summary>
     /// Whether the action of step nStep may go on. The step the player is at may also be done
     /// again (turning the tile more than once); the next step moves the tutorial on.

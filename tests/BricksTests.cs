@@ -170,5 +170,34 @@ namespace Tests
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Bricks");
         }
+
+        [Fact]
+        public void TutorialFromTheFirstVisitRunsItsStepsToTheEnd()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.Bricks;
+            UIRootManager.AfterDownloadAction();              // the game's first visit, its assets in place
+            s.Do("wait 3");
+            var g = GameObject.Find("Root").GetComponent<GameControl>();
+            bool Shows(string tip) => g.guideView.transform.Find(tip).gameObject.activeInHierarchy;
+            UIBrakeControl Colour(int c) => Object.FindObjectsOfType<UIBrakeControl>().First(u => u.color == c && u.gameObject.activeInHierarchy);
+            Assert.True(Shows("Stage0/Tip0"));
+            Plates(g)[0].GetComponent<DishControl>().Click();   // not the plate the lesson points at
+            Assert.True(Shows("Stage0/Tip0"));
+            Plates(g)[3].GetComponent<DishControl>().Click();
+            s.Do("wait 0.3");
+            Assert.True(Shows("Stage0/Tip1"));
+            Colour(1).OnPointerClick(null);                     // not the colour the lesson asks for
+            Assert.True(Shows("Stage0/Tip1"));
+            Colour(2).OnPointerClick(null);
+            Assert.True(Shows("Stage0/Tip2/Part1"));
+            s.Do("tap Root GameControl.Btn_guideContinue_click");
+            Assert.True(Shows("Stage0/Tip2/Part2"));
+            s.Do("tap Root GameControl.Btn_guideContinue_click", "tap Root GameControl.Btn_guideContinue_click");
+            Assert.True(Shows("Stage1/Tip0"));
+            for (int i = 0; i < 3; i++) s.Do("tap Root GameControl.Btn_guideContinue_click", "wait 3");
+            Assert.False(g.guideView.activeSelf);
+            Seated.NoErrorsIn("Bricks");
+        }
     }
 }

@@ -126,10 +126,9 @@ namespace Tests
             s.Do("wait 2");
             Assert.Equal(RunMode.Tutorial, CCS_Data.runMode);
             Assert.True(Shown("Canvas/Tutorial/AskGuide"));
-            // The ask panel's buttons are not in the code; the guided round starts as a game on the device does.
             UnityEngine.Random.InitState(3);
-            ((NetRecvMsgCarcassonne)NetManager.Instance().netRecvMsg.gameRecvMsg).RootGameStart();
-            s.Do("wait 1");
+            s.Do("click Canvas/Tutorial/AskGuide/ButtonStart", "wait 1");        // the player takes the lesson
+            Assert.False(Shown("Canvas/Tutorial/AskGuide"));
             string Hint() => Play.Text("Canvas/Tutorial/Hint/Text");
             Assert.Equal("点击高亮的空位，放下这张地块", Hint());
             GameObject[] cells = Tiles().GetBackTileList().ToArray();
