@@ -1,7 +1,7 @@
 // The CatanIsland scene: Root (found by name by NetRecvMsgCatan) with its GameControl, and what the
 // editor would have set under it: its UI canvas; four seats; the 19 tiles, 54 building spots and 72 road slots with
 // their highlight tags (hidden until lit) in the child order MapPropertys documents; the prefab and
-// sprite tables; the stock counters' starting texts; the panels and turn buttons hidden until a turn
+// sprite tables; the guide's seven tips; the stock counters' starting texts; the panels and turn buttons hidden until a turn
 // shows them; the audio player's sounds. The stand-in runs Awake as the component is added (an
 // inactive Root would make the views' back-references to GameControl recurse), so InitGame, which
 // Awake calls to link the board, runs again once the board is there.
@@ -44,6 +44,7 @@ namespace Host
             game.countNums = Blanks<Sprite>(10, "count");
             game.timeNums = Blanks<Sprite>(10, "time");
             game.CardImgs = Blanks<Sprite>(5, "card");
+            for (int i = 0; i < 7; i++) game.guideView.transform.Find("Tip" + i).gameObject.SetActive(false);   // the guide's tips, read by index
             foreach (GameObject view in new[] { game.chooseResourceControl.gameObject, game.useCardControl.gameObject, game.buyResourceControl.gameObject,
                 game.view_Sure, game.view_SureExit, game.view_SureSurrender, game.toastView, game.guideView, game.Btn_Dice.gameObject, game.Btn_FinishAction.gameObject })
                 view.SetActive(false);

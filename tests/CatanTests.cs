@@ -194,5 +194,34 @@ namespace Tests
             Assert.Equal(game.buildControls[0].roadControls.OrderBy(r => r.name), lit.OrderBy(r => r.name));
             Assert.Equal(2, lit.Count);
         }
+
+        [Fact]
+        public void TutorialFromTheFirstVisitSeatsThreeAndRunsItsStepsToTheResult()
+        {
+            var s = Play.LoggedIn(loginExtra: ",\"goods\":[\"skin/base.png\"]");
+            NetManager.Instance().userData.gameid = (int)GameType.CatanIsland;
+            UIRootManager.AfterDownloadAction();                    // the game's first visit: its tutorial
+            s.Do("wait 3");
+            GameControl g = Game();
+            Assert.Equal(3, g.playerControls.Count);                 // the snapshot's three seats
+            bool Tip(int i) => g.guideView.transform.GetChild(i).gameObject.activeSelf;
+            Assert.True(Tip(0));
+            s.Do("tap Root GameControl.Btn_Dice_Click", "wait 5");
+            Assert.True(Tip(1));
+            s.Do("tap Root GameControl.Btn_Build_Click", "wait 1");  // not this step's button
+            Assert.True(Tip(1));
+            s.Do("tap Root GameControl.Btn_Road_Click", "wait 1", "tap Root/RoadsLayer/Road40 RoadControl.ClickRoad");   // not the lesson's road
+            Assert.False(g.view_Sure.activeSelf);
+            s.Do("tap Root/RoadsLayer/Road41 RoadControl.ClickRoad", "tap Root GameControl.Btn_Sure_Click", "wait 8");
+            Assert.True(Tip(3));
+            s.Do("tap Root GameControl.Btn_Build_Click", "wait 1", "tap Root/BuildsLayer/Build28 BuildControl.ClickBuild", "tap Root GameControl.Btn_Sure_Click", "wait 8");
+            Assert.Equal(2, g.playerControls[0].Builded1Num);
+            s.Do("tap Root GameControl.Btn_LevelUp_Click", "wait 1", "tap Root/BuildsLayer/Build28 BuildControl.ClickBuild", "tap Root GameControl.Btn_Sure_Click", "wait 8");
+            Assert.Equal(3, g.playerControls[0].Builded2Num);
+            s.Do("tap Root GameControl.Btn_BuyCard_Click", "wait 1", "tap Root GameControl.Btn_Sure_Click", "wait 8");
+            Assert.Equal("Ann", Play.Text("Root/Canvas/GameOver/Players/Player0/TextName"));
+            Assert.Equal("10", Play.Text("Root/Canvas/GameOver/Players/Player0/TextScore"));
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CatanIsland"));
+        }
     }
 }

@@ -147,5 +147,32 @@ namespace Tests
             s.Do("wait 1");
             Assert.Contains("\\\"white\\\":1,\\\"blue\\\":1,\\\"green\\\":1,\\\"red\\\":0", GameServer.TakeSent().Single());
         }
+
+        [Fact]
+        public void TutorialFromTheFirstVisitRunsItsPagesToTheEnd()
+        {
+            var s = Play.LoggedIn();
+            NetManager.Instance().userData.gameid = (int)GameType.Stones;
+            UIRootManager.AfterDownloadAction();              // the game's first visit: its tutorial
+            s.Do("wait 3");
+            var game = GameObject.Find("Canvas/Root").GetComponent<StonesGame>();
+            const string Next = "tap Canvas/Root StonesGame.Btn_click_guide";
+            bool Shows(string page) => game.GuideView.transform.Find(page).gameObject.activeInHierarchy;
+            Assert.True(Shows("Page0"));
+            s.Do(Next);
+            Assert.True(Shows("Page1/Screen1"));
+            s.Do("click Canvas/Root/stoneBox_red");                // not the stone the lesson asks for
+            Assert.True(Shows("Page1/Screen1"));
+            s.Do("click Canvas/Root/stoneBox_white", "wait 1", "click Canvas/Root/stoneBox_blue", "wait 1", "click Canvas/Root/stoneBox_green", "wait 1");
+            Assert.True(Shows("Page1/Screen4"));
+            Assert.Equal(3, game.playersLayer.transform.Find("Player0/C1").GetComponentsInChildren<Stone>().Length);   // the three taken
+            s.Do(Next, Next);
+            Assert.True(Shows("Page2/Screen0"));
+            for (int i = 0; i < 5; i++) s.Do(Next);
+            Assert.True(Shows("Page3/Screen0"));
+            for (int i = 0; i < 5; i++) s.Do(Next);
+            Assert.False(game.GuideView.activeSelf);
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Stones."));
+        }
     }
 }

@@ -6,11 +6,25 @@ namespace CatanIsland
     /// </summary>
     public class GameSettingControl
     {
-        public GameMode mode = GameMode.Online;
+        GameMode gameMode = GameMode.Online;
         public int playerNum = 2;
         public string title;
         public int timeout;
         static GameSettingControl settingControl;
+
+        /// <summary>The table's mode. The tutorial's table seats three, as its snapshot (GameControl.ShowGuide) does.</summary>
+        public GameMode mode
+        {
+            get { return gameMode; }
+            set
+            {
+                gameMode = value;
+                if (value == GameMode.Guide)
+                {
+                    playerNum = 3;
+                }
+            }
+        }
 
         private GameSettingControl()
         {

@@ -5,9 +5,11 @@ namespace CatanIsland
     /// <summary>
     /// How the board's 19 tiles, 54 building spots and 72 road slots touch, by their child index
     /// in ResourcesLayer, BuildsLayer and RoadsLayer. Tiles run row by row from the top (3, 4, 5,
-    /// 4, 3), left to right. Building spots run along the six zig-zag rows (7, 9, 11, 11, 9, 7),
-    /// left to right. Road slots run the same way: each zig-zag row's slanted roads (6, 8, 10,
-    /// 10, 8, 6) followed by the upright roads below it (4, 5, 6, 5, 4), left to right; so roads
+    /// 4, 3), left to right. Building spots run by height, top first, along the twelve levels of
+    /// tile corners (3, 4, 4, 5, 5, 6, 6, 5, 5, 4, 4, 3), left to right, as the ports
+    /// (GameControl.JudgePlayerReachPort) and the tutorial's snapshot place them. Road slots run
+    /// by the six zig-zag rows of corners: each row's slanted roads (6, 8, 10, 10, 8, 6) followed
+    /// by the upright roads below it (4, 5, 6, 5, 4), left to right; so roads
     /// 0, 2, 4 lean -60 and 1, 3, 5 lean 60, as GameControl.InitGame sets them. A road's left
     /// spot is its left end (its upper end for an upright road).
     /// </summary>
@@ -52,11 +54,10 @@ namespace CatanIsland
                     if (!spotKeys.Contains(k)) spotKeys.Add(k);
                 }
             }
-            // Zig-zag row of a spot: y -2/-1 is row 0, 1/2 row 1, and so on; then left to right.
+            // Spots by height (top first), then left to right.
             spotKeys.Sort((a, b) =>
             {
-                int ra = ZigRow(Y(a)), rb = ZigRow(Y(b));
-                if (ra != rb) return ra.CompareTo(rb);
+                if (Y(a) != Y(b)) return Y(a).CompareTo(Y(b));
                 return X(a).CompareTo(X(b));
             });
 
