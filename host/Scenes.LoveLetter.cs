@@ -1,5 +1,6 @@
 // The LoveLetter scene: Canvas/GameRoot with the table (LLGame), its four seats named 0 to 3, the
-// hand, pile, discard and guess panels, and the eight card prefabs (named by card code) it deals from.
+// hand, pile, discard and guess panels, the eight card prefabs (named by card code) it deals from, the
+// play-result prefab's guess sprites and the card preview prefab with its item slots.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,6 +47,20 @@ namespace Host
                 }
             }
             game.cardsList = llCards;
+            // The play-result prefab's guess sprites, one per card code (read by code - 1).
+            FieldPrefabOf(game, "panelPlayResultPrefab").AddComponent<LLPlayResultController>().GuardGuseeCodes = Blanks<Sprite>(8, "guess");
+            // The card preview prefab: its ShownCard row has two fixed children, then three item slots.
+            GameObject preview = Resources.Load<GameObject>("LoveLetter/ShowCardStack");
+            if (preview.transform.childCount == 0)
+            {
+                preview.AddComponent<LLShowCardController>();
+                var row = preview.transform.Find("ShownCard").gameObject.AddComponent<LLShowCard>();
+                row.cards = new System.Collections.Generic.List<GameObject>(llCards);
+                row.transform.Find("Fixed0"); row.transform.Find("Fixed1");
+                for (int i = 0; i < 3; i++) row.transform.Find("Item" + i).gameObject.AddComponent<LLShowCardItem>();
+            }
+            Set(game, "ShowCardStackPrefab", preview);
+            Set(game.abandonCardRoot.GetComponent<LLAbandonCardController>(), "showCardStackPrefab", preview);
             BlankArtLists(new GameObject("LLAudioManager").AddComponent<LLAudioManager>(), 20);
             go.SetActive(true);
         }

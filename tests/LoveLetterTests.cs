@@ -105,6 +105,10 @@ namespace Tests
             Assert.Equal(LLRunMode.AI, LLData.runMode);
             Assert.Equal("机器人", Play.Text(Root + "/PlayerRoot/1/TextName"));
             Assert.True(Session.Find(Root + "/giveUpBtn").activeSelf);
+            GameServer.Deliver(Play.Msg(1006, "{\"userid\":0,\"cardcode\":1,\"touserid\":7,\"tocardcode\":5,\"playerhandcards\":{\"7\":[5],\"0\":[2]},\"chupaicards\":[1]}"));
+            s.Do("wait 1.5");                                  // the computer's Guard names Ann's Prince
+            Assert.Equal("guess5", Session.Find(Root + "/PlayResultPanel/1/Result/guessCode").GetComponent<Image>().sprite.name);
+            s.Do("wait 10");
             GameServer.Deliver(Play.Msg(1013, "{\"time\":60,\"turnnum\":2,\"players\":[{\"nickname\":\"Ann\",\"skinurl\":[],\"iconurl\":\"\",\"userid\":7},{\"nickname\":\"机器人\",\"skinurl\":[],\"iconurl\":\"\",\"userid\":0}],\"playerscore\":[7,1],\"sort_7\":1,\"sort_0\":2}"));
             s.Do("wait 2", "tap " + Root + "/GameOver GameOverDlg.OnClick_Confirm", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
@@ -192,6 +196,29 @@ namespace Tests
             Assert.Equal(new[] { 5, 3 }, Hand());
             Assert.True(LLData.Instance().isOpenInteraction);
             Assert.Equal(2, Session.Find(Root + "/PlayerRoot/0/Score").GetComponentsInChildren<Image>().Count(i => i.sprite != null && i.sprite.name == "scoreFull"));
+        }
+
+        [Fact]
+        public void HandCardPreviewOpensAndAGuardsGuessShowsItsResultThenTheGameGoesOn()
+        {
+            var s = MyTurnHolding(8, 1);
+            s.Do("click " + Root + "/HandCardRoot/8");                    // a tap on the Princess previews it
+            Assert.Equal(8, Session.Find("Canvas/ShowCardStack/ShownCard").GetComponentInChildren<LLCard>().cardCode);
+            s.Do("click Canvas/ShowCardStack/Blocker");
+            Drag(1, 1);
+            s.Do("wait 2", "tap " + Root + "/guardGuessRoot LLGuardGuessPanel.CardClick 2", "wait 2");
+            Assert.Contains("\\\"tocardcode\\\":2", Sent().Single());
+            GameServer.Deliver(Play.Msg(1006, "{\"userid\":7,\"cardcode\":1,\"touserid\":8,\"tocardcode\":2,\"playerhandcards\":{\"7\":[8],\"8\":[2]},\"chupaicards\":[1]}"));
+            GameServer.Deliver(Play.Msg(1001, "{\"outuserid\":8}"));
+            s.Do("wait 1.5");
+            Assert.Equal("guess1", Session.Find(Root + "/PlayResultPanel/1/Result/guessCode").GetComponent<Image>().sprite.name);
+            Assert.True(Session.Find(Root + "/PlayResultPanel/1/Result/correct").activeSelf);   // Bob held the Priest
+            s.Do("wait 10");
+            Assert.Equal("seatBgOut", Session.Find(Root + "/PlayerRoot/1/SeatBg").GetComponent<Image>().sprite.name);
+            GameServer.Deliver(Play.Msg(1013, "{\"time\":60,\"turnnum\":2,\"players\":[{\"nickname\":\"Ann\",\"skinurl\":[\"\"],\"iconurl\":\"\",\"userid\":7},{\"nickname\":\"Bob\",\"skinurl\":[\"\"],\"iconurl\":\"\",\"userid\":8}],\"playerscore\":[7,0],\"sort_7\":1,\"sort_8\":2}"));
+            s.Do("wait 2");
+            Assert.Equal("Ann", Play.Text(Root + "/GameOver/Players/Player0/TextName"));
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains(" LL") || e.StackTrace.Contains("LoveLetter"));
         }
     }
 }
