@@ -48,7 +48,7 @@ namespace Host
             }
             game.cardsList = llCards;
             // The play-result prefab's guess sprites, one per card code (read by code - 1).
-            FieldPrefabOf(game, "panelPlayResultPrefab").AddComponent<LLPlayResultController>().GuardGuseeCodes = Blanks<Sprite>(8, "guess");
+            FieldPrefabOf(game, "panelPlayResultPrefab").AddComponent<LLPlayResultController>().GuardGuseeCodes = System.Array.ConvertAll(llCards, c => new Sprite { name = "guess" + c.name });
             // The card preview prefab: its ShownCard row has two fixed children, then three item slots.
             GameObject preview = Resources.Load<GameObject>("LoveLetter/ShowCardStack");
             if (preview.transform.childCount == 0)

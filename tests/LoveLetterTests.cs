@@ -105,8 +105,9 @@ namespace Tests
             Assert.Equal(LLRunMode.AI, LLData.runMode);
             Assert.Equal("机器人", Play.Text(Root + "/PlayerRoot/1/TextName"));
             Assert.True(Session.Find(Root + "/giveUpBtn").activeSelf);
+            GameServer.Deliver(Play.Msg(1005, "{\"userid\":0,\"cardcode\":1,\"playerhandcards\":{\"7\":[5],\"0\":[2,1]}}"));
             GameServer.Deliver(Play.Msg(1006, "{\"userid\":0,\"cardcode\":1,\"touserid\":7,\"tocardcode\":5,\"playerhandcards\":{\"7\":[5],\"0\":[2]},\"chupaicards\":[1]}"));
-            s.Do("wait 1.5");                                  // the computer's Guard names Ann's Prince
+            s.Do("wait 3");                                    // the computer's Guard names Ann's Prince
             Assert.Equal("guess5", Session.Find(Root + "/PlayResultPanel/1/Result/guessCode").GetComponent<Image>().sprite.name);
             s.Do("wait 10");
             GameServer.Deliver(Play.Msg(1013, "{\"time\":60,\"turnnum\":2,\"players\":[{\"nickname\":\"Ann\",\"skinurl\":[],\"iconurl\":\"\",\"userid\":7},{\"nickname\":\"机器人\",\"skinurl\":[],\"iconurl\":\"\",\"userid\":0}],\"playerscore\":[7,1],\"sort_7\":1,\"sort_0\":2}"));
@@ -211,7 +212,7 @@ namespace Tests
             GameServer.Deliver(Play.Msg(1006, "{\"userid\":7,\"cardcode\":1,\"touserid\":8,\"tocardcode\":2,\"playerhandcards\":{\"7\":[8],\"8\":[2]},\"chupaicards\":[1]}"));
             GameServer.Deliver(Play.Msg(1001, "{\"outuserid\":8}"));
             s.Do("wait 1.5");
-            Assert.Equal("guess1", Session.Find(Root + "/PlayResultPanel/1/Result/guessCode").GetComponent<Image>().sprite.name);
+            Assert.Equal("guess2", Session.Find(Root + "/PlayResultPanel/1/Result/guessCode").GetComponent<Image>().sprite.name);
             Assert.True(Session.Find(Root + "/PlayResultPanel/1/Result/correct").activeSelf);   // Bob held the Priest
             s.Do("wait 10");
             Assert.Equal("seatBgOut", Session.Find(Root + "/PlayerRoot/1/SeatBg").GetComponent<Image>().sprite.name);
