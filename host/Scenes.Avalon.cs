@@ -1,6 +1,7 @@
 // The Avalon scene: Canvas/GameRoot (found by path by the handler and Avalon_GameRootControl.Instance)
 // with the root and voice controls (two audio sources: cues, music), ten seats under playerRoot
-// (hidden until the room's players fill them), the mission grids and the sprite arrays the code indexes.
+// (hidden until the room's players fill them), the mission grids, the sprite arrays the code indexes
+// and the panel prefabs it copies under GameRoot.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -34,6 +35,23 @@ namespace Host
             g.bottom.Find("ButtonConfirm").gameObject.SetActive(false);
             g.missionSprites = Blanks<Sprite>(3, "mission");
             g.endBgs = Blanks<Sprite>(2, "end");
+            // The vote, result, speaking-turn and assassination panels are prefabs kept outside the scene,
+            // copied under GameRoot when shown; their result images hidden until one is shown.
+            foreach (var (field, script) in new (string, System.Type)[] {
+                ("panelVote", typeof(Avalon.Avalon_PanelVote)), ("panelVoteResult", typeof(Avalon.Avalon_PanelVoteResult)),
+                ("panelActionVote", typeof(Avalon.Avalon_PanelActionVote)), ("panelActionVoteResult", typeof(Avalon.Avalon_PanelActionVoteResult)),
+                ("panelActionVoteResultGray", typeof(Avalon.Avalon_PanelActionVoteResult)), ("panelSpeakTurn", typeof(Avalon.Avalon_PanelSpeakTurn)),
+                ("panelAssassinResult", null) })
+            {
+                GameObject prefab = Resources.Load<GameObject>("Avalon/" + field);
+                if (prefab.transform.childCount == 0)
+                {
+                    if (script != null) prefab.AddComponent(script);
+                    foreach (string image in new[] { "ImageSuccess", "ImageSuccessTxt", "ImageFail", "ImageFailTxt" })
+                        prefab.transform.Find(image).gameObject.SetActive(false);
+                }
+                Set(g, field, prefab);
+            }
             foreach (Transform hidden in new[] { g.gameEnd, g.explain })
                 hidden.gameObject.SetActive(false);
         }

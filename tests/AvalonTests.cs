@@ -1,4 +1,5 @@
 // Issue 8: Avalon online (room from the hall, the game server's messages, the leader's team choice).
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -73,6 +74,33 @@ namespace Tests
             s.Do("wait 3");
             Assert.Empty(GameServer.Rooms);
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Seated.NoErrorsIn("Avalon");
+        }
+
+        [Fact]
+        public void TeamVoteAndMissionVoteAreClickedAndSentAndMerlinCannotFail()
+        {
+            var s = Seated.Start(GameType.Avalon, Five);
+            GameServer.Deliver(Play.Msg(1300, "{\"playerroles\":[1,2,3,4,6],\"teammaker\":7,\"state\":2,\"actionresult\":" + Unplayed + "}"));
+            s.Do("wait 5");
+            GameServer.TakeSent();
+            GameServer.Deliver(Play.Msg(1305, "{\"state\":3,\"teammaker\":7,\"teammembers\":[0,2]}"));
+            s.Do("wait 2");
+            Assert.Equal("1号玩家提议由:\n1,3号玩家组成队伍\n超过半数同意则组队成功", Play.Text("Canvas/GameRoot/panelVote/ImagePanel/TextDetails"));
+            s.Do("click Canvas/GameRoot/panelVote/ImagePanel/ButtonAgree");
+            Assert.Contains("{\\\"votetype\\\":1,", Seated.SentWith(1306));
+            Assert.DoesNotContain(Root().Cast<Transform>(), t => t.name == "panelVote");   // the panel closes
+
+            GameServer.Deliver(Play.Msg(1307, "{\"isagree\":1,\"teammaker\":7,\"teamdata\":{\"teammembers\":[0,2]},\"7\":1,\"8\":1,\"9\":1,\"10\":2,\"11\":2}"));
+            GameServer.Deliver(Play.Msg(1308, "{\"teammembers\":[0,2]}"));
+            s.Do("wait 2");
+            Assert.True(Root().Find("panelVoteResult/ImageSuccess").gameObject.activeSelf);
+            s.Do("wait 8");
+            Assert.Equal("开始任务投票", Title());
+            s.Do("click Canvas/GameRoot/panelActionVote/ImagePanel/ButtonFail");   // Ann is Merlin (role 1): fail is refused
+            Assert.DoesNotContain(GameServer.TakeSent(), m => m.Contains("\"code\":1309"));
+            s.Do("click Canvas/GameRoot/panelActionVote/ImagePanel/ButtonSuccess");
+            Assert.Contains("{\\\"votetype\\\":1,", Seated.SentWith(1309));
             Seated.NoErrorsIn("Avalon");
         }
     }
