@@ -1,4 +1,4 @@
-// The Wonder scene: "Game" with its panels on the Canvas, the three seat panels, "SpriteManager" with
+// The Wonder scene: "Game" with its panels on the Canvas, the three seat panels (each coin text in its group), "SpriteManager" with
 // its sprite sheets, "PrefabsManager" with its prefabs (the audio prefab with its five sources) and
 // the tutorial's notice and step prompts (Step_0..Step_20).
 using System;
@@ -31,6 +31,7 @@ namespace Host
             {
                 var p = (Wonder_PanelPlayer)Make(canvas, "PanelPlayers/PanelPlayer" + i, typeof(Wonder_PanelPlayer));
                 players.Add(p);
+                Set(p, "textCoin", p.transform.Find("Coin/textCoin").gameObject.AddComponent<UnityEngine.UI.Text>());   // the coin group, shown on one's own panel
                 for (int c = 0; c < 8; c++) BoardSlots(p.transTopEraCards, "Column" + c + "/Card", 4);
                 BoardSlots(p.transLeftWarScore, "War", 3);
                 BoardSlots(p.transRightWarScore, "War", 3);

@@ -82,7 +82,7 @@ namespace Tests
             GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"gameRecoverData\":{\"nowMsgCode\":304,\"timeLeft\":30,\"roundNum\":1,\"playerDataList\":["
                 + Seat(7, "Ann", 0, Chosen).Replace("\"coin\":3", "\"coin\":6") + "," + Seat(8, "Bob", 1, Chosen) + "," + Seat(9, "Cy", 2, Chosen) + "],\"tableData\":{" + Table + "," + Hands + "}}}"));
             s.Do("wait 3");
-            Assert.Equal("6", Play.Text(P0 + "/textCoin"));
+            Assert.Equal("6", Play.Text(P0 + "/Coin/textCoin"));
             Assert.Equal(new[] { 143, 101, 122, 142, 130, 103, 124 }, Host.Session.Find(Era).GetComponent<Wonder_PanelSelectEraCard>().toSelectEraCardids);
         }
 
@@ -158,6 +158,26 @@ namespace Tests
             Assert.Equal("Ann", Play.Text(P0 + "/textNickName"));
             Object.FindObjectOfType<ReplayDlg>().OnClick_Return();
             s.Do("wait 2");
+        }
+
+        [Fact]
+        public void EverySeatsPanelShowsAndFollowsTheServersMessages()
+        {
+            var s = Started(Play.InRoom(GameType.Wonder), 7);
+            TribeChosen(s);
+            const string P1 = "Canvas/PanelPlayers/PanelPlayer1", P2 = "Canvas/PanelPlayers/PanelPlayer2";
+            Assert.Equal("Cy", Play.Text(P1 + "/textNickName"));          // Ann's left-hand neighbour
+            Assert.Equal("Bob", Play.Text(P2 + "/textNickName"));         // and her right
+            Transform Panel(string p) => GameObject.Find(p).transform;
+            Assert.True(Panel(P0).Find("Coin").gameObject.activeSelf);    // coins show on one's own panel only
+            Assert.False(Panel(P1).Find("Coin").gameObject.activeSelf);
+            GameServer.Deliver(Deal);
+            s.Do("wait 15", "tap " + Era + " Wonder_PanelSelectEraCard.OnClickCard 0", "tap " + Era + " Wonder_PanelSelectEraCard.OnClickBuildEraCard");
+            GameServer.Deliver(Play.Msg(305, "{\"userid\":7,\"isAllComplete\":true,\"allPlayerResults\":{" + Act(7, 1, 143) + "," + Act(8, 1, 102) + "," + Act(9, 3, 105) + "}}"));
+            s.Do("wait 15");
+            Assert.Single(Panel(P2).Find("transTopEraCards").GetComponentsInChildren<UnityEngine.UI.Image>(), i => i.sprite != null);   // Bob's new card
+            Assert.DoesNotContain(Panel(P1).Find("transTopEraCards").GetComponentsInChildren<UnityEngine.UI.Image>(), i => i.sprite != null);   // Cy sold hers
+            Assert.True(Panel(P1).gameObject.activeSelf && Panel(P2).gameObject.activeSelf);
         }
     }
 }
