@@ -42,7 +42,7 @@ namespace Host
                     card.name = code.ToString();
                     card.AddComponent<Image>().sprite = new Sprite { name = "card" + code };
                     card.AddComponent<LLCard>().cardCode = code;
-                    card.transform.Find("ImageBack");
+                    card.transform.Find("ImageBack").gameObject.SetActive(false);   // shown by the code for cards seen from the back
                     llCards[code - 1] = card;
                 }
             }

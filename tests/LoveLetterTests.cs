@@ -204,7 +204,9 @@ namespace Tests
         {
             var s = MyTurnHolding(8, 1);
             s.Do("click " + Root + "/HandCardRoot/8");                    // a tap on the Princess previews it
-            Assert.Equal(8, Session.Find("Canvas/ShowCardStack/ShownCard").GetComponentInChildren<LLCard>().cardCode);
+            LLCard shown = Session.Find("Canvas/ShowCardStack/ShownCard").GetComponentInChildren<LLCard>();
+            Assert.Equal(8, shown.cardCode);
+            Assert.False(shown.transform.Find("ImageBack").gameObject.activeSelf);     // face up
             s.Do("click Canvas/ShowCardStack/Blocker");
             Drag(1, 1);
             s.Do("wait 2", "tap " + Root + "/guardGuessRoot LLGuardGuessPanel.CardClick 2", "wait 2");
