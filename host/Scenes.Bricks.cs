@@ -87,7 +87,7 @@ namespace Host
             g.toast.transform.Find("Text").gameObject.AddComponent<Text>();
             g.btn_submit.AddComponent<Button>().interactable = false;   // offered once a line is chosen
             // The guide's two stages, read by index (GameControl.ShowNextGuide), each tip hidden until its step:
-            // stage 0 has three tips (the third with three parts, its second shown first), stage 1 two.
+            // stage 0 has three tips (the third in three parts, its last hidden until its step), stage 1 two.
             int[][] tips = { new[] { 2, 0, 3 }, new[] { 2, 2 } };
             for (int stage = 0; stage < 2; stage++)
                 for (int tip = 0; tip < tips[stage].Length; tip++)
