@@ -1,5 +1,6 @@
 // The LoveLetter scene: Canvas/GameRoot with the table (LLGame), its four seats named 0 to 3, the
-// hand, pile, discard and guess panels, and the eight card prefabs (named by card code) it deals from.
+// hand, pile, discard and guess panels, the eight card prefabs (named by card code) it deals from, the
+// play-result prefab's guess sprites and the card preview prefab with its item slots.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -41,11 +42,25 @@ namespace Host
                     card.name = code.ToString();
                     card.AddComponent<Image>().sprite = new Sprite { name = "card" + code };
                     card.AddComponent<LLCard>().cardCode = code;
-                    card.transform.Find("ImageBack");
+                    card.transform.Find("ImageBack").gameObject.SetActive(false);   // shown by the code for cards seen from the back
                     llCards[code - 1] = card;
                 }
             }
             game.cardsList = llCards;
+            // The play-result prefab's guess sprites, one per card code (read by code - 1).
+            FieldPrefabOf(game, "panelPlayResultPrefab").AddComponent<LLPlayResultController>().GuardGuseeCodes = System.Array.ConvertAll(llCards, c => new Sprite { name = "guess" + c.name });
+            // The card preview prefab: its ShownCard row has two fixed children, then three item slots.
+            GameObject preview = Resources.Load<GameObject>("LoveLetter/ShowCardStack");
+            if (preview.transform.childCount == 0)
+            {
+                preview.AddComponent<LLShowCardController>();
+                var row = preview.transform.Find("ShownCard").gameObject.AddComponent<LLShowCard>();
+                row.cards = new System.Collections.Generic.List<GameObject>(llCards);
+                row.transform.Find("Fixed0"); row.transform.Find("Fixed1");
+                for (int i = 0; i < 3; i++) row.transform.Find("Item" + i).gameObject.AddComponent<LLShowCardItem>();
+            }
+            Set(game, "ShowCardStackPrefab", preview);
+            Set(game.abandonCardRoot.GetComponent<LLAbandonCardController>(), "showCardStackPrefab", preview);
             BlankArtLists(new GameObject("LLAudioManager").AddComponent<LLAudioManager>(), 20);
             go.SetActive(true);
         }
