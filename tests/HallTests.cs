@@ -204,7 +204,7 @@ namespace Tests
             s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Match", "wait 1");
             Assert.True(match.activeSelf);
             // The game list's third cell, Stones.
-            Session.Find("Canvas/UIRoot/ReUseUI/Match/scrollView/Content").transform.GetChild(2).GetComponent<ChooseGameItem>().OnClick_Choose();
+            s.Do("tap Canvas/UIRoot/ReUseUI/Match/scrollView/Content/[2] ChooseGameItem.OnClick_Choose");
             // The first match downloads the game's bundle and reopens the dialog; the second is sent.
             s.Do("tap Canvas/UIRoot/ReUseUI/Match MatchGameDlg.OnClick_Match", "wait 1");
             Assert.Empty(WebServer.RequestsTo("QuickMatchSerivce"));
@@ -214,11 +214,15 @@ namespace Tests
             Assert.Equal("预估时间：01:35", Play.Text("Canvas/UIRoot/ReUseUI/Match/textEstimate"));
 
             WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[1]}"));
-            GameServer.Broadcast("{\"code\":1,\"countDown\":10,\"players\":[{\"userId\":7,\"gameId\":3,\"standings\":0,\"startMatchTime\":0,\"iconurl\":\"\",\"rivalLevel\":1,\"gameBountyLevel\":0,\"endMatchTime\":0,\"robot\":false}],\"roomInfo\":" + Room11.Replace("}", ",\"password\":\"\"}") + "}");
-            s.Do("wait 1");
+            s.Do("broadcast {\"code\":1,\"countDown\":10,\"players\":[{\"userId\":7,\"gameId\":3,\"standings\":0,\"startMatchTime\":0,\"iconurl\":\"\",\"rivalLevel\":1,\"gameBountyLevel\":0,\"endMatchTime\":0,\"robot\":false}],\"roomInfo\":" + Room11.Replace("}", ",\"password\":\"\"}") + "}", "wait 1");
             Assert.Equal("宝石商人", Play.Text("Canvas/UIRoot/ReUseUI/Match/textGameName"));
             Assert.True(GameServer.Rooms.Single().joined);
             Assert.Equal(11, NetManager.Instance().userData.curRoomData.roomid);
+            // The server seats the matched players and starts the game.
+            string seat = "{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true}";
+            s.Do("server " + Play.Msg(101, "{\"playerlist\":[" + seat + "," + seat.Replace("\"userid\":7", "\"userid\":12").Replace("Ann", "Cat").Replace("\"seatnum\":0", "\"seatnum\":1") + "]}"),
+                "server " + Play.Msg(105, ""), "wait 3");
+            Assert.Equal("Stones", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
         [Fact]

@@ -207,7 +207,7 @@ namespace Tests
             Assert.Equal(8, shown.cardCode);
             Assert.False(shown.transform.Find("ImageBack").gameObject.activeSelf);     // face up
             s.Do("click Canvas/ShowCardStack/Blocker");
-            Drag(1, 1);
+            Drag(s, 1, 1);
             s.Do("wait 2", "tap " + Root + "/guardGuessRoot LLGuardGuessPanel.CardClick 2", "wait 2");
             Assert.Contains("\\\"tocardcode\\\":2", Sent().Single());
             GameServer.Deliver(Play.Msg(1006, "{\"userid\":7,\"cardcode\":1,\"touserid\":8,\"tocardcode\":2,\"playerhandcards\":{\"7\":[8],\"8\":[2]},\"chupaicards\":[1]}"));

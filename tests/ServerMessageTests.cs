@@ -36,7 +36,7 @@ namespace Tests
             {
                 WebServer.SetResponse("GetSysConfigService", Play.Ok(PlatformPlay.Config + "}"));
                 WebServer.SetResponse("GetBoardGamesInfo", Play.Ok("{\"fromType\":2,\"content\":[{\"id\":16,\"gameLaunchId\":16,\"gameNameCh\":\"游诺牌\",\"unLocked\":true}]}"));
-                WebSendMessage.Instance().SendGetSysConfigService();
+                Play.Splash();
             });
             PlayerPrefs.SetInt("Uno", 1);
             WebServer.SetResponse("CheckUserInRoomService", Play.Ok("\"\""));
@@ -54,24 +54,6 @@ namespace Tests
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Assert.True(GameServer.Rooms.Single().joined);
             Assert.Equal(12, NetManager.Instance().userData.curRoomData.roomid);
-        }
-
-        [Fact]
-        public void MatchFoundShowsTheGameJoinsItsRoomAndTheServerStartsIt()
-        {
-            Session s = PlatformPlay.LogIn();
-            WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[1]}"));
-            WebServer.SetResponse("_commonres", "bundle");
-            WebServer.SetResponse("stones", "bundle");
-            string player = "{\"userId\":7,\"gameId\":3,\"standings\":0,\"startMatchTime\":0,\"iconurl\":\"\",\"rivalLevel\":1,\"gameBountyLevel\":0,\"endMatchTime\":0,\"robot\":false}";
-            s.Do("broadcast {\"code\":1,\"countDown\":10,\"players\":[" + player + "," + player.Replace("\"userId\":7", "\"userId\":12") + "],\"roomInfo\":" + Room12(3) + ",\"password\":\"\"}}", "wait 2");
-            Assert.Equal("宝石商人", Play.Text("Canvas/UIRoot/ReUseUI/Match/textGameName"));
-            Assert.Equal("0/2 已就绪", Play.Text("Canvas/UIRoot/ReUseUI/Match/textReadyCount"));
-            Assert.True(GameServer.Rooms.Single().joined);
-            string seat = "{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true}";
-            s.Do("server " + Play.Msg(101, "{\"playerlist\":[" + seat + "," + seat.Replace("\"userid\":7", "\"userid\":12").Replace("Ann", "Cat").Replace("\"seatnum\":0", "\"seatnum\":1") + "]}"),
-                "server " + Play.Msg(105, ""), "wait 3");
-            Assert.Equal("Stones", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
