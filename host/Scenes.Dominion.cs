@@ -34,7 +34,7 @@ namespace Host
                 canvas.Find("PlayerShowRoot/ImagePlayer" + i).gameObject.SetActive(false);
             }
             var audio = canvas.gameObject.AddComponent<Dominion_AudioManager>();
-            audio.actionAudio = Blanks<AudioClip>(12, "clip"); audio.cardAudio = new AudioClip[33];
+            audio.actionAudio = Blanks<AudioClip>(13, "clip"); audio.cardAudio = new AudioClip[33];
             for (int i = 0; i < 33; i++) audio.cardAudio[i] = new AudioClip { name = "card" + (101 + i) }; audio.bgAudio = Blanks<AudioClip>(6, "clip");
             var procedure = canvas.gameObject.AddComponent<Dominion_GameProcedure>();
             var cards = new List<GameObject>();
@@ -45,13 +45,17 @@ namespace Host
                 prefab.transform.Find("back");
                 Transform front = prefab.transform.Find("front");
                 front.Find("CardImage").GetComponent<Image>();   // GetComponent adds once: Resources.Load keeps the asset
-                front.Find("TextNum").GetComponent<Text>();
                 front.Find("ImageHighLight").gameObject.SetActive(false);
+                front.Find("ImageBg");
+                foreach (string effect in new[] { "destroyEffect", "removeEffect" }) front.Find(effect).gameObject.SetActive(false);
+                // The corner count, the card's last two children (shown on a stack, hidden on a single card).
+                front.Find("NumImage").gameObject.SetActive(false);
+                front.Find("TextNum").GetComponent<Text>().gameObject.SetActive(false);
                 front.GetComponent<Dominion_Card>();
                 cards.Add(prefab);
             }
             procedure.cardPrefabs = cards.ToArray();
-            procedure.NumberSprites = Blanks<Sprite>(10, "num");
+            procedure.NumberSprites = Blanks<Sprite>(60, "num");   // read by a pile's card count
             // The animation goes before the area controllers, which look it up on the root when they wake.
             foreach (string area in areas.Values) canvas.Find(area);
             var anim = canvas.gameObject.AddComponent<Dominion_Animation>();

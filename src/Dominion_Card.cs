@@ -21,7 +21,8 @@ public class Dominion_CardBean
 /// (Dominion_GameProcedure names every card it creates so), and cardBean is read from that name.
 /// CardNum is the count shown in the corner of a supply pile; Color tints the card's highlight;
 /// the Set...BCanBeSelected calls say whether a tap on it is answered where it lies. A tap on a
-/// supply pile that can be bought sends the buy (703); PlayCard plays a hand card (702). parent is
+/// supply pile that can be bought sends the buy (703); a tap on a hand card plays it (PlayCard, 702)
+/// or picks it for a card's effect. parent is
 /// the slot the card sits in, kept when the card is lifted out of it to be shown larger.
 /// </summary>
 public class Dominion_Card : MonoBehaviour, IPointerClickHandler
@@ -171,7 +172,7 @@ public class Dominion_Card : MonoBehaviour, IPointerClickHandler
         Dominion_Animation anim = GetComponentInParent<Dominion_Animation>();
         if (anim != null)
         {
-            anim.DaPai(CardObject());
+            anim.DaPai(CardObject().name);   // by name, so one card of a stack is played
         }
     }
 
@@ -179,6 +180,21 @@ public class Dominion_Card : MonoBehaviour, IPointerClickHandler
     {
         if (!bAnswerInput || !bCanBeSelected)
         {
+            return;
+        }
+        if (warPosition == WarCardPosition.Hand)
+        {
+            // A tap on a hand card picks it as a drag would: the hand controller plays it or
+            // moves it to the temp area, as the hand's state says.
+            Dominion_HandCardController hand = GetComponentInParent<Dominion_HandCardController>();
+            if (hand != null)
+            {
+                // One card of a stack is taken out of it (GetHandCard), as a drag takes one.
+                bool play = hand.HandCardStatus == HandCardStatus.DaPai || hand.HandCardStatus == HandCardStatus.WangZuo;
+                Dominion_Animation anim = GetComponentInParent<Dominion_Animation>();
+                Dominion_FingerController.DragCard = play || anim == null ? CardObject() : anim.GetHandCard(CardObject().name, WarCardPosition.Hand);
+                hand.GetCardToFinger(transform, parent, eventData);
+            }
             return;
         }
         if (warPosition == WarCardPosition.Purchase || warPosition == WarCardPosition.Cash || warPosition == WarCardPosition.Score)

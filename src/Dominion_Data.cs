@@ -76,10 +76,15 @@ public class Dominion_Data
     }
 
     /// <summary>
-    /// The player's index in the room member list, -1 when not there.
+    /// The player's index in the room member list, -1 when not there; against the computer its
+    /// player (userid 0) sits at seat 1 (Dominion_GameProcedure.InitAIGameUI).
     /// </summary>
     public static int GetPlayerIndex(int userid)
     {
+        if (runMode == Dominion_RunMode.AI && userid == 0)
+        {
+            return 1;
+        }
         List<RoomMemberData> members = NetManager.Instance().userData.roomMemberDataList;
         for (int i = 0; i < members.Count; i++)
         {

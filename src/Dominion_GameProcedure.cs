@@ -321,7 +321,7 @@ public class Dominion_GameProcedure : MonoBehaviour
     /// <summary>
     /// 开始轮流
     /// </summary>
-    private void StartTurn()
+    public void StartTurn()
     {
         Dominion_Animation dominionAnim = transform.GetComponent<Dominion_Animation>();
         Dominion_UIRootController uiRootController = dominionAnim.transUIRoot.GetComponent<Dominion_UIRootController>();

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
@@ -9,11 +10,22 @@ using UnityEngine;
 /// arrive meanwhile wait in order. A buy (703) moves the bought card through
 /// Dominion_Animation.Recv_MAIPAI; a data sync (710) keeps the table's data for
 /// Dominion_GameProcedure to build from. Codes with no handler here finish at once.
+/// Chosen, as no code or record names them: the server answers each client code with the same
+/// code (702 a play, 703 a buy, 706 the coins, 708 an effect's outcome, 712 the next turn), and
+/// deals with 701; their bodies use the sync's field names (allPlayerData, NowActionUserid,
+/// actionNum, buyNum, goldNum, the supply piles) and the fields the client sends (userid,
+/// cardcode, qipais, yichupais), plus the chosen fields read in PlayEffects. The game over has no
+/// code here.
 /// </summary>
 public class NetRecvMsgDominion : NetRecvMsgBase
 {
+    public const int CODE_FAPAI = 701;      // chosen: the deal
+    public const int CODE_DAPAI = 702;      // chosen: a play, as the client's 702
     public const int CODE_MAIPAI = 703;
+    public const int CODE_DAJIN = 706;      // chosen: the coins played, as the client's 706
+    public const int CODE_ZHIXING = 708;    // chosen: an effect's outcome, as the client's 708
     public const int CODE_RECOVER = 710;
+    public const int CODE_OVERTURN = 712;   // chosen: the next turn, as the client's 712
 
     private Queue<MessageBaseBean> messageQueue = new Queue<MessageBaseBean>();
     private bool bmessageIsExecutting = false;
@@ -66,22 +78,81 @@ public class NetRecvMsgDominion : NetRecvMsgBase
     private void ExecuteMessage(MessageBaseBean msg)
     {
         bmessageIsExecutting = true;
+        Dominion_Animation anim = FindAnimation();
+        if (anim == null && msg.code != CODE_RECOVER && msg.code != (int)MessageBaseBean.MSG_CODE.MSG_MOBILE_DATA_SYNC)
+        {
+            MessageEndCallback();
+            return;
+        }
         switch (msg.code)
         {
+            case CODE_FAPAI:
+                RecoverData(msg, false);
+                break;
             case CODE_MAIPAI:
                 {
-                    Dominion_Animation anim = FindAnimation();
-                    if (anim == null)
-                    {
-                        MessageEndCallback();
-                        return;
-                    }
-                    anim.Recv_MAIPAI(msg.body, MessageEndCallback);
+                    JsonData data = JsonMapper.ToObject(msg.body);
+                    int cardcode = (int)data["cardcode"];
+                    // The pile loses the bought card unless the server sends its counts.
+                    if (!data.Keys.Contains("actioncardsnum") && !data.Keys.Contains("goldcardsnum") && !data.Keys.Contains("pointcardsnum"))
+                        TakeFromPile(cardcode);
+                    SetData(data);
+                    anim.Recv_MAIPAI(msg.body, () => AfterAction(anim, data));
                 }
+                break;
+            case CODE_DAPAI:
+                {
+                    JsonData data = JsonMapper.ToObject(msg.body);
+                    SetData(data);
+                    int userid = Int(data, "userid");
+                    int cardcode = (int)data["cardcode"];
+                    Action next = () => PlayEffects(anim, data, userid, cardcode);
+                    if (IsLocalPlayer(userid))
+                        anim.ReducePlayerCardWithCount(userid, 1, next);   // the card left the hand when it was tapped
+                    else
+                    {
+                        if (!IsViewed(userid)) anim.ReducePlayerCardWithCount(userid, 1);
+                        anim.DaPaiWatch(cardcode, userid, next);
+                    }
+                }
+                break;
+            case CODE_DAJIN:
+                {
+                    JsonData data = JsonMapper.ToObject(msg.body);
+                    SetData(data);
+                    int userid = Int(data, "userid");
+                    List<int> coins = Ints(data, "cardcodes");
+                    if (NetManager.Instance().CheckIsSelf(userid)) Dominion_Data.Instance().isEndAction = true;
+                    // The coins leave the viewed hand one by one (DaPai, as DaPaiWatch plays a watched
+                    // player's cards); PlayAllCoins would first settle the hand with a loop on
+                    // Transform.Find that the engine stand-in, which makes what Find asks for, never ends.
+                    if (IsLocalPlayer(userid))
+                    {
+                        anim.ReducePlayerCardWithCount(userid, coins.Count);
+                        if (coins.Count == 0) AfterAction(anim, data);
+                        for (int i = 0; i < coins.Count; i++)
+                            anim.DaPai(coins[i], i == coins.Count - 1 ? (Action)(() => AfterAction(anim, data)) : null);
+                    }
+                    else
+                    {
+                        if (!IsViewed(userid)) anim.ReducePlayerCardWithCount(userid, coins.Count);
+                        anim.DaPaiWatch(coins, userid, () => AfterAction(anim, data));
+                    }
+                }
+                break;
+            case CODE_ZHIXING:
+                {
+                    JsonData data = JsonMapper.ToObject(msg.body);
+                    SetData(data);
+                    PlayEffects(anim, data, Int(data, "userid"), Int(data, "cardcode"));
+                }
+                break;
+            case CODE_OVERTURN:
+                ChangeTurn(anim, JsonMapper.ToObject(msg.body));
                 break;
             case CODE_RECOVER:
             case (int)MessageBaseBean.MSG_CODE.MSG_MOBILE_DATA_SYNC:   // DataSync hands the sync on with its own code
-                RecoverData(msg);
+                RecoverData(msg, true);
                 break;
             default:
                 MessageEndCallback();
@@ -90,38 +161,326 @@ public class NetRecvMsgDominion : NetRecvMsgBase
     }
 
     /// <summary>
-    /// Keeps the snapshot's supply piles and players; the table is then built from them with
-    /// isRecoverGame set (Dominion_GameProcedure.InitUI / Recv_InitGameData).
+    /// Keeps the snapshot's supply piles and players; the table is then built from them
+    /// (Dominion_GameProcedure.InitUI / Recv_InitGameData): a sync (recover) is laid out at once,
+    /// a deal (701) deals the viewed player's hand and calls back when dealt.
     /// </summary>
-    private void RecoverData(MessageBaseBean msg)
+    private void RecoverData(MessageBaseBean msg, bool recover)
     {
         JsonData data = JsonMapper.ToObject(msg.body);
         Dominion_Data gameData = Dominion_Data.Instance();
-        if (data.Keys.Contains("actioncards")) gameData.actioncards = JsonMapper.ToObject<List<int>>(data["actioncards"].ToJson());
-        if (data.Keys.Contains("actioncardsnum")) gameData.actioncardsnum = JsonMapper.ToObject<List<int>>(data["actioncardsnum"].ToJson());
-        if (data.Keys.Contains("goldcards")) gameData.goldcards = JsonMapper.ToObject<List<int>>(data["goldcards"].ToJson());
-        if (data.Keys.Contains("goldcardsnum")) gameData.goldcardsnum = JsonMapper.ToObject<List<int>>(data["goldcardsnum"].ToJson());
-        if (data.Keys.Contains("pointcards")) gameData.pointcards = JsonMapper.ToObject<List<int>>(data["pointcards"].ToJson());
-        if (data.Keys.Contains("pointcardsnum")) gameData.pointcardsnum = JsonMapper.ToObject<List<int>>(data["pointcardsnum"].ToJson());
+        SetData(data);
+        // The turn is open to this client when the acting player is this user (StartTurn then
+        // offers the hand and the buttons); a watcher or a replay never acts.
+        gameData.isOpenInteraction = IsLocalPlayer(gameData.NowActionUserid);
+        gameData.isRecoverGame = recover;
+
+        GameObject canvas = GameObject.Find("Canvas");
+        Dominion_GameProcedure procedure = canvas != null ? canvas.GetComponent<Dominion_GameProcedure>() : null;
+        Dominion_Animation anim = FindAnimation();
+        bool built = anim == null || anim.transPurchaseRoot.childCount > 0;
+        if (procedure != null)
+        {
+            // A recovered table is laid out at once (no deal), and that path does not call back;
+            // the deal calls MessageEndCallback once the hand is dealt.
+            procedure.InitUI();
+        }
+        if (anim != null)
+        {
+            RefreshInfos(anim);
+            StartCountDown(anim, gameData.NowActionUserid);
+        }
+        if (recover || procedure == null || built)
+        {
+            MessageEndCallback();
+        }
+    }
+
+    /// <summary>
+    /// Takes the fields a message carries into Dominion_Data: the supply piles and their counts,
+    /// every player's cards and score (allPlayerData), whose turn it is and its counters.
+    /// </summary>
+    private void SetData(JsonData data)
+    {
+        Dominion_Data gameData = Dominion_Data.Instance();
+        if (data.Keys.Contains("actioncards")) gameData.actioncards = Ints(data, "actioncards");
+        if (data.Keys.Contains("actioncardsnum")) gameData.actioncardsnum = Ints(data, "actioncardsnum");
+        if (data.Keys.Contains("goldcards")) gameData.goldcards = Ints(data, "goldcards");
+        if (data.Keys.Contains("goldcardsnum")) gameData.goldcardsnum = Ints(data, "goldcardsnum");
+        if (data.Keys.Contains("pointcards")) gameData.pointcards = Ints(data, "pointcards");
+        if (data.Keys.Contains("pointcardsnum")) gameData.pointcardsnum = Ints(data, "pointcardsnum");
         if (data.Keys.Contains("allPlayerData")) gameData.allPlayerData = JsonMapper.ToObject<List<PlayerData>>(data["allPlayerData"].ToJson());
         if (data.Keys.Contains("NowActionUserid")) gameData.NowActionUserid = (int)data["NowActionUserid"];
         if (data.Keys.Contains("actionNum")) gameData.actionNum = (int)data["actionNum"];
         if (data.Keys.Contains("buyNum")) gameData.buyNum = (int)data["buyNum"];
         if (data.Keys.Contains("goldNum")) gameData.goldNum = (int)data["goldNum"];
-        // The turn is open to this client when the acting player is this user (StartTurn then
-        // offers the hand and the buttons); a watcher or a replay never acts.
-        gameData.isOpenInteraction = gameData.NowActionUserid == NetManager.Instance().userData.userid
-            && (Dominion_Data.runMode == Dominion_RunMode.Net || Dominion_Data.runMode == Dominion_RunMode.AI);
-        gameData.isRecoverGame = true;
+    }
 
-        GameObject canvas = GameObject.Find("Canvas");
-        Dominion_GameProcedure procedure = canvas != null ? canvas.GetComponent<Dominion_GameProcedure>() : null;
-        if (procedure != null)
+    /// <summary>
+    /// A card's effect as the server tells it (the answer to a play, 702, or its outcome, 708), one
+    /// step after another: cards drawn (chouPais), discarded (qipais) or trashed (yichupais) by
+    /// userid, a card gained (gaincard, to the hand when gaintohand is 1), a card revealed by the
+    /// vassal (fanpaicardcode, isaction), the bandit's reveal (banditcards: userid to codes), the
+    /// moats shown (moatuserids), then the choice the card asks of this client: of its acting
+    /// player a discard of canselectnum hand cards or a gain costing up to maxcost, of a player it
+    /// attacks (attackeduserids) the attack's own choice. All these field names are chosen.
+    /// </summary>
+    private void PlayEffects(Dominion_Animation anim, JsonData data, int userid, int cardcode)
+    {
+        Dominion_Data gameData = Dominion_Data.Instance();
+        bool viewed = IsViewed(userid);
+        List<Action<Action>> steps = new List<Action<Action>>();
+        List<int> qipais = Ints(data, "qipais");
+        List<int> yichupais = Ints(data, "yichupais");
+        List<int> chouPais = Ints(data, "chouPais");
+        Dominion_TempController temp = anim.transTempRoot.GetComponent<Dominion_TempController>();
+        if (qipais.Count > 0)
         {
-            // A recovered table is laid out at once (no deal), and that path does not call back.
-            procedure.InitUI();
+            if (viewed && anim.transTempRoot.childCount > 0) steps.Add(next => temp.RemoveTempCard(anim.transAbandonRoot, next));
+            else if (viewed) steps.Add(next => temp.ShowTempCardForWatch(qipais, anim.transAbandonRoot, 1f, true, next));
+            else steps.Add(next => anim.ReduceWithListAndType(userid, qipais, Dominion_Animation.ReduceType.Qi_Pai, next));
+            steps.Add(next => { anim.transAbandonRoot.GetComponent<Dominion_AbandonController>().ChangeTopImage(userid); anim.ChangeAbandonCardWithUserid(userid, next); });
+        }
+        if (yichupais.Count > 0)
+        {
+            if (viewed && anim.transTempRoot.childCount > 0) steps.Add(next => temp.RemoveTempCard(anim.transDestroyRoot, next));
+            else if (viewed) steps.Add(next => temp.ShowTempCardForWatch(yichupais, anim.transDestroyRoot, 1f, false, next));
+            else steps.Add(next => anim.ReducePlayerCardWithCount(userid, yichupais.Count, next));
+        }
+        if (chouPais.Count > 0)
+        {
+            if (viewed) steps.Add(next => anim.ChouPai(chouPais, next, null, userid));
+            else steps.Add(next => anim.AddPlayerDefaultTypeCardWithCount(userid, chouPais.Count, next));
+        }
+        int gaincard = Int(data, "gaincard");
+        if (gaincard > 0)
+        {
+            if (!data.Keys.Contains("actioncardsnum") && !data.Keys.Contains("goldcardsnum") && !data.Keys.Contains("pointcardsnum"))
+                TakeFromPile(gaincard);
+            Transform pile = anim.GetCardTrans(gaincard);
+            if (viewed && pile != null && Int(data, "gaintohand") == 1) steps.Add(next => anim.GetCardToHand(gaincard, pile, next));
+            else if (viewed && pile != null) steps.Add(next => anim.LinearMoveCard(pile, anim.transAbandonRoot, true, true, 0.5f, () =>
+            {
+                anim.transAbandonRoot.GetComponent<Dominion_AbandonController>().ChangeTopImage(userid);
+                next();
+            }));
+            else steps.Add(next => anim.AddPlayerSingleCardWithCode(userid, gaincard, next));
+            steps.Add(next => { anim.RefreshGameCardsNum(); next(); });
+        }
+        int fanpai = Int(data, "fanpaicardcode");
+        if (fanpai > 0 && viewed)
+        {
+            int isAction = IsLocalPlayer(userid) ? Int(data, "isaction") : 0;
+            steps.Add(next => anim.transHarbingerRoot.GetComponent<Dominion_HarbingerController>().ShowVassalCard(fanpai, isAction, next));
+        }
+        if (data.Keys.Contains("banditcards"))
+        {
+            foreach (string key in data["banditcards"].Keys)
+            {
+                int target = int.Parse(key);
+                List<int> cards = Ints(data["banditcards"], key);
+                int index = Dominion_Data.GetPlayerIndex(target);
+                if (index >= 0) steps.Add(next => anim.PlayerShowBanditCard(cards, target, index, next));
+            }
+        }
+        foreach (int target in Ints(data, "moatuserids"))
+        {
+            steps.Add(next => anim.ShowMoatCardAtPlayer(target, next));
+        }
+        RunSteps(steps, 0, () =>
+        {
+            Dominion_UIRootController ui = anim.transUIRoot.GetComponent<Dominion_UIRootController>();
+            bool choice = false;
+            if (IsLocalPlayer(userid) && userid == gameData.NowActionUserid && cardcode > 0)
+            {
+                gameData.zhixingCardCode = cardcode;
+                if (data.Keys.Contains("canselectnum"))
+                {
+                    // A discard: the hand's cards are picked into the temp area, then QueRenQiDiao.
+                    choice = true;
+                    gameData.canSelectCardNum = (int)data["canselectnum"];
+                    anim.transTempRoot.GetComponent<Dominion_TempController>().tempCardCount = 0;
+                    anim.handCtrl.generalHandCardStatus = HandCardStatus.QiPai;
+                    anim.handCtrl.HandCardStatus = HandCardStatus.QiPai;
+                    ui.ChangeButtons(Buttons.QueRenQiDiao);
+                    ui.ChangeHandAndTempMaskImgActive(true);
+                }
+                else if (data.Keys.Contains("maxcost"))
+                {
+                    // A gain: the piles up to maxcost answer a tap with the buy message.
+                    choice = true;
+                    gameData.cardAddGoldNum = (int)data["maxcost"];
+                    anim.handCtrl.HandCardStatus = HandCardStatus.OutTurn;
+                    ui.ChangeButtons();
+                    anim.RefreshBuyCardForGameCard(gameData.cardAddGoldNum);
+                }
+                else if (Int(data, "isaction") == 1)
+                {
+                    choice = true;   // the vassal's card: Send_DACHUXINGDONGKA or Send_BUDACHU
+                }
+            }
+            if (Ints(data, "attackeduserids").Contains(NetManager.Instance().userData.userid) && IsLocalPlayer(NetManager.Instance().userData.userid, false))
+            {
+                // The attack's own choice, as not showing a reaction opens it.
+                gameData.zhixingCardCode = cardcode;
+                ui.Send_BUFADONGJINENG();
+            }
+            if (choice)
+            {
+                RefreshInfos(anim);
+                MessageEndCallback();
+            }
+            else AfterAction(anim, data);
+        });
+    }
+
+    private void RunSteps(List<Action<Action>> steps, int index, Action done)
+    {
+        if (index >= steps.Count)
+        {
+            done();
+            return;
+        }
+        steps[index](() => RunSteps(steps, index + 1, done));
+    }
+
+    /// <summary>
+    /// After a play, the coins or a buy: the counters and scores are shown again, and the acting
+    /// player (this client) gets the hand and the buttons that fit what is left of the turn.
+    /// </summary>
+    private void AfterAction(Dominion_Animation anim, JsonData data)
+    {
+        Dominion_Data gameData = Dominion_Data.Instance();
+        anim.RefreshGameCardsNum();
+        RefreshInfos(anim);
+        if (IsLocalPlayer(gameData.NowActionUserid) && gameData.isOpenInteraction)
+        {
+            gameData.zhixingCardCode = 0;
+            gameData.cardAddGoldNum = 0;
+            anim.handCtrl.HandCardStatus = HandCardStatus.DaPai;
+            anim.transUIRoot.GetComponent<Dominion_UIRootController>().ShowActionButton(gameData.NowActionPlayerData);
         }
         MessageEndCallback();
+    }
+
+    /// <summary>
+    /// The turn ends (712): the played cards go to the discard pile, the player who ended it shows
+    /// the new hand (dealt to the viewed player, as icons on another's seat), a watcher takes the
+    /// seat it picked (WatchChangePlayer), and the next player's turn starts with its countdown.
+    /// </summary>
+    private void ChangeTurn(Dominion_Animation anim, JsonData data)
+    {
+        Dominion_Data gameData = Dominion_Data.Instance();
+        Dominion_UIRootController ui = anim.transUIRoot.GetComponent<Dominion_UIRootController>();
+        Dominion_GameProcedure procedure = anim.GetComponent<Dominion_GameProcedure>();
+        int ended = gameData.NowActionUserid;
+        ui.ClearAllCountDown();
+        ui.ChangeButtons();
+        anim.ClearBuyCard();
+        anim.CheckRootCardAndClear();
+        SetData(data);
+        gameData.NowActionUserid = ended;
+        int next = data.Keys.Contains("NowActionUserid") ? (int)data["NowActionUserid"] : ended;
+        bool changeView = Dominion_Data.runMode == Dominion_RunMode.Watch && gameData.nextwatchUserid != gameData.watchUserid;
+        anim.ClearShownCard(anim.transAbandonRoot, () =>
+        {
+            Action startTurn = () =>
+            {
+                gameData.NowActionUserid = next;
+                gameData.isEndAction = false;
+                gameData.TimeoutFlag = false;
+                gameData.zhixingCardCode = 0;
+                gameData.isOpenInteraction = IsLocalPlayer(next);
+                anim.ChangeAbandonCardWithUserid(ended);
+                RefreshInfos(anim);
+                procedure.StartTurn();
+                StartCountDown(anim, next);
+                MessageEndCallback();
+            };
+            PlayerData endedData = gameData.GetPlayerDataWithUserid(ended);
+            int handCount = endedData != null ? endedData.handCardList.Count : 0;
+            if (IsViewed(ended) || changeView)
+            {
+                anim.ClearHandCard(() =>
+                {
+                    if (changeView) gameData.watchUserid = gameData.nextwatchUserid;
+                    anim.transAbandonRoot.GetComponent<Dominion_AbandonController>().ChangeTopImage(gameData.watchUserid != 0 ? gameData.watchUserid : ended);
+                    procedure.DealCards(startTurn);
+                });
+                anim.ClearPlayerCard(ended, () => anim.AddPlayerDefaultTypeCardWithCount(ended, handCount));
+            }
+            else
+            {
+                anim.ClearPlayerCard(ended, () => anim.AddPlayerDefaultTypeCardWithCount(ended, handCount, startTurn));
+            }
+        });
+    }
+
+    private void RefreshInfos(Dominion_Animation anim)
+    {
+        anim.transUIRoot.GetComponent<Dominion_UIRootController>().UI_RefreshPlayerData();
+    }
+
+    /// <summary>The acting player's seat counts the room's turn time down (Dominion_PlayerController).</summary>
+    private void StartCountDown(Dominion_Animation anim, int userid)
+    {
+        int index = Dominion_Data.GetPlayerIndex(userid);
+        if (index < 0) return;
+        Transform seat = anim.transUIRoot.Find(string.Format("Players/ImagePlayer{0}", index));
+        Dominion_PlayerController player = seat.GetComponent<Dominion_PlayerController>();
+        if (player == null) player = seat.gameObject.AddComponent<Dominion_PlayerController>();
+        player.StartCountDown(NetManager.Instance().userData.curRoomData.timeOut, userid);
+    }
+
+    private void TakeFromPile(int cardcode)
+    {
+        Dominion_Data gameData = Dominion_Data.Instance();
+        foreach (var pile in new[] { new { codes = gameData.actioncards, nums = gameData.actioncardsnum }, new { codes = gameData.goldcards, nums = gameData.goldcardsnum }, new { codes = gameData.pointcards, nums = gameData.pointcardsnum } })
+        {
+            int i = pile.codes.IndexOf(cardcode);
+            if (i >= 0 && i < pile.nums.Count && pile.nums[i] > 0)
+            {
+                pile.nums[i]--;
+                return;
+            }
+        }
+    }
+
+    /// <summary>This client acts for userid: it is this user, seated or against the computer.</summary>
+    private static bool IsLocalPlayer(int userid, bool mustBeSelf = true)
+    {
+        return (!mustBeSelf || NetManager.Instance().CheckIsSelf(userid))
+            && (Dominion_Data.runMode == Dominion_RunMode.Net || Dominion_Data.runMode == Dominion_RunMode.AI);
+    }
+
+    /// <summary>The player whose hand the table shows: this user, or the one a watcher or replay follows.</summary>
+    private static bool IsViewed(int userid)
+    {
+        if (Dominion_Data.runMode == Dominion_RunMode.Watch || Dominion_Data.runMode == Dominion_RunMode.PlayVideo)
+            return userid == Dominion_Data.Instance().watchUserid;
+        return NetManager.Instance().CheckIsSelf(userid);
+    }
+
+    private static int Int(JsonData data, string key)
+    {
+        if (!data.Keys.Contains(key)) return 0;
+        return data[key].IsString ? int.Parse((string)data[key]) : (int)data[key];
+    }
+
+    /// <summary>A list of card codes or userids, as an array or as the client's comma-joined string.</summary>
+    private static List<int> Ints(JsonData data, string key)
+    {
+        List<int> list = new List<int>();
+        if (!data.Keys.Contains(key) || data[key] == null) return list;
+        JsonData value = data[key];
+        if (value.IsString)
+        {
+            foreach (string part in ((string)value).Split(','))
+                if (part.Trim().Length > 0) list.Add(int.Parse(part));
+            return list;
+        }
+        for (int i = 0; i < value.Count; i++) list.Add((int)value[i]);
+        return list;
     }
 
     private Dominion_Animation FindAnimation()
