@@ -29,7 +29,7 @@ namespace Host
                 ui.Find("Actions/" + name).gameObject.AddComponent<Button>().gameObject.SetActive(false);
             for (int i = 0; i < 4; i++)
             {
-                foreach (string seat in new[] { "Players/ImagePlayer" + i, "Players/TextPlayer" + i, "Players/Avatar" + i })
+                foreach (string seat in new[] { "Players/ImagePlayer" + i, "Players/TextPlayer" + i, "Players/Avatar" + i, "Players/ImagePlayer" + i + "/ImageHighLight" })
                     ui.Find(seat).gameObject.SetActive(false);
                 canvas.Find("PlayerShowRoot/ImagePlayer" + i).gameObject.SetActive(false);
             }

@@ -1,9 +1,10 @@
-// Issue 14: Dominion. The game server's own messages (deal, turn, each card's effect, scores, game
-// over) have no handler in the code, so only the rejoin sync (710 / data sync), the buy broadcast
-// (703) and the client's sends run; the robot room from the hall's AI button is asked and joined.
+// Dominion: the rejoin sync (710 / data sync), the deal (701), the plays (702), coins (706), buys
+// (703), effects (708) and turns (712) as NetRecvMsgDominion takes them (the server's codes and
+// fields are chosen there), online, against the computer (the robot room), watching and in a replay.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using WebServerStandIn;
 using XMPP;
 using Xunit;
@@ -19,6 +20,17 @@ namespace Tests
         static string Sync(int acting) { return "{" + Supply + ",\"allPlayerData\":[{\"userid\":7," + Hand + "},{\"userid\":8," + Hand + "}],\"NowActionUserid\":" + acting + ",\"actionNum\":0,\"buyNum\":1,\"goldNum\":3}"; }
         static Transform Canvas() { return GameObject.Find("Canvas").transform; }
         static bool Shown(string button) { return Canvas().Find("UIRoot/Actions/" + button).gameObject.activeSelf; }
+
+        const string Five = "127,127,127,130,130";
+        static string P(int userid, string hand, string abandon = "", string ready = "127,127,130,130,127", int point = 3)
+        {
+            return "{\"userid\":" + userid + ",\"handCardList\":[" + hand + "],\"allCardList\":[127,127,127,127,127,127,127,130,130,130],\"readyCardList\":[" + ready + "],\"abandonCardList\":[" + abandon + "],\"shownCardList\":[],\"pointNum\":" + point + "}";
+        }
+        static string Players(string first, string second) { return "\"allPlayerData\":[" + first + "," + second + "]"; }
+        static string Text(string path) { return Canvas().Find(path).GetComponent<UnityEngine.UI.Text>().text; }
+        static string[] Names(string root) { return Canvas().Find(root).Cast<Transform>().Select(t => t.name).ToArray(); }
+        static bool Lit(int seat) { return Canvas().Find("UIRoot/Players/ImagePlayer" + seat + "/ImageHighLight").gameObject.activeSelf; }
+        static int Icons(int seat) { return Canvas().Find("UIRoot/Players/ImagePlayer" + seat + "/HandCard").childCount; }
 
         [Fact]
         public void RejoinSyncLaysTableOpensTurnSendsEndTurnAndShowsOthersBuy()
@@ -58,18 +70,33 @@ namespace Tests
         }
 
         [Fact]
-        public void AIButtonAsksRobotRoomAndJoinsIt()
+        public void RobotRoomFromAIButtonDealsAndPlaysTheComputersTurnThenThePlayers()
         {
             var s = Seated.InHall(GameType.Dominion);
             WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":9,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":90,\"chatid\":\"\",\"bountyid\":0}"));
             Object.FindObjectOfType<HallDlg>().OnClick_AIGame();
             s.Do("wait 3");
             Assert.Contains("\"maxnum\":1", DESEncrypt.Decrypt(WebServer.RequestsTo("CreateRoomService").Single().Body));
-            Assert.Equal(Dominion_RunMode.AI, Dominion_Data.runMode);
             Assert.Single(GameServer.Rooms);
-            GameServer.Deliver(Play.Msg(105, ""));
-            s.Do("wait 5");
+            s.Do("server " + Play.Msg(101, "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true}]}"), "server " + Play.Msg(105, ""), "wait 5");
             Assert.Equal("Dominion", SceneManager.GetActiveScene().name);
+            // The computer (userid 0) deals first and sits at seat 1.
+            s.Do("server " + Play.Msg(701, "{" + Supply + "," + Players(P(0, Five), P(7, "127,127,127,127,130")) + ",\"NowActionUserid\":0,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0}"), "wait 8");
+            Assert.Equal(Dominion_RunMode.AI, Dominion_Data.runMode);
+            Assert.Equal("机器人", Text("UIRoot/Players/TextPlayer1/NickRoot/TextName"));
+            Assert.True(Lit(1));
+            Assert.Equal(5, Icons(1));
+            s.Do("server " + Play.Msg(706, "{\"userid\":0,\"cardcodes\":[127,127,127],\"goldNum\":3}"), "wait 3",
+                "server " + Play.Msg(703, "{\"userid\":0,\"cardcode\":128,\"buyNum\":0}"), "wait 3");
+            Assert.Equal(new[] { "Copper", "Silver" }, Names("ShownRoot"));
+            Assert.Equal(2, Icons(1));
+            s.Do("server " + Play.Msg(712, "{\"NowActionUserid\":7,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0," + Players(P(0, Five, "", "127,127,127,128"), P(7, "127,127,127,127,130")) + "}"), "wait 6");
+            Assert.True(Lit(0) && Shown("ZiDongDaChuQianBi") && Shown("JieShuGouMai"));
+            Assert.Equal(5, Icons(1));
+            Assert.Empty(Names("ShownRoot"));
+            GameServer.TakeSent();
+            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_DAJIN", "wait 1");
+            Assert.Equal("{\"code\":706,\"fromserver\":false,\"body\":\"{\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(706));
             Seated.NoErrorsIn("Dominion");
         }
 
@@ -85,6 +112,101 @@ namespace Tests
             Assert.Equal(10, Canvas().Find("PurchaseCardRoot").childCount);
             Assert.Equal(2, Canvas().Find("HandCardRoot").childCount);
             Assert.False(Shown("JieShuGouMai") || Shown("ZiDongDaChuQianBi"));
+            Seated.NoErrorsIn("Dominion");
+        }
+
+        [Fact]
+        public void OnlineDealThenActionWithItsDiscardCoinsBuyAndEndOfTurn()
+        {
+            var s = Seated.Start(GameType.Dominion);
+            s.Do("server " + Play.Msg(701, "{" + Supply + "," + Players(P(7, "113,127,127,127,130"), P(8, Five)) + ",\"NowActionUserid\":7,\"actionNum\":1,\"buyNum\":2,\"goldNum\":0}"), "wait 8");
+            Assert.Equal(new[] { "Estate", "Copper", "Card113" }, Names("HandCardRoot"));
+            Assert.True(Lit(0) && Canvas().Find("UIRoot/Players/ImagePlayer0/ImageHighLight").GetComponent<Image>().fillAmount < 1);
+            Assert.Equal(new[] { "行动力：1", "购买次数：2", "金币数：0" }, new[] { "actionnum", "buynum", "goldnum" }.Select(t => Text("UIRoot/Infos/" + t)));
+            Assert.True(Shown("JieShuXingDong"));
+            // The action card: the server asks for two discards, picked from the hand and confirmed.
+            s.Do("click Canvas/HandCardRoot/Card113/front", "wait 1");
+            Assert.Equal("{\"code\":702,\"fromserver\":false,\"body\":\"{\\\"cardcode\\\":113,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(702));
+            s.Do("server " + Play.Msg(702, "{\"userid\":7,\"cardcode\":113,\"actionNum\":0,\"canselectnum\":2," + Players(P(7, "127,127,127,130"), P(8, Five)) + "}"), "wait 2");
+            Assert.True(Shown("QueRenQiDiao"));
+            s.Do("click Canvas/HandCardRoot/Estate/front", "wait 1", "click Canvas/HandCardRoot/Copper/front", "wait 1", "tap Canvas/UIRoot Dominion_UIRootController.Send_QUERENQIDIAO", "wait 1");
+            Assert.Contains("\\\"qipais\\\":\\\"130,127\\\",\\\"cardcode\\\":113", Seated.SentWith(708));
+            s.Do("server " + Play.Msg(708, "{\"userid\":7,\"cardcode\":113,\"qipais\":[130,127],\"chouPais\":[128,128]," + Players(P(7, "127,127,128,128", "130,127"), P(8, Five)) + "}"), "wait 4");
+            Assert.Equal(new[] { "Silver", "Copper" }, Names("HandCardRoot"));
+            Assert.True(Shown("ZiDongDaChuQianBi") && Shown("JieShuGouMai"));
+            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_DAJIN", "wait 1");
+            Seated.SentWith(706);
+            s.Do("server " + Play.Msg(706, "{\"userid\":7,\"cardcodes\":[127,127,128,128],\"goldNum\":8," + Players(P(7, "", "130,127"), P(8, Five)) + "}"), "wait 4");
+            Assert.Equal(new[] { "Card113", "Copper", "Silver" }, Names("ShownRoot"));
+            Assert.Equal("金币数：8", Text("UIRoot/Infos/goldnum"));
+            s.Do("click Canvas/ScoreCardRoot/Province/front", "wait 1");
+            Assert.Contains("\\\"cardcode\\\":132", Seated.SentWith(703));
+            s.Do("server " + Play.Msg(703, "{\"userid\":7,\"cardcode\":132,\"buyNum\":1,\"goldNum\":0}"), "wait 3");
+            Assert.Equal("7", Text("ScoreCardRoot/Province/front/TextNum"));
+            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_JIESHUGOUMAI", "wait 1");
+            Seated.SentWith(712);
+            // Bob's turn: Ann's new hand is dealt, the played cards are gone, her score is shown.
+            s.Do("server " + Play.Msg(712, "{\"NowActionUserid\":8,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0," + Players(P(7, Five, "130,127,127,127,128,128,132,113", "", 9), P(8, "127,127,127,130,105")) + "}"), "wait 8");
+            Assert.Equal(new[] { "Estate", "Copper" }, Names("HandCardRoot"));
+            Assert.Empty(Names("ShownRoot"));
+            Assert.True(Lit(1) && !Lit(0));
+            Assert.Equal("得分: 9", Text("UIRoot/Players/TextPlayer0/TextScore"));
+            Seated.NoErrorsIn("Dominion");
+        }
+
+        [Fact]
+        public void OthersPlayGainTrashAndAttacksShowOnTheTableAndAnAttackAsksTheDiscard()
+        {
+            var s = Seated.Start(GameType.Dominion);
+            s.Do("server " + Play.Msg(701, "{" + Supply + "," + Players(P(7, Five), P(8, "105,111,127,130,130")) + ",\"NowActionUserid\":8,\"actionNum\":2,\"buyNum\":1,\"goldNum\":0}"), "wait 8");
+            s.Do("server " + Play.Msg(702, "{\"userid\":8,\"cardcode\":105,\"actionNum\":1}"), "wait 2");
+            Assert.Equal(new[] { "Card105" }, Names("ShownRoot"));
+            Assert.Equal(4, Icons(1));
+            // The bandit gains Bob a gold, trashes his estate and shows Ann's top cards.
+            s.Do("server " + Play.Msg(708, "{\"userid\":8,\"cardcode\":105,\"gaincard\":129,\"banditcards\":{\"7\":[128,130]},\"yichupais\":[130]}"), "wait 2.5");
+            Assert.Equal(new[] { "Silver(Clone)", "Estate(Clone)" }, Names("PlayerShowRoot/ImagePlayer0/Shown"));
+            Assert.Equal("29", Text("CashCardRoot/Gold/front/TextNum"));
+            Assert.Equal(4, Icons(1));
+            s.Do("wait 3", "server " + Play.Msg(702, "{\"userid\":8,\"cardcode\":111,\"moatuserids\":[7]}"), "wait 1");
+            Assert.Equal("moatCard(Clone)", Canvas().Find("UIRoot/Players/ImagePlayer0/HandCard").Cast<Transform>().Last().name);
+            s.Do("wait 3", "server " + Play.Msg(702, "{\"userid\":8,\"cardcode\":111,\"attackeduserids\":[7]}"), "wait 3");
+            Assert.True(Shown("QueRenQiDiao"));
+            GameServer.TakeSent();
+            s.Do("click Canvas/HandCardRoot/Estate/front", "wait 1", "click Canvas/HandCardRoot/Copper/front", "wait 1", "tap Canvas/UIRoot Dominion_UIRootController.Send_QUERENQIDIAO", "wait 1");
+            Assert.Equal("{\"code\":708,\"fromserver\":false,\"body\":\"{\\\"isattacked\\\":1,\\\"attackuserid\\\":8,\\\"qipais\\\":\\\"130,127\\\",\\\"cardcode\\\":-111,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(708));
+            s.Do("server " + Play.Msg(703, "{\"userid\":8,\"cardcode\":128,\"buyNum\":0," + Players(P(7, "127,127,127"), P(8, "127,130", "", "", 5)) + "}"), "wait 3");
+            Assert.Equal(new[] { "Card105", "Spy", "Silver" }, Names("ShownRoot"));
+            Assert.Equal("得分: 5", Text("UIRoot/Players/TextPlayer1/TextScore"));
+            Seated.NoErrorsIn("Dominion");
+        }
+
+        [Fact]
+        public void WatcherFollowsTheSeatItPicksAndReplayPlaysTheRecordThroughTheHandler()
+        {
+            const string Members = "{\"playerlist\":[{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},"
+                + "{\"userid\":9,\"nickname\":\"Cid\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true}]}";
+            string deal = Play.Msg(701, "{" + Supply + "," + Players(P(8, "113,127,127,127,130"), P(9, Five)) + ",\"NowActionUserid\":8,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0}");
+            string play = Play.Msg(702, "{\"userid\":8,\"cardcode\":113,\"actionNum\":0}");
+            string turn = Play.Msg(712, "{\"NowActionUserid\":9,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0," + Players(P(8, Five, "127,127,127,130,113"), P(9, "128,127,127,130,130")) + "}");
+            var s = Seated.Start(GameType.Dominion, Members);
+            s.Do("server " + deal, "wait 8", "server " + play, "wait 2");
+            Assert.Equal(Dominion_RunMode.Watch, Dominion_Data.runMode);
+            Assert.Equal(new[] { "Estate", "Copper" }, Names("HandCardRoot"));
+            Assert.Equal(new[] { "Card113" }, Names("ShownRoot"));
+            s.Do("tap Canvas/UIRoot Dominion_UIRootController.WatchChangePlayer 1", "server " + turn, "wait 8");
+            Assert.Equal(9, Dominion_Data.Instance().watchUserid);
+            Assert.Equal(new[] { "Estate", "Copper", "Silver" }, Names("HandCardRoot"));
+            Assert.True(Lit(1) && !Shown("JieShuGouMai"));
+
+            WebServer.SetResponse("dom.rec", "head\nhead\n" + Play.Msg(101, Members) + "\n" + deal + "\n" + play + "\n" + turn + "\n");
+            GameServer.TakeSent();
+            CommonFunc.StartLoadReplay("http://files.example/record/dom.rec", (int)GameType.Dominion);
+            s.Do("wait 20");
+            Assert.Equal(Dominion_RunMode.PlayVideo, Dominion_Data.runMode);
+            Assert.Equal(new[] { "Estate", "Copper" }, Names("HandCardRoot"));
+            Assert.True(Lit(1));
+            Assert.NotNull(Object.FindObjectOfType<ReplayDlg>());
+            Assert.Empty(GameServer.TakeSent());
             Seated.NoErrorsIn("Dominion");
         }
     }
