@@ -42,15 +42,15 @@ namespace Host
             {
                 var prefab = (GameObject)Resources.Load("Dominion/" + name);
                 prefab.name = name;
-                prefab.transform.Find("back");
-                Transform front = prefab.transform.Find("front");
+                Transform front = prefab.transform.Find("front");   // child 0 the face, child 1 the back shown while a card turns
+                prefab.transform.Find("back").gameObject.SetActive(false);
                 front.Find("CardImage").GetComponent<Image>();   // GetComponent adds once: Resources.Load keeps the asset
                 front.Find("ImageHighLight").gameObject.SetActive(false);
                 front.Find("ImageBg");
                 foreach (string effect in new[] { "destroyEffect", "removeEffect" }) front.Find(effect).gameObject.SetActive(false);
-                // The corner count, the card's last two children (shown on a stack, hidden on a single card).
-                front.Find("NumImage").gameObject.SetActive(false);
-                front.Find("TextNum").GetComponent<Text>().gameObject.SetActive(false);
+                // The corner count, the face's last two children (a pile's count; hidden on a single card).
+                front.Find("NumImage");
+                front.Find("TextNum").GetComponent<Text>();
                 front.GetComponent<Dominion_Card>();
                 cards.Add(prefab);
             }

@@ -66,8 +66,8 @@ public class Dominion_Data
     public List<SentryCardBean> sentryList = new List<SentryCardBean>();
     public int sentryHandledCount;
 
-    //旁观/战报跟随的玩家
-    public int watchUserid;
+    //旁观/战报跟随的玩家 (-1, no user, outside watching and replay: the computer's userid is 0)
+    public int watchUserid = -1;
     public int nextwatchUserid;
 
     public PlayerData NowActionPlayerData

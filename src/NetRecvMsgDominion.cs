@@ -404,7 +404,7 @@ public class NetRecvMsgDominion : NetRecvMsgBase
                 anim.ClearHandCard(() =>
                 {
                     if (changeView) gameData.watchUserid = gameData.nextwatchUserid;
-                    anim.transAbandonRoot.GetComponent<Dominion_AbandonController>().ChangeTopImage(gameData.watchUserid != 0 ? gameData.watchUserid : ended);
+                    anim.transAbandonRoot.GetComponent<Dominion_AbandonController>().ChangeTopImage(changeView ? gameData.watchUserid : ended);
                     procedure.DealCards(startTurn);
                 });
                 anim.ClearPlayerCard(ended, () => anim.AddPlayerDefaultTypeCardWithCount(ended, handCount));

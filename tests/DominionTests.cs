@@ -90,6 +90,7 @@ namespace Tests
                 "server " + Play.Msg(703, "{\"userid\":0,\"cardcode\":128,\"buyNum\":0}"), "wait 3");
             Assert.Equal(new[] { "Copper", "Silver" }, Names("ShownRoot"));
             Assert.Equal(2, Icons(1));
+            Assert.Equal("4", Text("HandCardRoot/Copper/front/TextNum"));   // the computer's coins leave Ann's hand as it is
             s.Do("server " + Play.Msg(712, "{\"NowActionUserid\":7,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0," + Players(P(0, Five, "", "127,127,127,128"), P(7, "127,127,127,127,130")) + "}"), "wait 6");
             Assert.True(Lit(0) && Shown("ZiDongDaChuQianBi") && Shown("JieShuGouMai"));
             Assert.Equal(5, Icons(1));
