@@ -123,9 +123,10 @@ public class NetRecvMsgDominion : NetRecvMsgBase
                     int userid = Int(data, "userid");
                     List<int> coins = Ints(data, "cardcodes");
                     if (NetManager.Instance().CheckIsSelf(userid)) Dominion_Data.Instance().isEndAction = true;
-                    // The coins leave the viewed hand one by one (DaPai, as DaPaiWatch plays a watched
-                    // player's cards); PlayAllCoins would first settle the hand with a loop on
-                    // Transform.Find that the engine stand-in, which makes what Find asks for, never ends.
+                    // The coins leave the player's hand one by one (DaPai, as DaPaiWatch plays a watched
+                    // player's cards). PlayAllCoins is not used: it first settles the hand with a loop
+                    // that waits for Transform.Find to give null, which the engine stand-in, making
+                    // what Find asks for, never does.
                     if (IsLocalPlayer(userid))
                     {
                         anim.ReducePlayerCardWithCount(userid, coins.Count);
@@ -319,7 +320,7 @@ public class NetRecvMsgDominion : NetRecvMsgBase
                     choice = true;   // the vassal's card: Send_DACHUXINGDONGKA or Send_BUDACHU
                 }
             }
-            if (Ints(data, "attackeduserids").Contains(NetManager.Instance().userData.userid) && IsLocalPlayer(NetManager.Instance().userData.userid, false))
+            if (Ints(data, "attackeduserids").Contains(NetManager.Instance().userData.userid) && IsLocalPlayer(NetManager.Instance().userData.userid))
             {
                 // The attack's own choice, as not showing a reaction opens it.
                 gameData.zhixingCardCode = cardcode;
@@ -447,9 +448,9 @@ public class NetRecvMsgDominion : NetRecvMsgBase
     }
 
     /// <summary>This client acts for userid: it is this user, seated or against the computer.</summary>
-    private static bool IsLocalPlayer(int userid, bool mustBeSelf = true)
+    private static bool IsLocalPlayer(int userid)
     {
-        return (!mustBeSelf || NetManager.Instance().CheckIsSelf(userid))
+        return NetManager.Instance().CheckIsSelf(userid)
             && (Dominion_Data.runMode == Dominion_RunMode.Net || Dominion_Data.runMode == Dominion_RunMode.AI);
     }
 

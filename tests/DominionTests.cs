@@ -43,6 +43,7 @@ namespace Tests
             Assert.Equal(new[] { "Copper", "Silver", "Gold" }, Canvas().Find("CashCardRoot").Cast<Transform>().Select(t => t.name));
             Assert.True(Canvas().Find("UIRoot/Players/ImagePlayer0/ImageHighLight").gameObject.activeSelf);
             Assert.True(Shown("ZiDongDaChuQianBi") && Shown("JieShuGouMai") && !Shown("JieShuXingDong"));
+            Assert.Equal(new[] { "行动力：0", "购买次数：1", "金币数：3" }, new[] { "actionnum", "buynum", "goldnum" }.Select(t => Text("UIRoot/Infos/" + t)));
 
             Canvas().Find("UIRoot").GetComponent<Dominion_UIRootController>().Send_JIESHUGOUMAI();
             s.Do("wait 0.5");
