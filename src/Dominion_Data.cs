@@ -66,8 +66,8 @@ public class Dominion_Data
     public List<SentryCardBean> sentryList = new List<SentryCardBean>();
     public int sentryHandledCount;
 
-    //旁观/战报跟随的玩家
-    public int watchUserid;
+    //旁观/战报跟随的玩家 (-1, no user, outside watching and replay: the computer's userid is 0)
+    public int watchUserid = -1;
     public int nextwatchUserid;
 
     public PlayerData NowActionPlayerData
@@ -76,10 +76,15 @@ public class Dominion_Data
     }
 
     /// <summary>
-    /// The player's index in the room member list, -1 when not there.
+    /// The player's index in the room member list, -1 when not there; against the computer its
+    /// player (userid 0) sits at seat 1 (Dominion_GameProcedure.InitAIGameUI).
     /// </summary>
     public static int GetPlayerIndex(int userid)
     {
+        if (runMode == Dominion_RunMode.AI && userid == 0)
+        {
+            return 1;
+        }
         List<RoomMemberData> members = NetManager.Instance().userData.roomMemberDataList;
         for (int i = 0; i < members.Count; i++)
         {
