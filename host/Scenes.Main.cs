@@ -77,6 +77,8 @@ namespace Host
             VipPanel(canvas.Find("Support"));
             // The balance RefreshDiamond writes is the one the top bar shows.
             Set(Make(canvas, "Shop", typeof(ShopDlg)), "TextDiamond", canvas.Find("Shop/Top/Diamond/TextDiamond").GetComponent<Text>());
+            // The shop's canvas holds neither the main panel's UIRoot nor the hall's personal page, which the code looks up first.
+            SceneData.Lacks(canvas, "UIRoot", "Personal");
         }
 
         /// <summary>The VIP panel, hidden until a VIP button shows it, with its plans' slots (three: a count the code does not fix).</summary>

@@ -54,6 +54,8 @@ namespace Host
                 for (int i = 0; i < 4; i++) Set(Make(room, "Player2VS2Root/PlayerInfoRoot/Seat" + i, typeof(RoomMemberItem)), "seatID", i);
                 RoomDialogs(room);
                 HallPages(Canvas());
+                // The hall's canvas has no main panel's UIRoot, which the code looks up before the hall's own dialogs.
+                SceneData.Lacks(Canvas(), "UIRoot");
             });
             SceneManager.Register("Switch", () =>
             {
@@ -75,21 +77,24 @@ namespace Host
             {
                 Global();
                 BuildWebGame();
+                InGame();
             });
             // Each game's scene: what its part's file (Scenes.<Part>.cs) builds in a method Build<GameType name>.
             foreach (string game in Enum.GetNames(typeof(GameType)))
             {
                 MethodInfo build = typeof(Scenes).GetMethod("Build" + game, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
-                SceneManager.Register(game, () => { Global(); Canvas(); build?.Invoke(null, null); });
+                SceneManager.Register(game, () => { Global(); Canvas(); build?.Invoke(null, null); InGame(); });
             }
         }
 
         /// <summary>The objects the first scene makes and that live across scene loads.</summary>
         static void Global()
         {
-            // The lost-connection dialogs' prefabs (CommonFunc.ShowEnsureDlg, ShowOnlyEnsureDlg) with their scripts.
+            // The lost-connection dialogs' prefabs (CommonFunc.ShowEnsureDlg, ShowOnlyEnsureDlg) and the idle
+            // warning's (WebSendMessage.ShowSuspendedDlg) with their scripts.
             Resources.Load<GameObject>("Prefabs/UI/EnsureDlg").GetComponent<EnsureDlg>();
             Resources.Load<GameObject>("Prefabs/UI/OnlyEnsureDlg").GetComponent<OnlyEnsureDlg>();
+            Resources.Load<GameObject>("Prefabs/UI/CheckUserSuspend").GetComponent<CheckUserSuspendDlg>();
             if (GameObject.Find("GlobalListener") != null) return;
             new GameObject("WebSendMessage", typeof(WebSendMessage));
             new GameObject("MOBMessageReceiver", typeof(MobMessageReceive), typeof(cn.sharesdk.unity3d.ShareSDK), typeof(cn.sharesdk.unity3d.MobSDK));
@@ -101,6 +106,12 @@ namespace Host
             var icons = new GameObject("GameIconsCache", typeof(GameIconsCache)).GetComponent<GameIconsCache>();
             Set(icons, "sprGameIcon", Array.ConvertAll(Enum.GetNames(typeof(GameType)), n => new Sprite { name = n }));
             new GameObject("UnityPurchaseHelper", typeof(UnityPurchaseHelper), typeof(UnityVIPPurchaseHelper));
+        }
+
+        /// <summary>A game scene's canvas holds no idle warning: WebSendMessage.ShowSuspendedDlg copies its prefab there.</summary>
+        static void InGame()
+        {
+            SceneData.Lacks(Canvas(), "CheckUserSuspend");
         }
 
         internal static Transform Canvas()

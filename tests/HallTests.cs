@@ -137,13 +137,18 @@ namespace Tests
         }
 
         [Fact]
-        public void GameStartTakesTheRoomThroughSwitchIntoTheGame()
+        public void GameStartTakesTheRoomThroughSwitchIntoTheGameWhereAnIdlePlayerIsWarned()
         {
             Session s = InRoom11();
             s.Do("server " + Play.Msg(105, "{\"roomid\":11}"));
             Assert.Equal("Switch", SceneManager.GetActiveScene().name);
             s.Do("wait 3");
             Assert.Equal("Stones", SceneManager.GetActiveScene().name);
+            // Three minutes without a move: the idle warning counts down, then the room is left.
+            s.Do("wait 180");
+            Assert.StartsWith("监测到你在3分钟内没有任何操作", Play.Text("Canvas/CheckUserSuspend(Clone)/content"));
+            s.Do("wait 10");
+            Assert.Equal("Login", SceneManager.GetActiveScene().name);
         }
 
         /// <summary>In room 11 of the web game 24 when its game starts: the WebGame scene with the game's page loaded.</summary>

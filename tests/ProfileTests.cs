@@ -46,6 +46,14 @@ namespace Tests
             Assert.Contains("\"nickname\":\"Annie\"", DESEncrypt.Decrypt(WebServer.RequestsTo("ModifyNicknameService").Last().Body));
             Assert.Equal("Annie", Play.Text("Canvas/Personal/Info/Text0"));
             Assert.False(GameObject.Find("Canvas").transform.Find("Personal/Nickname").gameObject.activeSelf);
+
+            // The page's sign-in opens the panel it holds, and today is signed in there.
+            int today = System.DateTime.Now.DayOfWeek == System.DayOfWeek.Sunday ? 7 : (int)System.DateTime.Now.DayOfWeek;
+            WebServer.SetResponse("QuerySignInService", ShopTests.Week(0));
+            WebServer.SetResponse("SignInService", Play.Ok("{\"weekIndex\":-1,\"dayInWeek\":" + today + "}"));
+            s.Do("tap Canvas/Personal PersonalDlg.OnClick_PersonGoSign", "wait 1", "click Canvas/Personal/SignIn/buttonSignIn", "wait 1");
+            Assert.Contains("\"dayInWeek\":" + today, DESEncrypt.Decrypt(WebServer.RequestsTo("SignInService").Single().Body));
+            Assert.Equal("金币：+" + today * 10, Play.Text("Canvas/Personal/SignIn/dayConfirm/Text"));
         }
 
         [Fact]

@@ -11,10 +11,11 @@ namespace Tests
     public class ShopTests
     {
         const string Goods = "[{\"id\":31,\"classid\":1,\"goodsname\":\"海盗帽\",\"goodsdec\":\"\",\"goodstype\":1,\"iconurl\":\"\",\"userurl\":\"\",\"gameurl\":\"\",\"goldnum\":0,\"stonenum\":6,\"canbuy\":true,\"issingle\":true}]";
+        const string Vip = "[{\"id\":8,\"title\":\"月卡\",\"iconurl\":\"\",\"costmoney\":30,\"vipdays\":30,\"iostitle\":\"\",\"iosiconurl\":\"\",\"ioscostmoney\":30,\"iosvipdays\":30,\"iosproductidnew\":\"vip30\"}]";
         const string Charges = "[{\"id\":2,\"title\":\"60钻石\",\"iconurl\":\"\",\"costmoney\":6,\"stonenum\":60,\"iostitle\":\"\",\"iosiconurl\":\"\",\"ioscostmoney\":6,\"iosstonenum\":60,\"iosproductidnew\":\"d60\"}]";
 
         /// <summary>The days of this week (Monday 1 to Sunday 7) up to today: earlier ones signed in, today as given.</summary>
-        static string Week(int todayStatus)
+        internal static string Week(int todayStatus)
         {
             int today = System.DateTime.Now.DayOfWeek == System.DayOfWeek.Sunday ? 7 : (int)System.DateTime.Now.DayOfWeek;
             var days = Enumerable.Range(1, 7).Select(d => "{\"day\":" + d + ",\"darkIcon\":\"\",\"lightIcon\":\"\",\"num\":" + (d * 10) + ",\"description\":\"\",\"status\":" + (d < today ? 1 : d == today ? todayStatus : 0) + ",\"itemClass\":1}");
@@ -60,15 +61,17 @@ namespace Tests
             Assert.Contains("支付失败，请重试", Play.Messages());
             XLPay.Pay.NextResult = XLPay.Pay.PayResult.Success;
             WebServer.TakeRequests();
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200,\"stone\":63}"));
             s.Do("tap Canvas/Shop/ImageCharge ChargeInfoDlg.OnClick_LoginZhifubao", "wait 1");
             Assert.Contains("支付成功", Play.Messages());
             Assert.Single(WebServer.RequestsTo("QueryUserInfoService"));
+            Assert.Equal("63", Play.Text("Canvas/Shop/Top/Diamond/TextDiamond"));
 
-            // The VIP tab shows the VIP panel in the shop's place (asking for the plans); its return shows the shop again.
+            // The VIP tab shows the VIP panel in the shop's place with the plans; its return shows the shop again.
+            WebServer.SetResponse("GetVipInfoService", Play.Ok(Vip));
             s.Do("tap Canvas/Shop ShopDlg.OnClick_VIP", "wait 1");
-            Assert.True(Session.Find("Canvas/Support").activeSelf);
             Assert.False(GameObject.Find("Canvas").transform.Find("Shop").gameObject.activeSelf);
-            Assert.NotEmpty(WebServer.RequestsTo("GetVipInfoService"));
+            Assert.Equal("月卡", Play.Text("Canvas/Support/Image/VIPItems/Plan0/TextTitle"));
             s.Do("tap Canvas/Support SupportDlg.OnClick_Return");
             Assert.True(Session.Find("Canvas/Shop").activeSelf);
             s.Do("tap Canvas/Shop ShopDlg.OnClick_Return", "wait 1");
@@ -136,7 +139,7 @@ namespace Tests
         public void VipPlansAreShownAndTheirPurchaseIsAnsweredUnpaid()
         {
             Session s = PlatformPlay.LogIn();
-            WebServer.SetResponse("GetVipInfoService", Play.Ok("[{\"id\":8,\"title\":\"月卡\",\"iconurl\":\"\",\"costmoney\":30,\"vipdays\":30,\"iostitle\":\"\",\"iosiconurl\":\"\",\"ioscostmoney\":30,\"iosvipdays\":30,\"iosproductidnew\":\"vip30\"}]"));
+            WebServer.SetResponse("GetVipInfoService", Play.Ok(Vip));
             WebServer.SetResponse("CreateVipPayOrderService", Play.Ok("\"vip-order\""));
             s.Do("tap " + PlatformPlay.PK + " PKGameDlg.OnClick_GetMore", "tap Canvas/UIRoot/ReUseUI/AllGame AllGameDlg.OnClick_Support", "wait 1");
             Assert.Equal("月卡", Play.Text("Canvas/UIRoot/ReUseUI/Support/Image/VIPItems/Plan0/TextTitle"));

@@ -2,7 +2,8 @@
 // serialized fields. A serialized field (public or [SerializeField]) of an engine object type that
 // is null when the component is added gets a blank one named after the field; arrays, lists and
 // strings are empty rather than null, as the engine's serializer leaves them. A GameObject field
-// named as a prefab gets a blank prefab (an object outside the scene) rather than a child.
+// named as a prefab gets a blank prefab (an object outside the scene) rather than a child. The host's
+// scene list declares what a scene's object does not hold (Lacks), which Transform.Find then does not make.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -11,8 +12,16 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    internal static class SceneData
+    public static class SceneData
     {
+        /// <summary>Declares children that the scene's object PARENT does not hold: Transform.Find gives null
+        /// for them, as the engine does, instead of making them (an object of that name made later is found).</summary>
+        public static void Lacks(Transform parent, params string[] names)
+        {
+            if (parent.lacking == null) parent.lacking = new HashSet<string>();
+            parent.lacking.UnionWith(names);
+        }
+
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Assembly engine = typeof(Object).Assembly;
 

@@ -10,6 +10,8 @@ namespace UnityEngine
     public class Transform : Component, IEnumerable
     {
         internal readonly List<Transform> children = new List<Transform>();
+        /// <summary>Names of children the scene does not hold (SceneData.Lacks): Find gives null for them.</summary>
+        internal HashSet<string> lacking;
         Transform parentNode;
         public Vector3 localPosition { get; set; }
         public Quaternion localRotation { get; set; } = Quaternion.identity;
@@ -76,7 +78,8 @@ namespace UnityEngine
         public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
         public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
 
-        /// <summary>Finds a child by name or path; what the unwritten scene would hold is made on first use.</summary>
+        /// <summary>Finds a child by name or path; what the unwritten scene would hold is made on first use,
+        /// and what it does not hold (SceneData.Lacks) is null, as the engine gives it.</summary>
         public Transform Find(string path)
         {
             Transform found = FindExisting(path);
@@ -88,6 +91,7 @@ namespace UnityEngine
                 Transform next = t.children.FirstOrDefault(c => c.name == part);
                 if (next == null)
                 {
+                    if (t.lacking != null && t.lacking.Contains(part)) return null;
                     var go = new GameObject(part);
                     go.transform.SetParent(t, false);
                     next = go.transform;
