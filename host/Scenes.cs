@@ -14,6 +14,8 @@ namespace Host
         {
             // The build's first scene on a device (the code checks its name): the start logs in a saved account.
             SceneManager.Register("Splash", Splash);
+            // The login scene that deleting an account loads (PersonalDlg.QuitGame).
+            SceneManager.Register("LoginTemp", LoginTempScene);
             SceneManager.Register("Login", () =>
             {
                 Global();

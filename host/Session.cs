@@ -52,6 +52,7 @@ namespace Host
                     case "click": Click(rest); break;
                     case "type": Type(rest); break;
                     case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), rest, true)); break;
+                    case "focus": EngineLoop.Focus(rest != "off"); break;
                     case "drag": Drag(rest); break;
                     case "touch":
                         string[] xy = rest.Split(' ');
@@ -85,7 +86,7 @@ namespace Host
             return go;
         }
 
-        /// <summary>The active object at PATH as it stands: a tap, click, drag or show on a path that does not exist says so.
+        /// <summary>The active object at PATH as it stands: a tap, click, type, drag or show on a path that does not exist says so.
         /// A segment "[N]" is the parent's child at index N (of cells or cards that share one name).</summary>
         static GameObject Existing(string path)
         {
@@ -179,7 +180,9 @@ namespace Host
 
         void Type(string rest)
         {
-            InputField field = Find(Word(ref rest)).GetComponent<InputField>();
+            string path = Word(ref rest);
+            InputField field = Existing(path).GetComponents<InputField>().FirstOrDefault();
+            if (field == null) throw new ArgumentException(path + " has no input field");
             field.text = rest;
             field.onEndEdit.Invoke(field.text);
         }

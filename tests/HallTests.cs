@@ -434,10 +434,8 @@ namespace Tests
             WebServer.SetResponse("_commonres", "bundle");
             WebServer.SetResponse("stones", "bundle");
             WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(6, "") + "\n");
-            // The app gains focus again (the engine's call to GlobalListener).
-            typeof(GlobalListener).GetMethod("OnApplicationFocus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(GameObject.Find("GlobalListener").GetComponent<GlobalListener>(), new object[] { true });
-            s.Do("wait 2");
+            // The app gains focus again.
+            s.Do("focus", "wait 2");
             Assert.Contains("\"recordid\":12", Body("GetGameRecordInfoService"));
             Assert.Equal("你将通过Bob分享的游戏口令播放", Play.Text("Canvas/WatchShareRelayDlg/TextBy"));
             Assert.Equal("【宝石商人】精彩录像对战", Play.Text("Canvas/WatchShareRelayDlg/Name"));

@@ -57,6 +57,26 @@ namespace Tests
         }
 
         [Fact]
+        public void DeletingAPhoneAccountFromThePersonalPageForgetsItAndLoadsTheLoginScene()
+        {
+            Session s = HallPages();
+            Assert.True(PlayerPrefs.HasKey("account"));
+            WebServer.SetResponse("PreDestroyService", Play.Ok("{\"logintype\":1,\"username\":\"ann\",\"phonenum\":\"13800000000\"}"));
+            WebServer.SetResponse("DestroyCodeService", Play.Ok("\"\""));
+            WebServer.SetResponse("DestroyService", Play.Ok("\"\""));
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_DestroyAccount", "tap Canvas/Personal PersonalDlg.OnClick_DestroyAccountOK", "wait 1");
+            Assert.True(Session.Find("Canvas/DestroyConfirmPhone").activeSelf);
+            s.Do("type Canvas/Personal/destroyPhonenum 13800000000", "tap Canvas/Personal PersonalDlg.OnClick_DestroyGetCode", "wait 1",
+                "type Canvas/Personal/destroyCode 123456", "tap Canvas/Personal PersonalDlg.OnClick_DestroyAccountOKPhone", "tap Canvas/Personal PersonalDlg.OnClick_DestroyConfirmFinalOK", "wait 1");
+            Assert.Contains("\"type\":1,\"code\":\"123456\"", DESEncrypt.Decrypt(WebServer.RequestsTo("DestroyService").Single().Body));
+            s.Do("tap Canvas/Personal PersonalDlg.OnClick_DestroyAccountSuccessOK", "wait 1");
+            Assert.Equal("LoginTemp", SceneManager.GetActiveScene().name);
+            Assert.False(PlayerPrefs.HasKey("account"));
+            Assert.Equal(-1, NetManager.Instance().userData.userid);
+            Assert.True(Session.Find("Canvas/LoginPanel/AccountLine/Account").activeSelf);
+        }
+
+        [Fact]
         public void EachRankTypeIsListedWithThePlayersOwnPlace()
         {
             Session s = HallPages();

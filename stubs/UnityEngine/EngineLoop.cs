@@ -82,6 +82,12 @@ namespace UnityEngine
             DestroyQueued();
         }
 
+        /// <summary>The app gains (or loses) focus: OnApplicationFocus goes to every live script, as the engine sends it.</summary>
+        public static void Focus(bool focus)
+        {
+            foreach (Behaviour b in Live()) if (b.isActiveAndEnabled) Messages.Call(b, "OnApplicationFocus", focus);
+        }
+
         /// <summary>Destroys what Destroy queued in this frame, as the engine does at its end.</summary>
         public static void DestroyQueued()
         {
