@@ -137,13 +137,18 @@ namespace Tests
         }
 
         [Fact]
-        public void GameStartTakesTheRoomThroughSwitchIntoTheGame()
+        public void GameStartTakesTheRoomThroughSwitchIntoTheGameWhereAnIdlePlayerIsWarned()
         {
             Session s = InRoom11();
             s.Do("server " + Play.Msg(105, "{\"roomid\":11}"));
             Assert.Equal("Switch", SceneManager.GetActiveScene().name);
             s.Do("wait 3");
             Assert.Equal("Stones", SceneManager.GetActiveScene().name);
+            // Three minutes without a move: the idle warning counts down, then the room is left.
+            s.Do("wait 180");
+            Assert.StartsWith("监测到你在3分钟内没有任何操作", Play.Text("Canvas/CheckUserSuspend(Clone)/content"));
+            s.Do("wait 10");
+            Assert.Equal("Login", SceneManager.GetActiveScene().name);
         }
 
         /// <summary>In room 11 of the web game 24 when its game starts: the WebGame scene with the game's page loaded.</summary>
@@ -429,10 +434,8 @@ namespace Tests
             WebServer.SetResponse("_commonres", "bundle");
             WebServer.SetResponse("stones", "bundle");
             WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(6, "") + "\n");
-            // The app gains focus again (the engine's call to GlobalListener).
-            typeof(GlobalListener).GetMethod("OnApplicationFocus", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
-                .Invoke(GameObject.Find("GlobalListener").GetComponent<GlobalListener>(), new object[] { true });
-            s.Do("wait 2");
+            // The app gains focus again.
+            s.Do("focus", "wait 2");
             Assert.Contains("\"recordid\":12", Body("GetGameRecordInfoService"));
             Assert.Equal("你将通过Bob分享的游戏口令播放", Play.Text("Canvas/WatchShareRelayDlg/TextBy"));
             Assert.Equal("【宝石商人】精彩录像对战", Play.Text("Canvas/WatchShareRelayDlg/Name"));

@@ -46,6 +46,34 @@ namespace Tests
             Assert.Contains("\"nickname\":\"Annie\"", DESEncrypt.Decrypt(WebServer.RequestsTo("ModifyNicknameService").Last().Body));
             Assert.Equal("Annie", Play.Text("Canvas/Personal/Info/Text0"));
             Assert.False(GameObject.Find("Canvas").transform.Find("Personal/Nickname").gameObject.activeSelf);
+
+            // The page's sign-in opens the panel it holds, and today is signed in there.
+            int today = System.DateTime.Now.DayOfWeek == System.DayOfWeek.Sunday ? 7 : (int)System.DateTime.Now.DayOfWeek;
+            WebServer.SetResponse("QuerySignInService", ShopTests.Week(0));
+            WebServer.SetResponse("SignInService", Play.Ok("{\"weekIndex\":-1,\"dayInWeek\":" + today + "}"));
+            s.Do("tap Canvas/Personal PersonalDlg.OnClick_PersonGoSign", "wait 1", "click Canvas/Personal/SignIn/buttonSignIn", "wait 1");
+            Assert.Contains("\"dayInWeek\":" + today, DESEncrypt.Decrypt(WebServer.RequestsTo("SignInService").Single().Body));
+            Assert.Equal("金币：+" + today * 10, Play.Text("Canvas/Personal/SignIn/dayConfirm/Text"));
+        }
+
+        [Fact]
+        public void DeletingAPhoneAccountFromThePersonalPageForgetsItAndLoadsTheLoginScene()
+        {
+            Session s = HallPages();
+            Assert.True(PlayerPrefs.HasKey("account"));
+            WebServer.SetResponse("PreDestroyService", Play.Ok("{\"logintype\":1,\"username\":\"ann\",\"phonenum\":\"13800000000\"}"));
+            WebServer.SetResponse("DestroyCodeService", Play.Ok("\"\""));
+            WebServer.SetResponse("DestroyService", Play.Ok("\"\""));
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_DestroyAccount", "tap Canvas/Personal PersonalDlg.OnClick_DestroyAccountOK", "wait 1");
+            Assert.True(Session.Find("Canvas/DestroyConfirmPhone").activeSelf);
+            s.Do("type Canvas/Personal/destroyPhonenum 13800000000", "tap Canvas/Personal PersonalDlg.OnClick_DestroyGetCode", "wait 1",
+                "type Canvas/Personal/destroyCode 123456", "tap Canvas/Personal PersonalDlg.OnClick_DestroyAccountOKPhone", "tap Canvas/Personal PersonalDlg.OnClick_DestroyConfirmFinalOK", "wait 1");
+            Assert.Contains("\"type\":1,\"code\":\"123456\"", DESEncrypt.Decrypt(WebServer.RequestsTo("DestroyService").Single().Body));
+            s.Do("tap Canvas/Personal PersonalDlg.OnClick_DestroyAccountSuccessOK", "wait 1");
+            Assert.Equal("LoginTemp", SceneManager.GetActiveScene().name);
+            Assert.False(PlayerPrefs.HasKey("account"));
+            Assert.Equal(-1, NetManager.Instance().userData.userid);
+            Assert.True(Session.Find("Canvas/LoginPanel/AccountLine/Account").activeSelf);
         }
 
         [Fact]
