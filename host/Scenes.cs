@@ -41,6 +41,8 @@ namespace Host
                 Set(setup, "prefabBindMoblie", bind);
                 Set(manager, "prefabSetup", setup.gameObject);
                 Make(Canvas(), "FPS", typeof(FPSShower));
+                // The Hall's personal page and the Shop are other scenes' (WebManager.Recv_QueryUserInfo looks them up first).
+                SceneData.Lacks(Canvas(), "Personal", "Shop");
             });
             SceneManager.Register("Hall", () =>
             {
@@ -57,7 +59,7 @@ namespace Host
                 RoomDialogs(room);
                 HallPages(Canvas());
                 // The hall's canvas has no main panel's UIRoot, which the code looks up before the hall's own dialogs.
-                SceneData.Lacks(Canvas(), "UIRoot");
+                SceneData.Lacks(Canvas(), "UIRoot", "Shop");
             });
             SceneManager.Register("Switch", () =>
             {
