@@ -58,6 +58,8 @@ namespace Host
             procedure.NumberSprites = Blanks<Sprite>(60, "num");   // read by a pile's card count
             // The animation goes before the area controllers, which look it up on the root when they wake.
             foreach (string area in areas.Values) canvas.Find(area);
+            // The hand and temp areas hold cards; a loose face there is only one a drag or an enlarge left behind.
+            foreach (string area in new[] { "HandCardRoot", "TempRoot" }) SceneData.Lacks(canvas.Find(area), "front");
             var anim = canvas.gameObject.AddComponent<Dominion_Animation>();
             foreach (var area in areas) Set(anim, area.Key, canvas.Find(area.Value));
             Set(anim, "handCtrl", canvas.Find("HandCardRoot").gameObject.AddComponent<Dominion_HandCardController>());

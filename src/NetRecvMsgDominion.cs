@@ -123,16 +123,12 @@ public class NetRecvMsgDominion : NetRecvMsgBase
                     int userid = Int(data, "userid");
                     List<int> coins = Ints(data, "cardcodes");
                     if (NetManager.Instance().CheckIsSelf(userid)) Dominion_Data.Instance().isEndAction = true;
-                    // The coins leave the player's hand one by one (DaPai, as DaPaiWatch plays a watched
-                    // player's cards). PlayAllCoins is not used: it first settles the hand with a loop
-                    // that waits for Transform.Find to give null, which the engine stand-in, making
-                    // what Find asks for, never does.
+                    // The player's own coins all leave the hand at once (PlayAllCoins, as the
+                    // button's 706 asks); another player's show on the table through DaPaiWatch.
                     if (IsLocalPlayer(userid))
                     {
                         anim.ReducePlayerCardWithCount(userid, coins.Count);
-                        if (coins.Count == 0) AfterAction(anim, data);
-                        for (int i = 0; i < coins.Count; i++)
-                            anim.DaPai(coins[i], i == coins.Count - 1 ? (Action)(() => AfterAction(anim, data)) : null);
+                        anim.PlayAllCoins(() => AfterAction(anim, data));
                     }
                     else
                     {

@@ -139,7 +139,8 @@ namespace Tests
             s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_DAJIN", "wait 1");
             Seated.SentWith(706);
             s.Do("server " + Play.Msg(706, "{\"userid\":7,\"cardcodes\":[127,127,128,128],\"goldNum\":8," + Players(P(7, "", "130,127"), P(8, Five)) + "}"), "wait 4");
-            Assert.Equal(new[] { "Card113", "Copper", "Silver" }, Names("ShownRoot"));
+            Assert.Equal(new[] { "Card113", "Silver", "Copper" }, Names("ShownRoot"));   // all the hand's coins at once, in its order
+            Assert.Empty(Names("HandCardRoot"));
             Assert.Equal("金币数：8", Text("UIRoot/Infos/goldnum"));
             s.Do("click Canvas/ScoreCardRoot/Province/front", "wait 1");
             Assert.Contains("\\\"cardcode\\\":132", Seated.SentWith(703));
