@@ -64,7 +64,8 @@ namespace Host
                     case "drop": GameServer.Drop((XMPPClient.DisConnType)Enum.Parse(typeof(XMPPClient.DisConnType), rest, true)); break;
                     case "web":
                         string[] w = rest.Split(new[] { ' ' }, 2);
-                        Servers.SetWebResponse(w[0], w.Length > 1 ? w[1] : "");
+                        string text = w.Length > 1 ? w[1] : "";   // a JSON string literal ("...") gives text of several lines
+                        Servers.SetWebResponse(w[0], text.StartsWith("\"") ? System.Text.Json.JsonSerializer.Deserialize<string>(text) : text);
                         break;
                     default: output.WriteLine("unknown command: " + parts[0]); return true;
                 }

@@ -201,7 +201,7 @@ namespace Tests
             Assert.Equal(new[] { "Estate", "Copper", "Silver" }, Names("HandCardRoot"));
             Assert.True(Lit(1) && !Shown("JieShuGouMai"));
 
-            WebServer.SetResponse("dom.rec", "head\nhead\n" + Play.Msg(101, Members) + "\n" + deal + "\n" + play + "\n" + turn + "\n");
+            s.Do("web dom.rec " + System.Text.Json.JsonSerializer.Serialize("head\nhead\n" + Play.Msg(101, Members) + "\n" + deal + "\n" + play + "\n" + turn + "\n"));
             GameServer.TakeSent();
             CommonFunc.StartLoadReplay("http://files.example/record/dom.rec", (int)GameType.Dominion);
             s.Do("wait 20");
