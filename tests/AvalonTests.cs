@@ -17,7 +17,7 @@ namespace Tests
 
         static Transform Root() { return GameObject.Find("Canvas/GameRoot").transform; }
         static string Title() { return Root().Find("bottom/TextProcessTip").GetComponent<Text>().text; }
-        static void Pick(int seat) { Root().Find("playerRoot").GetChild(seat).Find("ButtonSkin").GetComponent<Button>().onClick.Invoke(); }
+        static string Pick(int seat) { return "click Canvas/GameRoot/playerRoot/[" + seat + "]/ButtonSkin"; }
 
         [Fact]
         public void OnlineLeaderPicksTeamWithinLimitSendsItShowsResultAndLeaves()
@@ -30,14 +30,11 @@ namespace Tests
             Assert.Equal("正在选择执行队伍的队员", Title());
 
             // Five players, first mission: two members. A third pick is refused.
-            Pick(0);
-            Pick(2);
-            Pick(3);
+            s.Do(Pick(0), Pick(2), Pick(3));
             Assert.False(Root().Find("playerRoot/Player3/ImageChoose").gameObject.activeSelf);
             Transform confirm = Root().Find("bottom/ButtonConfirm");
             Assert.True(confirm.gameObject.activeSelf);
-            confirm.GetComponent<Button>().onClick.Invoke();
-            s.Do("wait 0.5");
+            s.Do("click Canvas/GameRoot/bottom/ButtonConfirm", "wait 0.5");
             Assert.Equal("{\"code\":1304,\"fromserver\":false,\"body\":\"{\\\"teammembers\\\":[0,2],\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(1304));
 
             GameServer.Deliver(Play.Msg(1399, "{\"wintype\":2,\"playerroles\":[1,2,3,4,6],\"stand_7\":-6,\"exp_7\":3,\"gold_7\":0,"
@@ -51,8 +48,7 @@ namespace Tests
             Assert.Equal("Eve", end.Find("LackeyItem2/TextNickName").GetComponent<Text>().text);
 
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
-            end.Find("Buttons/ButtonReturn").GetComponent<Button>().onClick.Invoke();
-            s.Do("wait 3");
+            s.Do("click Canvas/GameRoot/gameEnd/ImageBg/Buttons/ButtonReturn", "wait 3");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Avalon");
         }
@@ -70,8 +66,7 @@ namespace Tests
             Assert.True(back.gameObject.activeSelf);
 
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
-            back.GetComponent<Button>().onClick.Invoke();
-            s.Do("wait 3");
+            s.Do("click Canvas/GameRoot/top/ButtonReturn", "wait 3");
             Assert.Empty(GameServer.Rooms);
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Avalon");

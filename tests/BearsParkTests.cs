@@ -126,8 +126,7 @@ namespace Tests
             s.Do("click \"" + PathOf(card.btn_Sure.transform) + "\"", "wait 2");
             Assert.Single(me.bean.finishedCards);
             // Leaving through the exit confirm stops the computer and returns to the hall.
-            game.Btn_AlertExit_Sure_Click();
-            s.Do("wait 1");
+            s.Do("tap Root BearsPark_GameControl.Btn_AlertExit_Sure_Click", "wait 1");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Assert.Empty(EngineLoop.Errors);
         }

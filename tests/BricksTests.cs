@@ -21,7 +21,8 @@ namespace Tests
         const string Plate = "Prefab_dish(Clone)", Centre = "Prefab_deskDish(Clone)";
         static GameObject[] Plates() { return SceneManager.GetActiveScene().GetRootGameObjects().Where(r => r.name == Plate && r.activeInHierarchy).ToArray(); }
         static int Tiles(string plate) { return Host.Session.Find(plate).transform.GetChild(0).GetComponentsInChildren<BrakeControl>().Length; }
-        static string Colour(int c) { return "click Root/view_showDish/Colors/Color" + c + "/Pos/[0]"; }
+        /// <summary>A click on a tile of colour C in the shown plate's view.</summary>
+        static string Colour(int c) { return "click " + Seated.PathOf(Object.FindObjectsOfType<UIBrakeControl>().First(u => u.color == c && u.gameObject.activeInHierarchy).transform); }
         static string Line(int l) { return "click Root/view_showBoard/Line" + l; }
         /// <summary>The turn mark lit on the player's panel alone (at the deal every panel shows it).</summary>
         static bool MyTurn() { return GameObject.Find("Root/UILayer/Canvas/HomeInfos").transform.Cast<Transform>().Count(i => i.Find("Turn").gameObject.activeSelf) == 1 && Shown("Root/UILayer/Canvas/HomeInfos/Info0/Turn"); }
@@ -53,7 +54,8 @@ namespace Tests
             Assert.Equal(4, Tiles(Plate));
             s.Do("server " + Play.Msg(213, "{\"playerId\":7}"), "wait 2");
             GameServer.TakeSent();
-            s.Do("tap " + Plate + " DishControl.Click", Colour(0), Line(1));
+            s.Do("tap " + Plate + " DishControl.Click");
+            s.Do(Colour(0), Line(1));
             Assert.True(Host.Session.Find("Root/btn_submit").GetComponent<UnityEngine.UI.Button>().interactable);
             s.Do("tap Root GameControl.Btn_click_sure", "wait 1");
             Assert.Equal("{\"code\":202,\"body\":\"{\\\"playerId\\\":7,\\\"choiceFrom\\\":1,\\\"choiceTiling\\\":0,\\\"choiceLine\\\":2,\\\"isRobort\\\":false,\\\"dish\\\":null}\"}", Seated.SentWith(202));
@@ -113,7 +115,8 @@ namespace Tests
             Assert.Single(Host.Session.Find("Prefab_home(Clone)/Collective/Slot0").GetComponentsInChildren<BrakeControl>());
             Assert.Single(Host.Session.Find("Prefab_home(Clone)/Landing/Slot1").GetComponentsInChildren<BrakeControl>());
 
-            s.Do("tap " + Plate + " DishControl.Click", Colour(0));
+            s.Do("tap " + Plate + " DishControl.Click");
+            s.Do(Colour(0));
             var submit = Host.Session.Find("Root/btn_submit").GetComponent<UnityEngine.UI.Button>();
             s.Do(Line(0), Line(1));   // wall row 0 already holds this colour; line 2 holds another colour
             Assert.False(submit.interactable);

@@ -77,24 +77,29 @@ namespace Tests
             Assert.Empty(EngineLoop.Errors);
         }
     
-        /// <summary>The player's part in a game on the device: what the prompts on screen ask for.</summary>
-        static void Act(GameControl g)
+        /// <summary>The player's part in a game on the device, by the taps the prompts on screen ask for: a discard
+        /// picked from the counts shown, a lit spot, road or tile then the confirm, the dice, else the end of the turn.</summary>
+        static void Act(Host.Session s, GameControl g)
         {
             if (g.chooseResourceControl.gameObject.activeSelf)
             {
-                for (int k = 1; k <= 5; k++) for (int j = 0; j < 8; j++) g.chooseResourceControl.ResourceClick(k);
-                g.chooseResourceControl.Btn_sure_Click();
+                int left = int.Parse(Play.Text("Root/chooseResourceControl/text_info").Replace("请弃掉", "").Replace("张资源", ""));
+                string[] labels = { "woodLabel", "brickLabel", "sheepLabel", "riceLabel", "stoneLabel" };
+                for (int k = 1; k <= 5; k++)
+                    for (int n = int.Parse(Play.Text("Root/" + labels[k - 1])); n > 0 && left > 0; n--, left--)
+                        s.Do("tap Root/chooseResourceControl ViewChooseResourcesControl.ResourceClick " + k);
+                s.Do("tap Root/chooseResourceControl ViewChooseResourcesControl.Btn_sure_Click");
                 return;
             }
             if (g.turnSeat != g.meSeat) return;
             var build = g.buildControls.FirstOrDefault(x => x.HightlightTagControl.gameObject.activeSelf && x.clickType != 0);
             var road = g.roadControls.FirstOrDefault(x => x.HightlightTagControl.gameObject.activeSelf);
             var pice = g.piceCoontrols.FirstOrDefault(x => x.HightlightTagControl.gameObject.activeSelf);
-            if (build != null) { build.ClickBuild(); g.Btn_Sure_Click(); }
-            else if (road != null) { road.ClickRoad(); g.Btn_Sure_Click(); }
-            else if (pice != null) { pice.ClickPice(); g.Btn_Sure_Click(); }
-            else if (g.text_toast.text == "请投骰子" && g.Btn_Dice.gameObject.activeSelf && g.Btn_Dice.interactable) g.Btn_Dice_Click();
-            else if (g.Btn_FinishAction.gameObject.activeSelf && g.Btn_FinishAction.interactable) g.Btn_FinishAction_Click();
+            if (build != null) s.Do("tap Root/BuildsLayer/" + build.name + " BuildControl.ClickBuild", "tap Root GameControl.Btn_Sure_Click");
+            else if (road != null) s.Do("tap Root/RoadsLayer/" + road.name + " RoadControl.ClickRoad", "tap Root GameControl.Btn_Sure_Click");
+            else if (pice != null) s.Do("tap Root/ResourcesLayer/" + pice.name + " PiceCoontrol.ClickPice", "tap Root GameControl.Btn_Sure_Click");
+            else if (Play.Text("Root/text_toast") == "请投骰子" && g.Btn_Dice.gameObject.activeSelf && g.Btn_Dice.interactable) s.Do("tap Root GameControl.Btn_Dice_Click");
+            else if (g.Btn_FinishAction.gameObject.activeSelf && g.Btn_FinishAction.interactable) s.Do("tap Root GameControl.Btn_FinishAction_Click");
         }
 
         [Fact]
@@ -103,7 +108,7 @@ namespace Tests
             var s = Play.LoggedIn();
             NetManager.Instance().userData.gameid = (int)GameType.CatanIsland;
             SceneManager.LoadScene("Hall");
-            // A fixed deal and dice: a 7 with a player over seven cards stalls the device game (see the report).
+            // A fixed deal and dice.
             UnityEngine.Random.InitState(5);
             s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             EngineLoop.Errors.Clear();
@@ -114,7 +119,7 @@ namespace Tests
             for (int t = 0; t < 300 && rounds < 3; t++)
             {
                 bool dice = g.turnSeat == g.meSeat && g.text_toast.text == "请投骰子" && g.Btn_Dice.interactable;
-                Act(g);
+                Act(s, g);
                 if (dice && !g.Btn_Dice.interactable) myDice++;
                 if (dice && myDice > rounds) rounds = myDice;
                 s.Do("wait 0.5");
@@ -125,26 +130,53 @@ namespace Tests
             Assert.Empty(EngineLoop.Errors);
         }
 
+        /// <summary>The card counts the seats' panels show ("资源 N").</summary>
+        static int[] Counts(GameControl g)
+        {
+            return Enumerable.Range(0, g.playerControls.Count).Select(i => Play.Text("Root/PlayersLayer/Player" + i + "/resourceLabel"))
+                .Select(t => t.Length > 3 ? int.Parse(t.Substring(3)) : 0).ToArray();
+        }
+
+        /// <summary>A game against the computer from the Hall on a fixed deal and dice (SEED), played until the player's roll
+        /// comes up 7 while a computer player shows more than seven cards: the counts shown before that roll (null if none came).</summary>
+        static int[] PlayToASevenWithAComputerOverSeven(Host.Session s, int seed, out GameControl g)
+        {
+            NetManager.Instance().userData.gameid = (int)GameType.CatanIsland;
+            SceneManager.LoadScene("Hall");
+            UnityEngine.Random.InitState(seed);
+            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
+            g = Game();
+            EngineLoop.Errors.Clear();
+            for (int t = 0; t < 700; t++)
+            {
+                bool dice = g.turnSeat == g.meSeat && Play.Text("Root/text_toast") == "请投骰子" && g.Btn_Dice.gameObject.activeSelf && g.Btn_Dice.interactable;
+                int[] shown = Counts(g);
+                int me = g.meSeat;
+                Act(s, g);
+                if (dice && shown.Where((n, i) => i != me).Any(n => n > 7))
+                {
+                    s.Do("wait 3");
+                    if (Play.Text("Root/text_toast") == "请弃资源!" || Play.Text("Root/text_toast") == "请点击放置强盗") return shown;
+                }
+                s.Do("wait 0.5");
+            }
+            return null;
+        }
+
         [Fact]
         public void ComputerOverSevenCardsDiscardsHalfOnceThenRobberStepFollows()
         {
             var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.CatanIsland;
-            SceneManager.LoadScene("Hall");
-            UnityEngine.Random.InitState(5);
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
-            GameControl g = Game();
-            // Play through the setup until it is the player's own roll; the computer waits for it.
-            for (int t = 0; t < 200 && !(g.turnSeat == g.meSeat && g.text_toast.text == "请投骰子"); t++) { Act(g); s.Do("wait 0.5"); }
-            EngineLoop.Errors.Clear();
-            var bot = g.playerControls[(g.meSeat + 1) % 3];
-            foreach (var p in g.playerControls) { p.wood = 0; p.brick = 0; p.sheep = 0; p.rice = 0; p.stone = 0; }
-            bot.wood = 10;
-            // The step a rolled 7 runs: the computer discards half (5) once, then the player is asked to place the robber.
-            typeof(GameControl).GetMethod("SingleGamePlayersDropResources", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(g, null);
+            // On this deal the player's roll comes up 7 while a computer shows 11 cards (and the player 9).
+            int[] before = PlayToASevenWithAComputerOverSeven(s, 73, out GameControl g);
+            Assert.NotNull(before);
+            // The player, over seven too, is asked to discard half once the computer's cards have gone; then the robber step follows.
             s.Do("wait 5");
-            Assert.Equal(5, bot.ResourceCount);
-            Assert.Equal("请点击放置强盗", g.text_toast.text);
+            if (Play.Text("Root/text_toast") == "请弃资源!") { Act(s, g); s.Do("wait 5"); }
+            int[] after = Counts(g);
+            // Each seat over seven, the computer's and the player's, gave up half its cards once.
+            Assert.Equal(before.Select(n => n > 7 ? n - n / 2 : n), after);
+            Assert.Equal("请点击放置强盗", Play.Text("Root/text_toast"));
             Assert.Empty(EngineLoop.Errors);
         }
 

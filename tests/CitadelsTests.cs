@@ -77,16 +77,15 @@ namespace Tests
             s.Do("wait 6", "tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
             Assert.Contains("请选择需要建造的卡牌！", Play.Messages());
             var hand = Session(P0 + "/Content/Cards").GetComponentsInChildren<Cita_HandCard>();
-            hand[1].OnPointerClick(null);   // card 5, already built
+            string Pick(int i) => "click " + Seated.PathOf(hand[i].transform);
+            s.Do(Pick(1));   // card 5, already built
             s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
             Assert.Contains("您不能建造相同的建筑！", Play.Messages());
-            hand[1].OnPointerClick(null);
-            hand[2].OnPointerClick(null);   // card 9 costs 3, Ann has 2 coins
+            s.Do(Pick(1), Pick(2));   // card 9 costs 3, Ann has 2 coins
             s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
             Assert.Contains("金币不足，无法建造！", Play.Messages());
             Assert.Empty(GameServer.TakeSent());
-            hand[2].OnPointerClick(null);
-            hand[3].OnPointerClick(null);   // card 12 costs 1
+            s.Do(Pick(2), Pick(3));   // card 12 costs 1
             s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
             Assert.Contains("\\\"cardid\\\":12", GameServer.TakeSent().Single(m => m.Contains("\"code\":310")));
         }

@@ -166,8 +166,7 @@ namespace Tests
             s.Do("wait 25");
             Assert.Equal(RunMode.Replay, Duel_Game.runMode);
             Assert.NotNull(GameObject.Find(Table + "121"));
-            Object.FindObjectOfType<ReplayDlg>().OnClick_Return();
-            s.Do("wait 2");
+            s.Do("tap " + Seated.PathOf(Object.FindObjectOfType<ReplayDlg>().transform) + " ReplayDlg.OnClick_Return", "wait 2");
         }
     }
 }

@@ -19,6 +19,12 @@ namespace Tests
             return done();
         }
 
+        /// <summary>A tap on a ball the table offers.</summary>
+        static string TakeABall()
+        {
+            return "tap " + Seated.PathOf(UnityEngine.Object.FindObjectsOfType<Gizmos_BallControl>().First(b => b.callback_click != null).transform) + " Gizmos_BallControl.Btn_Ball_Click";
+        }
+
         [Fact]
         public void AIGameFromHallTakesABallAndTheComputerPlays()
         {
@@ -36,18 +42,16 @@ namespace Tests
             // Whoever starts, the turn comes to the player: take a ball from the table and finish.
             Assert.True(Until(s, () => g.turnSeat == g.meSeat && g.playerActionState == 1));
             Assert.Equal("该你执行了", g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
-            var ball = UnityEngine.Object.FindObjectsOfType<Gizmos_BallControl>().First(b => b.callback_click != null);
-            ball.Btn_Ball_Click();
+            s.Do(TakeABall());
             Assert.True(Until(s, () => me.BallNum == 1, 5));
             Func<string> robotState = () => robot.BallNum + "/" + robot.CardNum + "/" + robot.wantCards.Count;
             string robotBefore = robotState();
-            g.Btn_FinishAction_Click();
+            s.Do("tap Root Gizmos_GameControl.Btn_FinishAction_Click");
             // The computer takes its turn by its own rules, and the turn comes back.
             Assert.True(Until(s, () => g.turnSeat == g.meSeat && g.playerActionState == 1));
             Assert.NotEqual(robotBefore, robotState()); // it took a ball, built or ordered a card
             // Leaving through the exit confirm stops the computer and returns to the hall.
-            g.btn_sureEixtGame.GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
-            s.Do("wait 1");
+            s.Do("click " + Seated.PathOf(g.btn_eixtGame.transform), "click " + Seated.PathOf(g.btn_sureEixtGame.transform), "wait 1");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Assert.Empty(EngineLoop.Errors);
         }
@@ -81,15 +85,12 @@ namespace Tests
             GameServer.Deliver(Play.Msg(3, "0"));
             s.Do("wait 1");
             Assert.Equal("该你执行了", g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
-            var ball = UnityEngine.Object.FindObjectsOfType<Gizmos_BallControl>().First(b => b.callback_click != null);
-            ball.Btn_Ball_Click();
-            s.Do("wait 1");
+            s.Do(TakeABall(), "wait 1");
             var action = GameServer.TakeSent().Single();
             Assert.Contains("\\\"actionType\\\":1", action);
             Assert.Equal(1, g.playerControls[0].playerBean.BallNum);
             // One ball a turn: a second one is refused and nothing more is sent.
-            UnityEngine.Object.FindObjectsOfType<Gizmos_BallControl>().First(b => b.callback_click != null).Btn_Ball_Click();
-            s.Do("wait 1");
+            s.Do(TakeABall(), "wait 1");
             Assert.Empty(GameServer.TakeSent());
             Assert.Equal(1, g.playerControls[0].playerBean.BallNum);
 

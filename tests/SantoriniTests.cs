@@ -42,6 +42,14 @@ namespace Tests
             return s;
         }
 
+        /// <summary>The typed path of an object on screen: its parent's names from the root, then "[N]" for its place
+        /// (cards and cells share names), quoted for spaces.</summary>
+        public static string PathOf(Transform t)
+        {
+            string Names(Transform x) => x.parent == null ? x.name : Names(x.parent) + "/" + x.name;
+            return "\"" + (t.parent == null ? t.name : Names(t.parent) + "/[" + t.GetSiblingIndex() + "]") + "\"";
+        }
+
         /// <summary>The one message with this code the client sent to the game server since the last take (others, such as voice status, are left out).</summary>
         public static string SentWith(int code)
         {
@@ -82,10 +90,8 @@ namespace Tests
             GameServer.Deliver(Play.Msg(9, "{\"userid\":7,\"playerindex\":0,\"possibleindexs\":[12,13]}"));
             s.Do("wait 1");
             Assert.Equal("请移动自己的建造师", Hint(g));
-            g.players[2].GetComponent<PlayerControl>().Click(); s.Do("wait 0.2");
-            g.desk[12].GetComponent<DeskControl>().Click(); s.Do("wait 2");
-            g.players[3].GetComponent<PlayerControl>().Click(); s.Do("wait 0.2");
-            g.desk[13].GetComponent<DeskControl>().Click(); s.Do("wait 2");
+            s.Do("tap Root/PlayerLayer/Builder2 PlayerControl.Click", "tap Root/DeskLayer/Desk12 DeskControl.Click", "wait 2",
+                "tap Root/PlayerLayer/Builder3 PlayerControl.Click", "tap Root/DeskLayer/Desk13 DeskControl.Click", "wait 2");
             Assert.Equal("{\"code\":10,\"body\":\"{\\\"positionindex\\\":12,\\\"positionindex1\\\":13,\\\"userid\\\":7}\",\"fromserver\":false,\"timestamp\":0}", Seated.SentWith(10));
             Assert.Equal("请等待其他玩家操作", Hint(g));
 
@@ -97,8 +103,7 @@ namespace Tests
             Assert.True(g.btn_win.activeSelf);
 
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1230}"));
-            g.Btn_click_exitGame();
-            s.Do("wait 3");
+            s.Do("tap Root GameControl.Btn_click_exitGame", "wait 3");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Santorini");
         }
@@ -108,8 +113,7 @@ namespace Tests
         {
             var s = Seated.InHall(GameType.Santorini);
             WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":12,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":45,\"chatid\":\"\",\"bountyid\":0}"));
-            Object.FindObjectOfType<HallDlg>().OnClick_AIGame();
-            s.Do("wait 3");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             Assert.Contains("\"timeout\":45", DESEncrypt.Decrypt(WebServer.RequestsTo("CreateRoomService").Single().Body));
             Assert.Equal(GameMode.AI, GameSettingControl.Instance().mode);
             Assert.Single(GameServer.Rooms);

@@ -156,8 +156,7 @@ namespace Tests
             s.Do("wait 20");
             Assert.Equal(RunMode.Replay, Wonder_Game.runMode);
             Assert.Equal("Ann", Play.Text(P0 + "/textNickName"));
-            Object.FindObjectOfType<ReplayDlg>().OnClick_Return();
-            s.Do("wait 2");
+            s.Do("tap " + Seated.PathOf(Object.FindObjectOfType<ReplayDlg>().transform) + " ReplayDlg.OnClick_Return", "wait 2");
         }
 
         [Fact]
