@@ -42,17 +42,15 @@ namespace Tests
             Transform roles = root.Find("ChooseRole/Roles");
             Assert.True(roles.GetChild(2).GetComponent<Button>().interactable);
             Assert.False(roles.GetChild(3).GetComponent<Button>().interactable);
-            var picker = root.Find("ChooseRole").GetComponent<MillionsOfDollars_ChooseResultPanelCtrl>();
-            picker.OnClick_Role(1);
-            picker.OnClick_Confirm();
-            s.Do("wait 0.5");
+            s.Do("tap Canvas/GameRoot/ChooseRole MillionsOfDollars_ChooseResultPanelCtrl.OnClick_Role 1",
+                "tap Canvas/GameRoot/ChooseRole MillionsOfDollars_ChooseResultPanelCtrl.OnClick_Confirm", "wait 0.5");
             Assert.Equal("{\"code\":" + (int)ServerCode.CHOOSE_ROLE + ",\"fromserver\":false,\"body\":\"{\\\"role\\\":2,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith((int)ServerCode.CHOOSE_ROLE));
             Assert.False(root.Find("ChooseRole").gameObject.activeSelf);
 
             Server(ServerCode.DISCUSS_START, new Dictionary<string, object> { { "state", (int)GameState.DISCUSS }, { "playerdollars", "[5,7,5]" }, { "randomroles", "[1,2]" }, { "ticket", 5 } });
             s.Do("wait 8");
             Assert.Equal("谈判阶段，请各方势力在限定时间内进行谈判", Title());
-            root.GetComponent<MillionsOfDollars_GameRootControl>().OnClick_Insist();
+            s.Do("tap Canvas/GameRoot MillionsOfDollars_GameRootControl.OnClick_Insist");
             Assert.Equal("{\"code\":" + (int)ServerCode.ACTION_SEND + ",\"fromserver\":false,\"body\":\"{\\\"action\\\":1,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith((int)ServerCode.ACTION_SEND));
 
             Server(ServerCode.GAME_OVER, "[{\"userid\":8,\"nickname\":\"Bob\",\"score\":70,\"iswin\":1,\"addStanding\":8},{\"userid\":7,\"nickname\":\"Ann\",\"score\":20,\"addStanding\":-4}]");
@@ -63,8 +61,7 @@ namespace Tests
             Assert.True(over.transform.Find("Players/Player1/ImageMe").gameObject.activeSelf);
 
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
-            over.OnClick_Confirm();
-            s.Do("wait 3");
+            s.Do("tap " + Seated.PathOf(over.transform) + " GameOverDlg.OnClick_Confirm", "wait 3");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("MillionsOfDollars");
         }
@@ -85,7 +82,7 @@ namespace Tests
             Assert.False(root.Find("ChooseRole").gameObject.activeSelf);
             // Insist and quit only count in the discussion.
             GameServer.TakeSent();
-            root.GetComponent<MillionsOfDollars_GameRootControl>().OnClick_Insist();
+            s.Do("tap Canvas/GameRoot MillionsOfDollars_GameRootControl.OnClick_Insist");
             Assert.DoesNotContain(GameServer.TakeSent(), m => m.StartsWith("{\"code\":" + (int)ServerCode.ACTION_SEND + ","));
             Seated.NoErrorsIn("MillionsOfDollars");
         }

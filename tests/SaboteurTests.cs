@@ -78,8 +78,7 @@ namespace Tests
             var over = Object.FindObjectOfType<GameOverDlg>();
             Assert.Equal("3", over.transform.Find("Players/Player0/TextScore").GetComponent<Text>().text);
             Assert.True(over.transform.Find("Players/Player0/ImageWin").gameObject.activeSelf);
-            over.OnClick_Confirm();
-            s.Do("wait 1");
+            s.Do("tap " + global::Tests.Seated.PathOf(over.transform) + " GameOverDlg.OnClick_Confirm", "wait 1");
             Assert.NotEmpty(WebServerStandIn.WebServer.RequestsTo("QueryUserInfoService"));
             Assert.Empty(EngineLoop.Errors);
         }
@@ -125,13 +124,17 @@ namespace Tests
             // The intro, then each of the six lessons from the lesson menu; each waits for Continue or its tap.
             foreach (int lesson in new[] { -1, 0, 1, 2, 3, 4, 5 })
             {
-                if (lesson >= 0) guide.OnClick_Switch(lesson);
+                if (lesson >= 0) s.Do("tap " + global::Tests.Seated.PathOf(guide.transform) + " Saboteur_GameGuide.OnClick_Switch " + lesson);
                 for (int t = 0; t < 30 && !(guide.step == Saboteur_GameGuide.Step._05_Switch && guide.switchRoot.gameObject.activeSelf); t++)
                 {
                     s.Do("wait 1.5");
                     if (!seen.Contains(guide.step)) seen.Add(guide.step);
-                    if (guide.BtnContinue.gameObject.activeSelf) guide.BtnContinue.onClick.Invoke();
-                    else if (guide.step == Saboteur_GameGuide.Step._03_CardBrief) { var r = Saboteur_GameRootControl.Instance(); r.OnClick_Explain(); r.OnClick_CloseExplain(); }
+                    if (guide.BtnContinue.gameObject.activeSelf) s.Do("click " + global::Tests.Seated.PathOf(guide.BtnContinue.transform));
+                    else if (guide.step == Saboteur_GameGuide.Step._03_CardBrief)
+                    {
+                        string root = global::Tests.Seated.PathOf(Saboteur_GameRootControl.Instance().transform);
+                        s.Do("tap " + root + " Saboteur_GameRootControl.OnClick_Explain", "tap " + root + " Saboteur_GameRootControl.OnClick_CloseExplain");
+                    }
                     else if (Tap(guide.step) != null) s.Do(Tap(guide.step));
                 }
                 Assert.True(guide.switchRoot.gameObject.activeSelf);
@@ -141,8 +144,7 @@ namespace Tests
             Assert.DoesNotContain(System.Enum.GetValues(typeof(Saboteur_GameGuide.Step)).Cast<Saboteur_GameGuide.Step>(),
                 st => !seen.Contains(st) && st != Saboteur_GameGuide.Step._06_ActiveHandCard);
             Assert.True(guide.actStep_1 && guide.actStep_6);
-            guide.BtnQuit.onClick.Invoke();
-            s.Do("wait 2");
+            s.Do("click " + global::Tests.Seated.PathOf(guide.BtnQuit.transform), "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Assert.Empty(EngineLoop.Errors);
         }

@@ -42,12 +42,13 @@ namespace Tests
             return s;
         }
 
-        /// <summary>The typed path of an object on screen: its parent's names from the root, then "[N]" for its place
-        /// (cards and cells share names), quoted for spaces.</summary>
+        /// <summary>The typed path of an object on screen from its root: each name, or "[N]" for a place among
+        /// siblings of the same name (cards and cells), quoted for spaces.</summary>
         public static string PathOf(Transform t)
         {
-            string Names(Transform x) => x.parent == null ? x.name : Names(x.parent) + "/" + x.name;
-            return "\"" + (t.parent == null ? t.name : Names(t.parent) + "/[" + t.GetSiblingIndex() + "]") + "\"";
+            string Path(Transform x) => x.parent == null ? x.name : Path(x.parent) + "/"
+                + (x.parent.Cast<Transform>().Count(c => c.name == x.name) > 1 ? "[" + x.GetSiblingIndex() + "]" : x.name);
+            return "\"" + Path(t) + "\"";
         }
 
         /// <summary>The one message with this code the client sent to the game server since the last take (others, such as voice status, are left out).</summary>

@@ -36,6 +36,9 @@ namespace Tests
                 || (m is Spice_TableScoreCard c && c.transform.parent.name == "ScoreCards" && c.GetTableScoreCardData().ID == id));
         }
 
+        /// <summary>A tap on the card with this id (the card's button).</summary>
+        static string Pick<T>(int id) where T : MonoBehaviour { return "tap " + Seated.PathOf(Card<T>(id).transform) + " " + typeof(T).Name + ".OnClickCard"; }
+
         static JsonData Sent(int code)
         {
             string m = GameServer.TakeSent().Last(x => (int)JsonMapper.ToObject(x)["code"] == code);
@@ -57,7 +60,7 @@ namespace Tests
             Assert.Contains("Ann 请执行动作", Play.Messages());
             s.Do("tap Canvas/PanelTable/TraderCards/Card5 Spice_TableTraderCard.OnClickCard");   // the sixth card costs 5 spices: Ann has 3
             Assert.Contains("需要花费的礼物不够哦!", Play.Messages());
-            Card<Spice_HandTraderCard>(1).OnClickCard();
+            s.Do(Pick<Spice_HandTraderCard>(1));
             s.Do("tap Game/panelActionCard Spice_PanelActionCard.OnClickOk");
             JsonData action = Sent(303)["actionData"];
             Assert.Equal(0, (int)action["actionid"]);
@@ -81,7 +84,7 @@ namespace Tests
             var s = Started();
             GameServer.Deliver(Play.Msg(302, "{\"userid\":7,\"timeout\":30,\"roundnum\":1}"));
             s.Do("wait 1");
-            Card<Spice_HandTraderCard>(2).OnClickCard();                     // card 2 upgrades twice
+            s.Do(Pick<Spice_HandTraderCard>(2));                     // card 2 upgrades twice
             const string Up = "tap Game/panelSpiceUpgrade Spice_PanelSpiceUpgrade.OnClickSpiceButton ";
             s.Do(Up + "3");
             Assert.Contains("抱歉，棕色宝石不能升级", Play.Messages());
@@ -141,19 +144,19 @@ namespace Tests
             step(new[] { "tap Canvas/PanelGuideNotice Spice_PanelGameGuideNotice.BtnConfirm" });
             Assert.Equal(1, shown());
             step(new[] { "tap GameGuide Spice_GameGuide.OnClickNextStep 1" });
-            Card<Spice_TableTraderCard>(31).OnClickCard(); s.Do("wait 1");        // not the card step 2 asks for: nothing happens
+            s.Do(Pick<Spice_TableTraderCard>(31)); s.Do("wait 1");        // not the card step 2 asks for: nothing happens
             Assert.Equal(2, shown());
-            Card<Spice_TableTraderCard>(18).OnClickCard(); step(new[] { Ok });
-            Card<Spice_HandTraderCard>(18).OnClickCard(); step(new[] { Ok });
-            Card<Spice_HandTraderCard>(1).OnClickCard(); step(new[] { Ok });
-            Card<Spice_HandTraderCard>(2).OnClickCard(); step(new string[0]);
+            s.Do(Pick<Spice_TableTraderCard>(18)); step(new[] { Ok });
+            s.Do(Pick<Spice_HandTraderCard>(18)); step(new[] { Ok });
+            s.Do(Pick<Spice_HandTraderCard>(1)); step(new[] { Ok });
+            s.Do(Pick<Spice_HandTraderCard>(2)); step(new string[0]);
             Assert.Equal(6, shown());
             const string Up = "tap Game/panelSpiceUpgrade Spice_PanelSpiceUpgrade.";
             step(new[] { Up + "OnClickSpiceButton 0", Up + "OnClickSpiceButton 2", Up + "OnClickOk" });
-            Card<Spice_TableScoreCard>(51).OnClickCard(); step(new[] { Ok });
+            s.Do(Pick<Spice_TableScoreCard>(51)); step(new[] { Ok });
             step(new[] { "tap " + Panels + "Player0 Spice_PanelPlayer.OnClickedRecycle" });
             step(new[] { "tap GameGuide Spice_GameGuide.OnClickNextStep 9" });
-            Card<Spice_TableScoreCard>(47).OnClickCard(); step(new[] { Ok, "wait 10" });
+            s.Do(Pick<Spice_TableScoreCard>(47)); step(new[] { Ok, "wait 10" });
             Assert.Equal(11, shown());
             Assert.Equal("76", Play.Text("Canvas/GameOver/Players/Player0/TextScore"));
             step(new[] { "tap GameGuide Spice_GameGuide.OnClickNextStep 11", "tap GameGuide Spice_GameGuide.OnClickNextStep 12" });

@@ -63,8 +63,7 @@ namespace Tests
             Assert.Equal("-3", over.transform.Find("Players/Player1/TextStanding").GetComponent<Text>().text);
 
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
-            over.OnClick_Confirm();
-            s.Do("wait 3");
+            s.Do("tap " + Seated.PathOf(over.transform) + " GameOverDlg.OnClick_Confirm", "wait 3");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Stockpile");
         }
@@ -73,8 +72,7 @@ namespace Tests
         public void AgainstComputerDealsComputersMoveUntilThePlayersTurnAndLeaving()
         {
             var s = Seated.InHall(GameType.Stockpile);
-            Object.FindObjectOfType<HallDlg>().OnClick_AIGame();
-            s.Do("wait 3");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
             Assert.Equal(3, g.playerControls.Count);
             // The computer master deals and plays on real-time threads (its own delays), so real time must pass.
@@ -90,9 +88,7 @@ namespace Tests
             Assert.Empty(GameServer.Sent);
 
             // Leaving stops the computer master and returns to the hall.
-            g.btn_eixtGame.GetComponent<Button>().onClick.Invoke();
-            g.btn_sureEixtGame.GetComponent<Button>().onClick.Invoke();
-            s.Do("wait 2");
+            s.Do("click " + Seated.PathOf(g.btn_eixtGame.transform), "click " + Seated.PathOf(g.btn_sureEixtGame.transform), "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Stockpile");
         }
@@ -142,9 +138,7 @@ namespace Tests
             Assert.Equal("等待3号玩家出行动卡", g.Text_gameHint.text);
 
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
-            g.btn_eixtGame.GetComponent<Button>().onClick.Invoke();
-            g.btn_sureEixtGame.GetComponent<Button>().onClick.Invoke();
-            s.Do("wait 3");
+            s.Do("click " + Seated.PathOf(g.btn_eixtGame.transform), "click " + Seated.PathOf(g.btn_sureEixtGame.transform), "wait 3");
             Assert.Empty(GameServer.Rooms);
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Stockpile");
@@ -161,12 +155,10 @@ namespace Tests
             s.Do("wait 5");
             Assert.Equal("Stockpile", SceneManager.GetActiveScene().name);
             // The game does not ask for the next step itself: the viewer steps with Next.
-            var replay = Object.FindObjectOfType<ReplayDlg>();
-            replay.OnClick_PlayNext();
-            s.Do("wait 2");
+            string next = "tap " + Seated.PathOf(Object.FindObjectOfType<ReplayDlg>().transform) + " ReplayDlg.OnClick_PlayNext";
+            s.Do(next, "wait 2");
             Assert.Equal("等待2号玩家拖动手牌至竞价区", GameObject.Find("Canvas/Root").GetComponent<StockpileGame>().Text_gameHint.text);
-            replay.OnClick_PlayNext();
-            s.Do("wait 2");
+            s.Do(next, "wait 2");
             var over = Object.FindObjectOfType<GameOverDlg>();
             Assert.NotNull(over);
             Assert.Equal("90", over.transform.Find("Players/Player0/TextScore").GetComponent<Text>().text);

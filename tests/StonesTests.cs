@@ -66,7 +66,7 @@ namespace Tests
             return GameObject.Find("Canvas/Root").GetComponent<StonesGame>();
         }
 
-        static void Take(StonesGame game, GameObject box) { box.GetComponent<StoneBox>().clickCallBack(box.GetComponent<StoneBox>().index); }
+        static void Take(Host.Session s, GameObject box) { s.Do("click " + Seated.PathOf(box.transform)); }
 
         [Fact]
         public void OnlineGameDealsTableSendsTakenStonesAndEnds()
@@ -78,9 +78,8 @@ namespace Tests
             s.Do("wait 2");
             Assert.Equal("该你选了!", Toast(game));
             // Taking three stones of different colours: the move goes to the server as a code-9 choose result.
-            foreach (GameObject box in new[] { game.stoneBox_white, game.stoneBox_blue, game.stoneBox_green }) Take(game, box);
-            game.Btn_Submit_Click();
-            s.Do("wait 1");
+            foreach (GameObject box in new[] { game.stoneBox_white, game.stoneBox_blue, game.stoneBox_green }) Take(s, box);
+            s.Do("tap " + Seated.PathOf(game.transform) + " StonesGame.Btn_Submit_Click", "wait 1");
             string sent = GameServer.TakeSent().Single();
             Assert.Contains("\"code\":9", sent);
             Assert.Contains("\\\"action\\\":2", sent);
@@ -131,20 +130,19 @@ namespace Tests
             var game = Dealt(out Host.Session s, white: 3);
             GameServer.Deliver(Play.Msg(8, "{\"userid\":7,\"seatnum\":0}"));
             s.Do("wait 2");
-            Take(game, game.stoneBox_white);
+            Take(s, game.stoneBox_white);
             s.Do("wait 1");
-            Take(game, game.stoneBox_white);
+            Take(s, game.stoneBox_white);
             Assert.Equal("这种宝石不足4个，不能选2个", Toast(game));
-            Take(game, game.stoneBox_blue);
+            Take(s, game.stoneBox_blue);
             s.Do("wait 1");
-            Take(game, game.stoneBox_blue);
+            Take(s, game.stoneBox_blue);
             Assert.Equal("不能再选这种宝石", Toast(game));
-            Take(game, game.stoneBox_green);
+            Take(s, game.stoneBox_green);
             s.Do("wait 1");
-            Take(game, game.stoneBox_red);
+            Take(s, game.stoneBox_red);
             Assert.Equal("最多选3个宝石", Toast(game));
-            game.Btn_Submit_Click();
-            s.Do("wait 1");
+            s.Do("tap " + Seated.PathOf(game.transform) + " StonesGame.Btn_Submit_Click", "wait 1");
             Assert.Contains("\\\"white\\\":1,\\\"blue\\\":1,\\\"green\\\":1,\\\"red\\\":0", GameServer.TakeSent().Single());
         }
 
