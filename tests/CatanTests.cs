@@ -71,8 +71,7 @@ namespace Tests
             var over = Object.FindObjectOfType<GameOverDlg>();
             Assert.Equal("Ann", over.transform.Find("Players/Player0/TextName").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal("4", over.transform.Find("Players/Player1/TextScore").GetComponent<UnityEngine.UI.Text>().text);
-            over.OnClick_Confirm();
-            s.Do("wait 2");
+            s.Do("tap " + Seated.PathOf(over.transform) + " GameOverDlg.OnClick_Confirm", "wait 2");
             Assert.NotEmpty(WebServerStandIn.WebServer.RequestsTo("QueryUserInfoService"));
             Assert.Empty(EngineLoop.Errors);
         }

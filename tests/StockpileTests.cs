@@ -42,13 +42,13 @@ namespace Tests
             Assert.Equal("请点击你要选择的竞价按钮", g.Text_gameHint.text);
             GameServer.TakeSent();
             // No money yet: a 6 bid is refused, only "no bid" is offered.
-            g.biddingArea[2].GetComponent<StockpileBiddingManager>().clickPriceButton(3);
+            string price = "tap " + Seated.PathOf(g.biddingArea[2].transform) + " StockpileBiddingManager.clickPriceButton ";
+            s.Do(price + 3);
             Assert.Equal("此竞价按钮不能点击", g.toast.transform.Find("Text").GetComponent<Text>().text);
             Assert.False(g.Btn_FinishAction.activeSelf);
-            g.biddingArea[2].GetComponent<StockpileBiddingManager>().clickPriceButton(0);
+            s.Do(price + 0);
             Assert.True(g.Btn_FinishAction.activeSelf);
-            g.clickEndActionButton();
-            s.Do("wait 0.5");
+            s.Do("tap " + Seated.PathOf(g.transform) + " StockpileGame.clickEndActionButton", "wait 0.5");
             var bid = LitJson.JsonMapper.ToObject(Seated.SentWith(301));
             Assert.Equal(301, (int)bid["code"]);
             var body = LitJson.JsonMapper.ToObject((string)bid["body"]);
