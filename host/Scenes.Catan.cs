@@ -43,7 +43,7 @@ namespace Host
             game.Prefabs_UIResource = CatanPrefabs(5, "UIResource");
             game.countNums = Blanks<Sprite>(10, "count");
             game.timeNums = Blanks<Sprite>(10, "time");
-            game.CardImgs = Blanks<Sprite>(5, "card");
+            game.CardImgs = Blanks<Sprite>(9, "card");   // one face per card kind (1-9)
             for (int i = 0; i < 7; i++) game.guideView.transform.Find("Tip" + i).gameObject.SetActive(false);   // the guide's tips, read by index
             foreach (GameObject view in new[] { game.chooseResourceControl.gameObject, game.useCardControl.gameObject, game.buyResourceControl.gameObject,
                 game.view_Sure, game.view_SureExit, game.view_SureSurrender, game.toastView, game.guideView, game.Btn_Dice.gameObject, game.Btn_FinishAction.gameObject })

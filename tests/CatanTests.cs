@@ -217,6 +217,17 @@ namespace Tests
         }
 
         [Fact]
+        public void OnlineBoughtScoreCardFliesToThePlayerAndTheDeckShrinks()
+        {
+            var s = Started();
+            s.Do("server " + Play.Msg(201, Map()), "wait 2");
+            // The server deals Ann a score card (kind 7 of the nine): its face flies in, the deck counter drops.
+            s.Do("server " + Play.Msg(203, "{\"playerId\":7,\"seatNum\":0,\"actionType\":8,\"cardIndex\":7}"), "wait 3");
+            Assert.Equal("24", Play.Text("Root/CardsNum"));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
         public void SetupOffersOnlySpotsAwayFromBuildingsAndRoadsBesideOwnVillage()
         {
             var s = Started();
