@@ -1,7 +1,5 @@
 // Issue 10: Bricks online (room from the hall, the game server's messages, the client's choice) and against the computer.
-using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 using Bricks;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -16,8 +14,8 @@ namespace Tests
         const string Trays = "{\"trays\":[{\"index\":1,\"tilingsNum\":4,\"tilings\":[0,0,2,3]},{\"index\":2,\"tilingsNum\":4,\"tilings\":[0,1,1,3]},"
             + "{\"index\":3,\"tilingsNum\":4,\"tilings\":[0,1,3,4]},{\"index\":4,\"tilingsNum\":4,\"tilings\":[0,1,2,2]},{\"index\":5,\"tilingsNum\":4,\"tilings\":[0,1,4,3]}]}";
 
-        // The plates are scene roots of one name: a typed path reaches the first (and the centre plate); the others
-        // have no path a command can name (see the report), so the few steps that need them find them among the roots.
+        // The plates are scene roots of one name: a typed path reaches the first (and the centre plate); a "[N]" segment
+        // picks a child, not a root, so the few steps that need another plate find it among the roots.
         const string Plate = "Prefab_dish(Clone)", Centre = "Prefab_deskDish(Clone)";
         static GameObject[] Plates() { return SceneManager.GetActiveScene().GetRootGameObjects().Where(r => r.name == Plate && r.activeInHierarchy).ToArray(); }
         static int Tiles(string plate) { return Host.Session.Find(plate).transform.GetChild(0).GetComponentsInChildren<BrakeControl>().Length; }
@@ -28,10 +26,11 @@ namespace Tests
         static bool MyTurn() { return GameObject.Find("Root/UILayer/Canvas/HomeInfos").transform.Cast<Transform>().Count(i => i.Find("Turn").gameObject.activeSelf) == 1 && Shown("Root/UILayer/Canvas/HomeInfos/Info0/Turn"); }
         static bool Shown(string path) { var go = GameObject.Find(path); return go != null && go.activeInHierarchy; }
 
-        /// <summary>Takes the first colour of the first plate that holds tiles and puts it on the floor line.</summary>
+        /// <summary>Takes the first colour of a plate that holds tiles (the first plate, else the centre, else another)
+        /// and puts it on the floor line.</summary>
         static void TakeToFloor(Host.Session s)
         {
-            GameObject plate = Plates().Append(GameObject.Find(Centre)).First(d => d.transform.GetChild(0).GetComponentsInChildren<BrakeControl>().Length > 0);
+            GameObject plate = Plates().Take(1).Append(GameObject.Find(Centre)).Concat(Plates()).First(d => d.transform.GetChild(0).GetComponentsInChildren<BrakeControl>().Length > 0);
             if (plate == Plates()[0] || plate.name == Centre) s.Do("tap " + plate.name + " DishControl.Click");
             else { plate.GetComponent<DishControl>().Click(); s.Do("wait 0.2"); }
             s.Do(Colour(Object.FindObjectsOfType<UIBrakeControl>().First(u => u.gameObject.activeInHierarchy).color), "tap Root GameControl.Btn_waste_click");
