@@ -96,8 +96,6 @@ namespace Tests
         public void TutorialFromTheHallSeatsFourRobotsAndSkipReturnsToHall()
         {
             var s = Play.LoggedIn();
-            NetManager.Instance().userData.DescribeData.gameLaunchId = (int)GameType.Art;
-            UIRootManager.NormalStart();
             s.Launch(GameType.Art);       // the game's assets are in place: the first launch runs the tutorial
             s.Do("wait 6");
             Assert.Equal("Art", SceneManager.GetActiveScene().name);

@@ -108,8 +108,6 @@ namespace Tests
         public void TutorialRunsItsRecordedStepsToTheEnd()
         {
             var s = Play.LoggedIn();
-            NetManager.Instance().userData.DescribeData.gameLaunchId = (int)GameType.Manila;
-            UIRootManager.NormalStart();
             s.Launch(GameType.Manila);                                  // first launch: the tutorial
             s.Do("wait 2");
             Transform guide = Host.Session.Find("GameGuide").transform;

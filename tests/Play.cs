@@ -26,13 +26,13 @@ namespace Tests
             foreach (System.Type manager in new[] { typeof(NetManager), typeof(WebManager) })
                 manager.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             if (!keepPrefs) PlayerPrefs.DeleteAll();
-            var session = new Session(System.Console.Error);
+            var session = new Session(Output);
             session.Start();
             beforeSplash?.Invoke();
             if (config != null) session.Do("web GetSysConfigService " + Ok(config));
             session.Do("wait 1");
             // The login dialog is hidden in the scene: the personal page asks a logged-out player to log in.
-            if (config != null && !keepPrefs) session.Run("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Personal");
+            if (config != null && !keepPrefs) session.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Personal");
             return session;
         }
 
@@ -44,9 +44,19 @@ namespace Tests
             EngineLoop.RunFor(1);
         }
 
+        /// <summary>What the session prints; a test fails on a command that the program could not run.</summary>
+        static readonly StringWriter Output = new StringWriter();
+
         public static void Do(this Session s, params string[] commands)
         {
-            foreach (string c in commands) s.Run(c);
+            foreach (string c in commands)
+            {
+                Output.GetStringBuilder().Clear();
+                s.Run(c);
+                string printed = Output.ToString();
+                System.Console.Error.Write(printed);
+                Assert.False(printed.StartsWith("error:") || printed.StartsWith("unknown command"), c + ": " + printed);
+            }
         }
 
         /// <summary>The texts of the message boxes on screen.</summary>

@@ -135,7 +135,7 @@ namespace Tests
                         string root = global::Tests.Seated.PathOf(Saboteur_GameRootControl.Instance().transform);
                         s.Do("tap " + root + " Saboteur_GameRootControl.OnClick_Explain", "tap " + root + " Saboteur_GameRootControl.OnClick_CloseExplain");
                     }
-                    else if (Tap(guide.step) != null) s.Do(Tap(guide.step));
+                    else if (Tap(guide.step) != null) s.Run(Tap(guide.step));     // the step's object may not show yet: tried again next round
                 }
                 Assert.True(guide.switchRoot.gameObject.activeSelf);
                 Assert.Equal("游戏中共有拼接,偷看,塌方,禁手,解手,弃牌共6种操作,点击进入了解详情", text());

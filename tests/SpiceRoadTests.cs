@@ -102,8 +102,6 @@ namespace Tests
             var s = Play.LoggedIn();
             NetManager.Instance().RequestLeaveRoom();                           // out of the room an earlier game left
             PlayerPrefs.SetInt("SpiceRoad", 1);                                 // the tutorial was played
-            NetManager.Instance().userData.DescribeData.gameLaunchId = (int)GameType.SpiceRoad;
-            UIRootManager.NormalStart();
             s.Launch(GameType.SpiceRoad);
             s.Do("wait 2");
             WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":20,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":45,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
@@ -132,8 +130,6 @@ namespace Tests
         public void TutorialRunsItsRecordedStepsToTheEnd()
         {
             var s = Play.LoggedIn();
-            NetManager.Instance().userData.DescribeData.gameLaunchId = (int)GameType.SpiceRoad;
-            UIRootManager.NormalStart();
             s.Launch(GameType.SpiceRoad);                                 // first launch: the tutorial
             s.Do("wait 2");
             Transform guide = Host.Session.Find("GameGuide").transform;
