@@ -88,16 +88,20 @@ namespace Host
         }
 
         /// <summary>The active object at PATH as it stands: a tap, click, type, drag or show on a path that does not exist says so.
-        /// A segment "[N]" is the parent's child at index N (of cells or cards that share one name).</summary>
+        /// A segment "[N]" is the parent's child at index N (of cells or cards that share one name); "NAME[N]" is the
+        /// Nth of the children, or in a first segment of the scene's root objects, named NAME.</summary>
         static GameObject Existing(string path)
         {
             string[] parts = path.Split('/');
-            int first = Array.FindIndex(parts, p => p.StartsWith("["));
-            Transform t = GameObject.Find(first < 0 ? path : string.Join("/", parts, 0, first))?.transform;
-            for (int i = first; first >= 0 && t != null && i < parts.Length; i++)
+            int first = Array.FindIndex(parts, p => p.EndsWith("]"));
+            Transform t = first == 0 ? null : GameObject.Find(first < 0 ? path : string.Join("/", parts, 0, first))?.transform;
+            for (int i = first; first >= 0 && (t != null || i == 0) && i < parts.Length; i++)
             {
-                int n = parts[i].StartsWith("[") ? int.Parse(parts[i].Trim('[', ']')) : -1;
-                t = n < 0 ? t.Cast<Transform>().FirstOrDefault(c => c.name == parts[i]) : n < t.childCount ? t.GetChild(n) : null;
+                int open = parts[i].LastIndexOf('[');
+                string name = open < 0 ? parts[i] : parts[i].Substring(0, open);
+                int n = open < 0 ? 0 : int.Parse(parts[i].Substring(open + 1).TrimEnd(']'));
+                IEnumerable<Transform> among = i == 0 ? SceneManager.GetActiveScene().GetRootGameObjects().Select(g => g.transform) : t.Cast<Transform>();
+                t = (name.Length == 0 ? among : among.Where(c => c.name == name)).ElementAtOrDefault(n);
             }
             if (t == null || !t.gameObject.activeInHierarchy) throw new ArgumentException("no active object " + path);
             return t.gameObject;

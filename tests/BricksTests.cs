@@ -14,10 +14,9 @@ namespace Tests
         const string Trays = "{\"trays\":[{\"index\":1,\"tilingsNum\":4,\"tilings\":[0,0,2,3]},{\"index\":2,\"tilingsNum\":4,\"tilings\":[0,1,1,3]},"
             + "{\"index\":3,\"tilingsNum\":4,\"tilings\":[0,1,3,4]},{\"index\":4,\"tilingsNum\":4,\"tilings\":[0,1,2,2]},{\"index\":5,\"tilingsNum\":4,\"tilings\":[0,1,4,3]}]}";
 
-        // The plates are scene roots of one name: a typed path reaches the first (and the centre plate); a "[N]" segment
-        // picks a child, not a root, so the few steps that need another plate find it among the roots.
+        // The plates are scene roots of one name: "NAME[N]" names the Nth.
         const string Plate = "Prefab_dish(Clone)", Centre = "Prefab_deskDish(Clone)";
-        static GameObject[] Plates() { return SceneManager.GetActiveScene().GetRootGameObjects().Where(r => r.name == Plate && r.activeInHierarchy).ToArray(); }
+        static GameObject[] Plates() { return SceneManager.GetActiveScene().GetRootGameObjects().Where(r => r.name == Plate).ToArray(); }
         static int Tiles(string plate) { return Host.Session.Find(plate).transform.GetChild(0).GetComponentsInChildren<BrakeControl>().Length; }
         /// <summary>A click on a tile of colour C in the shown plate's view.</summary>
         static string Colour(int c) { return "click " + Seated.PathOf(Object.FindObjectsOfType<UIBrakeControl>().First(u => u.color == c && u.gameObject.activeInHierarchy).transform); }
@@ -31,8 +30,7 @@ namespace Tests
         static void TakeToFloor(Host.Session s)
         {
             GameObject plate = Plates().Take(1).Append(GameObject.Find(Centre)).Concat(Plates()).First(d => d.transform.GetChild(0).GetComponentsInChildren<BrakeControl>().Length > 0);
-            if (plate == Plates()[0] || plate.name == Centre) s.Do("tap " + plate.name + " DishControl.Click");
-            else { plate.GetComponent<DishControl>().Click(); s.Do("wait 0.2"); }
+            s.Do("tap " + (plate.name == Centre ? Centre : Plate + "[" + System.Array.IndexOf(Plates(), plate) + "]") + " DishControl.Click");
             s.Do(Colour(Object.FindObjectsOfType<UIBrakeControl>().First(u => u.gameObject.activeInHierarchy).color), "tap Root GameControl.Btn_waste_click");
         }
 
@@ -164,15 +162,13 @@ namespace Tests
         public void TutorialFromTheFirstVisitRunsItsStepsToTheEnd()
         {
             var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Bricks;
-            UIRootManager.AfterDownloadAction();              // the game's first visit, its assets in place
+            s.Launch(GameType.Bricks);          // the game tapped in the main panel: its first visit runs the tutorial
             s.Do("wait 3");
             bool Shows(string tip) => Shown("Root/guideView/" + tip);
             Assert.True(Shows("Stage0/Tip0"));
             s.Do("tap " + Plate + " DishControl.Click");       // not the plate the lesson points at
             Assert.True(Shows("Stage0/Tip0"));
-            Plates()[3].GetComponent<DishControl>().Click();     // no typed path names the fourth plate
-            s.Do("wait 0.2");
+            s.Do("tap " + Plate + "[3] DishControl.Click");
             Assert.True(Shows("Stage0/Tip1"));
             s.Do(Colour(1));                                     // not the colour the lesson asks for
             Assert.True(Shows("Stage0/Tip1"));

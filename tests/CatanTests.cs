@@ -254,8 +254,7 @@ namespace Tests
         public void TutorialFromTheFirstVisitSeatsThreeAndRunsItsStepsToTheResult()
         {
             var s = Play.LoggedIn(loginExtra: ",\"goods\":[\"skin/base.png\"]");
-            NetManager.Instance().userData.gameid = (int)GameType.CatanIsland;
-            UIRootManager.AfterDownloadAction();                    // the game's first visit: its tutorial
+            s.Launch(GameType.CatanIsland);          // the game tapped in the main panel: its first visit runs the tutorial
             s.Do("wait 3");
             GameControl g = Game();
             Assert.Equal(3, g.playerControls.Count);                 // the snapshot's three seats

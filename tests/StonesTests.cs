@@ -150,8 +150,7 @@ namespace Tests
         public void TutorialFromTheFirstVisitRunsItsPagesToTheEnd()
         {
             var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Stones;
-            UIRootManager.AfterDownloadAction();              // the game's first visit: its tutorial
+            s.Launch(GameType.Stones);          // the game tapped in the main panel: its first visit runs the tutorial
             s.Do("wait 3");
             var game = GameObject.Find("Canvas/Root").GetComponent<StonesGame>();
             const string Next = "tap Canvas/Root StonesGame.Btn_click_guide";
