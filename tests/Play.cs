@@ -94,6 +94,26 @@ namespace Tests
             s.Do("tap " + PK + " PKGameDlg.SendFreshGameList", "wait 0.5", "click " + PK + "/GameList/Viewport/Content/Game0", "wait 1");
         }
 
+        /// <summary>Logged in, GAME tapped in the main panel with its tutorial already played: the game's Hall.</summary>
+        public static Session InHall(GameType game, int userid = 7, string loginExtra = "")
+        {
+            Session s = LoggedIn(userid, loginExtra);
+            PlayerPrefs.SetInt(game.ToString(), 1);
+            s.Launch(game);
+            return s;
+        }
+
+        /// <summary>From a game's Hall, the personal page's records list one game of Ann's whose record at URL holds
+        /// RECORD (its lines); a tap on it starts the replay.</summary>
+        public static void Replay(this Session s, string url, string record)
+        {
+            WebServer.SetResponse("QueryUserInfoService", Ok("{\"userid\":7,\"nickname\":\"Ann\"}"));
+            WebServer.SetResponse("GetUserGameRecordService", Ok("[{\"datetime\":1764547200000,\"isfavourite\":false,\"recordid\":12,\"players\":[{\"userid\":7,\"nickname\":\"Ann\",\"sortnum\":0,\"gold\":0,\"exp\":0,\"score\":0,\"standings\":0,\"isescape\":false,\"iswin\":true,\"reprot\":\"" + url + "\"}]}]"));
+            s.Do("web " + url.Substring(url.LastIndexOf('/') + 1) + " " + System.Text.Json.JsonSerializer.Serialize(record),
+                "tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_RecordInfo", "wait 1",
+                "tap \"Canvas/RecordInfo/Scroll View/Viewport/Content/[0]\" RecordInfoItem.OnClick_WatchRecord");
+        }
+
         /// <summary>Logged in, then into room 11 of the game (as a room item does): the Hall scene,
         /// the join request answered, the game server connected and the room joined.</summary>
         public static Session InRoom(GameType game, int userid = 7)

@@ -87,10 +87,8 @@ namespace Tests
         [Fact]
         public void GameAgainstComputerRunsFromDealToResult()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Uno;
-            SceneManager.LoadScene("Hall");
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
+            var s = Play.InHall(GameType.Uno);
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
             Assert.Equal("Uno", SceneManager.GetActiveScene().name);
             s.Do("tap " + Game + "/ChoosePlayerNum Uno_ChoosePlayerNumDlg.OnClick_Choose 3", "wait 8");
             Assert.True(Hand().Length >= 7);
@@ -116,8 +114,6 @@ namespace Tests
         public void TutorialRunsItsStepsToTheWin()
         {
             var s = Play.LoggedIn();
-            PlayerPrefs.DeleteKey("Uno");
-            NetManager.Instance().userData.gameid = (int)GameType.Uno;
             s.Launch(GameType.Uno);
             s.Do("wait 2");
             Assert.Equal("Uno", SceneManager.GetActiveScene().name);
@@ -184,12 +180,11 @@ namespace Tests
         [Fact]
         public void RecordReplaysThroughTheSameHandler()
         {
-            var s = Play.LoggedIn();
+            var s = Play.InHall(GameType.Uno);
             string record = string.Join("\n", "{\"head\":1}", "{\"head\":2}", Play.Msg(101, Players), Play.Msg(301, Deal), Play.Msg(302, "{\"userid\":7}"),
                 Play.Msg(304, "{\"userid\":7,\"cardid\":2,\"drawcardidlist\":\"[]\",\"unodrawcards\":\"\"}"), Play.Msg(302, "{\"userid\":8}"),
                 Play.Msg(304, "{\"userid\":8,\"cardid\":15,\"drawcardidlist\":\"[]\",\"unodrawcards\":\"\"}"));
-            WebServerStandIn.WebServer.SetResponse("uno-record.txt", record);
-            CommonFunc.StartLoadReplay("http://records.invalid/uno-record.txt", (int)GameType.Uno);
+            s.Replay("http://records.invalid/uno-record.txt", record);
             s.Do("wait 25");
             Assert.Equal("Uno", SceneManager.GetActiveScene().name);
             Assert.Equal(RunMode.Replay, Uno_GameController.runMode);
