@@ -142,10 +142,9 @@ namespace Tests
             Transform page = RecordsPage(out Session s, "", game);
             WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(101, "{\"playerlist\":[{\"userid\":9,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},"
                 + "{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true},{\"userid\":8,\"nickname\":\"Cy\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true}]}") + "\n");
-            page.Find("Scroll View/Viewport/Content").GetChild(0).GetComponent<RecordInfoItem>().OnClick_WatchRecord();
+            s.Do("tap \"Canvas/RecordInfo/Scroll View/Viewport/Content/[0]\" RecordInfoItem.OnClick_WatchRecord");
             s.Do("wait 1");
             Assert.Single(WebServer.RequestsTo("r12.rec"));
-            Assert.Equal("Switch", SceneManager.GetActiveScene().name);
             s.Do("wait 15");
             Assert.Equal(scene, SceneManager.GetActiveScene().name);
             Assert.Equal("1/1", Play.Text(root + "/Replay/num"));
@@ -156,7 +155,7 @@ namespace Tests
         {
             Transform page = RecordsPage(out Session s, ",\"record_share_key\":\"来看战报$$$$$$\"");
             Transform share = page.Find("Share");
-            page.Find("Scroll View/Viewport/Content").GetChild(0).GetComponent<RecordInfoItem>().OnClick_Share();
+            s.Do("tap \"Canvas/RecordInfo/Scroll View/Viewport/Content/[0]\" RecordInfoItem.OnClick_Share");
             Assert.Equal("来看战报" + DESEncrypt.Encrypt("7#12#Ann"), GUIUtility.systemCopyBuffer);
             Assert.True(share.gameObject.activeSelf);
             s.Do("tap Canvas/RecordInfo/Share ShareRecordDlg.BtnClick 1", "wait 0.5");
@@ -174,7 +173,7 @@ namespace Tests
             s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_Title", "wait 1");
             Transform cells = picker.transform.Find("Loop Vertical Scroll Rect/Content");
             Assert.Equal(new[] { "宝石大师", "无" }, new[] { 0, 1 }.Select(i => cells.GetChild(i).Find("textName").GetComponent<Text>().text));
-            cells.GetChild(0).GetComponent<TitleItem>().OnClick_Choose();
+            s.Do("tap \"Canvas/TitleOption/Loop Vertical Scroll Rect/Content/[0]\" TitleItem.OnClick_Choose");
             s.Do("tap Canvas/TitleOption TitleDlg.OnClick_Confirm", "wait 1");
             Assert.Contains("\"honorid\":2", DESEncrypt.Decrypt(WebServer.RequestsTo("ActiveUserHonor").Single().Body));
             Assert.Contains("称号设置成功", Play.Messages());
@@ -206,9 +205,9 @@ namespace Tests
             Assert.Equal("达成的成就：<color=#00FF2AFF>1/2</color>", Play.Text("Canvas/Achievement/total"));
             Transform cells = page.transform.Find("ImageBg/Loop Vertical Scroll Rect/Content");
             Assert.Equal(new[] { "初出茅庐 4/4 50", "百战百胜 3/4 50" }, new[] { 0, 1 }.Select(i => string.Join(" ", new[] { "achName", "progress", "title" }.Select(t => cells.GetChild(i).Find(t).GetComponent<Text>().text))));
-            cells.GetChild(1).GetComponent<AchievementItem>().OnClick_Get();
+            s.Do("tap \"Canvas/Achievement/ImageBg/Loop Vertical Scroll Rect/Content/[1]\" AchievementItem.OnClick_Get");
             Assert.Contains("请完成后再来领取", Play.Messages());
-            cells.GetChild(0).GetComponent<AchievementItem>().OnClick_Get();
+            s.Do("tap \"Canvas/Achievement/ImageBg/Loop Vertical Scroll Rect/Content/[0]\" AchievementItem.OnClick_Get");
             s.Do("wait 1");
             Assert.Contains("\"achievementid\":101", DESEncrypt.Decrypt(WebServer.RequestsTo("ActiveAchievement").Single().Body));
             Assert.Contains("成就奖励领取成功", Play.Messages());

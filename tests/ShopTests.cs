@@ -35,13 +35,13 @@ namespace Tests
             Transform cells = Session.Find("Canvas/Shop/Loop Vertical Scroll Rect/Content").transform;
             Assert.Equal(new[] { "海盗帽", "王冠" }, new[] { 0, 1 }.Select(i => cells.GetChild(i).Find("textName").GetComponent<UnityEngine.UI.Text>().text));
             WebServer.SetResponse("BuyGoodsService", Play.Ok("\"\""));
-            cells.GetChild(0).GetComponent<SkinInfoItem>().OnClick_Buy();
+            s.Do("tap \"Canvas/Shop/Loop Vertical Scroll Rect/Content/[0]\" SkinInfoItem.OnClick_Buy");
             Assert.Equal("6", Play.Text("Canvas/AskBuy/ImageBG/TextNum"));
             s.Do("tap Canvas/Shop ShopDlg.OnClick_ConfirmAskBuy", "wait 1");
             Assert.Contains("\"goodsid\":31", Body("BuyGoodsService"));
             Assert.Contains("购买成功", Play.Messages());
             WebServer.SetResponse("BuyGoodsService", "{\"status\":0,\"msg\":\"金币不足\",\"data\":\"\"}");
-            cells.GetChild(1).GetComponent<SkinInfoItem>().OnClick_Buy();
+            s.Do("tap \"Canvas/Shop/Loop Vertical Scroll Rect/Content/[1]\" SkinInfoItem.OnClick_Buy");
             s.Do("tap Canvas/Shop ShopDlg.OnClick_ConfirmAskBuy", "wait 1");
             Assert.Contains("\"goodsid\":32", Body("BuyGoodsService"));
             Assert.Contains("金币不足", Play.Messages());
@@ -129,7 +129,7 @@ namespace Tests
             Assert.Equal("比赛进度：报名中", Play.Text(item + "/process"));
             Assert.Equal("报名参赛", Play.Text(item + "/action"));
             WebServer.SetResponse("SignUpRaceService", Play.Ok("\"\""));
-            Session.Find(item).GetComponent<CompetitionItem>().OnClick_Action();
+            s.Do("tap \"" + item + "\" CompetitionItem.OnClick_Action");
             Assert.Equal("需要花费100金币，确定报名？", Play.Text("Canvas/UIRoot/ReUseUI/Competition/askSignUp/TextContent"));
             s.Do("tap Canvas/UIRoot/ReUseUI/Competition CompetitionDlg.OnClick_AskSignUpDlgConfirm", "wait 1");
             Assert.Contains("\"raceid\":4,\"costtype\":1", Body("SignUpRaceService"));
