@@ -88,11 +88,9 @@ namespace Tests
         [Fact]
         public void GameAgainstComputerJoinsTheRobotRoomAndPlaysAgainstSeatZero()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.LoveLetter;
-            SceneManager.LoadScene("Hall");
+            var s = Play.InHall(GameType.LoveLetter);
             WebServerStandIn.WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":13,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":45,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
             Assert.Contains("\"maxnum\":1", DESEncrypt.Decrypt(WebServerStandIn.WebServer.RequestsTo("CreateRoomService").Last().Body));
             Assert.Equal(12, NetManager.Instance().userData.curRoomData.roomid);
             GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "]}"));
@@ -177,10 +175,10 @@ namespace Tests
             Assert.Equal("Cy", Play.Text(Root + "/PlayerRoot/1/TextName"));
             Dispose();
 
+            s = Play.InHall(GameType.LoveLetter);
             string record = string.Join("\n", "{\"head\":1}", "{\"head\":2}", Play.Msg(101, Players), Play.Msg(1000, Start),
                 Play.Msg(1005, "{\"userid\":7,\"cardcode\":3,\"playerhandcards\":{\"7\":[5,3],\"8\":[2]}}"));
-            WebServerStandIn.WebServer.SetResponse("ll-record.txt", record);
-            CommonFunc.StartLoadReplay("http://records.invalid/ll-record.txt", (int)GameType.LoveLetter);
+            s.Replay("http://records.invalid/ll-record.txt", record);
             s.Do("wait 20");
             Assert.Equal(LLRunMode.PlayVideo, LLData.runMode);
             Assert.Equal(new[] { 5, 3 }, Hand());

@@ -169,11 +169,9 @@ namespace Tests
         [Fact]
         public void GameAgainstComputerPlaysTwoTurnsInTheRobotRoomAndLeavesItAtTheEnd()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.MrJack;
-            SceneManager.LoadScene("Hall");
+            var s = Play.InHall(GameType.MrJack);
             WebServerStandIn.WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":5,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":0,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
             Assert.Single(GameServer.Rooms);
             GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "]}"));
             GameServer.Deliver(Play.Msg(105, ""));

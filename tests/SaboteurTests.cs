@@ -112,7 +112,6 @@ namespace Tests
         public void TutorialRunsIntroAndEveryLessonToTheEnd()
         {
             var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Saboteur;
             EngineLoop.Errors.Clear();
             s.Launch(GameType.Saboteur); // a first entry to the game (after its resources) starts the tutorial
             s.Do("wait 3");
@@ -152,17 +151,15 @@ namespace Tests
         [Fact]
         public void RecordReplaysThroughTheSameHandlerForAWatcher()
         {
-            // The player (Ann) is in a room of others and watches the record of Cid and Bob's game.
-            var s = Play.InRoom(GameType.Saboteur);
-            GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
-            s.Do("wait 1");
-            WebServerStandIn.WebServer.SetResponse("sab.rec", "head\nhead\n" + Play.Msg(1900, Start().Replace("\"userid\\\":7", "\"userid\\\":9").Replace("\"playerId\\\":7", "\"playerId\\\":9").Replace("Ann", "Cid")) + "\n"
+            // From the game's Hall the player (Ann) watches the record of Cid and Bob's game.
+            var s = Play.InHall(GameType.Saboteur);
+            string record = "head\nhead\n" + Play.Msg(1900, Start().Replace("\"userid\\\":7", "\"userid\\\":9").Replace("\"playerId\\\":7", "\"playerId\\\":9").Replace("Ann", "Cid")) + "\n"
                 + Play.Msg(1901, "{\"userid\":8,\"round\":1,\"playerindex\":1}") + "\n"
                 + Play.Msg(1903, "{\"userid\":8,\"round\":1,\"cardstackcount\":54,\"playerindex\":1,\"action\":6,\"cardindex\":0,\"getcardid\":0}") + "\n"
-                + Play.Msg(125, "[{\"userid\":8,\"nickname\":\"Bob\",\"score\":3,\"iswin\":1},{\"userid\":9,\"nickname\":\"Cid\",\"score\":0,\"iswin\":0}]") + "\n");
+                + Play.Msg(125, "[{\"userid\":8,\"nickname\":\"Bob\",\"score\":3,\"iswin\":1},{\"userid\":9,\"nickname\":\"Cid\",\"score\":0,\"iswin\":0}]") + "\n";
             EngineLoop.Errors.Clear();
             GameServer.TakeSent();
-            CommonFunc.StartLoadReplay("http://files.example/record/sab.rec", (int)GameType.Saboteur);
+            s.Replay("http://files.example/record/sab.rec", record);
             s.Do("wait 40");
             Assert.Equal("Saboteur", SceneManager.GetActiveScene().name);
             Assert.Equal(RunMode.Watch, Saboteur_GameData.Instance().runMode);
