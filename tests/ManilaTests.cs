@@ -153,9 +153,8 @@ namespace Tests
         [Fact]
         public void ReplayPlaysRecordedMessagesThroughTheGameHandler()
         {
-            var s = Play.LoggedIn();
-            WebServer.SetResponse("manila1.rec", "head\nhead\n" + Play.Msg(101, Players) + "\n" + Play.Msg(7, Init) + "\n" + Play.Msg(10, "{\"seatnum\":1,\"price\":7}") + "\n");
-            CommonFunc.StartLoadReplay("http://files.example/record/manila1.rec", (int)GameType.Manila);
+            var s = Play.InHall(GameType.Manila);
+            s.Replay("http://files.example/record/manila1.rec", "head\nhead\n" + Play.Msg(101, Players) + "\n" + Play.Msg(7, Init) + "\n" + Play.Msg(10, "{\"seatnum\":1,\"price\":7}") + "\n");
             s.Do("wait 30");
             Assert.Equal("Manila", SceneManager.GetActiveScene().name);
             Assert.Equal("3/3", Play.Text("Canvas/Replay/num"));

@@ -31,15 +31,7 @@ namespace Tests
         /// <summary>Logged in as Ann (7) wearing a skin, in the Hall of the game, out of any room: the hall's AI button is on screen.</summary>
         public static Host.Session InHall(GameType game)
         {
-            var s = Play.Start();
-            WebServer.SetResponse("LoginService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true,\"goods\":[\"skin/base.png\"]}"));
-            s.Do("type " + Play.LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + Play.LoginDlg + "/LoginPanel/PasswordLine/Password pw",
-                "tap " + Play.LoginDlg + " LoginDlg.OnClick_Login", "wait 1");
-            NetManager.Instance().RequestLeaveRoom();
-            NetManager.Instance().userData.gameid = (int)game;
-            SceneManager.LoadScene("Hall");
-            s.Do("wait 1");
-            return s;
+            return Play.InHall(game, loginExtra: ",\"goods\":[\"skin/base.png\"]");
         }
 
         /// <summary>The typed path of an object on screen from its root: each name, or "[N]" for a place among
@@ -175,12 +167,11 @@ namespace Tests
         [Fact]
         public void RecordReplaysThroughTheHandlerToTheResult()
         {
-            var s = Play.LoggedIn();
+            var s = Play.InHall(GameType.Santorini);
             string others = Pair.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid");
-            WebServer.SetResponse("rec1", "{\"gameid\":12}\n{}\n"
+            s.Replay(WebManager.BaseURL + "rec1", "{\"gameid\":12}\n{}\n"
                 + Play.Msg(4, "{\"players\":" + others + ",\"gameData\":" + Board + ",\"floor1count\":22,\"floor2count\":18,\"floor3count\":14,\"capcount\":18}") + "\n"
                 + Play.Msg(24, "{\"gamecosttime\":65,\"countor\":9,\"playerlist\":[{\"userid\":8,\"nickname\":\"Bob\",\"sortnum\":0},{\"userid\":9,\"nickname\":\"Cid\",\"sortnum\":1}]}") + "\n");
-            CommonFunc.StartLoadReplay(WebManager.BaseURL + "rec1", (int)GameType.Santorini);
             s.Do("wait 20");
             Assert.Equal("Santorini", SceneManager.GetActiveScene().name);
             GameControl g = GameObject.Find("Root").GetComponent<GameControl>();
