@@ -99,11 +99,7 @@ namespace Tests
         [Fact]
         public void AgainstTheComputerFromTheHallsAIButton()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().RequestLeaveRoom();                           // out of the room an earlier game left
-            PlayerPrefs.SetInt("SpiceRoad", 1);                                 // the tutorial was played
-            s.Launch(GameType.SpiceRoad);
-            s.Do("wait 2");
+            var s = Play.InHall(GameType.SpiceRoad);
             WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":20,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":45,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
             Assert.Single(WebServer.RequestsTo("CreateRoomService"));
@@ -183,9 +179,8 @@ namespace Tests
         [Fact]
         public void ReplayPlaysRecordedMessagesThroughTheGameHandler()
         {
-            var s = Play.LoggedIn();
-            WebServer.SetResponse("spice1.rec", "head\nhead\n" + Play.Msg(101, Players) + "\n" + Play.Msg(301, Init) + "\n" + Play.Msg(302, "{\"userid\":8,\"timeout\":30,\"roundnum\":1}") + "\n");
-            CommonFunc.StartLoadReplay("http://files.example/record/spice1.rec", (int)GameType.SpiceRoad);
+            var s = Play.InHall(GameType.SpiceRoad);
+            s.Replay("http://files.example/record/spice1.rec", "head\nhead\n" + Play.Msg(101, Players) + "\n" + Play.Msg(301, Init) + "\n" + Play.Msg(302, "{\"userid\":8,\"timeout\":30,\"roundnum\":1}") + "\n");
             s.Do("wait 25");
             Assert.Equal("SpiceRoad", SceneManager.GetActiveScene().name);
             Assert.Equal("3/3", Play.Text("Canvas/Replay/num"));
