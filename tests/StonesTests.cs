@@ -18,10 +18,7 @@ namespace Tests
         [Fact]
         public void AIGameFromHallSeatsPlayersAndDealsTheTable()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Stones;
-            SceneManager.LoadScene("Hall");
-            s.Do("wait 1");
+            var s = Play.InHall(GameType.Stones);
             EngineLoop.Errors.Clear();
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 5");
             Assert.Equal("Stones", SceneManager.GetActiveScene().name);
