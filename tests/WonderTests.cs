@@ -89,12 +89,9 @@ namespace Tests
         [Fact]
         public void RobotRoomIsAskedJoinedAndPlayedAsSingle()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Wonder;
-            NetManager.Instance().userData.curRoomData.roomid = 0;   // in no room (an earlier test's room stays in the user data)
-            SceneManager.LoadScene("Hall");
+            var s = Play.InHall(GameType.Wonder);
             WebServer.SetResponse("CreateRoomService", Play.Ok(Room));
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
             Assert.Contains("\"maxnum\":1,", DESEncrypt.Decrypt(WebServer.RequestsTo("CreateRoomService").Single().Body));
             Assert.NotEmpty(GameServer.Rooms);
             Started(s, 7);
@@ -108,7 +105,6 @@ namespace Tests
         public void TutorialStepsRunToTheEnd()
         {
             var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Wonder;
             s.Launch(GameType.Wonder);
             s.Do("wait 5");
             Assert.Equal(RunMode.Tutorial, Wonder_Game.runMode);
@@ -150,9 +146,8 @@ namespace Tests
             s.Do("tap Canvas/PanelButtons Wonder_PanelButtons.OnClickedQuit", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
 
-            WebServer.SetResponse("rec21.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Init,
+            s.Replay("http://records/rec21.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Init,
                 Play.Msg(303, "{\"userid\":7,\"tribeCardid\":102,\"allPlayerResults\":[]}")));
-            CommonFunc.StartLoadReplay("http://records/rec21.txt", 21);
             s.Do("wait 20");
             Assert.Equal(RunMode.Replay, Wonder_Game.runMode);
             Assert.Equal("Ann", Play.Text(P0 + "/textNickName"));
