@@ -114,12 +114,12 @@ namespace Tests
                 "tap \"Canvas/RecordInfo/Scroll View/Viewport/Content/[0]\" RecordInfoItem.OnClick_WatchRecord");
         }
 
-        /// <summary>Logged in, then into room 11 of the game (as a room item does): the Hall scene,
+        /// <summary>Logged in, then into room 11 of the game, for MAXNUM players (as a room item does): the Hall scene,
         /// the join request answered, the game server connected and the room joined.</summary>
-        public static Session InRoom(GameType game, int userid = 7)
+        public static Session InRoom(GameType game, int userid = 7, int maxnum = 4)
         {
             Session s = LoggedIn(userid);
-            WebServer.SetResponse("JoinRoomService", Ok("{\"roomid\":11,\"gameid\":" + (int)game + ",\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"r\",\"maxnum\":4,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":30,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
+            WebServer.SetResponse("JoinRoomService", Ok("{\"roomid\":11,\"gameid\":" + (int)game + ",\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"r\",\"maxnum\":" + maxnum + ",\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":30,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
             NetManager.Instance().JumpIntoRoomForNormalMode((int)game, 11, "");
             s.Do("wait 2");
             return s;

@@ -20,8 +20,7 @@ namespace Tests
         [Fact]
         public void OnlineGameStartsTurnsSendsBidShowsResultAndLeaves()
         {
-            var s = Play.InRoom(GameType.Stockpile);
-            NetManager.Instance().userData.curRoomData.maxNum = 3;
+            var s = Play.InRoom(GameType.Stockpile, maxnum: 3);
             GameServer.Deliver(Play.Msg(101, Three));
             s.Do("wait 1");
             GameServer.Deliver(Play.Msg(105, ""));
@@ -123,8 +122,7 @@ namespace Tests
         [Fact]
         public void WatcherSeesTurnsAndLeavesTheRoom()
         {
-            var s = Play.InRoom(GameType.Stockpile);
-            NetManager.Instance().userData.curRoomData.maxNum = 3;
+            var s = Play.InRoom(GameType.Stockpile, maxnum: 3);
             GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Seat(8, "Bob", 0) + "," + Seat(9, "Cid", 1) + "," + Seat(10, "Dee", 2) + "]}"));
             GameServer.Deliver(Play.Msg(105, ""));
             s.Do("wait 5");

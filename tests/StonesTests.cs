@@ -48,8 +48,7 @@ namespace Tests
         /// <summary>Seated in room 11 with Bob, the game started and dealt.</summary>
         static StonesGame Dealt(out Host.Session s, int white = 4)
         {
-            s = Play.InRoom(GameType.Stones);
-            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            s = Play.InRoom(GameType.Stones, maxnum: 2);
             GameServer.Deliver(Play.Msg(101, CatanTests.Players));
             s.Do("wait 1");
             GameServer.Deliver(Play.Msg(105, ""));
@@ -99,8 +98,7 @@ namespace Tests
         public void RecordReplaysThroughTheSameHandler()
         {
             // Seats come from the room the player is in (Cid and Bob); the record holds the game's messages.
-            var s = Play.InRoom(GameType.Stones);
-            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            var s = Play.InRoom(GameType.Stones, maxnum: 2);
             GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
             s.Do("wait 1");
             var deal = Deal();
