@@ -96,11 +96,7 @@ namespace Tests
         [Fact]
         public void AIGameFromHallDealsAndTheComputerTakesItsTurns()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.BearsPark;
-            NetManager.Instance().userData.wearedUrlList.Add("skin0"); // the worn skin a login's "goods" gives
-            SceneManager.LoadScene("Hall");
-            s.Do("wait 1");
+            var s = Play.InHall(GameType.BearsPark, loginExtra: ",\"goods\":[\"skin0\"]");   // the worn skin
             EngineLoop.Errors.Clear();
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 1");
             var game = Game();
@@ -134,18 +130,15 @@ namespace Tests
         [Fact]
         public void RecordReplaysThroughTheSameHandler()
         {
-            // Seats come from the room the player is in (Cid and Bob); the record holds the game's messages.
-            var s = Play.InRoom(GameType.BearsPark);
+            // The record holds the seats (Cid and Bob) and the game's messages.
+            var s = Play.InHall(GameType.BearsPark);
             NetManager.Instance().userData.curRoomData.maxNum = 2;
-            GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
-            s.Do("wait 1");
             var master = new BearsPark_Master { playerNum = 2 };
             master.InitGameData();
-            WebServerStandIn.WebServer.SetResponse("bp.rec", "head\nhead\n" + Play.Msg(1, JsonMapper.ToJson(master.game)) + "\n" + Play.Msg(2, "[3,4]") + "\n"
-                + Play.Msg(3, "[1,1]") + "\n" + Play.Msg(4, "{\"code\":1,\"seatNum\":1}") + "\n");
             EngineLoop.Errors.Clear();
             GameServer.TakeSent();
-            CommonFunc.StartLoadReplay("http://files.example/record/bp.rec", (int)GameType.BearsPark);
+            s.Replay("http://files.example/record/bp.rec", "head\nhead\n" + Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")) + "\n"
+                + Play.Msg(1, JsonMapper.ToJson(master.game)) + "\n" + Play.Msg(2, "[3,4]") + "\n" + Play.Msg(3, "[1,1]") + "\n" + Play.Msg(4, "{\"code\":1,\"seatNum\":1}") + "\n");
             s.Do("wait 25");
             Assert.Equal("BearsPark", SceneManager.GetActiveScene().name);
             var game = Game();
