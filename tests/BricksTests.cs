@@ -73,11 +73,9 @@ namespace Tests
         [Fact]
         public void AgainstComputerRunsFromDealToResult()
         {
-            var s = Play.LoggedIn();
+            var s = Play.InHall(GameType.Bricks);
             NetManager.Instance().RequestLeaveRoom();
-            NetManager.Instance().userData.gameid = (int)GameType.Bricks;
-            SceneManager.LoadScene("Hall");
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             // The player's turn: the turn mark on the player's panel lights (once per turn).
             bool acted = false;
             for (int t = 0; t < 1500 && !Shown("Root/panel_gameOver"); t++)
@@ -125,11 +123,10 @@ namespace Tests
         [Fact]
         public void RecordReplaysThroughTheHandlerToTheResult()
         {
-            var s = Play.LoggedIn();
+            var s = Play.InHall(GameType.Bricks);
             NetManager.Instance().userData.roomMemberDataList.Clear();
-            WebServer.SetResponse("rec4", "{}\n{}\n" + Play.Msg(201, Trays) + "\n"
+            s.Replay(WebManager.BaseURL + "rec4", "{}\n{}\n" + Play.Msg(201, Trays) + "\n"
                 + Play.Msg(208, "{\"gamecosttime\":61,\"countor\":5,\"winner\":[],\"playerlist\":[]}") + "\n");
-            CommonFunc.StartLoadReplay(WebManager.BaseURL + "rec4", (int)GameType.Bricks);
             s.Do("wait 30");
             Assert.Equal("Bricks", SceneManager.GetActiveScene().name);
             Assert.Equal(4, Tiles(Plate));

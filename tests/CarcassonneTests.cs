@@ -91,10 +91,8 @@ namespace Tests
         [Fact]
         public void GameAgainstComputerRunsFromDealToResult()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Carcassonne;
-            SceneManager.LoadScene("Hall");
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
+            var s = Play.InHall(GameType.Carcassonne);
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             Assert.Equal("Carcassonne", SceneManager.GetActiveScene().name);
             Assert.Equal("聪明的电脑", Play.Text("Canvas/GameTop/ImageBg/Player/PlayerInfo1/TextName"));
             CCS_TilesMgr tiles = Tiles();
@@ -115,13 +113,12 @@ namespace Tests
         [Fact]
         public void RecordReplaysThroughTheSameHandler()
         {
-            var s = Play.LoggedIn();
+            var s = Play.InHall(GameType.Carcassonne);
             string record = string.Join("\n", "{\"head\":1}", "{\"head\":2}",
                 Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"),
                 Play.Msg(221, "{\"roundCard\":\"8,0,1\"}"),                                   // Bob draws a monastery
                 Play.Msg(220, "{\"gameRound\":0,\"cardover\":false,\"roundData\":\"8,1,0,1,0,-1\"}"));
-            WebServerStandIn.WebServer.SetResponse("ccs-record.txt", record);
-            CommonFunc.StartLoadReplay("http://records.invalid/ccs-record.txt", (int)GameType.Carcassonne);
+            s.Replay("http://records.invalid/ccs-record.txt", record);
             s.Do("wait 20");
             Assert.Equal("Carcassonne", SceneManager.GetActiveScene().name);
             Assert.Equal(RunMode.Watch, CCS_Data.runMode);
@@ -133,8 +130,6 @@ namespace Tests
         public void TutorialGuidesOneRoundStepByStep()
         {
             var s = Play.LoggedIn();
-            PlayerPrefs.DeleteKey("Carcassonne");
-            NetManager.Instance().userData.gameid = (int)GameType.Carcassonne;
             s.Launch(GameType.Carcassonne);
             s.Do("wait 2");
             Assert.Equal(RunMode.Tutorial, CCS_Data.runMode);
@@ -164,11 +159,9 @@ namespace Tests
         [Fact]
         public void ComputerLaysEachTileOnAFreeCellThatFitsItsNeighbours()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Carcassonne;
-            SceneManager.LoadScene("Hall");
+            var s = Play.InHall(GameType.Carcassonne);
             UnityEngine.Random.InitState(2);
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             CCS_TilesMgr tiles = Tiles();
             List<CCS_TileController> Laid() => tiles.GetComponentsInChildren<CCS_TileController>().Where(t => t.gameObject != tiles.NewTile).ToList();
             for (int t = 0; t < 100 && Laid().Count < 11; t++)     // the start tile, then five turns each
