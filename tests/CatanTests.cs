@@ -104,12 +104,10 @@ namespace Tests
         [Fact]
         public void AIGameFromHallRunsSetupAndTurnsWithComputerPlayers()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.CatanIsland;
-            SceneManager.LoadScene("Hall");
+            var s = Play.InHall(GameType.CatanIsland);
             // A fixed deal and dice.
             UnityEngine.Random.InitState(5);
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             EngineLoop.Errors.Clear();
             GameControl g = Game();
             Assert.Equal(3, g.playerControls.Count);
@@ -136,14 +134,12 @@ namespace Tests
                 .Select(t => t.Length > 3 ? int.Parse(t.Substring(3)) : 0).ToArray();
         }
 
-        /// <summary>A game against the computer from the Hall on a fixed deal and dice (SEED), played until the player's roll
+        /// <summary>A game against the computer from the Hall (S in it) on a fixed deal and dice (SEED), played until the player's roll
         /// comes up 7 while a computer player shows more than seven cards: the counts shown before that roll (null if none came).</summary>
         static int[] PlayToASevenWithAComputerOverSeven(Host.Session s, int seed, out GameControl g)
         {
-            NetManager.Instance().userData.gameid = (int)GameType.CatanIsland;
-            SceneManager.LoadScene("Hall");
             UnityEngine.Random.InitState(seed);
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             g = Game();
             EngineLoop.Errors.Clear();
             for (int t = 0; t < 700; t++)
@@ -165,7 +161,7 @@ namespace Tests
         [Fact]
         public void ComputerOverSevenCardsDiscardsHalfOnceThenRobberStepFollows()
         {
-            var s = Play.LoggedIn();
+            var s = Play.InHall(GameType.CatanIsland);
             // On this deal the player's roll comes up 7 while a computer shows 11 cards (and the player 9).
             int[] before = PlayToASevenWithAComputerOverSeven(s, 73, out GameControl g);
             Assert.NotNull(before);

@@ -110,11 +110,8 @@ namespace Tests
         [Fact]
         public void AgainstTheComputerRunsFromDealToResult()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Citadels;
-            NetManager.Instance().userData.curRoomData.roomid = 0;   // in no room (an earlier test's room stays in the user data)
-            SceneManager.LoadScene("Hall");
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 5");
+            var s = Play.InHall(GameType.Citadels);
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 5");
             Assert.Equal("Citadels", SceneManager.GetActiveScene().name);
             Assert.Equal("机器人1号", Play.Text("Canvas/PanelPlayers/PanelPlayer2/textPlayerName"));
             // The player picks the first open hero and takes two coins each turn; the robots play by their own rules.
@@ -146,7 +143,6 @@ namespace Tests
         public void TutorialStepsRunToTheEnd()
         {
             var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Citadels;
             s.Launch(GameType.Citadels);
             s.Do("wait 5");
             Transform guide = Session("Canvas/GameGuide").transform;
@@ -190,9 +186,8 @@ namespace Tests
             s.Do("tap Canvas/PanelTop Cita_PanelTop.OnClickedQuit", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
 
-            WebServer.SetResponse("rec15.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Init(Seat(7, "Ann", 0), Seat(8, "Bob", 1)),
+            s.Replay("http://records/rec15.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Init(Seat(7, "Ann", 0), Seat(8, "Bob", 1)),
                 Play.Msg(303, "{\"userid\":8,\"timeout\":30,\"isLast\":false}"), Play.Msg(304, "{\"userid\":8,\"heroid\":4,\"isLast\":false}")));
-            CommonFunc.StartLoadReplay("http://records/rec15.txt", 15);
             s.Do("wait 20");
             Assert.Equal("Bob", Play.Text("Canvas/PanelPlayers/PanelPlayer3/textPlayerName"));
             Assert.Equal(7, Enumerable.Range(0, 8).Count(i => GameObject.Find(Sel + "/Content/Heros/Hero" + i) != null));
