@@ -73,10 +73,9 @@ namespace Tests
         [Fact]
         public void RobotRoomFromAIButtonDealsAndPlaysTheComputersTurnThenThePlayers()
         {
-            var s = Seated.InHall(GameType.Dominion);
+            var s = Play.InHall(GameType.Dominion, loginExtra: ",\"goods\":[\"skin/base.png\"]");
             WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":9,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":90,\"chatid\":\"\",\"bountyid\":0}"));
-            Object.FindObjectOfType<HallDlg>().OnClick_AIGame();
-            s.Do("wait 3");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             Assert.Contains("\"maxnum\":1", DESEncrypt.Decrypt(WebServer.RequestsTo("CreateRoomService").Single().Body));
             Assert.Single(GameServer.Rooms);
             s.Do("server " + Play.Msg(101, "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true}]}"), "server " + Play.Msg(105, ""), "wait 5");
