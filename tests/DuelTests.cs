@@ -107,12 +107,9 @@ namespace Tests
         [Fact]
         public void RobotRoomIsAskedJoinedAndPlayedAsSingle()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Duel;
-            NetManager.Instance().userData.curRoomData.roomid = 0;   // in no room (an earlier test's room stays in the user data)
-            SceneManager.LoadScene("Hall");
+            var s = Play.InHall(GameType.Duel);
             WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":13,\"gameid\":8,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":45,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
-            s.Do("wait 1", "tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 2");
             Assert.Contains("\"maxnum\":1,", DESEncrypt.Decrypt(WebServer.RequestsTo("CreateRoomService").Single().Body));
             Assert.NotEmpty(GameServer.Rooms);
             Started(s, 7);
@@ -126,7 +123,6 @@ namespace Tests
         public void TutorialStepsRunToTheEnd()
         {
             var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Duel;
             s.Launch(GameType.Duel);
             s.Do("wait 5");
             const string W = "tap " + Wonders + " Duel_PanelSelectWonderCard.", B = "tap Canvas/PanelBuildEraCard Duel_PanelBuildEraCard.", Step = "tap Canvas/GameGuide Duel_Guide.OnStepFinish";
@@ -161,8 +157,8 @@ namespace Tests
             Assert.NotNull(GameObject.Find(Table + "120"));
             Assert.Empty(GameServer.TakeSent());
 
-            WebServer.SetResponse("rec8.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Drafted(7, "1,3,5,7"), Drafted(8, "2,4,6,8"), EraOne));
-            CommonFunc.StartLoadReplay("http://records/rec8.txt", 8);
+            s.Do("tap Game Duel_Game.Btn_BackRoom", "wait 1");   // the watcher leaves to the Hall
+            s.Replay("http://records/rec8.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Drafted(7, "1,3,5,7"), Drafted(8, "2,4,6,8"), EraOne));
             s.Do("wait 25");
             Assert.Equal(RunMode.Replay, Duel_Game.runMode);
             Assert.NotNull(GameObject.Find(Table + "121"));
