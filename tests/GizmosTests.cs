@@ -28,11 +28,7 @@ namespace Tests
         [Fact]
         public void AIGameFromHallTakesABallAndTheComputerPlays()
         {
-            var s = Play.LoggedIn();
-            NetManager.Instance().userData.gameid = (int)GameType.Gizmos;
-            NetManager.Instance().userData.wearedUrlList.Add("skin0"); // the worn skin a login's "goods" gives
-            SceneManager.LoadScene("Hall");
-            s.Do("wait 1");
+            var s = Play.InHall(GameType.Gizmos, loginExtra: ",\"goods\":[\"skin0\"]");   // the worn skin
             EngineLoop.Errors.Clear();
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 1");
             var g = GameObject.Find("Root").GetComponent<Gizmos_GameControl>();
