@@ -74,7 +74,6 @@ namespace Tests
         public void AgainstComputerRunsFromDealToResult()
         {
             var s = Play.InHall(GameType.Bricks);
-            NetManager.Instance().RequestLeaveRoom();
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             // The player's turn: the turn mark on the player's panel lights (once per turn).
             bool acted = false;

@@ -45,8 +45,7 @@ namespace Tests
             Assert.True(Shown("ZiDongDaChuQianBi") && Shown("JieShuGouMai") && !Shown("JieShuXingDong"));
             Assert.Equal(new[] { "行动力：0", "购买次数：1", "金币数：3" }, new[] { "actionnum", "buynum", "goldnum" }.Select(t => Text("UIRoot/Infos/" + t)));
 
-            Canvas().Find("UIRoot").GetComponent<Dominion_UIRootController>().Send_JIESHUGOUMAI();
-            s.Do("wait 0.5");
+            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_JIESHUGOUMAI", "wait 0.5");
             Assert.Equal("{\"code\":712,\"fromserver\":false,\"body\":\"{\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(712));
             Assert.False(Shown("JieShuGouMai"));
 
@@ -64,8 +63,7 @@ namespace Tests
             s.Do("wait 3");
             Assert.True(Canvas().Find("UIRoot/Players/ImagePlayer1/ImageHighLight").gameObject.activeSelf);
             Assert.False(Shown("JieShuGouMai"));
-            Canvas().Find("UIRoot").GetComponent<Dominion_UIRootController>().Send_JIESHUGOUMAI();
-            s.Do("wait 0.5");
+            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_JIESHUGOUMAI", "wait 0.5");
             Assert.DoesNotContain(GameServer.TakeSent(), m => m.StartsWith("{\"code\":712,"));
             Seated.NoErrorsIn("Dominion");
         }
