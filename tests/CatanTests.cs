@@ -178,14 +178,14 @@ namespace Tests
         [Fact]
         public void RecordReplaysThroughTheSameHandler()
         {
-            // The seat count comes from the room the player was last in (here room 11, four seats).
+            // The seat count comes from the room the player was last in (here room 11, four seats), left for the Hall.
             var s = Play.InRoom(GameType.CatanIsland);
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Return", "wait 1");
             string others = Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid");
-            WebServerStandIn.WebServer.SetResponse("catan1.rec", "head\nhead\n" + Play.Msg(101, others) + "\n" + Play.Msg(201, Map()) + "\n"
+            EngineLoop.Errors.Clear();
+            s.Replay("http://files.example/record/catan1.rec", "head\nhead\n" + Play.Msg(101, others) + "\n" + Play.Msg(201, Map()) + "\n"
                 + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":1,\"position\":30}") + "\n"
                 + Play.Msg(202, "{\"nextPlayerId\":9,\"nextSeatNum\":0,\"actionType\":1,\"leftTime\":30}") + "\n");
-            EngineLoop.Errors.Clear();
-            CommonFunc.StartLoadReplay("http://files.example/record/catan1.rec", (int)GameType.CatanIsland);
             s.Do("wait 20");
             Assert.Equal("CatanIsland", SceneManager.GetActiveScene().name);
             GameControl game = Game();

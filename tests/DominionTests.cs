@@ -198,9 +198,11 @@ namespace Tests
             Assert.Equal(new[] { "Estate", "Copper", "Silver" }, Names("HandCardRoot"));
             Assert.True(Lit(1) && !Shown("JieShuGouMai"));
 
-            s.Do("web dom.rec " + System.Text.Json.JsonSerializer.Serialize("head\nhead\n" + Play.Msg(101, Members) + "\n" + deal + "\n" + play + "\n" + turn + "\n"));
+            // Another start: a room joined and left for the Hall (its turn time stays), then the record from the records page.
+            s = Play.InRoom(GameType.Dominion);
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Return", "wait 1");
             GameServer.TakeSent();
-            CommonFunc.StartLoadReplay("http://files.example/record/dom.rec", (int)GameType.Dominion);
+            s.Replay("http://files.example/record/dom.rec", "head\nhead\n" + Play.Msg(101, Members) + "\n" + deal + "\n" + play + "\n" + turn + "\n");
             s.Do("wait 20");
             Assert.Equal(Dominion_RunMode.PlayVideo, Dominion_Data.runMode);
             Assert.Equal(new[] { "Estate", "Copper" }, Names("HandCardRoot"));
