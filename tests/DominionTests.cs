@@ -45,8 +45,7 @@ namespace Tests
             Assert.True(Shown("ZiDongDaChuQianBi") && Shown("JieShuGouMai") && !Shown("JieShuXingDong"));
             Assert.Equal(new[] { "行动力：0", "购买次数：1", "金币数：3" }, new[] { "actionnum", "buynum", "goldnum" }.Select(t => Text("UIRoot/Infos/" + t)));
 
-            Canvas().Find("UIRoot").GetComponent<Dominion_UIRootController>().Send_JIESHUGOUMAI();
-            s.Do("wait 0.5");
+            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_JIESHUGOUMAI", "wait 0.5");
             Assert.Equal("{\"code\":712,\"fromserver\":false,\"body\":\"{\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(712));
             Assert.False(Shown("JieShuGouMai"));
 
@@ -64,8 +63,7 @@ namespace Tests
             s.Do("wait 3");
             Assert.True(Canvas().Find("UIRoot/Players/ImagePlayer1/ImageHighLight").gameObject.activeSelf);
             Assert.False(Shown("JieShuGouMai"));
-            Canvas().Find("UIRoot").GetComponent<Dominion_UIRootController>().Send_JIESHUGOUMAI();
-            s.Do("wait 0.5");
+            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_JIESHUGOUMAI", "wait 0.5");
             Assert.DoesNotContain(GameServer.TakeSent(), m => m.StartsWith("{\"code\":712,"));
             Seated.NoErrorsIn("Dominion");
         }
@@ -73,10 +71,9 @@ namespace Tests
         [Fact]
         public void RobotRoomFromAIButtonDealsAndPlaysTheComputersTurnThenThePlayers()
         {
-            var s = Seated.InHall(GameType.Dominion);
+            var s = Play.InHall(GameType.Dominion, loginExtra: ",\"goods\":[\"skin/base.png\"]");
             WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":9,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":90,\"chatid\":\"\",\"bountyid\":0}"));
-            Object.FindObjectOfType<HallDlg>().OnClick_AIGame();
-            s.Do("wait 3");
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             Assert.Contains("\"maxnum\":1", DESEncrypt.Decrypt(WebServer.RequestsTo("CreateRoomService").Single().Body));
             Assert.Single(GameServer.Rooms);
             s.Do("server " + Play.Msg(101, "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true}]}"), "server " + Play.Msg(105, ""), "wait 5");
@@ -201,9 +198,11 @@ namespace Tests
             Assert.Equal(new[] { "Estate", "Copper", "Silver" }, Names("HandCardRoot"));
             Assert.True(Lit(1) && !Shown("JieShuGouMai"));
 
-            s.Do("web dom.rec " + System.Text.Json.JsonSerializer.Serialize("head\nhead\n" + Play.Msg(101, Members) + "\n" + deal + "\n" + play + "\n" + turn + "\n"));
+            // Another start: a room joined and left for the Hall (its turn time stays), then the record from the records page.
+            s = Play.InRoom(GameType.Dominion);
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Return", "wait 1");
             GameServer.TakeSent();
-            CommonFunc.StartLoadReplay("http://files.example/record/dom.rec", (int)GameType.Dominion);
+            s.Replay("http://files.example/record/dom.rec", "head\nhead\n" + Play.Msg(101, Members) + "\n" + deal + "\n" + play + "\n" + turn + "\n");
             s.Do("wait 20");
             Assert.Equal(Dominion_RunMode.PlayVideo, Dominion_Data.runMode);
             Assert.Equal(new[] { "Estate", "Copper" }, Names("HandCardRoot"));
