@@ -29,8 +29,7 @@ namespace Tests
         [Fact]
         public void CardDraggedOntoTheMapIsConfirmedAndSent()
         {
-            var s = Play.InRoom(GameType.BearsPark);
-            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            var s = Play.InRoom(GameType.BearsPark, maxnum: 2);
             GameServer.Deliver(Play.Msg(101, CatanTests.Players));
             s.Do("wait 1");
             GameServer.Deliver(Play.Msg(105, ""));
@@ -56,8 +55,7 @@ namespace Tests
         [Fact]
         public void OnlineGameDealsMapsAndCardsTurnsAndEnds()
         {
-            var s = Play.InRoom(GameType.BearsPark);
-            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            var s = Play.InRoom(GameType.BearsPark, maxnum: 2);
             GameServer.Deliver(Play.Msg(101, CatanTests.Players));
             s.Do("wait 1");
             GameServer.Deliver(Play.Msg(105, ""));

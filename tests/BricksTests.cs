@@ -37,8 +37,7 @@ namespace Tests
         [Fact]
         public void OnlineRoundDealsTurnSendsChoiceShowsResultAndLeaves()
         {
-            var s = Play.InRoom(GameType.Bricks);
-            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            var s = Play.InRoom(GameType.Bricks, maxnum: 2);
             GameServer.Deliver(Play.Msg(101, Seated.Players));
             s.Do("wait 1");
             GameServer.Deliver(Play.Msg(105, ""));
@@ -95,8 +94,7 @@ namespace Tests
         [Fact]
         public void RejoinSyncRestoresBoardsAndLineRulesRefuseBadPlacements()
         {
-            var s = Play.InRoom(GameType.Bricks);
-            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            var s = Play.InRoom(GameType.Bricks, maxnum: 2);
             GameServer.Deliver(Play.Msg(101, Seated.Players));
             GameServer.Deliver(Play.Msg(105, ""));
             s.Do("wait 5");
@@ -138,8 +136,7 @@ namespace Tests
         [Fact]
         public void WatcherSeesTurnsAndLeavesTheRoom()
         {
-            var s = Play.InRoom(GameType.Bricks);
-            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            var s = Play.InRoom(GameType.Bricks, maxnum: 2);
             GameServer.Deliver(Play.Msg(101, Seated.Players.Replace("\"userid\":7,\"nickname\":\"Ann\"", "\"userid\":9,\"nickname\":\"Cid\"")));
             GameServer.Deliver(Play.Msg(105, ""));
             s.Do("wait 5");

@@ -55,8 +55,7 @@ namespace Tests
         [Fact]
         public void OnlineGameDealsTableTakesABallAndEnds()
         {
-            var s = Play.InRoom(GameType.Gizmos);
-            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            var s = Play.InRoom(GameType.Gizmos, maxnum: 2);
             GameServer.Deliver(Play.Msg(101, CatanTests.Players));
             s.Do("wait 1");
             GameServer.Deliver(Play.Msg(105, ""));
@@ -102,8 +101,7 @@ namespace Tests
         public void RecordReplaysThroughTheSameHandler()
         {
             // Seats come from the room the player is in (Cid and Bob); the record holds the game's messages.
-            var s = Play.InRoom(GameType.Gizmos);
-            NetManager.Instance().userData.curRoomData.maxNum = 2;
+            var s = Play.InRoom(GameType.Gizmos, maxnum: 2);
             GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
             s.Do("wait 1");
             var deal = new System.Collections.Generic.List<string>();
