@@ -26,20 +26,28 @@ namespace Tests
             return card;
         }
 
-        [Fact]
-        public void CardDraggedOntoTheMapIsConfirmedAndSent()
+        /// <summary>Ann and Bob seated in a room for two, the game started and its maps and cards dealt as the server deals them.</summary>
+        static BearsPark_GameControl Dealt(out Host.Session s)
         {
-            var s = Play.InRoom(GameType.BearsPark, maxnum: 2);
+            s = Play.InRoom(GameType.BearsPark, maxnum: 2);
             GameServer.Deliver(Play.Msg(101, CatanTests.Players));
             s.Do("wait 1");
             GameServer.Deliver(Play.Msg(105, ""));
             s.Do("wait 3");
+            EngineLoop.Errors.Clear();
             var master = new BearsPark_Master { playerNum = 2 };
             master.InitGameData();
             GameServer.Deliver(Play.Msg(1, JsonMapper.ToJson(master.game)));
             GameServer.Deliver(Play.Msg(2, "[1,2]"));
             GameServer.Deliver(Play.Msg(3, "[1,1]"));
             s.Do("wait 6");
+            return Game();
+        }
+
+        [Fact]
+        public void CardDraggedOntoTheMapIsConfirmedAndSent()
+        {
+            Dealt(out Host.Session s);
             GameServer.Deliver(Play.Msg(4, "{\"code\":1,\"seatNum\":0}"));
             s.Do("wait 1");
             GameServer.TakeSent();
@@ -55,23 +63,10 @@ namespace Tests
         [Fact]
         public void OnlineGameDealsMapsAndCardsTurnsAndEnds()
         {
-            var s = Play.InRoom(GameType.BearsPark, maxnum: 2);
-            GameServer.Deliver(Play.Msg(101, CatanTests.Players));
-            s.Do("wait 1");
-            GameServer.Deliver(Play.Msg(105, ""));
-            s.Do("wait 3");
+            var game = Dealt(out Host.Session s);
             Assert.Equal("BearsPark", SceneManager.GetActiveScene().name);
-            EngineLoop.Errors.Clear();
-            var game = Game();
             Assert.Equal(2, game.players.Count);
             Assert.Equal("Bob", game.players[1].nicknameLabel.text);
-
-            var master = new BearsPark_Master { playerNum = 2 };
-            master.InitGameData();
-            GameServer.Deliver(Play.Msg(1, JsonMapper.ToJson(master.game)));
-            GameServer.Deliver(Play.Msg(2, "[1,2]"));
-            GameServer.Deliver(Play.Msg(3, "[1,1]"));
-            s.Do("wait 6");
             Assert.All(game.players, p => Assert.Single(p.bean.finishedMaps));
             Assert.All(game.players, p => Assert.Single(p.bean.cards_wc));
             Assert.Equal(new[] { 1, 2 }, game.players.Select(p => p.bean.finishedMaps[0].type));
