@@ -121,8 +121,14 @@ namespace Host
         internal static Transform Canvas()
         {
             GameObject canvas = GameObject.Find("/Canvas");
-            return canvas != null ? canvas.transform : new GameObject("Canvas", typeof(Canvas), typeof(UnityEngine.UI.CanvasScaler), typeof(CanvasController)).transform;
+            if (canvas != null) return canvas.transform;
+            Transform made = new GameObject("Canvas", typeof(Canvas), typeof(UnityEngine.UI.CanvasScaler), typeof(CanvasController)).transform;
+            SceneData.Lacks(made, Popups);
+            return made;
         }
+
+        /// <summary>The dialogs CommonFunc.ShowSingleDlg copies from their prefabs into the popup layer when it holds none.</summary>
+        static readonly string[] Popups = { "EnsureDlg", "OnlyEnsureDlg", "AdReward", "NewbieReward" };
 
         /// <summary>Canvas/UIRoot with its three layers wired to UIRootManager.</summary>
         static Transform UIRoot()
@@ -132,6 +138,7 @@ namespace Host
             Set(manager, "transMainPanel", root.Find("MainPanel"));
             Set(manager, "transReUseUI", root.Find("ReUseUI"));
             Set(manager, "transPopWindow", root.Find("PopWindow"));
+            SceneData.Lacks(root.Find("PopWindow"), Popups);
             UIRootDialogs(root);
             return root;
         }

@@ -137,8 +137,7 @@ public class CommonFunc
         {
             return null;
         }
-        Transform trans = null;
-        foreach (Transform child in parent) if (child.name == name) trans = child;
+        Transform trans = parent.Find(name);
         if (trans == null)
         {
             GameObject go = GameObject.Instantiate(Resources.Load("Prefabs/UI/" + name) as GameObject);
