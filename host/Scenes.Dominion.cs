@@ -1,8 +1,9 @@
 // The Dominion scene: the Canvas holds the game's audio, procedure and animation scripts and its
 // card areas (found by name and wired to the animation's area fields), UIRoot with its controller,
-// action buttons and four seats; one card prefab per CardKind name (back, and front with the card
-// script, image, count and highlight). The audio manager, procedure and animation go first: the
-// area controllers look them up when they wake.
+// action buttons (each wired to its handler), return button and four seats; the confirm panel's
+// prefab; one card prefab per CardKind name (back, and front with the card script, image, count and
+// highlight). The audio manager, procedure and animation go first: the area controllers look them
+// up when they wake.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -69,6 +70,21 @@ namespace Host
             canvas.Find("TempRoot").gameObject.AddComponent<Dominion_TempController>();
             var uiController = ui.gameObject.AddComponent<Dominion_UIRootController>();
             Set(uiController, "childTransforms", new[] { ui.Find("Players"), ui.Find("Infos"), ui.Find("Actions") });
+            // Each action button runs its handler (ahead of the controller's own click guard, added when it starts).
+            var handlers = new Dictionary<Buttons, UnityEngine.Events.UnityAction>
+            {
+                { Buttons.JieShuXingDong, uiController.Send_JIESHUXINGDONG }, { Buttons.JieShuGouMai, uiController.Send_JIESHUGOUMAI },
+                { Buttons.ZiDongDaChuQianBi, uiController.Send_DAJIN }, { Buttons.QueRenXuanZe, uiController.Send_QUERENXUANZE },
+                { Buttons.QueRenQiDiao, uiController.Send_QUERENQIDIAO }, { Buttons.QueRenShunXu, uiController.Send_QueRenShunXu },
+                { Buttons.TiaoGuo, uiController.Send_TIAOGUO }, { Buttons.BaoLiu, uiController.Send_BAOLIU },
+            };
+            foreach (var h in handlers) ui.Find("Actions/" + h.Key).GetComponent<Button>().onClick.AddListener(h.Value);
+            // The return button asks through the confirm panel (its prefab: question text, confirm and cancel buttons).
+            ui.Find("ButtonReturn").gameObject.AddComponent<Button>().onClick.AddListener(procedure.ReturnBtnClick);
+            GameObject confirm = FieldPrefabOf(procedure, "panelConfirmPrefab");
+            confirm.AddComponent<Dominion_ConfirmController>();
+            confirm.transform.Find("Text").gameObject.AddComponent<Text>();
+            foreach (string button in new[] { "ButtonConfirm", "ButtonCancel" }) confirm.transform.Find(button).gameObject.AddComponent<Button>();
         }
     }
 }

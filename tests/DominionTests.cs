@@ -45,7 +45,7 @@ namespace Tests
             Assert.True(Shown("ZiDongDaChuQianBi") && Shown("JieShuGouMai") && !Shown("JieShuXingDong"));
             Assert.Equal(new[] { "行动力：0", "购买次数：1", "金币数：3" }, new[] { "actionnum", "buynum", "goldnum" }.Select(t => Text("UIRoot/Infos/" + t)));
 
-            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_JIESHUGOUMAI", "wait 0.5");
+            s.Do("click Canvas/UIRoot/Actions/JieShuGouMai", "wait 0.5");
             Assert.Equal("{\"code\":712,\"fromserver\":false,\"body\":\"{\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(712));
             Assert.False(Shown("JieShuGouMai"));
 
@@ -94,7 +94,7 @@ namespace Tests
             Assert.Equal(5, Icons(1));
             Assert.Empty(Names("ShownRoot"));
             GameServer.TakeSent();
-            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_DAJIN", "wait 1");
+            s.Do("click Canvas/UIRoot/Actions/ZiDongDaChuQianBi", "wait 1");
             Assert.Equal("{\"code\":706,\"fromserver\":false,\"body\":\"{\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(706));
             Seated.NoErrorsIn("Dominion");
         }
@@ -128,12 +128,12 @@ namespace Tests
             Assert.Equal("{\"code\":702,\"fromserver\":false,\"body\":\"{\\\"cardcode\\\":113,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(702));
             s.Do("server " + Play.Msg(702, "{\"userid\":7,\"cardcode\":113,\"actionNum\":0,\"canselectnum\":2," + Players(P(7, "127,127,127,130"), P(8, Five)) + "}"), "wait 2");
             Assert.True(Shown("QueRenQiDiao"));
-            s.Do("click Canvas/HandCardRoot/Estate/front", "wait 1", "click Canvas/HandCardRoot/Copper/front", "wait 1", "tap Canvas/UIRoot Dominion_UIRootController.Send_QUERENQIDIAO", "wait 1");
+            s.Do("click Canvas/HandCardRoot/Estate/front", "wait 1", "click Canvas/HandCardRoot/Copper/front", "wait 1", "click Canvas/UIRoot/Actions/QueRenQiDiao", "wait 1");
             Assert.Contains("\\\"qipais\\\":\\\"130,127\\\",\\\"cardcode\\\":113", Seated.SentWith(708));
             s.Do("server " + Play.Msg(708, "{\"userid\":7,\"cardcode\":113,\"qipais\":[130,127],\"chouPais\":[128,128]," + Players(P(7, "127,127,128,128", "130,127"), P(8, Five)) + "}"), "wait 4");
             Assert.Equal(new[] { "Silver", "Copper" }, Names("HandCardRoot"));
             Assert.True(Shown("ZiDongDaChuQianBi") && Shown("JieShuGouMai"));
-            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_DAJIN", "wait 1");
+            s.Do("click Canvas/UIRoot/Actions/ZiDongDaChuQianBi", "wait 1");
             Seated.SentWith(706);
             s.Do("server " + Play.Msg(706, "{\"userid\":7,\"cardcodes\":[127,127,128,128],\"goldNum\":8," + Players(P(7, "", "130,127"), P(8, Five)) + "}"), "wait 4");
             Assert.Equal(new[] { "Card113", "Silver", "Copper" }, Names("ShownRoot"));   // all the hand's coins at once, in its order
@@ -143,7 +143,7 @@ namespace Tests
             Assert.Contains("\\\"cardcode\\\":132", Seated.SentWith(703));
             s.Do("server " + Play.Msg(703, "{\"userid\":7,\"cardcode\":132,\"buyNum\":1,\"goldNum\":0}"), "wait 3");
             Assert.Equal("7", Text("ScoreCardRoot/Province/front/TextNum"));
-            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_JIESHUGOUMAI", "wait 1");
+            s.Do("click Canvas/UIRoot/Actions/JieShuGouMai", "wait 1");
             Seated.SentWith(712);
             // Bob's turn: Ann's new hand is dealt, the played cards are gone, her score is shown.
             s.Do("server " + Play.Msg(712, "{\"NowActionUserid\":8,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0," + Players(P(7, Five, "130,127,127,127,128,128,132,113", "", 9), P(8, "127,127,127,130,105")) + "}"), "wait 8");
@@ -172,7 +172,7 @@ namespace Tests
             s.Do("wait 3", "server " + Play.Msg(702, "{\"userid\":8,\"cardcode\":111,\"attackeduserids\":[7]}"), "wait 3");
             Assert.True(Shown("QueRenQiDiao"));
             GameServer.TakeSent();
-            s.Do("click Canvas/HandCardRoot/Estate/front", "wait 1", "click Canvas/HandCardRoot/Copper/front", "wait 1", "tap Canvas/UIRoot Dominion_UIRootController.Send_QUERENQIDIAO", "wait 1");
+            s.Do("click Canvas/HandCardRoot/Estate/front", "wait 1", "click Canvas/HandCardRoot/Copper/front", "wait 1", "click Canvas/UIRoot/Actions/QueRenQiDiao", "wait 1");
             Assert.Equal("{\"code\":708,\"fromserver\":false,\"body\":\"{\\\"isattacked\\\":1,\\\"attackuserid\\\":8,\\\"qipais\\\":\\\"130,127\\\",\\\"cardcode\\\":-111,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(708));
             s.Do("server " + Play.Msg(703, "{\"userid\":8,\"cardcode\":128,\"buyNum\":0," + Players(P(7, "127,127,127"), P(8, "127,130", "", "", 5)) + "}"), "wait 3");
             Assert.Equal(new[] { "Card105", "Spy", "Silver" }, Names("ShownRoot"));
@@ -197,6 +197,12 @@ namespace Tests
             Assert.Equal(9, Dominion_Data.Instance().watchUserid);
             Assert.Equal(new[] { "Estate", "Copper", "Silver" }, Names("HandCardRoot"));
             Assert.True(Lit(1) && !Shown("JieShuGouMai"));
+            // The return button asks first, then leaves the room for the Hall.
+            s.Do("click Canvas/UIRoot/ButtonReturn");
+            Assert.Equal("确定要退出吗？", Text("panelConfirmPrefab(Clone)/Text"));
+            s.Do("click Canvas/panelConfirmPrefab(Clone)/ButtonConfirm", "wait 3");
+            Assert.Empty(GameServer.Rooms);
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
 
             // Another start: a room joined and left for the Hall (its turn time stays), then the record from the records page.
             s = Play.InRoom(GameType.Dominion);
