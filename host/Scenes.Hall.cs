@@ -1,7 +1,8 @@
 // The Hall scene's pages and dialogs, as the scene and its prefabs hold them: the bottom bar's
 // pages (the room list, ranks, the personal page), the pages opened from them (achievements,
 // records, titles, sign-in, another player's page), the room panel's sub-dialogs (chat, invite,
-// watchers, gifts, room cards) and the gold dialogs. Each starts hidden where the code shows it.
+// watchers, gifts, room cards), the gold dialogs and the loudspeaker dialog. Each starts hidden
+// where the code shows it.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -66,6 +67,15 @@ namespace Host
             Hidden(canvas, "NotEnoughGold", typeof(NotEnoughGoldDlg));
             Hidden(canvas, "BuyRoomCard", typeof(BuyRoomCardDlg));
             Hidden(canvas, "AssetBundleSync", typeof(AssetBundleSyncDlg));
+            // The loudspeaker dialog (HallDlg.OnClick_ImageTrump): its list's row template is Content's first
+            // child, which NotificationDlg.OnClick_Text counts past.
+            var notice = Hidden(canvas, "NotificationDlg", typeof(NotificationDlg));
+            var lines = (SuperScrollView.LoopListView2)Make(notice.transform, "ScrollView", typeof(SuperScrollView.LoopListView2));
+            GameObject row = lines.transform.Find("Viewport/Content/NotificationItem").gameObject;
+            row.GetComponent<SuperScrollView.LoopListViewItem2>();
+            row.GetComponent<ContentSizeFitter>();
+            lines.mItemPrefabDataList.Add(new SuperScrollView.ItemPrefabConfData { mItemPrefab = row });
+            Set(notice, "m_view", lines);
         }
 
         /// <summary>The room panel's sub-dialogs, hidden until its buttons.</summary>

@@ -20,13 +20,24 @@ namespace Tests
         static bool Shown(string path) { return GameObject.Find(path) != null; }
 
         [Fact]
-        public void LoudspeakerLineScrollsInTheHallAfterTheSystemNotice()
+        public void LoudspeakerLineScrollsInTheHallAfterTheSystemNoticeAndAnInviteInItsListJoinsTheRoom()
         {
             Session s = PlatformPlay.LogIn(",\"louder_default_message\":\"欢迎\"");
             PlatformPlay.IntoHall(s);
             s.Do(Louder("来玩", ""), "wait 1");
             Transform scroller = Session.Find("Canvas/Hall/Top/ImageBG/ImageTrump/NotificationHall").transform;
             Assert.Contains(scroller.GetComponentsInChildren<UnityEngine.UI.Text>(), t => t.text == "[Cat]来玩");
+            // The loudspeaker's list, opened from the Hall, takes the invite received while it is open; its row joins the room.
+            const string Rows = "Canvas/NotificationDlg/ScrollView/Viewport/Content";
+            s.Do("tap Canvas/Hall HallDlg.OnClick_ImageTrump", "wait 0.5", Louder("一起来", "3,12"), "wait 1");
+            Assert.Equal(new[] { "<color=#ff0000ff>[系统]欢迎</color>", "[Cat]来玩", "[Cat]一起来 <color=#FF0000FF>[点击进入房间]</color>" },
+                Session.Find(Rows).GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
+            WebServer.SetResponse("stones", "bundle");
+            WebServer.SetResponse("JoinRoomService", Play.Ok(Room12(3) + "}"));
+            s.Do("tap Canvas/NotificationDlg NotificationDlg.OnClick_Text " + Rows + "/[3]", "wait 3");
+            Assert.True(GameServer.Rooms.Single().joined);
+            Assert.Equal(12, NetManager.Instance().userData.curRoomData.roomid);
+            Assert.True(Shown("Canvas/Room"));
         }
 
         [Fact]
