@@ -67,9 +67,14 @@ namespace Host
             Hidden(canvas, "NotEnoughGold", typeof(NotEnoughGoldDlg));
             Hidden(canvas, "BuyRoomCard", typeof(BuyRoomCardDlg));
             Hidden(canvas, "AssetBundleSync", typeof(AssetBundleSyncDlg));
-            // The loudspeaker dialog (HallDlg.OnClick_ImageTrump): its list's row template is Content's first
-            // child, which NotificationDlg.OnClick_Text counts past.
-            var notice = Hidden(canvas, "NotificationDlg", typeof(NotificationDlg));
+            // The loudspeaker dialog (HallDlg.OnClick_ImageTrump).
+            NoticeList((NotificationDlg)Hidden(canvas, "NotificationDlg", typeof(NotificationDlg)));
+        }
+
+        /// <summary>The loudspeaker dialog's list: its row template is Content's first child, which
+        /// NotificationDlg.OnClick_Text counts past.</summary>
+        internal static void NoticeList(NotificationDlg notice)
+        {
             var lines = (SuperScrollView.LoopListView2)Make(notice.transform, "ScrollView", typeof(SuperScrollView.LoopListView2));
             GameObject row = lines.transform.Find("Viewport/Content/NotificationItem").gameObject;
             row.GetComponent<SuperScrollView.LoopListViewItem2>();

@@ -34,6 +34,9 @@ namespace Host
                 var manager = root.GetComponent<UIRootManager>();
                 manager.prefabFindPwd.GetComponent<FindPwdDlg>();
                 manager.prefabBindPhoneSetPwd.GetComponent<BindPhoneSetPwdDlg>();
+                // The loudspeaker dialog is copied into the popup layer from its prefab (UIRootManager.CreatNotificationDlg).
+                NoticeList(manager.prefabNotification.GetComponent<NotificationDlg>());
+                SceneData.Lacks(root.Find("PopWindow"), "NotificationDlg");
                 // The settings dialog's phone-binding prefab: WebManager finds its copy by the prefab's name.
                 GameObject bind = Resources.Load<GameObject>("BindMobileDlg");
                 bind.GetComponent<BindMobileDlg>();

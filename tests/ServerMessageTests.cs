@@ -20,6 +20,17 @@ namespace Tests
         static bool Shown(string path) { return GameObject.Find(path) != null; }
 
         [Fact]
+        public void MainPanelsLoudspeakerDialogListsALineReceivedAndNoneOpensByItself()
+        {
+            Session s = PlatformPlay.LogIn();
+            s.Do(Louder("早", ""), "wait 1");
+            Assert.False(Shown("Canvas/UIRoot/PopWindow/NotificationDlg"));
+            s.Do("tap Canvas/UIRoot UIRootManager.CreatNotificationDlg", Louder("来玩", "3,12"), "wait 1");
+            Transform rows = Session.Find("Canvas/UIRoot/PopWindow/NotificationDlg/ScrollView/Viewport/Content").transform;
+            Assert.Equal(new[] { "[Cat]早", "[Cat]来玩 <color=#FF0000FF>[点击进入房间]</color>" }, rows.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Where(t => t.Length > 0));
+        }
+
+        [Fact]
         public void LoudspeakerLineScrollsInTheHallAfterTheSystemNoticeAndAnInviteInItsListJoinsTheRoom()
         {
             Session s = PlatformPlay.LogIn(",\"louder_default_message\":\"欢迎\"");
