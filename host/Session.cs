@@ -75,22 +75,11 @@ namespace Host
             return true;
         }
 
-        /// <summary>Finds an active object by name, or by its path from a live root ("Canvas/UIRoot/ReUseUI/Login");
-        /// what the unwritten scene would hold below the root is made on first use, as Transform.Find does.</summary>
-        public static GameObject Find(string path)
-        {
-            GameObject go = GameObject.Find(path);
-            int slash = path.IndexOf('/', 1);
-            if (go == null && slash > 0 && GameObject.Find(path.Substring(0, slash)) is GameObject root)
-                go = root.transform.Find(path.Substring(slash + 1)).gameObject;
-            if (go == null || !go.activeInHierarchy) throw new ArgumentException("no active object " + path);
-            return go;
-        }
-
-        /// <summary>The active object at PATH as it stands: a tap, click, type, drag or show on a path that does not exist says so.
+        /// <summary>The active object at PATH as it stands (by name, or by its path from a live root: "Canvas/UIRoot/ReUseUI/Login"):
+        /// a tap, click, type, drag or show on a path that does not exist says so.
         /// A segment "[N]" is the parent's child at index N (of cells or cards that share one name); "NAME[N]" is the
         /// Nth of the children, or in a first segment of the scene's root objects, named NAME.</summary>
-        static GameObject Existing(string path)
+        public static GameObject Find(string path)
         {
             string[] parts = path.Split('/');
             int first = Array.FindIndex(parts, p => p.EndsWith("]"));
@@ -123,7 +112,7 @@ namespace Host
         {
             string path = Word(ref rest);
             string[] a = rest.Split(new[] { ' ' }, 2);
-            GameObject go = Existing(path);
+            GameObject go = Find(path);
             string[] cm = a[0].Split('.');
             Component c = go.GetComponents<Component>().FirstOrDefault(x => x.GetType().Name == cm[0]);
             if (c == null) throw new ArgumentException(path + " has no " + cm[0]);
@@ -134,7 +123,7 @@ namespace Host
             if (a.Length > 1)
             {
                 Type t = m.GetParameters()[0].ParameterType;
-                args = new[] { t == typeof(string) ? a[1] : t.IsEnum ? Enum.Parse(t, a[1]) : t == typeof(GameObject) ? Existing(Word(ref a[1])) : t == typeof(Transform) ? Existing(Word(ref a[1])).transform : Convert.ChangeType(a[1], t, CultureInfo.InvariantCulture) };
+                args = new[] { t == typeof(string) ? a[1] : t.IsEnum ? Enum.Parse(t, a[1]) : t == typeof(GameObject) ? Find(Word(ref a[1])) : t == typeof(Transform) ? Find(Word(ref a[1])).transform : Convert.ChangeType(a[1], t, CultureInfo.InvariantCulture) };
             }
             m.Invoke(c, args);
         }
@@ -142,7 +131,7 @@ namespace Host
         void Click(string rest)
         {
             string path = Word(ref rest);
-            GameObject go = Existing(path);
+            GameObject go = Find(path);
             var handler = go.GetComponents<Component>().OfType<IPointerClickHandler>().FirstOrDefault();
             if (handler == null) throw new ArgumentException(path + " has nothing to click");
             Vector2 at = Input.mousePosition;
@@ -155,7 +144,7 @@ namespace Host
         void Drag(string rest)
         {
             string path = Word(ref rest);
-            GameObject from = Existing(path), to = rest.Length > 0 ? Existing(Word(ref rest)) : null;
+            GameObject from = Find(path), to = rest.Length > 0 ? Find(Word(ref rest)) : null;
             Vector2 start = ScreenPoint(from), end = to != null ? ScreenPoint(to) : (Vector2)Input.mousePosition;
             var e = new PointerEventData(EventSystem.current) { position = start, pressPosition = start };
             GameObject pressed = ExecuteEvents.ExecuteHierarchy(from, e, ExecuteEvents.pointerDownHandler);
@@ -186,7 +175,7 @@ namespace Host
         void Type(string rest)
         {
             string path = Word(ref rest);
-            InputField field = Existing(path).GetComponents<InputField>().FirstOrDefault();
+            InputField field = Find(path).GetComponents<InputField>().FirstOrDefault();
             if (field == null) throw new ArgumentException(path + " has no input field");
             field.text = rest;
             field.onEndEdit.Invoke(field.text);
@@ -200,7 +189,7 @@ namespace Host
         void Show(string path)
         {
             var sb = new StringBuilder();
-            if (path.Length > 0) Describe(Existing(Word(ref path)).transform, 0, sb);
+            if (path.Length > 0) Describe(Find(Word(ref path)).transform, 0, sb);
             else foreach (GameObject root in SceneManager.GetActiveScene().GetRootGameObjects().Concat(DontDestroyRoots()))
                     if (root.activeSelf) Describe(root.transform, 0, sb);
             output.Write(sb.ToString());
