@@ -14,7 +14,6 @@ namespace Tests
         static string Toast(BearsPark_GameControl g) { return g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text; }
 
         static BearsPark_GameControl Game() { return GameObject.Find("Root").GetComponent<BearsPark_GameControl>(); }
-        static string PathOf(Transform t) => t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name;
 
         /// <summary>The player takes the first card of the hand and drags it onto the cell at INDEX of the own map (in the map bean's piece order).</summary>
         static BearsPark_CardControl DragCardOnto(Host.Session s, BearsPark_PlayerControl me, int index)
@@ -22,7 +21,7 @@ namespace Tests
             var laid = Object.FindObjectsOfType<BearsPark_CardControl>();
             s.Do("tap Root/view_mineCards/[0] BearsPark_CardUIControl.Btn_Click");
             var card = Object.FindObjectsOfType<BearsPark_CardControl>().Except(laid).Single();
-            s.Do("drag \"" + PathOf(card.transform) + "/Shape\" \"" + PathOf(me.mapPiceControls[index].transform) + "\"");
+            s.Do("drag " + Seated.PathOf(card.transform.Find("Shape")) + " " + Seated.PathOf(me.mapPiceControls[index].transform));
             return card;
         }
 
@@ -54,7 +53,7 @@ namespace Tests
             var card = DragCardOnto(s, Game().players[0], 5);
             Assert.True(card.btn_Sure.activeSelf);
             Assert.Empty(GameServer.TakeSent());
-            s.Do("click \"" + PathOf(card.btn_Sure.transform) + "\"");
+            s.Do("click " + Seated.PathOf(card.btn_Sure.transform));
             string sent = GameServer.TakeSent().Single();
             Assert.Contains("\"code\":301", sent);
             Assert.Contains("\\\"cardType\\\":1,\\\"cardRotateIndex\\\":0,\\\"mapIndex\\\":0,\\\"mapType\\\":0,\\\"xy\\\":[1,-1]", sent);
@@ -112,7 +111,7 @@ namespace Tests
             // A card dragged onto the own map and confirmed goes to the computer's judge, which lays it.
             var me = game.players.First(p => !p.bean.isrobot);
             var card = DragCardOnto(s, me, me.mapPiceControls.FindIndex(p => p.bean.actionType != 5));   // a cell the one-cell card may cover
-            s.Do("click \"" + PathOf(card.btn_Sure.transform) + "\"", "wait 2");
+            s.Do("click " + Seated.PathOf(card.btn_Sure.transform), "wait 2");
             Assert.Single(me.bean.finishedCards);
             // Leaving through the exit confirm stops the computer and returns to the hall.
             s.Do("tap Root BearsPark_GameControl.Btn_AlertExit_Sure_Click", "wait 1");

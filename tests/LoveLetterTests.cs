@@ -37,10 +37,8 @@ namespace Tests
         /// <summary>The player drags a hand card onto a seat.</summary>
         static void Drag(Session s, int cardCode, int seat)
         {
-            Transform hand = Session.Find(Root + "/HandCardRoot").transform, card = hand.GetComponentsInChildren<LLCard>().First(c => c.cardCode == cardCode).transform;
-            string path = "";
-            for (Transform t = card; t != hand; t = t.parent) path = "/[" + t.GetSiblingIndex() + "]" + path;
-            s.Do("drag " + Root + "/HandCardRoot" + path + " " + Root + "/PlayerRoot/" + seat);
+            Transform card = Session.Find(Root + "/HandCardRoot").GetComponentsInChildren<LLCard>().First(c => c.cardCode == cardCode).transform;
+            s.Do("drag " + Seated.PathOf(card) + " " + Root + "/PlayerRoot/" + seat);
         }
 
         [Fact]
