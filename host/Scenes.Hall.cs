@@ -120,12 +120,6 @@ namespace Host
             Hidden(root, "PopWindow/AssetBundleSync", typeof(AssetBundleSyncDlg));
         }
 
-        static Component Hidden(Transform parent, string path, Type component)
-        {
-            parent.Find(path).gameObject.SetActive(false);
-            return Make(parent, path, component);
-        }
-
         /// <summary>The list's cell prefab NAME, carrying the cell's script.</summary>
         static void Cells(Transform list, string name, Type script)
         {

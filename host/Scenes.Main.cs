@@ -18,9 +18,7 @@ namespace Host
             // Shown by UIRootManager.CreatLogin and PKGameDlg.OnClick_GetMore; hidden until then,
             // so the scene loaded again after a login shows the main panel.
             root.Find("ReUseUI/Login").gameObject.SetActive(false);
-            Transform allGame = root.Find("ReUseUI/AllGame");
-            allGame.gameObject.SetActive(false);
-            allGame.gameObject.AddComponent<AllGameDlg>();
+            Transform allGame = Hidden(root, "ReUseUI/AllGame", typeof(AllGameDlg)).transform;
             allGame.Find("Loop Vertical Scroll Rect").GetComponent<LoopVerticalScrollRect>().prefabSource.prefabName = GameRow("AllGameItem").name;
             VipPanel(root.Find("ReUseUI/Support"));
             Set(root.Find("MainPanel/UpPanel/Encyclopedia").GetComponent<EncyclopediaDlg>(), "gameItemPrefab", GameRow("EncyclopediaItem").gameObject);
@@ -34,10 +32,8 @@ namespace Host
             foreach (string icons in new[] { "golds", "jukas", "meilis" }) Set(signInDlg, icons, Blanks<Sprite>(2, icons));
             Set(signInDlg, "rewards", Blanks<Sprite>(3, "rewards"));
             // The competitions panel (PKGameDlg.ShowCompetitionDlg), its rows' backgrounds (three, chosen) and cells.
-            Transform competition = root.Find("ReUseUI/Competition");
-            competition.gameObject.SetActive(false);
-            Cells(competition.Find("Loop Vertical Scroll Rect"), "CompetitionItem", typeof(CompetitionItem));
-            competition.gameObject.AddComponent<CompetitionDlg>().sprItemBg = Blanks<Sprite>(3, "CompetitionItemBg");
+            Cells(root.Find("ReUseUI/Competition/Loop Vertical Scroll Rect"), "CompetitionItem", typeof(CompetitionItem));
+            ((CompetitionDlg)Hidden(root, "ReUseUI/Competition", typeof(CompetitionDlg))).sprItemBg = Blanks<Sprite>(3, "CompetitionItemBg");
             var manager = root.GetComponent<UIRootManager>();
             // The details dialog's five stars, named 1 to 5 as GameDetailsDlg reads them.
             var details = manager.prefabGameDetailsDlg.GetComponent<GameDetailsDlg>();
@@ -70,10 +66,8 @@ namespace Host
             Cells(canvas.Find("Shop/Loop Vertical Scroll Rect"), "SkinInfoItem", typeof(SkinInfoItem));
             canvas.Find("AskBuy").gameObject.SetActive(false);
             // The charge plans' slots (six: a count the code does not fix), each a button with its texts.
-            Transform charge = canvas.Find("Shop/ImageCharge");
-            charge.gameObject.SetActive(false);
-            for (int i = 0; i < 6; i++) charge.Find("Image/ChargeItems/Item" + i).GetComponent<Button>();
-            charge.gameObject.AddComponent<ChargeInfoDlg>();
+            for (int i = 0; i < 6; i++) canvas.Find("Shop/ImageCharge/Image/ChargeItems/Item" + i).GetComponent<Button>();
+            Hidden(canvas, "Shop/ImageCharge", typeof(ChargeInfoDlg));
             VipPanel(canvas.Find("Support"));
             // The balance RefreshDiamond writes is the one the top bar shows.
             Set(Make(canvas, "Shop", typeof(ShopDlg)), "TextDiamond", canvas.Find("Shop/Top/Diamond/TextDiamond").GetComponent<Text>());

@@ -23,11 +23,7 @@ namespace Host
                 Make(root, "ReUseUI/Login", typeof(LoginDlg));
                 // The main panel's pages, named by MainPage; MainPanelDlg shows the start page.
                 foreach (var page in new[] { ("PK", typeof(PKGameDlg)), ("Encyclopedia", typeof(EncyclopediaDlg)), ("Info", typeof(InfoDlg)), ("Personal", typeof(MainUI_PersonalDlg)) })
-                {
-                    Transform t = root.Find("MainPanel/UpPanel/" + page.Item1);
-                    t.gameObject.SetActive(false);
-                    t.gameObject.AddComponent(page.Item2);
-                }
+                    Hidden(root, "MainPanel/UpPanel/" + page.Item1, page.Item2);
                 root.Find("MainPanel").gameObject.AddComponent<MainPanelDlg>();
                 BuildMain(root);
                 // Dialog prefabs whose script the code does not ask for before the player uses it.
@@ -54,9 +50,7 @@ namespace Host
                 Make(Canvas(), "HallBottom", typeof(HallBottomDlg));
                 // The room panel, hidden until HallDlg.EnterRoom: a seat per player (up to 10), and
                 // four under the team-mode root.
-                Transform room = Canvas().Find("Room");
-                room.gameObject.SetActive(false);
-                room.gameObject.AddComponent<RoomDlg>();
+                Transform room = Hidden(Canvas(), "Room", typeof(RoomDlg)).transform;
                 for (int i = 0; i < 10; i++) Set(Make(room, "PlayerInfoRoot/Seat" + i, typeof(RoomMemberItem)), "seatID", i);
                 for (int i = 0; i < 4; i++) Set(Make(room, "Player2VS2Root/PlayerInfoRoot/Seat" + i, typeof(RoomMemberItem)), "seatID", i);
                 RoomDialogs(room);
@@ -149,6 +143,13 @@ namespace Host
         internal static Component Make(Transform parent, string path, Type component)
         {
             return parent.Find(path).gameObject.AddComponent(component);
+        }
+
+        /// <summary>Make, on an object the scene holds hidden until the code shows it.</summary>
+        static Component Hidden(Transform parent, string path, Type component)
+        {
+            parent.Find(path).gameObject.SetActive(false);
+            return Make(parent, path, component);
         }
 
         /// <summary>n blank assets (sprites, sounds) named NAME0, NAME1, ...: the art the scene would list.</summary>
