@@ -19,12 +19,10 @@ namespace Tests
 
         public static Session LogIn(string configExtra = "", System.Action beforeLogin = null, string loginExtra = "")
         {
-            return Play.LoggedIn(loginExtra: loginExtra, beforeLogin: () =>
+            return Play.LoggedIn(loginExtra: loginExtra, config: Config + configExtra + "}", beforeLogin: () =>
             {
                 beforeLogin?.Invoke();
-                WebServer.SetResponse("GetSysConfigService", Play.Ok(Config + configExtra + "}"));
                 WebServer.SetResponse("GetBoardGamesInfo", Play.Ok(Games));
-                Play.Splash();
             });
         }
 

@@ -4,7 +4,6 @@ using System.Linq;
 using Host;
 using XMPP;
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using WebServerStandIn;
 using Xunit;
@@ -36,14 +35,6 @@ namespace Tests
             return session;
         }
 
-        /// <summary>The start run again from the Splash scene, as a new launch with the managers kept: the
-        /// system config asked anew (as the web server now answers it).</summary>
-        public static void Splash()
-        {
-            SceneManager.LoadScene("Splash");
-            EngineLoop.RunFor(1);
-        }
-
         /// <summary>What the session prints; a test fails on a command that the program could not run.</summary>
         static readonly StringWriter Output = new StringWriter();
 
@@ -69,12 +60,12 @@ namespace Tests
 
         /// <summary>Starts and logs in as user 7, "Ann", with 1200 gold (and what LOGINEXTRA adds to the
         /// login answer): the main panel shows. BEFORELOGIN runs on the started program first.</summary>
-        public static Session LoggedIn(int userid = 7, string loginExtra = "", System.Action beforeLogin = null)
+        public static Session LoggedIn(int userid = 7, string loginExtra = "", System.Action beforeLogin = null, string config = Config)
         {
-            Session s = Start();
+            Session s = Start(config: config);
             beforeLogin?.Invoke();
             WebServer.SetResponse("LoginService", Ok("{\"userid\":" + userid + ",\"nickname\":\"Ann\",\"isplayer\":false,\"gold\":1200,\"stone\":3,\"isgameopen\":true" + loginExtra + "}"));
-            s.Do("wait 0.5", "tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Personal", "type " + LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + LoginDlg + "/LoginPanel/PasswordLine/Password pw",
+            s.Do("wait 0.5", "type " + LoginDlg + "/LoginPanel/AccountLine/Account ann", "type " + LoginDlg + "/LoginPanel/PasswordLine/Password pw",
                 "tap " + LoginDlg + " LoginDlg.OnClick_Login", "wait 1");
             return s;
         }

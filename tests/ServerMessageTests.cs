@@ -54,12 +54,8 @@ namespace Tests
         [Fact]
         public void InviteOverTheLoudspeakerShowsItsBannerInAGameAndItsButtonJoinsTheRoom()
         {
-            Session s = Play.LoggedIn(beforeLogin: () =>
-            {
-                WebServer.SetResponse("GetSysConfigService", Play.Ok(PlatformPlay.Config + "}"));
-                WebServer.SetResponse("GetBoardGamesInfo", Play.Ok("{\"fromType\":2,\"content\":[{\"id\":16,\"gameLaunchId\":16,\"gameNameCh\":\"游诺牌\",\"unLocked\":true}]}"));
-                Play.Splash();
-            });
+            Session s = Play.LoggedIn(config: PlatformPlay.Config + "}", beforeLogin: () =>
+                WebServer.SetResponse("GetBoardGamesInfo", Play.Ok("{\"fromType\":2,\"content\":[{\"id\":16,\"gameLaunchId\":16,\"gameNameCh\":\"游诺牌\",\"unLocked\":true}]}")));
             PlayerPrefs.SetInt("Uno", 1);
             WebServer.SetResponse("CheckUserInRoomService", Play.Ok("\"\""));
             WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[1]}"));
