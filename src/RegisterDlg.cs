@@ -42,29 +42,8 @@ public class RegisterDlg : VerificationCodeDlg
 
     public void OnClick_Register()
     {
-        if (!bRecvedVerificationCode)
+        if (!CheckCodeAndPassword(passwordInput, confirmPasswordInput))
         {
-            CommonFunc.ShowMessage("请先获取验证码", 0, null);
-            return;
-        }
-        if (phoneNumber.text.Length == 0)
-        {
-            CommonFunc.ShowMessage("手机号码不可为空", 0, null);
-            return;
-        }
-        if (codeInput.text.Length < 4)
-        {
-            CommonFunc.ShowMessage("验证码长度不能少于4", 0, null);
-            return;
-        }
-        if (passwordInput.text.Length == 0)
-        {
-            CommonFunc.ShowMessage("密码不可为空", 0, null);
-            return;
-        }
-        if (passwordInput.text != confirmPasswordInput.text)
-        {
-            CommonFunc.ShowMessage("两次输入的密码不一致", 0, null);
             return;
         }
         if (nicknameInput.text.Length == 0)

@@ -167,6 +167,40 @@ public abstract class VerificationCodeDlg : MonoBehaviour
     }
 
     /// <summary>
+    /// The checks a phone form with a code and a new password makes before the code is sent: each
+    /// failure shows its message and gives false.
+    /// </summary>
+    protected bool CheckCodeAndPassword(InputField passwordInput, InputField confirmPasswordInput)
+    {
+        if (!bRecvedVerificationCode)
+        {
+            CommonFunc.ShowMessage("请先获取验证码", 0, null);
+            return false;
+        }
+        if (phoneNumber.text.Length == 0)
+        {
+            CommonFunc.ShowMessage("手机号码不可为空", 0, null);
+            return false;
+        }
+        if (codeInput.text.Length < 4)
+        {
+            CommonFunc.ShowMessage("验证码长度不能少于4", 0, null);
+            return false;
+        }
+        if (passwordInput.text.Length == 0)
+        {
+            CommonFunc.ShowMessage("密码不可为空", 0, null);
+            return false;
+        }
+        if (passwordInput.text != confirmPasswordInput.text)
+        {
+            CommonFunc.ShowMessage("两次输入的密码不一致", 0, null);
+            return false;
+        }
+        return true;
+    }
+
+    /// <summary>
     /// Clears the inputs, the button label and the flags so the dialog starts fresh when it is
     /// shown again.
     /// </summary>
