@@ -19,9 +19,7 @@ namespace Tests
         /// <summary>In room 11 with Bob and Cy, the game started and the cards dealt.</summary>
         static Host.Session Dealt()
         {
-            var s = Play.InRoom(GameType.Art);
-            GameServer.Deliver(Play.Msg(101, Players));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Art, Players);
             s.Do("wait 5");
             GameServer.Deliver(Play.Msg(201, Deal));
             s.Do("wait 12");

@@ -28,10 +28,7 @@ namespace Tests
         /// <summary>Ann and Bob seated in a room for two, the game started and its maps and cards dealt as the server deals them.</summary>
         static BearsPark_GameControl Dealt(out Host.Session s)
         {
-            s = Play.InRoom(GameType.BearsPark, maxnum: 2);
-            GameServer.Deliver(Play.Msg(101, CatanTests.Players));
-            s.Do("wait 1");
-            GameServer.Deliver(Play.Msg(105, ""));
+            s = Play.Started(GameType.BearsPark, CatanTests.Players, maxnum: 2);
             s.Do("wait 3");
             EngineLoop.Errors.Clear();
             var master = new BearsPark_Master { playerNum = 2 };

@@ -37,10 +37,7 @@ namespace Tests
         [Fact]
         public void OnlineRoundDealsTurnSendsChoiceShowsResultAndLeaves()
         {
-            var s = Play.InRoom(GameType.Bricks, maxnum: 2);
-            GameServer.Deliver(Play.Msg(101, Seated.Players));
-            s.Do("wait 1");
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Bricks, Seated.Players, maxnum: 2);
             s.Do("wait 5");
             Assert.Equal("Bricks", SceneManager.GetActiveScene().name);
             Assert.Equal("Ann", Play.Text("Root/UILayer/Canvas/PlayersName/Name0/Text"));
@@ -94,9 +91,7 @@ namespace Tests
         [Fact]
         public void RejoinSyncRestoresBoardsAndLineRulesRefuseBadPlacements()
         {
-            var s = Play.InRoom(GameType.Bricks, maxnum: 2);
-            GameServer.Deliver(Play.Msg(101, Seated.Players));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Bricks, Seated.Players, maxnum: 2);
             s.Do("wait 5");
             string trays = Trays.Substring(Trays.IndexOf('['), Trays.LastIndexOf(']') - Trays.IndexOf('[') + 1);
             GameServer.Deliver(Play.Msg(100, "{\"playerId\":7,\"trays\":" + trays + ",\"table\":{\"index\":0,\"tilingsNum\":0,\"tilings\":[]},\"currentPlayerId\":7,\"round\":2,\"timeLeft\":20,\"playerDatas\":["
@@ -136,9 +131,7 @@ namespace Tests
         [Fact]
         public void WatcherSeesTurnsAndLeavesTheRoom()
         {
-            var s = Play.InRoom(GameType.Bricks, maxnum: 2);
-            GameServer.Deliver(Play.Msg(101, Seated.Players.Replace("\"userid\":7,\"nickname\":\"Ann\"", "\"userid\":9,\"nickname\":\"Cid\"")));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Bricks, Seated.Players.Replace("\"userid\":7,\"nickname\":\"Ann\"", "\"userid\":9,\"nickname\":\"Cid\""), maxnum: 2);
             s.Do("wait 5");
             Assert.Equal("Cid", Play.Text("Root/UILayer/Canvas/PlayersName/Name0/Text"));
             s.Do("server " + Play.Msg(201, Trays), "server " + Play.Msg(213, "{\"playerId\":8}"), "wait 1.5");

@@ -41,9 +41,7 @@ namespace Tests
 
         static Session Online()
         {
-            var s = Play.InRoom(GameType.Carcassonne);
-            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Carcassonne, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}");
             s.Do("wait 3");
             return s;
         }

@@ -24,10 +24,7 @@ namespace Tests
 
         static Host.Session Started()
         {
-            var s = Play.InRoom(GameType.CatanIsland);
-            GameServer.Deliver(Play.Msg(101, Players));
-            s.Do("wait 1");
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.CatanIsland, Players);
             s.Do("wait 3");
             GameServer.TakeSent();
             EngineLoop.Errors.Clear();

@@ -55,10 +55,7 @@ namespace Tests
         [Fact]
         public void OnlineGameDealsTableTakesABallAndEnds()
         {
-            var s = Play.InRoom(GameType.Gizmos, maxnum: 2);
-            GameServer.Deliver(Play.Msg(101, CatanTests.Players));
-            s.Do("wait 1");
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Gizmos, CatanTests.Players, maxnum: 2);
             s.Do("wait 3");
             Assert.Equal("Gizmos", SceneManager.GetActiveScene().name);
             EngineLoop.Errors.Clear();

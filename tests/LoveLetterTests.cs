@@ -24,9 +24,7 @@ namespace Tests
 
         static Session Online()
         {
-            var s = Play.InRoom(GameType.LoveLetter);
-            GameServer.Deliver(Play.Msg(101, Players));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.LoveLetter, Players);
             s.Do("wait 3");
             return s;
         }
@@ -162,9 +160,7 @@ namespace Tests
         [Fact]
         public void WatcherSeesTheTableAndRecordReplaysThroughTheSameHandler()
         {
-            var s = Play.InRoom(GameType.LoveLetter);
-            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(8, "Bob", 0) + "," + Member(9, "Cy", 1) + "]}"));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.LoveLetter, "{\"playerlist\":[" + Member(8, "Bob", 0) + "," + Member(9, "Cy", 1) + "]}");
             s.Do("wait 3");
             GameServer.Deliver(Play.Msg(1000, Start.Replace("\"7\":", "\"9\":")));
             s.Do("wait 4");

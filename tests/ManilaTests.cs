@@ -19,9 +19,7 @@ namespace Tests
 
         static Host.Session Started(string players = Players)
         {
-            var s = Play.InRoom(GameType.Manila);
-            GameServer.Deliver(Play.Msg(101, players));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Manila, players);
             s.Do("wait 5");
             GameServer.Deliver(Play.Msg(7, Init));
             s.Do("wait 3");

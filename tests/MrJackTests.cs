@@ -27,9 +27,7 @@ namespace Tests
         /// the eight round cards dealt (Deal); day 1, round 1, the detective's pick.</summary>
         static Session Dealt(bool annIsJack)
         {
-            var s = Play.InRoom(GameType.MrJack);
-            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.MrJack, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}");
             s.Do("wait 3");
             return Deal(s, annIsJack ? "7" : "8");
         }
@@ -133,9 +131,7 @@ namespace Tests
         [Fact]
         public void OnlineGameDealsSidesDrawsJackAndEnds()
         {
-            var s = Play.InRoom(GameType.MrJack);
-            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.MrJack, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}");
             s.Do("wait 3");
             Assert.Equal("MrJack", SceneManager.GetActiveScene().name);
             Assert.Equal("Bob", Play.Text(Panel + "/PanelBottom/UIGamePanel/Left_bar/UserInfoLeft/nickname/RivalNameTxt"));
@@ -202,9 +198,7 @@ namespace Tests
         [Fact]
         public void WatcherIsSentBackToTheHall()
         {
-            var s = Play.InRoom(GameType.MrJack);
-            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(8, "Bob", 0) + "," + Member(9, "Cy", 1) + "]}"));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.MrJack, "{\"playerlist\":[" + Member(8, "Bob", 0) + "," + Member(9, "Cy", 1) + "]}");
             s.Do("wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Assert.Empty(GameServer.Rooms);
@@ -212,9 +206,7 @@ namespace Tests
         [Fact]
         public void TimerCountsDownAndGivingUpEndsAtOnceWhileTheQueueWaits()
         {
-            var s = Play.InRoom(GameType.MrJack);
-            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.MrJack, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}");
             s.Do("wait 3");
             GameServer.Deliver(Act("{\"action\":\"roomtimer\",\"userid\":\"8\",\"timenum\":30}"));
             s.Do("wait 2.5");

@@ -116,6 +116,16 @@ namespace Tests
             return s;
         }
 
+        /// <summary>In room 11 for MAXNUM players, the game server seats PLAYERS (101) and starts the game (105).</summary>
+        public static Session Started(GameType game, string players, int maxnum = 4)
+        {
+            Session s = InRoom(game, maxnum: maxnum);
+            GameServer.Deliver(Msg(101, players));
+            s.Do("wait 1");
+            GameServer.Deliver(Msg(105, ""));
+            return s;
+        }
+
         /// <summary>The game server's message: code and body (JSON text), as the server sends it.</summary>
         public static string Msg(int code, string body)
         {

@@ -31,10 +31,7 @@ namespace Tests
         /// <summary>Seated in room 11 with Bob, the game scene up.</summary>
         static Host.Session Seated()
         {
-            var s = Play.InRoom(GameType.Saboteur);
-            GameServer.Deliver(Play.Msg(101, CatanTests.Players));
-            s.Do("wait 1");
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Saboteur, CatanTests.Players);
             s.Do("wait 3");
             Assert.Equal("Saboteur", SceneManager.GetActiveScene().name);
             EngineLoop.Errors.Clear();

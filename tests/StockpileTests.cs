@@ -20,10 +20,7 @@ namespace Tests
         [Fact]
         public void OnlineGameStartsTurnsSendsBidShowsResultAndLeaves()
         {
-            var s = Play.InRoom(GameType.Stockpile, maxnum: 3);
-            GameServer.Deliver(Play.Msg(101, Three));
-            s.Do("wait 1");
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Stockpile, Three, maxnum: 3);
             s.Do("wait 5");
             Assert.Equal("Stockpile", SceneManager.GetActiveScene().name);
             var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
@@ -96,9 +93,7 @@ namespace Tests
         public void RejoinSyncRestoresMoneyAndTheBiddingTurn()
         {
             // Four seats: the table the scene trimmed at its start stays as it is through the sync.
-            var s = Play.InRoom(GameType.Stockpile);
-            GameServer.Deliver(Play.Msg(101, Three.Substring(0, Three.Length - 2) + "," + Seat(10, "Dee", 3) + "]}"));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Stockpile, Three.Substring(0, Three.Length - 2) + "," + Seat(10, "Dee", 3) + "]}");
             s.Do("wait 5");
             var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
             string P(int id, int seat, int money) { return "{\"playerId\":" + id + ",\"seatNum\":" + seat + ",\"money\":" + money + ",\"nickname\":\"p" + id + "\",\"skinUrlList\":[\"s\"]}"; }
@@ -122,9 +117,7 @@ namespace Tests
         [Fact]
         public void WatcherSeesTurnsAndLeavesTheRoom()
         {
-            var s = Play.InRoom(GameType.Stockpile, maxnum: 3);
-            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Seat(8, "Bob", 0) + "," + Seat(9, "Cid", 1) + "," + Seat(10, "Dee", 2) + "]}"));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Stockpile, "{\"playerlist\":[" + Seat(8, "Bob", 0) + "," + Seat(9, "Cid", 1) + "," + Seat(10, "Dee", 2) + "]}", maxnum: 3);
             s.Do("wait 5");
             var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
             Assert.Equal(RunMode.Watch, AlvaraBaseGameControl.mode);

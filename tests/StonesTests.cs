@@ -48,10 +48,7 @@ namespace Tests
         /// <summary>Seated in room 11 with Bob, the game started and dealt.</summary>
         static StonesGame Dealt(out Host.Session s, int white = 4)
         {
-            s = Play.InRoom(GameType.Stones, maxnum: 2);
-            GameServer.Deliver(Play.Msg(101, CatanTests.Players));
-            s.Do("wait 1");
-            GameServer.Deliver(Play.Msg(105, ""));
+            s = Play.Started(GameType.Stones, CatanTests.Players, maxnum: 2);
             s.Do("wait 3");
             Assert.Equal("Stones", SceneManager.GetActiveScene().name);
             EngineLoop.Errors.Clear();

@@ -34,9 +34,7 @@ namespace Tests
         /// <summary>In room 11 with Bob and Cy; the server starts the game: the Uno scene comes up through Switch.</summary>
         static Session Online()
         {
-            var s = Play.InRoom(GameType.Uno);
-            GameServer.Deliver(Play.Msg(101, Players));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Uno, Players);
             s.Do("wait 3");
             return s;
         }
@@ -196,9 +194,7 @@ namespace Tests
         [Fact]
         public void WatcherSeesTheTableAndCannotPlay()
         {
-            var s = Play.InRoom(GameType.Uno);
-            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(8, "Bob", 0) + "," + Member(9, "Cy", 1) + "," + Member(10, "Di", 2) + "]}"));
-            GameServer.Deliver(Play.Msg(105, ""));
+            var s = Play.Started(GameType.Uno, "{\"playerlist\":[" + Member(8, "Bob", 0) + "," + Member(9, "Cy", 1) + "," + Member(10, "Di", 2) + "]}");
             s.Do("wait 3");
             Assert.Equal(RunMode.Watch, Uno_GameController.runMode);
             Assert.True(Shown(Game + "/goWatch"));
