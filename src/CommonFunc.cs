@@ -899,9 +899,26 @@ public class CommonFunc
         netManager.InitGameNetHandler();
 
         SwitchScene.nextSceneName = ((GameType)netManager.userData.gameid).ToString();
-        SwitchScene.beforeLoadAction = netManager.netRecvMsg.ResetBeforeLoadReplay;
+        SwitchScene.beforeLoadAction = () =>
+        {
+            ReplayHead(netManager.userData);
+            netManager.netRecvMsg.ResetBeforeLoadReplay();
+        };
         SwitchScene.completeAction = ReplaySceneLoadComplete;
         SceneManager.LoadScene("Switch");
+    }
+
+    /// <summary>
+    /// 战报的前两行不作为步骤播放（ReplayDlg 从第三行开始），它们给回放一局在线游戏从房间得到的东西。
+    /// 两行的内容是这里选定的：第一行是房间，字段同加入房间的回复（maxnum 人数、timeout 每步时间）；
+    /// 第二行是服务器的 101（座位上的玩家，同在线时）。
+    /// </summary>
+    private static void ReplayHead(UserData userData)
+    {
+        LitJson.JsonData room = LitJson.JsonMapper.ToObject(userData.replayNetMsgList[0]);
+        userData.curRoomData.maxNum = (int)room["maxnum"];
+        userData.curRoomData.timeOut = (int)room["timeout"];
+        NetManager.Instance().netRecvMsg.RecvMessageInGame(userData.replayNetMsgList[1]);
     }
 
     private static void ReplaySceneLoadComplete()

@@ -132,7 +132,7 @@ namespace Tests
         public void ReplayPlaysRecordedMessagesThroughTheGameHandler()
         {
             var s = Play.InHall(GameType.Art);
-            s.Replay("http://files.example/record/art1.rec", "head\nhead\n" + Play.Msg(101, Watched) + "\n" + Play.Msg(201, Deal.Replace("\"playerId\":7", "\"playerId\":10")) + "\n" + Play.Msg(210, "{\"playerId\":8,\"card\":[3]}") + "\n");
+            s.Replay("http://files.example/record/art1.rec", Play.Head() + Play.Msg(101, Watched) + "\n" + Play.Msg(201, Deal.Replace("\"playerId\":7", "\"playerId\":10")) + "\n" + Play.Msg(210, "{\"playerId\":8,\"card\":[3]}") + "\n");
             s.Do("wait 30");
             Assert.Equal("Art", SceneManager.GetActiveScene().name);
             Assert.Equal("3/3", Play.Text("Canvas/Replay/num"));

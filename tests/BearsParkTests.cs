@@ -126,7 +126,7 @@ namespace Tests
             master.InitGameData();
             EngineLoop.Errors.Clear();
             GameServer.TakeSent();
-            s.Replay("http://files.example/record/bp.rec", "head\nhead\n" + Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")) + "\n"
+            s.Replay("http://files.example/record/bp.rec", Play.Head(2, 30, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid"))
                 + Play.Msg(1, JsonMapper.ToJson(master.game)) + "\n" + Play.Msg(2, "[3,4]") + "\n" + Play.Msg(3, "[1,1]") + "\n" + Play.Msg(4, "{\"code\":1,\"seatNum\":1}") + "\n");
             s.Do("wait 25");
             Assert.Equal("BearsPark", SceneManager.GetActiveScene().name);

@@ -117,7 +117,7 @@ namespace Tests
         {
             var s = Play.InHall(GameType.Bricks);
             NetManager.Instance().userData.roomMemberDataList.Clear();
-            s.Replay(WebManager.BaseURL + "rec4", "{}\n{}\n" + Play.Msg(201, Trays) + "\n"
+            s.Replay(WebManager.BaseURL + "rec4", Play.Head() + Play.Msg(201, Trays) + "\n"
                 + Play.Msg(208, "{\"gamecosttime\":61,\"countor\":5,\"winner\":[],\"playerlist\":[]}") + "\n");
             s.Do("wait 30");
             Assert.Equal("Bricks", SceneManager.GetActiveScene().name);

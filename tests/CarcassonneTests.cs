@@ -112,7 +112,7 @@ namespace Tests
         public void RecordReplaysThroughTheSameHandler()
         {
             var s = Play.InHall(GameType.Carcassonne);
-            string record = string.Join("\n", "{\"head\":1}", "{\"head\":2}",
+            string record = Play.Head() + string.Join("\n",
                 Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"),
                 Play.Msg(221, "{\"roundCard\":\"8,0,1\"}"),                                   // Bob draws a monastery
                 Play.Msg(220, "{\"gameRound\":0,\"cardover\":false,\"roundData\":\"8,1,0,1,0,-1\"}"));

@@ -180,7 +180,7 @@ namespace Tests
             s.Do("tap Canvas/Room RoomDlg.OnClick_Return", "wait 1");
             string others = Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid");
             EngineLoop.Errors.Clear();
-            s.Replay("http://files.example/record/catan1.rec", "head\nhead\n" + Play.Msg(101, others) + "\n" + Play.Msg(201, Map()) + "\n"
+            s.Replay("http://files.example/record/catan1.rec", Play.Head() + Play.Msg(101, others) + "\n" + Play.Msg(201, Map()) + "\n"
                 + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":1,\"position\":30}") + "\n"
                 + Play.Msg(202, "{\"nextPlayerId\":9,\"nextSeatNum\":0,\"actionType\":1,\"leftTime\":30}") + "\n");
             s.Do("wait 20");

@@ -186,7 +186,7 @@ namespace Tests
             s.Do("tap Canvas/PanelTop Cita_PanelTop.OnClickedQuit", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
 
-            s.Replay("http://records/rec15.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Init(Seat(7, "Ann", 0), Seat(8, "Bob", 1)),
+            s.Replay("http://records/rec15.txt", Play.Head() + string.Join("\n", Init(Seat(7, "Ann", 0), Seat(8, "Bob", 1)),
                 Play.Msg(303, "{\"userid\":8,\"timeout\":30,\"isLast\":false}"), Play.Msg(304, "{\"userid\":8,\"heroid\":4,\"isLast\":false}")));
             s.Do("wait 20");
             Assert.Equal("Bob", Play.Text("Canvas/PanelPlayers/PanelPlayer3/textPlayerName"));

@@ -208,7 +208,7 @@ namespace Tests
             s = Play.InRoom(GameType.Dominion);
             s.Do("tap Canvas/Room RoomDlg.OnClick_Return", "wait 1");
             GameServer.TakeSent();
-            s.Replay("http://files.example/record/dom.rec", "head\nhead\n" + Play.Msg(101, Members) + "\n" + deal + "\n" + play + "\n" + turn + "\n");
+            s.Replay("http://files.example/record/dom.rec", Play.Head() + Play.Msg(101, Members) + "\n" + deal + "\n" + play + "\n" + turn + "\n");
             s.Do("wait 20");
             Assert.Equal(Dominion_RunMode.PlayVideo, Dominion_Data.runMode);
             Assert.Equal(new[] { "Estate", "Copper" }, Names("HandCardRoot"));

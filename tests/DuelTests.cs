@@ -158,7 +158,7 @@ namespace Tests
             Assert.Empty(GameServer.TakeSent());
 
             s.Do("tap Game Duel_Game.Btn_BackRoom", "wait 1");   // the watcher leaves to the Hall
-            s.Replay("http://records/rec8.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Drafted(7, "1,3,5,7"), Drafted(8, "2,4,6,8"), EraOne));
+            s.Replay("http://records/rec8.txt", Play.Head() + string.Join("\n", Drafted(7, "1,3,5,7"), Drafted(8, "2,4,6,8"), EraOne));
             s.Do("wait 25");
             Assert.Equal(RunMode.Replay, Duel_Game.runMode);
             Assert.NotNull(GameObject.Find(Table + "121"));

@@ -103,7 +103,7 @@ namespace Tests
             s.Do("wait 1");
             var deal = new System.Collections.Generic.List<string>();
             new Gizmos_Master { callback_SendMsg = deal.Add, needDestroy = true }.StartMaster(new System.Collections.Generic.List<AlvaraBasePlayerBean> { new AlvaraBasePlayerBean { playerId = 9, seatNum = 0 }, new AlvaraBasePlayerBean { playerId = 8, seatNum = 1 } });
-            WebServerStandIn.WebServer.SetResponse("giz.rec", "head\nhead\n" + deal[0] + "\n" + Play.Msg(3, "1") + "\n"
+            WebServerStandIn.WebServer.SetResponse("giz.rec", Play.Head(2, 30, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")) + deal[0] + "\n" + Play.Msg(3, "1") + "\n"
                 + Play.Msg(125, "{\"useTime\":75,\"useStep\":6,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"score\":12,\"skinUrlList\":[\"s8\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"score\":7,\"skinUrlList\":[\"s7\"]}]}") + "\n");
             EngineLoop.Errors.Clear();
             GameServer.TakeSent();

@@ -431,7 +431,7 @@ namespace Tests
             WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[3]}"));
             WebServer.SetResponse("_commonres", "bundle");
             WebServer.SetResponse("stones", "bundle");
-            WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(6, "") + "\n");
+            WebServer.SetResponse("r12.rec", Play.Head() + Play.Msg(6, "") + "\n");
             // The app gains focus again.
             s.Do("focus", "wait 2");
             Assert.Contains("\"recordid\":12", Body("GetGameRecordInfoService"));

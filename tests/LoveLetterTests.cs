@@ -170,7 +170,7 @@ namespace Tests
             Dispose();
 
             s = Play.InHall(GameType.LoveLetter);
-            string record = string.Join("\n", "{\"head\":1}", "{\"head\":2}", Play.Msg(101, Players), Play.Msg(1000, Start),
+            string record = Play.Head() + string.Join("\n", Play.Msg(101, Players), Play.Msg(1000, Start),
                 Play.Msg(1005, "{\"userid\":7,\"cardcode\":3,\"playerhandcards\":{\"7\":[5,3],\"8\":[2]}}"));
             s.Replay("http://records.invalid/ll-record.txt", record);
             s.Do("wait 20");

@@ -152,7 +152,7 @@ namespace Tests
         public void ReplayPlaysRecordedMessagesThroughTheGameHandler()
         {
             var s = Play.InHall(GameType.Manila);
-            s.Replay("http://files.example/record/manila1.rec", "head\nhead\n" + Play.Msg(101, Players) + "\n" + Play.Msg(7, Init) + "\n" + Play.Msg(10, "{\"seatnum\":1,\"price\":7}") + "\n");
+            s.Replay("http://files.example/record/manila1.rec", Play.Head() + Play.Msg(101, Players) + "\n" + Play.Msg(7, Init) + "\n" + Play.Msg(10, "{\"seatnum\":1,\"price\":7}") + "\n");
             s.Do("wait 30");
             Assert.Equal("Manila", SceneManager.GetActiveScene().name);
             Assert.Equal("3/3", Play.Text("Canvas/Replay/num"));

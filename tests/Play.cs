@@ -105,6 +105,13 @@ namespace Tests
                 "tap \"Canvas/RecordInfo/Scroll View/Viewport/Content/[0]\" RecordInfoItem.OnClick_WatchRecord");
         }
 
+        /// <summary>A record's two head lines: the room (MAXNUM seats, TIMEOUT seconds a step) and the server's 101
+        /// seating PLAYERS (by default none).</summary>
+        public static string Head(int maxnum = 4, int timeout = 30, string players = "{\"playerlist\":[]}")
+        {
+            return "{\"maxnum\":" + maxnum + ",\"timeout\":" + timeout + "}\n" + Msg(101, players) + "\n";
+        }
+
         /// <summary>Logged in, then into room 11 of the game, for MAXNUM players (as a room item does): the Hall scene,
         /// the join request answered, the game server connected and the room joined.</summary>
         public static Session InRoom(GameType game, int userid = 7, int maxnum = 4)

@@ -140,7 +140,7 @@ namespace Tests
         public void ARecordIsReplayedInItsGamesScene(int game, string scene, string root)
         {
             Transform page = RecordsPage(out Session s, "", game);
-            WebServer.SetResponse("r12.rec", "head\nhead\n" + Play.Msg(101, "{\"playerlist\":[{\"userid\":9,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},"
+            WebServer.SetResponse("r12.rec", Play.Head() + Play.Msg(101, "{\"playerlist\":[{\"userid\":9,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},"
                 + "{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true},{\"userid\":8,\"nickname\":\"Cy\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true}]}") + "\n");
             s.Do("tap \"Canvas/RecordInfo/Scroll View/Viewport/Content/[0]\" RecordInfoItem.OnClick_WatchRecord");
             s.Do("wait 1");

@@ -150,7 +150,7 @@ namespace Tests
         {
             // From the game's Hall the player (Ann) watches the record of Cid and Bob's game.
             var s = Play.InHall(GameType.Saboteur);
-            string record = "head\nhead\n" + Play.Msg(1900, Start().Replace("\"userid\\\":7", "\"userid\\\":9").Replace("\"playerId\\\":7", "\"playerId\\\":9").Replace("Ann", "Cid")) + "\n"
+            string record = Play.Head() + Play.Msg(1900, Start().Replace("\"userid\\\":7", "\"userid\\\":9").Replace("\"playerId\\\":7", "\"playerId\\\":9").Replace("Ann", "Cid")) + "\n"
                 + Play.Msg(1901, "{\"userid\":8,\"round\":1,\"playerindex\":1}") + "\n"
                 + Play.Msg(1903, "{\"userid\":8,\"round\":1,\"cardstackcount\":54,\"playerindex\":1,\"action\":6,\"cardindex\":0,\"getcardid\":0}") + "\n"
                 + Play.Msg(125, "[{\"userid\":8,\"nickname\":\"Bob\",\"score\":3,\"iswin\":1},{\"userid\":9,\"nickname\":\"Cid\",\"score\":0,\"iswin\":0}]") + "\n";

@@ -169,7 +169,7 @@ namespace Tests
         {
             var s = Play.InHall(GameType.Santorini);
             string others = Pair.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid");
-            s.Replay(WebManager.BaseURL + "rec1", "{\"gameid\":12}\n{}\n"
+            s.Replay(WebManager.BaseURL + "rec1", Play.Head()
                 + Play.Msg(4, "{\"players\":" + others + ",\"gameData\":" + Board + ",\"floor1count\":22,\"floor2count\":18,\"floor3count\":14,\"capcount\":18}") + "\n"
                 + Play.Msg(24, "{\"gamecosttime\":65,\"countor\":9,\"playerlist\":[{\"userid\":8,\"nickname\":\"Bob\",\"sortnum\":0},{\"userid\":9,\"nickname\":\"Cid\",\"sortnum\":1}]}") + "\n");
             s.Do("wait 20");

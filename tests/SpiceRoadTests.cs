@@ -178,7 +178,7 @@ namespace Tests
         public void ReplayPlaysRecordedMessagesThroughTheGameHandler()
         {
             var s = Play.InHall(GameType.SpiceRoad);
-            s.Replay("http://files.example/record/spice1.rec", "head\nhead\n" + Play.Msg(101, Players) + "\n" + Play.Msg(301, Init) + "\n" + Play.Msg(302, "{\"userid\":8,\"timeout\":30,\"roundnum\":1}") + "\n");
+            s.Replay("http://files.example/record/spice1.rec", Play.Head() + Play.Msg(101, Players) + "\n" + Play.Msg(301, Init) + "\n" + Play.Msg(302, "{\"userid\":8,\"timeout\":30,\"roundnum\":1}") + "\n");
             s.Do("wait 25");
             Assert.Equal("SpiceRoad", SceneManager.GetActiveScene().name);
             Assert.Equal("3/3", Play.Text("Canvas/Replay/num"));

@@ -139,7 +139,7 @@ namespace Tests
         public void RecordReplaysThroughTheHandlerToTheResult()
         {
             var s = Play.InHall(GameType.Stockpile);
-            s.Replay(WebManager.BaseURL + "rec17", "{}\n{}\n" + Play.Msg(1, "{\"nowGameRound\":7,\"companyValue\":[5,5,5,5,5,5]}") + "\n"
+            s.Replay(WebManager.BaseURL + "rec17", Play.Head() + Play.Msg(1, "{\"nowGameRound\":7,\"companyValue\":[5,5,5,5,5,5]}") + "\n"
                 + Play.Msg(6, "{\"playerSeat\":1,\"nowGameStep\":6}") + "\n"
                 + Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":90,\"skinUrlList\":[\"s\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]},{\"playerId\":10,\"nickname\":\"Dee\",\"money\":30,\"skinUrlList\":[\"s\"]}]}") + "\n");
             s.Do("wait 5");

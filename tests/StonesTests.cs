@@ -99,7 +99,7 @@ namespace Tests
             GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
             s.Do("wait 1");
             var deal = Deal();
-            WebServerStandIn.WebServer.SetResponse("st.rec", "head\nhead\n" + Play.Msg(6, "") + "\n" + Play.Msg(7, JsonMapper.ToJson(deal)) + "\n"
+            WebServerStandIn.WebServer.SetResponse("st.rec", Play.Head(2, 30, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")) + Play.Msg(6, "") + "\n" + Play.Msg(7, JsonMapper.ToJson(deal)) + "\n"
                 + Play.Msg(8, "{\"userid\":8,\"seatnum\":1}") + "\n"
                 + Play.Msg(9, "{\"userid\":8,\"action\":2,\"cardid\":-1,\"white\":1,\"blue\":1,\"green\":1,\"red\":0,\"brown\":0,\"gold\":0}") + "\n");
             EngineLoop.Errors.Clear();

@@ -179,7 +179,7 @@ namespace Tests
         public void RecordReplaysThroughTheSameHandler()
         {
             var s = Play.InHall(GameType.Uno);
-            string record = string.Join("\n", "{\"head\":1}", "{\"head\":2}", Play.Msg(101, Players), Play.Msg(301, Deal), Play.Msg(302, "{\"userid\":7}"),
+            string record = Play.Head() + string.Join("\n", Play.Msg(101, Players), Play.Msg(301, Deal), Play.Msg(302, "{\"userid\":7}"),
                 Play.Msg(304, "{\"userid\":7,\"cardid\":2,\"drawcardidlist\":\"[]\",\"unodrawcards\":\"\"}"), Play.Msg(302, "{\"userid\":8}"),
                 Play.Msg(304, "{\"userid\":8,\"cardid\":15,\"drawcardidlist\":\"[]\",\"unodrawcards\":\"\"}"));
             s.Replay("http://records.invalid/uno-record.txt", record);

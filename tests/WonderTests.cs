@@ -146,7 +146,7 @@ namespace Tests
             s.Do("tap Canvas/PanelButtons Wonder_PanelButtons.OnClickedQuit", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
 
-            s.Replay("http://records/rec21.txt", string.Join("\n", Play.Msg(101, "{}"), Play.Msg(105, ""), Init,
+            s.Replay("http://records/rec21.txt", Play.Head() + string.Join("\n", Init,
                 Play.Msg(303, "{\"userid\":7,\"tribeCardid\":102,\"allPlayerResults\":[]}")));
             s.Do("wait 20");
             Assert.Equal(RunMode.Replay, Wonder_Game.runMode);
