@@ -1145,8 +1145,8 @@ public class MrJack_Map : MonoBehaviour {
                 {
                     unit_p._isExclude = true;
                     // Each piece is greyed only once, tracked by _isExclude. Only kinds whose enum
-                    // value lies from John_Smith to Sherlock_Holmes inclusive swap to the gray
-                    // icon.
+                    // value lies from Sherlock_Holmes to Jeremy_Bert inclusive (the eight
+                    // characters) swap to the gray icon.
                     if (unit_p._grayIcon != null && (int) chessUnitKind >= (int) ChessUnitKind.Sherlock_Holmes &&
                         (int) chessUnitKind <= (int) ChessUnitKind.Jeremy_Bert)
                         chess_p.GetComponent<Image>().sprite = unit_p._grayIcon;
