@@ -1,6 +1,7 @@
 // The MrJack scene: UIMain with its camera, canvas and the layer panels (MrJack_PanelMainUIController),
 // and the game panel prefab that controller adds (UIGamePanel, whose MrJack_Map starts the game).
-// The other UI prefabs are blanks whose controllers the code fetches with GetComponent.
+// The options panel holds its buttons and the confirm window its controller; the other UI prefabs
+// are blanks whose controllers the code fetches with GetComponent.
 // The board (cells under map_root_mask/map_root/map, pieces under chess) is designer data that is
 // not in the code: the one here is a plain board whose values are chosen (see Board).
 using System.Collections.Generic;
@@ -38,6 +39,16 @@ namespace Host
             Transform slots = Resources.Load<GameObject>("MrJack/UI/Right_bar").transform.Find("RoundDetail/RoundCard_bg");
             Transform marks = Resources.Load<GameObject>("MrJack/UI/Right_bar").transform.Find("RoundDetail/Round");
             for (int i = 0; i < 8; i++) { slots.Find("Slot" + i); marks.Find("Round" + i); }
+
+            // The settings button's options panel: close, give-up (locked on day 1, under an overlay that tells
+            // why), settings and return; and the confirm window the give-up asks through.
+            GameObject options = Resources.Load<GameObject>("MrJack/UI/GameOptionsPanel");
+            if (options.GetComponents<MrJack_GameOptionsPanelController>().Length == 0)
+            {
+                options.AddComponent<MrJack_GameOptionsPanelController>()._giveUpBtn.interactable = false;
+                new GameObject("Button", typeof(Alpha0Image), typeof(Button)).transform.SetParent(options.transform.Find("_giveUpBtn"), false);
+                Resources.Load<GameObject>("MrJack/UI/UIConfirmWindowPanel").AddComponent<UIConfirmWindowController>();
+            }
 
             var root = new GameObject("UIMain");
             Transform canvas = root.transform.Find("Camera/Canvas");

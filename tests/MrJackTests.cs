@@ -1,6 +1,7 @@
 // Issue 20: MrJack — the online game: sides dealt, Jack's identity drawn, the rounds' cards, the result.
 // Issue 34: on the scene's plain board, moves along the shown route, a skill, the other side's move,
 // each end's text, and two turns against the computer.
+// Issue 40: the settings button's give-up, refused on day 1, confirmed and sent after it.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -194,6 +195,25 @@ namespace Tests
             s.Do("wait 1", "tap " + Panel + "/PanelPopupWindow/UIEndGamePanel MrJack_UIEndGamePanel.OnClick_Confirm", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Assert.Equal(-1, NetManager.Instance().userData.curRoomData.roomid);
+        }
+        [Fact]
+        public void GivingUpIsRefusedOnDayOneAndAfterItIsConfirmedSentAndEndsTheGame()
+        {
+            var s = Dealt(annIsJack: false);
+            const string Options = Panel + "/PanelPopupWindow/GameOptionsPanel";
+            s.Do("click " + Panel + "/PanelBottom/UIGamePanel/Right_bar/SettingBtn", "click " + Options + "/_giveUpBtn", "click " + Options + "/_giveUpBtn/Button");
+            Assert.Contains("第一天结束后才可以认输", Play.Messages());
+            Assert.Equal(1, Session.Find(Panel + "/PanelPopupWindow").transform.childCount);
+            s.Do("click " + Options + "/_closeBtn", "wait 1");
+            GameServer.Deliver(Act("{\"action\":\"end_round\",\"userid\":\"8\",\"day\":2,\"round\":1,\"isAddedDay\":1}"));
+            s.Do("wait 8", "click " + Panel + "/PanelBottom/UIGamePanel/Right_bar/SettingBtn", "click " + Options + "/_giveUpBtn", "wait 1");
+            Assert.Equal("确定要认输么？", Play.Text(Panel + "/PanelPopupWindow/UIConfirmWindowPanel/_labelText"));
+            GameServer.TakeSent();
+            s.Do("click " + Panel + "/PanelPopupWindow/UIConfirmWindowPanel/_confirmBtn", "wait 1");
+            Assert.Contains("\\\"action\\\":\\\"player_give_up\\\"", GameServer.TakeSent().Single());
+            GameServer.Deliver(Act("{\"action\":\"game_end\",\"userid\":\"7\",\"winner\":0,\"overtype\":5}"));
+            s.Do("wait 2");
+            Assert.Equal("游戏失败！", Play.Text(Panel + "/PanelPopupWindow/UIEndGamePanel/bg_game_lose(Clone)/EndText(Clone)"));
         }
         [Fact]
         public void WatcherIsSentBackToTheHall()
