@@ -15,6 +15,10 @@ namespace Host
         static void HallPages(Transform canvas)
         {
             Cells(canvas.Find("Hall/scrollView"), "RoomItem", typeof(RoomItem));
+            // The password prompt (RoomItem shows it): its field shows what is typed in its label, which HallDlg reads.
+            Transform ask = canvas.Find("Hall/AskInputPwd/ImageBG/InputField");
+            ask.GetComponent<InputField>().textComponent = ask.Find("Text").GetComponent<Text>();
+            canvas.Find("Hall/AskInputPwd").gameObject.SetActive(false);
             // HallBottomDlg.pages is indexed by HallPageEnum: main 0, rank 2, personal 4.
             var rank = (RankDlg)Hidden(canvas, "Rank", typeof(RankDlg));
             rank.btns = new[] { "Meili", "Score", "Power" }.Select(b => rank.transform.Find("Buttons/" + b).gameObject).ToArray();

@@ -107,6 +107,25 @@ namespace Tests
         }
 
         [Fact]
+        public void APasswordRoomIsJoinedWithItsPasswordAndAWrongOneRefused()
+        {
+            Session s = PlatformPlay.LogIn();
+            PlatformPlay.IntoHall(s);
+            string room = Room11.Replace("}", ",\"password\":\"88\"}");
+            WebServer.SetResponse("GetRoomListService", Play.Ok("{\"page\":1,\"total\":1,\"custom\":{\"lightAchievement\":false},\"content\":[" + room + "]}"));
+            WebServer.SetResponse("JoinRoomService", Play.Ok(room));
+            const string field = "Canvas/Hall/AskInputPwd/ImageBG/InputField";
+            s.Do("tap Canvas/Hall HallDlg.OnDragDownEnd", "wait 3", "tap Canvas/Hall/scrollView/Content/RoomItem RoomItem.OnClick_EnterRoom",
+                "type " + field + " 87", "tap Canvas/Hall HallDlg.OnClick_EnterPwdRoom", "wait 1");
+            Assert.Contains("密码错误", Play.Messages());
+            Assert.Empty(WebServer.RequestsTo("JoinRoomService"));
+            s.Do("wait 3", "tap Canvas/Hall/scrollView/Content/RoomItem RoomItem.OnClick_EnterRoom", "type " + field + " 88", "tap Canvas/Hall HallDlg.OnClick_EnterPwdRoom", "wait 2");
+            Assert.Contains("\"password\":\"88\"", Body("JoinRoomService"));
+            Assert.True(GameServer.Rooms.Single().joined);
+            Assert.True(Session.Find("Canvas/Room").activeSelf);
+        }
+
+        [Fact]
         public void ARoomCreatedWithATitleIsJoinedAndAnEmptyTitleRefused()
         {
             Session s = HallWithRoomList();

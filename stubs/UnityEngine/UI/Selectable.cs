@@ -97,9 +97,12 @@ namespace UnityEngine.UI
         public class OnChangeEvent : UnityEvent<string> { }
         public class SubmitEvent : UnityEvent<string> { }
         string content = "";
+        [SerializeField] Text m_TextComponent;
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
         public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
-        /// <summary>Setting the text fires onValueChanged when it changes (the host's typing comes this way too).</summary>
+        /// <summary>The label that shows the typed text (the scene's field wires its child "Text").</summary>
+        public Text textComponent { get { return m_TextComponent; } set { m_TextComponent = value; if (value != null) value.text = content; } }
+        /// <summary>Setting the text shows it in the label and fires onValueChanged when it changes (the host's typing comes this way too).</summary>
         public string text
         {
             get { return content; }
@@ -108,6 +111,7 @@ namespace UnityEngine.UI
                 string v = value ?? "";
                 if (v == content) return;
                 content = v;
+                if (m_TextComponent != null) m_TextComponent.text = content;
                 onValueChanged.Invoke(content);
             }
         }
