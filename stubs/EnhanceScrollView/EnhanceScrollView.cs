@@ -76,14 +76,6 @@ public class EnhanceScrollView : MonoBehaviour
         }
     }
 
-    internal override void OnCloned()
-    {
-        base.OnCloned();
-        slots = new Dictionary<EnhanceItem, int>();
-        turns = new Dictionary<EnhanceItem, int>();
-        laidOut = false;
-    }
-
     /// <summary>Lays out a list given before the first frame, unless ShowAds already did.</summary>
     protected virtual void Start()
     {

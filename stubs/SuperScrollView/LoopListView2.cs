@@ -31,18 +31,6 @@ namespace SuperScrollView
         Dictionary<string, GameObject> prefabs = new Dictionary<string, GameObject>();
         int itemTotalCount;
 
-        /// <summary>A copy made by Instantiate starts uninitialised, as its runtime state is not serialized.</summary>
-        internal override void OnCloned()
-        {
-            base.OnCloned();
-            shown = new List<LoopListViewItem2>();
-            pools = new Dictionary<string, List<LoopListViewItem2>>();
-            prefabs = new Dictionary<string, GameObject>();
-            onGetItemByIndex = null;
-            itemTotalCount = 0;
-            mListViewInited = false;
-        }
-
         public bool mListViewInited { get; private set; }
         public int ShownItemCount { get { return shown.Count; } }
         public ScrollRect ScrollRect { get { return GetComponent<ScrollRect>(); } }

@@ -12,7 +12,6 @@ namespace UnityEngine
         public int GetInteger(string name) { return integers.TryGetValue(name, out int v) ? v : 0; }
         /// <summary>Nothing is recorded or played back here.</summary>
         public void StopPlayback() { }
-        internal override void OnCloned() { base.OnCloned(); integers = new Dictionary<string, int>(integers); }
     }
 
     public struct Keyframe

@@ -9,7 +9,7 @@ namespace UnityEngine
     {
         static readonly List<AudioSource> playing = new List<AudioSource>();
         static bool hooked;
-        bool paused, playingNow;
+        [System.NonSerialized] bool paused, playingNow;
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
@@ -19,9 +19,7 @@ namespace UnityEngine
         public float time { get; set; }
         public bool isPlaying { get { return playingNow && !paused; } }
         /// <summary>Clips played over this source with PlayOneShot, oldest first (for tests).</summary>
-        public List<AudioClip> OneShots { get; private set; } = new List<AudioClip>();
-
-        internal override void OnCloned() { base.OnCloned(); paused = playingNow = false; OneShots = new List<AudioClip>(); }
+        [field: System.NonSerialized] public List<AudioClip> OneShots { get; private set; } = new List<AudioClip>();
 
         public void Play()
         {

@@ -10,25 +10,13 @@ namespace UnityEngine
 {
     public class Component : Object
     {
-        GameObject owner;
+        [NonSerialized] GameObject owner;
         public GameObject gameObject { get { return owner; } }
         public Transform transform { get { return owner?.transform; } }
         public string tag { get { return owner.tag; } set { owner.tag = value; } }
         public override string name { get { return owner?.name; } set { if (owner != null) owner.name = value; } }
 
         internal virtual void Attach(GameObject go) { owner = go; }
-
-        internal virtual Component CloneFor(GameObject go)
-        {
-            var copy = (Component)MemberwiseClone();
-            copy.ResetIdentity();
-            copy.owner = go;
-            copy.OnCloned();
-            return copy;
-        }
-        internal void ResetIdentity() { SceneData.NewIdentity(this); }
-        /// <summary>A copy made by Instantiate gets its own state where the original's was shared.</summary>
-        internal virtual void OnCloned() { }
 
         internal override void DestroyNow()
         {
@@ -59,20 +47,13 @@ namespace UnityEngine
     public class Behaviour : Component
     {
         bool enabledFlag = true;
-        internal bool awoken, live, started;
+        [NonSerialized] internal bool awoken, live, started;
         public bool enabled
         {
             get { return enabledFlag; }
             set { if (enabledFlag == value) return; enabledFlag = value; RefreshLive(); }
         }
         public bool isActiveAndEnabled { get { return live; } }
-
-        internal override Component CloneFor(GameObject go)
-        {
-            var copy = (Behaviour)base.CloneFor(go);
-            copy.awoken = copy.live = copy.started = false;
-            return copy;
-        }
 
         /// <summary>Calls Awake on first activation and OnEnable/OnDisable as the behaviour goes live or not.</summary>
         internal void RefreshLive()
@@ -118,8 +99,6 @@ namespace UnityEngine
     {
         internal readonly List<Coroutine> coroutines = new List<Coroutine>();
         public bool useGUILayout { get; set; }
-
-        internal override void OnCloned() { SceneData.ResetList(this); }
 
         public static void print(object message) { Debug.Log(message); }
 

@@ -162,12 +162,14 @@ namespace UnityEngine
 
         internal void RemoveComponent(Component c) { components.Remove(c); }
 
-        /// <summary>Copies a hierarchy with its components; references inside the copy point into it.</summary>
+        /// <summary>Copies a hierarchy as the engine does: each component is made anew (its field
+        /// initialisers run) and gets the original's serialized values; references inside the copy point into it.</summary>
         internal static GameObject CloneTree(GameObject source, Transform parent, bool worldPositionStays)
         {
             var map = new Dictionary<Object, Object>();
             GameObject clone = CopyNode(source, map);
-            foreach (Component c in map.Values.OfType<Component>().ToArray()) SceneData.Remap(c, map);
+            foreach (KeyValuePair<Object, Object> pair in map.ToArray())
+                if (pair.Key is Component c && !(c is Transform)) SceneData.CopySerialized(c, (Component)pair.Value, map);
             if (parent != null) clone.transform.SetParent(parent, worldPositionStays);
             clone.active = source.active;
             clone.Refresh();
@@ -183,7 +185,8 @@ namespace UnityEngine
             foreach (Component c in source.components)
             {
                 if (c is Transform || c.destroyed) continue;
-                Component copy = c.CloneFor(go);
+                var copy = (Component)Activator.CreateInstance(c.GetType(), true);
+                copy.Attach(go);
                 go.components.Add(copy);
                 map[c] = copy;
             }

@@ -13,7 +13,6 @@ namespace UnityEngine
     {
         static int nextId = 1;
         internal int id = nextId++;
-        internal static int NewId() { return nextId++; }
         internal bool destroyed;
         string objectName;
         public virtual string name { get { return objectName; } set { objectName = value; } }

@@ -4,6 +4,7 @@
 // strings are empty rather than null, as the engine's serializer leaves them. A GameObject field
 // named as a prefab gets a blank prefab (an object outside the scene) rather than a child. The host's
 // scene list declares what a scene's object does not hold (Lacks), which Transform.Find then does not make.
+// Instantiate gives a copy the original's serialized values, deep-copied (CopySerialized).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -87,40 +88,68 @@ namespace UnityEngine
             return go;
         }
 
-        internal static void NewIdentity(Object o) { o.id = Object.NewId(); o.destroyed = false; }
+        static readonly Dictionary<Type, FieldInfo[]> serializedFields = new Dictionary<Type, FieldInfo[]>();
 
-        /// <summary>Points a copied component's references into the copied tree, and gives it its own lists.</summary>
-        internal static void Remap(Component c, Dictionary<Object, Object> map)
+        /// <summary>The fields the engine serializes: a script's public or [SerializeField] fields, and all
+        /// of the engine's own state (the stand-in's UnityEngine types), of a type the serializer keeps.</summary>
+        static FieldInfo[] SerializedFields(Type type)
         {
-            for (Type t = c.GetType(); t != null && t != typeof(Object); t = t.BaseType)
+            if (serializedFields.TryGetValue(type, out FieldInfo[] found)) return found;
+            var list = new List<FieldInfo>();
+            for (Type t = type; t != null && t != typeof(Object) && t != typeof(object); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(Fields))
                 {
-                    if (f.IsStatic || f.IsLiteral) continue;
-                    object v = f.GetValue(c);
-                    if (v is Object o) { if (map.TryGetValue(o, out Object m)) f.SetValue(c, m); }
-                    else if (v is Array a && !(v is string))
-                    {
-                        var copy = (Array)a.Clone();
-                        for (int i = 0; i < copy.Length; i++)
-                            if (copy.GetValue(i) is Object e && map.TryGetValue(e, out Object m)) copy.SetValue(m, i);
-                        f.SetValue(c, copy);
-                    }
-                    else if (v is IList list && v.GetType().IsGenericType && v.GetType().GetGenericTypeDefinition() == typeof(List<>))
-                    {
-                        var copy = (IList)Activator.CreateInstance(v.GetType());
-                        foreach (object e in list) copy.Add(e is Object eo && map.TryGetValue(eo, out Object m) ? m : e);
-                        f.SetValue(c, copy);
-                    }
-                    else if (v is ICloneOnInstantiate k) f.SetValue(c, k.CloneFor(map));
+                    if (f.IsStatic || f.IsInitOnly || f.IsLiteral || f.IsDefined(typeof(NonSerializedAttribute), false)) continue;
+                    bool engineState = t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
+                    if ((engineState || f.IsPublic || f.IsDefined(typeof(SerializeField), false)) && Keeps(f.FieldType)) list.Add(f);
                 }
+            return serializedFields[type] = list.ToArray();
         }
 
-        internal static void ResetList(MonoBehaviour mb)
+        static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
+
+        /// <summary>Primitives, strings, enums, engine objects, [Serializable] classes and structs (the
+        /// engine's own structs too), and one-level arrays and lists of those.</summary>
+        static bool Keeps(Type t)
         {
-            typeof(MonoBehaviour).GetField("coroutines", Fields).SetValue(mb, new List<Coroutine>());
+            if (t.IsArray) return t.GetArrayRank() == 1 && KeepsElement(t.GetElementType());
+            if (IsList(t)) return KeepsElement(t.GetGenericArguments()[0]);
+            if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
+            if (t.IsAbstract || t.IsInterface || typeof(Delegate).IsAssignableFrom(t) || t.Namespace != null && t.Namespace.StartsWith("System")) return false;
+            return t.IsDefined(typeof(SerializableAttribute), false) || t.IsValueType && t.Namespace != null && t.Namespace.StartsWith("UnityEngine");
+        }
+        static bool KeepsElement(Type t) { return !t.IsArray && !IsList(t) && Keeps(t); }
+
+        /// <summary>Gives a copy made by Instantiate the original's serialized values, deep-copied;
+        /// references to objects inside the copied tree point at their copies.</summary>
+        internal static void CopySerialized(Component from, Component to, Dictionary<Object, Object> map)
+        {
+            foreach (FieldInfo f in SerializedFields(from.GetType())) f.SetValue(to, Copy(f.GetValue(from), map, 0));
+        }
+
+        static object Copy(object v, Dictionary<Object, Object> map, int depth)
+        {
+            if (v == null || v is string || v.GetType().IsPrimitive || v.GetType().IsEnum) return v;
+            if (v is Object o) return map.TryGetValue(o, out Object m) ? m : o;
+            Type t = v.GetType();
+            if (v is Array a)
+            {
+                Array arr = Array.CreateInstance(t.GetElementType(), a.Length);
+                for (int i = 0; i < a.Length; i++) arr.SetValue(Copy(a.GetValue(i), map, depth), i);
+                return arr;
+            }
+            if (v is IList list)
+            {
+                var copy = (IList)Activator.CreateInstance(t);
+                foreach (object e in list) copy.Add(Copy(e, map, depth));
+                return copy;
+            }
+            // The engine's serializer stops at ten levels of nested plain classes.
+            if (depth >= 10) return t.IsValueType ? v : null;
+            object made = t.IsValueType ? v : t.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                ? Activator.CreateInstance(t, true) : System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(t);
+            foreach (FieldInfo f in SerializedFields(t)) f.SetValue(made, Copy(f.GetValue(v), map, depth + 1));
+            return made;
         }
     }
-
-    /// <summary>Engine state (events, UI lists) that a copy made by Instantiate must not share.</summary>
-    internal interface ICloneOnInstantiate { object CloneFor(Dictionary<Object, Object> map); }
 }

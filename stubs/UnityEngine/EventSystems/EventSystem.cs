@@ -114,6 +114,7 @@ namespace UnityEngine.EventSystems
         IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
         public class TriggerEvent : UnityEvent<BaseEventData> { }
+        [System.Serializable]
         public class Entry
         {
             public EventTriggerType eventID = EventTriggerType.PointerClick;
@@ -122,16 +123,6 @@ namespace UnityEngine.EventSystems
 
         List<Entry> entries = new List<Entry>();
         public List<Entry> triggers { get { return entries; } set { entries = value; } }
-
-        /// <summary>A copy made by Instantiate keeps the entries but not the listeners code added.</summary>
-        internal override void OnCloned()
-        {
-            base.OnCloned();
-            var copy = new List<Entry>();
-            foreach (Entry e in entries)
-                copy.Add(new Entry { eventID = e.eventID, callback = (TriggerEvent)((ICloneOnInstantiate)e.callback).CloneFor(null) });
-            entries = copy;
-        }
 
         void Run(EventTriggerType id, BaseEventData eventData)
         {

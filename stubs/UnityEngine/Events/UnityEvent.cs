@@ -9,21 +9,14 @@ namespace UnityEngine.Events
     public delegate void UnityAction();
     public delegate void UnityAction<T0>(T0 arg0);
 
-    public abstract class UnityEventBase : ICloneOnInstantiate
+    public abstract class UnityEventBase
     {
-        internal List<Delegate> listeners = new List<Delegate>();
+        [NonSerialized] internal List<Delegate> listeners = new List<Delegate>();
 
         protected void Add(Delegate d) { if (d != null) listeners.Add(d); }
         protected void Remove(Delegate d) { int i = listeners.LastIndexOf(d); if (i >= 0) listeners.RemoveAt(i); }
         public void RemoveAllListeners() { listeners.Clear(); }
         internal int ListenerCount { get { return listeners.Count; } }
-
-        object ICloneOnInstantiate.CloneFor(Dictionary<Object, Object> map)
-        {
-            var copy = (UnityEventBase)MemberwiseClone();
-            copy.listeners = new List<Delegate>();
-            return copy;
-        }
     }
 
     [Serializable]
