@@ -1,8 +1,8 @@
 // The Dominion scene: the Canvas holds the game's audio, procedure and animation scripts and its
 // card areas (found by name and wired to the animation's area fields), UIRoot with its controller,
-// action buttons (each wired to its handler), return button and four seats; the confirm panel's
-// prefab; one card prefab per CardKind name (back, and front with the card script, image, count and
-// highlight). The audio manager, procedure and animation go first: the area controllers look them
+// action buttons (each wired to its handler), return and give-up buttons and four seats; the confirm
+// panel's prefab; one card prefab per CardKind name (back, and front with the card script, image,
+// count and highlight). The audio manager, procedure and animation go first: the area controllers look them
 // up when they wake.
 using System;
 using System.Collections.Generic;
@@ -79,8 +79,9 @@ namespace Host
                 { Buttons.TiaoGuo, uiController.Send_TIAOGUO }, { Buttons.BaoLiu, uiController.Send_BAOLIU },
             };
             foreach (var h in handlers) ui.Find("Actions/" + h.Key).GetComponent<Button>().onClick.AddListener(h.Value);
-            // The return button asks through the confirm panel (its prefab: question text, confirm and cancel buttons).
+            // The return and give-up buttons ask through the confirm panel (its prefab: question text, confirm and cancel buttons).
             ui.Find("ButtonReturn").gameObject.AddComponent<Button>().onClick.AddListener(procedure.ReturnBtnClick);
+            ui.Find("ButtonGiveUp").gameObject.AddComponent<Button>().onClick.AddListener(procedure.GiveUp);
             GameObject confirm = FieldPrefabOf(procedure, "panelConfirmPrefab");
             confirm.AddComponent<Dominion_ConfirmController>();
             confirm.transform.Find("Text").gameObject.AddComponent<Text>();

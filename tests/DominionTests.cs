@@ -1,6 +1,7 @@
 // Dominion: the rejoin sync (710 / data sync), the deal (701), the plays (702), coins (706), buys
 // (703), effects (708) and turns (712) as NetRecvMsgDominion takes them (the server's codes and
-// fields are chosen there), online, against the computer (the robot room), watching and in a replay.
+// fields are chosen there), online, against the computer (the robot room), watching and in a replay;
+// the give-up (709) asked through the confirm panel.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -66,6 +67,17 @@ namespace Tests
             s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_JIESHUGOUMAI", "wait 0.5");
             Assert.DoesNotContain(GameServer.TakeSent(), m => m.StartsWith("{\"code\":712,"));
             Seated.NoErrorsIn("Dominion");
+        }
+
+        [Fact]
+        public void GiveUpAsksFirstThenSendsItsMessage()
+        {
+            var s = Seated.Start(GameType.Dominion);
+            s.Do("server " + Play.Msg(710, Sync(8)), "wait 3", "click Canvas/UIRoot/ButtonGiveUp");
+            Assert.Equal("确定要认输吗？", Text("panelConfirmPrefab(Clone)/Text"));
+            s.Do("click Canvas/panelConfirmPrefab(Clone)/ButtonConfirm", "wait 1");
+            Assert.Equal("{\"code\":709,\"fromserver\":false,\"body\":\"{\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(709));
+            Assert.Equal("Dominion", SceneManager.GetActiveScene().name);
         }
 
         [Fact]
