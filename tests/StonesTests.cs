@@ -1,5 +1,5 @@
 // Issue 25: Stones online from a hall room, against the computer from the hall's AI game button, and a
-// record's replay.
+// record's replay from the records page (issue 39); issue 40: a turn's timer running out.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -92,27 +92,41 @@ namespace Tests
         }
 
         [Fact]
-        public void RecordReplaysThroughTheSameHandler()
+        public void RecordFromTheRecordsPageSeatsItsPlayersAndPlaysToTheResult()
         {
-            // Seats come from the room the player is in (Cid and Bob); the record holds the game's messages.
-            var s = Play.InRoom(GameType.Stones, maxnum: 2);
-            GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
-            s.Do("wait 1");
-            var deal = Deal();
-            WebServerStandIn.WebServer.SetResponse("st.rec", Play.Head(2, 30, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")) + Play.Msg(6, "") + "\n" + Play.Msg(7, JsonMapper.ToJson(deal)) + "\n"
-                + Play.Msg(8, "{\"userid\":8,\"seatnum\":1}") + "\n"
-                + Play.Msg(9, "{\"userid\":8,\"action\":2,\"cardid\":-1,\"white\":1,\"blue\":1,\"green\":1,\"red\":0,\"brown\":0,\"gold\":0}") + "\n");
+            // No room joined: the record's head seats Cid and Bob; its steps are the game's messages.
+            var s = Play.InHall(GameType.Stones);
+            string seated = CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid");
             EngineLoop.Errors.Clear();
-            GameServer.TakeSent();
-            CommonFunc.StartLoadReplay("http://files.example/record/st.rec", (int)GameType.Stones);
-            s.Do("wait 25");
-            Assert.Equal("Stones", SceneManager.GetActiveScene().name);
+            s.Replay("http://files.example/record/st.rec", Play.Head(2, 30, seated) + string.Join("\n", Play.Msg(6, ""), Play.Msg(7, JsonMapper.ToJson(Deal())),
+                Play.Msg(8, "{\"userid\":8,\"seatnum\":1}"), Play.Msg(9, "{\"userid\":8,\"action\":2,\"cardid\":-1,\"white\":1,\"blue\":1,\"green\":1,\"red\":0,\"brown\":0,\"gold\":0}"),
+                Play.Msg(12, "{\"surrenderPlayerId\":0,\"gamecosttime\":125,\"playerlist\":[{\"userid\":9,\"score\":15},{\"userid\":8,\"score\":9}]}")));
+            s.Do("wait 15");
             var game = GameObject.Find("Canvas/Root").GetComponent<StonesGame>();
+            Assert.Equal(new[] { "Cid", "Bob" }, new[] { 0, 1 }.Select(i => Play.Text("Canvas/Root/playersLayer/Player" + i + "/Info/Name")));
             var bob = game.playersLayer.GetComponentsInChildren<Player>().Single(p => p.bean.userid == 8).bean;
-            Assert.Equal(45, game.showCardsLayer.transform.childCount);
             Assert.Equal(new[] { 1, 1, 1, 0, 0 }, new[] { bob.stones.white, bob.stones.blue, bob.stones.green, bob.stones.red, bob.stones.brown });
-            Assert.NotNull(Object.FindObjectOfType<ReplayDlg>());
+            s.Do("wait 15");
+            Assert.Equal("Cid", game.view_gameOver.GetComponent<GameResult>().playerResultGroup.transform.GetChild(0).GetChild(3).GetComponent<Text>().text);
             Assert.Empty(GameServer.TakeSent());
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void TurnWhoseTimerRunsOutWarnsWithItsSoundAndGoesOn()
+        {
+            var game = Dealt(out Host.Session s);
+            GameServer.Deliver(Play.Msg(8, "{\"userid\":7,\"seatnum\":0}"));
+            s.Do("wait 2");
+            Take(s, game.stoneBox_white);
+            s.Do("wait 23.3");
+            Assert.Equal("只剩5秒执行时间了!", Toast(game));
+            Assert.Same(game.audioPlayer.sounds[2], game.audioPlayer.player.clip);
+            s.Do("wait 5");
+            Assert.Equal("4", Play.Text("Canvas/Root/gameObject_whiteNum"));   // the taken stone is back on the table
+            GameServer.Deliver(Play.Msg(8, "{\"userid\":8,\"seatnum\":1}"));
+            s.Do("wait 1");
+            Assert.Equal("等待2号玩家选!", Toast(game));
             Assert.Empty(EngineLoop.Errors);
         }
 
