@@ -30,6 +30,9 @@ public class NetRecvMsgGizmos: NetRecvMsgBase {
 		}
 
 		l_comGame.RefreshOnlineGamePlayers ();
+		// A replay's 101 is a step of its own: the next one is asked for as after a game message.
+		if (AlvaraBaseGameControl.mode == RunMode.Replay)
+			l_comGame.Invoke ("InvokeRunNextReplayMsg", 2);
 	}
 
 

@@ -95,24 +95,22 @@ namespace Tests
         }
 
         [Fact]
-        public void RecordReplaysThroughTheSameHandler()
+        public void RecordReplaysFromTheRecordsPageWithNoRoom()
         {
-            // Seats come from the room the player is in (Cid and Bob); the record holds the game's messages.
-            var s = Play.InRoom(GameType.Gizmos, maxnum: 2);
-            GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")));
-            s.Do("wait 1");
+            // The record's head seats Cid and Bob; a 101 after it (the seats again) still lets the game's messages play.
+            var s = Play.InHall(GameType.Gizmos);
+            string seats = CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid");
             var deal = new System.Collections.Generic.List<string>();
             new Gizmos_Master { callback_SendMsg = deal.Add, needDestroy = true }.StartMaster(new System.Collections.Generic.List<AlvaraBasePlayerBean> { new AlvaraBasePlayerBean { playerId = 9, seatNum = 0 }, new AlvaraBasePlayerBean { playerId = 8, seatNum = 1 } });
-            WebServerStandIn.WebServer.SetResponse("giz.rec", Play.Head(2, 30, CatanTests.Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid")) + deal[0] + "\n" + Play.Msg(3, "1") + "\n"
-                + Play.Msg(125, "{\"useTime\":75,\"useStep\":6,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"score\":12,\"skinUrlList\":[\"s8\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"score\":7,\"skinUrlList\":[\"s7\"]}]}") + "\n");
             EngineLoop.Errors.Clear();
             GameServer.TakeSent();
-            CommonFunc.StartLoadReplay("http://files.example/record/giz.rec", (int)GameType.Gizmos);
+            s.Replay("http://files.example/record/giz.rec", Play.Head(2, 30, seats) + Play.Msg(101, seats) + "\n" + deal[0] + "\n" + Play.Msg(3, "1") + "\n"
+                + Play.Msg(125, "{\"useTime\":75,\"useStep\":6,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"score\":12,\"skinUrlList\":[\"s8\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"score\":7,\"skinUrlList\":[\"s7\"]}]}") + "\n");
             s.Do("wait 20");
             Assert.Equal("Gizmos", SceneManager.GetActiveScene().name);
             var g = GameObject.Find("Root").GetComponent<Gizmos_GameControl>();
             Assert.Equal(-1, g.meSeat);
-            Assert.Equal("Cid", g.playerControls[0].label_nickname.text);
+            Assert.Equal(new[] { "Cid", "Bob" }, g.playerControls.Take(2).Select(p => p.label_nickname.text));
             Assert.Equal(9, UnityEngine.Object.FindObjectsOfType<Gizmos_CardControl>().Count(c => c.cardFrom < 4));
             Assert.Equal(1, g.turnSeat);
             Assert.Equal("Bob", UnityEngine.Object.FindObjectOfType<GameOverDlg>().transform.Find("Players/Player0/TextName").GetComponent<UnityEngine.UI.Text>().text);
