@@ -92,8 +92,9 @@ public class CCS_BackTileController : MonoBehaviour
     }
 
     /// <summary>
-    /// The first call creates the new tile via AddTile; later calls move the existing one. Both
-    /// reapply relate info and rotate. The AI passes true to skip camera moves during its search.
+    /// The first call creates the new tile via AddTile; later calls move the existing one until it
+    /// is confirmed. Both reapply relate info and rotate. The AI passes true to skip camera moves
+    /// during its search.
     /// </summary>
     public void PlaceNewTile(bool bAI = false)
     {
@@ -124,6 +125,10 @@ public class CCS_BackTileController : MonoBehaviour
                 }
                 else
                 {
+                    // A confirmed tile (OK pressed: it stands in the grid for its marker step) stays
+                    // at its cell; only the cancel button's RevertToPlaceNewTile frees it to move.
+                    if (!tilesMgr.NewTile.GetComponent<CCS_TileController>().enabled)
+                        return;
                     tilesMgr.ResetNewTilePos(this.transform.position);
                     CCS_TileController tc = tilesMgr.NewTile.GetComponent<CCS_TileController>();
                     tc.SetIndex(indexX, indexY);

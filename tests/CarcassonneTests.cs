@@ -1,4 +1,5 @@
 // Issue 11: Carcassonne — the online game and the game against the computer.
+// Issue 40: at the marker step a tap on a free cell leaves the laid tile where it is.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -162,8 +163,17 @@ namespace Tests
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             CCS_TilesMgr tiles = Tiles();
             List<CCS_TileController> Laid() => tiles.GetComponentsInChildren<CCS_TileController>().Where(t => t.gameObject != tiles.NewTile).ToList();
+            int marked = 0;
             for (int t = 0; t < 100 && Laid().Count < 11; t++)     // the start tile, then five turns each
             {
+                var laying = tiles.NewTile?.GetComponent<CCS_TileController>();
+                if (laying != null && !laying.enabled && Shown("Canvas/GameBottom/ButtonOK"))   // the marker step: a tap on another free cell moves nothing
+                {
+                    var at = (laying.GetIndexX(), laying.GetIndexY(), laying.transform.position);
+                    TapCell(s, tiles.GetBackTileList().First(c => c.transform.position != at.position));
+                    marked++;
+                    Assert.Equal(at, (laying.GetIndexX(), laying.GetIndexY(), laying.transform.position));
+                }
                 if (Shown("Canvas/GameBottom/ButtonOK")) s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK");
                 else if (tiles.NewTile == null && tiles.GetBackTileList().Count > 0 && CCS_Data.Instance().netControllClickable) TapCell(s, tiles.GetBackTileList()[0]);
                 s.Do("wait 0.5");
@@ -171,6 +181,7 @@ namespace Tests
             var info = CCS_Data.Instance().tileInfoMgr;
             int[] dx = { -1, 0, 1, 0 }, dy = { 0, -1, 0, 1 };
             Assert.Equal(11, Laid().Count);
+            Assert.NotEqual(0, marked);
             foreach (CCS_TileController tc in Laid())
             {
                 int x = tc.GetIndexX(), y = tc.GetIndexY();
@@ -178,7 +189,10 @@ namespace Tests
                 Assert.Same(tc, tiles.GetTile(x, y));
                 for (int d = 0; d < 4; d++)
                     if (tiles.GetTile(x + dx[d], y + dy[d]) is CCS_TileController nb)
+                    {
+                        Assert.Equal((x + dx[d], y + dy[d]), (nb.GetIndexX(), nb.GetIndexY()));
                         Assert.Equal(info.GetSideType(nb.GetTileID(), d + 2 - nb.GetDirect()), info.GetSideType(tc.GetTileID(), d - tc.GetDirect()));
+                    }
             }
         }
         [Fact]
