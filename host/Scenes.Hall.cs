@@ -120,6 +120,8 @@ namespace Host
         {
             var match = Hidden(root, "ReUseUI/Match", typeof(MatchGameDlg));
             Set(match, "sprAnim", Blanks<Sprite>(4, "match"));
+            // The matched players' head slots, each with its icon (six: a count the code does not fix).
+            for (int i = 0; i < 6; i++) match.transform.Find("goHead/Head" + i + "/Icon").GetComponent<RectangleImage>();
             Cells(match.transform.Find("scrollView"), "ChooseGameItem", typeof(ChooseGameItem));
             Hidden(root, "PopWindow/AssetBundleSync", typeof(AssetBundleSyncDlg));
         }

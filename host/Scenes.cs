@@ -40,8 +40,9 @@ namespace Host
                 Set(setup, "prefabBindMoblie", bind);
                 Set(manager, "prefabSetup", setup.gameObject);
                 Make(Canvas(), "FPS", typeof(FPSShower));
-                // The Hall's personal page and the Shop are other scenes' (WebManager.Recv_QueryUserInfo looks them up first).
-                SceneData.Lacks(Canvas(), "Personal", "Shop");
+                // The Hall's pages and room panel and the Shop are other scenes' (WebManager.Recv_QueryUserInfo and Recv_Ready,
+                // NetRecvMessage's room messages look them up first).
+                SceneData.Lacks(Canvas(), "Personal", "Shop", "Hall", "Room");
             });
             SceneManager.Register("Hall", () =>
             {

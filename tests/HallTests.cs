@@ -214,7 +214,7 @@ namespace Tests
         }
     
         [Fact]
-        public void MatchRequestIsSentAfterTheBundleDownloadAndAFoundMatchJoinsItsRoom()
+        public void MatchRequestIsSentAfterTheBundleDownloadAndAFoundMatchJoinsItsRoomWhereBothReadiesCount()
         {
             Session s = PlatformPlay.LogIn();
             GameObject match = GameObject.Find("Canvas").transform.Find("UIRoot/ReUseUI/Match").gameObject;
@@ -236,14 +236,24 @@ namespace Tests
             Assert.Equal("预估时间：01:35", Play.Text("Canvas/UIRoot/ReUseUI/Match/textEstimate"));
 
             WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[1]}"));
-            s.Do("broadcast {\"code\":1,\"countDown\":10,\"players\":[{\"userId\":7,\"gameId\":3,\"standings\":0,\"startMatchTime\":0,\"iconurl\":\"\",\"rivalLevel\":1,\"gameBountyLevel\":0,\"endMatchTime\":0,\"robot\":false}],\"roomInfo\":" + Room11.Replace("}", ",\"password\":\"\"}") + "}", "wait 1");
+            const string matched = "{\"userId\":7,\"gameId\":3,\"standings\":0,\"startMatchTime\":0,\"iconurl\":\"\",\"rivalLevel\":1,\"gameBountyLevel\":0,\"endMatchTime\":0,\"robot\":false}";
+            s.Do("broadcast {\"code\":1,\"countDown\":10,\"players\":[" + matched + "," + matched.Replace(":7,", ":12,") + "],\"roomInfo\":" + Room11.Replace("}", ",\"password\":\"\"}") + "}", "wait 1");
             Assert.Equal("宝石商人", Play.Text("Canvas/UIRoot/ReUseUI/Match/textGameName"));
             Assert.True(GameServer.Rooms.Single().joined);
             Assert.Equal(11, NetManager.Instance().userData.curRoomData.roomid);
-            // The server seats the matched players and starts the game.
+            // Each player's ready, as the game server tells it, is counted; the own one lights the ready button.
+            WebServer.SetResponse("ReadyService", Play.Ok("\"\""));
+            s.Do("tap Canvas/UIRoot/ReUseUI/Match MatchGameDlg.OnClick_Ready", "wait 0.5", "server " + Play.Msg(102, "{\"userid\":7,\"isready\":true}"));
+            Assert.Contains("\"isready\":true", Body("ReadyService"));
+            Assert.Equal("1/2 已就绪", Play.Text("Canvas/UIRoot/ReUseUI/Match/textReadyCount"));
+            Assert.Equal("sprReady", Session.Find("Canvas/UIRoot/ReUseUI/Match/imgReady").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            s.Do("server " + Play.Msg(102, "{\"userid\":12,\"isready\":true}"));
+            Assert.Equal("2/2 已就绪", Play.Text("Canvas/UIRoot/ReUseUI/Match/textReadyCount"));
+            // The server seats the matched players (the main panel shows no room panel) and starts the game.
             string seat = "{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true}";
-            s.Do("server " + Play.Msg(101, "{\"playerlist\":[" + seat + "," + seat.Replace("\"userid\":7", "\"userid\":12").Replace("Ann", "Cat").Replace("\"seatnum\":0", "\"seatnum\":1") + "]}"),
-                "server " + Play.Msg(105, ""), "wait 3");
+            s.Do("server " + Play.Msg(101, "{\"playerlist\":[" + seat + "," + seat.Replace("\"userid\":7", "\"userid\":12").Replace("Ann", "Cat").Replace("\"seatnum\":0", "\"seatnum\":1") + "]}"));
+            Assert.Null(GameObject.Find("/Canvas/Room"));
+            s.Do("server " + Play.Msg(105, ""), "wait 3");
             Assert.Equal("Stones", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
         }
 
