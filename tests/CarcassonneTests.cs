@@ -113,14 +113,14 @@ namespace Tests
         public void RecordReplaysThroughTheSameHandler()
         {
             var s = Play.InHall(GameType.Carcassonne);
-            string record = Play.Head() + string.Join("\n",
-                Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}"),
+            string record = Play.Head(2, 30, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "]}") + string.Join("\n",
                 Play.Msg(221, "{\"roundCard\":\"8,0,1\"}"),                                   // Bob draws a monastery
                 Play.Msg(220, "{\"gameRound\":0,\"cardover\":false,\"roundData\":\"8,1,0,1,0,-1\"}"));
             s.Replay("http://records.invalid/ccs-record.txt", record);
             s.Do("wait 20");
             Assert.Equal("Carcassonne", SceneManager.GetActiveScene().name);
             Assert.Equal(RunMode.Watch, CCS_Data.runMode);
+            Assert.Equal(new[] { "Ann", "Bob" }, new[] { 0, 1 }.Select(i => Play.Text("Canvas/GameTop/ImageBg/Player/PlayerInfo" + i + "/TextName")));
             Assert.NotNull(Tiles().GetTile(0, 1));
             Assert.False(CCS_Data.Instance().netControllClickable);
             Assert.Empty(GameServer.TakeSent());

@@ -216,11 +216,9 @@ namespace Tests
             Assert.Empty(GameServer.Rooms);
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
 
-            // Another start: a room joined and left for the Hall (its turn time stays), then the record from the records page.
-            s = Play.InRoom(GameType.Dominion);
-            s.Do("tap Canvas/Room RoomDlg.OnClick_Return", "wait 1");
-            GameServer.TakeSent();
-            s.Replay("http://files.example/record/dom.rec", Play.Head() + Play.Msg(101, Members) + "\n" + deal + "\n" + play + "\n" + turn + "\n");
+            // Another start, no room joined: the record from the records page gives the seats and the turn time.
+            s = Seated.InHall(GameType.Dominion);
+            s.Replay("http://files.example/record/dom.rec", Play.Head(2, 30, Members) + deal + "\n" + play + "\n" + turn + "\n");
             s.Do("wait 20");
             Assert.Equal(Dominion_RunMode.PlayVideo, Dominion_Data.runMode);
             Assert.Equal(new[] { "Estate", "Copper" }, Names("HandCardRoot"));
