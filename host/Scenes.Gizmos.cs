@@ -7,6 +7,7 @@
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -43,6 +44,42 @@ namespace Host
                 }
             BlankSpriteLists(game);
             game.audioPlayer.sounds = Blanks<AudioClip>(1, "clip");
+            // The pay view: per colour (black, blue, yellow, red) a change and a split button with its label,
+            // two counts (gained, own); the change picker (child 1 its arrow) with three colours; the any-colour
+            // picker with four.
+            Gizmos_PayBallsControl pay = game.payBallsControl;
+            Transform payT = pay.transform;
+            var counts = new[] { pay.text_blackNums, pay.text_blueNums, pay.text_yellowNums, pay.text_redNums };
+            for (int c = 0; c < 4; c++)
+            {
+                pay.btn_changes.Add((Button)Make(payT, "Change" + c, typeof(Button)));
+                payT.Find("Change" + c + "/Text").gameObject.AddComponent<Text>();
+                pay.btn_doubles.Add((Button)Make(payT, "Double" + c, typeof(Button)));
+                payT.Find("Double" + c + "/Text").gameObject.AddComponent<Text>();
+                for (int k = 0; k < 2; k++) counts[c].Add((Text)Make(payT, "Count" + c + "_" + k, typeof(Text)));
+                pay.btn_chooseViewBalls.Add((Button)Make(pay.view_chooseBalls.transform, "Ball" + c, typeof(Button)));
+            }
+            pay.view_choose.transform.Find("Bg"); pay.view_choose.transform.Find("Arrow");
+            for (int c = 0; c < 3; c++) pay.btn_chooseBalls.Add((Button)Make(pay.view_choose.transform, "Arrow/Ball" + c, typeof(Button)));
+            BlankSpriteLists(pay);
+            pay.view_choose.SetActive(false);
+            pay.view_chooseBalls.SetActive(false);
+            // The guide's two pages, read by index (ShowGuidePage, ShowGuideStep), each step hidden until shown:
+            // page 0 four steps (the search, its deck, the view, a ball), page 1 seven (the card, its build, the
+            // pay view's change, colour, split and build, the end).
+            AlvaraGuidePages(game.guideView.transform, 4, 7);
+        }
+
+        /// <summary>Hidden guide pages "Page0".. under VIEW, each with its hidden steps "Step0"..; the view hidden too.</summary>
+        static void AlvaraGuidePages(Transform view, params int[] steps)
+        {
+            for (int page = 0; page < steps.Length; page++)
+            {
+                Transform p = view.Find("Page" + page);
+                for (int k = 0; k < steps[page]; k++) p.Find("Step" + k).gameObject.SetActive(false);
+                p.gameObject.SetActive(false);
+            }
+            view.gameObject.SetActive(false);
         }
 
         /// <summary>Five skill rows of ten slots (child 1 of a slot shows the skill), each with its Gizmos_SkillControl.</summary>

@@ -92,11 +92,13 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
         }
         if (nowSearchCardFrom == 0 && Gizmos_Master.TurnDone(playerBean))
         {
-            // The tutorial's last page ends with its result.
+            // In the tutorial a page's turn done opens the next page; the last page ends with its result.
             if (mode == RunMode.Tutorial)
             {
                 if (guideIndex == guideDatas.Length - 1)
                     ShowGuideGameOver();
+                else
+                    Invoke("ShowGuidePage", 1);
                 return;
             }
             ShowTurnFinished(meSeat);

@@ -56,7 +56,8 @@ public static class Gizmos_GameGuide
             player.seatNum = seat;
             player.playerId = seat == 0 ? -1000 : -1000 - seat;
             player.nickname = seat == 0 ? NetManager.Instance().userData.nickname : "机器人" + (seat + 1) + "号";
-            player.skinUrlList = new List<string>();
+            // Skins as the base control seats the tutorial: the player's worn ones, the computer's base skin.
+            player.skinUrlList = seat == 0 ? NetManager.Instance().userData.wearedUrlList : new List<string> { "http://assets.example/game/skin/base.png" };
             player.BuildACard(datas.cardsStart[seat % datas.cardsStart.Count]);
             if (seat == 0)
             {

@@ -117,5 +117,48 @@ namespace Tests
             Assert.Empty(GameServer.TakeSent());
             Assert.Empty(EngineLoop.Errors);
         }
-    }
+    
+        [Fact]
+        public void TutorialFromTheFirstVisitRunsItsPagesToTheResult()
+        {
+            var s = Play.LoggedIn(loginExtra: ",\"goods\":[\"skin0\"]");
+            s.Launch(GameType.Gizmos);          // the game tapped in the main panel: its first visit runs the tutorial
+            s.Do("wait 3");
+            var g = GameObject.Find("Root").GetComponent<Gizmos_GameControl>();
+            bool Shows(string step) => g.guideView.transform.Find(step).gameObject.activeInHierarchy;
+            string Card(int from, int slot = 0) => "tap " + Seated.PathOf(UnityEngine.Object.FindObjectsOfType<Gizmos_CardControl>().First(c => c.cardFrom == from && c.showCardIndex == slot).transform) + " Gizmos_CardControl.Btn_Card_Click";
+            const string Next = "tap Root Gizmos_GameControl.Btn_GuideContinue_Click";
+            Assert.True(Shows("Page0/Step0"));
+            s.Do(Next);
+            Assert.True(Shows("Page0/Step1"));
+            s.Do(Card(1));                                   // not the deck the lesson points at
+            Assert.True(Shows("Page0/Step1"));
+            s.Do(Card(6), "wait 1");
+            Assert.True(Shows("Page0/Step2"));
+            s.Do(Next, "tap Root/searchCardsControl Gizmos_SearchCardsControl.Btn_Close_Click");
+            Assert.True(Shows("Page0/Step3"));
+            s.Do(TakeABall(), "wait 0.5");
+            Assert.Equal(1, g.playerControls[0].playerBean.BallNum);
+            s.Do("wait 2");
+            Assert.True(Shows("Page1/Step0"));
+            s.Do(Next);
+            Assert.True(Shows("Page1/Step1"));
+            s.Do(Card(3, 1));                                   // not the card the lesson points at
+            Assert.True(Shows("Page1/Step1"));
+            s.Do(Card(3, 0), "wait 1");
+            Assert.True(Shows("Page1/Step2"));
+            s.Do("tap Root/chooseCardControl Gizmos_ChooseCardControl.Btn_Build_Click", "wait 1");
+            const string Pay = "tap Root/payBallsControl Gizmos_PayBallsControl.";
+            s.Do(Pay + "Btn_Change_Click 0");                    // not the change the lesson asks for
+            Assert.True(Shows("Page1/Step2"));
+            s.Do(Pay + "Btn_Change_Click 1", Pay + "Btn_ChooseBall_Click 1", Pay + "Btn_Double_Click 2");
+            Assert.True(Shows("Page1/Step5"));
+            s.Do(Pay + "Btn_Build_Click", "wait 3");           // the card built: the lesson's result
+            var over = UnityEngine.Object.FindObjectOfType<GameOverDlg>();
+            Assert.Equal("Ann", over.transform.Find("Players/Player0/TextName").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal(4, g.playerControls[0].playerBean.CardNum);   // the start card, the two exchange cards and the one built
+            Assert.Empty(GameServer.Sent);
+            Seated.NoErrorsIn("Gizmos");
+        }
+}
 }
