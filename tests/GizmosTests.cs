@@ -160,5 +160,5 @@ namespace Tests
             Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Gizmos");
         }
-}
+    }
 }
