@@ -85,7 +85,9 @@ namespace Host
             g.audioPlayer.sounds = new AudioClip[20];
             for (int i = 0; i < 20; i++) g.audioPlayer.sounds[i] = new AudioClip();
             g.toast.transform.Find("Text").gameObject.AddComponent<Text>();
-            g.btn_submit.AddComponent<Button>().interactable = false;   // offered once a line is chosen
+            var submit = g.btn_submit.AddComponent<Button>();
+            submit.interactable = false;   // offered once a line is chosen
+            submit.onClick.AddListener(g.Btn_click_sure);
             // The guide's two stages, read by index (GameControl.ShowNextGuide), each tip hidden until its step:
             // stage 0 has three tips (the third in three parts, its last hidden until its step), stage 1 two.
             int[][] tips = { new[] { 2, 0, 3 }, new[] { 2, 2 } };
@@ -97,7 +99,7 @@ namespace Host
                     t2.gameObject.SetActive(false);
                     t2.parent.gameObject.SetActive(false);
                 }
-            foreach (GameObject hidden in new[] { g.panel_gameOver, g.view_SureExit, g.view_SureSurrender, g.btn_zlbh, g.btn_zsjl, g.guideView, g.btn_skipGuid, g.panel_choose })
+            foreach (GameObject hidden in new[] { g.panel_gameOver, g.view_SureExit, g.view_SureSurrender, g.btn_zlbh, g.btn_zsjl, g.guideView, g.btn_skipGuid, g.panel_choose, g.view_showDish, g.view_showBoard })
                 hidden.SetActive(false);
         }
 

@@ -66,17 +66,52 @@ namespace Tests
             Seated.NoErrorsIn("Bricks");
         }
 
+        /// <summary>The colours the line view shows on each of its five lines.</summary>
+        static string LineView() { return string.Join("|", Enumerable.Range(0, 5).Select(l => string.Concat(Host.Session.Find("Root/view_showBoard/Line" + l).GetComponentsInChildren<UIBrakeControl>().Select(u => u.color)))); }
+        /// <summary>The colours on a home's pattern lines, slot by slot (line L starts at slot 0, 1, 3, 6, 10).</summary>
+        static string HomeLines(int home) { return string.Concat(Host.Session.Find("Prefab_home(Clone)[" + home + "]/Landing").GetComponentsInChildren<BrakeControl>().Select(b => b.brakeBean.tiling)); }
+        static string Choice(int player, int from, int colour, int line) { return "server " + Play.Msg(203, "{\"playerId\":" + player + ",\"choiceFrom\":" + from + ",\"choiceTiling\":" + colour + ",\"choiceLine\":" + line + ",\"isRobort\":false}"); }
+
+        [Fact]
+        public void OnlineTurnsOfTwoPlayersLandOnEachOnesOwnLines()
+        {
+            var s = Play.Started(GameType.Bricks, Seated.Players, maxnum: 2);
+            s.Do("wait 5", "server " + Play.Msg(201, Trays), "wait 2");
+            string Turn(int player) => "server " + Play.Msg(213, "{\"playerId\":" + player + "}");
+            // Ann's turns: a plate, one of its colours, a line, the submit button; the server echoes the choice.
+            foreach (var (plate, colour, line) in new[] { (0, 0, 1), (2, 4, 4) })
+            {
+                s.Do(Turn(7), "wait 1", "tap " + Plate + "[" + plate + "] DishControl.Click");
+                s.Do(Colour(colour), Line(line), "click Root/btn_submit", "wait 5", Choice(7, plate + 1, colour, line + 1), "wait 1",
+                    Turn(8), "wait 1", plate == 0 ? Choice(8, 2, 1, 4) : Choice(8, 4, 2, 3), "wait 5");
+            }
+            Assert.Equal("004", HomeLines(0));
+            Assert.Equal("2211", HomeLines(1));
+            s.Do(Turn(7), "wait 1", "tap " + Plate + "[4] DishControl.Click");
+            s.Do(Colour(3));
+            Assert.Equal("|00|||4", LineView());
+            Seated.NoErrorsIn("Bricks");
+        }
+
         [Fact]
         public void AgainstComputerRunsFromDealToResult()
         {
             var s = Play.InHall(GameType.Bricks);
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
-            // The player's turn: the turn mark on the player's panel lights (once per turn).
+            // The player's turn: the turn mark on the player's panel lights (once per turn). The first two
+            // own turns land on the player's own floor (the first home).
             bool acted = false;
+            int turns = 0;
+            int Floor() => Host.Session.Find("Prefab_home(Clone)/Waste").GetComponentsInChildren<BrakeControl>().Length;
             for (int t = 0; t < 1500 && !Shown("Root/panel_gameOver"); t++)
             {
                 bool mine = MyTurn();
-                if (mine && !acted) TakeToFloor(s);
+                if (mine && !acted)
+                {
+                    int before = Floor();
+                    TakeToFloor(s);
+                    if (++turns <= 2) { s.Do("wait 4"); Assert.True(Floor() > before); }
+                }
                 acted = mine;
                 s.Do("wait 1");
             }
