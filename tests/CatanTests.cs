@@ -1,4 +1,4 @@
-// Issue 12: Catan (CatanIsland) online from a hall room, against the computer, and replay.
+// Issue 12: Catan (CatanIsland) online from a hall room, against the computer, and replay (issue 39: from the records page).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -173,25 +173,24 @@ namespace Tests
         }
 
         [Fact]
-        public void RecordReplaysThroughTheSameHandler()
+        public void RecordFromTheRecordsPageSeatsItsPlayersAndPlaysToTheResult()
         {
-            // The seat count comes from the room the player was last in (here room 11, four seats), left for the Hall.
-            var s = Play.InRoom(GameType.CatanIsland);
-            s.Do("tap Canvas/Room RoomDlg.OnClick_Return", "wait 1");
+            // No room joined: the record's head gives the two seats (Cid and Bob) and the turn time.
+            var s = Play.InHall(GameType.CatanIsland);
             string others = Players.Replace("\"userid\":7", "\"userid\":9").Replace("Ann", "Cid");
             EngineLoop.Errors.Clear();
-            s.Replay("http://files.example/record/catan1.rec", Play.Head() + Play.Msg(101, others) + "\n" + Play.Msg(201, Map()) + "\n"
-                + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":1,\"position\":30}") + "\n"
-                + Play.Msg(202, "{\"nextPlayerId\":9,\"nextSeatNum\":0,\"actionType\":1,\"leftTime\":30}") + "\n");
-            s.Do("wait 20");
-            Assert.Equal("CatanIsland", SceneManager.GetActiveScene().name);
+            s.Replay("http://files.example/record/catan1.rec", Play.Head(2, 30, others) + string.Join("\n", Play.Msg(201, Map()),
+                Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":1,\"position\":30}"),
+                Play.Msg(202, "{\"nextPlayerId\":9,\"nextSeatNum\":0,\"actionType\":1,\"leftTime\":30}"),
+                Play.Msg(206, "{\"surrenderPlayerId\":0,\"winnerId\":9,\"gamecosttime\":60,\"gameround\":3,\"playerlist\":[{\"playerId\":9,\"score\":10},{\"playerId\":8,\"score\":4}]}")));
+            s.Do("wait 13");
             GameControl game = Game();
             Assert.Equal(-1, game.meSeat);
-            Assert.Equal("Cid", game.playerControls[0].nicknameLabel.text);
-            Assert.Equal(9, game.RobberPosition);
+            Assert.Equal(new[] { "Cid", "Bob" }, game.playerControls.Select(p => p.nicknameLabel.text));
             Assert.Equal(1, game.buildControls[30].playerSeat);
             Assert.Equal("等待1号玩家放置建筑", Play.Text("Root/text_toast"));
-            Assert.NotNull(Object.FindObjectOfType<ReplayDlg>());
+            s.Do("wait 15");
+            Assert.Equal("Cid", Play.Text("Root/Canvas/GameOver/Players/Player0/TextName"));
             Assert.Empty(GameServer.TakeSent());
             Assert.Empty(EngineLoop.Errors);
         }
