@@ -68,6 +68,11 @@ namespace Host
                 for (int i = 0; i <= list.Item2; i++) create.transform.Find(list.Item1 + "/" + (i < list.Item2 ? "Option" + i : "End"));
             Set(create, "inputName", create.transform.Find("ImageBG/subRoot/InputFieldRoomName").GetComponent<InputField>());
             Set(create, "inputPWD", create.transform.Find("ImageBG/subRoot/InputFieldRoomPwd").GetComponent<InputField>());
+            // The charge dialog's prefab, which CommonFunc.ShowChargeDlg copies onto the canvas (the scene holds none).
+            GameObject charge = Resources.Load<GameObject>("Prefabs/UI/ImageCharge");
+            ChargePlans(charge.transform);
+            charge.GetComponent<ChargeInfoDlg>();
+            SceneData.Lacks(canvas, "ImageCharge");
             Hidden(canvas, "NotEnoughGold", typeof(NotEnoughGoldDlg));
             Hidden(canvas, "BuyRoomCard", typeof(BuyRoomCardDlg));
             Hidden(canvas, "AssetBundleSync", typeof(AssetBundleSyncDlg));

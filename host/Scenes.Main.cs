@@ -65,14 +65,19 @@ namespace Host
             Transform canvas = Canvas();
             Cells(canvas.Find("Shop/Loop Vertical Scroll Rect"), "SkinInfoItem", typeof(SkinInfoItem));
             canvas.Find("AskBuy").gameObject.SetActive(false);
-            // The charge plans' slots (six: a count the code does not fix), each a button with its texts.
-            for (int i = 0; i < 6; i++) canvas.Find("Shop/ImageCharge/Image/ChargeItems/Item" + i).GetComponent<Button>();
+            ChargePlans(canvas.Find("Shop/ImageCharge"));
             Hidden(canvas, "Shop/ImageCharge", typeof(ChargeInfoDlg));
             VipPanel(canvas.Find("Support"));
             // The balance RefreshDiamond writes is the one the top bar shows.
             Set(Make(canvas, "Shop", typeof(ShopDlg)), "TextDiamond", canvas.Find("Shop/Top/Diamond/TextDiamond").GetComponent<Text>());
             // The shop's canvas holds neither the main panel's UIRoot nor the hall's personal page, which the code looks up first.
             SceneData.Lacks(canvas, "UIRoot", "Personal");
+        }
+
+        /// <summary>The charge dialog's plan slots (six: a count the code does not fix), each a button with its texts.</summary>
+        static void ChargePlans(Transform charge)
+        {
+            for (int i = 0; i < 6; i++) charge.Find("Image/ChargeItems/Item" + i).GetComponent<Button>();
         }
 
         /// <summary>The VIP panel, hidden until a VIP button shows it, with its plans' slots (three: a count the code does not fix).</summary>

@@ -25,6 +25,22 @@ namespace Tests
         static string Body(string service) { return DESEncrypt.Decrypt(WebServer.RequestsTo(service).Last().Body); }
 
         [Fact]
+        public void ChargeFromTheHallsPersonalPageShowsThePlansOrdersOneUnpaidAndCloses()
+        {
+            Session s = PlatformPlay.LogIn();
+            PlatformPlay.IntoHall(s);
+            WebServer.SetResponse("GetChargeInfoService", Play.Ok(Charges.TrimEnd(']') + "," + Charges.Trim('[', ']').Replace("\"id\":2", "\"id\":3").Replace("\"stonenum\":60", "\"stonenum\":300") + "]"));
+            WebServer.SetResponse("CreatePayOrderService", Play.Ok("\"order-2\""));
+            s.Do("tap Canvas/HallBottom HallBottomDlg.OnClick_Personal", "tap Canvas/Personal PersonalDlg.OnClick_AddDiamond", "wait 1");
+            Assert.Equal("300钻石", Play.Text("Canvas/ImageCharge/Image/ChargeItems/Item1/TextDiamond"));
+            s.Do("click Canvas/ImageCharge/Image/ChargeItems/Item1", "click Canvas/ImageTip/ButtonZhifubao", "wait 1");
+            Assert.Contains("\"paytype\":1,\"chargeid\":3", Body("CreatePayOrderService"));
+            Assert.Contains("支付失败，请重试", Play.Messages());
+            s.Do("tap Canvas/ImageCharge ChargeInfoDlg.OnClick_LoginClose");
+            Assert.Null(GameObject.Find("Canvas/ImageCharge"));
+        }
+
+        [Fact]
         public void ShopFromTheHallListsGoodsBuysOneRefusesOneChargesAndShowsTheVipTab()
         {
             Session s = PlatformPlay.LogIn();
