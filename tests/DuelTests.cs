@@ -149,19 +149,33 @@ namespace Tests
         }
 
         [Fact]
-        public void WatcherSeesTableAndReplayPlaysThroughTheHandler()
+        public void WatcherSeesTheTable()
         {
             var s = Started(Play.InRoom(GameType.Duel), 6);
             Assert.Equal(RunMode.Watch, Duel_Game.runMode);
             EraOneLaidOut(s, 6);
             Assert.NotNull(GameObject.Find(Table + "120"));
             Assert.Empty(GameServer.TakeSent());
+        }
 
-            s.Do("tap Game Duel_Game.Btn_BackRoom", "wait 1");   // the watcher leaves to the Hall
-            s.Replay("http://records/rec8.txt", Play.Head() + string.Join("\n", Drafted(7, "1,3,5,7"), Drafted(8, "2,4,6,8"), EraOne));
-            s.Do("wait 25");
+        [Fact]
+        public void RecordFromTheRecordsPageSeatsItsPlayersAndPlaysToTheResult()
+        {
+            // No room joined: the record's head seats Cid and Bob; Cid builds the tavern, then wins.
+            var s = Play.InHall(GameType.Duel);
+            EngineLoop.Errors.Clear();
+            s.Replay("http://records/rec8.txt", Play.Head(2, 30, "{\"playerlist\":[" + Member(9, "Cid", 0) + "," + Member(8, "Bob", 1) + "]}") + string.Join("\n",
+                Drafted(9, "1,3,5,7"), Drafted(8, "2,4,6,8"), EraOne.Replace("\\\"playerId\\\":7", "\\\"playerId\\\":9"), Play.Msg(211, "{\"playerId\":9}"),
+                Play.Msg(210, "{\"playerId\":9,\"eraCard\":120,\"wonderCard\":-1,\"actionType\":0,\"action\":{\"actionType\":0}}"),
+                Play.Msg(213, "{\"winner\":9,\"winType\":2,\"playerlist\":[{\"playerId\":9,\"score\":12},{\"playerId\":8,\"score\":9}]}")));
+            s.Do("wait 30");
             Assert.Equal(RunMode.Replay, Duel_Game.runMode);
-            Assert.NotNull(GameObject.Find(Table + "121"));
+            var game = Object.FindObjectOfType<Duel_Game>();
+            Assert.Equal(new[] { "Cid", "Bob" }, game.playerInfoArray.Select(p => p.nickname));
+            Assert.Equal("11", Play.Text("Canvas/PanelPlayerSelfInfo/BtnMenu/PlayerInfo/Gold/TextGold"));   // 7 to start and 4 from the tavern
+            s.Do("wait 15");
+            Assert.Equal(new[] { "Cid", "Bob" }, new[] { 1, 2 }.Select(i => Play.Text(Over + "textName_" + i)));
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Duel_"));
             s.Do("tap " + Seated.PathOf(Object.FindObjectOfType<ReplayDlg>().transform) + " ReplayDlg.OnClick_Return", "wait 2");
         }
     }
