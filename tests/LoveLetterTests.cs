@@ -1,4 +1,4 @@
-// Issue 17: LoveLetter — the online game and the game against the computer.
+// Issue 17: LoveLetter — the online game and the game against the computer; issue 40: the discard pile's preview.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -178,6 +178,25 @@ namespace Tests
             Assert.Equal(new[] { 5, 3 }, Hand());
             Assert.False(LLData.Instance().isOpenInteraction);
         }
+        [Fact(Skip = "the carousel stand-in must hand InitItem the order of the entry in the centre before the move; until then the last card never comes into a slot")]
+        public void DiscardPileOfFiveShowsEveryCardInThePreviewAsTheRowIsDragged()
+        {
+            var s = Online();
+            GameServer.Deliver(Play.Msg(1000, Start.Replace("\"chupaicards\":[]", "\"chupaicards\":[4,1,2,3,5]")));
+            s.Do("wait 4", "tap " + Root + "/abandonCardRoot LLAbandonCardController.OnClickAbandonTopImage");
+            const string Row = "Canvas/ShowCardStack/ShownCard";
+            int[] Shown() => Session.Find(Row).GetComponentsInChildren<LLCard>().Select(c => c.cardCode).ToArray();
+            Assert.Equal(new[] { 1, 2, 4 }, Shown().OrderBy(c => c));
+            var seen = new HashSet<int>();
+            foreach (string x in new[] { "-400", "-400", "400", "400" })
+            {
+                s.Do("touch " + x + " 0", "drag " + Row + "/Item1", "wait 1");
+                Assert.True(Shown().Length >= 2);
+                seen.UnionWith(Shown());
+            }
+            Assert.Equal(new[] { 1, 2, 3, 4, 5 }, seen.OrderBy(c => c));
+        }
+
         [Fact]
         public void RejoinRebuildsTheTableFromTheSnapshot()
         {
