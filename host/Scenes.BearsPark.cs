@@ -49,9 +49,10 @@ namespace Host
             {
                 for (int i = 0; i < 16; i++)
                 {
-                    // Row by row from the top left, a cell 2.48 units wide, in the order of the map bean's pieces.
+                    // Row by row from the top left, in the order of the map bean's pieces: four cells make the
+                    // 2.48 units a map takes on the board (the code places maps 2.48 apart).
                     Transform cell = map0.transform.Find("Board/Cells/Cell" + i);
-                    cell.localPosition = new Vector3(i % 4 * 2.48f, -(i / 4) * 2.48f, 0);
+                    cell.localPosition = new Vector3(i % 4 * 0.62f, -(i / 4) * 0.62f, 0);
                     cell.gameObject.AddComponent<BearsPark_MapPiceControl>();
                 }
                 var mapControl = map0.AddComponent<BearsPark_MapControl>();
@@ -68,6 +69,18 @@ namespace Host
                 card.transform.Find("Shape/Cell"); card.transform.Find("Shape/Score"); // child 0: the shape; its child 1 the score mark
                 game.Prefab_Cards.Add(card);
             }
+            // The map picker's entry: a resource mark per cell (index x - 4y), hidden until a cell has one.
+            var chooseMap = game.Prefab_ChooseMap.GetComponent<BearsPark_MapChooseControl>();
+            if (chooseMap.theResourcesImage == null || chooseMap.theResourcesImage.Count == 0)
+            {
+                chooseMap.theResourcesImage = new System.Collections.Generic.List<Image>();
+                for (int i = 0; i < 16; i++) chooseMap.theResourcesImage.Add((Image)Hidden(chooseMap.transform, "Resources/R" + i, typeof(Image)));
+            }
+            // The guide's three pages, read by index (ShowGuidePage, ShowGuideStep(i)), each step hidden until shown:
+            // page 0 three steps (the card piles, a card, its pick), page 1 eleven (the hand card, its turns, the
+            // rewards, the piles, a card, its pick, the maps, a map, its sides, the side), page 2 four (the hand
+            // card, its turn, its place, the confirm).
+            AlvaraGuidePages(game.guideView.transform, 3, 11, 4);
         }
     }
 }

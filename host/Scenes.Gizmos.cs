@@ -68,9 +68,10 @@ namespace Host
             // page 0 four steps (the search, its deck, the view, a ball), page 1 seven (the card, its build, the
             // pay view's change, colour, split and build, the end).
             AlvaraGuidePages(game.guideView.transform, 4, 7);
+            game.guideView.SetActive(false);   // shown as the guide starts
         }
 
-        /// <summary>Hidden guide pages "Page0".. under VIEW, each with its hidden steps "Step0"..; the view hidden too.</summary>
+        /// <summary>Hidden guide pages "Page0".. under VIEW, each with its hidden steps "Step0"...</summary>
         static void AlvaraGuidePages(Transform view, params int[] steps)
         {
             for (int page = 0; page < steps.Length; page++)
@@ -79,7 +80,6 @@ namespace Host
                 for (int k = 0; k < steps[page]; k++) p.Find("Step" + k).gameObject.SetActive(false);
                 p.gameObject.SetActive(false);
             }
-            view.gameObject.SetActive(false);
         }
 
         /// <summary>Five skill rows of ten slots (child 1 of a slot shows the skill), each with its Gizmos_SkillControl.</summary>

@@ -139,5 +139,80 @@ namespace Tests
             Assert.Empty(GameServer.TakeSent());
             Assert.Empty(EngineLoop.Errors);
         }
+
+        [Fact]
+        public void TutorialFromTheFirstVisitRunsItsPagesToTheResult()
+        {
+            var s = Play.LoggedIn(loginExtra: ",\"goods\":[\"skin0\"]");
+            s.Launch(GameType.BearsPark);          // the game tapped in the main panel: its first visit runs the tutorial
+            s.Do("wait 3");
+            var g = Game();
+            bool Shows(string step) => g.guideView.transform.Find(step).gameObject.activeInHierarchy;
+            string Choice(bool type3) => "tap " + Seated.PathOf(Object.FindObjectsOfType<BearsPark_CardChooseControl>().First(c => (c.bean.type == 3) == type3).transform) + " BearsPark_CardChooseControl.";
+            Assert.True(Shows("Page0/Step0"));
+            s.Do("tap Root BearsPark_GameControl.Btn_map_Click");            // not the pile the lesson points at
+            Assert.True(Shows("Page0/Step0"));
+            s.Do("tap Root BearsPark_GameControl.Btn_Card1_Click", "wait 1");
+            Assert.True(Shows("Page0/Step1"));
+            s.Do(Choice(false) + "Btn_Click");
+            Assert.True(Shows("Page0/Step1"));
+            s.Do(Choice(true) + "Btn_Click");
+            Assert.True(Shows("Page0/Step2"));
+            s.Do(Choice(true) + "Btn_ChooseBtn_Click", "wait 2");
+            Assert.True(Shows("Page1/Step0"));
+            // Page 1: the hand card turned to its place and laid, the rewards: a card, a map laid beside.
+            BearsPark_CardControl card = null;
+            string Held()
+            {
+                var laid = Object.FindObjectsOfType<BearsPark_CardControl>();
+                s.Do("tap Root/view_mineCards/[0] BearsPark_CardUIControl.Btn_Click", "wait 1");
+                card = Object.FindObjectsOfType<BearsPark_CardControl>().Except(laid).Single();
+                return Seated.PathOf(card.transform.Find("Shape"));
+            }
+            string shape = Held();
+            Assert.True(Shows("Page1/Step1"));
+            s.Do("drag " + shape + " " + shape, "wait 1");        // a tap turns the card
+            Assert.True(Shows("Page1/Step2"));
+            Assert.True(card.btn_Sure.activeSelf);
+            s.Do("click " + Seated.PathOf(card.btn_Sure.transform), "wait 3");
+            Assert.True(Shows("Page1/Step3"));
+            s.Do("tap Root BearsPark_GameControl.Btn_Card1_Click", "wait 1");
+            s.Do(Choice(true) + "Btn_Click");
+            Assert.True(Shows("Page1/Step5"));
+            s.Do(Choice(true) + "Btn_ChooseBtn_Click", "wait 2");
+            Assert.True(Shows("Page1/Step6"));
+            s.Do("tap Root BearsPark_GameControl.Btn_map_Click", "wait 1");
+            Assert.True(Shows("Page1/Step7"));
+            s.Do("tap " + Seated.PathOf(Object.FindObjectsOfType<BearsPark_MapChooseControl>().Single(m => m.mapIndex == 2).transform) + " BearsPark_MapChooseControl.Btn_Click");
+            Assert.True(Shows("Page1/Step7"));
+            var map = Object.FindObjectsOfType<BearsPark_MapChooseControl>().Single(m => m.mapIndex == 1);
+            s.Do("tap " + Seated.PathOf(map.transform) + " BearsPark_MapChooseControl.Btn_Click");
+            Assert.True(Shows("Page1/Step8"));
+            s.Do("tap " + Seated.PathOf(map.transform) + " BearsPark_MapChooseControl.Btn_ChooseBtn_Click", "wait 3");
+            Assert.True(Shows("Page1/Step9"));
+            string side = "tap " + Seated.PathOf(g.players[1].maps[0].transform) + " BearsPark_MapControl.Btn_ChooseSide_Click ";
+            s.Do(side + 1);                                              // not the side the lesson asks for
+            Assert.True(Shows("Page1/Step9"));
+            s.Do(side + 4, "wait 1");
+            Assert.True(Shows("Page1/Step10"));
+            s.Do("tap " + Seated.PathOf(g.players[1].maps[0].transform.parent.GetChild(1)) + " BearsPark_MapControl.Btn_Sure_Click", "wait 3");
+            Assert.True(Shows("Page2/Step0"));
+            // Page 2: the second card turned once and dragged beside the laid one, filling the start map: the result.
+            shape = Held();
+            Assert.True(Shows("Page2/Step1"));
+            s.Do("drag " + shape + " " + shape, "wait 1");
+            Assert.True(Shows("Page2/Step2"));
+            s.Do("drag " + shape + " " + shape, "wait 1");        // turned once only
+            Assert.Equal(1, card.bean.rotateIndex);
+            var cell = g.players[1].mapPiceControls.First(p => p.bean.mapXy[0] == 3 && p.bean.mapXy[1] == 0);
+            s.Do("drag " + shape + " " + Seated.PathOf(cell.transform), "wait 1");
+            Assert.True(Shows("Page2/Step3"));
+            s.Do("click " + Seated.PathOf(card.btn_Sure.transform), "wait 5");
+            var over = Object.FindObjectOfType<GameOverDlg>();
+            Assert.Equal("Ann", over.transform.Find("Players/Player0/TextName").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Equal("86", over.transform.Find("Players/Player0/TextScore").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Empty(GameServer.Sent);
+            Seated.NoErrorsIn("BearsPark");
+        }
     }
 }
