@@ -91,9 +91,13 @@ namespace Tests
         }
 
         [Fact]
-        public void RejoinSyncRestoresTheTableAndThePlayersTurn()
+        public void BackAndFrontAsksToRecoverAndTheSyncRestoresTheTableAndThePlayersTurn()
         {
             var s = Started(7, Member(7, "Ann", 0) + "," + Member(8, "Bob", 1));
+            GameServer.Deliver(Init(Seat(7, "Ann", 0), Seat(8, "Bob", 1)));
+            s.Do("wait 5", "focus off", "wait 2", "focus", "wait 3");
+            Assert.Equal("Citadels", SceneManager.GetActiveScene().name);
+            Assert.Contains("\\\"playerid\\\":7", GameServer.TakeSent().Single(m => m.Contains("\"code\":112")));
             string ann = Seat(7, "Ann", 0, 5, "1,5").Replace("\"heroid\":0", "\"heroid\":2"), bob = Seat(8, "Bob", 1, 3).Replace("\"heroid\":0", "\"heroid\":4");
             GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"gameRecoverData\":{\"currentPlayerId\":7,\"currentHeroId\":2,\"currentCrownPlayerID\":8,\"tableData\":" + Table
                 + ",\"playerDataList\":[" + ann + "," + bob + "],\"timeLeft\":20,\"nowMsgCode\":307,\"roundNum\":3}}"));
@@ -103,6 +107,7 @@ namespace Tests
             Assert.Equal(3, Cita_Game.Instance().roundNum);
             // Ann's turn resumes after taking income (pickNum 1 in the data: income still open), so the action panel is back.
             Assert.True(Session(Act).GetComponent<Cita_PanelPlayerAction>().btnCoinOrCard.interactable);
+            Seated.NoErrorsIn("Cita_");
         }
 
         static GameObject Session(string path) { return Host.Session.Find(path); }

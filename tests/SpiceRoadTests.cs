@@ -154,6 +154,23 @@ namespace Tests
             Assert.Empty(GameServer.TakeSent().Where(m => m.Contains("\"code\":303")));
         }
 
+        [Fact]
+        public void BackAndFrontAsksTheServerToRecoverAndItsSyncShowsTheGame()
+        {
+            var s = Started();
+            GameServer.Deliver(Play.Msg(302, "{\"userid\":8,\"timeout\":30,\"roundnum\":1}"));
+            s.Do("wait 1", "focus off", "wait 2", "focus", "wait 3");
+            Assert.Equal("SpiceRoad", SceneManager.GetActiveScene().name);
+            Assert.Equal(7, (int)Sent(112)["playerid"]);
+            string table = Table.Replace("\"goldCoinNum\":4", "\"goldCoinNum\":3");
+            GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"gameRecoverData\":{\"currentPlayerId\":7,\"nowMsgCode\":302,\"timeLeft\":20,\"roundNum\":3,\"playerDataList\":" + Seats + ",\"tableData\":" + table + "}}"));
+            s.Do("wait 1");
+            Assert.Equal("Bob", Play.Text(Panels + "Player1/textPlayerName"));
+            Assert.Equal("3", Play.Text("Canvas/PanelTable/transPos0GoldCoin/Text"));
+            Assert.Contains("Ann 请执行动作", Play.Messages());
+            Seated.NoErrorsIn("Spice");
+        }
+
         const string Watched = "{\"playerlist\":[{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true},{\"userid\":9,\"nickname\":\"Cy\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true}]}";
 
         [Fact]

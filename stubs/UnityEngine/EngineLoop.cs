@@ -82,10 +82,19 @@ namespace UnityEngine
             DestroyQueued();
         }
 
-        /// <summary>The app gains (or loses) focus: OnApplicationFocus goes to every live script, as the engine sends it.</summary>
+        /// <summary>The app comes to the front (or goes to the back): every live script gets OnApplicationFocus and
+        /// OnApplicationPause in the order a phone sends them (to the back: focus lost, then paused; to the front:
+        /// unpaused, then focused).</summary>
         public static void Focus(bool focus)
         {
-            foreach (Behaviour b in Live()) if (b.isActiveAndEnabled) Messages.Call(b, "OnApplicationFocus", focus);
+            if (focus) Send("OnApplicationPause", false);
+            Send("OnApplicationFocus", focus);
+            if (!focus) Send("OnApplicationPause", true);
+        }
+
+        static void Send(string message, bool value)
+        {
+            foreach (Behaviour b in Live()) if (b.isActiveAndEnabled) Messages.Call(b, message, value);
         }
 
         /// <summary>Destroys what Destroy queued in this frame, as the engine does at its end.</summary>
