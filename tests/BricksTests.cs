@@ -148,16 +148,19 @@ namespace Tests
         }
 
         [Fact]
-        public void RecordReplaysThroughTheHandlerToTheResult()
+        public void RecordReplaysFromTheRecordsPageWithItsSeatsStepsAndWinner()
         {
             var s = Play.InHall(GameType.Bricks);
-            NetManager.Instance().userData.roomMemberDataList.Clear();
-            s.Replay(WebManager.BaseURL + "rec4", Play.Head() + Play.Msg(201, Trays) + "\n"
-                + Play.Msg(208, "{\"gamecosttime\":61,\"countor\":5,\"winner\":[],\"playerlist\":[]}") + "\n");
-            s.Do("wait 30");
+            s.Replay(WebManager.BaseURL + "rec4", Play.Head(2, 30, Seated.Players) + Play.Msg(201, Trays) + "\n" + Play.Msg(213, "{\"playerId\":8}") + "\n"
+                + Play.Msg(203, "{\"playerId\":8,\"choiceFrom\":1,\"choiceTiling\":0,\"choiceLine\":2,\"isRobort\":false}") + "\n"
+                + Play.Msg(208, "{\"gamecosttime\":61,\"countor\":5,\"winner\":[8],\"playerlist\":[{\"playerId\":8,\"addStanding\":15},{\"playerId\":7,\"addStanding\":-15}]}") + "\n");
+            s.Do("wait 40");
             Assert.Equal("Bricks", SceneManager.GetActiveScene().name);
-            Assert.Equal(4, Tiles(Plate));
+            Assert.Equal("Ann", Play.Text("Root/UILayer/Canvas/PlayersName/Name0/Text"));
+            Assert.Equal("Bob", Play.Text("Root/UILayer/Canvas/PlayersName/Name2/Text"));
+            Assert.Equal("00", HomeLines(1));
             Assert.True(Shown("Root/panel_gameOver"));
+            Assert.Equal("Bob 获胜", Play.Text("Root/text_winner"));
             Assert.Equal("1分1秒", Play.Text("Root/text_useTime"));
             Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Bricks");
