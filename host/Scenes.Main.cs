@@ -42,10 +42,32 @@ namespace Host
             Set(details, "starYellowRoot", stars);
             manager.prefabSetTitle.GetComponent<SetTitleDlg>();
             manager.prefabNickNameChange.GetComponent<NicknameChangeDlg>();
+            // The friends page (shown when the chats arrive), and the list and chat prefabs it opens beside it, with their rows.
+            Set(Hidden(root, "ReUseUI/Friend", typeof(FriendDlg)), "friendItemPrefab", FriendRow());
+            Set(Resources.Load<GameObject>("Prefabs/UI/FriendList").GetComponent<FriendListDlg>(), "friendItemPrefab", FriendRow());
+            var chat = Resources.Load<GameObject>("Prefabs/UI/FriendChat").GetComponent<FriendChatDlg>();
+            chat.transform.Find("InputField").GetComponent<InputField>();
+            GameObject line = Resources.Load<GameObject>("FriendChatItem");
+            foreach (string text in new[] { "TextName", "TextLine" }) line.transform.Find(text).GetComponent<Text>();
+            Set(chat, "chatItemPrefab", line);
+            SceneData.Lacks(root.Find("ReUseUI"), "FriendList(Clone)", "FriendChat(Clone)");
+            // The main panel has no family page (WebManager looks it up before the friends page).
+            SceneData.Lacks(root.Find("MainPanel/UpPanel"), "Gang");
             // The Info page's ad strip (found by WebManager and InfoDlg under this name): five cells.
             Transform ads = root.Find("MainPanel/UpPanel/Info/ScrollRect/Viewport/Content/Ads(Clone)");
             for (int i = 0; i < 5; i++) ads.Find("Ad" + i).gameObject.AddComponent<MyUGUIEnhanceItem>().transform.Find("Text").GetComponent<Text>();
             ads.gameObject.AddComponent<AdsScrollView>();
+        }
+
+        /// <summary>A friend's row prefab: its name, its head's avatar, a button.</summary>
+        static GameObject FriendRow()
+        {
+            GameObject row = Resources.Load<GameObject>("FriendItem");
+            row.GetComponent<Button>();
+            row.GetComponent<AsyncImageDownload>();
+            row.transform.Find("TextName").GetComponent<Text>();
+            row.transform.Find("Head/Avatar").GetComponent<RectangleImage>();
+            return row;
         }
 
         /// <summary>A game row prefab (GameItem) with the five styles' art and colours, and five stars named 1 to 5.</summary>

@@ -164,6 +164,16 @@ public class PKGameDlg : MonoBehaviour
         allGame.SetAsLastSibling();
     }
 
+    /// <summary>
+    /// 好友（按钮 ButtonFriend）：请求好友聊天列表，收到后 WebManager 显示 ReUseUI/Friend 并隐藏本页
+    /// </summary>
+    public void OnClick_Friend()
+    {
+        AudioManager.Instance().PlayBtnClick();
+        NetManager.Instance().userData.isGangToFriend = false;
+        WebSendMessage.Instance().SendGangsdkGetChatListRequest();
+    }
+
     public void OnClick_Competition()
     {
         if (!UIRootManager.CheckLogin(gameObject))

@@ -19,6 +19,38 @@ namespace Tests
             return Enumerable.Range(0, rows.childCount).Select(i => rows.GetChild(i).Find("TextName").GetComponent<Text>().text).ToArray();
         }
 
+        static string Gang(string data) { return "{\"json\":\"" + DESEncrypt.GangsdkEncrypt("{\"status\":1,\"data\":" + data + "}") + "\"}"; }
+
+        [Fact]
+        public void FriendsChatsListAndAChatOpenFromTheFightPageAMessageIsSentAndTheBackKeyClosesEach()
+        {
+            Session s = PlatformPlay.LogIn();
+            const string cat = "{\"friendid\":3,\"gameuserid\":12,\"iconurl\":\"\",\"nickname\":\"Cat\"}", ui = "Canvas/UIRoot/ReUseUI/";
+            WebServer.SetResponse("GetFriendChatListFromGameService", Gang("[" + cat + "]"));
+            WebServer.SetResponse("GetFriendListFromGameService", Gang("[" + cat + "," + cat.Replace(":3,", ":4,").Replace("Cat", "Dan") + "]"));
+            WebServer.SetResponse("GetFriendMessageListFromGameService", Gang("[{\"message\":\"在吗\",\"messagetype\":1,\"nickname\":\"Cat\",\"createtime\":1764547200000}]"));
+            WebServer.SetResponse("SendMessageFromGameService", Gang("\"\""));
+            s.Do("tap " + PlatformPlay.PK + " PKGameDlg.OnClick_Friend", "wait 1");
+            Assert.Equal("Cat", Play.Text(ui + "Friend/ScrollView/Viewport/Content/Friend0/TextName"));
+            Assert.Null(GameObject.Find(PlatformPlay.PK));
+            s.Do("tap " + ui + "Friend FriendDlg.OnClick_FriendList", "wait 1");
+            Assert.Equal(new[] { "Cat", "Dan" }, Names(Session.Find(ui + "FriendList(Clone)/ScrollView/Viewport/Content").transform));
+            s.Do("key Escape");
+            Assert.Null(GameObject.Find(ui + "FriendList(Clone)"));
+            s.Do("click " + ui + "Friend/ScrollView/Viewport/Content/Friend0", "wait 1");
+            Assert.Equal(new[] { "Cat", "在吗" }, new[] { "TextTitle", "ScrollView/Viewport/Content/Message0/TextLine" }.Select(t => Play.Text(ui + "FriendChat(Clone)/" + t)));
+            s.Do("type " + ui + "FriendChat(Clone)/InputField 来一局", "tap " + ui + "FriendChat(Clone) FriendChatDlg.OnClick_Send", "wait 1");
+            var sent = LitJson.JsonMapper.ToObject(DESEncrypt.GangsdkDecrypt(WebServer.RequestsTo("SendMessageFromGameService").Single().Fields["json"]));
+            Assert.Equal((3, "来一局"), ((int)sent["friendid"], (string)sent["message"]));
+            Assert.Equal("来一局", Play.Text(ui + "FriendChat(Clone)/ScrollView/Viewport/Content/Message1/TextLine"));
+            s.Do("key Escape", "wait 1");
+            Assert.Null(GameObject.Find(ui + "FriendChat(Clone)"));
+            Assert.True(Session.Find(ui + "Friend").activeSelf);
+            s.Do("key Escape");
+            Assert.Null(GameObject.Find(ui + "Friend"));
+            Assert.True(Session.Find(PlatformPlay.PK).activeSelf);
+        }
+
         [Fact]
         public void MainPanelShowsTheNewbieRewardAllGamesAndAnEncyclopediaGamesDetails()
         {
