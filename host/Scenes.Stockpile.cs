@@ -57,6 +57,13 @@ namespace Host
             StockpileKids(StockpileKids(g.view_playCards.transform, 2).Find("1"), 1);
             StockpileKids(g.cardsLayer.transform, 3);
             g.toast.transform.Find("Text").gameObject.AddComponent<Text>();
+            // The guide's three pages, read by index (ShowGuidePage, ShowGuideStep), each step hidden until shown:
+            // page 0 three steps (the tender's third holds its hints by index: the bidding areas, the finish
+            // button, hidden until both cards lie, and the hand), page 1 two (the "no bid" button, the finish),
+            // page 2 two (the stock card to sell, the finish).
+            AlvaraGuidePages(g.guideView.transform, 3, 2, 2);
+            Transform hints = StockpileKids(g.guideView.transform.Find("Page0/Step2/Hints"), 3);
+            hints.Find("1").gameObject.SetActive(false);
             foreach (GameObject hidden in new[] { g.view_SureExit, g.alertView_exit, g.alertView_surrender, g.view_playCards, g.view_chooseCompany,
                 g.checkCardView, g.view_showMyCardsLayer, g.guideView, g.otherViews, g.Btn_FinishAction })
                 hidden.SetActive(false);

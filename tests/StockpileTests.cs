@@ -155,5 +155,27 @@ namespace Tests
             Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Stockpile");
         }
+
+        [Fact]
+        public void TutorialFromTheFirstVisitOpensOnItsTenderPage()
+        {
+            var s = Play.LoggedIn(loginExtra: ",\"goods\":[\"skin/base.png\"]");
+            s.Launch(GameType.Stockpile);          // the game tapped in the main panel: its first visit runs the tutorial
+            s.Do("wait 3");
+            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
+            bool Shows(string step) => g.guideView.transform.Find(step).gameObject.activeInHierarchy;
+            Assert.True(Shows("Page0/Step0"));
+            Assert.Equal(3, g.playerControls.Count);
+            s.Do("tap " + Seated.PathOf(g.biddingArea[1].transform) + " StockpileBiddingManager.clickPriceButton 0");   // a bid: not the tender's move
+            Assert.True(Shows("Page0/Step0"));
+            s.Do("tap Canvas/Root StockpileGame.Btn_GuideContinue_Click");
+            Assert.True(Shows("Page0/Step1"));
+            s.Do("tap Canvas/Root StockpileGame.Btn_GuideContinue_Click");
+            Assert.True(Shows("Page0/Step2/Hints/0"));          // the tender: the two start cards wait to be dragged
+            Assert.False(Shows("Page0/Step2/Hints/1"));
+            Assert.Equal(2, g.view_biddingLayer.GetComponentsInChildren<StockpileCardManager>().Length);
+            Assert.Empty(GameServer.Sent);
+            Seated.NoErrorsIn("Stockpile");
+        }
     }
 }
