@@ -1,7 +1,7 @@
 // Platform core: the build's first scene, "Splash", which the host starts in (the code names it in
 // GlobalListener, ConfirmDlg, LoginTemp): /Canvas/Image with SplashCtrl, which WebManager finds
 // there when the system configuration and a saved account's login are answered. And "LoginTemp",
-// which deleting an account loads: the LoginTemp script on its root, over the login panel it reads.
+// which deleting an account loads: a UIRoot with no main panel, whose login dialog is shown.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,9 +18,11 @@ namespace Host
         public static void LoginTempScene()
         {
             Global();
-            Transform canvas = Canvas();
-            foreach (string input in new[] { "AccountLine/Account", "PasswordLine/Password" }) canvas.Find("LoginPanel/" + input).GetComponent<InputField>();
-            canvas.gameObject.AddComponent<LoginTemp>();
+            // LoginTemp's register, find-password and nickname dialogs come from UIRootManager, and
+            // WebManager.Recv_Login goes on through its login dialog, LoginDlg (a LoginTemp).
+            Transform root = UIRoot("MainPanel");
+            foreach (string input in new[] { "AccountLine/Account", "PasswordLine/Password" }) root.Find("ReUseUI/Login/LoginPanel/" + input).GetComponent<InputField>();
+            Set(Make(root, "ReUseUI/Login", typeof(LoginDlg)), "transCall", null);
         }
     }
 }

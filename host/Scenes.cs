@@ -20,6 +20,7 @@ namespace Host
             {
                 Global();
                 Transform root = UIRoot();
+                UIRootDialogs(root);
                 Make(root, "ReUseUI/Login", typeof(LoginDlg));
                 // The main panel's pages, named by MainPage; MainPanelDlg shows the start page.
                 foreach (var page in new[] { ("PK", typeof(PKGameDlg)), ("Encyclopedia", typeof(EncyclopediaDlg)), ("Info", typeof(InfoDlg)), ("Personal", typeof(MainUI_PersonalDlg)) })
@@ -128,16 +129,16 @@ namespace Host
         /// <summary>The dialogs CommonFunc.ShowSingleDlg copies from their prefabs into the popup layer when it holds none.</summary>
         static readonly string[] Popups = { "EnsureDlg", "OnlyEnsureDlg", "AdReward", "NewbieReward" };
 
-        /// <summary>Canvas/UIRoot with its three layers wired to UIRootManager.</summary>
-        static Transform UIRoot()
+        /// <summary>Canvas/UIRoot with its three layers wired to UIRootManager, less the ones it LACKS.</summary>
+        static Transform UIRoot(params string[] lacks)
         {
             Transform root = Canvas().Find("UIRoot");
+            SceneData.Lacks(root, lacks);
             var manager = root.gameObject.AddComponent<UIRootManager>();
             Set(manager, "transMainPanel", root.Find("MainPanel"));
             Set(manager, "transReUseUI", root.Find("ReUseUI"));
             Set(manager, "transPopWindow", root.Find("PopWindow"));
             SceneData.Lacks(root.Find("PopWindow"), Popups);
-            UIRootDialogs(root);
             return root;
         }
 

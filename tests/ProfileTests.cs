@@ -57,7 +57,7 @@ namespace Tests
         }
 
         [Fact]
-        public void DeletingAPhoneAccountFromThePersonalPageForgetsItAndLoadsTheLoginScene()
+        public void DeletingAPhoneAccountFromThePersonalPageForgetsItAndALoginInTheLoginSceneShowsTheMainPanel()
         {
             Session s = HallPages();
             Assert.True(PlayerPrefs.HasKey("account"));
@@ -73,7 +73,12 @@ namespace Tests
             Assert.Equal("LoginTemp", SceneManager.GetActiveScene().name);
             Assert.False(PlayerPrefs.HasKey("account"));
             Assert.Equal(-1, NetManager.Instance().userData.userid);
-            Assert.True(Session.Find("Canvas/LoginPanel/AccountLine/Account").activeSelf);
+            WebServer.SetResponse("LoginService", Play.Ok("{\"userid\":8,\"nickname\":\"Bea\",\"isplayer\":false,\"gold\":50,\"stone\":0,\"isgameopen\":true}"));
+            s.Do("type " + Play.LoginDlg + "/LoginPanel/AccountLine/Account bea", "type " + Play.LoginDlg + "/LoginPanel/PasswordLine/Password pw",
+                "tap " + Play.LoginDlg + " LoginDlg.OnClick_Login", "wait 1");
+            Assert.Equal("Login", SceneManager.GetActiveScene().name);
+            Assert.Equal("Bea", Play.Text(Play.PK + "/Top/TextName"));
+            Assert.Equal("bea", PlayerPrefs.GetString("account"));
         }
 
         [Fact]
