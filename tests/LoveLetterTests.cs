@@ -178,7 +178,7 @@ namespace Tests
             Assert.Equal(new[] { 5, 3 }, Hand());
             Assert.False(LLData.Instance().isOpenInteraction);
         }
-        [Fact(Skip = "the carousel stand-in must hand InitItem the order of the entry in the centre before the move; until then the last card never comes into a slot")]
+        [Fact]
         public void DiscardPileOfFiveShowsEveryCardInThePreviewAsTheRowIsDragged()
         {
             var s = Online();

@@ -120,7 +120,8 @@ public class EnhanceScrollView : MonoBehaviour
 
     /// <summary>
     /// Called for an item that ran off one end of the loop: data is its new entry, middleAdOrder the
-    /// 1-based order of the entry now in the centre, isFirstItem whether it came back at the left end.
+    /// 1-based order of the entry in the centre before this move, isFirstItem whether it came back at
+    /// the left end.
     /// </summary>
     protected virtual void InitItem(EnhanceItem item, ListData data, int middleAdOrder, bool isFirstItem)
     {
@@ -180,6 +181,7 @@ public class EnhanceScrollView : MonoBehaviour
         List<EnhanceItem> list = listEnhanceItems;
         int n = list.Count;
         if (n == 0) return;
+        EnhanceItem before = laidOut ? ClosestCenterItem() : null;
         shownValue = fValue;
         foreach (EnhanceItem item in list)
         {
@@ -218,7 +220,7 @@ public class EnhanceScrollView : MonoBehaviour
             newSlots[item] = slots[item] + n * (turns[item] - turn);
             turns[item] = turn;
         }
-        int middle = DataIndex(newSlots[centre]);
+        int middle = DataIndex(slots[before]);
         foreach (EnhanceItem item in list)
         {
             int old = slots[item];
