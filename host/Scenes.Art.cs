@@ -1,6 +1,7 @@
 // The Art scene: what it holds that nothing in the code creates (the controller on "Game", the
-// panels the code finds under Canvas by name, the five player panels, the sprite tables), and the
-// array fields the scene fills. Also the array helper the other board-game builders here use.
+// panels the code finds under Canvas by name, the five player panels, the sprite tables, the bid
+// wheel's scroll view and rows), and the array fields the scene fills. Also the array helper the
+// other board-game builders here use.
 using System;
 using System.Reflection;
 using UnityEngine;
@@ -29,8 +30,18 @@ namespace Host
             foreach (string f in new[] { "nickname", "flagme", "score", "skin" }) Fill(gameOver, f, 5);
             gameOver.gameObject.SetActive(false);
 
+            // The bid wheel: a 200x180 scroll view; its content (the wheel) hangs by its top from the view's
+            // bottom and holds four rows 90 high, each hanging by its top from the content's bottom.
+            var view = (Art_ScrollRectView)Make(canvas, "PanelBidLandDialog/ScrollPrice", typeof(Art_ScrollRectView));
+            Shape(view.transform, new Vector2(200f, 180f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f));
+            Shape(view.transform.Find("Viewport"), new Vector2(200f, 180f), new Vector2(0.5f, 0.5f), new Vector2(0.5f, 0.5f));
+            var wheel = (InfinityGridLayoutGroup)Make(view.transform, "Viewport/Content", typeof(InfinityGridLayoutGroup));
+            Shape(wheel.transform, new Vector2(200f, 180f), new Vector2(0.5f, 0f), new Vector2(0.5f, 1f));
+            wheel.scrollRect = view;
+            Fill(wheel, "scrollPriceItems", 4);
+            foreach (Transform row in wheel.transform) Shape(row, new Vector2(200f, 90f), new Vector2(0.5f, 0f), new Vector2(0.5f, 1f));
             var bid = Make(canvas, "PanelBidLandDialog", typeof(Art_PanelBidLandDialog));
-            Fill(Field<InfinityGridLayoutGroup>(bid, "scrollPrice"), "scrollPriceItems", 8);
+            Set(bid, "scrollPrice", wheel);
             canvas.Find("HandOutCard");
             var hand = (Art_SlideView)Make(canvas, "PanelPlayerSelfInfo/HandCards", typeof(Art_SlideView));
             hand.gameObject.AddComponent<HorizontalLayoutGroup>();
@@ -59,6 +70,15 @@ namespace Host
             Fill(moneyX, "objectMoneyXs", 5);
             res.prefab_HandCard.AddComponent<Art_SlideViewItem>();
             game.SetActive(true);
+        }
+
+        /// <summary>A UI object's size, its anchors (together, at ANCHOR of the parent's rect) and its pivot.</summary>
+        static void Shape(Transform t, Vector2 size, Vector2 anchor, Vector2 pivot)
+        {
+            var r = (RectTransform)t;
+            r.sizeDelta = size;
+            r.anchorMin = r.anchorMax = anchor;
+            r.pivot = pivot;
         }
 
         internal static T Field<T>(Component c, string field)

@@ -1,4 +1,5 @@
-// Issue 7: the Art game (auctions of property cards): online play, the tutorial, watching and replay.
+// Issue 7: the Art game (auctions of property cards): online play, the tutorial, watching and replay;
+// issue 40: the bid wheel.
 using System.Linq;
 using LitJson;
 using UnityEngine;
@@ -75,6 +76,22 @@ namespace Tests
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1210,\"stone\":3}"));
             s.Do("tap Canvas/GameOver GameOverDlg.OnClick_Confirm", "wait 3");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
+        public void BidsOnTheWheelReachTheServerAsChosenAndOneNotAboveTheCurrentIsRefused()
+        {
+            var s = Dealt();
+            const string Dialog = "tap Canvas/PanelBidLandDialog Art_PanelBidLandDialog.";
+            GameServer.Deliver(Play.Msg(203, "{\"nextPlayerId\":8,\"playerId\":8,\"auctionWay\":1,\"auctionPrice\":0,\"auctionCard\":[3]}"));
+            s.Do("wait 2", Dialog + "OnClickBtnReset", Dialog + "Confirm_BidPrice");      // 0 is not above the current 0
+            Assert.Contains("不能低于当前价格！！！", Play.Messages());
+            Assert.DoesNotContain(GameServer.TakeSent(), m => m.Contains("\"code\":302"));
+            s.Do(Dialog + "OnClickBtnAdd20", Dialog + "Confirm_BidPrice");
+            Assert.Equal(20, (int)Sent(302)["price"]);
+            GameServer.Deliver(Play.Msg(205, "{\"playerId\":8,\"price\":30,\"isGiveUp\":false}"));
+            s.Do("wait 1", Dialog + "OnClickBtnAdd20", Dialog + "Confirm_BidPrice");      // the wheel opens on 31
+            Assert.Equal(51, (int)Sent(302)["price"]);
         }
 
         [Fact]

@@ -1,5 +1,6 @@
 // Stand-in for the engine's Transform and RectTransform: the object tree (parent, children,
-// sibling order, lookup by path) and position, rotation and scale, local and in the world.
+// sibling order, lookup by path) and position, rotation and scale, local and in the world; a
+// RectTransform's anchored position is measured from its anchors in the parent's rect.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -225,12 +226,28 @@ namespace UnityEngine
         public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+        /// <summary>The anchor reference point in the parent's space: the point of the parent's rect at the
+        /// anchors (where they are apart, at the pivot's place between them).</summary>
+        Vector2 AnchorRef
+        {
+            get
+            {
+                if (!(parent is RectTransform p)) return Vector2.zero;
+                Vector2 a = new Vector2(Mathf.Lerp(anchorMin.x, anchorMax.x, pivot.x), Mathf.Lerp(anchorMin.y, anchorMax.y, pivot.y));
+                return Vector2.Scale(a - p.pivot, p.rect.size);
+            }
+        }
+        /// <summary>The pivot's place relative to the anchor reference point.</summary>
         public Vector2 anchoredPosition
         {
-            get { return new Vector2(localPosition.x, localPosition.y); }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+            get { return (Vector2)localPosition - AnchorRef; }
+            set { Vector2 v = value + AnchorRef; localPosition = new Vector3(v.x, v.y, localPosition.z); }
         }
-        public Vector3 anchoredPosition3D { get { return localPosition; } set { localPosition = value; } }
+        public Vector3 anchoredPosition3D
+        {
+            get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
+            set { anchoredPosition = value; localPosition = new Vector3(localPosition.x, localPosition.y, value.z); }
+        }
         public Vector2 offsetMin
         {
             get { return anchoredPosition - Vector2.Scale(sizeDelta, pivot); }
