@@ -81,11 +81,6 @@ namespace Host
             r.pivot = pivot;
         }
 
-        internal static T Field<T>(Component c, string field)
-        {
-            return (T)c.GetType().GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(c);
-        }
-
         /// <summary>Fills an array field with n elements named after the field: blank sprites, or
         /// children of the component's object (with the element's component).</summary>
         internal static void Fill(Component c, string field, int n)
