@@ -1,8 +1,11 @@
 // The Stockpile scene: Canvas/Root (found by path by NetRecvMsgStockpile) with its StockpileGame;
-// the five seats and five bidding areas the game trims to the player count, each with the child
-// slots the code reaches by index, the card prefab's script, and the sprite lists it indexes.
+// the five seats and the bidding layer's five areas the game trims to the player count, each with
+// the child slots the code reaches by index, the card prefab's script with its touch handlers, the
+// drag area's corners, the camera, and the sprite lists it indexes.
 using System.Collections.Generic;
+using UnityEditor.Events;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Host
@@ -28,7 +31,8 @@ namespace Host
                 var p = seat.gameObject.AddComponent<StockpilePlayerManager>();
                 p.flag_turn.AddComponent<Image>();
                 g.playerControls.Add(p);
-                Transform area = StockpileKids(root.Find("BiddingLayer/Area" + i), 2);
+                // The bidding areas are the bidding layer's first children; the start cards lie after them.
+                Transform area = StockpileKids(g.view_biddingLayer.transform.Find("Area" + i), 2);
                 StockpileKids(area.Find("1"), 8);
                 foreach (Transform price in area.Find("1")) price.gameObject.AddComponent<Image>();
                 var b = area.gameObject.AddComponent<StockpileBiddingManager>();
@@ -40,6 +44,24 @@ namespace Host
             var card = g.prefab_card.AddComponent<StockpileCardManager>();
             Set(card, "mFront", g.prefab_card.transform.Find("0").gameObject);
             Set(card, "mBack", g.prefab_card.transform.Find("1").gameObject);
+            // The card's touches reach its script through an event trigger wired in the prefab (down, drag, up).
+            var touch = g.prefab_card.AddComponent<EventTrigger>();
+            foreach (var (id, call) in new (EventTriggerType, UnityEngine.Events.UnityAction<BaseEventData>)[] {
+                (EventTriggerType.PointerDown, card.Touch_Down_Bind), (EventTriggerType.Drag, card.Touch_Drag_Bind), (EventTriggerType.PointerUp, card.Touch_Up_Bind) })
+            {
+                var entry = new EventTrigger.Entry { eventID = id };
+                UnityEventTools.AddPersistentListener(entry.callback, call);
+                touch.triggers.Add(entry);
+            }
+            // The canvas is drawn by the scene's camera, one world unit a pixel, so a card dragged (moved by the
+            // pointer's world delta) follows the pointer; it moves only inside the drag area's corners (right-top, left-bottom).
+            var camera = new GameObject("Main Camera", typeof(Camera));
+            camera.tag = "MainCamera";
+            camera.GetComponent<Camera>().orthographicSize = Screen.height / 2f;
+            camera.transform.position = new Vector3(0, 0, -10f);
+            // The drag area (chosen): the whole screen around the canvas's centre.
+            g.view_touchMarker.Find("0").position = new Vector3(Screen.width / 2f, Screen.height / 2f);
+            g.view_touchMarker.Find("1").position = new Vector3(-Screen.width / 2f, -Screen.height / 2f);
             foreach (List<Sprite> list in new[] { g.playerSeatSprites, g.companyCardsSprites, g.forecastCardsSprite, g.actionCardsUpOrDown,
                 g.actionCardsPay, g.stockpileCardsSprite, g.roundNumSprite, g.companyValueSprite, g.playerBtnBgSprite, g.doubleCompanySprite })
                 for (int i = 0; i < 40; i++) list.Add(new Sprite { name = "s" + i });
@@ -54,7 +76,7 @@ namespace Host
             }
             StockpileKids(g.view_sendMoney.transform, 3);
             StockpileKids(g.view_showMyCardsLayer.transform, 3);
-            StockpileKids(StockpileKids(g.view_playCards.transform, 2).Find("1"), 1);
+            StockpileKids(StockpileKids(g.view_playCards.transform, 2).Find("1"), 2);     // the sold cards' holder and their anchor
             StockpileKids(g.cardsLayer.transform, 3);
             g.toast.transform.Find("Text").gameObject.AddComponent<Text>();
             // The guide's three pages, read by index (ShowGuidePage, ShowGuideStep), each step hidden until shown:

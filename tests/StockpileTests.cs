@@ -157,23 +157,58 @@ namespace Tests
         }
 
         [Fact]
-        public void TutorialFromTheFirstVisitOpensOnItsTenderPage()
+        public void TutorialFromTheFirstVisitRunsItsThreePagesToTheResult()
         {
             var s = Play.LoggedIn(loginExtra: ",\"goods\":[\"skin/base.png\"]");
             s.Launch(GameType.Stockpile);          // the game tapped in the main panel: its first visit runs the tutorial
             s.Do("wait 3");
             var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
             bool Shows(string step) => g.guideView.transform.Find(step).gameObject.activeInHierarchy;
+            string area(int i) => Seated.PathOf(g.biddingArea[i].transform);
+            string finish = "tap Canvas/Root StockpileGame.clickEndActionButton";
             Assert.True(Shows("Page0/Step0"));
             Assert.Equal(3, g.playerControls.Count);
-            s.Do("tap " + Seated.PathOf(g.biddingArea[1].transform) + " StockpileBiddingManager.clickPriceButton 0");   // a bid: not the tender's move
+            s.Do("tap " + area(1) + " StockpileBiddingManager.clickPriceButton 0");   // a bid: not the tender's move
             Assert.True(Shows("Page0/Step0"));
-            s.Do("tap Canvas/Root StockpileGame.Btn_GuideContinue_Click");
-            Assert.True(Shows("Page0/Step1"));
-            s.Do("tap Canvas/Root StockpileGame.Btn_GuideContinue_Click");
+            s.Do("tap Canvas/Root StockpileGame.Btn_GuideContinue_Click", "tap Canvas/Root StockpileGame.Btn_GuideContinue_Click");
             Assert.True(Shows("Page0/Step2/Hints/0"));          // the tender: the two start cards wait to be dragged
             Assert.False(Shows("Page0/Step2/Hints/1"));
-            Assert.Equal(2, g.view_biddingLayer.GetComponentsInChildren<StockpileCardManager>().Length);
+
+            // A stock card from the hand is refused; the two start cards dragged onto two bidding areas lie there.
+            var hand = g.playerControls[0].transform.GetChild(5).GetChild(3);
+            s.Do("drag " + Seated.PathOf(hand.GetChild(0)) + " " + area(0) + "/0");
+            Assert.Equal("请移动行动卡", g.toast.transform.Find("Text").GetComponent<Text>().text);
+            Assert.Equal(1, hand.childCount);
+            var cards = g.view_biddingLayer.GetComponentsInChildren<StockpileCardManager>();
+            s.Do("drag " + Seated.PathOf(cards[0].transform) + " " + area(1) + "/0", "wait 1");
+            Assert.False(g.Btn_FinishAction.activeSelf);
+            s.Do("drag " + Seated.PathOf(cards[1].transform) + " " + area(2) + "/0", "wait 1");
+            Assert.Equal(g.biddingArea[1].transform.GetChild(0), cards[0].transform.parent);
+            Assert.Equal(g.biddingArea[2].transform.GetChild(0), cards[1].transform.parent);
+            Assert.Equal(StockpileCardManager.CardState.Back, cards[1].state);
+            Assert.True(Shows("Page0/Step2/Hints/1"));          // the finish button's hint
+            s.Do(finish, "wait 1");
+
+            // Page 1, the bidding: only the first area's "no bid" is taken.
+            Assert.True(Shows("Page1/Step0"));
+            s.Do("tap " + area(1) + " StockpileBiddingManager.clickPriceButton 3");
+            Assert.True(Shows("Page1/Step0"));
+            Assert.False(g.Btn_FinishAction.activeSelf);
+            s.Do("tap " + area(0) + " StockpileBiddingManager.clickPriceButton 0");
+            Assert.True(Shows("Page1/Step1"));
+            s.Do(finish, "wait 1");
+
+            // Page 2, the selling: the finish before the stock card is sold does nothing; the card dragged, it does.
+            Assert.True(Shows("Page2/Step0"));
+            s.Do(finish);
+            Assert.True(Shows("Page2/Step0"));
+            s.Do("drag " + Seated.PathOf(hand.GetChild(0)) + " Canvas/Root", "wait 1");
+            Assert.True(Shows("Page2/Step1"));
+            Assert.True(g.Btn_FinishAction.activeSelf);
+            s.Do(finish, "wait 2");
+            var over = Object.FindObjectOfType<GameOverDlg>();
+            Assert.Equal("Ann", over.transform.Find("Players/Player0/TextName").GetComponent<Text>().text);
+            Assert.Equal("25", over.transform.Find("Players/Player0/TextScore").GetComponent<Text>().text);
             Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Stockpile");
         }

@@ -57,6 +57,8 @@ namespace Stockpile
                 player.playerId = seat == 0 ? -1000 : -1000 - seat;
                 player.nickname = seat == 0 ? NetManager.Instance().userData.nickname : "机器人" + seat + "号";
                 player.money = 20;
+                // Skins as the base control seats the tutorial: the player's worn ones, the computer's base skin.
+                player.skinUrlList = seat == 0 ? NetManager.Instance().userData.wearedUrlList : new List<string> { "http://assets.example/game/skin/base.png" };
                 // Seat 0 holds card 36 (company 4) so the selling page has it to drag.
                 if (seat == 0)
                 {

@@ -1,6 +1,7 @@
 // Stand-in for the engine's UnityEngine.EventSystems: the event data, the handler interfaces,
 // ExecuteEvents (sends an event to the handlers on a GameObject's live components), EventSystem,
-// EventTrigger (a list of entries answering the handler calls), UIBehaviour and raycast results.
+// EventTrigger (a list of entries answering the handler calls; entries wired in a prefab are
+// copied with it), UIBehaviour and raycast results.
 // Nothing is rendered, so the host delivers pointer events by calling these entries.
 using System;
 using System.Collections.Generic;
@@ -113,6 +114,7 @@ namespace UnityEngine.EventSystems
     public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler,
         IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler
     {
+        [System.Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData> { }
         [System.Serializable]
         public class Entry
