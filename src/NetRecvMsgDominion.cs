@@ -93,9 +93,7 @@ public class NetRecvMsgDominion : NetRecvMsgBase
                 {
                     JsonData data = JsonMapper.ToObject(msg.body);
                     int cardcode = (int)data["cardcode"];
-                    // The pile loses the bought card unless the server sends its counts.
-                    if (!data.Keys.Contains("actioncardsnum") && !data.Keys.Contains("goldcardsnum") && !data.Keys.Contains("pointcardsnum"))
-                        TakeFromPile(cardcode);
+                    TakeFromPile(data, cardcode);
                     SetData(data);
                     anim.Recv_MAIPAI(msg.body, () => AfterAction(anim, data));
                 }
@@ -252,8 +250,7 @@ public class NetRecvMsgDominion : NetRecvMsgBase
         int gaincard = Int(data, "gaincard");
         if (gaincard > 0)
         {
-            if (!data.Keys.Contains("actioncardsnum") && !data.Keys.Contains("goldcardsnum") && !data.Keys.Contains("pointcardsnum"))
-                TakeFromPile(gaincard);
+            TakeFromPile(data, gaincard);
             Transform pile = anim.GetCardTrans(gaincard);
             if (viewed && pile != null && Int(data, "gaintohand") == 1) steps.Add(next => anim.GetCardToHand(gaincard, pile, next));
             else if (viewed && pile != null) steps.Add(next => anim.LinearMoveCard(pile, anim.transAbandonRoot, true, true, 0.5f, () =>
@@ -429,8 +426,10 @@ public class NetRecvMsgDominion : NetRecvMsgBase
         player.StartCountDown(NetManager.Instance().userData.curRoomData.timeOut, userid);
     }
 
-    private void TakeFromPile(int cardcode)
+    /// <summary>The pile loses the bought or gained card, unless the message sends the piles' counts.</summary>
+    private void TakeFromPile(JsonData data, int cardcode)
     {
+        if (data.Keys.Contains("actioncardsnum") || data.Keys.Contains("goldcardsnum") || data.Keys.Contains("pointcardsnum")) return;
         Dominion_Data gameData = Dominion_Data.Instance();
         foreach (var pile in new[] { new { codes = gameData.actioncards, nums = gameData.actioncardsnum }, new { codes = gameData.goldcards, nums = gameData.goldcardsnum }, new { codes = gameData.pointcards, nums = gameData.pointcardsnum } })
         {
