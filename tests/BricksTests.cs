@@ -22,8 +22,7 @@ namespace Tests
         static string Colour(int c) { return "click " + Seated.PathOf(Object.FindObjectsOfType<UIBrakeControl>().First(u => u.color == c && u.gameObject.activeInHierarchy).transform); }
         static string Line(int l) { return "click Root/view_showBoard/Line" + l; }
         /// <summary>The turn mark lit on the player's panel alone (at the deal every panel shows it).</summary>
-        static bool MyTurn() { return GameObject.Find("Root/UILayer/Canvas/HomeInfos").transform.Cast<Transform>().Count(i => i.Find("Turn").gameObject.activeSelf) == 1 && Shown("Root/UILayer/Canvas/HomeInfos/Info0/Turn"); }
-        static bool Shown(string path) { var go = GameObject.Find(path); return go != null && go.activeInHierarchy; }
+        static bool MyTurn() { return GameObject.Find("Root/UILayer/Canvas/HomeInfos").transform.Cast<Transform>().Count(i => i.Find("Turn").gameObject.activeSelf) == 1 && Play.Shown("Root/UILayer/Canvas/HomeInfos/Info0/Turn"); }
 
         /// <summary>Takes the first colour of a plate that holds tiles (the first plate, else the centre, else another)
         /// and puts it on the floor line.</summary>
@@ -55,7 +54,7 @@ namespace Tests
 
             GameServer.Deliver(Play.Msg(208, "{\"surrenderPlayerId\":0,\"gamecosttime\":125,\"countor\":5,\"winner\":[7],\"playerlist\":[{\"playerId\":7,\"addStanding\":15,\"addExp\":4,\"addGold\":20},{\"playerId\":8,\"addStanding\":-15}]}"));
             s.Do("wait 2");
-            Assert.True(Shown("Root/panel_gameOver"));
+            Assert.True(Play.Shown("Root/panel_gameOver"));
             Assert.Equal("Ann 获胜", Play.Text("Root/text_winner"));
             Assert.Equal("2分5秒", Play.Text("Root/text_useTime"));
             Assert.Equal("15", Play.Text("Root/text_forth"));
@@ -103,7 +102,7 @@ namespace Tests
             bool acted = false;
             int turns = 0;
             int Floor() => Host.Session.Find("Prefab_home(Clone)/Waste").GetComponentsInChildren<BrakeControl>().Length;
-            for (int t = 0; t < 1500 && !Shown("Root/panel_gameOver"); t++)
+            for (int t = 0; t < 1500 && !Play.Shown("Root/panel_gameOver"); t++)
             {
                 bool mine = MyTurn();
                 if (mine && !acted)
@@ -115,7 +114,7 @@ namespace Tests
                 acted = mine;
                 s.Do("wait 1");
             }
-            Assert.True(Shown("Root/panel_gameOver"));
+            Assert.True(Play.Shown("Root/panel_gameOver"));
             Assert.EndsWith("获胜", Play.Text("Root/text_winner"));
             Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Bricks");
@@ -159,7 +158,7 @@ namespace Tests
             Assert.Equal("Ann", Play.Text("Root/UILayer/Canvas/PlayersName/Name0/Text"));
             Assert.Equal("Bob", Play.Text("Root/UILayer/Canvas/PlayersName/Name2/Text"));
             Assert.Equal("00", HomeLines(1));
-            Assert.True(Shown("Root/panel_gameOver"));
+            Assert.True(Play.Shown("Root/panel_gameOver"));
             Assert.Equal("Bob 获胜", Play.Text("Root/text_winner"));
             Assert.Equal("1分1秒", Play.Text("Root/text_useTime"));
             Assert.Empty(GameServer.Sent);
@@ -188,7 +187,7 @@ namespace Tests
             var s = Play.LoggedIn();
             s.Launch(GameType.Bricks);          // the game tapped in the main panel: its first visit runs the tutorial
             s.Do("wait 3");
-            bool Shows(string tip) => Shown("Root/guideView/" + tip);
+            bool Shows(string tip) => Play.Shown("Root/guideView/" + tip);
             Assert.True(Shows("Stage0/Tip0"));
             s.Do("tap " + Plate + " DishControl.Click");       // not the plate the lesson points at
             Assert.True(Shows("Stage0/Tip0"));
@@ -203,7 +202,7 @@ namespace Tests
             s.Do("tap Root GameControl.Btn_guideContinue_click", "tap Root GameControl.Btn_guideContinue_click");
             Assert.True(Shows("Stage1/Tip0"));
             for (int i = 0; i < 3; i++) s.Do("tap Root GameControl.Btn_guideContinue_click", "wait 3");
-            Assert.False(Shown("Root/guideView"));
+            Assert.False(Play.Shown("Root/guideView"));
             Seated.NoErrorsIn("Bricks");
         }
     }

@@ -30,7 +30,6 @@ namespace Tests
 
         static string Member(int id, string name, int seat) =>
             "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true}";
-        static bool Shown(string path) { try { return Session.Find(path) != null; } catch (System.ArgumentException) { return false; } }
         static CCS_TilesMgr Tiles() => GameObject.Find("TileRoot").GetComponent<CCS_TilesMgr>();
 
         /// <summary>The player taps a free cell beside the board (away from the buttons), as a touch on the board does.</summary>
@@ -96,14 +95,14 @@ namespace Tests
             Assert.Equal("聪明的电脑", Play.Text("Canvas/GameTop/ImageBg/Player/PlayerInfo1/TextName"));
             CCS_TilesMgr tiles = Tiles();
             int mine = 0;
-            for (int t = 0; t < 800 && !Shown("Canvas/GameEnd"); t++)
+            for (int t = 0; t < 800 && !Play.Shown("Canvas/GameEnd"); t++)
             {
-                if (Shown("Canvas/GameBottom/ButtonOK")) s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK");
+                if (Play.Shown("Canvas/GameBottom/ButtonOK")) s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK");
                 else if (tiles.NewTile == null && tiles.GetBackTileList().Count > 0 && CCS_Data.Instance().netControllClickable) { TapCell(s, tiles.GetBackTileList()[0]); mine++; }
                 s.Do("wait 0.5");
             }
             Assert.InRange(mine, 30, 40);                // the turns alternate with the computer's
-            Assert.True(Shown("Canvas/GameEnd"));
+            Assert.True(Play.Shown("Canvas/GameEnd"));
             var names = new[] { Play.Text("Canvas/GameEnd/playerScore1/TextName"), Play.Text("Canvas/GameEnd/playerScore2/TextName") };
             Assert.Contains("Ann", names);
             Assert.Contains("聪明的电脑", names);
@@ -132,10 +131,10 @@ namespace Tests
             s.Launch(GameType.Carcassonne);
             s.Do("wait 2");
             Assert.Equal(RunMode.Tutorial, CCS_Data.runMode);
-            Assert.True(Shown("Canvas/Tutorial/AskGuide"));
+            Assert.True(Play.Shown("Canvas/Tutorial/AskGuide"));
             UnityEngine.Random.InitState(3);
             s.Do("click Canvas/Tutorial/AskGuide/ButtonStart", "wait 1");        // the player takes the lesson
-            Assert.False(Shown("Canvas/Tutorial/AskGuide"));
+            Assert.False(Play.Shown("Canvas/Tutorial/AskGuide"));
             string Hint() => Play.Text("Canvas/Tutorial/Hint/Text");
             Assert.Equal("点击高亮的空位，放下这张地块", Hint());
             GameObject[] cells = Tiles().GetBackTileList().ToArray();
@@ -167,14 +166,14 @@ namespace Tests
             for (int t = 0; t < 100 && Laid().Count < 11; t++)     // the start tile, then five turns each
             {
                 var laying = tiles.NewTile?.GetComponent<CCS_TileController>();
-                if (laying != null && !laying.enabled && Shown("Canvas/GameBottom/ButtonOK"))   // the marker step: a tap on another free cell moves nothing
+                if (laying != null && !laying.enabled && Play.Shown("Canvas/GameBottom/ButtonOK"))   // the marker step: a tap on another free cell moves nothing
                 {
                     var at = (laying.GetIndexX(), laying.GetIndexY(), laying.transform.position);
                     TapCell(s, tiles.GetBackTileList().First(c => c.transform.position != at.position));
                     marked++;
                     Assert.Equal(at, (laying.GetIndexX(), laying.GetIndexY(), laying.transform.position));
                 }
-                if (Shown("Canvas/GameBottom/ButtonOK")) s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK");
+                if (Play.Shown("Canvas/GameBottom/ButtonOK")) s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK");
                 else if (tiles.NewTile == null && tiles.GetBackTileList().Count > 0 && CCS_Data.Instance().netControllClickable) TapCell(s, tiles.GetBackTileList()[0]);
                 s.Do("wait 0.5");
             }

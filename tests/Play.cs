@@ -141,6 +141,9 @@ namespace Tests
 
         public static string Text(string path) { return Session.Find(path).GetComponent<Text>().text; }
 
+        /// <summary>Whether the object at PATH is on screen (active), as the commands find it.</summary>
+        public static bool Shown(string path) { try { return Session.Find(path) != null; } catch (System.ArgumentException) { return false; } }
+
         public static string Ok(string data) { return "{\"status\":1,\"msg\":\"\",\"data\":" + data + "}"; }
     }
 }

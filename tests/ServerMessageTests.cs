@@ -17,14 +17,13 @@ namespace Tests
         static string Louder(string msg, string room) =>
             "broadcast {\"code\":1,\"data\":\"{\\\"msg\\\":\\\"" + msg + "\\\",\\\"nickname\\\":\\\"Cat\\\",\\\"roominfo\\\":\\\"" + room + "\\\",\\\"userid\\\":12}\"}";
         static string Room12(int game) => "{\"roomid\":12,\"gameid\":" + game + ",\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"Cat的房间\",\"maxnum\":2,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":30,\"nickname\":\"Cat\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0";
-        static bool Shown(string path) { return GameObject.Find(path) != null; }
 
         [Fact]
         public void MainPanelsLoudspeakerDialogListsALineReceivedAndNoneOpensByItself()
         {
             Session s = PlatformPlay.LogIn();
             s.Do(Louder("早", ""), "wait 1");
-            Assert.False(Shown("Canvas/UIRoot/PopWindow/NotificationDlg"));
+            Assert.False(Play.Shown("Canvas/UIRoot/PopWindow/NotificationDlg"));
             s.Do("tap Canvas/UIRoot UIRootManager.CreatNotificationDlg", Louder("来玩", "3,12"), "wait 1");
             Transform rows = Session.Find("Canvas/UIRoot/PopWindow/NotificationDlg/ScrollView/Viewport/Content").transform;
             Assert.Equal(new[] { "[Cat]早", "[Cat]来玩 <color=#FF0000FF>[点击进入房间]</color>" }, rows.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text).Where(t => t.Length > 0));
@@ -48,7 +47,7 @@ namespace Tests
             s.Do("tap Canvas/NotificationDlg NotificationDlg.OnClick_Text " + Rows + "/[3]", "wait 3");
             Assert.True(GameServer.Rooms.Single().joined);
             Assert.Equal(12, NetManager.Instance().userData.curRoomData.roomid);
-            Assert.True(Shown("Canvas/Room"));
+            Assert.True(Play.Shown("Canvas/Room"));
         }
 
         [Fact]
@@ -66,7 +65,7 @@ namespace Tests
                 "tap Canvas/Uno/ChoosePlayerNum Uno_ChoosePlayerNumDlg.OnClick_Choose 3", "wait 2");
             s.Do(Louder("一起来", "16,12"), "wait 1");
             Assert.Equal("[Cat]一起来", Play.Text("Canvas/LoudspeakerInGame/msgRoot/copy(Clone)/Text"));
-            Assert.True(Shown("Canvas/LoudspeakerInGame/btn"));
+            Assert.True(Play.Shown("Canvas/LoudspeakerInGame/btn"));
             WebServer.SetResponse("JoinRoomService", Play.Ok(Room12(16) + "}"));
             s.Do("tap Canvas/LoudspeakerInGame LoudspeakerInGame.OnClick_EnterRoom", "wait 3");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
@@ -80,11 +79,11 @@ namespace Tests
             Session s = PlatformPlay.LogIn();
             Assert.Single(GameServer.Clients);
             s.Do("drop CONNECTION_LOST", "wait 0.3");
-            Assert.True(Shown("Canvas/UIRoot/PopWindow/EnsureDlg"));
+            Assert.True(Play.Shown("Canvas/UIRoot/PopWindow/EnsureDlg"));
             Assert.Empty(GameServer.Clients);
             s.Do("wait 3");
             Assert.Single(GameServer.Clients);
-            Assert.False(Shown("Canvas/UIRoot/PopWindow/EnsureDlg"));
+            Assert.False(Play.Shown("Canvas/UIRoot/PopWindow/EnsureDlg"));
         }
 
         [Fact]
@@ -95,7 +94,7 @@ namespace Tests
             Assert.Equal("Login", SceneManager.GetActiveScene().name);
             Assert.Empty(GameServer.Rooms);
             s.Do("drop BE_KICKED", "wait 0.3");
-            Assert.True(Shown("Canvas/UIRoot/PopWindow/OnlyEnsureDlg"));
+            Assert.True(Play.Shown("Canvas/UIRoot/PopWindow/OnlyEnsureDlg"));
         }
     }
 }

@@ -25,7 +25,6 @@ namespace Tests
         static int[] HandIds() => Hand().Select(c => c.GetCardID()).OrderBy(i => i).ToArray();
         /// <summary>What the client sent to the game server in Uno's codes (3xx) since the last call.</summary>
         static string[] Sent() => GameServer.TakeSent().Where(m => m.StartsWith("{\"code\":3")).ToArray();
-        static bool Shown(string path) { try { return Session.Find(path) != null; } catch (System.ArgumentException) { return false; } }
 
         /// <summary>The player drags a card of the hand up the screen onto the table.</summary>
         static void Drag(Session s, int cardId) { Drag(s, Hand().First(c => c.GetCardID() == cardId)); }
@@ -55,7 +54,7 @@ namespace Tests
             GameServer.Deliver(Play.Msg(302, "{\"userid\":7}"));
             s.Do("wait 1");
             Sent();
-            Assert.True(Shown(Game + "/btnDraw"));
+            Assert.True(Play.Shown(Game + "/btnDraw"));
             Drag(s, 27);                                   // red 1 on blue 9: refused, nothing sent
             Assert.Empty(Sent());
             Drag(s, 2);
@@ -79,7 +78,7 @@ namespace Tests
             s.Do("tap Canvas/GameOver GameOverDlg.OnClick_Confirm", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             s.Do("tap Canvas/Room RoomDlg.OnClick_Return");
-            Assert.True(Shown("Canvas/Hall"));
+            Assert.True(Play.Shown("Canvas/Hall"));
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Uno"));
         }
         [Fact]
@@ -91,15 +90,15 @@ namespace Tests
             s.Do("tap " + Game + "/ChoosePlayerNum Uno_ChoosePlayerNumDlg.OnClick_Choose 3", "wait 8");
             Assert.True(Hand().Length >= 7);
             var game = Uno_GameController.Instance();
-            for (int t = 0; t < 600 && !Shown(Game + "/gameEnd"); t++)
+            for (int t = 0; t < 600 && !Play.Shown(Game + "/gameEnd"); t++)
             {
-                if (Shown(Game + "/chooseColor")) s.Do("tap " + Game + "/chooseColor Uno_ChooseColorDlg.OnClick_Choose 1");
-                else if (Shown(Game + "/doubtDlg")) s.Do("tap " + Game + "/doubtDlg Uno_DoubtDlg.OnClick_CloseDoubt");
-                else if (Shown(Game + "/btnJump")) s.Do("tap " + Game + " Uno_GameController.OnClick_JumpAfterDraw");
-                else if (Shown(Game + "/btnDraw"))
+                if (Play.Shown(Game + "/chooseColor")) s.Do("tap " + Game + "/chooseColor Uno_ChooseColorDlg.OnClick_Choose 1");
+                else if (Play.Shown(Game + "/doubtDlg")) s.Do("tap " + Game + "/doubtDlg Uno_DoubtDlg.OnClick_CloseDoubt");
+                else if (Play.Shown(Game + "/btnJump")) s.Do("tap " + Game + " Uno_GameController.OnClick_JumpAfterDraw");
+                else if (Play.Shown(Game + "/btnDraw"))
                 {
                     Uno_CardInHand card = Hand().FirstOrDefault(c => c.gameObject.activeSelf && game.gameData.CouldCastCard(c.GetCardID()));
-                    if (Shown(Game + "/btnUno") && Session.Find(Game + "/btnUno").GetComponent<Button>().interactable) s.Do("tap " + Game + " Uno_GameController.OnClick_Uno");
+                    if (Play.Shown(Game + "/btnUno") && Session.Find(Game + "/btnUno").GetComponent<Button>().interactable) s.Do("tap " + Game + " Uno_GameController.OnClick_Uno");
                     if (card != null) Drag(s, card);
                     else s.Do("tap " + Game + " Uno_GameController.OnClick_Draw");
                 }
@@ -118,10 +117,10 @@ namespace Tests
             s.Do("tap " + Game + "/tutorial Uno_Tutorial.OnClick_Start", "wait 3");
             var tutorial = Object.FindObjectOfType<Uno_Tutorial>();
             var prompts = new List<string>();
-            for (int t = 0; t < 300 && !Shown(Game + "/gameEnd"); t++)
+            for (int t = 0; t < 300 && !Play.Shown(Game + "/gameEnd"); t++)
             {
-                if (Shown(Game + "/chooseColor")) s.Do("tap " + Game + "/chooseColor Uno_ChooseColorDlg.OnClick_Choose 2");
-                else if (tutorial.GetStep() >= prompts.Count && Shown(Game + "/tutorial/goGuide"))
+                if (Play.Shown(Game + "/chooseColor")) s.Do("tap " + Game + "/chooseColor Uno_ChooseColorDlg.OnClick_Choose 2");
+                else if (tutorial.GetStep() >= prompts.Count && Play.Shown(Game + "/tutorial/goGuide"))
                 {
                     prompts.Add(Play.Text(Game + "/tutorial/txtInfo"));
                     Transform hand = Session.Find(Game + "/cardsBtmRoot").transform;
@@ -170,7 +169,7 @@ namespace Tests
             GameServer.Deliver(Play.Msg(306, "{\"userid\":7,\"cardid\":8}"));      // blue 8
             s.Do("wait 2");
             Assert.Empty(Sent());
-            Assert.True(Shown(Game + "/btnJump"));
+            Assert.True(Play.Shown(Game + "/btnJump"));
             s.Do("tap " + Game + " Uno_GameController.OnClick_JumpAfterDraw");
             Assert.Contains("{\\\"cardid\\\":-1,", Sent().Single());
             Assert.Equal(9, Hand().Length);
@@ -197,7 +196,7 @@ namespace Tests
             var s = Play.Started(GameType.Uno, "{\"playerlist\":[" + Member(8, "Bob", 0) + "," + Member(9, "Cy", 1) + "," + Member(10, "Di", 2) + "]}");
             s.Do("wait 3");
             Assert.Equal(RunMode.Watch, Uno_GameController.runMode);
-            Assert.True(Shown(Game + "/goWatch"));
+            Assert.True(Play.Shown(Game + "/goWatch"));
             GameServer.Deliver(Play.Msg(301, Deal.Replace("\"userid\":7,", "\"userid\":10,")));
             s.Do("wait 8");
             Assert.Equal(7, Hand().Length);
