@@ -386,6 +386,19 @@ public class Dominion_GameProcedure : MonoBehaviour
     }
 
     /// <summary>
+    /// The table takes no more actions (a give-up sent, the game over): the turn's buttons hide,
+    /// the hand and the piles no longer answer.
+    /// </summary>
+    public void CloseTurn()
+    {
+        Dominion_Animation dominionAnim = transform.GetComponent<Dominion_Animation>();
+        Dominion_Data.Instance().isOpenInteraction = false;
+        dominionAnim.transUIRoot.GetComponent<Dominion_UIRootController>().ChangeButtons();
+        dominionAnim.handCtrl.HandCardStatus = HandCardStatus.OutTurn;
+        dominionAnim.ClearBuyCard();
+    }
+
+    /// <summary>
     /// Linear search by prefab name. Every card name from GetCardEnName must match an entry in
     /// cardPrefabs, because Instantiate throws on a null prefab.
     /// </summary>
@@ -771,7 +784,8 @@ public class Dominion_GameProcedure : MonoBehaviour
     }
 
     /// <summary>
-    /// A player who confirms sends a give-up and stays on this screen. A non-player resets the data
+    /// A player who confirms sends a give-up and stays on this screen, where the table takes no
+    /// more actions until the server's game over shows the result. A non-player resets the data
     /// and leaves for the hall.
     /// </summary>
     public void GiveUp()
@@ -783,6 +797,7 @@ public class Dominion_GameProcedure : MonoBehaviour
             if (Dominion_Data.GetPlayerIndex(NetManager.Instance().userData.userid) != -1)
             {
                 NetManager.Instance().netSendMsg.dominion.Send_Giveup();
+                this.CloseTurn();
             }
             else
             {

@@ -14,8 +14,8 @@ using UnityEngine;
 /// code (702 a play, 703 a buy, 706 the coins, 708 an effect's outcome, 712 the next turn), and
 /// deals with 701; their bodies use the sync's field names (allPlayerData, NowActionUserid,
 /// actionNum, buyNum, goldNum, the supply piles) and the fields the client sends (userid,
-/// cardcode, qipais, yichupais), plus the chosen fields read in PlayEffects. The game over has no
-/// code here.
+/// cardcode, qipais, yichupais), plus the chosen fields read in PlayEffects. The game over is the
+/// games' shared 125, its body the PlayerGameResult list as Saboteur's and MillionsOfDollars'.
 /// </summary>
 public class NetRecvMsgDominion : NetRecvMsgBase
 {
@@ -26,6 +26,7 @@ public class NetRecvMsgDominion : NetRecvMsgBase
     public const int CODE_ZHIXING = 708;    // chosen: an effect's outcome, as the client's 708
     public const int CODE_RECOVER = 710;
     public const int CODE_OVERTURN = 712;   // chosen: the next turn, as the client's 712
+    public const int CODE_GAMEOVER = 125;   // chosen: the results in their ranking (a giver last), as the games' shared 125
 
     private Queue<MessageBaseBean> messageQueue = new Queue<MessageBaseBean>();
     private bool bmessageIsExecutting = false;
@@ -144,6 +145,9 @@ public class NetRecvMsgDominion : NetRecvMsgBase
                 break;
             case CODE_OVERTURN:
                 ChangeTurn(anim, JsonMapper.ToObject(msg.body));
+                break;
+            case CODE_GAMEOVER:
+                GameOver(anim, JsonMapper.ToObject<List<PlayerGameResult>>(msg.body));
                 break;
             case CODE_RECOVER:
             case (int)MessageBaseBean.MSG_CODE.MSG_MOBILE_DATA_SYNC:   // DataSync hands the sync on with its own code
@@ -408,6 +412,23 @@ public class NetRecvMsgDominion : NetRecvMsgBase
                 anim.ClearPlayerCard(ended, () => anim.AddPlayerDefaultTypeCardWithCount(ended, handCount, startTurn));
             }
         });
+    }
+
+    /// <summary>
+    /// The game over (125): the table takes no more actions, the countdowns stop and the common
+    /// result shows over the table in the server's order. Its continue leads on as the other
+    /// games' does (CommonFunc.FinishGame online and watching, the records after a replay). The
+    /// queue stays held: the game has ended.
+    /// </summary>
+    private void GameOver(Dominion_Animation anim, List<PlayerGameResult> results)
+    {
+        anim.GetComponent<Dominion_GameProcedure>().CloseTurn();
+        anim.transUIRoot.GetComponent<Dominion_UIRootController>().ClearAllCountDown();
+        PlayerGameResult mine = results.Find(r => r.userid == NetManager.Instance().userData.userid);
+        if (mine == null || mine.iswin == 1) Dominion_AudioManager.Instance().PlayVectoryMusic();   // a watcher hears the win
+        else Dominion_AudioManager.Instance().PlayFailureMusic();
+        bool replay = Dominion_Data.runMode == Dominion_RunMode.PlayVideo;
+        CommonFunc.ShowGameOverDlg("Canvas", !replay, 0, results, 0, replay ? CommonFunc.ReturnSceneFromReplay : (Action)null);
     }
 
     private void RefreshInfos(Dominion_Animation anim)

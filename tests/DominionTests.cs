@@ -1,7 +1,7 @@
 // Dominion: the rejoin sync (710 / data sync), the deal (701), the plays (702), coins (706), buys
 // (703), effects (708) and turns (712) as NetRecvMsgDominion takes them (the server's codes and
 // fields are chosen there), online, against the computer (the robot room), watching and in a replay;
-// the give-up (709) asked through the confirm panel.
+// the give-up (709) asked through the confirm panel, and the game over (125) with its result.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -69,15 +69,29 @@ namespace Tests
             Seated.NoErrorsIn("Dominion");
         }
 
+        // The server's game over (125): Bob won, the one who gave up is last.
+        static string GameOver(int loser, string name) { return Play.Msg(125, "[{\"userid\":8,\"nickname\":\"Bob\",\"score\":6,\"iswin\":1},{\"userid\":" + loser + ",\"nickname\":\"" + name + "\",\"score\":3,\"iswin\":0}]"); }
+        static bool Over(int seat, string part) { return Object.FindObjectOfType<GameOverDlg>().transform.Find("Players/Player" + seat + "/" + part).gameObject.activeSelf; }
+
         [Fact]
-        public void GiveUpAsksFirstThenSendsItsMessage()
+        public void GiveUpAsksFirstSendsItsMessageClosesTheTurnAndTheGameOverShowsTheResult()
         {
             var s = Seated.Start(GameType.Dominion);
-            s.Do("server " + Play.Msg(710, Sync(8)), "wait 3", "click Canvas/UIRoot/ButtonGiveUp");
+            s.Do("server " + Play.Msg(710, Sync(7)), "wait 3", "click Canvas/UIRoot/ButtonGiveUp");
             Assert.Equal("确定要认输吗？", Text("panelConfirmPrefab(Clone)/Text"));
             s.Do("click Canvas/panelConfirmPrefab(Clone)/ButtonConfirm", "wait 1");
             Assert.Equal("{\"code\":709,\"fromserver\":false,\"body\":\"{\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(709));
             Assert.Equal("Dominion", SceneManager.GetActiveScene().name);
+            s.Do("tap Canvas/UIRoot Dominion_UIRootController.Send_DAJIN", "wait 0.5");
+            Assert.False(Shown("ZiDongDaChuQianBi") || Shown("JieShuGouMai"));
+            Assert.Empty(GameServer.TakeSent());
+            s.Do("server " + GameOver(7, "Ann"), "wait 1");
+            Assert.Equal("Ann", Text("GameOver/Players/Player1/TextName"));
+            Assert.True(Over(0, "ImageWin") && Over(1, "ImageMe") && !Over(1, "ImageWin"));
+            WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
+            s.Do("tap Canvas/GameOver GameOverDlg.OnClick_Confirm", "wait 3");
+            Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Seated.NoErrorsIn("Dominion");
         }
 
         [Fact]
@@ -123,6 +137,9 @@ namespace Tests
             Assert.Equal(10, Canvas().Find("PurchaseCardRoot").childCount);
             Assert.Equal(2, Canvas().Find("HandCardRoot").childCount);
             Assert.False(Shown("JieShuGouMai") || Shown("ZiDongDaChuQianBi"));
+            s.Do("server " + GameOver(9, "Cid"), "wait 1");
+            Assert.Equal("Cid", Text("GameOver/Players/Player1/TextName"));
+            Assert.True(Over(0, "ImageWin") && !Over(1, "ImageMe") && !Over(1, "ImageWin"));
             Seated.NoErrorsIn("Dominion");
         }
 
