@@ -49,8 +49,8 @@ namespace Host
             game.cardsList = llCards;
             // The play-result prefab's guess sprites, one per card code (read by code - 1).
             FieldPrefabOf(game, "panelPlayResultPrefab").AddComponent<LLPlayResultController>().GuardGuseeCodes = System.Array.ConvertAll(llCards, c => new Sprite { name = "guess" + c.name });
-            // The card preview prefab: its ShownCard row has two fixed children, then three item slots, each
-            // taking the drags that move the row.
+            // The card preview prefab: its ShownCard row, as wide as its three slots are spread over (a cell
+            // each), has two fixed children, then three item slots, each taking the drags that move the row.
             GameObject preview = Resources.Load<GameObject>("LoveLetter/ShowCardStack");
             if (preview.transform.childCount == 0)
             {
@@ -58,6 +58,7 @@ namespace Host
                 var row = preview.transform.Find("ShownCard").gameObject.AddComponent<LLShowCard>();
                 row.cards = new System.Collections.Generic.List<GameObject>(llCards);
                 row.startCenterIndex = 1;   // the middle slot opens in the centre, the first card's slot on its left
+                ((RectTransform)row.transform).sizeDelta = new Vector2(row.cellWidth * 3, 100);
                 row.transform.Find("Fixed0"); row.transform.Find("Fixed1");
                 for (int i = 0; i < 3; i++)
                 {

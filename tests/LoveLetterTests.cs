@@ -1,4 +1,4 @@
-// Issue 17: LoveLetter — the online game and the game against the computer; issue 40: the discard pile's preview.
+// Issue 17: LoveLetter — the online game and the game against the computer; issue 40: the discard pile's preview; issue 45: its three slots apart.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -187,8 +187,9 @@ namespace Tests
             const string Row = "Canvas/ShowCardStack/ShownCard";
             int[] Shown() => Session.Find(Row).GetComponentsInChildren<LLCard>().Select(c => c.cardCode).ToArray();
             Assert.Equal(new[] { 1, 2, 4 }, Shown().OrderBy(c => c));
+            Assert.Equal(3, Enumerable.Range(0, 3).Select(i => Session.Find(Row + "/Item" + i).transform.localPosition.x).Distinct().Count());   // three slots apart
             var seen = new HashSet<int>();
-            foreach (string x in new[] { "-400", "-400", "400", "400" })
+            foreach (string x in new[] { "-100", "-100", "700", "700" })
             {
                 s.Do("touch " + x + " 0", "drag " + Row + "/Item1", "wait 1");
                 Assert.True(Shown().Length >= 2);
