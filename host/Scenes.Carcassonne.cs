@@ -30,6 +30,12 @@ namespace Host
                 dlg.SetActive(open);
                 dlg.AddComponent(type);
             }
+            // The top bar's give-up dialog (its askGiveUpDlg), hidden until OnClick_GiveUp: confirm sends the give-up, cancel closes it.
+            var top = canvas.Find("GameTop").GetComponent<CCS_GameTopDlg>();
+            Transform ask = canvas.Find("GameTop/askGiveUpDlg");
+            ask.Find("ButtonConfirm").gameObject.AddComponent<Button>().onClick.AddListener(top.OnClick_GiveUpInAskDlg);
+            ask.Find("ButtonCancel").gameObject.AddComponent<Button>().onClick.AddListener(top.OnClick_CloseGiveUpDlg);
+            ask.gameObject.SetActive(false);
             canvas.Find("Tutorial/Hint/Text").gameObject.AddComponent<Text>();
             canvas.Find("GameTop/ImageBg/Title").gameObject.AddComponent<Text>();
             var tutorial = canvas.Find("Tutorial").GetComponent<CCS_Tutorial>();

@@ -393,6 +393,7 @@ public class CCS_TilesMgr : MonoBehaviour
         tc.DestroyFlag();
         tc.RevertToPlaceMode();
         tiles.Remove((tc.GetIndexX(), tc.GetIndexY()));
+        GameObject.Find("/Canvas/GameBottom").GetComponent<CCS_GameBottomDlg>().SetBtnsVisible(true, 0);
     }
 
     void Tiles_PutNewInGrid()

@@ -1,5 +1,6 @@
 // Issue 11: Carcassonne — the online game and the game against the computer.
 // Issue 40: at the marker step a tap on a free cell leaves the laid tile where it is.
+// Issue 45: the give-up dialog stays hidden until the give-up button opens it. Issue 46: Cancel at the marker step, then OK, gives the marker step again.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -168,6 +169,16 @@ namespace Tests
                 var laying = tiles.NewTile?.GetComponent<CCS_TileController>();
                 if (laying != null && !laying.enabled && Play.Shown("Canvas/GameBottom/ButtonOK"))   // the marker step: a tap on another free cell moves nothing
                 {
+                    if (marked == 0)    // Cancel frees the tile: laid on another cell, OK gives the marker step again
+                    {
+                        int dealt = tiles.GetCurTileIndex();
+                        s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_Cancel", "wait 1");
+                        TapCell(s, tiles.GetBackTileList().First(c => c.transform.position != laying.transform.position));
+                        s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
+                        Assert.False(laying.enabled);
+                        Assert.True(Play.Shown("Canvas/GameBottom/ButtonCancel"));
+                        Assert.Equal(dealt, tiles.GetCurTileIndex());
+                    }
                     var at = (laying.GetIndexX(), laying.GetIndexY(), laying.transform.position);
                     TapCell(s, tiles.GetBackTileList().First(c => c.transform.position != at.position));
                     marked++;
@@ -193,6 +204,29 @@ namespace Tests
                         Assert.Equal(info.GetSideType(nb.GetTileID(), d + 2 - nb.GetDirect()), info.GetSideType(tc.GetTileID(), d - tc.GetDirect()));
                     }
             }
+        }
+        [Fact]
+        public void GiveUpDialogOpensAfterFiveMinutesAndSendsOnConfirm()
+        {
+            var s = Online();
+            const string ask = "Canvas/GameTop/askGiveUpDlg";
+            Assert.False(Play.Shown(ask));
+            s.Do("tap Canvas/GameTop CCS_GameTopDlg.OnClick_GiveUp");
+            Assert.False(Play.Shown(ask));
+            Assert.Contains("游戏进行5分钟后才可认输！", Play.Messages());
+            s.Do("wait 150");
+            GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"7,0,4\"}"));       // Ann lays a tile meanwhile (a move keeps the idle warning away)
+            s.Do("wait 1");
+            TapCell(s, Tiles().GetBackTileList()[0]);
+            s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1", "tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 150");
+            s.Do("tap Canvas/GameTop CCS_GameTopDlg.OnClick_GiveUp", "click " + ask + "/ButtonCancel");
+            Assert.False(Play.Shown(ask));
+            GameServer.TakeSent();
+            s.Do("tap Canvas/GameTop CCS_GameTopDlg.OnClick_GiveUp");
+            Assert.True(Play.Shown(ask));
+            s.Do("click " + ask + "/ButtonConfirm");
+            Assert.False(Play.Shown(ask));
+            Assert.Contains(GameServer.TakeSent(), m => m.Contains("\"action\":207"));
         }
         [Fact]
         public void TileDealtOutOfOrderReloadsAndAsksTheRoomStatus()
