@@ -67,6 +67,7 @@ namespace Host
             {
                 GameObject card = Resources.Load<GameObject>("BearsPark/Card" + i);
                 card.transform.Find("Shape/Cell"); card.transform.Find("Shape/Score"); // child 0: the shape; its child 1 the score mark
+                card.GetComponent<BearsPark_CardControl>().btn_Sure.SetActive(false);   // shown when the held card may be laid
                 game.Prefab_Cards.Add(card);
             }
             // The map picker's entry: a resource mark per cell (index x - 4y), hidden until a cell has one.

@@ -64,6 +64,9 @@ namespace Host
             BlankSpriteLists(pay);
             pay.view_choose.SetActive(false);
             pay.view_chooseBalls.SetActive(false);
+            // The card, search, pay and board panels: hidden until the code opens them.
+            foreach (Component panel in new Component[] { game.chooseCardControl, game.searchCardsControl, pay, game.showCardsBoardControl })
+                panel.gameObject.SetActive(false);
             // The guide's two pages, read by index (ShowGuidePage, ShowGuideStep), each step hidden until shown:
             // page 0 four steps (the search, its deck, the view, a ball), page 1 seven (the card, its build, the
             // pay view's change, colour, split and build, the end).

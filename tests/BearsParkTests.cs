@@ -171,6 +171,7 @@ namespace Tests
             }
             string shape = Held();
             Assert.True(Shows("Page1/Step1"));
+            Assert.False(card.btn_Sure.activeSelf);                 // the confirm shows once the card may be laid
             s.Do("drag " + shape + " " + shape, "wait 1");        // a tap turns the card
             Assert.True(Shows("Page1/Step2"));
             Assert.True(card.btn_Sure.activeSelf);

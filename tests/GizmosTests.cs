@@ -34,6 +34,11 @@ namespace Tests
             var g = GameObject.Find("Root").GetComponent<Gizmos_GameControl>();
             Gizmos_PlayerBean me = g.playerControls[g.meSeat].playerBean, robot = g.playerControls[1 - g.meSeat].playerBean;
             Assert.Equal("Ann", g.playerControls[g.meSeat].label_nickname.text);
+            // The card, search, pay and board panels are hidden until the code opens them: a tap on the computer's head opens its board.
+            Assert.DoesNotContain(new[] { "chooseCardControl", "searchCardsControl", "payBallsControl", "showCardsBoardControl" }, p => Play.Shown("Root/" + p));
+            s.Do("tap " + Seated.PathOf(g.playerControls[1 - g.meSeat].transform) + " Gizmos_PlayerControl.Btn_ShowOrderCards_Click");
+            Assert.True(Play.Shown("Root/showCardsBoardControl"));
+            s.Do("tap Root/showCardsBoardControl Gizmos_ShowCardsBoardControl.Btn_Close_Click");
 
             // Whoever starts, the turn comes to the player: take a ball from the table and finish.
             Assert.True(Until(s, () => g.turnSeat == g.meSeat && g.playerActionState == 1));
