@@ -1,7 +1,8 @@
 // The Citadels scene: the objects the code finds by name ("Game", "SpriteManager", "RobotGameJudge",
-// the Canvas panels), the seven seat panels, the tutorial's notice and fourteen step prompts, the
-// sprite tables and the audio prefab's four sources. Also the Board* helpers the Wonder and Duel
-// scenes share: slot lists, blank sprites, prefab fields and panel wiring.
+// the Canvas panels), the seven seat panels, a flag on each of the two drawn cards, the tutorial's
+// notice and fourteen step prompts, the sprite tables and the audio prefab's four sources. Also the
+// Board* helpers the Wonder and Duel scenes share: slot lists, blank sprites, prefab fields and panel
+// wiring.
 using System.Linq;
 using System.Reflection;
 using UnityEngine;
@@ -34,6 +35,8 @@ namespace Host
             foreach (var t in new[] { typeof(Cita_PanelPlayerAction), typeof(Cita_PanelPlayerAcitonHint), typeof(Cita_PanelSelectCard),
                 typeof(Cita_PanelSelectCoinOrCardAction), typeof(Cita_UseCardSkillHint), typeof(Cita_PanelTop), typeof(Cita_PanelVoice) })
                 Make(canvas, t == typeof(Cita_UseCardSkillHint) ? "PanelUseCardSkillHint" : t.Name.Replace("Cita_", ""), t);
+            var two = canvas.Find("PanelSelectCard").GetComponent<Cita_PanelSelectCard>();
+            Set(two, "imageFlag", BoardImages(new[] { 0, 1 }.Select(i => two.transform.Find("Content/Cards/ImageCard" + i + "/ImageFlag").gameObject).ToArray()));
             Make(canvas, "PanelGuideNotice", typeof(Cita_PanelGameGuideNotice)).gameObject.SetActive(false);
             var guide = Make(canvas, "GameGuide", typeof(Cita_GameGuide));
             foreach (GameObject step in BoardSlots(guide.transform, "Step", 14)) step.SetActive(false);

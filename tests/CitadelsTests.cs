@@ -12,7 +12,7 @@ namespace Tests
 {
     public class CitadelsTests
     {
-        const string Sel = "Canvas/PanelSelectedHero", Act = "Canvas/PanelPlayerAction", P0 = "Canvas/PanelPlayers/PanelPlayer0";
+        const string Sel = "Canvas/PanelSelectedHero", Act = "Canvas/PanelPlayerAction", P0 = "Canvas/PanelPlayers/PanelPlayer0", Two = "Canvas/PanelSelectCard";
         const string Table = "{\"heroRoles\":[1,2,3,4,5,6,7,8],\"selectedHeroRoles\":[],\"showHeroRoles\":[],\"hideHeroRoles\":[],\"killheroId\":-1,\"stealheroId\":-1,\"freeCards\":[2,3,4],\"abandonCards\":[]}";
 
         static string Member(int id, string name, int seat) { return "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true}"; }
@@ -66,7 +66,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BuildIsRefusedForRepeatOrTooFewCoins()
+        public void TakenCardIsKeptAndBuildIsRefusedForRepeatOrTooFewCoins()
         {
             var s = Started(7, Member(7, "Ann", 0) + "," + Member(8, "Bob", 1));
             GameServer.Deliver(Init(Seat(7, "Ann", 0, 2, "5"), Seat(8, "Bob", 1)));
@@ -74,7 +74,19 @@ namespace Tests
             GameServer.Deliver(Play.Msg(304, "{\"userid\":7,\"heroid\":2,\"isLast\":false}"));
             s.Do("wait 4");
             GameServer.Deliver(Play.Msg(305, "{\"heroid\":2,\"timeout\":30}"));
-            s.Do("wait 6", "tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
+            s.Do("wait 6", "tap " + Act + " Cita_PanelPlayerAction.OnClickedSelectCoinOrCard",
+                "tap Canvas/PanelSelectCoinOrCardAction Cita_PanelSelectCoinOrCardAction.OnClickedPickCard");
+            Assert.Contains(GameServer.TakeSent(), m => m.Contains("\"code\":308"));
+            GameServer.Deliver(Play.Msg(308, "{\"userid\":7,\"cards\":[20,21]}"));
+            s.Do("wait 1", "tap " + Two + " Cita_PanelSelectCard.OnClickedConfirm");
+            Assert.Contains("请选择一张卡牌！", Play.Messages());
+            Assert.Empty(GameServer.TakeSent());
+            s.Do("tap " + Two + " Cita_PanelSelectCard.OnClickedSelectCard 1", "tap " + Two + " Cita_PanelSelectCard.OnClickedConfirm");
+            Assert.Contains("\\\"cardid\\\":21", GameServer.TakeSent().Single(m => m.Contains("\"code\":309")));
+            GameServer.Deliver(Play.Msg(309, "{\"userid\":7,\"cardid\":21}"));
+            s.Do("wait 2", "tap " + Act + " Cita_PanelPlayerAction.OnClickedBuild");
+            Assert.False(Play.Shown(Two));
+            Assert.Equal("5", Play.Text(P0 + "/textCardNum"));
             Assert.Contains("请选择需要建造的卡牌！", Play.Messages());
             var hand = Session(P0 + "/Content/Cards").GetComponentsInChildren<Cita_HandCard>();
             string Pick(int i) => "click " + Seated.PathOf(hand[i].transform);
@@ -119,7 +131,9 @@ namespace Tests
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 5");
             Assert.Equal("Citadels", SceneManager.GetActiveScene().name);
             Assert.Equal("机器人1号", Play.Text("Canvas/PanelPlayers/PanelPlayer2/textPlayerName"));
-            // The player picks the first open hero and takes two coins each turn; the robots play by their own rules.
+            // The player picks the first open hero, keeps the second of two drawn cards on the first turn and takes two
+            // coins on the others; the robots play by their own rules.
+            bool kept = false;
             for (int t = 0; t < 1500 && GameObject.Find("Canvas/GameOver") == null; t++)
             {
                 var sel = GameObject.Find(Sel);
@@ -131,12 +145,24 @@ namespace Tests
                 var act = GameObject.Find(Act);
                 if (act != null && Cita_Game.Instance().GetCurrentUserid() == 7)
                 {
+                    if (!kept && act.GetComponent<Cita_PanelPlayerAction>().btnCoinOrCard.interactable)
+                    {
+                        int hand = int.Parse(Play.Text(P0 + "/textCardNum"));
+                        s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedSelectCoinOrCard", "tap Canvas/PanelSelectCoinOrCardAction Cita_PanelSelectCoinOrCardAction.OnClickedPickCard",
+                            "tap " + Two + " Cita_PanelSelectCard.OnClickedConfirm");
+                        Assert.Contains("请选择一张卡牌！", Play.Messages());
+                        s.Do("tap " + Two + " Cita_PanelSelectCard.OnClickedSelectCard 1", "tap " + Two + " Cita_PanelSelectCard.OnClickedConfirm", "wait 2");
+                        Assert.False(Play.Shown(Two));
+                        Assert.Equal((hand + 1).ToString(), Play.Text(P0 + "/textCardNum"));
+                        kept = true;
+                    }
                     if (act.GetComponent<Cita_PanelPlayerAction>().btnCoinOrCard.interactable)
                         s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedSelectCoinOrCard", "tap Canvas/PanelSelectCoinOrCardAction Cita_PanelSelectCoinOrCardAction.OnClickedPickCoin", "wait 2");
                     s.Do("tap " + Act + " Cita_PanelPlayerAction.OnClickedActionComplete");
                 }
                 s.Do("wait 1");
             }
+            Assert.True(kept);
             var names = Enumerable.Range(0, 4).Select(i => Play.Text("Canvas/GameOver/Players/Player" + i + "/TextName")).ToList();
             Assert.Contains("Ann", names);
             Assert.Contains("机器人3号", names);
