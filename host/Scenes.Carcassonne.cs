@@ -30,8 +30,10 @@ namespace Host
                 dlg.SetActive(open);
                 dlg.AddComponent(type);
             }
-            // The top bar's give-up dialog (its askGiveUpDlg), hidden until OnClick_GiveUp: confirm sends the give-up, cancel closes it.
+            // The top bar: its seats (transPlayer, where gifts fly), the give-up button Init shows online only, and its give-up dialog (askGiveUpDlg), hidden until OnClick_GiveUp: confirm sends the give-up, cancel closes it.
             var top = canvas.Find("GameTop").GetComponent<CCS_GameTopDlg>();
+            Set(top, "transPlayer", canvas.Find("GameTop/ImageBg/Player"));
+            canvas.Find("GameTop/ImageBg/ButtonGiveUp").gameObject.SetActive(false);
             Transform ask = canvas.Find("GameTop/askGiveUpDlg");
             ask.Find("ButtonConfirm").gameObject.AddComponent<Button>().onClick.AddListener(top.OnClick_GiveUpInAskDlg);
             ask.Find("ButtonCancel").gameObject.AddComponent<Button>().onClick.AddListener(top.OnClick_CloseGiveUpDlg);
