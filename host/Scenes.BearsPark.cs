@@ -34,6 +34,16 @@ namespace Host
                 for (int i = 0; i < 12; i++) view.transform.Find("Slots/Slot" + i);
                 view.SetActive(false);
             }
+            // Each view holds its text, the watch banner its close button too. The exit and give-up alerts, the gold cards'
+            // long-press hint, the turn's and the reward's flags, the reward prompt and its four counts, the watch banner's
+            // close, the give-up and the guide's skip buttons: hidden until the code shows them.
+            foreach (var (part, view) in new (Component, GameObject)[] { (game.toastText, game.toastView), (game.text_helpInfo_goldCard, game.helpINfo_goldCard),
+                (game.text_numCard1, game.numCard1), (game.text_numCard2, game.numCard2), (game.text_numCard3, game.numCard3), (game.text_numMap, game.numMap),
+                (game.text_watch, game.view_watch), (game.btn_watch_close.transform, game.view_watch) })
+                part.transform.SetParent(view.transform, false);
+            foreach (GameObject hidden in new[] { game.alert_exit, game.alert_surrender, game.helpINfo_goldCard, game.falg_Resource1, game.falg_Resource2,
+                game.toastView, game.numCard1, game.numCard2, game.numCard3, game.numMap, game.btn_watch_close, game.btn_surrenderGame, game.btn_jumpGuid })
+                hidden.SetActive(false);
             game.resourceSprites = Blanks<Sprite>(6, "resource");
             game.cardSprites_UI = Blanks<Sprite>(20, "card");
             game.bjxHouseSprites_UI = Blanks<Sprite>(6, "bjx");
@@ -53,11 +63,13 @@ namespace Host
                     // 2.48 units a map takes on the board (the code places maps 2.48 apart).
                     Transform cell = map0.transform.Find("Board/Cells/Cell" + i);
                     cell.localPosition = new Vector3(i % 4 * 0.62f, -(i / 4) * 0.62f, 0);
-                    cell.gameObject.AddComponent<BearsPark_MapPiceControl>();
+                    cell.gameObject.AddComponent<BearsPark_MapPiceControl>().highlightFlag.SetActive(false);   // shown where the held card may lie
                 }
                 var mapControl = map0.AddComponent<BearsPark_MapControl>();
                 for (int i = 0; i < 16; i++) mapControl.theResoucesSpriteRender.Add(map0.transform.Find("Resources/R" + i).gameObject.AddComponent<SpriteRenderer>());
                 for (int i = 0; i < 4; i++) mapControl.chooseSides.Add(map0.transform.Find("Sides/S" + i).gameObject);
+                foreach (GameObject shown in new System.Collections.Generic.List<GameObject>(mapControl.chooseSides) { mapControl.btn_Sure, mapControl.btn_Cancel })
+                    shown.SetActive(false);   // the sides shown as a map is placed, the buttons while it is laid (ShowHelpLight)
             }
             if (game.Prefab_Map_UI.transform.childCount == 0)
                 for (int i = 0; i < 16; i++) game.Prefab_Map_UI.transform.Find("Cell" + i).gameObject.SetActive(false);
@@ -67,7 +79,8 @@ namespace Host
             {
                 GameObject card = Resources.Load<GameObject>("BearsPark/Card" + i);
                 card.transform.Find("Shape/Cell"); card.transform.Find("Shape/Score"); // child 0: the shape; its child 1 the score mark
-                card.GetComponent<BearsPark_CardControl>().btn_Sure.SetActive(false);   // shown when the held card may be laid
+                var control = card.GetComponent<BearsPark_CardControl>();
+                control.btn_Sure.SetActive(false); control.btn_Cancel.SetActive(false);   // shown when the held card may be laid; while it is held
                 game.Prefab_Cards.Add(card);
             }
             // The map picker's entry: a resource mark per cell (index x - 4y), hidden until a cell has one.
@@ -77,6 +90,10 @@ namespace Host
                 chooseMap.theResourcesImage = new System.Collections.Generic.List<Image>();
                 for (int i = 0; i < 16; i++) chooseMap.theResourcesImage.Add((Image)Hidden(chooseMap.transform, "Resources/R" + i, typeof(Image)));
             }
+            // The pickers' entries: the picked mark and the pick button show once the entry is tapped, the count badge for two or more.
+            var chooseCard = game.Prefab_ChooseCard.GetComponent<BearsPark_CardChooseControl>();
+            foreach (GameObject mark in new[] { chooseCard.choosedBg, chooseCard.chooseBtn, chooseCard.bg_num, chooseMap.choosedBg, chooseMap.chooseBtn })
+                mark.SetActive(false);
             // The guide's three pages, read by index (ShowGuidePage, ShowGuideStep(i)), each step hidden until shown:
             // page 0 three steps (the card piles, a card, its pick), page 1 eleven (the hand card, its turns, the
             // rewards, the piles, a card, its pick, the maps, a map, its sides, the side), page 2 four (the hand

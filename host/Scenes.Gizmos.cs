@@ -64,9 +64,19 @@ namespace Host
             BlankSpriteLists(pay);
             pay.view_choose.SetActive(false);
             pay.view_chooseBalls.SetActive(false);
-            // The card, search, pay and board panels: hidden until the code opens them.
-            foreach (Component panel in new Component[] { game.chooseCardControl, game.searchCardsControl, pay, game.showCardsBoardControl })
+            // The card, search, pay, board and skill panels, the board's build button (off, as CloseView leaves it), the
+            // ball-return flags and buttons, the finish button, a skill's light chains (the card chain holding its three) and
+            // the exit and give-up alerts, each holding its cancel and confirm: hidden until the code opens them.
+            foreach (GameObject b in new[] { game.btn_cancelEixtGame, game.btn_sureEixtGame }) b.transform.SetParent(game.alertView_exit.transform, false);
+            foreach (GameObject b in new[] { game.btn_cancelSurrenderGame, game.btn_sureSurrenderGame }) b.transform.SetParent(game.alertView_surrender.transform, false);
+            foreach (Component chain in new[] { game.cardLightChain1, game.cardLightChain2, game.cardLightChain3 }) chain.transform.SetParent(game.cardLightChain.transform, false);
+            game.showCardsBoardControl.Btn_Build.interactable = false;
+            foreach (Component panel in new Component[] { game.chooseCardControl, game.searchCardsControl, pay, game.showCardsBoardControl, game.showPlayerSillControl,
+                game.showCardsBoardControl.Btn_Build, game.lightChain })
                 panel.gameObject.SetActive(false);
+            foreach (GameObject hidden in new List<GameObject>(game.pullStoneFlag) { game.Btn_SubmitPullBalls, game.Btn_CancelPullBalls, game.Btn_FinishAction,
+                game.cardLightChain, game.alertView_exit, game.alertView_surrender })
+                hidden.SetActive(false);
             // The guide's two pages, read by index (ShowGuidePage, ShowGuideStep), each step hidden until shown:
             // page 0 four steps (the search, its deck, the view, a ball), page 1 seven (the card, its build, the
             // pay view's change, colour, split and build, the end).

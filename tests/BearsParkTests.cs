@@ -96,6 +96,7 @@ namespace Tests
             Assert.All(game.players, p => Assert.Single(p.bean.finishedMaps));
             Assert.Contains(game.players, p => p.nicknameLabel.text == "Ann");
             Assert.Contains(game.players, p => p.nicknameLabel.text.StartsWith("机器人"));
+            Assert.DoesNotContain(new[] { "alert_exit", "btn_surrenderGame", "btn_jumpGuid" }, p => Play.Shown("Root/" + p));   // shown by the code when it asks
             if (!myTurn())
             {
                 // The computer lays its cards by its own rules, then the turn comes to the player.
@@ -111,6 +112,8 @@ namespace Tests
             s.Do("click " + Seated.PathOf(card.btn_Sure.transform), "wait 2");
             Assert.Single(me.bean.finishedCards);
             // Leaving through the exit confirm stops the computer and returns to the hall.
+            s.Do("tap Root BearsPark_GameControl.Btn_ExitGame_Click");
+            Assert.True(Play.Shown("Root/alert_exit"));
             s.Do("tap Root BearsPark_GameControl.Btn_AlertExit_Sure_Click", "wait 1");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Assert.Empty(EngineLoop.Errors);

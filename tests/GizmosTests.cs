@@ -34,10 +34,11 @@ namespace Tests
             var g = GameObject.Find("Root").GetComponent<Gizmos_GameControl>();
             Gizmos_PlayerBean me = g.playerControls[g.meSeat].playerBean, robot = g.playerControls[1 - g.meSeat].playerBean;
             Assert.Equal("Ann", g.playerControls[g.meSeat].label_nickname.text);
-            // The card, search, pay and board panels are hidden until the code opens them: a tap on the computer's head opens its board.
-            Assert.DoesNotContain(new[] { "chooseCardControl", "searchCardsControl", "payBallsControl", "showCardsBoardControl" }, p => Play.Shown("Root/" + p));
+            // The panels and alerts are hidden until the code opens them: a tap on the computer's head opens its board, without the build button.
+            Assert.DoesNotContain(new[] { "chooseCardControl", "searchCardsControl", "payBallsControl", "showCardsBoardControl", "alertView_exit", "alertView_surrender" }, p => Play.Shown("Root/" + p));
             s.Do("tap " + Seated.PathOf(g.playerControls[1 - g.meSeat].transform) + " Gizmos_PlayerControl.Btn_ShowOrderCards_Click");
             Assert.True(Play.Shown("Root/showCardsBoardControl"));
+            Assert.False(Play.Shown("Root/showCardsBoardControl/Btn_Build"));
             s.Do("tap Root/showCardsBoardControl Gizmos_ShowCardsBoardControl.Btn_Close_Click");
 
             // Whoever starts, the turn comes to the player: take a ball from the table and finish.
@@ -52,7 +53,9 @@ namespace Tests
             Assert.True(Until(s, () => g.turnSeat == g.meSeat && g.playerActionState == 1));
             Assert.NotEqual(robotBefore, robotState()); // it took a ball, built or ordered a card
             // Leaving through the exit confirm stops the computer and returns to the hall.
-            s.Do("click " + Seated.PathOf(g.btn_eixtGame.transform), "click " + Seated.PathOf(g.btn_sureEixtGame.transform), "wait 1");
+            s.Do("click " + Seated.PathOf(g.btn_eixtGame.transform));
+            Assert.True(Play.Shown("Root/alertView_exit"));
+            s.Do("click " + Seated.PathOf(g.btn_sureEixtGame.transform), "wait 1");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Assert.Empty(EngineLoop.Errors);
         }
