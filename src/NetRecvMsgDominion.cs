@@ -515,8 +515,14 @@ public class NetRecvMsgDominion : NetRecvMsgBase
     {
     }
 
+    /// <summary>The sender sees the send animation, the others the receive animation, as in the other games.</summary>
     public override void ReceiveGift(ReceiveGiftData receiveGiftData)
     {
+        Dominion_Animation anim = FindAnimation();
+        if (receiveGiftData == null || anim == null) return;
+        Dominion_UIRootController ui = anim.transUIRoot.GetComponent<Dominion_UIRootController>();
+        if (receiveGiftData.userid == NetManager.Instance().userData.userid) ui.StartDominionSendGiftAnim(receiveGiftData);
+        else ui.PlayDominionGiftAnim(receiveGiftData);
     }
 
     public override void GameSceneLoadComplete()
