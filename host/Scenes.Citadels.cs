@@ -50,6 +50,9 @@ namespace Host
 
             var game = new GameObject("Game").AddComponent<Cita_Game>();
             game.panelPlayerList = players;
+            // The dialog panels: hidden until the code opens them (hidden after the game's fields are wired to them).
+            foreach (Component panel in new Component[] { game.panelSelectCard, game.panelSelectCoinOrCardAction, game.panelPreviewOrDestroyCard,
+                game.panelImplementActionByHero, game.panelPlayerAcitonHint, game.panelUseCardSkillHint }) panel.gameObject.SetActive(false);
             GameObject audio = game.resourceRoot.prefab_AudioManager;
             for (int i = 0; i < 4; i++) audio.AddComponent<AudioSource>();
             audio.AddComponent<Cita_AudioManager>();

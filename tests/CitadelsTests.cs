@@ -71,6 +71,9 @@ namespace Tests
             var s = Started(7, Member(7, "Ann", 0) + "," + Member(8, "Bob", 1));
             GameServer.Deliver(Init(Seat(7, "Ann", 0, 2, "5"), Seat(8, "Bob", 1)));
             s.Do("wait 5");
+            // The dialog panels are hidden until the code opens them.
+            Assert.DoesNotContain(new[] { "SelectCard", "SelectCoinOrCardAction", "PreviewOrDestroyCard", "ImplementActionByHero", "PlayerAcitonHint", "UseCardSkillHint" },
+                p => Play.Shown("Canvas/Panel" + p));
             GameServer.Deliver(Play.Msg(304, "{\"userid\":7,\"heroid\":2,\"isLast\":false}"));
             s.Do("wait 4");
             GameServer.Deliver(Play.Msg(305, "{\"heroid\":2,\"timeout\":30}"));
@@ -78,7 +81,9 @@ namespace Tests
                 "tap Canvas/PanelSelectCoinOrCardAction Cita_PanelSelectCoinOrCardAction.OnClickedPickCard");
             Assert.Contains(GameServer.TakeSent(), m => m.Contains("\"code\":308"));
             GameServer.Deliver(Play.Msg(308, "{\"userid\":7,\"cards\":[20,21]}"));
-            s.Do("wait 1", "tap " + Two + " Cita_PanelSelectCard.OnClickedConfirm");
+            s.Do("wait 1");
+            Assert.True(Play.Shown(Two));
+            s.Do("tap " + Two + " Cita_PanelSelectCard.OnClickedConfirm");
             Assert.Contains("请选择一张卡牌！", Play.Messages());
             Assert.Empty(GameServer.TakeSent());
             s.Do("tap " + Two + " Cita_PanelSelectCard.OnClickedSelectCard 1", "tap " + Two + " Cita_PanelSelectCard.OnClickedConfirm");
