@@ -1,7 +1,7 @@
 // The Stockpile scene: Canvas/Root (found by path by NetRecvMsgStockpile) with its StockpileGame;
 // the five seats and the bidding layer's five areas the game trims to the player count, each with
-// the child slots the code reaches by index, the card prefab's script with its touch handlers, the
-// drag area's corners, the camera, and the sprite lists it indexes.
+// the child slots the code reaches by index, the card prefab's script and the company chooser's buttons
+// with their touch handlers, the drag area's corners, the camera, and the sprite lists it indexes.
 using System.Collections.Generic;
 using UnityEditor.Events;
 using UnityEngine;
@@ -17,6 +17,20 @@ namespace Host
         {
             for (int i = 0; i < n; i++) t.Find(i.ToString());
             return t;
+        }
+
+        /// <summary>The touches reach a card's or a company button's script through an event trigger wired in the prefab
+        /// and the scene (down, drag, up; a tap is an up where the down was).</summary>
+        static void StockpileTouches(AlvaraBaseControl c)
+        {
+            var touch = c.gameObject.AddComponent<EventTrigger>();
+            foreach (var (id, call) in new (EventTriggerType, UnityEngine.Events.UnityAction<BaseEventData>)[] {
+                (EventTriggerType.PointerDown, c.Touch_Down_Bind), (EventTriggerType.Drag, c.Touch_Drag_Bind), (EventTriggerType.PointerUp, c.Touch_Up_Bind) })
+            {
+                var entry = new EventTrigger.Entry { eventID = id };
+                UnityEventTools.AddPersistentListener(entry.callback, call);
+                touch.triggers.Add(entry);
+            }
         }
 
         static void BuildStockpile()
@@ -44,15 +58,7 @@ namespace Host
             var card = g.prefab_card.AddComponent<StockpileCardManager>();
             Set(card, "mFront", g.prefab_card.transform.Find("0").gameObject);
             Set(card, "mBack", g.prefab_card.transform.Find("1").gameObject);
-            // The card's touches reach its script through an event trigger wired in the prefab (down, drag, up).
-            var touch = g.prefab_card.AddComponent<EventTrigger>();
-            foreach (var (id, call) in new (EventTriggerType, UnityEngine.Events.UnityAction<BaseEventData>)[] {
-                (EventTriggerType.PointerDown, card.Touch_Down_Bind), (EventTriggerType.Drag, card.Touch_Drag_Bind), (EventTriggerType.PointerUp, card.Touch_Up_Bind) })
-            {
-                var entry = new EventTrigger.Entry { eventID = id };
-                UnityEventTools.AddPersistentListener(entry.callback, call);
-                touch.triggers.Add(entry);
-            }
+            StockpileTouches(card);
             // The canvas is drawn by the scene's camera, one world unit a pixel, so a card dragged (moved by the
             // pointer's world delta) follows the pointer; it moves only inside the drag area's corners (right-top, left-bottom).
             var camera = new GameObject("Main Camera", typeof(Camera));
@@ -72,12 +78,15 @@ namespace Host
                 StockpileKids(company.Find("0"), 1).Find("0").gameObject.AddComponent<Text>();
                 Transform button = StockpileKids(g.view_chooseCompany.transform.Find("0").parent, 3).Find("2/Company" + i);
                 StockpileKids(StockpileKids(button, 3).Find("2"), 1);
-                button.gameObject.AddComponent<StockpileCompanyButtonManager>().index = i;
+                var pick = button.gameObject.AddComponent<StockpileCompanyButtonManager>();
+                pick.index = i;
+                StockpileTouches(pick);
             }
             StockpileKids(g.view_sendMoney.transform, 3);
             StockpileKids(g.view_showMyCardsLayer.transform, 3);
             StockpileKids(StockpileKids(g.view_playCards.transform, 2).Find("1"), 2);     // the sold cards' holder and their anchor
             StockpileKids(g.cardsLayer.transform, 3);
+            StockpileKids(g.img_cardBack.transform, 1);                              // where the final count's stock cards fly
             g.toast.transform.Find("Text").gameObject.AddComponent<Text>();
             // The guide's three pages, read by index (ShowGuidePage, ShowGuideStep), each step hidden until shown:
             // page 0 three steps (the tender's third holds its hints by index: the bidding areas, the finish

@@ -1,5 +1,7 @@
-// Issue 24: Stockpile online (room from the hall, the game server's messages, the client's bid) and against the computer.
+// Issue 24: Stockpile online (room from the hall, the game server's messages, the client's bid) and against the computer;
+// issue 45: action cards played on the companies chosen, the game against the computer to its result; issue 46: replay, tutorial names.
 using System.Diagnostics;
+using System.Linq;
 using Stockpile;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -65,32 +67,71 @@ namespace Tests
         }
 
         [Fact]
-        public void AgainstComputerDealsComputersMoveUntilThePlayersTurnAndLeaving()
+        public void AgainstComputerPlaysThePlayersTurnsToTheResultAndLeaves()
         {
             var s = Seated.InHall(GameType.Stockpile);
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
             Assert.Equal(3, g.playerControls.Count);
-            // The computer master deals and plays on real-time threads (its own delays), so real time must pass.
+            Transform layer = g.view_biddingLayer.transform, hand = g.playerControls[g.meSeat].transform.GetChild(5).GetChild(3);
+            string Tap(Transform t) { string p = Seated.PathOf(t); return "drag " + p + " " + p; }     // a touch down and up in one place
+            int Actions(int i) => g.biddingArea[i].transform.GetChild(0).GetComponentsInChildren<StockpileCardManager>(true).Count(c => c.cardBean.type == 3);
+            int played = 0;
+            // The computer master deals and plays on real-time threads (its own delays), so real time passes as the frames run.
+            // At each of the player's turns the player does what the hint asks, then finishes; the seven rounds run to the result.
             var clock = Stopwatch.StartNew();
-            while (g.Text_gameHint.text != "请拖动手牌至竞价区" && clock.Elapsed.TotalSeconds < 60)
+            while (Object.FindObjectOfType<GameOverDlg>() == null && clock.Elapsed.TotalMinutes < 20)
             {
                 EngineLoop.RunFrame();
                 System.Threading.Thread.Sleep(5);
+                if (g.turnSeat != g.meSeat || g.playerActionState != 1) continue;
+                switch (g.Text_gameHint.text)
+                {
+                    case "请拖动手牌至竞价区":           // both start cards, once dealt, onto the area with the most action cards
+                        if (layer.childCount < g.biddingArea.Count + 2) continue;
+                        int most = Enumerable.Range(0, 3).OrderByDescending(Actions).First();
+                        while (layer.childCount > g.biddingArea.Count)
+                            s.Do("drag " + Seated.PathOf(layer.GetChild(layer.childCount - 1)) + " " + Seated.PathOf(g.biddingArea[most].transform) + "/0");
+                        break;
+                    case "请点击你要选择的竞价按钮":       // the lowest bid taken on the area with the most action cards
+                        foreach (int i in Enumerable.Range(0, 3).OrderByDescending(Actions))
+                            for (int price = 0; price < 8 && !g.Btn_FinishAction.activeSelf; price++)
+                                s.Do("tap " + Seated.PathOf(g.biddingArea[i].transform) + " StockpileBiddingManager.clickPriceButton " + price);
+                        break;
+                    case "请点击你要出的行动卡":          // each action card on a company chosen in the chooser
+                        StockpileCardManager card;
+                        while ((card = hand.GetComponentsInChildren<StockpileCardManager>().FirstOrDefault(c => c.cardBean.type == 3)) != null)
+                        {
+                            s.Do(Tap(card.transform));
+                            Assert.True(g.view_chooseCompany.activeSelf);
+                            s.Do(Tap(g.view_chooseCompany.transform.GetChild(2).GetChild(played++ % 6)));
+                            Assert.True(g.btn_comfirm.activeSelf);          // a company chosen
+                            s.Do("tap Canvas/Root StockpileGame.click_comfirmBtn");
+                            Assert.False(card.gameObject.activeInHierarchy);  // the card played
+                        }
+                        break;
+                    default:                             // the sale: nothing sold
+                        if (!g.view_playCards.activeSelf) continue;
+                        break;
+                }
+                Assert.True(g.Btn_FinishAction.activeSelf);
+                s.Do("tap Canvas/Root StockpileGame.clickEndActionButton");
             }
-            Assert.Equal("请拖动手牌至竞价区", g.Text_gameHint.text);
-            Assert.Equal(g.meSeat, g.turnSeat);
-            Assert.True(g.playerControls[g.meSeat].transform.GetChild(5).GetChild(3).childCount > 0);
+            var over = Object.FindObjectOfType<GameOverDlg>();
+            Assert.NotNull(over);
+            Assert.Equal(g.playerControls.Select(p => p.label_nickname.text).OrderBy(n => n),
+                Enumerable.Range(0, 3).Select(i => over.transform.Find("Players/Player" + i + "/TextName").GetComponent<Text>().text).OrderBy(n => n));
+            Assert.True(played >= 2);
             Assert.Empty(GameServer.Sent);
 
-            // Leaving stops the computer master and returns to the hall.
+            // Leaving returns to the hall.
             s.Do("click " + Seated.PathOf(g.btn_eixtGame.transform), "click " + Seated.PathOf(g.btn_sureEixtGame.transform), "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Stockpile");
         }
 
         [Fact]
-        public void RejoinSyncRestoresMoneyAndTheBiddingTurn()
+        public void RejoinSyncRestoresTheBiddingTurnThenTwoActionCardsArePlayedOnChosenCompanies()
         {
             // Four seats: the table the scene trimmed at its start stays as it is through the sync.
             var s = Play.Started(GameType.Stockpile, Three.Substring(0, Three.Length - 2) + "," + Seat(10, "Dee", 3) + "]}");
@@ -100,7 +141,7 @@ namespace Tests
             string bid(int seat, int area, int money) { return "{\"playerSeat\":" + seat + ",\"biddingIndex\":" + area + ",\"biddingMoney\":" + money + ",\"biddingCards\":[]}"; }
             string free = bid(-1, -1, -1);
             GameServer.Deliver(Play.Msg(100, "{\"playerId\":7,\"companyValue\":[5,6,7,8,9,10],\"playersData\":[" + P(7, 0, 12) + "," + P(8, 1, 20) + "," + P(9, 2, 4) + "," + P(10, 3, 4) + "],"
-                + "\"showCompanyCards\":[],\"showForecastCards\":[],\"biddingBeans\":[" + bid(0, 1, 3) + "," + free + "," + free + "," + free + "],"
+                + "\"showCompanyCards\":[],\"showForecastCards\":[],\"biddingBeans\":[" + free + "," + bid(0, 1, 3).Replace("[]", "[{\"id\":73,\"type\":3,\"up_down\":1},{\"id\":77,\"type\":3,\"up_down\":2}]") + "," + free + "," + free + "],"
                 + "\"currentSeatNum\":0,\"leftTime\":20,\"nowGameRound\":5,\"nowGameStep\":7}"));
             s.Do("wait 2");
             Assert.Equal("12", g.playerControls[0].text_score.text);
@@ -108,9 +149,28 @@ namespace Tests
             Assert.Equal("请点击你要选择的竞价按钮", g.Text_gameHint.text);
             Assert.True(g.Btn_FinishAction.activeSelf);
             Assert.Equal(4, g.playerControls.Count);
-            GameServer.Deliver(Play.Msg(6, "{\"playerSeat\":3,\"nowGameStep\":6}"));   // the game goes on
+            // The bidding ends: the player takes its pile's two action cards and plays them, each on the company chosen for it.
+            GameServer.Deliver(Play.Msg(8, "[" + bid(0, 1, 3) + "]"));
+            GameServer.Deliver(Play.Msg(6, "{\"playerSeat\":0,\"nowGameStep\":8}"));
+            s.Do("wait 2");
+            Assert.Equal("请点击你要出的行动卡", g.Text_gameHint.text);
+            GameServer.TakeSent();
+            var hand = g.playerControls[0].transform.GetChild(5).GetChild(3);
+            foreach (var (id, company) in new[] { (73, 4), (77, 2) })     // the rise card on company 4, the fall card on company 2
+            {
+                string card = Seated.PathOf(hand.GetComponentsInChildren<StockpileCardManager>().First(c => c.cardBean.id == id).transform);
+                string pick = Seated.PathOf(g.view_chooseCompany.transform.GetChild(2).GetChild(company));
+                s.Do("drag " + card + " " + card);
+                Assert.True(g.view_chooseCompany.activeSelf);
+                s.Do("drag " + pick + " " + pick, "tap Canvas/Root StockpileGame.click_comfirmBtn");
+                Assert.False(g.view_chooseCompany.activeSelf);
+            }
+            s.Do("tap Canvas/Root StockpileGame.clickEndActionButton", "wait 0.5");
+            var played = LitJson.JsonMapper.ToObject((string)LitJson.JsonMapper.ToObject(Seated.SentWith(301))["body"]);
+            Assert.Equal("8 [4] [2]", (int)played["nowGameStep"] + " " + played["stockpileUpCompany"].ToJson() + " " + played["stockpileDownCompany"].ToJson());
+            GameServer.Deliver(Play.Msg(6, "{\"playerSeat\":3,\"nowGameStep\":8}"));   // the game goes on
             s.Do("wait 1");
-            Assert.Equal("等待4号玩家拖动手牌至竞价区", g.Text_gameHint.text);
+            Assert.Equal("等待4号玩家出行动卡", g.Text_gameHint.text);
             Seated.NoErrorsIn("Stockpile");
         }
 
@@ -142,13 +202,9 @@ namespace Tests
             s.Replay(WebManager.BaseURL + "rec17", Play.Head() + Play.Msg(1, "{\"nowGameRound\":7,\"companyValue\":[5,5,5,5,5,5]}") + "\n"
                 + Play.Msg(6, "{\"playerSeat\":1,\"nowGameStep\":6}") + "\n"
                 + Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":90,\"skinUrlList\":[\"s\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]},{\"playerId\":10,\"nickname\":\"Dee\",\"money\":30,\"skinUrlList\":[\"s\"]}]}") + "\n");
-            s.Do("wait 5");
+            s.Do("wait 10");       // the game asks for each next step itself, no tap between
             Assert.Equal("Stockpile", SceneManager.GetActiveScene().name);
-            // The game does not ask for the next step itself: the viewer steps with Next.
-            string next = "tap " + Seated.PathOf(Object.FindObjectOfType<ReplayDlg>().transform) + " ReplayDlg.OnClick_PlayNext";
-            s.Do(next, "wait 2");
             Assert.Equal("等待2号玩家拖动手牌至竞价区", GameObject.Find("Canvas/Root").GetComponent<StockpileGame>().Text_gameHint.text);
-            s.Do(next, "wait 2");
             var over = Object.FindObjectOfType<GameOverDlg>();
             Assert.NotNull(over);
             Assert.Equal("90", over.transform.Find("Players/Player0/TextScore").GetComponent<Text>().text);
@@ -208,6 +264,8 @@ namespace Tests
             s.Do(finish, "wait 2");
             var over = Object.FindObjectOfType<GameOverDlg>();
             Assert.Equal("Ann", over.transform.Find("Players/Player0/TextName").GetComponent<Text>().text);
+            for (int i = 1; i < 3; i++)         // the computer's seats by the names their panels show
+                Assert.Equal(g.playerControls[i].label_nickname.text, over.transform.Find("Players/Player" + i + "/TextName").GetComponent<Text>().text);
             Assert.Equal("25", over.transform.Find("Players/Player0/TextScore").GetComponent<Text>().text);
             Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Stockpile");

@@ -568,6 +568,11 @@ namespace Stockpile
                     InvokeCompleteMessage();
                     break;
             }
+            if (mode == RunMode.Replay)
+            {
+                // 播放下一条
+                Invoke("InvokeRunNextReplayMsg", 2);
+            }
         }
 
         public override AlvaraBaseMaster CreateSingleGameMaster()

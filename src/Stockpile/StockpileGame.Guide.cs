@@ -55,7 +55,7 @@ namespace Stockpile
                 Stockpile_PlayerBean player = new Stockpile_PlayerBean();
                 player.seatNum = seat;
                 player.playerId = seat == 0 ? -1000 : -1000 - seat;
-                player.nickname = seat == 0 ? NetManager.Instance().userData.nickname : "机器人" + seat + "号";
+                player.nickname = seat == 0 ? NetManager.Instance().userData.nickname : "机器人" + (seat + 1) + "号";
                 player.money = 20;
                 // Skins as the base control seats the tutorial: the player's worn ones, the computer's base skin.
                 player.skinUrlList = seat == 0 ? NetManager.Instance().userData.wearedUrlList : new List<string> { "http://assets.example/game/skin/base.png" };
