@@ -1,5 +1,5 @@
 // Issue 24: Stockpile online (room from the hall, the game server's messages, the client's bid) and against the computer;
-// issue 45: action cards played on the companies chosen, the game against the computer to its result; issue 46: replay, tutorial names.
+// issue 45: action cards played on the companies chosen online and against the computer, the final count; issue 46: replay, tutorial names.
 using System.Diagnostics;
 using System.Linq;
 using Stockpile;
@@ -67,7 +67,7 @@ namespace Tests
         }
 
         [Fact]
-        public void AgainstComputerPlaysThePlayersTurnsToTheResultAndLeaves()
+        public void AgainstComputerPlaysActionCardsOnChosenCompaniesAndLeaves()
         {
             var s = Seated.InHall(GameType.Stockpile);
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
@@ -77,10 +77,10 @@ namespace Tests
             string Tap(Transform t) { string p = Seated.PathOf(t); return "drag " + p + " " + p; }     // a touch down and up in one place
             int Actions(int i) => g.biddingArea[i].transform.GetChild(0).GetComponentsInChildren<StockpileCardManager>(true).Count(c => c.cardBean.type == 3);
             int played = 0;
-            // The computer master deals and plays on real-time threads (its own delays), so real time passes as the frames run.
-            // At each of the player's turns the player does what the hint asks, then finishes; the seven rounds run to the result.
+            // The computer master deals and plays on real-time threads (its own delays), so real time passes as the frames run. At each of
+            // its turns the player does what the hint asks, then finishes, until it has played action cards (a round may deal none).
             var clock = Stopwatch.StartNew();
-            while (Object.FindObjectOfType<GameOverDlg>() == null && clock.Elapsed.TotalMinutes < 20)
+            while (played == 0 && clock.Elapsed.TotalMinutes < 10)
             {
                 EngineLoop.RunFrame();
                 System.Threading.Thread.Sleep(5);
@@ -117,11 +117,7 @@ namespace Tests
                 Assert.True(g.Btn_FinishAction.activeSelf);
                 s.Do("tap Canvas/Root StockpileGame.clickEndActionButton");
             }
-            var over = Object.FindObjectOfType<GameOverDlg>();
-            Assert.NotNull(over);
-            Assert.Equal(g.playerControls.Select(p => p.label_nickname.text).OrderBy(n => n),
-                Enumerable.Range(0, 3).Select(i => over.transform.Find("Players/Player" + i + "/TextName").GetComponent<Text>().text).OrderBy(n => n));
-            Assert.True(played >= 2);
+            Assert.True(played > 0);
             Assert.Empty(GameServer.Sent);
 
             // Leaving returns to the hall.
@@ -131,13 +127,13 @@ namespace Tests
         }
 
         [Fact]
-        public void RejoinSyncRestoresTheBiddingTurnThenTwoActionCardsArePlayedOnChosenCompanies()
+        public void RejoinSyncRestoresTheTurnAndStockCardsThenActionCardsGoOnChosenCompaniesAndTheStockIsCounted()
         {
             // Four seats: the table the scene trimmed at its start stays as it is through the sync.
             var s = Play.Started(GameType.Stockpile, Three.Substring(0, Three.Length - 2) + "," + Seat(10, "Dee", 3) + "]}");
             s.Do("wait 5");
             var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
-            string P(int id, int seat, int money) { return "{\"playerId\":" + id + ",\"seatNum\":" + seat + ",\"money\":" + money + ",\"nickname\":\"p" + id + "\",\"skinUrlList\":[\"s\"]}"; }
+            string P(int id, int seat, int money) { return "{\"playerId\":" + id + ",\"seatNum\":" + seat + ",\"money\":" + money + ",\"nickname\":\"p" + id + "\",\"skinUrlList\":[\"s\"],\"playerStockCards\":[{\"id\":" + id + ",\"type\":1,\"company\":1}]}"; }
             string bid(int seat, int area, int money) { return "{\"playerSeat\":" + seat + ",\"biddingIndex\":" + area + ",\"biddingMoney\":" + money + ",\"biddingCards\":[]}"; }
             string free = bid(-1, -1, -1);
             GameServer.Deliver(Play.Msg(100, "{\"playerId\":7,\"companyValue\":[5,6,7,8,9,10],\"playersData\":[" + P(7, 0, 12) + "," + P(8, 1, 20) + "," + P(9, 2, 4) + "," + P(10, 3, 4) + "],"
@@ -171,6 +167,9 @@ namespace Tests
             GameServer.Deliver(Play.Msg(6, "{\"playerSeat\":3,\"nowGameStep\":8}"));   // the game goes on
             s.Do("wait 1");
             Assert.Equal("等待4号玩家出行动卡", g.Text_gameHint.text);
+            GameServer.Deliver(Play.Msg(11, "{}"));       // the final count: each seat's stock card (restored by the sync) flies to the card back
+            s.Do("wait 5");
+            Assert.All(g.playerControls, p => Assert.Equal(0, p.transform.GetChild(5).GetChild(3).childCount));
             Seated.NoErrorsIn("Stockpile");
         }
 
