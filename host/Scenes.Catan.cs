@@ -18,8 +18,8 @@ namespace Host
             var root = new GameObject("Root");
             root.transform.Find("Canvas"); // the UI canvas: replay panel and result dialog go under it
             var game = root.AddComponent<GameControl>();
-            // The four seats in the screen's corners, where gifts fly to and from their head icons (a seat at the origin reads as no seat).
-            for (int i = 0; i < 4; i++) Make(game.PlayersLayer, "Player" + i, typeof(CatanPlayerControl)).transform.localPosition = new Vector3(i < 2 ? -800 : 800, i % 3 == 0 ? -400 : 400, 0);
+            // The four seats in the screen's corners, where gifts fly to and from their head icons.
+            for (int i = 0; i < 4; i++) Make(game.PlayersLayer, "Player" + i, typeof(CatanPlayerControl)).transform.localPosition = SeatCorner(i);
             for (int i = 0; i < 19; i++)
             {
                 Make(game.ResourcesLayer, "Pice" + i, typeof(PiceCoontrol));

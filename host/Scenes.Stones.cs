@@ -21,7 +21,7 @@ namespace Host
                 for (int k = 0; k < 8; k++) p.Find("C" + k);
                 for (int k = 0; k < 4; k++) p.GetChild(1).Find("Slot" + k);
                 p.gameObject.AddComponent<Player>();
-                p.localPosition = new Vector3(i < 2 ? -800 : 800, i % 3 == 0 ? -400 : 400, 0);   // in the screen's corners: gifts fly between the seats (one at the origin reads as no seat)
+                p.localPosition = SeatCorner(i);   // gifts fly between the seats
                 p.gameObject.SetActive(false);
             }
             for (int i = 0; i < 40; i++) game.cardGroup.transform.Find("Slot" + i);

@@ -154,6 +154,9 @@ namespace Host
             return Make(parent, path, component);
         }
 
+        /// <summary>Seat i's place in the screen's corners, where gifts fly to and from (a seat at the origin reads as no seat).</summary>
+        internal static Vector3 SeatCorner(int i) { return new Vector3(i < 2 ? -800 : 800, i % 3 == 0 ? -400 : 400, 0); }
+
         /// <summary>n blank assets (sprites, sounds) named NAME0, NAME1, ...: the art the scene would list.</summary>
         internal static T[] Blanks<T>(int n, string name) where T : UnityEngine.Object, new()
         {
