@@ -53,8 +53,7 @@ namespace Tests
             var s = Online();
             Assert.Equal("Carcassonne", SceneManager.GetActiveScene().name);
             Assert.Equal("Bob", Play.Text("Canvas/GameTop/ImageBg/Player/PlayerInfo1/TextName"));
-            s.Do("server " + Play.Msg(104, "{\"userid\":8,\"targetuserid\":7,\"giftid\":1}"), "wait 0.5");   // Bob's gift flies from his seat
-            Assert.NotNull(Session.Find("Canvas/ImageGift1(Clone)"));
+            Play.GiftFlies(s);
             Assert.NotNull(Tiles().GetTile(0, 0));
             GameServer.TakeSent();
 

@@ -39,8 +39,7 @@ namespace Tests
             GameControl game = Game();
             Assert.Equal(0, game.meSeat);
             Assert.Equal("Bob", game.playerControls[1].nicknameLabel.text);
-            s.Do("server " + Play.Msg(104, "{\"userid\":8,\"targetuserid\":7,\"giftid\":1}"), "wait 0.5");   // Bob's gift flies from his seat to Ann's
-            Assert.NotNull(Host.Session.Find("Canvas/ImageGift1(Clone)"));
+            Play.GiftFlies(s);
 
             GameServer.Deliver(Play.Msg(201, Map()));
             s.Do("wait 2");

@@ -139,6 +139,13 @@ namespace Tests
             return LitJson.JsonMapper.ToJson(new System.Collections.Generic.Dictionary<string, object> { { "code", code }, { "body", body }, { "fromserver", true } });
         }
 
+        /// <summary>The game server hands Bob's (8) gift to Ann (7) in the game: its animation flies.</summary>
+        public static void GiftFlies(Session s)
+        {
+            s.Do("server " + Msg(104, "{\"userid\":8,\"targetuserid\":7,\"giftid\":1}"), "wait 0.5");
+            Assert.NotNull(Session.Find("Canvas/ImageGift1(Clone)"));
+        }
+
         public static string Text(string path) { return Session.Find(path).GetComponent<Text>().text; }
 
         /// <summary>Whether the object at PATH is on screen (active), as the commands find it.</summary>

@@ -66,8 +66,7 @@ namespace Tests
         {
             var game = Dealt(out Host.Session s);
             Assert.Equal(45, game.showCardsLayer.transform.childCount);
-            s.Do("server " + Play.Msg(104, "{\"userid\":8,\"targetuserid\":7,\"giftid\":1}"), "wait 0.5");   // Bob's gift flies from his seat to Ann's
-            Assert.NotNull(Host.Session.Find("Canvas/ImageGift1(Clone)"));
+            Play.GiftFlies(s);
 
             GameServer.Deliver(Play.Msg(8, "{\"userid\":7,\"seatnum\":0}"));
             s.Do("wait 2");
