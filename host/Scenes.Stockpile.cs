@@ -96,7 +96,7 @@ namespace Host
             Transform hints = StockpileKids(g.guideView.transform.Find("Page0/Step2/Hints"), 3);
             hints.Find("1").gameObject.SetActive(false);
             foreach (GameObject hidden in new[] { g.view_SureExit, g.alertView_exit, g.alertView_surrender, g.view_playCards, g.view_chooseCompany,
-                g.checkCardView, g.view_showMyCardsLayer, g.guideView, g.otherViews, g.Btn_FinishAction })
+                g.checkCardView, g.view_showMyCardsLayer, g.guideView, g.otherViews, g.Btn_FinishAction, g.btn_comfirm })
                 hidden.SetActive(false);
         }
     }

@@ -158,6 +158,7 @@ namespace Tests
                 string pick = Seated.PathOf(g.view_chooseCompany.transform.GetChild(2).GetChild(company));
                 s.Do("drag " + card + " " + card);
                 Assert.True(g.view_chooseCompany.activeSelf);
+                Assert.False(g.btn_comfirm.activeSelf);         // its confirm only once a company is chosen
                 s.Do("drag " + pick + " " + pick, "tap Canvas/Root StockpileGame.click_comfirmBtn");
                 Assert.False(g.view_chooseCompany.activeSelf);
             }
