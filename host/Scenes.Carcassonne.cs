@@ -1,6 +1,6 @@
 // The Carcassonne scene: the board (TileRoot with the tile, free-cell, marker-place and marker-border
-// prefabs), the camera, and the Canvas dialogs the code finds by name: GameTop, GameBottom,
-// Tutorial (with Hint, and AskGuide whose start button deals the guided round), GameEnd, TileLibrary, HintBG.
+// prefabs, and a marker prefab a colour), the camera, and the Canvas dialogs the code finds by name: GameTop,
+// GameBottom, Tutorial (with Hint, and AskGuide whose start button deals the guided round), GameEnd, TileLibrary, HintBG.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,6 +16,7 @@ namespace Host
             FieldPrefabOf(tiles, "tile_Prefab").AddComponent<CCS_TileController>();
             FieldPrefabOf(tiles, "backTile_Prefab").AddComponent<CCS_BackTileController>();
             FieldPrefabOf(tiles, "flagBorder_Prefab").AddComponent<CCS_FlagBorderController>();
+            tiles.flag_Prefab = System.Array.ConvertAll(new[] { 0, 1, 2, 3, 4 }, i => Resources.Load<GameObject>("Prefabs/Carcassonne/flag_Prefab" + i));
             root.SetActive(true);
 
             Transform canvas = Canvas();

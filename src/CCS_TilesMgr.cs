@@ -41,14 +41,6 @@ public class CCS_TilesMgr : MonoBehaviour
 
     void Awake()
     {
-        if (flag_Prefab == null || flag_Prefab.Length < 5)
-        {
-            flag_Prefab = new GameObject[5];
-        }
-        for (int i = 0; i < flag_Prefab.Length; i++)
-        {
-            if (flag_Prefab[i] == null) flag_Prefab[i] = Template("flag_Prefab" + i);
-        }
         if (lastStep_borders == null || lastStep_borders.Length < 5)
         {
             lastStep_borders = new GameObject[5];
@@ -66,14 +58,6 @@ public class CCS_TilesMgr : MonoBehaviour
         {
             maxTileCount = 84;
         }
-    }
-
-    GameObject Template(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.SetParent(transform, false);
-        go.SetActive(false);
-        return go;
     }
 
     static (int x, int y) Offset(int dir)

@@ -1,6 +1,7 @@
 // Issue 11: Carcassonne — the online game and the game against the computer.
 // Issue 40: at the marker step a tap on a free cell leaves the laid tile where it is.
 // Issue 45: the give-up dialog stays hidden until the give-up button opens it. Issue 46: Cancel at the marker step, then OK, gives the marker step again.
+// Issue 49: placed markers show on their tiles, online and against the computer; a completed feature's markers leave.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -32,6 +33,8 @@ namespace Tests
         static string Member(int id, string name, int seat) =>
             "{\"userid\":" + id + ",\"nickname\":\"" + name + "\",\"iconurl\":\"\",\"seatnum\":" + seat + ",\"isready\":true,\"isonline\":true}";
         static CCS_TilesMgr Tiles() => GameObject.Find("TileRoot").GetComponent<CCS_TilesMgr>();
+        /// <summary>The tiles that show a marker, one entry a marker.</summary>
+        static List<CCS_TileController> Marked() => Tiles().GetComponentsInChildren<Transform>().Where(t => t.name.StartsWith("flag_Prefab")).Select(t => t.parent.GetComponent<CCS_TileController>()).ToList();
 
         /// <summary>The player taps a free cell beside the board (away from the buttons), as a touch on the board does.</summary>
         static void TapCell(Session s, GameObject cell)
@@ -60,20 +63,29 @@ namespace Tests
             GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"7,0,4\"}"));       // Ann draws a tile with one city side
             s.Do("wait 1");
             Assert.True(CCS_Data.Instance().netControllClickable);
-            GameObject cell = Tiles().GetBackTileList()[0];
-            TapCell(s, cell);
+            TapCell(s, Tiles().GetBackTileList().Single(c => c.name == "BackTile_0_-1"));     // above the start tile's city, which it closes
             Assert.NotNull(Tiles().NewTile);
-            s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1", "tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
+            s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
             var tc = Tiles().NewTile.GetComponent<CCS_TileController>();
+            var city = tc.GetComponentsInChildren<CCS_FlagBorderController>().Single(b => b.flagData.tileFlagData.flagPosInfo.type == (int)CCS_FlagPosType.City);
+            int seq = city.flagData.tileFlagData.flagPosInfo.sequence;
+            s.Do("touch 500 500", "tap TileRoot/" + tc.name + "/[" + city.transform.GetSiblingIndex() + "] CCS_FlagBorderController.OnMouseUp");
+            Assert.Equal(new[] { tc }, Marked());                                   // Ann's marker shows on her tile
+            s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
             string sent = GameServer.TakeSent().Single(m => m.Contains("\"action\":203"));
-            Assert.Contains("\"roundData\":\"7,4," + tc.GetIndexX() + "," + tc.GetIndexY() + "," + tc.GetDirect() + ",", sent);
+            Assert.Contains("\"roundData\":\"7,4,0,-1," + tc.GetDirect() + "," + seq + "\"", sent);
 
-            GameServer.Deliver(Play.Msg(220, "{\"gameRound\":0,\"cardover\":false,\"roundData\":\"7,4," + tc.GetIndexX() + "," + tc.GetIndexY() + "," + tc.GetDirect() + ",-1\"}"));
+            GameServer.Deliver(Play.Msg(220, "{\"gameRound\":0,\"cardover\":false,\"roundData\":\"7,4,0,-1," + tc.GetDirect() + "," + seq + "\"}"));
             GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"8,1,20\"}"));      // Bob's turn: Ann may not place
             s.Do("wait 2");
-            Assert.NotNull(Tiles().GetTile(tc.GetIndexX(), tc.GetIndexY()));
+            Assert.NotNull(Tiles().GetTile(0, -1));
+            Assert.Empty(Marked());                                                   // the city closed: Ann's marker left
             Assert.False(CCS_Data.Instance().netControllClickable);
             Assert.Equal("70", Play.Text("Canvas/GameBottom/TileLeftCount"));
+            int road = CCS_Data.Instance().tileInfoMgr.flagPosInfoList.First(f => f.tileID == 20 && f.type == (int)CCS_FlagPosType.Road).sequence;
+            GameServer.Deliver(Play.Msg(220, "{\"gameRound\":1,\"cardover\":false,\"roundData\":\"8,20,1,0,0," + road + "\"}"));   // Bob marks his road
+            s.Do("wait 1");
+            Assert.Equal(new[] { Tiles().GetTile(1, 0) }, Marked());
 
             GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"8,2,-1\"}"));      // no tile left: the client reports the end
             s.Do("wait 1");
@@ -184,6 +196,9 @@ namespace Tests
                     TapCell(s, tiles.GetBackTileList().First(c => c.transform.position != at.position));
                     marked++;
                     Assert.Equal(at, (laying.GetIndexX(), laying.GetIndexY(), laying.transform.position));
+                    var border = laying.GetComponentsInChildren<CCS_FlagBorderController>().First();
+                    s.Do("touch 500 500", "tap TileRoot/" + laying.name + "/[" + border.transform.GetSiblingIndex() + "] CCS_FlagBorderController.OnMouseUp");
+                    Assert.Contains(laying, Marked());          // the player's marker shows on its tile
                 }
                 if (Play.Shown("Canvas/GameBottom/ButtonOK")) s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK");
                 else if (tiles.NewTile == null && tiles.GetBackTileList().Count > 0 && CCS_Data.Instance().netControllClickable) TapCell(s, tiles.GetBackTileList()[0]);
@@ -193,6 +208,11 @@ namespace Tests
             int[] dx = { -1, 0, 1, 0 }, dy = { 0, -1, 0, 1 };
             Assert.Equal(11, Laid().Count);
             Assert.NotEqual(0, marked);
+            // The markers in play, the player's and the computer's, show on their tiles; a completed feature's have left.
+            List<CCS_FlagData> inPlay = tiles.GetFlagDataList();
+            Assert.Equal(inPlay.Select(f => f.tileFlagData.tc.name).OrderBy(n => n), Marked().Select(t => t.name).OrderBy(n => n));
+            Assert.Equal(2, inPlay.Select(f => f.flagColor).Distinct().Count());
+            Assert.Contains(CCS_Data.Instance().playerList, p => p.score > 0);
             foreach (CCS_TileController tc in Laid())
             {
                 int x = tc.GetIndexX(), y = tc.GetIndexY();
