@@ -72,16 +72,23 @@ namespace Tests
             Assert.Equal(0, g.meSeat);
             Assert.Equal("Bob", g.playerControls[1].label_nickname.text);
 
-            // The deal, made by the game's own master as the server makes it.
-            var sent = new System.Collections.Generic.List<string>();
-            var master = new Gizmos_Master { callback_SendMsg = sent.Add, needDestroy = true };
-            master.StartMaster(new System.Collections.Generic.List<AlvaraBasePlayerBean> { new AlvaraBasePlayerBean { playerId = 7, seatNum = 0 }, new AlvaraBasePlayerBean { playerId = 8, seatNum = 1 } });
-            GameServer.Deliver(sent[0]);
+            // The deal: the decks unshuffled (a row takes its deck's last cards: level 1 ids 33-36, two blue then two
+            // yellow, level 2 ids 70-72), a full-colour card on the level-3 deck's top, a box of yellow balls.
+            var d = new Gizmos_Datas();
+            Gizmos_CardBean full = d.cards3.Find(c => c.color == 5);
+            d.cards3.Remove(full); d.cards3.Add(full);
+            GameServer.Deliver(Play.Msg(1, LitJson.JsonMapper.ToJson(new Gizmos_GameDataBean { cards1 = d.cards1, cards2 = d.cards2, cards3 = d.cards3, boxBalls = Enumerable.Repeat(3, 52).ToList() })));
             s.Do("wait 4");
             // Rows of 4, 3 and 2 face-up cards over the three decks, and six balls on the table.
             var faceUp = UnityEngine.Object.FindObjectsOfType<Gizmos_CardControl>().Where(c => c.cardFrom < 4).GroupBy(c => c.cardFrom).OrderBy(r => r.Key);
             Assert.Equal(new[] { 4, 3, 2 }, faceUp.Select(r => r.Count()));
             Assert.Equal(6, UnityEngine.Object.FindObjectsOfType<Gizmos_BallControl>().Length);
+            // A card shows one star a point of score, the full-colour one its mark (slot 8); none is lit before a turn.
+            string Stars(Gizmos_CardControl c) => string.Concat(c.stars.Select(x => x.activeInHierarchy ? "*" : "."));
+            Assert.All(faceUp.First(), c => Assert.Equal("*........", Stars(c)));
+            Assert.Equal("........*", Stars(faceUp.Last().Single(c => c.cardBean.id == full.id)));
+            Func<int[]> lit = () => UnityEngine.Object.FindObjectsOfType<Gizmos_CardControl>().Where(c => c.bg_hightlight.activeInHierarchy).Select(c => c.cardBean.id).OrderBy(i => i).ToArray();
+            Assert.Empty(lit());
             GameServer.Deliver(Play.Msg(3, "0"));
             s.Do("wait 1");
             Assert.Equal("该你执行了", g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
@@ -93,6 +100,18 @@ namespace Tests
             s.Do(TakeABall(), "wait 1");
             Assert.Empty(GameServer.TakeSent());
             Assert.Equal(1, g.playerControls[0].playerBean.BallNum);
+            // Bob orders the level-2 row's first card (id 72, 3 points): his board, opened from his head, shows its three stars, unlit.
+            s.Do("tap Root Gizmos_GameControl.Btn_FinishAction_Click");
+            GameServer.Deliver(Play.Msg(3, "1"));
+            GameServer.Deliver(Play.Msg(4, "{\"playerSeat\":1,\"actionType\":3,\"cardFrom\":2,\"cardIndex\":0}"));
+            s.Do("wait 3", "tap " + Seated.PathOf(g.playerControls[1].transform) + " Gizmos_PlayerControl.Btn_ShowOrderCards_Click");
+            Gizmos_CardControl onBoard = g.showCardsBoardControl.parentView.GetComponentsInChildren<Gizmos_CardControl>().Single();
+            Assert.Equal("***......", Stars(onBoard));
+            Assert.False(onBoard.bg_hightlight.activeInHierarchy);
+            // The player's next turn, a yellow ball held: only the yellow level-1 cards can be built, and only they are lit.
+            GameServer.Deliver(Play.Msg(3, "0"));
+            s.Do("wait 1");
+            Assert.Equal(new[] { 35, 36 }, lit());
 
             GameServer.Deliver(Play.Msg(125, "{\"useTime\":75,\"useStep\":6,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"score\":12,\"skinUrlList\":[\"s8\"]},{\"playerId\":7,\"nickname\":\"Ann\",\"score\":7,\"skinUrlList\":[\"s7\"]}]}"));
             s.Do("wait 2");
