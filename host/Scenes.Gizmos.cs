@@ -2,7 +2,7 @@
 // (Canvas/RootScale), the four player panels, the table's slots (4/3/2 face-up card slots per level,
 // six ball slots, ten slots for paid balls), the five skill rows of the local player and of the
 // skills panel (ten slots each: slot child 1 the skill image), the pulled-ball flags, the action
-// flags' and buffs' highlight (child 0), the card prefabs' hidden highlight (a copy's Awake makes its
+// flags' and buffs' highlight (child 0), the card prefabs' hidden highlight and price badge (a copy's Awake makes its
 // star slots, hidden), and every sprite table the editor fills (blank sprites, enough for each index used).
 using System.Collections.Generic;
 using System.Reflection;
@@ -38,7 +38,11 @@ namespace Host
                 flag.transform.Find("Highlight");
             foreach (GameObject prefab in new[] { game.Prefab_Card, game.Prefab_DeskCard })
                 if (prefab.GetComponents<Gizmos_CardControl>().Length == 0)
-                    prefab.AddComponent<Gizmos_CardControl>().bg_hightlight.SetActive(false);
+                {
+                    var card = prefab.AddComponent<Gizmos_CardControl>();
+                    card.bg_hightlight.SetActive(false);
+                    card.numImage.gameObject.SetActive(false);
+                }
             BlankSpriteLists(game);
             game.audioPlayer.sounds = Blanks<AudioClip>(1, "clip");
             // The pay view: per colour (black, blue, yellow, red) a change and a split button with its label,

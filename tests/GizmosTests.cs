@@ -89,6 +89,8 @@ namespace Tests
             Assert.Equal("........*", Stars(faceUp.Last().Single(c => c.cardBean.id == full.id)));
             Func<int[]> lit = () => UnityEngine.Object.FindObjectsOfType<Gizmos_CardControl>().Where(c => c.bg_hightlight.activeInHierarchy).Select(c => c.cardBean.id).OrderBy(i => i).ToArray();
             Assert.Empty(lit());
+            // Only the face-up cards show their price badge; the decks lie face down.
+            Assert.All(UnityEngine.Object.FindObjectsOfType<Gizmos_CardControl>(), c => Assert.Equal(c.cardFrom < 4, c.numImage.gameObject.activeInHierarchy));
             GameServer.Deliver(Play.Msg(3, "0"));
             s.Do("wait 1");
             Assert.Equal("该你执行了", g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
