@@ -108,8 +108,7 @@ namespace Host
             watch.giftObject = Enumerable.Range(0, 5).Select(i => watch.transform.Find("Looker" + i).gameObject).ToArray();
             foreach (GameObject slot in watch.giftObject) slot.SetActive(false);
             // The player panel stays live: a seat's touch finds it with GameObject.Find.
-            var gift = Make(room, "ImageGift", typeof(GiftDlg));
-            for (int i = 0; i < 6; i++) gift.transform.Find("BoomGiftInfo/ImageGiftInfos/Gift" + i + "/Button" + i);
+            GiftSlots(Make(room, "ImageGift", typeof(GiftDlg)).transform);
             // The invite dialog's prefab: its two tabs and the list's cells.
             GameObject invite = Resources.Load<GameObject>("InviteSubDlg");
             invite.GetComponent<InviteSubDlg>();
@@ -118,6 +117,21 @@ namespace Host
             tabs.transform.Find("Friends").GetComponent<Toggle>().isOn = true;
             Cells(invite.transform.Find("Info/ScrollView"), "InvitePlayerItemUI", typeof(InvitePlayerItemUI));
             Set(room.GetComponent<RoomDlg>(), "invitePrefab", invite);
+        }
+
+        /// <summary>The gift dialog's content, the room's and the in-game prefab's (GiftDlg.Refresh): the top bar's name and
+        /// kick tip, and six gift slots, each with its button (a sent gift flies from it), price and price icon.</summary>
+        internal static void GiftSlots(Transform gift)
+        {
+            gift.Find("BoomGiftInfo/ImageTop/ButtonName/TextName").GetComponent<Text>();
+            gift.Find("BoomGiftInfo/ImageTop/TextTip").GetComponent<Text>();
+            for (int i = 0; i < 6; i++)
+            {
+                Transform slot = gift.Find("BoomGiftInfo/ImageGiftInfos/Gift" + i);
+                slot.Find("Button" + i);
+                slot.Find("TextPrice").GetComponent<Text>();
+                slot.Find("ImagePriceIcon").GetComponent<Image>();
+            }
         }
 
         /// <summary>The Login scene's match dialog and download progress dialog.</summary>

@@ -98,6 +98,8 @@ namespace Host
             Resources.Load<GameObject>("Prefabs/UI/EnsureDlg").GetComponent<EnsureDlg>();
             Resources.Load<GameObject>("Prefabs/UI/OnlyEnsureDlg").GetComponent<OnlyEnsureDlg>();
             Resources.Load<GameObject>("Prefabs/UI/CheckUserSuspend").GetComponent<CheckUserSuspendDlg>();
+            // The in-game gift dialog's prefab, which CommonFunc.ShowGiftDlg copies under a game's canvas.
+            GiftSlots(Resources.Load<GameObject>("Prefabs/UI/ImageGift").GetComponent<GiftDlg>().transform);
             if (GameObject.Find("GlobalListener") != null) return;
             new GameObject("WebSendMessage", typeof(WebSendMessage));
             new GameObject("MOBMessageReceiver", typeof(MobMessageReceive), typeof(cn.sharesdk.unity3d.ShareSDK), typeof(cn.sharesdk.unity3d.MobSDK));
@@ -111,11 +113,18 @@ namespace Host
             new GameObject("UnityPurchaseHelper", typeof(UnityPurchaseHelper), typeof(UnityVIPPurchaseHelper));
         }
 
-        /// <summary>A game scene's canvas holds no idle warning: WebSendMessage.ShowSuspendedDlg copies its prefab there.</summary>
+        /// <summary>A game scene's canvas holds no idle warning: WebSendMessage.ShowSuspendedDlg copies its prefab there.
+        /// Nor does the object a game opens the gift dialog under (GiftParents): CommonFunc.ShowGiftDlg copies its prefab there.</summary>
         static void InGame()
         {
             SceneData.Lacks(Canvas(), "CheckUserSuspend");
+            foreach (string path in GiftParents)
+                if (GameObject.Find(path) is GameObject parent) SceneData.Lacks(parent.transform, "ImageGift");
         }
+
+        /// <summary>The games' parents of the gift dialog (the paths they give CommonFunc.ShowGiftDlg).</summary>
+        static readonly string[] GiftParents = { "/Canvas", "Canvas/Root", "Canvas/GameRoot", "Root/Canvas", "Root/Canvas/RootScale",
+            "Root/UILayer/Canvas", "Root/UI/Canvas/UI", "UIMain/Camera/Canvas/PanelMain/PanelPopupTip" };
 
         internal static Transform Canvas()
         {

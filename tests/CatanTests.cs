@@ -39,7 +39,7 @@ namespace Tests
             GameControl game = Game();
             Assert.Equal(0, game.meSeat);
             Assert.Equal("Bob", game.playerControls[1].nicknameLabel.text);
-            Play.GiftFlies(s);
+            Play.GiftFlies(s, "tap Root/PlayersLayer/Player1 CatanPlayerControl.ClickPlayer", "Root/Canvas/ImageGift");
 
             GameServer.Deliver(Play.Msg(201, Map()));
             s.Do("wait 2");

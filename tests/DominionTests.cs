@@ -152,7 +152,7 @@ namespace Tests
             Assert.True(Lit(0) && Canvas().Find("UIRoot/Players/ImagePlayer0/ImageHighLight").GetComponent<Image>().fillAmount < 1);
             Assert.Equal(new[] { "行动力：1", "购买次数：2", "金币数：0" }, new[] { "actionnum", "buynum", "goldnum" }.Select(t => Text("UIRoot/Infos/" + t)));
             Assert.True(Shown("JieShuXingDong"));
-            Play.GiftFlies(s);
+            Play.GiftFlies(s, "tap Canvas/UIRoot Dominion_UIRootController.AvatarClick 1", "Canvas/ImageGift");
             // The action card: the server asks for two discards, picked from the hand and confirmed.
             s.Do("click Canvas/HandCardRoot/Card113/front", "wait 1");
             Assert.Equal("{\"code\":702,\"fromserver\":false,\"body\":\"{\\\"cardcode\\\":113,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(702));

@@ -139,9 +139,28 @@ namespace Tests
             return LitJson.JsonMapper.ToJson(new System.Collections.Generic.Dictionary<string, object> { { "code", code }, { "body", body }, { "fromserver", true } });
         }
 
-        /// <summary>The game server hands Bob's (8) gift to Ann (7) in the game: its animation flies.</summary>
-        public static void GiftFlies(Session s)
+        /// <summary>Where TAP (Bob's seat touched) opens the gift dialog at DIALOG: it lists the server's gifts with their
+        /// prices; a gift tapped is sent to Bob and flies when the server passes it on; one refused shows the refusal.
+        /// Then the game server hands Bob's (8) gift to Ann (7) in the game: its animation flies.</summary>
+        public static void GiftFlies(Session s, string tap = null, string dialog = null)
         {
+            if (tap != null)
+            {
+                WebServer.SetResponse("GetGiftListService", Ok("[{\"id\":1,\"title\":\"鲜花\",\"info\":\"\",\"iconurl\":\"\",\"meili\":1,\"stone\":0,\"gold\":20},"
+                    + "{\"id\":2,\"title\":\"钻戒\",\"info\":\"\",\"iconurl\":\"\",\"meili\":9,\"stone\":5,\"gold\":0}]"));
+                WebServer.SetResponse("SendGiftService", Ok("\"\""));
+                s.Do(tap, "wait 1");
+                string slots = dialog + "/BoomGiftInfo/ImageGiftInfos/Gift";
+                Assert.Equal(new[] { "20", "5" }, new[] { Text(slots + "0/TextPrice"), Text(slots + "1/TextPrice") });
+                Assert.False(Shown(slots + "2"));
+                s.Do("tap " + dialog + " GiftDlg.OnClick_SendGift 1", "wait 1");
+                Assert.Contains("\"giftid\":2,\"targetuserid\":8", DESEncrypt.Decrypt(WebServer.RequestsTo("SendGiftService").Last().Body));
+                s.Do("server " + Msg(104, "{\"userid\":7,\"targetuserid\":8,\"giftid\":2}"), "wait 0.5");
+                Assert.NotNull(Session.Find("Canvas/ImageGift2(Clone)"));
+                WebServer.SetResponse("SendGiftService", "{\"status\":0,\"msg\":\"金币不足\",\"data\":\"\"}");
+                s.Do(tap, "wait 1", "tap " + dialog + " GiftDlg.OnClick_SendGift 0", "wait 1");
+                Assert.Contains("金币不足", Messages());
+            }
             s.Do("server " + Msg(104, "{\"userid\":8,\"targetuserid\":7,\"giftid\":1}"), "wait 0.5");
             Assert.NotNull(Session.Find("Canvas/ImageGift1(Clone)"));
         }
