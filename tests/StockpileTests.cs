@@ -1,5 +1,6 @@
 // Issue 24: Stockpile online (room from the hall, the game server's messages, the client's bid) and against the computer;
-// issue 45: action cards played on the companies chosen online and against the computer, the final count; issue 46: replay, tutorial names.
+// issue 45: action cards played on the companies chosen online and against the computer, the final count; issue 46: replay, tutorial names;
+// issue 50: watching past a round's reveal to the result, a replay of the viewer's own game.
 using System.Diagnostics;
 using System.Linq;
 using Stockpile;
@@ -18,6 +19,31 @@ namespace Tests
         const string Three = "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]},"
             + "{\"userid\":8,\"nickname\":\"Bob\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]},"
             + "{\"userid\":9,\"nickname\":\"Cid\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true,\"skinurl\":[\"s\"]}]}";
+
+        /// <summary>Cards of TYPE numbered from 1, each with KEY set to one of VALUES.</summary>
+        static string Cards(int type, string key, params int[] values) { return "[" + string.Join(",", values.Select((v, i) => "{\"id\":" + (i + 1) + ",\"type\":" + type + ",\"" + key + "\":" + v + "}")) + "]"; }
+
+        /// <summary>The record of a game of one round, SEAT0 at seat 0 beside Bob and Cid: seat 0's and Bob's start cards placed (one face down)
+        /// and their bids, seat 0's three action cards played (up on companies 0 and 3, down on 1) and its stock card sold, the reveal,
+        /// the shareholders, the final count and the result.</summary>
+        static string Record(string seat0)
+        {
+            string Turn(int step) => Play.Msg(6, "{\"playerSeat\":0,\"nowGameStep\":" + step + "}");
+            string Move(int seat, int step, string move) => Play.Msg(7, "{\"playerSeat\":" + seat + ",\"nowGameStep\":" + step + "," + move + "}");
+            return Play.Head(3, 30, "{\"playerlist\":[" + seat0 + "," + Seat(8, "Bob", 1) + "," + Seat(9, "Cid", 2) + "]}") + string.Join("\n", new[] {
+                Play.Msg(1, "{\"nowGameRound\":1,\"companyValue\":[5,5,5,5,5,5]}"), Play.Msg(2, Cards(1, "company", 1, 2, 3)),
+                Play.Msg(3, Cards(4, "company", 1, 2, 3, 4, 5, 6)), Play.Msg(4, Cards(5, "forecastType", 3, 1, 4, 2, 1, 2)),
+                // Dealt from the end: two start cards a seat (seat 0: 74, 77; Bob: 41, 62; Cid: 75, 63), then one a bidding area (73, 42, 61).
+                Play.Msg(5, "[{\"id\":61,\"type\":2,\"payNum\":1},{\"id\":42,\"type\":1,\"company\":5},{\"id\":73,\"type\":3,\"up_down\":1},{\"id\":63,\"type\":2,\"payNum\":1},"
+                    + "{\"id\":62,\"type\":2,\"payNum\":1},{\"id\":77,\"type\":3,\"up_down\":2},{\"id\":75,\"type\":3,\"up_down\":1},{\"id\":41,\"type\":1,\"company\":5},{\"id\":74,\"type\":3,\"up_down\":1}]"),
+                Turn(6), Move(0, 6, "\"fontCardId\":74,\"fontCardIndex\":0,\"backCardId\":77,\"backCardIndex\":0"), Move(1, 6, "\"fontCardId\":41,\"fontCardIndex\":1,\"backCardId\":62,\"backCardIndex\":1"),
+                Turn(7), Move(0, 7, "\"biddingIndex\":0,\"biddingMoney\":1"), Move(1, 7, "\"biddingIndex\":1,\"biddingMoney\":0"),
+                Play.Msg(8, "[{\"playerSeat\":0,\"biddingIndex\":0,\"biddingMoney\":1},{\"playerSeat\":1,\"biddingIndex\":1,\"biddingMoney\":0}]"),
+                Turn(8), Move(0, 8, "\"stockpileUpCompany\":[0,3],\"stockpileDownCompany\":[1]"), Turn(9), Move(0, 9, "\"stockpileCards\":[{\"id\":1,\"type\":1,\"company\":1}]"),
+                Play.Msg(9, "{}"), Play.Msg(10, "{\"shareHolderDic\":{\"5\":[1]}}"), Play.Msg(11, "{}"),
+                Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":90,\"skinUrlList\":[\"s\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]},"
+                    + "{\"playerId\":7,\"nickname\":\"Ann\",\"money\":30,\"skinUrlList\":[\"s\"]}]}") }) + "\n";
+        }
 
         [Fact]
         public void OnlineGameStartsTurnsSendsBidShowsResultAndLeaves()
@@ -175,7 +201,7 @@ namespace Tests
         }
 
         [Fact]
-        public void WatcherSeesTurnsAndLeavesTheRoom()
+        public void WatcherSeesTwoRoundsToTheResultAndLeavesTheRoom()
         {
             var s = Play.Started(GameType.Stockpile, "{\"playerlist\":[" + Seat(8, "Bob", 0) + "," + Seat(9, "Cid", 1) + "," + Seat(10, "Dee", 2) + "]}", maxnum: 3);
             s.Do("wait 5");
@@ -188,6 +214,30 @@ namespace Tests
             s.Do("wait 1");
             Assert.Equal("等待3号玩家出行动卡", g.Text_gameHint.text);
 
+            // A game of two rounds: each round's reveal runs through its six company and forecast pairs and the next round starts.
+            GameServer.Deliver(Play.Msg(1, "{\"nowGameRound\":2,\"companyValue\":[5,5,5,5,5,5]}"));
+            GameServer.Deliver(Play.Msg(2, Cards(1, "company", 1, 2, 3)));       // a stock card a seat
+            s.Do("wait 4");
+            foreach (string next in new[] { "最后一回合开始！", "游戏结束，开始进行结算" })
+            {
+                GameServer.Deliver(Play.Msg(3, Cards(4, "company", 1, 2, 3, 4, 5, 6)));
+                GameServer.Deliver(Play.Msg(4, Cards(5, "forecastType", 3, 1, 4, 2, 1, 2)));
+                s.Do("wait 6", "server " + Play.Msg(9, "{}"), "wait 23");
+                Assert.Equal(next, g.Text_gameHint.text);
+            }
+            // The shareholders, then the final count: each seat's stock card flies to the card back, the first seat's counted double.
+            s.Do("wait 5", "server " + Play.Msg(10, "{\"shareHolderDic\":{\"1\":[0]}}"), "wait 1");
+            Assert.Equal("人工智能 大股东结算", g.Text_gameHint.text);
+            Assert.Equal("+10", g.playerControls[0].transform.GetChild(7).GetComponent<Text>().text);
+            s.Do("wait 4", "server " + Play.Msg(11, "{}"), "wait 5");
+            Assert.All(g.playerControls, p => Assert.Equal(0, p.transform.GetChild(5).GetChild(3).childCount));
+            Assert.Equal("46", g.playerControls[0].text_score.text);
+            GameServer.Deliver(Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":46,\"skinUrlList\":[\"s\"]},"
+                + "{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]},{\"playerId\":10,\"nickname\":\"Dee\",\"money\":30,\"skinUrlList\":[\"s\"]}]}"));
+            s.Do("wait 1");
+            var over = Object.FindObjectOfType<GameOverDlg>();
+            Assert.Equal(new[] { "Bob", "Cid", "Dee" }, Enumerable.Range(0, 3).Select(i => over.transform.Find("Players/Player" + i + "/TextName").GetComponent<Text>().text));
+
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
             s.Do("click " + Seated.PathOf(g.btn_eixtGame.transform), "click " + Seated.PathOf(g.btn_sureEixtGame.transform), "wait 3");
             Assert.Empty(GameServer.Rooms);
@@ -196,18 +246,59 @@ namespace Tests
         }
 
         [Fact]
-        public void RecordReplaysThroughTheHandlerToTheResult()
+        public void RecordOfOthersReplaysThroughTheRevealToTheResult()
         {
             var s = Play.InHall(GameType.Stockpile);
-            s.Replay(WebManager.BaseURL + "rec17", Play.Head() + Play.Msg(1, "{\"nowGameRound\":7,\"companyValue\":[5,5,5,5,5,5]}") + "\n"
-                + Play.Msg(6, "{\"playerSeat\":1,\"nowGameStep\":6}") + "\n"
-                + Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":90,\"skinUrlList\":[\"s\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]},{\"playerId\":10,\"nickname\":\"Dee\",\"money\":30,\"skinUrlList\":[\"s\"]}]}") + "\n");
-            s.Do("wait 10");       // the game asks for each next step itself, no tap between
+            s.Replay(WebManager.BaseURL + "rec17", Record(Seat(10, "Dee", 0)));
+            s.Do("wait 70");       // the game asks for each next step itself, no tap between
             Assert.Equal("Stockpile", SceneManager.GetActiveScene().name);
-            Assert.Equal("等待2号玩家拖动手牌至竞价区", GameObject.Find("Canvas/Root").GetComponent<StockpileGame>().Text_gameHint.text);
+            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
+            Assert.Equal(-1, g.meSeat);
+            // The reveal ran through its six pairs: each company's value moved by the actions and its forecast.
+            Assert.Equal("6 4 5 9 6 7", string.Join(" ", g.comPanyValueLayer.GetComponentsInChildren<Text>().Select(t => t.text)));
             var over = Object.FindObjectOfType<GameOverDlg>();
-            Assert.NotNull(over);
             Assert.Equal("90", over.transform.Find("Players/Player0/TextScore").GetComponent<Text>().text);
+            Assert.Empty(GameServer.Sent);
+            Seated.NoErrorsIn("Stockpile");
+        }
+
+        [Fact]
+        public void OwnRecordReplaysTheViewersMovesAsTheOthersToTheResult()
+        {
+            var s = Play.InHall(GameType.Stockpile);
+            s.Replay(WebManager.BaseURL + "rec18", Record(Seat(7, "Ann", 0)));
+            s.Do("wait 1");
+            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
+            Assert.Equal(0, g.meSeat);
+            // The record plays a message every two seconds; the viewer's turns open no prompt and give no action state.
+            void To(int step)
+            {
+                while (!Play.Text("Canvas/Root/Replay/num").StartsWith(step + "/"))
+                {
+                    s.Do("wait 0.5");
+                    Assert.Equal(0, g.playerActionState);
+                    Assert.False(g.Btn_FinishAction.activeSelf || g.view_chooseCompany.activeSelf);
+                    Assert.DoesNotContain("请", g.Text_gameHint.text + g.view_putCardsTitle.text);
+                }
+            }
+            string Area(int i) => string.Join(" ", g.biddingArea[i].transform.GetChild(0).GetComponentsInChildren<StockpileCardManager>()
+                .Select(c => c.cardBean.id + (c.state == StockpileCardManager.CardState.Back ? "b" : "")));
+            Image Price(int area, int button) => g.biddingArea[area].transform.GetChild(1).GetChild(button).GetComponent<Image>();
+            To(9);         // the start cards placed, the viewer's as Bob's
+            Assert.Equal("73 77b 74", Area(0));
+            Assert.Equal("42 41 62b", Area(1));
+            To(12);        // the bids
+            Assert.Equal(g.playerBtnBgSprite.Last(), Price(0, 1).sprite);
+            Assert.Equal(g.playerBtnBgSprite[g.playerControls[1].index], Price(1, 0).sprite);
+            To(15);        // the action cards on their companies, and gone from the hand
+            Assert.Equal("7 3 5 7 5 5", string.Join(" ", g.comPanyValueLayer.GetComponentsInChildren<Text>().Select(t => t.text)));
+            var hand = g.playerControls[0].transform.GetChild(5).GetChild(3);
+            Assert.DoesNotContain(hand.GetComponentsInChildren<StockpileCardManager>(true), c => c.cardBean.type == 3);
+            To(17);        // the sale
+            Assert.Equal("1号玩家出售股票卡", g.view_putCardsTitle.text);
+            Assert.Equal(1, g.view_playCards.transform.GetChild(1).GetChild(0).GetComponentInChildren<StockpileCardManager>().cardBean.id);
+            s.Do("wait 30");
+            Assert.Equal("Ann", Object.FindObjectOfType<GameOverDlg>().transform.Find("Players/Player2/TextName").GetComponent<Text>().text);
             Assert.Empty(GameServer.Sent);
             Seated.NoErrorsIn("Stockpile");
         }

@@ -370,7 +370,9 @@ namespace Stockpile
                     HighlightTurnPlayer(true);
 
                     //轮到自己
-                    if (turnSeat == meSeat)
+                    // In a replay the own seat's turns give no action state: they wait for its
+                    // recorded moves, as the others' turns do.
+                    if (turnSeat == meSeat && mode != RunMode.Replay)
                     {
                         audioPlayer.playSound(sound_turn);
                         playerActionState = 1;

@@ -817,10 +817,11 @@ namespace Stockpile
         private void PlayerAction(Stockpile_PlayerActionBean actionBean)
         {
             // The local player's own moves are already on screen, so the server echo is ignored. A
-            // robot move made for this seat first undoes whatever the player had started.
+            // robot move made for this seat, or the seat's recorded move in a replay, first undoes
+            // whatever the player had started and then plays as the others' moves do.
             if (actionBean.playerSeat == meSeat)
             {
-                if (actionBean.isrobot)
+                if (actionBean.isrobot || mode == RunMode.Replay)
                 {
                     CancelSelfAction();
                 }

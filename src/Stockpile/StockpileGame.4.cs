@@ -745,7 +745,9 @@ namespace Stockpile
                         // moving it earlier would stop both checks from ever firing.
                         companyValue[i] = showCompanyValue(companyValue[i]);
                     }  
-                    resetStockpileCard(meSeat);
+                    // A spectator (meSeat -1) has no hand of its own to lay out.
+                    if (meSeat > -1)
+                        resetStockpileCard(meSeat);
                     // The next pair is queued only after this pair's animation has finished, so
                     // reveals run one after another and never overlap.
                     Invoke("companyForecastCardsShow", 1);
