@@ -23,26 +23,27 @@ namespace Tests
         /// <summary>Cards of TYPE numbered from 1, each with KEY set to one of VALUES.</summary>
         static string Cards(int type, string key, params int[] values) { return "[" + string.Join(",", values.Select((v, i) => "{\"id\":" + (i + 1) + ",\"type\":" + type + ",\"" + key + "\":" + v + "}")) + "]"; }
 
-        /// <summary>The record of a game of one round, SEAT0 at seat 0 beside Bob and Cid: seat 0's and Bob's start cards placed (one face down)
-        /// and their bids, seat 0's three action cards played (up on companies 0 and 3, down on 1) and its stock card sold, the reveal,
-        /// the shareholders, the final count and the result.</summary>
-        static string Record(string seat0)
+        /// <summary>The record of a game of ROUNDS rounds, SEAT0 at seat 0 beside Bob and Cid: a round has seat 0's and Bob's start cards placed
+        /// (one face down) and their bids, seat 0's three action cards played (up on companies 0 and 3, down on 1), the reveal; the last
+        /// round seat 0's stock card sold before it; then the shareholders, the final count and the result.</summary>
+        static string Record(string seat0, int rounds = 1)
         {
             string Turn(int step) => Play.Msg(6, "{\"playerSeat\":0,\"nowGameStep\":" + step + "}");
             string Move(int seat, int step, string move) => Play.Msg(7, "{\"playerSeat\":" + seat + ",\"nowGameStep\":" + step + "," + move + "}");
             return Play.Head(3, 30, "{\"playerlist\":[" + seat0 + "," + Seat(8, "Bob", 1) + "," + Seat(9, "Cid", 2) + "]}") + string.Join("\n", new[] {
-                Play.Msg(1, "{\"nowGameRound\":1,\"companyValue\":[5,5,5,5,5,5]}"), Play.Msg(2, Cards(1, "company", 1, 2, 3)),
-                Play.Msg(3, Cards(4, "company", 1, 2, 3, 4, 5, 6)), Play.Msg(4, Cards(5, "forecastType", 3, 1, 4, 2, 1, 2)),
+                Play.Msg(1, "{\"nowGameRound\":" + rounds + ",\"companyValue\":[5,5,5,5,5,5]}"), Play.Msg(2, Cards(1, "company", 1, 2, 3)) }
+                .Concat(Enumerable.Range(0, rounds).SelectMany(r => new[] { Play.Msg(3, Cards(4, "company", 1, 2, 3, 4, 5, 6)), Play.Msg(4, Cards(5, "forecastType", 3, 1, 4, 2, 1, 2)),
                 // Dealt from the end: two start cards a seat (seat 0: 74, 77; Bob: 41, 62; Cid: 75, 63), then one a bidding area (73, 42, 61).
                 Play.Msg(5, "[{\"id\":61,\"type\":2,\"payNum\":1},{\"id\":42,\"type\":1,\"company\":5},{\"id\":73,\"type\":3,\"up_down\":1},{\"id\":63,\"type\":2,\"payNum\":1},"
                     + "{\"id\":62,\"type\":2,\"payNum\":1},{\"id\":77,\"type\":3,\"up_down\":2},{\"id\":75,\"type\":3,\"up_down\":1},{\"id\":41,\"type\":1,\"company\":5},{\"id\":74,\"type\":3,\"up_down\":1}]"),
                 Turn(6), Move(0, 6, "\"fontCardId\":74,\"fontCardIndex\":0,\"backCardId\":77,\"backCardIndex\":0"), Move(1, 6, "\"fontCardId\":41,\"fontCardIndex\":1,\"backCardId\":62,\"backCardIndex\":1"),
                 Turn(7), Move(0, 7, "\"biddingIndex\":0,\"biddingMoney\":1"), Move(1, 7, "\"biddingIndex\":1,\"biddingMoney\":0"),
                 Play.Msg(8, "[{\"playerSeat\":0,\"biddingIndex\":0,\"biddingMoney\":1},{\"playerSeat\":1,\"biddingIndex\":1,\"biddingMoney\":0}]"),
-                Turn(8), Move(0, 8, "\"stockpileUpCompany\":[0,3],\"stockpileDownCompany\":[1]"), Turn(9), Move(0, 9, "\"stockpileCards\":[{\"id\":1,\"type\":1,\"company\":1}]"),
-                Play.Msg(9, "{}"), Play.Msg(10, "{\"shareHolderDic\":{\"5\":[1]}}"), Play.Msg(11, "{}"),
+                Turn(8), Move(0, 8, "\"stockpileUpCompany\":[0,3],\"stockpileDownCompany\":[1]"),
+                r < rounds - 1 ? "" : Turn(9) + "\n" + Move(0, 9, "\"stockpileCards\":[{\"id\":1,\"type\":1,\"company\":1}]"), Play.Msg(9, "{}") }).Where(m => m != ""))
+                .Concat(new[] { Play.Msg(10, "{\"shareHolderDic\":{\"5\":[1]}}"), Play.Msg(11, "{}"),
                 Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":90,\"skinUrlList\":[\"s\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]},"
-                    + "{\"playerId\":7,\"nickname\":\"Ann\",\"money\":30,\"skinUrlList\":[\"s\"]}]}") }) + "\n";
+                    + "{\"playerId\":7,\"nickname\":\"Ann\",\"money\":30,\"skinUrlList\":[\"s\"]}]}") })) + "\n";
         }
 
         [Fact]
@@ -249,13 +250,13 @@ namespace Tests
         public void RecordOfOthersReplaysThroughTheRevealToTheResult()
         {
             var s = Play.InHall(GameType.Stockpile);
-            s.Replay(WebManager.BaseURL + "rec17", Record(Seat(10, "Dee", 0)));
-            s.Do("wait 70");       // the game asks for each next step itself, no tap between
+            s.Replay(WebManager.BaseURL + "rec17", Record(Seat(10, "Dee", 0), 2));
+            s.Do("wait 140");      // the game asks for each next step itself, no tap between, each round's after its reveal
             Assert.Equal("Stockpile", SceneManager.GetActiveScene().name);
             var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
             Assert.Equal(-1, g.meSeat);
-            // The reveal ran through its six pairs: each company's value moved by the actions and its forecast.
-            Assert.Equal("6 4 5 9 6 7", string.Join(" ", g.comPanyValueLayer.GetComponentsInChildren<Text>().Select(t => t.text)));
+            // Each round's reveal ran through its six pairs: each company's value moved twice by the actions and its forecast (13 shown as 8).
+            Assert.Equal("7 3 5 8 7 9", string.Join(" ", g.comPanyValueLayer.GetComponentsInChildren<Text>().Select(t => t.text)));
             var over = Object.FindObjectOfType<GameOverDlg>();
             Assert.Equal("90", over.transform.Find("Players/Player0/TextScore").GetComponent<Text>().text);
             Assert.Empty(GameServer.Sent);

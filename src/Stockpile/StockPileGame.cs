@@ -570,7 +570,8 @@ namespace Stockpile
                     InvokeCompleteMessage();
                     break;
             }
-            if (mode == RunMode.Replay)
+            // A round's reveal (code 9) asks for the next step itself when its last pair is shown.
+            if (mode == RunMode.Replay && msgBean.code != 9)
             {
                 // 播放下一条
                 Invoke("InvokeRunNextReplayMsg", 2);

@@ -495,6 +495,8 @@ namespace Stockpile
                     Text_gameHint.text = "游戏结束，开始进行结算";
                 }
                 Invoke("hideGameHint", 4);
+                if (mode == RunMode.Replay)
+                    Invoke("InvokeRunNextReplayMsg", 2);
             }
             else
             {
