@@ -52,6 +52,7 @@ namespace Tests
             Assert.Equal("Bob", Play.Text(Panels + "Player1/textPlayerName"));
             Assert.Equal("4", Play.Text("Canvas/PanelTable/transPos0GoldCoin/Text"));
             Assert.Equal(5, Object.FindObjectsOfType<Spice_TableScoreCard>().Count(c => c.transform.parent.name == "ScoreCards" && c.gameObject.activeSelf));
+            Play.GiftFlies(s, "tap " + Panels + "Player1 Spice_PanelPlayer.Clicked_Skin", "Canvas/ImageGift");
 
             GameServer.Deliver(Play.Msg(302, "{\"userid\":7,\"timeout\":30,\"roundnum\":1}"));
             s.Do("wait 1");

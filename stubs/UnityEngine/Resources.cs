@@ -1,6 +1,7 @@
 // Stand-in for the engine's Resources: nothing is packed with the program, so loading a path gives
 // a blank asset of the asked type named after the file (a prefab is a bare object outside any scene,
-// copied by Instantiate). The same path and type give the same asset until it is destroyed or unloaded.
+// copied by Instantiate). The same path and type give the same asset until it is destroyed: unloading
+// unused assets keeps them, as the engine loads a packed asset again with the same content.
 using System;
 using System.Collections.Generic;
 
@@ -22,7 +23,6 @@ namespace UnityEngine
         }
         public static AsyncOperation UnloadUnusedAssets()
         {
-            loaded.Clear();
             var op = new AsyncOperation();
             op.Finish();
             return op;
