@@ -120,9 +120,9 @@ namespace Tests
                         while (layer.childCount > g.biddingArea.Count)
                             s.Do("drag " + Seated.PathOf(layer.GetChild(layer.childCount - 1)) + " " + Seated.PathOf(g.biddingArea[most].transform) + "/0");
                         break;
-                    case "请点击你要选择的竞价按钮":       // the lowest bid taken on the area with the most action cards
+                    case "请点击你要选择的竞价按钮":       // the highest bid the player can make on the area with the most action cards
                         foreach (int i in Enumerable.Range(0, 3).OrderByDescending(Actions))
-                            for (int price = 0; price < 8 && !g.Btn_FinishAction.activeSelf; price++)
+                            for (int price = 7; price >= 0 && !g.Btn_FinishAction.activeSelf; price--)
                                 s.Do("tap " + Seated.PathOf(g.biddingArea[i].transform) + " StockpileBiddingManager.clickPriceButton " + price);
                         break;
                     case "请点击你要出的行动卡":          // each action card on a company chosen in the chooser
