@@ -39,8 +39,8 @@ namespace Tests
                 Turn(6), Move(0, 6, "\"fontCardId\":74,\"fontCardIndex\":0,\"backCardId\":77,\"backCardIndex\":0"), Move(1, 6, "\"fontCardId\":41,\"fontCardIndex\":1,\"backCardId\":62,\"backCardIndex\":1"),
                 Turn(7), Move(0, 7, "\"biddingIndex\":0,\"biddingMoney\":1"), Move(1, 7, "\"biddingIndex\":1,\"biddingMoney\":0"),
                 Play.Msg(8, "[{\"playerSeat\":0,\"biddingIndex\":0,\"biddingMoney\":1},{\"playerSeat\":1,\"biddingIndex\":1,\"biddingMoney\":0}]"),
-                Turn(8), Move(0, 8, "\"stockpileUpCompany\":[0,3],\"stockpileDownCompany\":[1]"),
-                r < rounds - 1 ? "" : Turn(9) + "\n" + Move(0, 9, "\"stockpileCards\":[{\"id\":1,\"type\":1,\"company\":1}]"), Play.Msg(9, "{}") }).Where(m => m != ""))
+                Turn(8), Move(0, 8, "\"stockpileUpCompany\":[0,3],\"stockpileDownCompany\":[1]") }
+                .Concat(r < rounds - 1 ? new string[0] : new[] { Turn(9), Move(0, 9, "\"stockpileCards\":[{\"id\":1,\"type\":1,\"company\":1}]") }).Append(Play.Msg(9, "{}"))))
                 .Concat(new[] { Play.Msg(10, "{\"shareHolderDic\":{\"5\":[1]}}"), Play.Msg(11, "{}"),
                 Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":90,\"skinUrlList\":[\"s\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]},"
                     + "{\"playerId\":7,\"nickname\":\"Ann\",\"money\":30,\"skinUrlList\":[\"s\"]}]}") })) + "\n";
