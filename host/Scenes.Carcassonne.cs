@@ -45,6 +45,8 @@ namespace Host
             canvas.Find("Tutorial/AskGuide/ButtonStart").gameObject.AddComponent<Button>().onClick.AddListener(tutorial.OnClick_StartGuide);
             canvas.Find("Tutorial/AskGuide").gameObject.SetActive(false);
             canvas.Find("HintBG").gameObject.SetActive(false);
+            // The result's score row template: RefreshScoreNormal shows a copy a seat, ResetGameEnd destroys the shown rows.
+            canvas.Find("GameEnd/playerScore0").gameObject.SetActive(false);
             var camera = new GameObject("Main Camera", typeof(Camera));
             camera.tag = "MainCamera";
             camera.AddComponent<CCS_CameraController>();

@@ -2,6 +2,7 @@
 // Issue 40: at the marker step a tap on a free cell leaves the laid tile where it is.
 // Issue 45: the give-up dialog stays hidden until the give-up button opens it. Issue 46: Cancel at the marker step, then OK, gives the marker step again.
 // Issue 49: placed markers show on their tiles, online and against the computer; a completed feature's markers leave.
+// Issue 54: the online result lists one row a seat, no empty row.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -94,6 +95,8 @@ namespace Tests
             s.Do("wait 2");
             Assert.Equal("Ann", Play.Text("Canvas/GameEnd/playerScore1/TextName"));
             Assert.Equal("4", Play.Text("Canvas/GameEnd/playerScore1/TextScore"));
+            Assert.Equal("Bob", Play.Text("Canvas/GameEnd/playerScore2/TextName"));
+            Assert.False(Play.Shown("Canvas/GameEnd/playerScore0"));                 // one row a seat: the row template stays hidden
             WebServerStandIn.WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1210}"));
             s.Do("tap Canvas/GameEnd CCS_GameEndDlg.OnClick_Return", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
