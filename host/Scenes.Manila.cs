@@ -1,7 +1,7 @@
 // The Manila scene: what it holds that nothing in the code creates. "Game" is the board: the
 // channels, sea ports and wrecks the ships look up by path, three ships, four goods (each with the
-// partner spots on its ship as children), the 24 red cost spots (ID = index), the pirates, the dice
-// and five players; the panels sit under Canvas where the code finds them by path.
+// partner spots on its ship as children), the 24 red cost spots (ID = index, with cost and earnings), the
+// pirates, the dice and five players; the panels sit under Canvas where the code finds them by path.
 using System;
 using System.Reflection;
 using Manila;
@@ -42,16 +42,25 @@ namespace Host
             string[] portPaths = { "SeaPort/portA", "SeaPort/portB", "SeaPort/portC", "Wreck/wreckA", "Wreck/wreckB", "Wreck/wreckC" };
             for (int i = 0; i < 6; i++) ports[i] = game.Find(portPaths[i]).gameObject.AddComponent<Port>();
             // Red cost spots: 0-10 on the board, 11-13 nutmeg, 14-16 silk, 17-19 ginseng, 20-23 jade (on the goods).
+            // Chosen, the board game's printed values (the code fixes only the pirate captain's 5, in the tutorial, and
+            // the insurance's 10 on placing): a spot's cost (navigators 2/5, pirates 5/5, ports and wrecks A-C 4/3/2,
+            // insurance 0, nutmeg 2/3/4, silk 3/4/5, ginseng 1/2/3, jade 3/4/5/5), what a port's or wreck's spot earns
+            // when a ship lies there (A-C 6/8/15; the insurance pays the wrecks' sums), what a docked good's seats share.
+            int[] costs = { 2, 5, 5, 5, 4, 3, 2, 4, 3, 2, 0, 2, 3, 4, 3, 4, 5, 1, 2, 3, 3, 4, 5, 5 };
+            int[] earns = { 0, 0, 0, 0, 6, 8, 15, 6, 8, 15, 10 };
+            int[] goodsEarn = { 24, 30, 18, 36 };
             int[] firstOfGoods = { 11, 14, 17, 20, 24 };
             var spots = new RedCostButton[24];
             var goods = new Goods[4];
             for (int g = 0; g < 4; g++)
             {
                 Transform stock = game.Find("Goods/stock" + g);
-                for (int i = firstOfGoods[g]; i < firstOfGoods[g + 1]; i++) spots[i] = Spot(stock, i);
+                for (int i = firstOfGoods[g]; i < firstOfGoods[g + 1]; i++) spots[i] = Spot(stock, i, costs[i], 0);
                 goods[g] = stock.gameObject.AddComponent<Goods>();
+                goods[g].id = g;
+                goods[g].coinnum = goodsEarn[g];
             }
-            for (int i = 0; i < 11; i++) spots[i] = Spot(game.Find("RedCostButtons"), i);
+            for (int i = 0; i < 11; i++) spots[i] = Spot(game.Find("RedCostButtons"), i, costs[i], earns[i]);
             var ships = new Ship[3];
             for (int i = 0; i < 3; i++)
             {
@@ -60,9 +69,11 @@ namespace Host
                 ships[i] = ship.gameObject.AddComponent<Ship>();
             }
             var pirates = game.Find("Pirates").gameObject.AddComponent<Pirates>();
+            pirates.redCostButton_Pirate1 = spots[2];
+            pirates.redCostButton_Pirate2 = spots[3];
             pirates.gameObject.AddComponent<BoxCollider2D>();
             var dice = game.Find("Dices").gameObject.AddComponent<DicesRock>();
-            Fill(dice, "dices", 3);
+            Fill(dice, "dices", 4);   // one die a good, by its id
             for (int i = 0; i < 5; i++)
             {
                 var player = game.Find("Players/player" + i).gameObject.AddComponent<MNL_Player>();
@@ -94,10 +105,12 @@ namespace Host
             guide.AddComponent<MNL_GameGuide>();
         }
 
-        static RedCostButton Spot(Transform parent, int id)
+        static RedCostButton Spot(Transform parent, int id, int cost, int coinnum)
         {
             var spot = parent.Find("spot" + id).gameObject.AddComponent<RedCostButton>();
             spot.ID = id;
+            spot.cost = cost;
+            spot.coinnum = coinnum;
             return spot;
         }
 

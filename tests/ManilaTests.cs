@@ -60,6 +60,26 @@ namespace Tests
             s.Do("wait 1");
             Assert.Contains("Bob", Play.Text("Game/panelGameActionHint/gameObjectHint/TextHint"));
 
+            // One round: Bob's share, jade, silk and ginseng loaded, the ships' start, Ann's partner on the jade ship.
+            foreach (string m in new[] { Play.Msg(12, "{\"seatnum\":1,\"flag\":3,\"isskip\":false}"), Play.Msg(14, "{\"seatnum\":0,\"goods\":[3,1,2]}"), Play.Msg(15, "{\"seatnum\":0,\"timeout\":30}") })
+            { GameServer.Deliver(m); s.Do("wait 2"); }
+            Assert.Equal(new[] { "spriteShip3", "spriteShip1", "spriteShip2" }, new[] { 0, 1, 2 }.Select(i => Host.Session.Find("Game/panelShipSetPoint/shipIcon" + i).GetComponent<UnityEngine.UI.Image>().sprite.name));
+            foreach (string m in new[] { Play.Msg(16, "{\"seatnum\":0,\"steps\":[5,4,0]}"), Play.Msg(17, "{\"seatnum\":0,\"timeout\":30}") })
+            { GameServer.Deliver(m); s.Do("wait 3"); }
+            s.Do("tap Game/Ships/ship0 Ship.OnMouseUpAsButton");
+            Assert.Equal("您需要为此支付3金币", Play.Text("Game/panelPutPartnerToship/textCostHint"));
+            s.Do("tap Game/panelPutPartnerToship PanelPutPartnerToShip.Confirm");
+            Assert.Equal(3, (int)Sent(18)["costcoin"]);
+            // Ann on jade, Bob on port A and the insurance (+10), Cy on wreck A and silk; two rolls dock jade, the round wrecks the others.
+            foreach (string m in new[] { "0,\"position\":20,\"costcoin\":3", "1,\"position\":4,\"costcoin\":4", "2,\"position\":7,\"costcoin\":4", "1,\"position\":10,\"costcoin\":0", "2,\"position\":14,\"costcoin\":3" })
+            { GameServer.Deliver(Play.Msg(18, "{\"isskip\":false,\"seatnum\":" + m + "}")); s.Do("wait 4"); }
+            Assert.Equal(new[] { "22", "31", "23" }, new[] { 0, 1, 2 }.Select(i => Play.Text(Info + "player" + i + "/textGoldNum")));
+            foreach (string m in new[] { Play.Msg(28, "{\"nums\":[6,2,3]}"), Play.Msg(28, "{\"nums\":[3,1,1]}"), Play.Msg(29, "[]") })
+            { GameServer.Deliver(m); s.Do("wait 15"); }
+            Assert.Equal(new[] { "0", "0", "0", "5" }, new[] { 1, 2, 3, 4 }.Select(i => Play.Text("Canvas/MarketStockPrice/StocksPrice/Price" + i + "/TextPriceStock" + i)));
+            // Jade's 36 to Ann; port A's 6 to Bob, who insures wrecks A and B (6 + 8); wreck A's 6 to Cy, silk's seat nothing.
+            Assert.Equal(new[] { "58", "23", "29" }, new[] { 0, 1, 2 }.Select(i => Play.Text(Info + "player" + i + "/textGoldNum")));
+
             GameServer.Deliver(Play.Msg(125, "[{\"userid\":7,\"nickname\":\"Ann\",\"seatnum\":0,\"money\":60,\"gold\":5,\"iscomplete\":false},{\"userid\":8,\"nickname\":\"Bob\",\"seatnum\":1,\"money\":40,\"iscomplete\":false},{\"userid\":9,\"nickname\":\"Cy\",\"seatnum\":2,\"money\":20,\"iscomplete\":false}]"));
             s.Do("wait 3");
             Assert.Equal("Ann", Play.Text("Game/panelGameOver/playerRankInfo0/TextNickname"));
