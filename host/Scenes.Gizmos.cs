@@ -1,7 +1,7 @@
 // The Gizmos scene: Root (found by name by NetRecvMsgGizmos) with its game control and UI root
-// (Canvas/RootScale), the four player panels, the table's slots (4/3/2 face-up card slots per level,
+// (Canvas/RootScale), the four player panels (turn, voice and finished flags hidden), the table's slots (4/3/2 face-up card slots per level,
 // six ball slots, ten slots for paid balls), the five skill rows of the local player and of the
-// skills panel (ten slots each: slot child 1 the skill image), the pulled-ball flags, the action
+// skills panel (ten slots each: slot child 1 the skill image and the count badge, hidden), the pulled-ball flags, the action
 // flags' and buffs' highlight (child 0), the card prefabs' hidden highlight and price badge (a copy's Awake makes its
 // star slots, hidden), and every sprite table the editor fills (blank sprites, enough for each index used).
 using System.Collections.Generic;
@@ -22,6 +22,7 @@ namespace Host
             {
                 var player = (Gizmos_PlayerControl)Make(Canvas(), "Players/Player" + i, typeof(Gizmos_PlayerControl));
                 BlankSpriteLists(player);
+                foreach (GameObject flag in new[] { player.flag_turn, player.flag_speaking, player.flag_cover }) flag.SetActive(false); // the turn, a speaker, a finished seat show them
                 game.playerControls.Add(player);
             }
             for (int i = 0; i < 4; i++) game.transform_card1_show.Add(game.transform_deskCard1.Find("Show" + i));
@@ -33,6 +34,9 @@ namespace Host
             GizmosSkillRows(game.showPlayerSillControl.transform, game.showPlayerSillControl.transform_skills);
             for (int i = 0; i < 4; i++) game.pullStoneFlag.Add(root.transform.Find("PullFlags/Flag" + i).gameObject);
             game.btn_skillBox.transform.Find("Arrow");
+            // The own box as CleanSkillBox leaves it: the slots past six and the expand button show only for a seventh skill type.
+            foreach (Transform row in game.transform_skills) for (int j = 6; j < 10; j++) row.GetChild(j).gameObject.SetActive(false);
+            game.btn_skillBox.gameObject.SetActive(false);
             foreach (GameObject flag in new[] { game.flag_chooseNum, game.flag_searchNum, game.flag_orderNum, game.buff_forbidOrder, game.buff_forbidSearch,
                 game.buff_freeBuildCard1Num, game.buff_buildCard2Minus1Ball, game.buff_buildOrderCardMinus1Ball, game.buff_buildSearchCardMinus1Ball })
                 flag.transform.Find("Highlight");
@@ -96,7 +100,8 @@ namespace Host
             }
         }
 
-        /// <summary>Five skill rows of ten slots (child 1 of a slot shows the skill), each with its Gizmos_SkillControl.</summary>
+        /// <summary>Five skill rows of ten slots (child 1 of a slot shows the skill), each with its Gizmos_SkillControl whose
+        /// count badge holds its number; the skill and the badge hidden until a held skill shows them.</summary>
         static void GizmosSkillRows(Transform parent, List<Transform> rows)
         {
             for (int t = 0; t < 5; t++)
@@ -105,8 +110,10 @@ namespace Host
                 for (int j = 0; j < 10; j++)
                 {
                     Transform slot = row.Find("Skill" + j);
-                    slot.Find("Bg"); slot.Find("Image");
-                    slot.gameObject.AddComponent<Gizmos_SkillControl>();
+                    slot.Find("Bg"); slot.Find("Image").gameObject.SetActive(false);
+                    var skill = slot.gameObject.AddComponent<Gizmos_SkillControl>();
+                    skill.numImage.transform.SetParent(skill.gameObject_num.transform, false);
+                    skill.gameObject_num.SetActive(false);
                 }
                 rows.Add(row);
             }

@@ -1,5 +1,5 @@
 // Issue 16: Gizmos online from a hall room, against the computer from the hall's AI game button, and
-// a record's replay.
+// a record's replay. Issue 54: online no seat is covered before it finishes; the own skill box shows only the skills held.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -91,6 +91,13 @@ namespace Tests
             Assert.Empty(lit());
             // Only the face-up cards show their price badge; the decks lie face down.
             Assert.All(UnityEngine.Object.FindObjectsOfType<Gizmos_CardControl>(), c => Assert.Equal(c.cardFrom < 4, c.numImage.gameObject.activeInHierarchy));
+            // No seat is covered, speaking or on turn; the start cards dealt, the own skill box shows the one skill held and its count.
+            Assert.DoesNotContain(g.playerControls, p => p.flag_cover.activeInHierarchy || p.flag_speaking.activeInHierarchy || p.flag_turn.activeInHierarchy);
+            GameServer.Deliver(Play.Msg(2, LitJson.JsonMapper.ToJson(d.cardsStart.GetRange(0, 2))));
+            s.Do("wait 2");
+            var skills = g.transform_skills.SelectMany(r => r.Cast<Transform>()).Select(k => k.GetComponent<Gizmos_SkillControl>()).ToList();
+            Assert.Equal(new[] { 1, 1 }, new[] { skills.Count(k => k.transform.GetChild(1).gameObject.activeInHierarchy), skills.Count(k => k.numImage.gameObject.activeInHierarchy) });
+            Assert.False(g.btn_skillBox.gameObject.activeInHierarchy);   // no more types to expand to
             GameServer.Deliver(Play.Msg(3, "0"));
             s.Do("wait 1");
             Assert.Equal("该你执行了", g.toast.transform.Find("Text").GetComponent<UnityEngine.UI.Text>().text);
@@ -110,6 +117,7 @@ namespace Tests
             Gizmos_CardControl onBoard = g.showCardsBoardControl.parentView.GetComponentsInChildren<Gizmos_CardControl>().Single();
             Assert.Equal("***......", Stars(onBoard));
             Assert.False(onBoard.bg_hightlight.activeInHierarchy);
+            Assert.DoesNotContain(g.playerControls, p => p.flag_cover.activeInHierarchy);
             // The player's next turn, a yellow ball held: only the yellow level-1 cards can be built, and only they are lit.
             GameServer.Deliver(Play.Msg(3, "0"));
             s.Do("wait 1");
