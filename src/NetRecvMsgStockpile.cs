@@ -48,9 +48,14 @@ public class NetRecvMsgStockpile : NetRecvMsgBase
         {
             return;
         }
-        // The scene's Start has already set the game up (trimming the seats to the player count),
-        // so the sync message is only replayed through the normal in-game path; a null bean is
-        // fine because only the raw string is used there.
+        // The game is set up for the synced mode first, unless the scene's Start already set it up
+        // (a rejoiner's table, trimmed once, has its bidding callbacks); then the sync message is
+        // replayed through the normal in-game path; a null bean is fine because only the raw string
+        // is used there.
+        if (gameController.biddingArea[0].GetComponent<StockpileBiddingManager>().callback_click == null)
+        {
+            gameController.InitGame();
+        }
         RecvMessageInGame(message, null);
     }
 

@@ -23,6 +23,11 @@ namespace Tests
         /// <summary>Cards of TYPE numbered from 1, each with KEY set to one of VALUES.</summary>
         static string Cards(int type, string key, params int[] values) { return "[" + string.Join(",", values.Select((v, i) => "{\"id\":" + (i + 1) + ",\"type\":" + type + ",\"" + key + "\":" + v + "}")) + "]"; }
 
+        /// <summary>A round's action cards of three seats, dealt from the end: two start cards a seat (seat 0: 74, 77; seat 1: 41, 62;
+        /// seat 2: 75, 63), then one a bidding area (73, 42, 61).</summary>
+        const string Deal = "[{\"id\":61,\"type\":2,\"payNum\":1},{\"id\":42,\"type\":1,\"company\":5},{\"id\":73,\"type\":3,\"up_down\":1},{\"id\":63,\"type\":2,\"payNum\":1},"
+            + "{\"id\":62,\"type\":2,\"payNum\":1},{\"id\":77,\"type\":3,\"up_down\":2},{\"id\":75,\"type\":3,\"up_down\":1},{\"id\":41,\"type\":1,\"company\":5},{\"id\":74,\"type\":3,\"up_down\":1}]";
+
         /// <summary>The record of a game of ROUNDS rounds, SEAT0 at seat 0 beside Bob and Cid: a round has seat 0's and Bob's start cards placed
         /// (one face down) and their bids, seat 0's three action cards played (up on companies 0 and 3, down on 1), the reveal; the last
         /// round seat 0's stock card sold before it; then the shareholders, the final count and the result.</summary>
@@ -33,9 +38,7 @@ namespace Tests
             return Play.Head(3, 30, "{\"playerlist\":[" + seat0 + "," + Seat(8, "Bob", 1) + "," + Seat(9, "Cid", 2) + "]}") + string.Join("\n", new[] {
                 Play.Msg(1, "{\"nowGameRound\":" + rounds + ",\"companyValue\":[5,5,5,5,5,5]}"), Play.Msg(2, Cards(1, "company", 1, 2, 3)) }
                 .Concat(Enumerable.Range(0, rounds).SelectMany(r => new[] { Play.Msg(3, Cards(4, "company", 1, 2, 3, 4, 5, 6)), Play.Msg(4, Cards(5, "forecastType", 3, 1, 4, 2, 1, 2)),
-                // Dealt from the end: two start cards a seat (seat 0: 74, 77; Bob: 41, 62; Cid: 75, 63), then one a bidding area (73, 42, 61).
-                Play.Msg(5, "[{\"id\":61,\"type\":2,\"payNum\":1},{\"id\":42,\"type\":1,\"company\":5},{\"id\":73,\"type\":3,\"up_down\":1},{\"id\":63,\"type\":2,\"payNum\":1},"
-                    + "{\"id\":62,\"type\":2,\"payNum\":1},{\"id\":77,\"type\":3,\"up_down\":2},{\"id\":75,\"type\":3,\"up_down\":1},{\"id\":41,\"type\":1,\"company\":5},{\"id\":74,\"type\":3,\"up_down\":1}]"),
+                Play.Msg(5, Deal),
                 Turn(6), Move(0, 6, "\"fontCardId\":74,\"fontCardIndex\":0,\"backCardId\":77,\"backCardIndex\":0"), Move(1, 6, "\"fontCardId\":41,\"fontCardIndex\":1,\"backCardId\":62,\"backCardIndex\":1"),
                 Turn(7), Move(0, 7, "\"biddingIndex\":0,\"biddingMoney\":1"), Move(1, 7, "\"biddingIndex\":1,\"biddingMoney\":0"),
                 Play.Msg(8, "[{\"playerSeat\":0,\"biddingIndex\":0,\"biddingMoney\":1},{\"playerSeat\":1,\"biddingIndex\":1,\"biddingMoney\":0}]"),
@@ -201,32 +204,20 @@ namespace Tests
             Seated.NoErrorsIn("Stockpile");
         }
 
-        [Fact]
-        public void WatcherSeesTwoRoundsToTheResultAndLeavesTheRoom()
+        /// <summary>A watched game of two rounds from its first round's action cards (FIRSTDEALT: that round dealt now, else already on
+        /// the table): each round's reveal runs through its six company and forecast pairs and the next round starts; then the shareholders,
+        /// the final count (each seat's stock card flies to the card back, the first seat's counted double), the result, and the watcher's exit.</summary>
+        static void WatchedToTheResultAndLeft(Host.Session s, StockpileGame g, bool firstDealt)
         {
-            var s = Play.Started(GameType.Stockpile, "{\"playerlist\":[" + Seat(8, "Bob", 0) + "," + Seat(9, "Cid", 1) + "," + Seat(10, "Dee", 2) + "]}", maxnum: 3);
-            s.Do("wait 5");
-            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
-            Assert.Equal(RunMode.Watch, AlvaraBaseGameControl.mode);
-            Assert.Equal("Cid", g.playerControls[1].label_nickname.text);
-            Assert.True(g.btn_eixtGame.activeSelf);
-            Assert.False(g.btn_surrenderGame.activeSelf);
-            GameServer.Deliver(Play.Msg(6, "{\"playerSeat\":2,\"nowGameStep\":8}"));
-            s.Do("wait 1");
-            Assert.Equal("等待3号玩家出行动卡", g.Text_gameHint.text);
-
-            // A game of two rounds: each round's reveal runs through its six company and forecast pairs and the next round starts.
-            GameServer.Deliver(Play.Msg(1, "{\"nowGameRound\":2,\"companyValue\":[5,5,5,5,5,5]}"));
-            GameServer.Deliver(Play.Msg(2, Cards(1, "company", 1, 2, 3)));       // a stock card a seat
-            s.Do("wait 4");
             foreach (string next in new[] { "最后一回合开始！", "游戏结束，开始进行结算" })
             {
-                GameServer.Deliver(Play.Msg(3, Cards(4, "company", 1, 2, 3, 4, 5, 6)));
-                GameServer.Deliver(Play.Msg(4, Cards(5, "forecastType", 3, 1, 4, 2, 1, 2)));
+                if (firstDealt || next != "最后一回合开始！")
+                    foreach (string deal in new[] { Play.Msg(3, Cards(4, "company", 1, 2, 3, 4, 5, 6)), Play.Msg(4, Cards(5, "forecastType", 3, 1, 4, 2, 1, 2)),
+                        Play.Msg(5, Deal) })
+                        GameServer.Deliver(deal);
                 s.Do("wait 6", "server " + Play.Msg(9, "{}"), "wait 23");
                 Assert.Equal(next, g.Text_gameHint.text);
             }
-            // The shareholders, then the final count: each seat's stock card flies to the card back, the first seat's counted double.
             s.Do("wait 5", "server " + Play.Msg(10, "{\"shareHolderDic\":{\"1\":[0]}}"), "wait 1");
             Assert.Equal("人工智能 大股东结算", g.Text_gameHint.text);
             Assert.Equal("+10", g.playerControls[0].transform.GetChild(7).GetComponent<Text>().text);
@@ -244,6 +235,53 @@ namespace Tests
             Assert.Empty(GameServer.Rooms);
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Seated.NoErrorsIn("Stockpile");
+        }
+
+        [Fact]
+        public void WatcherSeesTwoRoundsToTheResultAndLeavesTheRoom()
+        {
+            var s = Play.Started(GameType.Stockpile, "{\"playerlist\":[" + Seat(8, "Bob", 0) + "," + Seat(9, "Cid", 1) + "," + Seat(10, "Dee", 2) + "]}", maxnum: 3);
+            s.Do("wait 5");
+            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
+            Assert.Equal(RunMode.Watch, AlvaraBaseGameControl.mode);
+            Assert.Equal("Cid", g.playerControls[1].label_nickname.text);
+            Assert.True(g.btn_eixtGame.activeSelf);
+            Assert.False(g.btn_surrenderGame.activeSelf);
+            GameServer.Deliver(Play.Msg(6, "{\"playerSeat\":2,\"nowGameStep\":8}"));
+            s.Do("wait 1");
+            Assert.Equal("等待3号玩家出行动卡", g.Text_gameHint.text);
+            GameServer.Deliver(Play.Msg(1, "{\"nowGameRound\":2,\"companyValue\":[5,5,5,5,5,5]}"));
+            GameServer.Deliver(Play.Msg(2, Cards(1, "company", 1, 2, 3)));       // a stock card a seat
+            s.Do("wait 4");
+            WatchedToTheResultAndLeft(s, g, true);
+        }
+
+        [Fact]
+        public void WatcherOfARunningGameFromTheRoomListSeesItFromTheSyncToTheResultAndLeaves()
+        {
+            // A new player (the game's first visit runs its tutorial, skipped to the Hall) taps a room whose game runs.
+            var s = Play.LoggedIn(loginExtra: ",\"goods\":[\"skin/base.png\"]");
+            s.Launch(GameType.Stockpile);
+            s.Do("wait 3", "click Canvas/Root/btn_jumpGuid", "wait 3");
+            string room = "{\"roomid\":11,\"gameid\":17,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"r\",\"maxnum\":3,\"nownum\":3,\"status\":1,\"gamemode\":0,\"teammode\":0,\"timeout\":30,\"nickname\":\"Bob\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}";
+            WebServer.SetResponse("GetRoomListService", Play.Ok("{\"page\":1,\"total\":1,\"custom\":{\"lightAchievement\":false},\"content\":[" + room + "]}"));
+            WebServer.SetResponse("JoinRoomService", Play.Ok(room));
+            s.Do("tap Canvas/Hall HallDlg.OnDragDownEnd", "wait 3", "tap Canvas/Hall/scrollView/Content/RoomItem RoomItem.OnClick_EnterRoom", "wait 3",
+                "server " + Play.Msg(101, "{\"playerlist\":[" + Seat(8, "Bob", 0) + "," + Seat(9, "Cid", 1) + "," + Seat(10, "Dee", 2) + "]}"), "server " + Play.Msg(113, "{\"playerid\":7,\"roomstatus\":1}"), "wait 1");
+            Assert.Contains("{\"code\":302,\"body\":\"7\"}", GameServer.TakeSent());       // the watch request
+            // The sync: round 1 of 2, seat 2's action cards; each seat has 20, a stock card, and its company and forecast card of the round's six.
+            string P(int seat, string name) => "{\"playerId\":" + (8 + seat) + ",\"seatNum\":" + seat + ",\"money\":20,\"nickname\":\"" + name + "\",\"skinUrlList\":[\"s\"],"
+                + "\"playerStockCards\":" + Cards(1, "company", seat + 1) + ",\"playerCompanyCards\":" + Cards(4, "company", seat + 1) + ",\"playerForecastCards\":" + Cards(5, "forecastType", new[] { 3, 1, 4 }[seat]) + "}";
+            string free = "{\"playerSeat\":-1,\"biddingIndex\":-1,\"biddingMoney\":-1,\"biddingCards\":[]}";
+            s.Do("server " + Play.Msg(100, "{\"playerId\":7,\"companyValue\":[5,5,5,5,5,5],\"playersData\":[" + P(0, "Bob") + "," + P(1, "Cid") + "," + P(2, "Dee") + "],"
+                + "\"showCompanyCards\":" + Cards(4, "company", 1, 2, 3, 4, 5, 6) + ",\"showForecastCards\":" + Cards(5, "forecastType", 3, 1, 4, 2, 1, 2) + ",\"biddingBeans\":[" + free + "," + free + "," + free + "],"
+                + "\"currentSeatNum\":2,\"leftTime\":20,\"nowGameRound\":2,\"nowGameStep\":8}"), "wait 1");
+            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
+            Assert.Equal(3, g.playerControls.Count);
+            Assert.Equal(3, g.biddingArea.Count);
+            Assert.Equal("Dee", g.playerControls[2].label_nickname.text);
+            Assert.True(g.btn_eixtGame.activeSelf);
+            WatchedToTheResultAndLeft(s, g, false);
         }
 
         [Fact]
