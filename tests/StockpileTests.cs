@@ -28,14 +28,14 @@ namespace Tests
         const string Deal = "[{\"id\":61,\"type\":2,\"payNum\":1},{\"id\":42,\"type\":1,\"company\":5},{\"id\":73,\"type\":3,\"up_down\":1},{\"id\":63,\"type\":2,\"payNum\":1},"
             + "{\"id\":62,\"type\":2,\"payNum\":1},{\"id\":77,\"type\":3,\"up_down\":2},{\"id\":75,\"type\":3,\"up_down\":1},{\"id\":41,\"type\":1,\"company\":5},{\"id\":74,\"type\":3,\"up_down\":1}]";
 
-        /// <summary>The record of a game of ROUNDS rounds, SEAT0 at seat 0 beside Bob and Cid: a round has seat 0's and Bob's start cards placed
-        /// (one face down) and their bids, seat 0's three action cards played (up on companies 0 and 3, down on 1), the reveal; the last
-        /// round seat 0's stock card sold before it; then the shareholders, the final count and the result.</summary>
-        static string Record(string seat0, int rounds = 1)
+        /// <summary>The record of a game of ROUNDS rounds, SEAT0 at seat 0 beside SEAT1 (by default Bob) and Cid: a round has seat 0's and seat 1's
+        /// start cards placed (one face down) and their bids, seat 0's three action cards played (up on companies 0 and 3, down on 1), the reveal;
+        /// the last round seat 0's stock card sold, then seat 1's, before it; then the shareholders, the final count and the result.</summary>
+        static string Record(string seat0, int rounds = 1, string seat1 = null)
         {
-            string Turn(int step) => Play.Msg(6, "{\"playerSeat\":0,\"nowGameStep\":" + step + "}");
+            string Turn(int step, int seat = 0) => Play.Msg(6, "{\"playerSeat\":" + seat + ",\"nowGameStep\":" + step + "}");
             string Move(int seat, int step, string move) => Play.Msg(7, "{\"playerSeat\":" + seat + ",\"nowGameStep\":" + step + "," + move + "}");
-            return Play.Head(3, 30, "{\"playerlist\":[" + seat0 + "," + Seat(8, "Bob", 1) + "," + Seat(9, "Cid", 2) + "]}") + string.Join("\n", new[] {
+            return Play.Head(3, 30, "{\"playerlist\":[" + seat0 + "," + (seat1 ?? Seat(8, "Bob", 1)) + "," + Seat(9, "Cid", 2) + "]}") + string.Join("\n", new[] {
                 Play.Msg(1, "{\"nowGameRound\":" + rounds + ",\"companyValue\":[5,5,5,5,5,5]}"), Play.Msg(2, Cards(1, "company", 1, 2, 3)) }
                 .Concat(Enumerable.Range(0, rounds).SelectMany(r => new[] { Play.Msg(3, Cards(4, "company", 1, 2, 3, 4, 5, 6)), Play.Msg(4, Cards(5, "forecastType", 3, 1, 4, 2, 1, 2)),
                 Play.Msg(5, Deal),
@@ -43,10 +43,11 @@ namespace Tests
                 Turn(7), Move(0, 7, "\"biddingIndex\":0,\"biddingMoney\":1"), Move(1, 7, "\"biddingIndex\":1,\"biddingMoney\":0"),
                 Play.Msg(8, "[{\"playerSeat\":0,\"biddingIndex\":0,\"biddingMoney\":1},{\"playerSeat\":1,\"biddingIndex\":1,\"biddingMoney\":0}]"),
                 Turn(8), Move(0, 8, "\"stockpileUpCompany\":[0,3],\"stockpileDownCompany\":[1]") }
-                .Concat(r < rounds - 1 ? new string[0] : new[] { Turn(9), Move(0, 9, "\"stockpileCards\":[{\"id\":1,\"type\":1,\"company\":1}]") }).Append(Play.Msg(9, "{}"))))
+                .Concat(r < rounds - 1 ? new string[0] : new[] { Turn(9), Move(0, 9, "\"stockpileCards\":[{\"id\":1,\"type\":1,\"company\":1}]"),
+                    Turn(9, 1), Move(1, 9, "\"stockpileCards\":[{\"id\":2,\"type\":1,\"company\":2}]") }).Append(Play.Msg(9, "{}"))))
                 .Concat(new[] { Play.Msg(10, "{\"shareHolderDic\":{\"5\":[1]}}"), Play.Msg(11, "{}"),
-                Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":90,\"skinUrlList\":[\"s\"]},{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]},"
-                    + "{\"playerId\":7,\"nickname\":\"Ann\",\"money\":30,\"skinUrlList\":[\"s\"]}]}") })) + "\n";
+                Play.Msg(125, "{\"useTime\":300,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"money\":90,\"skinUrlList\":[\"s\"]},{\"playerId\":7,\"nickname\":\"Ann\",\"money\":58,\"skinUrlList\":[\"s\"]},"
+                    + "{\"playerId\":9,\"nickname\":\"Cid\",\"money\":40,\"skinUrlList\":[\"s\"]}]}") })) + "\n";
         }
 
         [Fact]
@@ -336,9 +337,27 @@ namespace Tests
             To(17);        // the sale
             Assert.Equal("1号玩家出售股票卡", g.view_putCardsTitle.text);
             Assert.Equal(1, g.view_playCards.transform.GetChild(1).GetChild(0).GetComponentInChildren<StockpileCardManager>().cardBean.id);
-            s.Do("wait 30");
-            Assert.Equal("Ann", Object.FindObjectOfType<GameOverDlg>().transform.Find("Players/Player2/TextName").GetComponent<Text>().text);
+            s.Do("wait 34");
+            Assert.Equal("Ann", Object.FindObjectOfType<GameOverDlg>().transform.Find("Players/Player1/TextName").GetComponent<Text>().text);
             Assert.Empty(GameServer.Sent);
+            Seated.NoErrorsIn("Stockpile");
+        }
+
+        [Fact]
+        public void OwnRecordSittingSecondSellsAfterTheFirstSeatKeepingItsOwnCardsToTheResult()
+        {
+            var s = Play.InHall(GameType.Stockpile);
+            s.Replay(WebManager.BaseURL + "rec19", Record(Seat(10, "Dee", 0), 2, Seat(7, "Ann", 1)));
+            s.Do("wait 1");
+            var g = GameObject.Find("Canvas/Root").GetComponent<StockpileGame>();
+            Assert.Equal(1, g.meSeat);
+            while (!Play.Text("Canvas/Root/Replay/num").StartsWith("32/"))       // the viewer's sale, right after Dee's, whose card lies in the sale view
+                s.Do("wait 0.5");
+            Assert.DoesNotContain(g.playerControls[1].transform.GetChild(5).GetChild(3).GetComponentsInChildren<StockpileCardManager>(true), c => c.cardBean.company == 1);
+            s.Do("wait 40");        // the final count of the viewer's own cards gives its result
+            var over = Object.FindObjectOfType<GameOverDlg>().transform.Find("Players/Player1");
+            Assert.Equal("Ann", over.Find("TextName").GetComponent<Text>().text);
+            Assert.Equal(over.Find("TextScore").GetComponent<Text>().text, g.playerControls[1].text_score.text);
             Seated.NoErrorsIn("Stockpile");
         }
 

@@ -817,13 +817,21 @@ namespace Stockpile
         private void PlayerAction(Stockpile_PlayerActionBean actionBean)
         {
             // The local player's own moves are already on screen, so the server echo is ignored. A
-            // robot move made for this seat, or the seat's recorded move in a replay, first undoes
-            // whatever the player had started and then plays as the others' moves do.
+            // robot move made for this seat first undoes whatever the player had started; the seat's
+            // recorded move in a replay, where the player starts nothing, only takes its start cards
+            // back from the bidding layer at the tender. Both then play as the others' moves do.
             if (actionBean.playerSeat == meSeat)
             {
-                if (actionBean.isrobot || mode == RunMode.Replay)
+                if (actionBean.isrobot)
                 {
                     CancelSelfAction();
+                }
+                else if (mode == RunMode.Replay)
+                {
+                    if (nowGameStep == 6)
+                    {
+                        resetMyStartActionCard();
+                    }
                 }
                 else
                 {
