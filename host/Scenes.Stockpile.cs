@@ -78,6 +78,8 @@ namespace Host
                 StockpileKids(company.Find("0"), 1).Find("0").gameObject.AddComponent<Text>();
                 Transform button = StockpileKids(g.view_chooseCompany.transform.Find("0").parent, 3).Find("2/Company" + i);
                 StockpileKids(StockpileKids(button, 3).Find("2"), 1);
+                // The company's rise and fall marks and the button's selected mark start hidden; choosing the company shows them.
+                foreach (Transform mark in new[] { company.Find("2"), company.Find("3"), button.Find("2/0") }) mark.gameObject.SetActive(false);
                 var pick = button.gameObject.AddComponent<StockpileCompanyButtonManager>();
                 pick.index = i;
                 StockpileTouches(pick);

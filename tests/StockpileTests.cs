@@ -183,6 +183,9 @@ namespace Tests
             Assert.Equal("请点击你要出的行动卡", g.Text_gameHint.text);
             GameServer.TakeSent();
             var hand = g.playerControls[0].transform.GetChild(5).GetChild(3);
+            // The companies marked: a chooser button's selected mark, a company's rise or fall mark.
+            int[] Marked() => Enumerable.Range(0, 6).Where(c => g.view_chooseCompany.transform.GetChild(2).GetChild(c).Find("2/0").gameObject.activeSelf
+                || g.comPanyValueLayer.transform.GetChild(c).GetChild(2).gameObject.activeSelf || g.comPanyValueLayer.transform.GetChild(c).GetChild(3).gameObject.activeSelf).ToArray();
             foreach (var (id, company) in new[] { (73, 4), (77, 2) })     // the rise card on company 4, the fall card on company 2
             {
                 string card = Seated.PathOf(hand.GetComponentsInChildren<StockpileCardManager>().First(c => c.cardBean.id == id).transform);
@@ -190,7 +193,10 @@ namespace Tests
                 s.Do("drag " + card + " " + card);
                 Assert.True(g.view_chooseCompany.activeSelf);
                 Assert.False(g.btn_comfirm.activeSelf);         // its confirm only once a company is chosen
-                s.Do("drag " + pick + " " + pick, "tap Canvas/Root StockpileGame.click_comfirmBtn");
+                Assert.Empty(Marked());
+                s.Do("drag " + pick + " " + pick);
+                Assert.Equal(new[] { company }, Marked());      // the chosen company alone
+                s.Do("tap Canvas/Root StockpileGame.click_comfirmBtn");
                 Assert.False(g.view_chooseCompany.activeSelf);
             }
             s.Do("tap Canvas/Root StockpileGame.clickEndActionButton", "wait 0.5");
