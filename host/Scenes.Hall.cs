@@ -5,6 +5,7 @@
 // where the code shows it.
 using System;
 using System.Linq;
+using UnityEditor.Events;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -29,7 +30,8 @@ namespace Host
             Hidden(personal.transform, "ChangeHead", typeof(AvatarChangeDlg));
             personal.transform.Find("Nickname/ImageBG/InputField").GetComponent<InputField>();
             personal.transform.Find("Nickname").gameObject.SetActive(false);
-            Hidden(personal.transform, "StoneExchangeGoldDlg", typeof(StoneExchangeGoldDlg));
+            var exchange = (StoneExchangeGoldDlg)Hidden(personal.transform, "StoneExchangeGoldDlg", typeof(StoneExchangeGoldDlg));
+            UnityEventTools.AddPersistentListener(exchange.transform.Find("InputField").GetComponent<InputField>().onValueChanged, exchange.OnValueChanged_Stone);
             Set(canvas.Find("HallBottom").GetComponent<HallBottomDlg>(), "pages", new[] { canvas.Find("Hall"), null, rank.transform, null, personal.transform });
 
             Cells(Hidden(canvas, "Achievement", typeof(AchievementDlg)).transform.Find("ImageBg/Loop Vertical Scroll Rect"), "AchievementItem", typeof(AchievementItem));

@@ -186,7 +186,7 @@ namespace Tests
             s.Do("type " + dlg + "/InputField 5", "tap " + dlg + " StoneExchangeGoldDlg.OnClick_Exchange");
             Assert.Contains("宝石不足", Play.Messages());
             WebServer.SetResponse("StoneToGoldExchangeService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1400,\"stone\":1}"));
-            s.Do("type " + dlg + "/InputField 2", "tap " + dlg + " StoneExchangeGoldDlg.OnValueChanged_Stone 2");
+            s.Do("type " + dlg + "/InputField 2");
             Assert.Equal("200", Play.Text(dlg + "/TextGold"));
             s.Do("tap " + dlg + " StoneExchangeGoldDlg.OnClick_Exchange", "wait 1");
             Assert.Contains("\"stonenum\":2", Body("StoneToGoldExchangeService"));
