@@ -17,6 +17,7 @@ namespace Host
             FieldPrefabOf(tiles, "backTile_Prefab").AddComponent<CCS_BackTileController>();
             FieldPrefabOf(tiles, "flagBorder_Prefab").AddComponent<CCS_FlagBorderController>();
             tiles.flag_Prefab = System.Array.ConvertAll(new[] { 0, 1, 2, 3, 4 }, i => Resources.Load<GameObject>("Prefabs/Carcassonne/flag_Prefab" + i));
+            tiles.waitingForOthers.SetActive(false);      // the waiting hint: the online start shows it, the first turn hides it
             root.SetActive(true);
 
             Transform canvas = Canvas();
@@ -47,6 +48,9 @@ namespace Host
             canvas.Find("HintBG").gameObject.SetActive(false);
             // The result's score row template: RefreshScoreNormal shows a copy a seat, ResetGameEnd destroys the shown rows.
             canvas.Find("GameEnd/playerScore0").gameObject.SetActive(false);
+            // Its awards (RefreshAwards: experience, gold, standing) and its team panel, which RefreshScore shows for a team game online.
+            Set(canvas.Find("GameEnd").GetComponent<CCS_GameEndDlg>(), "textAwards", System.Array.ConvertAll(new[] { "TextExp", "TextGold", "TextStanding" }, n => canvas.Find("GameEnd/Awards/" + n).gameObject.AddComponent<Text>()));
+            canvas.Find("GameEnd/teamRoot").gameObject.SetActive(false);
             var camera = new GameObject("Main Camera", typeof(Camera));
             camera.tag = "MainCamera";
             camera.AddComponent<CCS_CameraController>();

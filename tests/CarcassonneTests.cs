@@ -3,6 +3,7 @@
 // Issue 45: the give-up dialog stays hidden until the give-up button opens it. Issue 46: Cancel at the marker step, then OK, gives the marker step again.
 // Issue 49: placed markers show on their tiles, online and against the computer; a completed feature's markers leave.
 // Issue 54: the online result lists one row a seat, no empty row.
+// Issue 58.3: the online result shows the seat's experience, gold and standing; against the computer no team panel and no waiting hint.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -97,6 +98,7 @@ namespace Tests
             Assert.Equal("4", Play.Text("Canvas/GameEnd/playerScore1/TextScore"));
             Assert.Equal("Bob", Play.Text("Canvas/GameEnd/playerScore2/TextName"));
             Assert.False(Play.Shown("Canvas/GameEnd/playerScore0"));                 // one row a seat: the row template stays hidden
+            Assert.Equal(new[] { "+5", "+10", "+3" }, new[] { "TextExp", "TextGold", "TextStanding" }.Select(n => Play.Text("Canvas/GameEnd/Awards/" + n)));   // Ann's awards
             WebServerStandIn.WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1210}"));
             s.Do("tap Canvas/GameEnd CCS_GameEndDlg.OnClick_Return", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
@@ -123,6 +125,8 @@ namespace Tests
             var names = new[] { Play.Text("Canvas/GameEnd/playerScore1/TextName"), Play.Text("Canvas/GameEnd/playerScore2/TextName") };
             Assert.Contains("Ann", names);
             Assert.Contains("聪明的电脑", names);
+            Assert.False(Play.Shown("Canvas/GameEnd/teamRoot"));
+            Assert.False(Play.Shown("TileRoot/waitingForOthers"));
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
         }
         [Fact]
