@@ -1,9 +1,9 @@
 // The BearsPark scene: Root (found by name by NetRecvMsgBearsPark) with its game control and UI root
-// (UI/Canvas/UI), the four seats and their four map areas, three gold-card slots, the card and map
-// panels (hidden; child 1 holds their 12 slots), the sprite tables, and the prefabs: the park map
-// with its 16 cells under child 0/0 and a resource sprite per cell, the hand-card map with 16 cells,
-// one park-card prefab per card type (child 0 the shape, its child 1 the score mark), and the other
-// card prefabs' face (child 0).
+// (UI/Canvas/UI), the four seats (their turn flag and countdown, speaker, offline and finished flags
+// hidden) and their four map areas, three gold-card slots, the card and map panels (hidden; child 1
+// holds their 12 slots), the sprite tables, and the prefabs: the park map with its 16 cells under
+// child 0/0 and a resource sprite per cell, the hand-card map with 16 cells, one park-card prefab per
+// card type (child 0 the shape, its child 1 the score mark), and the other card prefabs' face (child 0).
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -18,7 +18,10 @@ namespace Host
             var game = root.AddComponent<BearsPark_GameControl>();
             for (int i = 0; i < 4; i++)
             {
-                game.players.Add((BearsPark_PlayerControl)Make(Canvas(), "Players/Player" + i, typeof(BearsPark_PlayerControl)));
+                var player = (BearsPark_PlayerControl)Make(Canvas(), "Players/Player" + i, typeof(BearsPark_PlayerControl));
+                foreach (GameObject flag in new[] { player.turnFlag, player.timeLabel.gameObject, player.speakIcon, player.offLineFlag, player.flag_cover })
+                    flag.SetActive(false);   // the turn seat, a speaker, an offline seat, a finished seat show them
+                game.players.Add(player);
                 Transform map = root.transform.Find("PlayersMaps/Map" + i);
                 map.Find("Maps"); map.Find("Cards");
                 game.transform_playersMaps.Add(map);

@@ -1,5 +1,6 @@
 // Issue 9: BearsPark online from a hall room (the deal made by the game's own master, in the form the
-// server sends it), against the computer, and a record's replay.
+// server sends it), against the computer, and a record's replay. Issue 58.2: no seat finished, speaking or
+// offline before it is; the turn flag only on the turn seat.
 using System.Linq;
 using LitJson;
 using UnityEngine;
@@ -66,13 +67,17 @@ namespace Tests
             Assert.All(game.players, p => Assert.Single(p.bean.finishedMaps));
             Assert.All(game.players, p => Assert.Single(p.bean.cards_wc));
             Assert.Equal(new[] { 1, 2 }, game.players.Select(p => p.bean.finishedMaps[0].type));
+            Assert.DoesNotContain(game.players, p => p.flag_cover.activeInHierarchy || p.speakIcon.activeInHierarchy || p.offLineFlag.activeInHierarchy || p.turnFlag.activeInHierarchy);
+            bool[] OnTurn() => game.players.SelectMany(p => new[] { p.turnFlag.activeInHierarchy, p.timeLabel.gameObject.activeInHierarchy }).ToArray();
 
             GameServer.Deliver(Play.Msg(4, "{\"code\":1,\"seatNum\":0}"));
             s.Do("wait 1");
             Assert.Equal("该你执行了", Toast(game));
+            Assert.Equal(new[] { true, true, false, false }, OnTurn());   // the turn flag and countdown
             GameServer.Deliver(Play.Msg(4, "{\"code\":1,\"seatNum\":1}"));
             s.Do("wait 1");
             Assert.Equal("等待2号玩家执行", Toast(game));
+            Assert.Equal(new[] { false, false, true, true }, OnTurn());
 
             GameServer.Deliver(Play.Msg(125, "{\"useTime\":\"75秒\",\"useStep\":4,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"score\":9,\"iswin\":1},{\"playerId\":7,\"nickname\":\"Ann\",\"score\":5,\"iswin\":0}]}"));
             s.Do("wait 2");
@@ -96,6 +101,7 @@ namespace Tests
             Assert.All(game.players, p => Assert.Single(p.bean.finishedMaps));
             Assert.Contains(game.players, p => p.nicknameLabel.text == "Ann");
             Assert.Contains(game.players, p => p.nicknameLabel.text.StartsWith("机器人"));
+            Assert.Single(game.players, p => p.turnFlag.activeInHierarchy);   // the first turn's seat
             Assert.DoesNotContain(new[] { "alert_exit", "btn_surrenderGame", "btn_jumpGuid" }, p => Play.Shown("Root/" + p));   // shown by the code when it asks
             if (!myTurn())
             {
@@ -106,11 +112,13 @@ namespace Tests
                 Assert.NotEmpty(robot.finishedCards);
             }
             Assert.True(game.falg_Resource1.activeSelf);
+            Assert.Equal(game.players.Select(p => !p.bean.isrobot), game.players.Select(p => p.turnFlag.activeInHierarchy));
             // A card dragged onto the own map and confirmed goes to the computer's judge, which lays it.
             var me = game.players.First(p => !p.bean.isrobot);
             var card = DragCardOnto(s, me, me.mapPiceControls.FindIndex(p => p.bean.actionType != 5));   // a cell the one-cell card may cover
             s.Do("click " + Seated.PathOf(card.btn_Sure.transform), "wait 2");
             Assert.Single(me.bean.finishedCards);
+            Assert.DoesNotContain(game.players, p => p.flag_cover.activeInHierarchy || p.speakIcon.activeInHierarchy || p.offLineFlag.activeInHierarchy);
             // Leaving through the exit confirm stops the computer and returns to the hall.
             s.Do("tap Root BearsPark_GameControl.Btn_ExitGame_Click");
             Assert.True(Play.Shown("Root/alert_exit"));
