@@ -82,6 +82,11 @@ namespace Host
             }
 
             game.gameObject.SetActive(false);
+            // The not-enough-gold dialogs stand beside panelPayCoinHint, one of each: the game's, the red spots', the bid's and the
+            // share panel's fields and the mortgage question's point at these (each such field finds the one under Game).
+            FillArrays(Make(game, "panelMortgageStock", typeof(PanelMortgageStock)), 4);   // a row a share
+            Make(game, "panelMortgageHintMessage", typeof(PanelMortgageHintMessage));
+            Make(game, "panelUnableActionHintMessage", typeof(PanelUnableActionHintMessage));
             var main = game.gameObject.AddComponent<MNL_MainGame>();
             main.panelPlayers = panels;
             main.ships = ships;
@@ -99,6 +104,8 @@ namespace Host
                 typeof(PanelBidDirector), typeof(PanelBuyStock), typeof(PanelSelectStock), typeof(PanelShipSetPoint), typeof(PanelNavigatorMoveShip), typeof(PanelMortgageStock),
                 typeof(PanelPirateBoardAction), typeof(PanelPirateRobberyAction), typeof(PanelPutPartnerToShip), typeof(PanelSkipPutPartner), typeof(PanelGameActionHint) })
                 foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(t)) ((Component)o).gameObject.SetActive(false);
+            main.panelGameOver.btn_zlbh.SetActive(false);   // Show turns on the one that fits an online seat's standings
+            main.panelGameOver.btn_zsjl.SetActive(false);
 
             var guide = new GameObject("GameGuide");
             for (int i = 0; i < 30; i++) guide.transform.Find("Step" + i).gameObject.SetActive(false);

@@ -17,11 +17,14 @@ namespace Tests
         const string Init = "{\"playerlist\":[{\"userid\":7,\"seatnum\":0,\"money\":30,\"partnernum\":3,\"stocknum\":2,\"stocks\":[{\"flag\":0,\"num\":1},{\"flag\":2,\"num\":1}]},{\"userid\":8,\"seatnum\":1,\"money\":30,\"partnernum\":3,\"stocknum\":2,\"stocks\":[{\"flag\":1,\"num\":1},{\"flag\":3,\"num\":1}]},{\"userid\":9,\"seatnum\":2,\"money\":30,\"partnernum\":3,\"stocknum\":2,\"stocks\":[{\"flag\":0,\"num\":1},{\"flag\":1,\"num\":1}]}],\"stocks\":" + Stocks + "}";
         const string Info = "Canvas/PlayerInfo/";
 
-        static Host.Session Started(string players = Players)
+        // Init with Ann at 3 coins and SHARES: the share count, then the shares.
+        static string Poor(string shares) { return Init.Replace("\"money\":30,\"partnernum\":3,\"stocknum\":2,\"stocks\":[{\"flag\":0,\"num\":1},{\"flag\":2,\"num\":1}]", "\"money\":3,\"partnernum\":3,\"stocknum\":" + shares); }
+
+        static Host.Session Started(string players = Players, string init = Init)
         {
             var s = Play.Started(GameType.Manila, players);
             s.Do("wait 5");
-            GameServer.Deliver(Play.Msg(7, Init));
+            GameServer.Deliver(Play.Msg(7, init));
             s.Do("wait 3");
             GameServer.TakeSent();
             return s;
@@ -34,6 +37,15 @@ namespace Tests
         }
 
         static bool Shown(string path) { return Host.Session.Find("Game").transform.Find(path).gameObject.activeInHierarchy; }
+
+        /// <summary>Whether the player's touch reaches the red spot (its collider is on).</summary>
+        static bool Touchable(int spot) { return Host.Session.Find("Game/RedCostButtons/spot" + spot).GetComponent<CircleCollider2D>().enabled; }
+
+        /// <summary>Ann's turn to place a partner: a touch on red spot SPOT and its cost confirmed.</summary>
+        static void PlaceOn(Host.Session s, int spot)
+        {
+            s.Do("tap Game/RedCostButtons/spot" + spot + " RedCostButton.OnMouseUpAsButton", "tap Game/panelPayCoinHint PanelPayCoinHint.Confirm");
+        }
 
         [Fact]
         public void OnlineGameFromInitToResultAndBackToTheRoom()
@@ -80,10 +92,12 @@ namespace Tests
             // Jade's 36 to Ann; port A's 6 to Bob, who insures wrecks A and B (6 + 8); wreck A's 6 to Cy, silk's seat nothing.
             Assert.Equal(new[] { "58", "23", "29" }, new[] { 0, 1, 2 }.Select(i => Play.Text(Info + "player" + i + "/textGoldNum")));
 
-            GameServer.Deliver(Play.Msg(125, "[{\"userid\":7,\"nickname\":\"Ann\",\"seatnum\":0,\"money\":60,\"gold\":5,\"iscomplete\":false},{\"userid\":8,\"nickname\":\"Bob\",\"seatnum\":1,\"money\":40,\"iscomplete\":false},{\"userid\":9,\"nickname\":\"Cy\",\"seatnum\":2,\"money\":20,\"iscomplete\":false}]"));
+            GameServer.Deliver(Play.Msg(125, "[{\"userid\":7,\"nickname\":\"Ann\",\"seatnum\":0,\"money\":60,\"gold\":5,\"standings\":3,\"iscomplete\":false},{\"userid\":8,\"nickname\":\"Bob\",\"seatnum\":1,\"money\":40,\"iscomplete\":false},{\"userid\":9,\"nickname\":\"Cy\",\"seatnum\":2,\"money\":20,\"iscomplete\":false}]"));
             s.Do("wait 3");
             Assert.Equal("Ann", Play.Text("Game/panelGameOver/playerRankInfo0/TextNickname"));
             Assert.Equal("60", Play.Text("Game/panelGameOver/playerRankInfo0/TextGoldNum"));
+            Assert.True(Shown("panelGameOver/btn_zsjl"));                          // a gain: the reward button only
+            Assert.False(Shown("panelGameOver/btn_zlbh"));
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1205,\"stone\":3}"));
             s.Do("tap Game/panelGameOver PanelGameOver.BtnGameContinue", "wait 3");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
@@ -98,13 +112,47 @@ namespace Tests
             s.Do("wait 1");
             for (int i = 0; i < 41; i++) s.Do("tap Game/panelBidDirector PanelBidDirector.OnClickInc");
             s.Do("tap Game/panelBidDirector PanelBidDirector.Confirm");       // 41 > 30 coins, but two shares lend 24
-            Assert.True(Shown("panelBidDirector/panelHintMessage"));
+            Assert.True(Play.Shown("Game/panelMortgageHintMessage"));
             for (int i = 0; i < 20; i++) s.Do("tap Game/panelBidDirector PanelBidDirector.OnClickInc");
             s.Do("tap Game/panelBidDirector PanelBidDirector.Confirm");       // 61 is beyond even a loan
-            Assert.True(Shown("panelBidDirector/panelUnableActionHintMessage"));
+            Assert.True(Play.Shown("Game/panelUnableActionHintMessage"));
             Assert.DoesNotContain(GameServer.TakeSent(), m => m.Contains("\"code\":9,"));
             s.Do("tap Game/panelBidDirector PanelBidDirector.Cancel");
             Assert.True((bool)Sent(9)["isskip"]);
+        }
+
+        [Fact]
+        public void PartnerSpotBeyondCoinsAsksToMortgageAShareThenPlaces()
+        {
+            var s = Started(init: Poor("1,\"stocks\":[{\"flag\":0,\"num\":1}]"));
+            GameServer.Deliver(Play.Msg(17, "{\"seatnum\":0,\"timeout\":30}"));
+            s.Do("wait 1");
+            PlaceOn(s, 4);                                                       // port A costs 4: the share lends 12
+            Assert.True(Play.Shown("Game/panelMortgageHintMessage"));
+            s.Do("tap Game/panelMortgageHintMessage PanelMortgageHintMessage.Confirm");
+            Assert.Equal("1", Play.Text("Game/panelMortgageStock/textStockHoldNum0"));
+            s.Do("tap Game/panelMortgageStock PanelMortgageStock.OnClick 0", "tap Game/panelMortgageStock PanelMortgageStock.Confirm");
+            Assert.Equal(0, (int)Sent(19)["stocks"][0]["flag"]);
+            GameServer.Deliver(Play.Msg(20, "{\"seatnum\":0,\"money\":15,\"stocks\":[{\"flag\":0,\"num\":1,\"loannum\":1}]}"));
+            s.Do("wait 1");
+            Assert.Equal(4, (int)Sent(18)["position"]);                          // the loan made, the partner goes
+        }
+
+        [Fact]
+        public void PartnerSpotBeyondCoinsAndSharesIsRefusedAndItsCancelLetsThePlayerPlaceAgain()
+        {
+            var s = Started(init: Poor("0,\"stocks\":[]"));
+            GameServer.Deliver(Play.Msg(17, "{\"seatnum\":0,\"timeout\":30}"));
+            s.Do("wait 1");
+            PlaceOn(s, 4);
+            Assert.True(Play.Shown("Game/panelUnableActionHintMessage"));
+            Assert.False(Touchable(6));
+            Assert.DoesNotContain(GameServer.TakeSent(), m => m.Contains("\"code\":18,"));
+            s.Do("tap Game/panelUnableActionHintMessage PanelUnableActionHintMessage.Cancel");
+            Assert.False(Play.Shown("Game/panelUnableActionHintMessage"));
+            Assert.True(Touchable(6));
+            PlaceOn(s, 6);                                                       // port C costs 2
+            Assert.Equal(2, (int)Sent(18)["costcoin"]);
         }
 
         [Fact]
@@ -172,11 +220,14 @@ namespace Tests
         public void ReplayPlaysRecordedMessagesThroughTheGameHandler()
         {
             var s = Play.InHall(GameType.Manila);
-            s.Replay("http://files.example/record/manila1.rec", Play.Head() + Play.Msg(101, Players) + "\n" + Play.Msg(7, Init) + "\n" + Play.Msg(10, "{\"seatnum\":1,\"price\":7}") + "\n");
-            s.Do("wait 30");
+            s.Replay("http://files.example/record/manila1.rec", Play.Head() + Play.Msg(101, Players) + "\n" + Play.Msg(7, Init) + "\n" + Play.Msg(10, "{\"seatnum\":1,\"price\":7}") + "\n"
+                + Play.Msg(125, "[{\"userid\":7,\"nickname\":\"Ann\",\"seatnum\":0,\"money\":60,\"standings\":3}]") + "\n");
+            s.Do("wait 40");
             Assert.Equal("Manila", SceneManager.GetActiveScene().name);
-            Assert.Equal("3/3", Play.Text("Canvas/Replay/num"));
+            Assert.Equal("4/4", Play.Text("Canvas/Replay/num"));
             Assert.Equal("23", Play.Text(Info + "player1/textGoldNum"));
+            Assert.Equal("Ann", Play.Text("Game/panelGameOver/playerRankInfo0/TextNickname"));
+            Assert.False(Shown("panelGameOver/btn_zsjl") || Shown("panelGameOver/btn_zlbh"));   // a replay shows neither
             Assert.Empty(GameServer.TakeSent());
         }
     }
