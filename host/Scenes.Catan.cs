@@ -1,8 +1,9 @@
 // The CatanIsland scene: Root (found by name by NetRecvMsgCatan) with its GameControl, and what the
 // editor would have set under it: its UI canvas; four seats; the 19 tiles, 54 building spots and 72 road slots with
 // their highlight tags (hidden until lit) in the child order MapPropertys documents; the prefab and
-// sprite tables; the guide's seven tips; the stock counters' starting texts; the panels and turn buttons hidden until a turn
-// shows them; the audio player's sounds. The stand-in runs Awake as the component is added (an
+// sprite tables; the guide's seven tips; the stock counters' starting texts; the bank trade and resource picking
+// dialogs' buttons and counts; the panels and turn buttons hidden until a turn shows them; the audio player's
+// sounds. The stand-in runs Awake as the component is added (an
 // inactive Root would make the views' back-references to GameControl recurse), so InitGame, which
 // Awake calls to link the board, runs again once the board is there.
 using UnityEngine;
@@ -46,6 +47,22 @@ namespace Host
             game.timeNums = Blanks<Sprite>(10, "time");
             game.CardImgs = Blanks<Sprite>(9, "card");   // one face per card kind (1-9)
             for (int i = 0; i < 7; i++) game.guideView.transform.Find("Tip" + i).gameObject.SetActive(false);   // the guide's tips, read by index
+            // The bank trade: the bank's five resources and the player's own five (wood, brick, sheep, rice, stone), each own one with
+            // its count's digits (child 0) and text (child 1), as the pay preview img_own; the rate icons of ports 1-6, and the 4:1 last.
+            // The picking dialog: its five resources, each with its picked count.
+            ViewBuyResourceControl buy = game.buyResourceControl;
+            ViewChooseResourcesControl choose = game.chooseResourceControl;
+            GameObject Art(Transform dialog, string path, Sprite art) { ((Image)Make(dialog, path, typeof(Image))).sprite = art; return dialog.Find(path).gameObject; }
+            foreach (string r in new[] { "Wood", "Brick", "Sheep", "Rice", "Stone" })
+            {
+                var art = new Sprite { name = r };
+                buy.Btns.Add(Art(buy.transform, "Btns/" + r, art));
+                buy.Btn_Copys.Add(CountHolder(Art(buy.transform, "Btn_Copys/" + r, art).transform));
+                choose.Btns.Add(Art(choose.transform, "Btns/" + r, art));
+                choose.chooseNumLabels.Add((Text)Make(choose.transform, "Btns/" + r + "/Num", typeof(Text)));
+            }
+            CountHolder(buy.img_own.transform);
+            for (int i = 0; i < 7; i++) buy.chooseIcons.Add(buy.transform.Find(i < 6 ? "Rates/Port" + (i + 1) : "Rates/FourToOne").gameObject);
             foreach (GameObject view in new[] { game.chooseResourceControl.gameObject, game.useCardControl.gameObject, game.buyResourceControl.gameObject,
                 game.view_Sure, game.view_SureExit, game.view_SureSurrender, game.toastView, game.guideView, game.Btn_Dice.gameObject, game.Btn_FinishAction.gameObject })
                 view.SetActive(false);
@@ -53,6 +70,14 @@ namespace Host
             game.audioPlayer.sounds = new[] { new AudioClip() };
             game.toast.transform.Find("Text").gameObject.AddComponent<Text>();
             typeof(GameControl).GetMethod("InitGame", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(game, null);
+        }
+
+        /// <summary>A count button's layout: the digits' holder (child 0) and the count's text (child 1).</summary>
+        static GameObject CountHolder(Transform t)
+        {
+            t.Find("Digits");
+            t.Find("Count").gameObject.AddComponent<Text>();
+            return t.gameObject;
         }
 
         static GameObject[] CatanPrefabs(int n, string name)

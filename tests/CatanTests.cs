@@ -1,4 +1,4 @@
-// Issue 12: Catan (CatanIsland) online from a hall room, against the computer, and replay (issue 39: from the records page).
+// Issue 12: Catan (CatanIsland) online from a hall room, against the computer, and replay (issue 39: from the records page); online bank trade and discard picks (issue 58.1).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -217,6 +217,48 @@ namespace Tests
             // The server deals Ann a score card (kind 7 of the nine): its face flies in, the deck counter drops.
             s.Do("server " + Play.Msg(203, "{\"playerId\":7,\"seatNum\":0,\"actionType\":8,\"cardIndex\":7}"), "wait 3");
             Assert.Equal("24", Play.Text("Root/CardsNum"));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        /// <summary>Seat SEAT's part of a snapshot: player ID holding RES (one entry a card), its two villages and roads.</summary>
+        static string Seat(int id, int seat, string res, string villages, string roads)
+        {
+            return "{\"playerId\":" + id + ",\"seatNum\":" + seat + ",\"score\":2,\"resource\":[" + res + "],\"village\":[" + villages + "],\"road\":[" + roads + "]}";
+        }
+
+        [Fact]
+        public void OnlineBankTradeShowsCountsEnablesConfirmOncePickedAndDiscardShowsPicks()
+        {
+            var s = Started();
+            string buy = "Root/buyResourceControl", choose = "Root/chooseResourceControl";
+            // The server's snapshot: Ann's turn to act, with 5 wood, 2 sheep and 4 stone.
+            string map = Map();
+            s.Do("server " + Play.Msg(100, "{\"playerId\":7,\"currentSeatNum\":0,\"actionType\":16,\"robberStay\":9,\"cardsNum\":25,\"hexagonInfo\":"
+                + map.Substring(map.IndexOf('[')).TrimEnd('}') + ",\"playerTableInfos\":[" + Seat(7, 0, "1,1,1,1,1,3,3,5,5,5,5", "12,14", "12,15") + ","
+                + Seat(8, 1, "2,4", "30,40", "36,51") + "]}"), "wait 2", "tap Root GameControl.Btn_Bank_Click");
+            Assert.Equal(new[] { "5", "0", "2", "0", "4" }, new[] { "Wood", "Brick", "Sheep", "Rice", "Stone" }.Select(r => Play.Text(buy + "/Btn_Copys/" + r + "/Count")));
+            Assert.Equal("count5", Host.Session.Find(buy + "/Btn_Copys/Wood/Digits/[0]").GetComponent<UnityEngine.UI.Image>().sprite.name);
+            // 4 wood paid: the own count drops to 1, the payment shows 4; the confirm waits for the bank's brick.
+            s.Do("tap " + buy + " ViewBuyResourceControl.ResourceCopyClick 1");
+            Assert.Equal(new[] { "1", "4", "4:1" }, new[] { "/Btn_Copys/Wood/Count", "/img_own/Count", "/text_percent" }.Select(p => Play.Text(buy + p)));
+            Assert.False(Game().buyResourceControl.Btn_Sure.interactable);
+            s.Do("tap " + buy + " ViewBuyResourceControl.ResourceClick 2");
+            Assert.Equal("Brick", Game().buyResourceControl.img_bank.sprite.name);
+            Assert.True(Game().buyResourceControl.Btn_Sure.interactable);
+            s.Do("tap " + buy + " ViewBuyResourceControl.Btn_sure_Click", "wait 3");
+            Assert.Contains("\\\"castoff\\\":[1,1,1,1],\\\"resource\\\":[2]", GameServer.TakeSent().Single());
+            Assert.Equal(new[] { "1", "1" }, new[] { Play.Text("Root/woodLabel"), Play.Text("Root/brickLabel") });
+
+            // Bob rolls a 7; Ann, holding 8, discards 4: each pick shows in its count, the confirm only at the fourth.
+            s.Do("server " + Play.Msg(202, "{\"nextPlayerId\":8,\"nextSeatNum\":1,\"actionType\":12,\"leftTime\":30}"), "wait 1",
+                "server " + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":11,\"dices\":[3,4]}"), "wait 4",
+                "server " + Play.Msg(202, "{\"nextPlayerId\":8,\"nextSeatNum\":1,\"actionType\":15,\"leftTime\":30}"), "wait 1");
+            foreach (int r in new[] { 5, 5, 3 }) s.Do("tap " + choose + " ViewChooseResourcesControl.ResourceClick " + r);
+            Assert.Equal(new[] { "0", "0", "1", "0", "2" }, new[] { "Wood", "Brick", "Sheep", "Rice", "Stone" }.Select(r => Play.Text(choose + "/Btns/" + r + "/Num")));
+            Assert.False(Game().chooseResourceControl.Btn_Sure.interactable);
+            s.Do("tap " + choose + " ViewChooseResourcesControl.ResourceClick 1", "tap " + choose + " ViewChooseResourcesControl.Btn_sure_Click", "wait 2");
+            Assert.Contains("\\\"castoff\\\":[5,5,3,1]", GameServer.TakeSent().Single());
+            Assert.Equal("2", Play.Text("Root/stoneLabel"));
             Assert.Empty(EngineLoop.Errors);
         }
 
