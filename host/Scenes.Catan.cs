@@ -52,7 +52,7 @@ namespace Host
             // The picking dialog: its five resources, each with its picked count.
             ViewBuyResourceControl buy = game.buyResourceControl;
             ViewChooseResourcesControl choose = game.chooseResourceControl;
-            GameObject Art(Transform dialog, string path, Sprite art) { ((Image)Make(dialog, path, typeof(Image))).sprite = art; return dialog.Find(path).gameObject; }
+            GameObject Art(Transform dialog, string path, Sprite art) { var image = (Image)Make(dialog, path, typeof(Image)); image.sprite = art; return image.gameObject; }
             foreach (string r in new[] { "Wood", "Brick", "Sheep", "Rice", "Stone" })
             {
                 var art = new Sprite { name = r };
