@@ -133,9 +133,17 @@ namespace Host
             string path = Word(ref rest);
             GameObject go = Find(path);
             var handler = go.GetComponents<Component>().OfType<IPointerClickHandler>().FirstOrDefault();
-            if (handler == null) throw new ArgumentException(path + " has nothing to click");
             Vector2 at = Input.mousePosition;
-            handler.OnPointerClick(new PointerEventData(EventSystem.current) { position = at, pressPosition = at });
+            var e = new PointerEventData(EventSystem.current) { position = at, pressPosition = at };
+            if (handler != null) { handler.OnPointerClick(e); return; }
+            // No click handler: the touch as the input module gives it, the pointer entering the object and its
+            // parents, then down, held for the given seconds (a frame by default), up, and the touch leaving them.
+            for (Transform t = go.transform; t != null; t = t.parent) ExecuteEvents.Execute(t.gameObject, e, ExecuteEvents.pointerEnterHandler);
+            GameObject pressed = ExecuteEvents.ExecuteHierarchy(go, e, ExecuteEvents.pointerDownHandler);
+            if (pressed == null) throw new ArgumentException(path + " has nothing to click");
+            if (rest.Length > 0) EngineLoop.RunFor(float.Parse(rest, CultureInfo.InvariantCulture)); else EngineLoop.RunFrame();
+            ExecuteEvents.Execute(pressed, e, ExecuteEvents.pointerUpHandler);
+            for (Transform t = go.transform; t != null; t = t.parent) ExecuteEvents.Execute(t.gameObject, e, ExecuteEvents.pointerExitHandler);
         }
 
         /// <summary>A pointer drag from the object at PATH to the object at TO (or to the touch position), as the
