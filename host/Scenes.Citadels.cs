@@ -20,6 +20,8 @@ namespace Host
             {
                 players.Add((Cita_PanelPlayer)Make(canvas, "PanelPlayers/PanelPlayer" + i, typeof(Cita_PanelPlayer)));
                 BoardSlots(players[i].transform, "Content/BuildCards/Card", 12);
+                // Shown by the code only when a seat goes offline or speaks, and the player's own skills' hints.
+                foreach (string flag in new[] { "offLine", "imageSpeakStatus", "heroSkill1Hint", "heroSkill2Hint" }) players[i].transform.Find(flag).gameObject.SetActive(false);
             }
             var table = (Cita_PanelTable)Make(canvas, "PanelTable", typeof(Cita_PanelTable));
             table.objectHeroCards = BoardSlots(table.transform, "Content/Heros/Hero", 8);

@@ -40,6 +40,8 @@ namespace Tests
             s.Do("wait 5");
             Assert.Equal("Ann", Play.Text(P0 + "/textPlayerName"));
             Assert.Equal("Bob", Play.Text("Canvas/PanelPlayers/PanelPlayer3/textPlayerName"));
+            Assert.DoesNotContain(Enumerable.Range(0, 7).SelectMany(i => new[] { "offLine", "imageSpeakStatus", "heroSkill1Hint", "heroSkill2Hint" }
+                .Select(f => "Canvas/PanelPlayers/PanelPlayer" + i + "/" + f)), Play.Shown);
 
             GameServer.Deliver(Play.Msg(303, "{\"userid\":7,\"timeout\":30,\"isLast\":false}"));
             s.Do("wait 3", "tap " + Sel + " Cita_PanelSelectedHero.OnSelectedHero 1", "tap " + Sel + " Cita_PanelSelectedHero.OnConfirm");
