@@ -20,6 +20,23 @@ namespace Host
             var g = go.AddComponent<Avalon.Avalon_GameRootControl>();
             var seats = g.playerRoot.gameObject.AddComponent<Avalon.Avalon_PlayerRootControl>();
             seats.RoleSprites = new System.Collections.Generic.List<Sprite>(Blanks<Sprite>(10, "role"));
+            // The role picker, a prefab copied on a seat's role card: a hidden role button a role (role r at child r-1,
+            // with its role's art), ImageTop last, and the CanvasGroup its opening makes interactable.
+            GameObject picker = Resources.Load<GameObject>("Avalon/RolePicker");
+            bool made = picker.transform.childCount > 0;   // Resources.Load keeps the asset: its objects are made once
+            for (int r = 1; r <= 10; r++)
+            {
+                GameObject role = picker.transform.Find("Role" + r).gameObject;
+                if (!made) { role.AddComponent<Button>(); role.SetActive(false); }
+                role.GetComponent<Image>().sprite = seats.RoleSprites[r - 1];
+            }
+            if (!made)
+            {
+                picker.transform.Find("ImageTop").gameObject.AddComponent<Image>();
+                picker.AddComponent<CanvasGroup>().interactable = false;
+                picker.AddComponent<Avalon.Avalon_RolePicker>();
+            }
+            Set(seats, "RolePickerPrefab", picker);
             for (int i = 0; i < 10; i++)
             {
                 Transform seat = g.playerRoot.Find("Player" + i);

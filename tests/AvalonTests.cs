@@ -1,4 +1,4 @@
-// Issue 8: Avalon online (room from the hall, the game server's messages, the leader's team choice).
+// Issue 8: Avalon online (room from the hall, the game server's messages, the leader's team choice); issue 65: the role picker.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -28,6 +28,13 @@ namespace Tests
             s.Do("wait 5");
             Assert.Equal("Eve", Root().Find("playerRoot/Player4/TextName").GetComponent<Text>().text);
             Assert.Equal("正在选择执行队伍的队员", Title());
+
+            // Cid's role card opens the picker with the roles a loyal player may mark; a pick shows on the card and closes it.
+            s.Do("click Canvas/GameRoot/playerRoot/Player2/ImageRole", "wait 1");
+            Assert.Equal("Role1 Role2 Role3 Role4 Role5 Role6 Role9", string.Join(" ", Root().Find("RolePicker(Clone)").Cast<Transform>().Where(t => t.gameObject.activeSelf && t.name != "ImageTop").Select(t => t.name)));
+            s.Do("click Canvas/GameRoot/RolePicker(Clone)/Role3", "wait 1");
+            Assert.Equal("role2", Root().Find("playerRoot/Player2/ImageRole").GetComponent<Image>().sprite.name);
+            Assert.False(Play.Shown("Canvas/GameRoot/RolePicker(Clone)"));
 
             // Five players, first mission: two members. A third pick is refused.
             s.Do(Pick(0), Pick(2), Pick(3));
