@@ -28,6 +28,7 @@ namespace Host
                     if (f.GetValue(player) is MonoBehaviour part && !part.transform.IsChildOf(panel))
                         Set(player, f.Name, Make(panel, f.Name, f.FieldType));
                 panel.GetComponent<Duel_PanelPlayerInfo>().panelPlayerEraCard.transformColorHeaps = BoardTransforms(BoardSlots(panel, "EraCards/Heap", 7));
+                if (info == "PanelPlayerSelfInfo") player.panelPlayerWondersCard.playerDiff = PlayerDiff.self;   // the own wonders open with their build button
                 BoardSlots(panel, "PanelPage/ResourceInfo/ChainFlag/Flag/Chain", 17);
                 BoardSlots(panel, "PanelPage/ResourceInfo/OrResource/Or", 6);
             }
@@ -35,6 +36,9 @@ namespace Host
             Make(canvas, "PanelSeeDevelopCard", typeof(Duel_PanelSeeDevelopCard)).gameObject.SetActive(false);
             GameObject[] develops = BoardSlots(canvas.Find("PanelRightDevelop"), "Develop", 5);
             for (int i = 0; i < 5; i++) develops[i].transform.Find("Image" + i);
+            // The progress-token choice's five slots, each with its token and its selection circle.
+            GameObject[] choices = BoardSlots(canvas.Find("PanelBuildDevelopCard/Content/RightDevelop"), "Develop", 5);
+            for (int i = 0; i < 5; i++) { choices[i].transform.Find("Image" + i); choices[i].transform.Find("ImageCircle"); }
 
             var game = new GameObject("Game");
             BoardSprites(Make(game.transform, "SpriteManager", typeof(SpriteManager)), 80);

@@ -32,9 +32,9 @@ namespace Tests
         /// <summary>The wonders are drafted (four each) and the first era's twenty cards are laid out.</summary>
         static void EraOneLaidOut(Host.Session s, int ann)
         {
-            GameServer.Deliver(Drafted(ann, "1,3,5,7"));
+            GameServer.Deliver(Drafted(ann, "1,3,5,6"));
             s.Do("wait 3");
-            GameServer.Deliver(Drafted(8, "2,4,6,8"));
+            GameServer.Deliver(Drafted(8, "2,4,7,8"));
             s.Do("wait 3");
             GameServer.Deliver(EraOne);
             s.Do("wait 8");
@@ -51,16 +51,31 @@ namespace Tests
             Assert.Contains("\\\"cardNo\\\":[1],\\\"turn\\\":0", GameServer.TakeSent().Single(m => m.Contains("\"code\":301")));
             EraOneLaidOut(s, 7);
             GameServer.Deliver(Play.Msg(211, "{\"playerId\":7}"));
-            s.Do("wait 2", "tap " + Table + "120 Duel_TableEraCard.OnMouseUpAsButton", "tap Canvas/PanelBuildEraCard Duel_PanelBuildEraCard.OnClick_Build");
+            // The own museum (slot 3) tapped shows its build button; its five resources cost 10 gold, more than Ann's 7.
+            const string Museum = "tap Canvas/PanelPlayerSelfInfo/panelPlayerWondersCard Duel_PanelPlayerWondersCard.OnClicked_SelectCard 3", See = "tap Canvas/PanelSeeOrBuildWonderCard Duel_PanelSeeOrBuildWonderCard.";
+            s.Do("wait 2", Museum, See + "OnClick_Build");
+            Assert.Contains("资源不够无法建造奇观！", Play.Messages());
+            s.Do(See + "OnClick_Close", "tap " + Table + "120 Duel_TableEraCard.OnMouseUpAsButton", "tap Canvas/PanelBuildEraCard Duel_PanelBuildEraCard.OnClick_Build");
             Assert.Contains("\\\"eraCard\\\":120,\\\"wonderCard\\\":-1,\\\"actionType\\\":0", GameServer.TakeSent().Single(m => m.Contains("\"code\":302")));
 
             GameServer.Deliver(Play.Msg(210, "{\"playerId\":7,\"eraCard\":120,\"wonderCard\":-1,\"actionType\":0,\"action\":{\"actionType\":0}}"));
             s.Do("wait 6");
             Assert.Contains("sprite=spriteEraCards_120", Describe("Canvas/PanelPlayerSelfInfo/EraCards/Heap2"));   // the tavern, built
+            // With 11 gold the museum is built on card 118; its token choice shows the three tokens, the first selected.
+            GameServer.Deliver(Play.Msg(211, "{\"playerId\":7}"));
+            s.Do("wait 2", Museum, See + "OnClick_Build", "tap " + Table + "118 Duel_TableEraCard.OnMouseUpAsButton", "tap Canvas/PanelConfirmWonderFoundation Duel_PanelConfirmWonderFoundation.ConfirmBuildWonder");
+            Assert.Contains("\\\"eraCard\\\":118,\\\"wonderCard\\\":6,\\\"actionType\\\":2", GameServer.TakeSent().Single(m => m.Contains("\"code\":302")));
+            GameServer.Deliver(Play.Msg(210, "{\"playerId\":7,\"eraCard\":118,\"wonderCard\":6,\"actionType\":2,\"action\":{\"actionType\":1,\"develop\":[406,407,408],\"from\":2}}"));
+            s.Do("wait 8");
+            const string Tokens = "Canvas/PanelBuildDevelopCard/Content/RightDevelop/Develop";
+            Assert.Contains("Image3 sprite=spriteDevelopsNormal7", Describe(Tokens + "3"));
+            Assert.True(Host.Session.Find(Tokens + "1/ImageCircle").activeSelf);
+            s.Do("tap Canvas/PanelBuildDevelopCard Duel_PanelBuildDevelopCard.DevelopCard_OnClick 2", "tap Canvas/PanelBuildDevelopCard Duel_PanelBuildDevelopCard.BuildDevelopCard");
+            Assert.Contains("\\\"develop\\\":407,\\\"from\\\":2", GameServer.TakeSent().Single(m => m.Contains("\"code\":303")));
             GameServer.Deliver(Play.Msg(213, "{\"winner\":7,\"winType\":2,\"playerlist\":[{\"playerId\":7,\"score\":12,\"addGold\":5},{\"playerId\":8,\"score\":9}]}"));
             s.Do("wait 3");
             Assert.Equal("Ann", Play.Text(Over + "textName_1"));
-            Assert.Equal("11", Play.Text(Over + "textGold_1"));   // 7 to start and 4 from the tavern
+            Assert.Equal("1", Play.Text(Over + "textGold_1"));   // 7 to start, 4 from the tavern, 10 for the museum
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1250}"));
             s.Do("tap Canvas/PanelGameOver Duel_PanelGameOver.BtnGameContinue", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
