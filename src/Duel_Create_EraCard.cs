@@ -273,6 +273,8 @@ public class Duel_Create_EraCard
         return result;
     }
 
+    // Chosen: each card's costs, gains and chains are not in the code; the numbers follow the sprite
+    // sheets (SpriteManager.GetSpriteEraCard).
     private string[] cards = new string[] {
         // 时代一
         "101:2:1:伐木场::0:-1:0:-1:0:-1:0:3:::::每回合提供木材x1",
