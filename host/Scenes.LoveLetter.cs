@@ -30,7 +30,11 @@ namespace Host
             game.handCardRoot.gameObject.AddComponent<LLHandCardRoot>();
             game.readyCardRoot.gameObject.AddComponent<LLReadyCardRootController>();
             game.abandonCardRoot.gameObject.AddComponent<LLAbandonCardController>();
-            game.guardGuessRoot.gameObject.AddComponent<LLGuardGuessPanel>();
+            var guess = game.guardGuessRoot.gameObject.AddComponent<LLGuardGuessPanel>();
+            // A button a card the Guard can name (2 to 8) and the cancel, wired as the editor does.
+            for (int code = 2; code <= 8; code++)
+                UnityEditor.Events.UnityEventTools.AddIntPersistentListener(Make(guess.transform, "Mask/BG/Card" + code, typeof(Button)).GetComponent<Button>().onClick, guess.CardClick, code);
+            UnityEditor.Events.UnityEventTools.AddPersistentListener(Make(guess.transform, "Mask/BG/ButtonCancel", typeof(Button)).GetComponent<Button>().onClick, guess.CancelClick);
             FieldPrefabOf(game, "MessageBoxPrefab").AddComponent<LLMessageBox>();
             FieldPrefabOf(game, "panelConfirmPrefab").AddComponent<LLConfirmController>();
             if (llCards == null)

@@ -128,10 +128,10 @@ namespace Tests
             Drag(s, 1, 1);
             s.Do("wait 2");
             Assert.Empty(Sent());
-            s.Do("tap " + Root + "/guardGuessRoot LLGuardGuessPanel.CancelClick", "wait 2");
+            s.Do("click " + Root + "/guardGuessRoot/Mask/BG/ButtonCancel", "wait 2");
             Assert.Null(LLGame.GetLLGameScript().handCardRoot.GetComponent<LLHandCardRoot>().PlayOutCardTrans);
             Drag(s, 1, 1);
-            s.Do("wait 2", "tap " + Root + "/guardGuessRoot LLGuardGuessPanel.CardClick 2", "wait 2");
+            s.Do("wait 2", "click " + Root + "/guardGuessRoot/Mask/BG/Card2", "wait 2");
             Assert.Equal(new[] { "{\"code\":1002,\"fromserver\":false,\"body\":\"{\\\"touserid\\\":8,\\\"cardcode\\\":1,\\\"tocardcode\\\":2,\\\"userid\\\":\\\"7\\\"}\"}" }, Sent());
         }
 
@@ -220,7 +220,7 @@ namespace Tests
             Assert.False(shown.transform.Find("ImageBack").gameObject.activeSelf);     // face up
             s.Do("click Canvas/ShowCardStack/Blocker");
             Drag(s, 1, 1);
-            s.Do("wait 2", "tap " + Root + "/guardGuessRoot LLGuardGuessPanel.CardClick 2", "wait 2");
+            s.Do("wait 2", "click " + Root + "/guardGuessRoot/Mask/BG/Card2", "wait 2");
             Assert.Contains("\\\"tocardcode\\\":2", Sent().Single());
             GameServer.Deliver(Play.Msg(1006, "{\"userid\":7,\"cardcode\":1,\"touserid\":8,\"tocardcode\":2,\"playerhandcards\":{\"7\":[8],\"8\":[2]},\"chupaicards\":[1]}"));
             GameServer.Deliver(Play.Msg(1001, "{\"outuserid\":8}"));

@@ -1,7 +1,7 @@
 // Stand-in for the engine's UnityEngine.Events: UnityAction delegates and UnityEvent, a list of
 // listeners that Invoke calls in order. Listeners added by code are runtime listeners, so a copy
 // made by Instantiate starts with none; the persistent ones (wired in a scene or prefab, a target
-// object and a method name) are serialized, so a copy keeps them, its target remapped to the copy's
+// object and a method name, and an int argument where one was typed in) are serialized, so a copy keeps them, its target remapped to the copy's
 // own object when that lies inside the copied tree. Invoke calls the persistent ones first.
 using System;
 using System.Collections.Generic;
@@ -17,6 +17,8 @@ namespace UnityEngine.Events
     {
         public Object target;
         public string methodName;
+        public bool hasIntArgument;   // an int typed into the inspector, passed to a method of one int parameter
+        public int intArgument;
     }
 
     public abstract class UnityEventBase
@@ -30,10 +32,10 @@ namespace UnityEngine.Events
         internal int ListenerCount { get { return listeners.Count; } }
 
         /// <summary>Wires a listener as the inspector does: the delegate's target object and method name.</summary>
-        internal void AddPersistent(Delegate call)
+        internal void AddPersistent(Delegate call, int? intArgument = null)
         {
             if (!(call.Target is Object target)) throw new ArgumentException("a persistent listener's target must be an engine object");
-            persistentCalls.Add(new PersistentCall { target = target, methodName = call.Method.Name });
+            persistentCalls.Add(new PersistentCall { target = target, methodName = call.Method.Name, hasIntArgument = intArgument.HasValue, intArgument = intArgument ?? 0 });
         }
 
         /// <summary>The calls to make: the persistent ones whose target lives and has the method, then the runtime ones.</summary>
@@ -44,8 +46,9 @@ namespace UnityEngine.Events
             foreach (PersistentCall p in persistentCalls)
             {
                 if (p.target == null) continue;
-                MethodInfo m = p.target.GetType().GetMethod(p.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, args, null);
-                if (m != null) calls.Add(Delegate.CreateDelegate(action, p.target, m));
+                MethodInfo m = p.target.GetType().GetMethod(p.methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, p.hasIntArgument ? new[] { typeof(int) } : args, null);
+                if (m != null && p.hasIntArgument) { PersistentCall call = p; calls.Add((UnityAction)(() => m.Invoke(call.target, new object[] { call.intArgument }))); }
+                else if (m != null) calls.Add(Delegate.CreateDelegate(action, p.target, m));
             }
             calls.AddRange(listeners);
             return calls;

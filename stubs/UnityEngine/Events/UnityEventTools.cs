@@ -8,5 +8,7 @@ namespace UnityEditor.Events
     public static class UnityEventTools
     {
         public static void AddPersistentListener<T0>(UnityEvent<T0> unityEvent, UnityAction<T0> call) { unityEvent.AddPersistent(call); }
+        public static void AddPersistentListener(UnityEvent unityEvent, UnityAction call) { unityEvent.AddPersistent(call); }
+        public static void AddIntPersistentListener(UnityEvent unityEvent, UnityAction<int> call, int argument) { unityEvent.AddPersistent(call, argument); }
     }
 }
