@@ -3,8 +3,8 @@
 // tables); the 10 seats (tapped to pick a player, framed when pickable); the 45 maze cells (5 rows
 // of 9; mapinfo keys are their sibling indexes); the 11 role cards dealt at a round's start; the
 // sprite tables; the maze confirm window (hidden; its buttons under Root); the repair window
-// (hidden); the guide's six lesson buttons; and the card prefabs "card<id>", each with its
-// Saboteur_Card (and the Button it listens to).
+// (hidden; its tool buttons under btns and its confirm); the guide's six lesson buttons; and the
+// card prefabs "card<id>", each with its Saboteur_Card (and the Button it listens to).
 using UnityEngine;
 using UnityEngine.UI;
 using Saboteur;
@@ -53,6 +53,14 @@ namespace Host
             foreach (string b in new[] { "Confirm", "Cancel", "Rotate" })
                 Set(confirm, "button" + b, root.mazeConfirm.Find("Root/Button" + b).gameObject.AddComponent<Button>());
             root.mazeConfirm.gameObject.SetActive(false);
+            // The repair window's tool buttons (Light, Car, Hoe: their order is the tool's), each with its hidden
+            // picked mark, and its confirm.
+            foreach (string b in new[] { "Light", "Car", "Hoe" })
+            {
+                Make(root.repairConfirm, "btns/Button" + b, typeof(Button));
+                Make(root.repairConfirm, "btns/Button" + b + "/Image", typeof(Image)).gameObject.SetActive(false);
+            }
+            Make(root.repairConfirm, "ButtonConfirm", typeof(Button));
             root.repairConfirm.gameObject.AddComponent<Saboteur_RepairConfirm>();
             root.repairConfirm.gameObject.SetActive(false);
             var guide = gameRoot.GetComponent<Saboteur_GameGuide>();

@@ -1,5 +1,5 @@
 // Issue 21: Saboteur online from a hall room (messages in the form of the guide's recorded ones), the
-// tutorial from its start, and a record's replay for a watcher.
+// tutorial from its start, and a record's replay for a watcher; issue 65: the repair window's tools.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -193,7 +193,7 @@ namespace Tests
         }
 
         [Fact]
-        public void BrokenToolRefusesPathCardsButAllowsDiscard()
+        public void BrokenToolRefusesPathCardsAllowsDiscardAndRepair()
         {
             var s = Seated();
             GameServer.Deliver(Play.Msg(1900, Start("[1]")));
@@ -206,6 +206,13 @@ namespace Tests
             Assert.False(r.mazeRoot.GetChild(37).Find("ImageAvaliable").gameObject.activeSelf);
             s.Do("click Canvas/GameRoot/bottom/ButtonRemove", "wait 1");
             Assert.Contains("\\\"action\\\":6", GameServer.TakeSent().Single());
+
+            // Card 28 mends the lamp or the cart: its repair window offers those two at its first opening; the pick is sent.
+            GameServer.Deliver(MyTurn);
+            s.Do("wait 1", "click Canvas/GameRoot/handCardRoot/card28", "click Canvas/GameRoot/playerRoot/Player0", "wait 0.5");
+            Assert.Equal(new[] { true, true, false }, r.repairConfirm.Find("btns").Cast<Transform>().Select(b => b.gameObject.activeSelf));
+            s.Do("click Canvas/GameRoot/repairConfirm/btns/ButtonLight", "click Canvas/GameRoot/repairConfirm/ButtonConfirm", "wait 0.5");
+            Assert.Contains("\\\"repairtype\\\":1,", GameServer.TakeSent().Single());
         }
 
         [Fact]
