@@ -11,6 +11,18 @@ namespace Host
     {
         static Transform[] BoardTransforms(GameObject[] slots) { return Array.ConvertAll(slots, g => g.transform); }
 
+        /// <summary>A purchase's goods, as the build notices read them by index: 0 and 9 the left and right sellers' markers,
+        /// 1-7 and 10-16 the goods bought from each (hidden), 8 and 17 each side's total.</summary>
+        static void WonderGoods(Transform group)
+        {
+            foreach (string side in new[] { "Left", "Right" })
+            {
+                group.Find(side);
+                for (int i = 1; i <= 7; i++) group.Find(side + i).gameObject.AddComponent<UnityEngine.UI.Image>().gameObject.SetActive(false);
+                group.Find(side + "Total").gameObject.AddComponent<UnityEngine.UI.Text>();
+            }
+        }
+
         static void BuildWonder()
         {
             Transform canvas = Canvas();
@@ -21,8 +33,11 @@ namespace Host
             Panel("PanelRandomTribe").GetComponent<Wonder_PanelRandomTribe>().transPlayer = BoardTransforms(BoardSlots(Panel("PanelRandomTribe"), "Players/Player", 7));
             Panel("PanelRank").GetComponent<Wonder_PanelRank>().transGameSeatNums = BoardTransforms(BoardSlots(Panel("PanelRank"), "Seats/Seat", 7));
             Panel("PanelSelectEraCard").GetComponent<Wonder_PanelSelectEraCard>().transEraCards = BoardTransforms(BoardSlots(Panel("PanelSelectEraCard"), "Cards/Card", 7));
+            Set(Panel("PanelSelectEraCard").GetComponent<Wonder_PanelSelectEraCard>(), "transCards", Panel("PanelSelectEraCard").Find("Cards"));   // the card slots move in and out together
             Panel("PanelSelectTribeCard").GetComponent<Wonder_PanelSelectTribeCard>().transTribeCards = BoardTransforms(BoardSlots(Panel("PanelSelectTribeCard"), "Cards/Card", 2));
             Panel("PanelBuildNotice").GetComponent<Wonder_PanelBuildNotice>().transRows = BoardTransforms(BoardSlots(Panel("PanelBuildNotice"), "Rows/Row", 4));
+            foreach (Transform row in Panel("PanelBuildNotice").GetComponent<Wonder_PanelBuildNotice>().transRows) WonderGoods(row.Find("Resource"));
+            WonderGoods(Panel("PanelBuildNotice2").GetComponent<Wonder_PanelBuildNotice2>().tansRowResource);
             Make(canvas, "PanelGuideNotice", typeof(Wonder_PanelGameGuideNotice)).gameObject.SetActive(false);
             var guide = Make(canvas, "GameGuide", typeof(Wonder_GameGuide));
             for (int i = 0; i <= 20; i++) guide.transform.Find("Step_" + i).gameObject.SetActive(false);

@@ -53,6 +53,8 @@ namespace Tests
             Assert.Equal(RunMode.Online, Wonder_Game.runMode);
             TribeChosen(s);
             Assert.Equal("Ann", Play.Text(P0 + "/textNickName"));
+            GameServer.Deliver(Play.Msg(303, "{\"userid\":8,\"tribeCardid\":103,\"allPlayerResults\":[]}"));   // Bob's gives ore
+            GameServer.Deliver(Play.Msg(303, "{\"userid\":9,\"tribeCardid\":105,\"allPlayerResults\":[]}"));   // Cy's fur
             GameServer.Deliver(Deal);
             s.Do("wait 15", "tap " + Era + " Wonder_PanelSelectEraCard.OnClickCard 4", "tap " + Era + " Wonder_PanelSelectEraCard.OnClickBuildEraCard");
             Assert.Contains("对不起，无法建造", Play.Messages());   // card 130 needs paper, which Ann lacks
@@ -60,10 +62,23 @@ namespace Tests
             s.Do("tap " + Era + " Wonder_PanelSelectEraCard.OnClickCard 0", "tap " + Era + " Wonder_PanelSelectEraCard.OnClickBuildEraCard");
             Assert.Contains("\\\"actionid\\\":1,\\\"eraCardid\\\":143", GameServer.TakeSent().Single(m => m.Contains("\"code\":305")));
 
-            GameServer.Deliver(Play.Msg(305, "{\"userid\":7,\"isAllComplete\":true,\"allPlayerResults\":{" + Act(7, 1, 143) + "," + Act(8, 1, 102) + "," + Act(9, 3, 105) + "}}"));
+            GameServer.Deliver(Play.Msg(305, "{\"userid\":7,\"isAllComplete\":true,\"allPlayerResults\":{" + Act(7, 1, 143) + "," + Act(8, 1, 106) + "," + Act(9, 3, 105) + "}}"));
             s.Do("wait 15", "tap Canvas/PanelButtons Wonder_PanelButtons.OnClickedQuit");
             Assert.Equal("3", Play.Text(P0 + "/textScore"));                 // the farm gives 3 points
             Assert.Equal("Wonder", SceneManager.GetActiveScene().name);     // an online game is not left
+
+            // Round 2: ore only Bob (right) sells; fur both neighbours (Cy's tribe, Bob's new fur yard), a row for each.
+            GameServer.Deliver(Play.Msg(304, "{\"timeout\":40,\"tableData\":{" + Table.Replace("\"roundNum\":1", "\"roundNum\":2") + ",\"playerCanSelectEraCards\":[{\"userid\":7,\"eraCardids\":[132,136,114]}]}}"));
+            s.Do("wait 15", "tap " + Era + " Wonder_PanelSelectEraCard.OnClickCard 0", "tap " + Era + " Wonder_PanelSelectEraCard.OnClickBuildEraCard");
+            const string N2 = "Canvas/PanelBuildNotice2/tansRowResource/", N = "Canvas/PanelBuildNotice/Rows/Row";
+            Assert.Equal(new[] { "2金", "2金" }, new[] { Play.Text(N2 + "RightTotal"), Play.Text("Canvas/PanelBuildNotice2/textRowCost") });
+            Assert.True(Play.Shown(N2 + "Right1") && !Play.Shown(N2 + "Right2") && !Play.Shown(N2 + "Left"));
+            s.Do("tap Canvas/PanelBuildNotice2 Wonder_PanelBuildNotice2.OnClickCancel", "tap " + Era + " Wonder_PanelSelectEraCard.OnClickCard 1", "tap " + Era + " Wonder_PanelSelectEraCard.OnClickBuildEraCard");
+            Assert.True(Play.Shown(N + "0/Resource/Right1") && Play.Shown(N + "1/Resource/Left1") && !Play.Shown(N + "1/Resource/Right") && !Play.Shown(N + "2"));
+            Assert.Equal("2金", Play.Text(N + "1/Resource/LeftTotal"));
+            s.Do("tap Canvas/PanelBuildNotice Wonder_PanelBuildNotice.OnSelectedItem 1", "tap Canvas/PanelBuildNotice Wonder_PanelBuildNotice.OnClickConfirm");
+            var sent = LitJson.JsonMapper.ToObject((string)LitJson.JsonMapper.ToObject(GameServer.TakeSent().Single(m => m.Contains("\"code\":305")))["body"])["actionData"];
+            Assert.Equal(new[] { 136, 1, 0 }, new[] { (int)sent["eraCardid"], (int)sent["buyResPlan"]["rsInfos"][1]["num_Left"], (int)sent["buyResPlan"]["rsInfos"][1]["num_Right"] });   // one fur from Cy
             GameServer.Deliver(Play.Msg(125, "[{\"userid\":8,\"score\":30,\"iswin\":1},{\"userid\":7,\"score\":20,\"iswin\":0},{\"userid\":9,\"score\":10,\"iswin\":0}]"));
             s.Do("wait 15");
             Assert.Equal("Bob", Play.Text("Canvas/GameOver/Players/Player0/TextName"));
