@@ -29,6 +29,7 @@ namespace Host
             game.audioPlayer.sounds = Blanks<AudioClip>(30, "clip");
             var result = game.view_gameOver.GetComponent<GameResult>();
             IndexedChildren(result.playerResultGroup.transform, 4, 10, 1);
+            result.vsView.SetActive(false);   // shown by the result of a 2V2 room
             game.view_gameOver.SetActive(false);
             // The guide's four pages, read by index (StonesGame.StartNextGuideStep), hidden until shown:
             // pages 1 and 2 hold six screens, page 3 four; a page opens on its first screens.

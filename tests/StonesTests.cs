@@ -45,16 +45,24 @@ namespace Tests
             };
         }
 
-        /// <summary>Seated in room 11 with Bob, the game started and dealt.</summary>
-        static StonesGame Dealt(out Host.Session s, int white = 4)
+        /// <summary>Seated in room 11 (game MODE; TEAM 1 a 2V2 room) with Bob (and Cid, Dee up to SEATS), the game started and DEAL dealt.</summary>
+        static StonesGame Dealt(out Host.Session s, int white = 4, int mode = 0, int team = 0, int seats = 2, GameData deal = null)
         {
-            s = Play.Started(GameType.Stones, CatanTests.Players, maxnum: 2);
+            s = Play.LoggedIn();
+            WebServerStandIn.WebServer.SetResponse("JoinRoomService", Play.Ok("{\"roomid\":11,\"gameid\":3,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"r\",\"maxnum\":" + seats
+                + ",\"nownum\":1,\"status\":0,\"gamemode\":" + mode + ",\"teammode\":" + team + ",\"timeout\":30,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
+            NetManager.Instance().JumpIntoRoomForNormalMode((int)GameType.Stones, 11, "");
+            s.Do("wait 2");
+            GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("}]}", "}" + string.Concat(new[] { "Cid", "Dee" }.Take(seats - 2).Select((n, i) =>
+                ",{\"userid\":" + (9 + i) + ",\"nickname\":\"" + n + "\",\"iconurl\":\"\",\"seatnum\":" + (2 + i) + ",\"isready\":true,\"isonline\":true,\"skinurl\":[]}")) + "]}")));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, ""));
             s.Do("wait 3");
             Assert.Equal("Stones", SceneManager.GetActiveScene().name);
             EngineLoop.Errors.Clear();
             GameServer.TakeSent();
             GameServer.Deliver(Play.Msg(6, ""));
-            GameServer.Deliver(Play.Msg(7, JsonMapper.ToJson(Deal(white))));
+            GameServer.Deliver(Play.Msg(7, JsonMapper.ToJson(deal ?? Deal(white))));
             s.Do("wait 5");
             return GameObject.Find("Canvas/Root").GetComponent<StonesGame>();
         }
@@ -89,6 +97,17 @@ namespace Tests
             var result = game.view_gameOver.GetComponent<GameResult>();
             Assert.Equal("2分5秒", result.gameTime.GetComponentInChildren<Text>().text);
             Assert.Equal("6", result.game_golds.GetComponentInChildren<Text>().text);
+            Assert.False(result.vsView.activeSelf);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
+        public void TwoVsTwoRoomResultShowsTheVsView()
+        {
+            var game = Dealt(out Host.Session s, team: 1, seats: 4);
+            GameServer.Deliver(Play.Msg(12, "{\"surrenderPlayerId\":0,\"gamecosttime\":125,\"playerlist\":[{\"userid\":7,\"score\":15},{\"userid\":9,\"score\":12},{\"userid\":8,\"score\":9},{\"userid\":10,\"score\":8}]}"));
+            s.Do("wait 2");
+            Assert.True(game.view_gameOver.GetComponent<GameResult>().vsView.activeSelf);
             Assert.Empty(EngineLoop.Errors);
         }
 

@@ -1458,6 +1458,7 @@ namespace Stones
             HandleCardHighlight(false);
             GameResult result = view_gameOver.GetComponent<GameResult>();
             result.playerNum = players.Length;
+            result.isVs = NetManager.Instance().userData.curRoomData.teamMode != 0;
             result.isOnlineGame = IsNetMode;
             result.startSeat = firstSeat < 0 ? 0 : firstSeat;
             view_gameOver.SetActive(true);
