@@ -77,6 +77,9 @@ namespace Host
                 { Buttons.ZiDongDaChuQianBi, uiController.Send_DAJIN }, { Buttons.QueRenXuanZe, uiController.Send_QUERENXUANZE },
                 { Buttons.QueRenQiDiao, uiController.Send_QUERENQIDIAO }, { Buttons.QueRenShunXu, uiController.Send_QueRenShunXu },
                 { Buttons.TiaoGuo, uiController.Send_TIAOGUO }, { Buttons.BaoLiu, uiController.Send_BAOLIU },
+                { Buttons.DaChuXingDongKa, uiController.Send_DACHUXINGDONGKA }, { Buttons.BuDaChu, uiController.Send_BUDACHU },
+                { Buttons.QueRenYiChu, uiController.Send_QUERENYICHU }, { Buttons.BuYiChu, uiController.Send_BUYICHU },
+                { Buttons.FaDongJiNeng, uiController.Send_FADONGJINENG }, { Buttons.BuFaDongJiNeng, uiController.Send_BUFADONGJINENG },
             };
             foreach (var h in handlers) ui.Find("Actions/" + h.Key).GetComponent<Button>().onClick.AddListener(h.Value);
             // The return and give-up buttons ask through the confirm panel (its prefab: question text, confirm and cancel buttons).

@@ -1,5 +1,6 @@
 using System;
 using DG.Tweening;
+using LitJson;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -59,6 +60,12 @@ public class Dominion_Card : MonoBehaviour, IPointerClickHandler
         if (mParent == null)
         {
             mParent = transform.parent;
+        }
+        // The bean is kept once the card bears its name, so a card read after it is destroyed
+        // (114's and 123's trash, read when the move ends) still knows its code and cost.
+        if (mCardBean == null && CardName() != null)
+        {
+            mCardBean = CreateBean(CardName());
         }
     }
 
@@ -199,6 +206,21 @@ public class Dominion_Card : MonoBehaviour, IPointerClickHandler
         }
         if (warPosition == WarCardPosition.Purchase || warPosition == WarCardPosition.Cash || warPosition == WarCardPosition.Score)
         {
+            Dominion_Data data = Dominion_Data.Instance();
+            if ((data.zhixingCardCode == 114 || data.zhixingCardCode == 123) && data.cardAddGoldNum > 0)
+            {
+                // The gain after 114's or 123's trash (Send_QUERENYICHU keeps the trashed card in
+                // cardGetCardCode): the effect (708) names the trashed card and the pile's.
+                JsonData body = new JsonData();
+                body["yichupais"] = data.cardGetCardCode.ToString();
+                body["gaincard"] = cardBean.cardcode;
+                body["cardcode"] = data.zhixingCardCode;
+                data.cardAddGoldNum = 0;
+                Dominion_Animation table = GetComponentInParent<Dominion_Animation>();
+                if (table != null) table.ClearBuyCard();
+                if (NetManager.Instance().netSendMsg.dominion != null) NetManager.Instance().netSendMsg.dominion.Send_ZHIXING(body);
+                return;
+            }
             Dominion_Data.Instance().cardGetCardCode = cardBean.cardcode;
             if (NetManager.Instance().netSendMsg.dominion != null)
             {

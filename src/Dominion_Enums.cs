@@ -76,6 +76,12 @@ public enum Buttons
     QueRenShunXu,       //确认顺序
     TiaoGuo,            //跳过
     BaoLiu,             //保留
+    DaChuXingDongKa,    //打出行动卡
+    BuDaChu,            //不打出
+    QueRenYiChu,        //确认移除
+    BuYiChu,            //不移除
+    FaDongJiNeng,       //发动技能
+    BuFaDongJiNeng,     //不发动技能
 }
 
 /// <summary>

@@ -504,7 +504,7 @@ public class Dominion_UIRootController : MonoBehaviour
 			if (transform.parent.Find("TempRoot").childCount <= 0)
 			{
 				// With nothing chosen, the request is sent with only the card code.
-				NetManager.Instance().netSendMsg.dominion.Send_ZHIXING(123);
+				NetManager.Instance().netSendMsg.dominion.Send_ZHIXING(123, null, null);
 				return;
 			}
 			ChangeHandAndTempMaskImgActive(false);
@@ -923,7 +923,7 @@ public class Dominion_UIRootController : MonoBehaviour
 		{
 			ChangeButtons();
 			anim.handCtrl.HandCardStatus = HandCardStatus.OutTurn;
-			NetManager.Instance().netSendMsg.dominion.Send_ZHIXING(Dominion_Data.Instance().zhixingCardCode);
+			NetManager.Instance().netSendMsg.dominion.Send_ZHIXING(Dominion_Data.Instance().zhixingCardCode, null, null);
 			return;
 		}
 		switch (Dominion_Data.Instance().zhixingCardCode)
@@ -998,6 +998,14 @@ public class Dominion_UIRootController : MonoBehaviour
 		if (Dominion_Data.Instance().TimeoutFlag) return;
         Dominion_AudioManager.Instance().PlayExfSound(Dominion_AudioManager.AudioType.commonButton);
 		ChangeHandAndTempMaskImgActive(false);
+		// Nothing is trashed: the picked cards go back to the hand and the card's effect ends with
+		// only its code, as 123 sends with nothing chosen.
+		ChangeButtons();
+		anim.transTempRoot.GetComponent<Dominion_TempController>().PutAllTempCardBackToHand(() =>
+		{
+			handCtrl.HandCardStatus = HandCardStatus.OutTurn;
+			NetManager.Instance().netSendMsg.dominion.Send_ZHIXING(Dominion_Data.Instance().zhixingCardCode, null, null);
+		});
 	}
 
 	public void Send_BAOLIU()

@@ -15,7 +15,8 @@ using UnityEngine;
 /// deals with 701; their bodies use the sync's field names (allPlayerData, NowActionUserid,
 /// actionNum, buyNum, goldNum, the supply piles) and the fields the client sends (userid,
 /// cardcode, qipais, yichupais), plus the chosen fields read in PlayEffects. The game over is the
-/// games' shared 125, its body the PlayerGameResult list as Saboteur's and MillionsOfDollars'.
+/// games' shared 125, its body (chosen) the rounds and the seconds played (useStep, useTime, as
+/// Gizmos' and Stockpile's) and the PlayerGameResult list (players).
 /// </summary>
 public class NetRecvMsgDominion : NetRecvMsgBase
 {
@@ -26,7 +27,7 @@ public class NetRecvMsgDominion : NetRecvMsgBase
     public const int CODE_ZHIXING = 708;    // chosen: an effect's outcome, as the client's 708
     public const int CODE_RECOVER = 710;
     public const int CODE_OVERTURN = 712;   // chosen: the next turn, as the client's 712
-    public const int CODE_GAMEOVER = 125;   // chosen: the results in their ranking (a giver last), as the games' shared 125
+    public const int CODE_GAMEOVER = 125;   // chosen: {"useStep":rounds,"useTime":seconds,"players":[the results in their ranking, a giver last]}, as the games' shared 125
 
     private Queue<MessageBaseBean> messageQueue = new Queue<MessageBaseBean>();
     private bool bmessageIsExecutting = false;
@@ -147,7 +148,7 @@ public class NetRecvMsgDominion : NetRecvMsgBase
                 ChangeTurn(anim, JsonMapper.ToObject(msg.body));
                 break;
             case CODE_GAMEOVER:
-                GameOver(anim, JsonMapper.ToObject<List<PlayerGameResult>>(msg.body));
+                GameOver(anim, JsonMapper.ToObject(msg.body));
                 break;
             case CODE_RECOVER:
             case (int)MessageBaseBean.MSG_CODE.MSG_MOBILE_DATA_SYNC:   // DataSync hands the sync on with its own code
@@ -221,8 +222,11 @@ public class NetRecvMsgDominion : NetRecvMsgBase
     /// userid, a card gained (gaincard, to the hand when gaintohand is 1), a card revealed by the
     /// vassal (fanpaicardcode, isaction), the bandit's reveal (banditcards: userid to codes), the
     /// moats shown (moatuserids), then the choice the card asks of this client: of its acting
-    /// player a discard of canselectnum hand cards or a gain costing up to maxcost, of a player it
-    /// attacks (attackeduserids) the attack's own choice. All these field names are chosen.
+    /// player a discard of canselectnum hand cards, a gain costing up to maxcost, the vassal's
+    /// action card to play or not (isaction 1), a trash of up to canremovenum hand cards, the
+    /// throne room's card (wangzuo 1) or the library's reveal (librarycards), of a player it
+    /// attacks (attackeduserids) the reaction first when it holds one (reactuserids), then the
+    /// attack's own choice. All these field names are chosen.
     /// </summary>
     private void PlayEffects(Dominion_Animation anim, JsonData data, int userid, int cardcode)
     {
@@ -240,7 +244,8 @@ public class NetRecvMsgDominion : NetRecvMsgBase
             else steps.Add(next => anim.ReduceWithListAndType(userid, qipais, Dominion_Animation.ReduceType.Qi_Pai, next));
             steps.Add(next => { anim.transAbandonRoot.GetComponent<Dominion_AbandonController>().ChangeTopImage(userid); anim.ChangeAbandonCardWithUserid(userid, next); });
         }
-        if (yichupais.Count > 0)
+        // 114 and 123 trashed their card when it was confirmed (Send_QUERENYICHU).
+        if (yichupais.Count > 0 && !(IsLocalPlayer(userid) && (cardcode == 114 || cardcode == 123)))
         {
             if (viewed && anim.transTempRoot.childCount > 0) steps.Add(next => temp.RemoveTempCard(anim.transDestroyRoot, next));
             else if (viewed) steps.Add(next => temp.ShowTempCardForWatch(yichupais, anim.transDestroyRoot, 1f, false, next));
@@ -315,13 +320,57 @@ public class NetRecvMsgDominion : NetRecvMsgBase
                 else if (Int(data, "isaction") == 1)
                 {
                     choice = true;   // the vassal's card: Send_DACHUXINGDONGKA or Send_BUDACHU
+                    ui.ChangeButtons(Buttons.DaChuXingDongKa, Buttons.BuDaChu);
+                }
+                else if (data.Keys.Contains("canremovenum"))
+                {
+                    // A trash: up to canremovenum hand cards are picked into the temp area in the
+                    // card's hand state (112 QianZhuang, 123 KuangKeng, the others YiChu), then
+                    // Send_QUERENYICHU trashes them (114 and 123 then offer the gain) or Send_BUYICHU ends it.
+                    choice = true;
+                    gameData.canSelectCardNum = (int)data["canremovenum"];
+                    temp.tempCardCount = 0;
+                    HandCardStatus state = cardcode == 112 ? HandCardStatus.QianZhuang : cardcode == 123 ? HandCardStatus.KuangKeng : HandCardStatus.YiChu;
+                    anim.handCtrl.generalHandCardStatus = state;
+                    anim.handCtrl.HandCardStatus = state;
+                    ui.ChangeButtons(Buttons.QueRenYiChu, Buttons.BuYiChu);
+                    ui.ChangeHandAndTempMaskImgActive(true);
+                }
+                else if (Int(data, "wangzuo") == 1)
+                {
+                    // The throne room: an action card tapped in WangZuo is played (702) with
+                    // iswangzuo, and the server plays it twice; Send_BUFADONGJINENG plays none.
+                    choice = true;
+                    gameData.iswangzuo = true;
+                    anim.handCtrl.HandCardStatus = HandCardStatus.WangZuo;
+                    ui.ChangeButtons(Buttons.BuFaDongJiNeng);
+                }
+                else if (data.Keys.Contains("librarycards"))
+                {
+                    // Card 121: the deck's top cards, revealed one by one (LibraryGetCard): an action
+                    // card waits for Send_BAOLIU / Send_TIAOGUO. The loop stops when the kept cards
+                    // and the hand make 8, so the answer's hand (allPlayerData) is the one before the
+                    // play, the played card in it: seven in hand. A deck run out (isover) is answered
+                    // with the next cards.
+                    choice = true;
+                    gameData.libraryReadyCardList.AddRange(Ints(data, "librarycards"));
+                    anim.handCtrl.HandCardStatus = HandCardStatus.OutTurn;
+                    ui.ChangeButtons();
+                    anim.LibraryGetCard();
                 }
             }
-            if (Ints(data, "attackeduserids").Contains(NetManager.Instance().userData.userid) && IsLocalPlayer(NetManager.Instance().userData.userid))
+            int self = NetManager.Instance().userData.userid;
+            if (Ints(data, "attackeduserids").Contains(self) && IsLocalPlayer(self))
             {
-                // The attack's own choice, as not showing a reaction opens it.
+                // The attack's own choice, as not showing a reaction opens it; a player holding a
+                // reaction card (reactuserids) is offered it first.
                 gameData.zhixingCardCode = cardcode;
-                ui.Send_BUFADONGJINENG();
+                if (Ints(data, "reactuserids").Contains(self))
+                {
+                    choice = true;
+                    ui.ChangeButtons(Buttons.FaDongJiNeng, Buttons.BuFaDongJiNeng);
+                }
+                else ui.Send_BUFADONGJINENG();
             }
             if (choice)
             {
@@ -355,6 +404,10 @@ public class NetRecvMsgDominion : NetRecvMsgBase
         {
             gameData.zhixingCardCode = 0;
             gameData.cardAddGoldNum = 0;
+            gameData.iswangzuo = false;
+            gameData.libraryReadyCardList.Clear();
+            gameData.libraryCardList.Clear();
+            gameData.libraryKeepCardCount = 0;
             anim.handCtrl.HandCardStatus = HandCardStatus.DaPai;
             anim.transUIRoot.GetComponent<Dominion_UIRootController>().ShowActionButton(gameData.NowActionPlayerData);
         }
@@ -420,15 +473,16 @@ public class NetRecvMsgDominion : NetRecvMsgBase
     /// games' does (CommonFunc.FinishGame online and watching, the records after a replay). The
     /// queue stays held: the game has ended.
     /// </summary>
-    private void GameOver(Dominion_Animation anim, List<PlayerGameResult> results)
+    private void GameOver(Dominion_Animation anim, JsonData data)
     {
+        List<PlayerGameResult> results = JsonMapper.ToObject<List<PlayerGameResult>>(data["players"].ToJson());
         anim.GetComponent<Dominion_GameProcedure>().CloseTurn();
         anim.transUIRoot.GetComponent<Dominion_UIRootController>().ClearAllCountDown();
         PlayerGameResult mine = results.Find(r => r.userid == NetManager.Instance().userData.userid);
         if (mine == null || mine.iswin == 1) Dominion_AudioManager.Instance().PlayVectoryMusic();   // a watcher hears the win
         else Dominion_AudioManager.Instance().PlayFailureMusic();
         bool replay = Dominion_Data.runMode == Dominion_RunMode.PlayVideo;
-        CommonFunc.ShowGameOverDlg("Canvas", !replay, 0, results, 0, replay ? CommonFunc.ReturnSceneFromReplay : (Action)null);
+        CommonFunc.ShowGameOverDlg("Canvas", !replay, Int(data, "useStep"), results, Int(data, "useTime"), replay ? CommonFunc.ReturnSceneFromReplay : (Action)null);
     }
 
     private void RefreshInfos(Dominion_Animation anim)

@@ -69,8 +69,8 @@ namespace Tests
             Seated.NoErrorsIn("Dominion");
         }
 
-        // The server's game over (125): Bob won, the one who gave up is last.
-        static string GameOver(int loser, string name) { return Play.Msg(125, "[{\"userid\":8,\"nickname\":\"Bob\",\"score\":6,\"iswin\":1},{\"userid\":" + loser + ",\"nickname\":\"" + name + "\",\"score\":3,\"iswin\":0}]"); }
+        // The server's game over (125): 12 rounds in 12:34, Bob won, the one who gave up is last.
+        static string GameOver(int loser, string name) { return Play.Msg(125, "{\"useStep\":12,\"useTime\":754,\"players\":[{\"userid\":8,\"nickname\":\"Bob\",\"score\":6,\"iswin\":1},{\"userid\":" + loser + ",\"nickname\":\"" + name + "\",\"score\":3,\"iswin\":0}]}"); }
         static bool Over(int seat, string part) { return Object.FindObjectOfType<GameOverDlg>().transform.Find("Players/Player" + seat + "/" + part).gameObject.activeSelf; }
 
         [Fact]
@@ -88,6 +88,7 @@ namespace Tests
             s.Do("server " + GameOver(7, "Ann"), "wait 1");
             Assert.Equal("Ann", Text("GameOver/Players/Player1/TextName"));
             Assert.True(Over(0, "ImageWin") && Over(1, "ImageMe") && !Over(1, "ImageWin"));
+            Assert.Equal(new[] { "回合：12", "用时：12:34" }, new[] { Text("GameOver/TextRound"), Text("GameOver/TextTime") });
             WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1200}"));
             s.Do("tap Canvas/GameOver GameOverDlg.OnClick_Confirm", "wait 3");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
@@ -181,6 +182,41 @@ namespace Tests
             Assert.Empty(Names("ShownRoot"));
             Assert.True(Lit(1) && !Lit(0));
             Assert.Equal("得分: 9", Text("UIRoot/Players/TextPlayer0/TextScore"));
+            Seated.NoErrorsIn("Dominion");
+        }
+
+        [Fact]
+        public void OnlineChoicesVassalPlaysTrashGainsAndAnAttackOffersTheReaction()
+        {
+            var s = Seated.Start(GameType.Dominion);
+            s.Do("server " + Play.Msg(701, "{" + Supply + "," + Players(P(7, "106,114,127,127,130"), P(8, "111,127,127,130,130")) + ",\"NowActionUserid\":7,\"actionNum\":2,\"buyNum\":1,\"goldNum\":0}"), "wait 8");
+            // Card 106 turns an action card, played from its button (the turn's 30 s run: short waits).
+            s.Do("click Canvas/HandCardRoot/Card106/front", "server " + Play.Msg(702, "{\"userid\":7,\"cardcode\":106,\"fanpaicardcode\":113,\"isaction\":1}"), "wait 2");
+            Assert.True(Shown("DaChuXingDongKa") && Shown("BuDaChu"));
+            GameServer.TakeSent();
+            s.Do("click Canvas/UIRoot/Actions/DaChuXingDongKa", "wait 1");
+            Assert.Contains("\\\"fanpaicardcode\\\":113,\\\"action\\\":\\\"dapai\\\"", Seated.SentWith(708));
+            // Card 114: the copper picked is trashed on confirm, then a pile up to its cost + 2 is gained.
+            s.Do("server " + Play.Msg(708, "{\"userid\":7,\"cardcode\":113}"), "wait 1", "click Canvas/HandCardRoot/Card114/front",
+                "server " + Play.Msg(702, "{\"userid\":7,\"cardcode\":114,\"canremovenum\":1}"), "wait 1");
+            Assert.True(Shown("QueRenYiChu") && Shown("BuYiChu"));
+            s.Do("click Canvas/HandCardRoot/Copper/front", "wait 0.5", "click Canvas/UIRoot/Actions/QueRenYiChu", "wait 1.5");
+            Assert.False(Canvas().Find("TempRoot").gameObject.activeSelf || Canvas().Find("ScoreCardRoot/Duchy/front").GetComponent<Dominion_Card>().CanBeSelected);
+            GameServer.TakeSent();
+            s.Do("click Canvas/ScoreCardRoot/Estate/front");
+            Assert.Contains("{\\\"yichupais\\\":\\\"127\\\",\\\"gaincard\\\":130,\\\"cardcode\\\":114", Seated.SentWith(708));
+            s.Do("server " + Play.Msg(708, "{\"userid\":7,\"cardcode\":114,\"yichupais\":[127],\"gaincard\":130}"), "wait 2");
+            Assert.Equal("7", Text("ScoreCardRoot/Estate/front/TextNum"));
+            // Bob's attack: Ann holds a reaction card, so she is asked first; not reacting opens the discard.
+            s.Do("server " + Play.Msg(712, "{\"NowActionUserid\":8,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0}"), "wait 8",
+                "server " + Play.Msg(702, "{\"userid\":8,\"cardcode\":111,\"attackeduserids\":[7],\"reactuserids\":[7]}"), "wait 3");
+            Assert.True(Shown("FaDongJiNeng") && Shown("BuFaDongJiNeng"));
+            s.Do("click Canvas/UIRoot/Actions/BuFaDongJiNeng", "wait 1");
+            Assert.True(Shown("QueRenQiDiao"));
+            s.Do("server " + Play.Msg(702, "{\"userid\":8,\"cardcode\":111,\"attackeduserids\":[7],\"reactuserids\":[7]}"), "wait 3");
+            GameServer.TakeSent();
+            s.Do("click Canvas/UIRoot/Actions/FaDongJiNeng", "wait 1");
+            Assert.Equal("{\"code\":708,\"fromserver\":false,\"body\":\"{\\\"isattacked\\\":0,\\\"attackuserid\\\":8,\\\"cardcode\\\":-111,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(708));
             Seated.NoErrorsIn("Dominion");
         }
 
