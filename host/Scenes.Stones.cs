@@ -1,7 +1,7 @@
 // The Stones scene: Canvas/Root (found by path by NetRecvMsgStones) with its StonesGame, laid out
 // by child index as StonesGame.6.cs documents: four player panels (hidden until a seat uses one;
 // child 0 turn ring, child 1 choose box with a card slot and three stone slots, child 7 fortress
-// count), the guide's pages, the card group's face-up slots, draw piles, noble and reserve slots (and the east
+// count, child 8 skill mark), the guide's pages, the card group's face-up slots, draw piles, noble and reserve slots (and the east
 // layout's), the result panel's four rows (ten cells each, read by index), and the prefabs (cards
 // read by child index, each with an audio player that has a sound).
 using UnityEngine;
@@ -19,6 +19,7 @@ namespace Host
             {
                 Transform p = game.playersLayer.transform.Find("Player" + i);
                 for (int k = 0; k < 8; k++) p.Find("C" + k);
+                p.Find("SkillMark").gameObject.SetActive(false);   // child 8, shown in the trade-way mode
                 for (int k = 0; k < 4; k++) p.GetChild(1).Find("Slot" + k);
                 p.gameObject.AddComponent<Player>();
                 p.localPosition = SeatCorner(i);   // gifts fly between the seats
@@ -45,6 +46,8 @@ namespace Host
             foreach (GameObject prefab in new[] { game.Prefab_card, game.Prefab_cards, game.Prefab_stone, game.Prefab_noble, game.Prefab_city, game.Prefab_skillcard })
             {
                 if (prefab != game.Prefab_stone && prefab.transform.childCount == 0) IndexedChildren(prefab.transform, 10, 4, 2);
+                if (prefab == game.Prefab_card || prefab == game.Prefab_cards)
+                    foreach (Transform mark in prefab.transform.GetChild(6)) mark.gameObject.SetActive(false);   // the honour mode's fortress marks
                 var audio = prefab.GetComponent<AlvaraAudioPlayer>();
                 if (audio.sounds.Length == 0) audio.sounds = Blanks<AudioClip>(5, "clip");
             }

@@ -112,6 +112,20 @@ namespace Tests
         }
 
         [Fact]
+        public void CityGameShowsEachCityCostWithItsAnySlot()
+        {
+            var deal = Deal();
+            deal.cityList = DataResources.instance().cityDatas.Skip(4).Take(3).ToList();   // city 5 asks no "any", 6 and 7 four of any colour
+            var game = Dealt(out Host.Session s, mode: 1, deal: deal);
+            var cities = game.stonesLayer.GetComponentsInChildren<CityCard>();
+            Assert.Equal(3, cities.Length);
+            Transform any = cities[1].transform.GetChild(3);   // after its two colours
+            Assert.Same(game.bg_anyCardNum, any.GetChild(0).GetComponent<Image>().sprite);
+            Assert.Equal("4", any.GetChild(1).GetComponent<Text>().text);
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
         public void RecordFromTheRecordsPageSeatsItsPlayersAndPlaysToTheResult()
         {
             // No room joined: the record's head seats Cid and Bob; its steps are the game's messages.

@@ -113,7 +113,7 @@ namespace Stones
         private void FillCostView(GameObject go, int score, int[] nums)
         {
             Sprite[] numSprites = { num1_stone, num2_stone, num3_stone, num4_stone, num5_stone, num6_stone, num7_stone };
-            Sprite[] colorSprites = { bg_whiteCardNum, bg_blueCardNum, bg_greenCardNum, bg_redCardNum, bg_brownCardNum };
+            Sprite[] colorSprites = { bg_whiteCardNum, bg_blueCardNum, bg_greenCardNum, bg_redCardNum, bg_brownCardNum, bg_anyCardNum };
             if (score > 0 && go.transform.childCount > 0)
             {
                 go.transform.GetChild(0).gameObject.SetActive(true);
