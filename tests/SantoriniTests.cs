@@ -80,6 +80,19 @@ namespace Tests
             Assert.Equal("Ann", g.playerInfos[1].transform.GetChild(2).GetComponent<Text>().text);
             Assert.Equal("x22", g.firstFloorsCount.GetComponent<TextMesh>().text);
 
+            // The god-card draft: Bob deals and keeps two (48, 51); Ann touches the first, reads it and confirms it.
+            const string Card = "Root/UILayer/Canvas/CardGroup/Slots/Slot0/Card2";
+            GameServer.Deliver(Play.Msg(5, "{\"userid\":8,\"playerindex\":1,\"cards\":[46,47,48,49,50,51,52,53,54,55]}"));
+            GameServer.Deliver(Play.Msg(6, "{\"userid\":8,\"playerindex\":1,\"selectedgodcards\":[48,51]}"));
+            GameServer.Deliver(Play.Msg(7, "{\"userid\":7,\"playerindex\":0,\"possiblegodcards\":[48,51]}"));
+            s.Do("wait 2", "click " + Card, "wait 1");
+            Assert.StartsWith("土遁", Play.Text("Root/UILayer/Canvas/CardGroup/Info/Text"));
+            s.Do("click " + Card + "/Confirm");
+            Assert.Contains("{\\\"godcard\\\":48,\\\"userid\\\":7,\\\"finallygodcard\\\":51,", Seated.SentWith(8));
+            GameServer.Deliver(Play.Msg(8, "{\"userid\":7,\"playerindex\":0,\"godcard\":48,\"finallygodcard\":51,\"finallyuserid\":8}"));
+            s.Do("wait 1");
+            Assert.Equal(new[] { "Card5", "Card2" }, g.playerInfos.Select(p => p.transform.GetChild(5).GetChild(0).name));   // Bob's, Ann's
+
             GameServer.Deliver(Play.Msg(9, "{\"userid\":7,\"playerindex\":0,\"possibleindexs\":[12,13]}"));
             s.Do("wait 1");
             Assert.Equal("请移动自己的建造师", Hint(g));
