@@ -2,7 +2,8 @@
 // editor would have set under it: its UI canvas; four seats; the 19 tiles, 54 building spots and 72 road slots with
 // their highlight tags (hidden until lit) in the child order MapPropertys documents; the prefab and
 // sprite tables; the guide's seven tips; the stock counters' starting texts; the bank trade and resource picking
-// dialogs' buttons and counts; the panels and turn buttons hidden until a turn shows them; the audio player's
+// dialogs' buttons and counts; the panels and turn buttons hidden until a turn shows them, the rob toast, the two
+// flags and the toast until the code shows them, the prompt's text inside its panel; the audio player's
 // sounds. The stand-in runs Awake as the component is added (an
 // inactive Root would make the views' back-references to GameControl recurse), so InitGame, which
 // Awake calls to link the board, runs again once the board is there.
@@ -64,8 +65,10 @@ namespace Host
             CountHolder(buy.img_own.transform);
             for (int i = 0; i < 7; i++) buy.chooseIcons.Add(buy.transform.Find(i < 6 ? "Rates/Port" + (i + 1) : "Rates/FourToOne").gameObject);
             foreach (GameObject view in new[] { game.chooseResourceControl.gameObject, game.useCardControl.gameObject, game.buyResourceControl.gameObject,
-                game.view_Sure, game.view_SureExit, game.view_SureSurrender, game.toastView, game.guideView, game.Btn_Dice.gameObject, game.Btn_FinishAction.gameObject })
+                game.view_Sure, game.view_SureExit, game.view_SureSurrender, game.toastView, game.guideView, game.Btn_Dice.gameObject, game.Btn_FinishAction.gameObject,
+                game.RobToast, game.RoadFlag, game.RiderFlag, game.toast })
                 view.SetActive(false);
+            game.text_toast.transform.SetParent(game.toastView.transform, false);   // the prompt's text, shown and hidden with its panel
             game.text_roadNum.text = "15"; game.text_build1Num.text = "5"; game.text_build2Num.text = "4"; game.CardsNum.text = "25";
             game.audioPlayer.sounds = new[] { new AudioClip() };
             game.toast.transform.Find("Text").gameObject.AddComponent<Text>();

@@ -1,4 +1,5 @@
-// Issue 12: Catan (CatanIsland) online from a hall room, against the computer, and replay (issue 39: from the records page); online bank trade and discard picks (issue 58.1).
+// Issue 12: Catan (CatanIsland) online from a hall room, against the computer, and replay (issue 39: from the records page); online bank trade and discard picks (issue 58.1);
+// issue 61: an online discard waits for the server, the road card, the computer game's cards, the scene's hidden toasts and flags.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -22,6 +23,9 @@ namespace Tests
 
         static GameControl Game() { return GameObject.Find("Root").GetComponent<GameControl>(); }
 
+        /// <summary>The prompt on screen (its panel shown), else "".</summary>
+        static string Toast() { return Play.Shown("Root/toastView/text_toast") ? Play.Text("Root/toastView/text_toast") : ""; }
+
         static Host.Session Started()
         {
             var s = Play.Started(GameType.CatanIsland, Players);
@@ -38,6 +42,7 @@ namespace Tests
             Assert.Equal("CatanIsland", SceneManager.GetActiveScene().name);
             GameControl game = Game();
             Assert.Equal(0, game.meSeat);
+            Assert.DoesNotContain(new[] { "Root/RobToast", "Root/RoadFlag", "Root/RiderFlag", "Root/toast", "Root/toastView/text_toast" }, Play.Shown);
             Assert.Equal("Bob", game.playerControls[1].nicknameLabel.text);
             Play.GiftFlies(s, "tap Root/PlayersLayer/Player1 CatanPlayerControl.ClickPlayer", "Root/Canvas/ImageGift");
 
@@ -49,7 +54,7 @@ namespace Tests
 
             GameServer.Deliver(Play.Msg(202, "{\"nextPlayerId\":7,\"nextSeatNum\":0,\"actionType\":1,\"leftTime\":30}"));
             s.Do("wait 1");
-            Assert.Equal("请点击放置建筑!", Play.Text("Root/text_toast"));
+            Assert.Equal("请点击放置建筑!", Toast());
             s.Do("tap Root/BuildsLayer/Build10 BuildControl.ClickBuild", "tap Root GameControl.Btn_Sure_Click", "wait 2");
             var sent = GameServer.TakeSent().Single();
             Assert.Contains("\"code\":301", sent);
@@ -62,7 +67,7 @@ namespace Tests
             GameServer.Deliver(Play.Msg(202, "{\"nextPlayerId\":8,\"nextSeatNum\":1,\"actionType\":2,\"leftTime\":30}"));
             s.Do("wait 3");
             Assert.Equal(1, game.buildControls[30].playerSeat);
-            Assert.Equal("等待2号玩家修建道路", Play.Text("Root/text_toast"));
+            Assert.Equal("等待2号玩家修建道路", Toast());
 
             GameServer.Deliver(Play.Msg(206, "{\"surrenderPlayerId\":0,\"winnerId\":7,\"gamecosttime\":60,\"gameround\":3,\"playerlist\":[{\"playerId\":7,\"score\":10,\"addGold\":5,\"addStanding\":2,\"addExp\":1},{\"playerId\":8,\"score\":4,\"addGold\":-5,\"addStanding\":-2,\"addExp\":1}]}"));
             s.Do("wait 8");
@@ -95,7 +100,7 @@ namespace Tests
             if (build != null) s.Do("tap Root/BuildsLayer/" + build.name + " BuildControl.ClickBuild", "tap Root GameControl.Btn_Sure_Click");
             else if (road != null) s.Do("tap Root/RoadsLayer/" + road.name + " RoadControl.ClickRoad", "tap Root GameControl.Btn_Sure_Click");
             else if (pice != null) s.Do("tap Root/ResourcesLayer/" + pice.name + " PiceCoontrol.ClickPice", "tap Root GameControl.Btn_Sure_Click");
-            else if (Play.Text("Root/text_toast") == "请投骰子" && g.Btn_Dice.gameObject.activeSelf && g.Btn_Dice.interactable) s.Do("tap Root GameControl.Btn_Dice_Click");
+            else if (Toast() == "请投骰子" && g.Btn_Dice.gameObject.activeSelf && g.Btn_Dice.interactable) s.Do("tap Root GameControl.Btn_Dice_Click");
             else if (g.Btn_FinishAction.gameObject.activeSelf && g.Btn_FinishAction.interactable) s.Do("tap Root GameControl.Btn_FinishAction_Click");
         }
 
@@ -142,14 +147,14 @@ namespace Tests
             EngineLoop.Errors.Clear();
             for (int t = 0; t < 700; t++)
             {
-                bool dice = g.turnSeat == g.meSeat && Play.Text("Root/text_toast") == "请投骰子" && g.Btn_Dice.gameObject.activeSelf && g.Btn_Dice.interactable;
+                bool dice = g.turnSeat == g.meSeat && Toast() == "请投骰子" && g.Btn_Dice.gameObject.activeSelf && g.Btn_Dice.interactable;
                 int[] shown = Counts(g);
                 int me = g.meSeat;
                 Act(s, g);
                 if (dice && shown.Where((n, i) => i != me).Any(n => n > 7))
                 {
                     s.Do("wait 3");
-                    if (Play.Text("Root/text_toast") == "请弃资源!" || Play.Text("Root/text_toast") == "请点击放置强盗") return shown;
+                    if (Toast() == "请弃资源!" || Toast() == "请点击放置强盗") return shown;
                 }
                 s.Do("wait 0.5");
             }
@@ -165,11 +170,11 @@ namespace Tests
             Assert.NotNull(before);
             // The player, over seven too, is asked to discard half once the computer's cards have gone; then the robber step follows.
             s.Do("wait 5");
-            if (Play.Text("Root/text_toast") == "请弃资源!") { Act(s, g); s.Do("wait 5"); }
+            if (Toast() == "请弃资源!") { Act(s, g); s.Do("wait 5"); }
             int[] after = Counts(g);
             // Each seat over seven, the computer's and the player's, gave up half its cards once.
             Assert.Equal(before.Select(n => n > 7 ? n - n / 2 : n), after);
-            Assert.Equal("请点击放置强盗", Play.Text("Root/text_toast"));
+            Assert.Equal("请点击放置强盗", Toast());
             Assert.Empty(EngineLoop.Errors);
         }
 
@@ -184,13 +189,13 @@ namespace Tests
                 Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":1,\"position\":30}"),
                 Play.Msg(202, "{\"nextPlayerId\":9,\"nextSeatNum\":0,\"actionType\":1,\"leftTime\":30}"),
                 Play.Msg(206, "{\"surrenderPlayerId\":0,\"winnerId\":9,\"gamecosttime\":60,\"gameround\":3,\"playerlist\":[{\"playerId\":9,\"score\":10},{\"playerId\":8,\"score\":4}]}")));
-            s.Do("wait 13");
+            s.Do("wait 10");
             GameControl game = Game();
             Assert.Equal(-1, game.meSeat);
             Assert.Equal(new[] { "Cid", "Bob" }, game.playerControls.Select(p => p.nicknameLabel.text));
             Assert.Equal(1, game.buildControls[30].playerSeat);
-            Assert.Equal("等待1号玩家放置建筑", Play.Text("Root/text_toast"));
-            s.Do("wait 15");
+            Assert.Equal("等待1号玩家放置建筑", Toast());
+            s.Do("wait 18");
             Assert.Equal("Cid", Play.Text("Root/Canvas/GameOver/Players/Player0/TextName"));
             Assert.Empty(GameServer.TakeSent());
             Assert.Empty(EngineLoop.Errors);
@@ -235,7 +240,7 @@ namespace Tests
             string map = Map();
             s.Do("server " + Play.Msg(100, "{\"playerId\":7,\"currentSeatNum\":0,\"actionType\":16,\"robberStay\":9,\"cardsNum\":25,\"hexagonInfo\":"
                 + map.Substring(map.IndexOf('[')).TrimEnd('}') + ",\"playerTableInfos\":[" + Seat(7, 0, "1,1,1,1,1,3,3,5,5,5,5", "12,14", "12,15") + ","
-                + Seat(8, 1, "2,4", "30,40", "36,51") + "]}"), "wait 2", "tap Root GameControl.Btn_Bank_Click");
+                + Seat(8, 1, "2,2,2,4,4,4,1,3,5", "30,40", "36,51") + "]}"), "wait 2", "tap Root GameControl.Btn_Bank_Click");
             Assert.Equal(new[] { "5", "0", "2", "0", "4" }, new[] { "Wood", "Brick", "Sheep", "Rice", "Stone" }.Select(r => Play.Text(buy + "/Btn_Copys/" + r + "/Count")));
             Assert.Equal("count5", Host.Session.Find(buy + "/Btn_Copys/Wood/Digits/[0]").GetComponent<UnityEngine.UI.Image>().sprite.name);
             // 4 wood paid: the own count drops to 1, the payment shows 4; the confirm waits for the bank's brick.
@@ -259,6 +264,14 @@ namespace Tests
             s.Do("tap " + choose + " ViewChooseResourcesControl.ResourceClick 1", "tap " + choose + " ViewChooseResourcesControl.Btn_sure_Click", "wait 2");
             Assert.Contains("\\\"castoff\\\":[5,5,3,1]", GameServer.TakeSent().Single());
             Assert.Equal("2", Play.Text("Root/stoneLabel"));
+            // Until the server's next message nothing else moves (no robber, no turn played for Bob); his discard (203) takes his cards only.
+            s.Do("wait 5");
+            Assert.Equal(new[] { 4, 9, 0, 0 }, Counts(Game()));
+            Assert.Equal(9, Game().RobberPosition);
+            s.Do("server " + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":15,\"castoff\":[2,2,4,4]}"), "wait 3");
+            Assert.Equal(new[] { 4, 5, 0, 0 }, Counts(Game()));
+            Assert.Equal("玩家弃资源", Toast());
+            Assert.Empty(GameServer.TakeSent());
             Assert.Empty(EngineLoop.Errors);
         }
 

@@ -285,10 +285,12 @@ namespace CatanIsland
 				{
 					sequence.onComplete += () =>
 					{
-						// This runs only after the last card of this player is animated away. It
-						// re-enters the discard check so the next step waits until this player's
-						// discard has finished.
-						SingleGamePlayersDropResources();
+						// This runs only after the last card of this player is animated away. In the
+						// game against the computer it re-enters the discard check so the next step
+						// waits until this player's discard has finished; online and in a replay the
+						// server's (the record's) messages drive the next step.
+						if (GameSettingControl.Instance().mode == GameMode.Single)
+							SingleGamePlayersDropResources();
 					};
 				}
 			}
