@@ -40,7 +40,27 @@ namespace Host
             g.roleSprites = Blanks<Sprite>(8, "role");
             g.attitudeprites = Blanks<Sprite>(8, "attitude");
             g.cardSprites = Blanks<Sprite>(8, "card");
-            foreach (Transform hidden in new[] { g.chooseRole, g.deal, g.dealDetail, g.dealRecv, g.chooseKick, g.explain })
+            // The kick picker: seven role slots (the table's count), each an Image whose first child is its hidden
+            // light, and the confirm button (hidden until a pick).
+            var kick = g.chooseKick.gameObject.AddComponent<MillionsOfDollars.MillionsOfDollars_KickPanelControl>();
+            for (int i = 0; i < 7; i++)
+                kick.roles.Find("Role" + i).gameObject.AddComponent<UnityEngine.UI.Image>().transform.Find("ImageLight").gameObject.SetActive(false);
+            g.chooseKick.Find("ButtonConfirm").gameObject.SetActive(false);
+            // A received deal's note: the hidden template the code copies, with its text and close button.
+            Transform recv = g.dealRecv.Find("ImageRecv");
+            recv.Find("Text").gameObject.AddComponent<UnityEngine.UI.Text>();
+            recv.Find("Button").gameObject.AddComponent<UnityEngine.UI.Button>();
+            recv.gameObject.SetActive(false);
+            // The declaration and tag lists (hidden until opened): one Button an entry, its sibling index the role's
+            // (the five of MillionsOfDollars_Data.Role) or attitude's number (one an attitude sprite), 0 the blank.
+            for (int k = 0; k <= 5; k++)
+            {
+                UnityEditor.Events.UnityEventTools.AddIntPersistentListener(Make(go.transform, "RoleGrid/ImageBg/Role" + k, typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>().onClick, g.OnClick_RoleList, k);
+                Make(go.transform, "TagGrid/ImageBg/Tag" + k, typeof(UnityEngine.UI.Button));
+            }
+            for (int k = 0; k < g.attitudeprites.Length; k++)
+                UnityEditor.Events.UnityEventTools.AddIntPersistentListener(Make(go.transform, "AttitudeGrid/ImageBg/Attitude" + k, typeof(UnityEngine.UI.Button)).GetComponent<UnityEngine.UI.Button>().onClick, g.OnClick_AttitudeList, k);
+            foreach (Transform hidden in new[] { g.chooseRole, g.deal, g.dealDetail, g.chooseKick, g.explain, go.transform.Find("RoleGrid"), go.transform.Find("AttitudeGrid"), go.transform.Find("TagGrid") })
                 hidden.gameObject.SetActive(false);
         }
     }

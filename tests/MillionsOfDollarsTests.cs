@@ -35,23 +35,43 @@ namespace Tests
             Assert.Equal("Bob", root.Find("playerRoot/Player1/TextName").GetComponent<Text>().text);
             Assert.Equal("12", root.Find("playerRoot/Player1/TextDollars").GetComponent<Text>().text);
 
-            // Roles 1-3 are offered: the fourth button is off; picking the second sends role 2.
+            // Roles 1-3 are offered: the fourth button is off; picking the first sends role 1 (the informer, who kicks).
             Server(ServerCode.CHOOSE_ROLE_START, "{\"enablerolelist\":\"[1,2,3]\"}");
             s.Do("wait 2");
             Assert.Equal("请各方势力选择己方要上场的好汉", Title());
             Transform roles = root.Find("ChooseRole/Roles");
             Assert.True(roles.GetChild(2).GetComponent<Button>().interactable);
             Assert.False(roles.GetChild(3).GetComponent<Button>().interactable);
-            s.Do("tap Canvas/GameRoot/ChooseRole MillionsOfDollars_ChooseResultPanelCtrl.OnClick_Role 1",
+            s.Do("tap Canvas/GameRoot/ChooseRole MillionsOfDollars_ChooseResultPanelCtrl.OnClick_Role 0",
                 "tap Canvas/GameRoot/ChooseRole MillionsOfDollars_ChooseResultPanelCtrl.OnClick_Confirm", "wait 0.5");
-            Assert.Equal("{\"code\":" + (int)ServerCode.CHOOSE_ROLE + ",\"fromserver\":false,\"body\":\"{\\\"role\\\":2,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith((int)ServerCode.CHOOSE_ROLE));
+            Assert.Equal("{\"code\":" + (int)ServerCode.CHOOSE_ROLE + ",\"fromserver\":false,\"body\":\"{\\\"role\\\":1,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith((int)ServerCode.CHOOSE_ROLE));
             Assert.False(root.Find("ChooseRole").gameObject.activeSelf);
+            Server(ServerCode.CHOOSE_ROLE_RESULT, "{\"isautoaction\":false,\"index\":0,\"role\":1}");
 
             Server(ServerCode.DISCUSS_START, new Dictionary<string, object> { { "state", (int)GameState.DISCUSS }, { "playerdollars", "[5,7,5]" }, { "randomroles", "[1,2]" }, { "ticket", 5 } });
             s.Do("wait 8");
             Assert.Equal("谈判阶段，请各方势力在限定时间内进行谈判", Title());
+            // The role list offers the blank and the enabled roles; a pick declares it.
+            const string G = "Canvas/GameRoot/";
+            s.Do("tap Canvas/GameRoot MillionsOfDollars_GameRootControl.OnClick_Role");
+            Assert.True(Play.Shown(G + "RoleGrid/ImageBg/Role0") && Play.Shown(G + "RoleGrid/ImageBg/Role3") && !Play.Shown(G + "RoleGrid/ImageBg/Role4"));
+            s.Do("click " + G + "RoleGrid/ImageBg/Role3");
+            Assert.Contains("{\\\"role\\\":3,", Seated.SentWith((int)ServerCode.DECLARE_ROLE_SEND));
+            // Any role tags Bob's seat; Ann's own seat offers only the blank and her role.
+            s.Do("tap Canvas/GameRoot MillionsOfDollars_GameRootControl.OnClick_Tag 1", "click " + G + "TagGrid/ImageBg/Tag3", "tap Canvas/GameRoot MillionsOfDollars_GameRootControl.OnClick_Tag 0");
+            Assert.Equal("role3", root.Find("playerRoot/Player1/ImageRoleTag").GetComponent<Image>().sprite.name);
+            Assert.True(Play.Shown(G + "TagGrid/ImageBg/Tag0") && Play.Shown(G + "TagGrid/ImageBg/Tag1") && !Play.Shown(G + "TagGrid/ImageBg/Tag2"));
+            Server(ServerCode.DEAL_RECV, "{\"index\":1,\"toindex\":0,\"dealnum\":3,\"playerdollarslist\":\"[5,4,5]\"}");
+            s.Do("wait 3");
+            Assert.Equal("收到2号玩家给您的3万美金", Play.Text(G + "dealRecv/[1]/Text"));
             s.Do("tap Canvas/GameRoot MillionsOfDollars_GameRootControl.OnClick_Insist");
             Assert.Equal("{\"code\":" + (int)ServerCode.ACTION_SEND + ",\"fromserver\":false,\"body\":\"{\\\"action\\\":1,\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith((int)ServerCode.ACTION_SEND));
+            // The informer's kick: the offered roles and a face-down card; a pick and confirm send it, and the next message goes on.
+            Server(ServerCode.ROB_GAOMIZHE_RECV, "{\"needkick\":true,\"state\":3,\"gaomizhe\":\"[0]\",\"randomroles\":\"[2,3]\"}");
+            s.Do("wait 2");
+            Assert.True(Play.Shown(G + "chooseKick/roles/Role2") && !Play.Shown(G + "chooseKick/roles/Role3"));
+            s.Do("tap Canvas/GameRoot/chooseKick MillionsOfDollars_KickPanelControl.OnClick_Role 1", "tap Canvas/GameRoot/chooseKick MillionsOfDollars_KickPanelControl.OnClick_Confirm");
+            Assert.Contains("{\\\"role\\\":3,", Seated.SentWith((int)ServerCode.ROB_GAOMIZHE_SEND));
 
             Server(ServerCode.GAME_OVER, "[{\"userid\":8,\"nickname\":\"Bob\",\"score\":70,\"iswin\":1,\"addStanding\":8},{\"userid\":7,\"nickname\":\"Ann\",\"score\":20,\"addStanding\":-4}]");
             s.Do("wait 2");
