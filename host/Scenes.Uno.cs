@@ -16,11 +16,22 @@ namespace Host
             go.transform.SetParent(Canvas(), false);
             var game = go.AddComponent<Uno_GameController>();
             Transform t = go.transform;
-            for (int i = 0; i < 6; i++) { BlankArtLists(Make(t, "playerRoot/Player" + i, typeof(Uno_Player)), 10); t.Find("playerRoot/Player" + i + "/cardsRoot/Back"); }
+            for (int i = 0; i < 6; i++)
+            {
+                var player = Make(t, "playerRoot/Player" + i, typeof(Uno_Player));
+                BlankArtLists(player, 10); t.Find("playerRoot/Player" + i + "/cardsRoot/Back");
+                // The offline and VIP marks start hidden (the room data shows them online); the seats
+                // hold the computer players' names (chosen), which Awake blanks online.
+                foreach (string mark in new[] { "offLine", "vip" }) Set(player, mark, Hidden(t, "playerRoot/Player" + i + "/" + mark, typeof(Image)).transform);
+                if (i > 0) t.Find("playerRoot/Player" + i + "/TextName").gameObject.AddComponent<Text>().text = "机器人" + i + "号";
+            }
             for (int i = 0; i < 10; i++) t.Find("available/Card" + i);
             for (int i = 0; i < 4; i++) t.Find("colorTip/Tip" + i);
             for (int i = 0; i < 6; i++) t.Find("chooseColor/Color" + i);
-            t.Find("chooseColor").gameObject.AddComponent<Uno_ChooseColorDlg>();
+            var chooseColorDlg = t.Find("chooseColor").gameObject.AddComponent<Uno_ChooseColorDlg>();
+            // The message box (another seat's colour, the challenge's result) stands outside the colour dialog, hidden.
+            Set(chooseColorDlg, "msgBox", Hidden(t, "msgBox", typeof(Image)).gameObject);
+            Set(chooseColorDlg, "msg", t.Find("msgBox/msg").gameObject.AddComponent<Text>());
             Set(game, "choosePlayerNum", Make(t, "ChoosePlayerNum", typeof(Uno_ChoosePlayerNumDlg)).transform);
             ((RectTransform)t.Find("cardsBtmRoot")).sizeDelta = new Vector2(560, 150);
             t.Find("cardsBtmRoot").gameObject.AddComponent<Uno_CardsBtmController>();

@@ -70,6 +70,10 @@ namespace Tests
             s.Do("wait 1");
             Assert.Equal("sprGreen2", Session.Find(Game + "/imgRevealCard").GetComponent<Image>().sprite.name);
             Assert.Equal(6, Session.Find(Game + "/playerRoot/Player2/cardsRoot").transform.Cast<Transform>().Count(t => t.gameObject.activeSelf));
+            // Another seat's colour shows in the message box, outside the colour dialog.
+            GameServer.Deliver(Play.Msg(308, "{\"userid\":9,\"color\":3,\"cardid\":52,\"unodrawcards\":\"\"}"));
+            s.Do("wait 0.5");
+            Assert.Equal("Cy选择了黄色", Play.Text(Game + "/msgBox/msg"));
 
             GameServer.Deliver(Play.Msg(125, "[{\"userid\":8,\"nickname\":\"Bob\",\"score\":30,\"sortnum\":1,\"iswin\":1},{\"userid\":7,\"nickname\":\"Ann\",\"score\":0,\"sortnum\":2,\"iswin\":0}]"));
             s.Do("wait 1");
@@ -89,6 +93,7 @@ namespace Tests
             Assert.Equal("Uno", SceneManager.GetActiveScene().name);
             s.Do("tap " + Game + "/ChoosePlayerNum Uno_ChoosePlayerNumDlg.OnClick_Choose 3", "wait 8");
             Assert.True(Hand().Length >= 7);
+            Assert.DoesNotContain(Object.FindObjectsOfType<Uno_Player>(), p => p.transform.Find("offLine").gameObject.activeSelf || p.transform.Find("vip").gameObject.activeSelf);
             var game = Uno_GameController.Instance();
             for (int t = 0; t < 600 && !Play.Shown(Game + "/gameEnd"); t++)
             {
@@ -104,7 +109,7 @@ namespace Tests
                 }
                 s.Do("wait 1");
             }
-            Assert.Contains("胜利", Play.Text(Game + "/gameEnd/content"));
+            Assert.Matches("^(恭喜你|机器人\\d号)获得了胜利", Play.Text(Game + "/gameEnd/content"));
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("Uno"));
         }
         [Fact]
