@@ -25,7 +25,16 @@ namespace Host
             Fill(table, "objectBidPos", 3);
             Fill(table, "slideViewTableCards", 3);
             var progress = Make(canvas, "PanelLandProgress", typeof(Art_PanelLandProgress));
-            Fill(progress, "proTransform", 5);
+            // The market board: a row a seller under Content/ProGress (where the season end reads them), each with its
+            // price and five hidden marks.
+            var sellers = new Transform[5];
+            for (int i = 0; i < 5; i++)
+            {
+                sellers[i] = progress.transform.Find("Content/ProGress/Seller" + i);
+                sellers[i].Find("TextPrice").gameObject.AddComponent<Text>();
+                for (int j = 0; j < 5; j++) sellers[i].Find("Progress/Mark" + j).gameObject.SetActive(false);
+            }
+            Set(progress, "proTransform", sellers);
             var gameOver = Make(canvas, "PanelGameOver", typeof(Art_PanelGameOver));
             foreach (string f in new[] { "nickname", "flagme", "score", "skin" }) Fill(gameOver, f, 5);
             gameOver.gameObject.SetActive(false);

@@ -68,6 +68,15 @@ namespace Tests
             s.Do("wait 8");
             Assert.Equal("120W", Play.Text(Panels + "Player0/textMoney"));   // the seller gets the price
             Assert.Equal("80W", Play.Text(Panels + "Player2/textMoney"));
+            const string Row = "Canvas/PanelLandProgress/Content/ProGress/Seller0/";   // the sold painting's artist
+            Assert.True(Play.Shown(Row + "Progress/Mark0") && !Play.Shown(Row + "Progress/Mark1"));
+            // The season end prices the artist; the next season clears the marks and keeps the price.
+            GameServer.Deliver(Play.Msg(209, "{\"season\":1,\"currentArtRankingInfo\":[0],\"playerInfo\":{\"7\":0,\"8\":1,\"9\":0},\"artRankingInfo\":{\"0\":30}}"));
+            s.Do("wait 30");
+            GameServer.Deliver(Play.Msg(202, "{\"nextPlayerId\":8,\"season\":2,\"supplement\":[{\"playerId\":7,\"handCard\":[402]},{\"playerId\":8,\"handCard\":[403]},{\"playerId\":9,\"handCard\":[404]}]}"));
+            s.Do("wait 12");
+            Assert.False(Play.Shown(Row + "Progress/Mark0"));
+            Assert.Equal("30W", Play.Text(Row + "TextPrice"));
 
             GameServer.Deliver(Play.Msg(208, "{\"playerlist\":[{\"playerId\":7,\"score\":120,\"addGold\":10,\"addStanding\":3,\"addExp\":5},{\"playerId\":8,\"score\":80,\"addGold\":-10,\"addStanding\":-3,\"addExp\":5},{\"playerId\":9,\"score\":100,\"addGold\":0,\"addStanding\":0,\"addExp\":5}]}"));
             s.Do("wait 3");
