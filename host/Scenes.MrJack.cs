@@ -1,7 +1,7 @@
 // The MrJack scene: UIMain with its camera, canvas and the layer panels (MrJack_PanelMainUIController),
 // and the game panel prefab that controller adds (UIGamePanel, whose MrJack_Map starts the game).
-// The options panel holds its buttons and the confirm window its controller; the other UI prefabs
-// are blanks whose controllers the code fetches with GetComponent.
+// The options panel holds its buttons, the confirm window its controller and the left bar its suspect
+// list; the other UI prefabs are blanks whose controllers the code fetches with GetComponent.
 // The board (cells under map_root_mask/map_root/map, pieces under chess) is designer data that is
 // not in the code: the one here is a plain board whose values are chosen (see Board).
 using System.Collections.Generic;
@@ -39,6 +39,16 @@ namespace Host
             Transform slots = Resources.Load<GameObject>("MrJack/UI/Right_bar").transform.Find("RoundDetail/RoundCard_bg");
             Transform marks = Resources.Load<GameObject>("MrJack/UI/Right_bar").transform.Find("RoundDetail/Round");
             for (int i = 0; i < 8; i++) { slots.Find("Slot" + i); marks.Find("Round" + i); }
+
+            // The left bar's suspect panel (and its iPhone X layout's): an entry for each of the eight characters,
+            // named by its kind, with its long-press preview; the reveals take the cleared ones off.
+            foreach (string bar in new[] { "Left_bar", "Left_bar_x" })
+            {
+                Transform suspects = Resources.Load<GameObject>("MrJack/UI/" + bar).transform.Find("Suspect/SuspectList");
+                if (suspects.childCount > 0) continue;
+                for (var kind = ChessUnitKind.Sherlock_Holmes; kind <= ChessUnitKind.Jeremy_Bert; kind++)
+                    suspects.Find(kind.ToString()).gameObject.AddComponent<MrJack_CardLongPressScaleTool>().chessUnitKind = kind;
+            }
 
             // The settings button's options panel: close, give-up (locked on day 1, under an overlay that tells
             // why), settings and return; and the confirm window the give-up asks through.
@@ -102,11 +112,12 @@ namespace Host
                     units.Add(unit);
                 }
             // Neighbours as MrJack_HexAStar counts them: a street, lamp or manhole cell has the cells at
-            // cube distance 2 beside it, and a manhole also every other manhole.
+            // cube distance 2 beside it, and a manhole also every other manhole. An exit has its cells
+            // beside it too, so the way of a route's steps onto it is found back (FindMovingWay).
             foreach (MrJack_MapUnit a in units)
                 foreach (MrJack_MapUnit b in units)
                     if (a != b && (a.mapUnitKind == MapUnitKind.Well && b.mapUnitKind == MapUnitKind.Well
-                        || (a.mapUnitKind == MapUnitKind.Street || a.mapUnitKind == MapUnitKind.LightHolder || a.mapUnitKind == MapUnitKind.Well)
+                        || (a.mapUnitKind == MapUnitKind.Street || a.mapUnitKind == MapUnitKind.LightHolder || a.mapUnitKind == MapUnitKind.Well || a.mapUnitKind == MapUnitKind.EscapeRoute)
                         && Mathf.Abs(a.mapUnitXYZ.x - b.mapUnitXYZ.x) + Mathf.Abs(a.mapUnitXYZ.y - b.mapUnitXYZ.y) + Mathf.Abs(a.mapUnitXYZ.z - b.mapUnitXYZ.z) == 2))
                         a.neighborsList.Add(b.transform);
 

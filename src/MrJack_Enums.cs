@@ -67,16 +67,17 @@ public enum MapUnitKind
 }
 
 /// <summary>
-/// How a route is drawn; sent and received as route_form.
+/// How a route is drawn; sent and received as route_form. The sender's names stand for the values
+/// the route and the recover compare: one value each.
 /// </summary>
 public enum RouteForm
 {
     defaultForm = 0,
     detectiveForm = 1,
     jackForm = 2,
-    detective_selectStory = 3,
-    jack_skill = 4,
-    jack_startMessage = 5,
+    detective_selectStory = detectiveForm,
+    jack_skill = jackForm,
+    jack_startMessage = defaultForm,
 }
 
 /// <summary>

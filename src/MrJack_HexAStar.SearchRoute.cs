@@ -4,8 +4,9 @@ using UnityEngine;
 /// <summary>
 /// The route search of MrJack_HexAStar: the cells the piece can reach in one to _totalSteps steps
 /// (Miss Stealthy one more), walking by GetNeighborList's rules. A piece may pass a cell another
-/// character stands on but not stop there. Each cell it can stop on is highlighted and kept in the
-/// step list of its distance. A piece that is not a character goes to the free places of its kind.
+/// character stands on but not stop there, but for the detective's route (detectiveForm), which stops
+/// there to check that character. Each cell it can stop on is highlighted and kept in the step list
+/// of its distance. A piece that is not a character goes to the free places of its kind.
 /// </summary>
 public partial class MrJack_HexAStar
 {
@@ -70,7 +71,7 @@ public partial class MrJack_HexAStar
                     }
                     next.Add(neighbor);
                     MrJack_MapUnit unit = neighbor.GetComponent<MrJack_MapUnit>();
-                    if (unit._standOnRole == null || unit._standOnRole == chess)
+                    if (unit._standOnRole == null || unit._standOnRole == chess || routeForm == RouteForm.detectiveForm)
                     {
                         stepLists[step].Add(neighbor);
                         HighlightImage(neighbor, unit);

@@ -2,6 +2,7 @@
 // Issue 34: on the scene's plain board, moves along the shown route, a skill, the other side's move,
 // each end's text, and two turns against the computer.
 // Issue 40: the settings button's give-up, refused on day 1, confirmed and sent after it.
+// Issue 65: the detective's accusation, Jack's exit after day 1, the suspect panel at the day's reveal.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -33,24 +34,24 @@ namespace Tests
             return Deal(s, annIsJack ? "7" : "8");
         }
 
-        static Session Deal(Session s, string jack)
+        static Session Deal(Session s, string jack, int jackCard = 6, string cards = "1,4,2,3,5,6,7,8")
         {
             GameServer.Deliver(Act("{\"action\":\"allocation_role\",\"userid\":\"" + jack + "\",\"jack_cards\":\"1,2,3,4,5,6,7,8\"}"));
             s.Do("wait 7");
-            GameServer.Deliver(Act("{\"action\":\"jack_choose_card\",\"userid\":\"" + jack + "\",\"jack_choose_card\":6}"));
+            GameServer.Deliver(Act("{\"action\":\"jack_choose_card\",\"userid\":\"" + jack + "\",\"jack_choose_card\":" + jackCard + "}"));
             s.Do("wait 6");
-            GameServer.Deliver(Act("{\"action\":\"system_allocation_card\",\"userid\":\"" + jack + "\",\"game_cards\":\"1,4,2,3,5,6,7,8\"}"));
+            GameServer.Deliver(Act("{\"action\":\"system_allocation_card\",\"userid\":\"" + jack + "\",\"game_cards\":\"" + cards + "\"}"));
             s.Do("wait 5");
             GameServer.TakeSent();
             return s;
         }
 
-        /// <summary>The server hands on a pick and the route search of the piece it moves.</summary>
+        /// <summary>The server hands on a pick and the route search of the piece it moves (in the detective's form).</summary>
         static void Pick(Session s, string user, int piece)
         {
             GameServer.Deliver(Act("{\"action\":\"player_choosed_card\",\"userid\":\"" + user + "\",\"player_choosed_card\":" + piece + "}"));
             s.Do("wait 3");
-            GameServer.Deliver(Act("{\"action\":\"search_route\",\"userid\":\"" + user + "\",\"move_chess\":" + piece + ",\"route_form\":3,\"chess_kind\":\"person\"}"));
+            GameServer.Deliver(Act("{\"action\":\"search_route\",\"userid\":\"" + user + "\",\"move_chess\":" + piece + ",\"route_form\":1,\"chess_kind\":\"person\"}"));
             s.Do("wait 1");
         }
 
@@ -61,22 +62,27 @@ namespace Tests
         }
 
         [Fact]
-        public void ChosenCharacterMovesAlongItsShownRouteAndNotElsewhere()
+        public void DetectiveMovesAlongItsShownRouteOntoASuspectAndAccusesIt()
         {
             var s = Dealt(annIsJack: false);
             s.Do("tap " + Panel + "/PanelTop/UICardListPanel/RoleCardList/CardList/Sherlock_Holmes MrJack_RoleCard.FrontCardChoosed");
             Assert.Contains("\\\"player_choosed_card\\\":1", GameServer.TakeSent().Single());
             Pick(s, "7", 1);
-            Assert.Equal(19, Session.Find(Board + "/route").transform.childCount);
-            s.Do("click " + Board + "/map/25", "click " + Board + "/map/0");
-            Assert.Empty(GameServer.TakeSent());
-            s.Do("click " + Board + "/map/31");
-            string sent = GameServer.TakeSent().Single();
-            Assert.Contains("\\\"target_position\\\":31", sent);
+            Assert.Equal(22, Session.Find(Board + "/route").transform.childCount);   // 19 free cells and Lestrade's, Gull's and Goodley's
+            s.Do("click " + Board + "/map/25", "click " + Board + "/map/0", "click " + Board + "/map/51", "wait 1");
+            Assert.Equal("你确定要检查莱斯特雷德探长的身份吗？", Play.Text(Panel + "/PanelPopupWindow/UIConfirmWindowPanel/_labelText"));
+            s.Do("click " + Panel + "/PanelPopupWindow/UIConfirmWindowPanel/_cancelBtn", "wait 1", "click " + Board + "/map/51", "wait 1",
+                "click " + Panel + "/PanelPopupWindow/UIConfirmWindowPanel/_confirmBtn", "wait 1");
+            string sent = GameServer.TakeSent().Single();   // the move alone: the cancel and the taps off the route sent nothing
+            Assert.Contains("\\\"target_position\\\":51", sent);
             Assert.Contains("\\\"move_chess\\\":1", sent);
-            Move(s, "7", 1, 31, "person");
-            Assert.Equal(At("map/31"), At("chess/Sherlock_Holmes"));
-            Assert.Equal(0, Session.Find(Board + "/route").transform.childCount);
+            Move(s, "7", 1, 51, "person");
+            Assert.Equal(At("map/51"), At("chess/Sherlock_Holmes"));
+            Assert.Contains("\\\"action\\\":\\\"catch_jack\\\",\\\"target_chess\\\":5", GameServer.TakeSent().Single());
+            // Jack is Miss Stealthy: the server answers a wrong accusation.
+            GameServer.Deliver(Act("{\"action\":\"game_end\",\"userid\":\"7\",\"winner\":0,\"overtype\":2,\"stand_7\":-3}"));
+            s.Do("wait 1");
+            Assert.Equal("未能抓到真正的杰克，杰克胜利！", Play.Text(Panel + "/PanelPopupWindow/UIEndGamePanel/bg_game_lose(Clone)/EndText(Clone)"));
         }
 
         [Fact]
@@ -92,7 +98,7 @@ namespace Tests
             GameServer.TakeSent();
             s.Do("click " + Board + "/chess/light3");
             Assert.Contains("\\\"chess_kind\\\":\\\"thing\\\"", GameServer.TakeSent().Single());
-            GameServer.Deliver(Act("{\"action\":\"search_route\",\"userid\":\"7\",\"move_chess\":14,\"route_form\":5,\"chess_kind\":\"thing\"}"));
+            GameServer.Deliver(Act("{\"action\":\"search_route\",\"userid\":\"7\",\"move_chess\":14,\"route_form\":0,\"chess_kind\":\"thing\"}"));
             s.Do("wait 1");
             Assert.Equal(1, Session.Find(Board + "/route").transform.childCount);
             s.Do("click " + Board + "/map/30");
@@ -164,7 +170,7 @@ namespace Tests
         }
 
         [Fact]
-        public void GameAgainstComputerPlaysTwoTurnsInTheRobotRoomAndLeavesItAtTheEnd()
+        public void AgainstTheComputerJackLeavesByAnExitAfterDayOneAndTheRobotRoomIsLeftAtTheEnd()
         {
             var s = Play.InHall(GameType.MrJack);
             WebServerStandIn.WebServer.SetResponse("CreateRoomService", Play.Ok("{\"roomid\":12,\"gameid\":5,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"机器房\",\"maxnum\":1,\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":0,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
@@ -175,23 +181,27 @@ namespace Tests
             s.Do("wait 3");
             Assert.Equal("MrJack", SceneManager.GetActiveScene().name);
             Assert.Equal("機器人J", Play.Text(Panel + "/PanelBottom/UIGamePanel/Left_bar/UserInfoLeft/nickname/RivalNameTxt"));
-            // Two turns: Ann, the detective, moves Holmes; the computer, Jack, moves Watson.
-            Deal(s, "0");
-            s.Do("tap " + Panel + "/PanelTop/UICardListPanel/RoleCardList/CardList/Sherlock_Holmes MrJack_RoleCard.FrontCardChoosed");
-            Pick(s, "7", 1);
+            // Ann is Jack as John Smith, whose round card comes on day 2; day 1 ends with him unseen, so the
+            // reveal takes the seen characters off the suspect panel.
+            Deal(s, "7", 4, "1,2,3,5,4,6,7,8");
+            GameServer.Deliver(Act("{\"action\":\"end_round\",\"userid\":\"0\",\"day\":2,\"round\":1,\"isAddedDay\":1}"));
+            s.Do("wait 10");
+            Assert.Equal(new[] { "Sergeant_Goodley", "John_Smith" }, Session.Find(Panel + "/PanelBottom/UIGamePanel/Left_bar/Suspect/SuspectList").transform.Cast<Transform>().Select(t => t.name));
+            // Smith moves first (the skill box cancelled): his route is Jack's, which opens the exit three steps off.
+            s.Do("tap " + Panel + "/PanelTop/UICardListPanel/RoleCardList/CardList/John_Smith MrJack_RoleCard.FrontCardChoosed");
+            GameServer.Deliver(Act("{\"action\":\"player_choosed_card\",\"userid\":\"7\",\"player_choosed_card\":4}"));
+            s.Do("wait 3");
             GameServer.TakeSent();
-            s.Do("click " + Board + "/map/25", "click " + Board + "/map/31");
-            Assert.Contains("\\\"target_position\\\":31", GameServer.TakeSent().Single());
-            Move(s, "7", 1, 31, "person");
-            Assert.Equal(At("map/31"), At("chess/Sherlock_Holmes"));
-            GameServer.Deliver(Act("{\"action\":\"end_round\",\"userid\":\"7\",\"day\":1,\"round\":2,\"isAddedDay\":0}"));
+            s.Do("click " + Panel + "/PanelPopupWindow/MessageBox/_cancelBtn", "wait 1");
+            Assert.Contains("\\\"route_form\\\":2,", GameServer.TakeSent().Single());
+            GameServer.Deliver(Act("{\"action\":\"search_route\",\"userid\":\"7\",\"move_chess\":4,\"route_form\":2,\"chess_kind\":\"person\"}"));
+            s.Do("wait 1", "click " + Board + "/map/4");
+            Assert.Contains("\\\"target_position\\\":4,", GameServer.TakeSent().Single());
+            Move(s, "7", 4, 4, "person");
+            Assert.Equal(At("map/4"), At("chess/John_Smith"));
+            GameServer.Deliver(Act("{\"action\":\"game_end\",\"userid\":\"7\",\"winner\":0,\"overtype\":0}"));
             s.Do("wait 1");
-            Pick(s, "0", 2);
-            Move(s, "0", 2, 21, "person");
-            Assert.Equal(At("map/21"), At("chess/John_H_Watson"));
-            GameServer.Deliver(Act("{\"action\":\"game_end\",\"userid\":\"0\",\"winner\":1,\"overtype\":5}"));
-            s.Do("wait 1");
-            Assert.Equal("对手认输，游戏胜利！", Play.Text(Panel + "/PanelPopupWindow/UIEndGamePanel/bg_game_win(Clone)/EndText(Clone)"));
+            Assert.Equal("杰克成功逃走，杰克胜利！", Play.Text(Panel + "/PanelPopupWindow/UIEndGamePanel/bg_game_win(Clone)/EndText(Clone)"));
             s.Do("wait 1", "tap " + Panel + "/PanelPopupWindow/UIEndGamePanel MrJack_UIEndGamePanel.OnClick_Confirm", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
             Assert.Equal(-1, NetManager.Instance().userData.curRoomData.roomid);
