@@ -73,7 +73,7 @@ namespace Tests
             // The season end prices the artist; the next season clears the marks and keeps the price.
             GameServer.Deliver(Play.Msg(209, "{\"season\":1,\"currentArtRankingInfo\":[0],\"playerInfo\":{\"7\":0,\"8\":1,\"9\":0},\"artRankingInfo\":{\"0\":30}}"));
             s.Do("wait 30");
-            GameServer.Deliver(Play.Msg(202, "{\"nextPlayerId\":8,\"season\":2,\"supplement\":[{\"playerId\":7,\"handCard\":[402]},{\"playerId\":8,\"handCard\":[403]},{\"playerId\":9,\"handCard\":[404]}]}"));
+            GameServer.Deliver(Play.Msg(202, "{\"nextPlayerId\":8,\"season\":2,\"supplement\":[{\"playerId\":7,\"handCard\":[10,107,207,307,404,405]},{\"playerId\":8,\"handCard\":[11,108,208,308,309,406]},{\"playerId\":9,\"handCard\":[12,109,209,310,311,407]}]}"));
             s.Do("wait 12");
             Assert.False(Play.Shown(Row + "Progress/Mark0"));
             Assert.Equal("30W", Play.Text(Row + "TextPrice"));
