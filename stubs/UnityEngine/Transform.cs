@@ -59,6 +59,7 @@ namespace UnityEngine
             localPosition = other.localPosition;
             localRotation = other.localRotation;
             localScale = other.localScale;
+            if (other.lacking != null) lacking = new HashSet<string>(other.lacking);   // a copy lacks what its original lacks
         }
 
         public Transform GetChild(int index)
