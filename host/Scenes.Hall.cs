@@ -80,6 +80,10 @@ namespace Host
             Hidden(canvas, "AssetBundleSync", typeof(AssetBundleSyncDlg));
             // The loudspeaker dialog (HallDlg.OnClick_ImageTrump).
             NoticeList((NotificationDlg)Hidden(canvas, "NotificationDlg", typeof(NotificationDlg)));
+            // The Hall's VIP, recommended records and competitions pages (HallDlg.OnClick_Support, OnClick_RecommendRecord, OnClick_Competition).
+            VipPanel(canvas.Find("Support"));
+            RecordsPage(canvas, "RecommendRecord");
+            CompetitionPanel(canvas, "Competition");
         }
 
         /// <summary>The loudspeaker dialog's list: its row template is Content's first child, which

@@ -31,9 +31,9 @@ namespace Host
             Set(signInDlg, "signNums", Blanks<Sprite>(10, "num"));
             foreach (string icons in new[] { "golds", "jukas", "meilis" }) Set(signInDlg, icons, Blanks<Sprite>(2, icons));
             Set(signInDlg, "rewards", Blanks<Sprite>(3, "rewards"));
-            // The competitions panel (PKGameDlg.ShowCompetitionDlg), its rows' backgrounds (three, chosen) and cells.
-            Cells(root.Find("ReUseUI/Competition/Loop Vertical Scroll Rect"), "CompetitionItem", typeof(CompetitionItem));
-            ((CompetitionDlg)Hidden(root, "ReUseUI/Competition", typeof(CompetitionDlg))).sprItemBg = Blanks<Sprite>(3, "CompetitionItemBg");
+            // The competitions panel (PKGameDlg.ShowCompetitionDlg) and the recommended records (PKGameDlg.OnClick_Record).
+            CompetitionPanel(root, "ReUseUI/Competition");
+            RecordsPage(root, "ReUseUI/RecommendRecord");
             var manager = root.GetComponent<UIRootManager>();
             // The details dialog's five stars, named 1 to 5 as GameDetailsDlg reads them.
             var details = manager.prefabGameDetailsDlg.GetComponent<GameDetailsDlg>();
@@ -57,6 +57,34 @@ namespace Host
             Transform ads = root.Find("MainPanel/UpPanel/Info/ScrollRect/Viewport/Content/Ads(Clone)");
             for (int i = 0; i < 5; i++) ads.Find("Ad" + i).gameObject.AddComponent<MyUGUIEnhanceItem>().transform.Find("Text").GetComponent<Text>();
             ads.gameObject.AddComponent<AdsScrollView>();
+        }
+
+        /// <summary>The competitions panel, hidden until its button: its rows' backgrounds (three, chosen) and cells, and, hidden
+        /// until a row's buttons, the schedule with its group cells, the detail with the result's three winner rows, and the sign-up question.</summary>
+        static void CompetitionPanel(Transform parent, string path)
+        {
+            Transform competition = parent.Find(path);
+            Cells(competition.Find("Loop Vertical Scroll Rect"), "CompetitionItem", typeof(CompetitionItem));
+            var schedule = Hidden(competition, "Schedule", typeof(CompetitionSubScheduleDlg));
+            Cells(schedule.transform.Find("Loop Vertical Scroll Rect"), "CompetitionSubScheduleItem", typeof(CompetitionSubScheduleItem));
+            var detail = Hidden(competition, "Detail Scroll View", typeof(CompetitionSubDetailDlg));
+            Transform result = detail.transform.Find("result");
+            for (int i = 1; i <= 3; i++) Set(detail, "player" + i, result.Find("ImageBg/Player" + i));
+            competition.Find("askSignUp").gameObject.SetActive(false);
+            var dlg = (CompetitionDlg)Hidden(parent, path, typeof(CompetitionDlg));
+            dlg.sprItemBg = Blanks<Sprite>(3, "CompetitionItemBg");
+            Set(dlg, "schedule", schedule.gameObject);
+            Set(dlg, "detail", detail.gameObject);
+            Set(dlg, "askSignUp", competition.Find("askSignUp").gameObject);
+        }
+
+        /// <summary>The recommended records page, hidden until its button, and its row prefab: the record's texts on a button.</summary>
+        static void RecordsPage(Transform parent, string path)
+        {
+            GameObject row = Resources.Load<GameObject>("RecommendRecordItem");
+            row.GetComponent<Button>();
+            foreach (string text in new[] { "TextTitle", "TextGame", "TextPlay", "TextSupport", "TextComment" }) row.transform.Find(text).GetComponent<Text>();
+            Set(Hidden(parent, path, typeof(RecommendRecordDlg)), "recordItemPrefab", row);
         }
 
         /// <summary>A friend's row prefab: its name, its head's avatar, a button.</summary>

@@ -192,6 +192,16 @@ public class PKGameDlg : MonoBehaviour
     }
 
     /// <summary>
+    /// 推荐战报（按钮 ButtonRecord）：ReUseUI/RecommendRecord 打开时请求列表
+    /// </summary>
+    public void OnClick_Record()
+    {
+        Transform record = UIRootManager.Instance.transReUseUI.Find("RecommendRecord");
+        record.gameObject.SetActive(true);
+        record.SetAsLastSibling();
+    }
+
+    /// <summary>
     /// 有新推荐战报或好友消息（id 大于上次看过的）时显示红点
     /// </summary>
     public void ShowRedDot(int recommendRecordID, int friendMessageID)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -107,6 +108,13 @@ public class SupportDlg : MonoBehaviour
             Action callback = OnClickReturnCallback;
             OnClickReturnCallback = null;
             callback();
+        }
+        else if (SceneManager.GetActiveScene().name == "Hall")
+        {
+            // Opened from the hall's main page (HallDlg hid it): back to it.
+            Transform tfCanvas = GameObject.Find("Canvas").transform;
+            tfCanvas.Find("Hall").gameObject.SetActive(true);
+            tfCanvas.Find("HallBottom").gameObject.SetActive(true);
         }
     }
 }

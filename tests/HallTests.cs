@@ -470,5 +470,59 @@ namespace Tests
             Assert.Single(WebServer.RequestsTo("r12.rec"));
             Assert.Equal("Stones", SceneManager.GetActiveScene().name);
         }
+
+        [Fact]
+        public void TheHallsVipPageListsThePlansRefusesAnUnpaidPurchaseAndItsReturnShowsTheHall()
+        {
+            Session s = PlatformPlay.LogIn();
+            PlatformPlay.IntoHall(s);
+            WebServer.SetResponse("GetVipInfoService", Play.Ok("[{\"id\":8,\"title\":\"月卡\",\"iconurl\":\"\",\"costmoney\":30,\"vipdays\":30,\"iostitle\":\"\",\"iosiconurl\":\"\",\"ioscostmoney\":30,\"iosvipdays\":30,\"iosproductidnew\":\"vip30\"}]"));
+            WebServer.SetResponse("CreateVipPayOrderService", Play.Ok("\"vip-order\""));
+            s.Do("tap Canvas/Hall HallDlg.OnClick_Support", "wait 1");
+            Assert.Equal(new[] { "月卡", "¥30元" }, new[] { "TextTitle", "Button/Text" }.Select(t => Play.Text("Canvas/Support/Image/VIPItems/Plan0/" + t)));
+            Assert.False(Play.Shown("Canvas/Hall") || Play.Shown("Canvas/HallBottom"));
+            s.Do("tap Canvas/Support SupportDlg.OnClick_AliPay 0", "wait 1");
+            Assert.Contains("\"vipid\":8", Body("CreateVipPayOrderService"));
+            Assert.Contains("获取订单信息失败", Play.Messages());
+            s.Do("tap Canvas/Support SupportDlg.OnClick_Return");
+            Assert.True(Play.Shown("Canvas/Hall") && Play.Shown("Canvas/HallBottom"));
+            Assert.False(Play.Shown("Canvas/Support"));
+        }
+
+        [Fact]
+        public void TheHallsCompetitionsSignUpShowARacesScheduleAndWinnersAndReturnClosesEachThenShowsTheHall()
+        {
+            Session s = PlatformPlay.LogIn();
+            PlatformPlay.IntoHall(s);
+            long end = System.DateTimeOffset.Now.AddDays(2).ToUnixTimeMilliseconds();
+            string Race(int id, int type, string extra) => "{\"raceinfo\":{\"raceid\":" + id + ",\"title\":\"赛" + id + "\",\"gameid\":3,\"state\":0,\"currentstepid\":" + id + ",\"signcostgold\":100},"
+                + "\"racesteps\":[{\"starttime\":0,\"endtime\":" + end + ",\"stepid\":" + id + ",\"steptype\":" + type + ",\"title\":\"\"}],\"racerewardinfos\":[],\"raceplayerinfo\":null," + extra + "}";
+            WebServer.SetResponse("GetRaceListService", Play.Ok("[" + Race(3, 0, "\"racerewardplayerinfos\":[]") + "," + Race(4, 1, "\"racerewardplayerinfos\":[]") + ","
+                + Race(5, 2, "\"racerewardplayerinfos\":[{\"userid\":9,\"nickname\":\"Bob\",\"rewardgold\":500},{\"userid\":12,\"nickname\":\"Cat\",\"rewardstone\":5}]") + "]"));
+            string Team(int win, int rise, string name) => "{\"groupid\":1,\"teamid\":1,\"isrise\":" + rise + ",\"wincount\":" + win + ",\"raceplayers\":[{\"raceid\":4,\"status\":\"\",\"userid\":1,\"groupid\":1,\"groupname\":\"\",\"nickname\":\"" + name + "\",\"iconurl\":\"\"}]}";
+            WebServer.SetResponse("GetRaceGroupService", Play.Ok("[{\"groupid\":1,\"groupname\":\"A组\",\"isend\":true,\"raceteams\":[" + Team(2, 1, "Ann") + "," + Team(1, 0, "Bob") + "]},"
+                + "{\"groupid\":2,\"groupname\":\"B组\",\"isend\":false,\"raceteams\":[" + Team(0, 0, "Cat") + "," + Team(0, 0, "Dan") + "]}]"));
+            WebServer.SetResponse("SignUpRaceService", Play.Ok("\"\""));
+            const string dlg = "Canvas/Competition", rows = dlg + "/Loop Vertical Scroll Rect/Content/";
+            s.Do("tap Canvas/Hall HallDlg.OnClick_Competition", "wait 1");
+            Assert.Equal(new[] { "赛3", "赛4", "赛5" }, Enumerable.Range(0, 3).Select(i => Play.Text(rows + "[" + i + "]/title")));
+            Assert.False(Play.Shown(dlg + "/askSignUp") || Play.Shown(dlg + "/Schedule") || Play.Shown(dlg + "/Detail Scroll View"));
+            s.Do("tap \"" + rows + "[0]\" CompetitionItem.OnClick_Action", "tap " + dlg + " CompetitionDlg.OnClick_AskSignUpDlgConfirm", "wait 1");
+            Assert.Contains("\"raceid\":3,\"costtype\":1", Body("SignUpRaceService"));
+            s.Do("tap \"" + rows + "[1]\" CompetitionItem.OnClick_Schedule", "wait 1");
+            Assert.Contains("\"raceid\":4", Body("GetRaceGroupService"));
+            string cell = dlg + "/Schedule/Loop Vertical Scroll Rect/Content/";
+            Assert.Equal(new[] { "A组", "Ann", "Bob", "2:1", "sprWin", "B组", "Cat", "Dan", "未比赛" }, new[] { "[0]/title", "[0]/name1", "[0]/name2", "[0]/score", "[0]/result1", "[1]/title", "[1]/name1", "[1]/name2", "[1]/score" }
+                .Select(t => t.EndsWith("result1") ? Session.Find(cell + t).GetComponent<UnityEngine.UI.Image>().sprite.name : Play.Text(cell + t)));
+            s.Do("tap \"" + rows + "[2]\" CompetitionItem.OnClick_Detail", "wait 1");
+            Assert.Equal(new[] { "Bob", "Cat" }, new[] { 1, 2 }.Select(i => Play.Text(dlg + "/Detail Scroll View/result/ImageBg/Player" + i + "/TextName")));
+            Assert.False(Play.Shown(dlg + "/Detail Scroll View/result/ImageBg/Player3"));
+            s.Do("tap " + dlg + " CompetitionDlg.OnClick_Return");
+            Assert.False(Play.Shown(dlg + "/Detail Scroll View"));
+            Assert.True(Play.Shown(dlg + "/Schedule"));
+            s.Do("tap " + dlg + " CompetitionDlg.OnClick_Return", "tap " + dlg + " CompetitionDlg.OnClick_Return");
+            Assert.True(Play.Shown("Canvas/Hall") && Play.Shown("Canvas/HallBottom"));
+            Assert.False(Play.Shown(dlg));
+        }
 }
 }
