@@ -80,8 +80,9 @@ namespace Tests
         }
     
         /// <summary>The player's part in a game on the device, by the taps the prompts on screen ask for: a discard
-        /// picked from the counts shown, a lit spot, road or tile then the confirm, the dice, else the end of the turn.</summary>
-        static void Act(Host.Session s, GameControl g)
+        /// picked from the counts shown, a lit spot, road or tile then the confirm, the dice, else the end of the turn. With CARDS the player
+        /// settles where sheep, rice and stone (a card's cost) come most often.</summary>
+        static void Act(Host.Session s, GameControl g, bool cards = false)
         {
             if (g.chooseResourceControl.gameObject.activeSelf)
             {
@@ -94,7 +95,8 @@ namespace Tests
                 return;
             }
             if (g.turnSeat != g.meSeat) return;
-            var build = g.buildControls.FirstOrDefault(x => x.HightlightTagControl.gameObject.activeSelf && x.clickType != 0);
+            var build = g.buildControls.Where(x => x.HightlightTagControl.gameObject.activeSelf && x.clickType != 0)
+                .OrderByDescending(x => cards && x.clickType == 1 ? x.piceCoontrols.Where(p => p.resourceType >= 3).Sum(p => 6 - System.Math.Abs(7 - p.num)) : 0).FirstOrDefault();
             var road = g.roadControls.FirstOrDefault(x => x.HightlightTagControl.gameObject.activeSelf);
             var pice = g.piceCoontrols.FirstOrDefault(x => x.HightlightTagControl.gameObject.activeSelf);
             if (build != null) s.Do("tap Root/BuildsLayer/" + build.name + " BuildControl.ClickBuild", "tap Root GameControl.Btn_Sure_Click");
@@ -109,17 +111,23 @@ namespace Tests
         {
             var s = Play.InHall(GameType.CatanIsland);
             // A fixed deal and dice.
-            UnityEngine.Random.InitState(5);
+            UnityEngine.Random.InitState(55);
             s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3");
             EngineLoop.Errors.Clear();
             GameControl g = Game();
             Assert.Equal(3, g.playerControls.Count);
             Assert.Equal("机器人" + ((g.meSeat + 1) % 3 + 1) + "号", g.playerControls[(g.meSeat + 1) % 3].nicknameLabel.text);
             int myDice = 0, rounds = 0;
-            for (int t = 0; t < 300 && rounds < 3; t++)
+            var tops = new System.Collections.Generic.List<int>();   // the deck's top card at each of the player's purchases
+            for (int t = 0; t < 300 && (rounds < 3 || tops.Count < 3); t++)
             {
                 bool dice = g.turnSeat == g.meSeat && g.text_toast.text == "请投骰子" && g.Btn_Dice.interactable;
-                Act(s, g);
+                if (myDice > 0 && g.turnSeat == g.meSeat && Toast() == "" && g.Btn_BuyCard.interactable && g.Btn_FinishAction.interactable)
+                {
+                    tops.Add(g.gameCards[0]);
+                    s.Do("tap Root GameControl.Btn_BuyCard_Click", "tap Root GameControl.Btn_Sure_Click", "wait 4");
+                }
+                else Act(s, g, true);
                 if (dice && !g.Btn_Dice.interactable) myDice++;
                 if (dice && myDice > rounds) rounds = myDice;
                 s.Do("wait 0.5");
@@ -127,6 +135,18 @@ namespace Tests
             // Every seat placed its two setup villages and roads; the turn went round the table three times.
             Assert.All(g.playerControls, p => Assert.True(p.Builded1Num + p.Builded2Num >= 2 && p.RoadedNum >= 2));
             Assert.Equal(3, rounds);
+            // Each card bought is the one then on top of the deck (not one kind); the deck's count shows what is left.
+            Assert.Equal(tops, g.playerControls[g.meSeat].cards.Select(c => c.cardType));
+            Assert.True(tops.Distinct().Count() > 1);
+            Assert.Equal(g.gameCards.Count.ToString(), Play.Text("Root/CardsNum"));
+
+            // Next turn the bank card played opens the bank, the turn's controls back.
+            for (int t = 0; t < 100 && !(g.Btn_FinishAction.interactable && g.playerControls[g.meSeat].cards.Any(c => c.cardType == 1 && c.canUse)); t++)
+            { Act(s, g, true); s.Do("wait 0.5"); }
+            int bank = g.playerControls[g.meSeat].cards.FindIndex(c => c.cardType == 1);
+            s.Do("tap Root GameControl.Btn_UseCards_Click", "click Root/useCardControl/cardsLayer/" + bank, "tap Root/useCardControl ViewUseCardControl.Btn_sure_Click", "wait 2");
+            Assert.True(Play.Shown("Root/buyResourceControl"));
+            Assert.True(g.Btn_FinishAction.interactable && g.Btn_UseCards.interactable && g.Btn_Bank.interactable);
             Assert.Empty(EngineLoop.Errors);
         }
 

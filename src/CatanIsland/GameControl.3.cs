@@ -670,7 +670,7 @@ namespace CatanIsland
 			CatanPlayerControl playerControl = playerControls [playerSeat];
 			//先将卡片发送到玩家身上
 			playerControl.cards.Add(new CardBean { cardType = cardType, canUse = false});
-			if (GameSettingControl.Instance().mode == GameMode.AI || GameSettingControl.Instance().mode == GameMode.Guide)
+			if (GameSettingControl.Instance().mode == GameMode.Single || GameSettingControl.Instance().mode == GameMode.Guide)
 			{
 				//执行三次发射动作，注意分次执行的后面递归包裹前面
 				SendResourceToBuild(playerSeat, 3, Btn_BuyCard.transform.position, 0, null);

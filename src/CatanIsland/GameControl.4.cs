@@ -35,9 +35,16 @@ namespace CatanIsland
 			// move) has finished.
 			sequence.onComplete = () =>
 			{
+				// Against the computer no server message follows a card: its turn goes on after the effect.
+				bool backToTurn = GameSettingControl.Instance().mode == GameMode.Single;
 				switch (cardType)
 				{
 					case 1:
+						if (backToTurn)
+						{
+							Destroy(usingCard);
+							ToActionState();
+						}
 						Btn_Bank_Click();
 						break;
 
@@ -80,6 +87,11 @@ namespace CatanIsland
 							{
 								GetResourceFromPlayer(playerSeat, i, 1, 0.2f, null);
 							}
+						}
+						if (backToTurn)
+						{
+							Destroy(usingCard);
+							ToActionState();
 						}
 						break;
 
