@@ -35,11 +35,13 @@ namespace Host
             CompetitionPanel(root, "ReUseUI/Competition");
             RecordsPage(root, "ReUseUI/RecommendRecord");
             var manager = root.GetComponent<UIRootManager>();
-            // The details dialog's five stars, named 1 to 5 as GameDetailsDlg reads them.
+            // The details dialog's five stars, named 1 to 5 as GameDetailsDlg reads them, and its like and dislike buttons' two sprites (off, on).
             var details = manager.prefabGameDetailsDlg.GetComponent<GameDetailsDlg>();
             Transform stars = details.transform.Find("starYellowRoot");
             for (int i = 1; i <= 5; i++) stars.Find(i.ToString());
             Set(details, "starYellowRoot", stars);
+            Set(details, "recommendImage", Blanks<Sprite>(2, "recommend"));
+            Set(details, "notRecommendImage", Blanks<Sprite>(2, "notRecommend"));
             manager.prefabSetTitle.GetComponent<SetTitleDlg>();
             manager.prefabNickNameChange.GetComponent<NicknameChangeDlg>();
             // The friends page (shown when the chats arrive), and the list and chat prefabs it opens beside it, with their rows.

@@ -83,6 +83,15 @@ namespace Tests
             const string dlg = "Canvas/UIRoot/ReUseUI/GameDetailsDlg";
             Assert.Equal(new[] { "卡坦岛/Catan", "3-4（推荐4人）", "　　开拓岛屿" }, new[] { "textName", "textNum", "textDescribe" }.Select(t => Play.Text(dlg + "/" + t)));
             Assert.Equal(new[] { true, true, true, true, false }, Enumerable.Range(1, 5).Select(i => Session.Find(dlg).transform.Find("starYellowRoot/" + i).gameObject.activeSelf));
+            // A like, a dislike in its place, then the dislike withdrawn: the counts follow, and the last request withdraws (0).
+            WebServer.SetResponse("RecommendBoardGame", Play.Ok("\"\""));
+            s.Do("tap " + dlg + " GameDetailsDlg.Onclick_ButtonRecommend", "wait 1");
+            Assert.Equal(("6", "recommend1"), (Play.Text(dlg + "/numRecommend"), Session.Find(dlg + "/buttonRecommend").GetComponent<Image>().sprite.name));
+            s.Do("tap " + dlg + " GameDetailsDlg.Onclick_ButtonNotRecommend", "wait 1");
+            Assert.Equal(("5", "2"), (Play.Text(dlg + "/numRecommend"), Play.Text(dlg + "/numNotRecommend")));
+            s.Do("tap " + dlg + " GameDetailsDlg.Onclick_ButtonNotRecommend", "wait 1");
+            Assert.Equal(("5", "1"), (Play.Text(dlg + "/numRecommend"), Play.Text(dlg + "/numNotRecommend")));
+            Assert.Contains("recommend=0", WebServer.RequestsTo("RecommendBoardGame").Last().ToString());
             s.Do("tap " + dlg + " GameDetailsDlg.Onclick_Return");
             Assert.True(Session.Find("Canvas/UIRoot/MainPanel").activeSelf);
         }
