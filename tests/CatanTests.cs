@@ -245,10 +245,10 @@ namespace Tests
             Assert.Empty(EngineLoop.Errors);
         }
 
-        /// <summary>Seat SEAT's part of a snapshot: player ID holding RES (one entry a card), its two villages and roads.</summary>
-        static string Seat(int id, int seat, string res, string villages, string roads)
+        /// <summary>Seat SEAT's part of a snapshot: player ID holding RES (one entry a card), its two villages and roads, its CARDS.</summary>
+        static string Seat(int id, int seat, string res, string villages, string roads, string cards = "")
         {
-            return "{\"playerId\":" + id + ",\"seatNum\":" + seat + ",\"score\":2,\"resource\":[" + res + "],\"village\":[" + villages + "],\"road\":[" + roads + "]}";
+            return "{\"playerId\":" + id + ",\"seatNum\":" + seat + ",\"score\":2,\"resource\":[" + res + "],\"village\":[" + villages + "],\"road\":[" + roads + "],\"cards\":[" + cards + "]}";
         }
 
         [Fact]
@@ -259,7 +259,7 @@ namespace Tests
             // The server's snapshot: Ann's turn to act, with 5 wood, 2 sheep and 4 stone.
             string map = Map();
             s.Do("server " + Play.Msg(100, "{\"playerId\":7,\"currentSeatNum\":0,\"actionType\":16,\"robberStay\":9,\"cardsNum\":25,\"hexagonInfo\":"
-                + map.Substring(map.IndexOf('[')).TrimEnd('}') + ",\"playerTableInfos\":[" + Seat(7, 0, "1,1,1,1,1,3,3,5,5,5,5", "12,14", "12,15") + ","
+                + map.Substring(map.IndexOf('[')).TrimEnd('}') + ",\"playerTableInfos\":[" + Seat(7, 0, "1,1,1,1,1,3,3,5,5,5,5", "12,14", "12,15", "{\"cardType\":2,\"canUse\":true}") + ","
                 + Seat(8, 1, "2,2,2,4,4,4,1,3,5", "30,40", "36,51") + "]}"), "wait 2", "tap Root GameControl.Btn_Bank_Click");
             Assert.Equal(new[] { "5", "0", "2", "0", "4" }, new[] { "Wood", "Brick", "Sheep", "Rice", "Stone" }.Select(r => Play.Text(buy + "/Btn_Copys/" + r + "/Count")));
             Assert.Equal("count5", Host.Session.Find(buy + "/Btn_Copys/Wood/Digits/[0]").GetComponent<UnityEngine.UI.Image>().sprite.name);
@@ -273,6 +273,15 @@ namespace Tests
             s.Do("tap " + buy + " ViewBuyResourceControl.Btn_sure_Click", "wait 3");
             Assert.Contains("\\\"castoff\\\":[1,1,1,1],\\\"resource\\\":[2]", GameServer.TakeSent().Single());
             Assert.Equal(new[] { "1", "1" }, new[] { Play.Text("Root/woodLabel"), Play.Text("Root/brickLabel") });
+            // Her road card lights the slots she can build on; two taps lay two free roads (wood and brick stay), then her turn ends.
+            s.Do("tap Root GameControl.Btn_UseCards_Click", "click Root/useCardControl/cardsLayer/0", "tap Root/useCardControl ViewUseCardControl.Btn_sure_Click", "wait 2");
+            for (int i = 0; i < 2; i++)
+                s.Do("tap Root/RoadsLayer/" + Game().roadControls.First(r => r.HightlightTagControl.gameObject.activeSelf).name + " RoadControl.ClickRoad", "tap Root GameControl.Btn_Sure_Click", "wait 2");
+            Assert.Equal(4, Game().playerControls[0].RoadedNum);
+            Assert.Equal(new[] { "1", "1" }, new[] { Play.Text("Root/woodLabel"), Play.Text("Root/brickLabel") });
+            Assert.True(Game().Btn_FinishAction.interactable);
+            s.Do("tap Root GameControl.Btn_FinishAction_Click");
+            Assert.Equal(new[] { 9, 2, 2, 10 }, GameServer.TakeSent().Select(m => (int)LitJson.JsonMapper.ToObject((string)LitJson.JsonMapper.ToObject(m)["body"])["actionType"]));
 
             // Bob rolls a 7; Ann, holding 8, discards 4: each pick shows in its count, the confirm only at the fourth.
             s.Do("server " + Play.Msg(202, "{\"nextPlayerId\":8,\"nextSeatNum\":1,\"actionType\":12,\"leftTime\":30}"), "wait 1",

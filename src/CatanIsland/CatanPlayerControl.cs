@@ -65,8 +65,7 @@ namespace CatanIsland
         [HideInInspector]
         public List<RoadControl> buildedRoadsList = new List<RoadControl>();
         /// <summary>
-        /// Road slots the road card lets this player build on; nothing fills it, so the road card
-        /// highlights through the RoadCard state instead.
+        /// Road slots (indices in GameControl.roadControls) the road card lets this player build on.
         /// </summary>
         [HideInInspector]
         public List<int> FreeRoadLocations = new List<int>();

@@ -49,8 +49,22 @@ namespace CatanIsland
 						break;
 
 					case 2:
+						// The player's own road card: the slots it can build on light, and two taps lay free
+						// roads (CreateRoad's RoadCard branch), the second ends the card.
+						if (playerSeat == meSeat)
+						{
+							playerControls[playerSeat].FreeRoadLocations.Clear();
+							for (int i = 0; i < roadControls.Count; i++)
+								if (JudgeCanRoad(playerSeat, roadControls[i]))
+									playerControls[playerSeat].FreeRoadLocations.Add(i);
+							actionState = PlayerActionState.RoadCard;
+							roadCardNum = 0;
+						}
 						for (int i = 0; i < playerControls[playerSeat].FreeRoadLocations.Count; i++)
-							playerControls[playerSeat].buildControl.GetRoadControl(playerControls[playerSeat].FreeRoadLocations[i]).ShowColor(0, true);
+						{
+							roadControls[playerControls[playerSeat].FreeRoadLocations[i]].gameObject.layer = 0;
+							roadControls[playerControls[playerSeat].FreeRoadLocations[i]].ShowColor(0, true);
+						}
 						break;
 
 					case 3:
