@@ -260,7 +260,7 @@ namespace Tests
             string map = Map();
             s.Do("server " + Play.Msg(100, "{\"playerId\":7,\"currentSeatNum\":0,\"actionType\":16,\"robberStay\":9,\"cardsNum\":25,\"hexagonInfo\":"
                 + map.Substring(map.IndexOf('[')).TrimEnd('}') + ",\"playerTableInfos\":[" + Seat(7, 0, "1,1,1,1,1,3,3,5,5,5,5", "12,14", "12,15", "{\"cardType\":2,\"canUse\":true}") + ","
-                + Seat(8, 1, "2,2,2,4,4,4,1,3,5", "30,40", "36,51") + "]}"), "wait 2", "tap Root GameControl.Btn_Bank_Click");
+                + Seat(8, 1, "2,2,2,4,4,4,1,3,5", "30,40", "36,51", "{\"cardType\":3,\"canUse\":true}") + "]}"), "wait 2", "tap Root GameControl.Btn_Bank_Click");
             Assert.Equal(new[] { "5", "0", "2", "0", "4" }, new[] { "Wood", "Brick", "Sheep", "Rice", "Stone" }.Select(r => Play.Text(buy + "/Btn_Copys/" + r + "/Count")));
             Assert.Equal("count5", Host.Session.Find(buy + "/Btn_Copys/Wood/Digits/[0]").GetComponent<UnityEngine.UI.Image>().sprite.name);
             // 4 wood paid: the own count drops to 1, the payment shows 4; the confirm waits for the bank's brick.
@@ -283,9 +283,11 @@ namespace Tests
             s.Do("tap Root GameControl.Btn_FinishAction_Click");
             Assert.Equal(new[] { 9, 2, 2, 10 }, GameServer.TakeSent().Select(m => (int)LitJson.JsonMapper.ToObject((string)LitJson.JsonMapper.ToObject(m)["body"])["actionType"]));
 
-            // Bob rolls a 7; Ann, holding 8, discards 4: each pick shows in its count, the confirm only at the fourth.
+            // Bob plays a knight (his count shows it), then rolls a 7; Ann, holding 8, discards 4: each pick shows in its count, the confirm only at the fourth.
             s.Do("server " + Play.Msg(202, "{\"nextPlayerId\":8,\"nextSeatNum\":1,\"actionType\":12,\"leftTime\":30}"), "wait 1",
-                "server " + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":11,\"dices\":[3,4]}"), "wait 4",
+                "server " + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":9,\"cardIndex\":0}"), "wait 3");
+            Assert.Equal("侠客 1", Play.Text("Root/PlayersLayer/Player1/riderCountLabel"));
+            s.Do("server " + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":11,\"dices\":[3,4]}"), "wait 4",
                 "server " + Play.Msg(202, "{\"nextPlayerId\":8,\"nextSeatNum\":1,\"actionType\":15,\"leftTime\":30}"), "wait 1");
             foreach (int r in new[] { 5, 5, 3 }) s.Do("tap " + choose + " ViewChooseResourcesControl.ResourceClick " + r);
             Assert.Equal(new[] { "0", "0", "1", "0", "2" }, new[] { "Wood", "Brick", "Sheep", "Rice", "Stone" }.Select(r => Play.Text(choose + "/Btns/" + r + "/Num")));

@@ -70,6 +70,8 @@ namespace CatanIsland
 					case 3:
 						CancelAllHighlight();
 						useCardControl.isOn = false;
+						playerControls[playerSeat].riderNum++;
+						RefreshPlayerInfo(playerSeat);
 						// The comparison uses >=, so matching the current holder's count passes
 						// this check.
 						if (playerControls[playerSeat].riderNum >= playerControls[playerControls[playerSeat].MostRiderSeat].riderNum)
