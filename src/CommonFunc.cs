@@ -461,7 +461,11 @@ public class CommonFunc
         roundTimes = new int[] { 25, 45, 60, 120 };
         switch ((GameType)NetManager.Instance().userData.gameid)
         {
-            case GameType.Carcassonne: min = 2; max = 5; break;
+            case GameType.Carcassonne:
+                min = 2; max = 5;
+                gameModeList.Add((int)CCS_gameMode.TwentyFour); gameModeNameList.Add("基础版");
+                gameModeList.Add((int)CCS_gameMode.ThirtySix); gameModeNameList.Add("扩展版");
+                break;
             case GameType.Manila: min = 3; max = 5; break;
             case GameType.Stones:
                 min = 2; max = 4;
