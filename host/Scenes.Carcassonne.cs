@@ -40,6 +40,8 @@ namespace Host
             ask.Find("ButtonConfirm").gameObject.AddComponent<Button>().onClick.AddListener(top.OnClick_GiveUpInAskDlg);
             ask.Find("ButtonCancel").gameObject.AddComponent<Button>().onClick.AddListener(top.OnClick_CloseGiveUpDlg);
             ask.gameObject.SetActive(false);
+            // Its team images (teamImg): blue for seats 0 and 1, red for seats 2 and 3, hidden until Refresh shows them in a 2V2 game.
+            Set(top, "teamImg", System.Array.ConvertAll(new[] { "ImageTeamBlue", "ImageTeamRed" }, n => { var go = canvas.Find("GameTop/ImageBg/" + n).gameObject; go.AddComponent<Image>(); go.SetActive(false); return go; }));
             canvas.Find("Tutorial/Hint/Text").gameObject.AddComponent<Text>();
             canvas.Find("GameTop/ImageBg/Title").gameObject.AddComponent<Text>();
             var tutorial = canvas.Find("Tutorial").GetComponent<CCS_Tutorial>();
@@ -51,6 +53,20 @@ namespace Host
             // Its awards (RefreshAwards: experience, gold, standing) and its team panel, which RefreshScore shows for a team game online.
             Set(canvas.Find("GameEnd").GetComponent<CCS_GameEndDlg>(), "textAwards", System.Array.ConvertAll(new[] { "TextExp", "TextGold", "TextStanding" }, n => canvas.Find("GameEnd/Awards/" + n).gameObject.AddComponent<Text>()));
             canvas.Find("GameEnd/teamRoot").gameObject.SetActive(false);
+            // The team panel's blue (seats 0 and 1) and red (seats 2 and 3) sums and its four rows in seat order (teamPlayerScore), laid out as RefreshOneScore and the rank code read them.
+            var end = canvas.Find("GameEnd").GetComponent<CCS_GameEndDlg>();
+            Set(end, "textBlueScore", canvas.Find("GameEnd/teamRoot/TextBlueScore").gameObject.AddComponent<Text>());
+            Set(end, "textRedScore", canvas.Find("GameEnd/teamRoot/TextRedScore").gameObject.AddComponent<Text>());
+            Set(end, "teamPlayerScore", System.Array.ConvertAll(new[] { 0, 1, 2, 3 }, i =>
+            {
+                Transform row = canvas.Find("GameEnd/teamRoot/teamPlayerScore" + i);
+                row.gameObject.AddComponent<AsyncImageDownload>();
+                foreach (string n in new[] { "TextName", "TextScore" }) row.Find(n).gameObject.AddComponent<Text>();
+                row.Find("ImageScoreHead").gameObject.AddComponent<Image>();
+                row.Find("ImageRank/Text").gameObject.AddComponent<Text>();
+                foreach (string n in new[] { "ImageFrame", "ImageCup", "ImageRank" }) row.Find(n).gameObject.SetActive(false);
+                return row;
+            }));
             var camera = new GameObject("Main Camera", typeof(Camera));
             camera.tag = "MainCamera";
             camera.AddComponent<CCS_CameraController>();
