@@ -60,6 +60,14 @@ public class CCS_TilesMgr : MonoBehaviour
         }
     }
 
+    // The game scene ends: the next game reads its own room's mode (CCS_Data.Init), and starts
+    // online unless its start says otherwise, as the top bar's return leaves it.
+    void OnDestroy()
+    {
+        CCS_Data.Instance().Destroy();
+        CCS_Data.runMode = RunMode.Online;
+    }
+
     static (int x, int y) Offset(int dir)
     {
         switch (dir)
