@@ -7,7 +7,7 @@ using UnityEngine;
 /// the base game's tiles A..X (0 and 1 monasteries, 2 the full city, 3 the start tile, 3..11 one or
 /// two single city sides, 5, 6 and 12..15 two joined city sides, 16..19 three, 20..23 roads only);
 /// the deck holds 71 of them plus the start tile. Kinds 24..35 are the 36-kind set's extra tiles,
-/// one each, whose sides the first commit does not describe.
+/// one each (24 its start), whose layouts are chosen here (the first commit does not describe them).
 ///
 /// Sides are numbered left 0, top 1, right 2, bottom 3; side s has sub-edges 3s..3s+2, running
 /// clockwise (left bottom to top, top left to right, right top to bottom, bottom right to left).
@@ -63,6 +63,20 @@ public class CCS_TileInfoMgr
         Add("RFFR", G(), G(S(0, 3)));                    // 21 V
         Add("RFRR", G(), G(S(0), S(2), S(3)));           // 22 W
         Add("RRRR", G(), G(S(0), S(1), S(2), S(3)));     // 23 X
+        // Kinds 24..35, the 36-kind set's extra tiles: values chosen (the first commit does not
+        // describe them), each a layout the base set lacks, but 24, the start, which is laid out as 3.
+        Add("RCRF", G(S(1)), G(S(0, 2)));                // 24 start
+        Add("CRRR", G(S(0)), G(S(1), S(2), S(3)));       // 25 city and a crossroads
+        Add("CCRF", G(S(0, 1)), G(S(2)));                // 26 two joined city sides, a road ending
+        Add("RFRF", G(), G(S(0), S(2)), true);           // 27 monastery, two roads ending at it
+        Add("CFRF", G(S(0)), G(S(2)));                   // 28 city, a road ending opposite
+        Add("FCFF", G(S(1)), G(), true);                 // 29 monastery beside a city
+        Add("CFCR", G(S(0, 2)), G(S(3)), false, true);   // 30 city across, a road ending at it
+        Add("CCRR", G(S(0, 1)), G(S(2), S(3)));          // 31 two joined city sides, two roads ending
+        Add("RRFF", G(), G(S(0), S(1)), true);           // 32 monastery, two roads ending at it
+        Add("RCFF", G(S(1)), G(S(0)));                   // 33 city, a road ending beside it
+        Add("RRRF", G(), G(S(0), S(1), S(2)), true);     // 34 monastery, three roads ending at it
+        Add("RRRR", G(), G(S(0), S(1), S(2), S(3)), true); // 35 monastery, four roads ending at it
     }
 
     /// <summary>Fills list with the marker positions of tile kind tileID.</summary>
