@@ -35,11 +35,12 @@ namespace Tests
 
         static GameData Deal(int white = 4)
         {
-            // Decks from the game's own card tables, three nobles, stones of each colour.
+            // Decks from the game's own card tables (the last level-1 card, face up in slot 8, a red one costing one of each
+            // other colour), three nobles, stones of each colour.
             var d = DataResources.instance();
             return new GameData
             {
-                cardList = new CardsData { levelOne = d.level1CardDatas.Take(20).ToList(), levelTwo = d.level2CardDatas.Take(15).ToList(), levelThree = d.level3CardDatas.Take(10).ToList() },
+                cardList = new CardsData { levelOne = d.level1CardDatas.Skip(5).Take(20).ToList(), levelTwo = d.level2CardDatas.Take(15).ToList(), levelThree = d.level3CardDatas.Take(10).ToList() },
                 nobleList = d.nobleDatas.Take(3).ToList(),
                 chips = new StonesBean { white = white, blue = 4, green = 4, red = 4, brown = 4, gold = 5 }
             };
@@ -90,6 +91,23 @@ namespace Tests
             GameServer.Deliver(Play.Msg(8, "{\"userid\":8,\"seatnum\":1}"));
             s.Do("wait 2");
             Assert.Equal("等待2号玩家选!", Toast(game));
+
+            // Ann's next turn: a card she can't afford, touched, tells her to hold it; held, it is reserved with a gold stone.
+            Card Slot(int i) => game.showCardsLayer.GetComponentsInChildren<Card>().Single(c => c.state == CardState.IsShowing && c.index == i);
+            string submit = "tap " + Seated.PathOf(game.transform) + " StonesGame.Btn_Submit_Click", card = Seated.PathOf(Slot(0).transform);
+            GameServer.Deliver(Play.Msg(8, "{\"userid\":7,\"seatnum\":0}"));
+            s.Do("wait 2", "click " + card);
+            Assert.Equal("宝石不够，长按可预留这张卡", Toast(game));
+            s.Do("click " + card + " 1", submit, "wait 2");
+            Assert.Contains("\\\"action\\\":3,\\\"cardid\\\":0", GameServer.TakeSent().Single());
+            Assert.Equal(new[] { "4", "1", "1" }, new[] { "gameObject_goldNum", "playersLayer/Player0/Info/Stone5", "playersLayer/Player0/Info/Wanted" }.Select(t => Play.Text("Canvas/Root/" + t)));
+            // The turn after: the card that her stones and the gold pay for, touched, is bought.
+            GameServer.Deliver(Play.Msg(8, "{\"userid\":8,\"seatnum\":1}"));
+            s.Do("wait 2");
+            GameServer.Deliver(Play.Msg(8, "{\"userid\":7,\"seatnum\":0}"));
+            s.Do("wait 2", "click " + Seated.PathOf(Slot(8).transform), "wait 1", submit, "wait 2");
+            Assert.Contains("\\\"action\\\":1,\\\"cardid\\\":8", GameServer.TakeSent().Single());
+            Assert.Equal(new[] { "1", "0" }, new[] { "Card3", "Stone5" }.Select(t => Play.Text("Canvas/Root/playersLayer/Player0/Info/" + t)));
 
             GameServer.Deliver(Play.Msg(12, "{\"surrenderPlayerId\":0,\"gamecosttime\":125,\"playerlist\":[{\"userid\":7,\"score\":15,\"gold\":6,\"exp\":2},{\"userid\":8,\"score\":9,\"gold\":-6,\"exp\":1}]}"));
             s.Do("wait 2");
