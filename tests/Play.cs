@@ -114,19 +114,19 @@ namespace Tests
 
         /// <summary>Logged in, then into room 11 of the game, for MAXNUM players (as a room item does): the Hall scene,
         /// the join request answered, the game server connected and the room joined.</summary>
-        public static Session InRoom(GameType game, int userid = 7, int maxnum = 4)
+        public static Session InRoom(GameType game, int userid = 7, int maxnum = 4, int gamemode = 0, int teammode = 0)
         {
             Session s = LoggedIn(userid);
-            WebServer.SetResponse("JoinRoomService", Ok("{\"roomid\":11,\"gameid\":" + (int)game + ",\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"r\",\"maxnum\":" + maxnum + ",\"nownum\":1,\"status\":0,\"gamemode\":0,\"teammode\":0,\"timeout\":30,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
+            WebServer.SetResponse("JoinRoomService", Ok("{\"roomid\":11,\"gameid\":" + (int)game + ",\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"r\",\"maxnum\":" + maxnum + ",\"nownum\":1,\"status\":0,\"gamemode\":" + gamemode + ",\"teammode\":" + teammode + ",\"timeout\":30,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
             NetManager.Instance().JumpIntoRoomForNormalMode((int)game, 11, "");
             s.Do("wait 2");
             return s;
         }
 
-        /// <summary>In room 11 for MAXNUM players, the game server seats PLAYERS (101) and starts the game (105).</summary>
-        public static Session Started(GameType game, string players, int maxnum = 4)
+        /// <summary>In room 11 for MAXNUM players (of GAMEMODE and TEAMMODE), the game server seats PLAYERS (101) and starts the game (105).</summary>
+        public static Session Started(GameType game, string players, int maxnum = 4, int gamemode = 0, int teammode = 0)
         {
-            Session s = InRoom(game, maxnum: maxnum);
+            Session s = InRoom(game, maxnum: maxnum, gamemode: gamemode, teammode: teammode);
             GameServer.Deliver(Msg(101, players));
             s.Do("wait 1");
             GameServer.Deliver(Msg(105, ""));

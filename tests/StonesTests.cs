@@ -49,15 +49,9 @@ namespace Tests
         /// <summary>Seated in room 11 (game MODE; TEAM 1 a 2V2 room) with Bob (and Cid, Dee up to SEATS), the game started and DEAL dealt.</summary>
         static StonesGame Dealt(out Host.Session s, int white = 4, int mode = 0, int team = 0, int seats = 2, GameData deal = null)
         {
-            s = Play.LoggedIn();
-            WebServerStandIn.WebServer.SetResponse("JoinRoomService", Play.Ok("{\"roomid\":11,\"gameid\":3,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"r\",\"maxnum\":" + seats
-                + ",\"nownum\":1,\"status\":0,\"gamemode\":" + mode + ",\"teammode\":" + team + ",\"timeout\":30,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}"));
-            NetManager.Instance().JumpIntoRoomForNormalMode((int)GameType.Stones, 11, "");
-            s.Do("wait 2");
-            GameServer.Deliver(Play.Msg(101, CatanTests.Players.Replace("}]}", "}" + string.Concat(new[] { "Cid", "Dee" }.Take(seats - 2).Select((n, i) =>
-                ",{\"userid\":" + (9 + i) + ",\"nickname\":\"" + n + "\",\"iconurl\":\"\",\"seatnum\":" + (2 + i) + ",\"isready\":true,\"isonline\":true,\"skinurl\":[]}")) + "]}")));
-            s.Do("wait 1");
-            GameServer.Deliver(Play.Msg(105, ""));
+            s = Play.Started(GameType.Stones, CatanTests.Players.Replace("}]}", "}" + string.Concat(new[] { "Cid", "Dee" }.Take(seats - 2).Select((n, i) =>
+                ",{\"userid\":" + (9 + i) + ",\"nickname\":\"" + n + "\",\"iconurl\":\"\",\"seatnum\":" + (2 + i) + ",\"isready\":true,\"isonline\":true,\"skinurl\":[]}")) + "]}"),
+                seats, mode, team);
             s.Do("wait 3");
             Assert.Equal("Stones", SceneManager.GetActiveScene().name);
             EngineLoop.Errors.Clear();
