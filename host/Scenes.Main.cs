@@ -42,7 +42,8 @@ namespace Host
             Set(details, "starYellowRoot", stars);
             Set(details, "recommendImage", Blanks<Sprite>(2, "recommend"));
             Set(details, "notRecommendImage", Blanks<Sprite>(2, "notRecommend"));
-            manager.prefabSetTitle.GetComponent<SetTitleDlg>();
+            // The title list's prefab and its rows.
+            Cells(manager.prefabSetTitle.GetComponent<SetTitleDlg>().transform.Find("ImageBG/Loop Vertical Scroll Rect"), "SetTitleItem", typeof(SetTitleItem));
             manager.prefabNickNameChange.GetComponent<NicknameChangeDlg>();
             // The friends page (shown when the chats arrive), and the list and chat prefabs it opens beside it, with their rows.
             Set(Hidden(root, "ReUseUI/Friend", typeof(FriendDlg)), "friendItemPrefab", FriendRow());

@@ -5,6 +5,7 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 
 namespace Host
 {
@@ -39,6 +40,13 @@ namespace Host
                 bind.GetComponent<BindMobileDlg>();
                 var setup = Resources.Load<GameObject>("SetupDlg").GetComponent<SetupDlg>();
                 Set(setup, "prefabBindMoblie", bind);
+                // Its change-password and invitation-code prefabs, whose copies WebManager finds by these names.
+                GameObject password = Resources.Load<GameObject>("ChangePasswordDlg");
+                password.GetComponent<ChangePasswordDlg>();
+                Set(setup, "prefabChangePassword", password);
+                var invitor = Resources.Load<GameObject>("BindInvitor").GetComponent<BindInvitorDlg>();
+                Set(invitor, "invitationCodeInput", invitor.transform.Find("InputField").GetComponent<InputField>());
+                Set(setup, "prefabBindInvitor", invitor.gameObject);
                 Set(manager, "prefabSetup", setup.gameObject);
                 Make(Canvas(), "FPS", typeof(FPSShower));
                 // The Hall's pages and room panel and the Shop are other scenes' (WebManager.Recv_QueryUserInfo and Recv_Ready,
