@@ -4,6 +4,7 @@
 // Issue 49: placed markers show on their tiles, online and against the computer; a completed feature's markers leave.
 // Issue 54: the online result lists one row a seat, no empty row.
 // Issue 58.3: the online result shows the seat's experience, gold and standing; against the computer no team panel and no waiting hint.
+// Issues 62, 66: without teams no team image or panel; a 36-kind 2V2 room made in the create-room dialog (after a game against the computer) starts on kind 24, lays the extra kinds where they fit, and shows the team result.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -58,6 +59,7 @@ namespace Tests
             var s = Online();
             Assert.Equal("Carcassonne", SceneManager.GetActiveScene().name);
             Assert.Equal("Bob", Play.Text("Canvas/GameTop/ImageBg/Player/PlayerInfo1/TextName"));
+            Assert.False(Play.Shown("Canvas/GameTop/ImageBg/ImageTeamBlue"));
             Play.GiftFlies(s);
             Assert.NotNull(Tiles().GetTile(0, 0));
             GameServer.TakeSent();
@@ -98,10 +100,75 @@ namespace Tests
             Assert.Equal("4", Play.Text("Canvas/GameEnd/playerScore1/TextScore"));
             Assert.Equal("Bob", Play.Text("Canvas/GameEnd/playerScore2/TextName"));
             Assert.False(Play.Shown("Canvas/GameEnd/playerScore0"));                 // one row a seat: the row template stays hidden
+            Assert.False(Play.Shown("Canvas/GameEnd/teamRoot"));
             Assert.Equal(new[] { "+5", "+10", "+3" }, new[] { "TextExp", "TextGold", "TextStanding" }.Select(n => Play.Text("Canvas/GameEnd/Awards/" + n)));   // Ann's awards
             WebServerStandIn.WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1210}"));
             s.Do("tap Canvas/GameEnd CCS_GameEndDlg.OnClick_Return", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
+        }
+
+        [Fact]
+        public void ExpansionTwoVsTwoRoomLaysTheExtraKindsAndShowsTheTeamResult()
+        {
+            var s = Play.InHall(GameType.Carcassonne);
+            s.Do("tap Canvas/Hall HallDlg.OnClick_AIGame", "wait 3", "tap Canvas/GameTop CCS_GameTopDlg.OnClick_Return", "wait 2");     // a 24-kind game first
+            string room = "{\"roomid\":12,\"gameid\":1,\"host\":\"localhost\",\"port\":5222,\"domain\":\"game\",\"title\":\"扩展局\",\"maxnum\":4,\"nownum\":1,\"status\":0,\"gamemode\":1,\"teammode\":1,\"timeout\":30,\"nickname\":\"Ann\",\"chatid\":\"\",\"chatservice\":\"\",\"bountyid\":0}";
+            WebServerStandIn.WebServer.SetResponse("GetRoomListService", Play.Ok("{\"page\":1,\"total\":1,\"custom\":{\"lightAchievement\":false},\"content\":[" + room.Replace("\"teammode\":1", "\"teammode\":0") + "]}"));
+            s.Do("tap Canvas/Hall HallDlg.OnDragDownEnd", "wait 1", "tap Canvas/Hall HallDlg.OnClick_CreatRoom");
+            Assert.Equal("扩展版+单人", Play.Text("Canvas/Hall/scrollView/Content/RoomItem/TextGame"));
+            Assert.Equal(new[] { "基础版", "扩展版" }, new[] { 0, 1 }.Select(i => Play.Text("Canvas/CreateRoom/goGameMode/Option" + i + "/Text")));
+            WebServerStandIn.WebServer.SetResponse("CreateRoomService", Play.Ok(room));
+            s.Do("tap Canvas/CreateRoom CreateRoomDlg.OnClick_ToggleGameMode 1", "tap Canvas/CreateRoom CreateRoomDlg.OnClick_ToggleTeamMode 1",
+                "type Canvas/CreateRoom/ImageBG/subRoot/InputFieldRoomName 扩展局", "tap Canvas/CreateRoom CreateRoomDlg.OnClick_Create", "wait 2");
+            var asked = LitJson.JsonMapper.ToObject(DESEncrypt.Decrypt(WebServerStandIn.WebServer.RequestsTo("CreateRoomService").Last().Body));
+            Assert.Equal((1, 1, 4), ((int)asked["gamemode"], (int)asked["teammode"], (int)asked["maxnum"]));
+            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(11, "Mei", 1) + "," + Member(8, "Tao", 2) + "," + Member(3, "Kim", 3) + "]}"));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, "{\"roomid\":12}"));
+            s.Do("wait 3");
+            Assert.Equal(24, Tiles().GetTile(0, 0).GetTileID());                   // the 36-kind set's start
+            Assert.True(Play.Shown("Canvas/GameTop/ImageBg/ImageTeamBlue") && Play.Shown("Canvas/GameTop/ImageBg/ImageTeamRed"));
+            GameServer.TakeSent();
+
+            GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"7,0,25\"}"));      // Ann draws a city with a crossroads
+            s.Do("wait 1");
+            Assert.Equal("83", Play.Text("Canvas/GameBottom/TileLeftCount"));
+            TapCell(s, Tiles().GetBackTileList().Single(c => c.name == "BackTile_0_-1"));     // its city on the start's
+            s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
+            var tc = Tiles().NewTile.GetComponent<CCS_TileController>();
+            var places = tc.GetComponentsInChildren<CCS_FlagBorderController>();
+            Assert.Equal(7, places.Length);                                         // a city, three roads, three fields
+            var road = places.First(b => b.flagData.tileFlagData.flagPosInfo.type == (int)CCS_FlagPosType.Road);
+            s.Do("touch 500 500", "tap TileRoot/" + tc.name + "/[" + road.transform.GetSiblingIndex() + "] CCS_FlagBorderController.OnMouseUp", "tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
+            string data = LitJson.JsonMapper.ToObject(GameServer.TakeSent().Single(m => m.Contains("\"action\":203")))["roundData"].ToString();
+            Assert.StartsWith("7,25,0,-1,", data);
+            int meiRoad = CCS_Data.Instance().tileInfoMgr.flagPosInfoList.First(f => f.tileID == 26 && f.type == (int)CCS_FlagPosType.Road).sequence;
+            string[] moves = { data, "11,26,1,0,2," + meiRoad, "8,20,-1,0,0,-1" }, cards = { "11,1,26", "8,2,20", "3,3,-1" };     // Mei marks her road; Tao lays a base kind
+            for (int i = 0; i < 3; i++)
+            {
+                GameServer.Deliver(Play.Msg(220, "{\"gameRound\":" + i + ",\"cardover\":false,\"roundData\":\"" + moves[i] + "\"}"));
+                GameServer.Deliver(Play.Msg(221, "{\"roundCard\":\"" + cards[i] + "\"}"));
+                s.Do("wait 2");
+            }
+            Assert.Equal((25, 26, 20), (Tiles().GetTile(0, -1).GetTileID(), Tiles().GetTile(1, 0).GetTileID(), Tiles().GetTile(-1, 0).GetTileID()));
+            Assert.Equal(new[] { Tiles().GetTile(0, -1), Tiles().GetTile(1, 0) }, Marked().OrderBy(t => t.GetIndexY()));
+            Assert.Contains(GameServer.TakeSent(), m => m.Contains("\"action\":204"));
+
+            GameServer.Deliver(Play.Msg(214, "{\"count\":4,\"winner\":\"7,11\",\"data\":[{\"userid\":7,\"score\":9,\"gold\":30,\"exp\":7,\"standing\":5},{\"userid\":11,\"score\":11,\"gold\":30,\"exp\":7,\"standing\":5},"
+                + "{\"userid\":8,\"score\":8,\"gold\":0,\"exp\":7,\"standing\":-5},{\"userid\":3,\"score\":3,\"gold\":0,\"exp\":7,\"standing\":-5}]}"));
+            s.Do("wait 2");
+            string Row(int i, string part) => "Canvas/GameEnd/teamRoot/teamPlayerScore" + i + "/" + part;
+            Assert.Equal(new[] { "Ann 9", "Mei 11", "Tao 8", "Kim 3" }, Enumerable.Range(0, 4).Select(i => Play.Text(Row(i, "TextName")) + " " + Play.Text(Row(i, "TextScore"))));
+            Assert.Equal(("20", "11"), (Play.Text("Canvas/GameEnd/teamRoot/TextBlueScore"), Play.Text("Canvas/GameEnd/teamRoot/TextRedScore")));
+            Assert.Equal(new[] { true, false, false, false }, Enumerable.Range(0, 4).Select(i => Play.Shown(Row(i, "ImageFrame"))));
+            Assert.Equal(new[] { true, true, false, false }, Enumerable.Range(0, 4).Select(i => Play.Shown(Row(i, "ImageCup"))));
+            Assert.Equal(("3", "4"), (Play.Text(Row(2, "ImageRank/Text")), Play.Text(Row(3, "ImageRank/Text"))));
+            Assert.Equal(new[] { "+7", "+30", "+5" }, new[] { "TextExp", "TextGold", "TextStanding" }.Select(n => Play.Text("Canvas/GameEnd/Awards/" + n)));
+            Assert.True(Play.Shown("Canvas/GameEnd/playAdWinBtn") && !Play.Shown("Canvas/GameEnd/playAdLoseBtn"));
+            WebServerStandIn.WebServer.SetResponse("QueryUserInfoService", Play.Ok("{\"userid\":7,\"nickname\":\"Ann\",\"gold\":1230}"));
+            s.Do("tap Canvas/GameEnd CCS_GameEndDlg.OnClick_Return", "wait 2");
+            Assert.True(Play.Shown("Canvas/Room"));
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
         }
 
@@ -125,7 +192,7 @@ namespace Tests
             var names = new[] { Play.Text("Canvas/GameEnd/playerScore1/TextName"), Play.Text("Canvas/GameEnd/playerScore2/TextName") };
             Assert.Contains("Ann", names);
             Assert.Contains("聪明的电脑", names);
-            Assert.False(Play.Shown("Canvas/GameEnd/teamRoot"));
+            Assert.False(Play.Shown("Canvas/GameEnd/teamRoot") || Play.Shown("Canvas/GameTop/ImageBg/ImageTeamBlue"));
             Assert.False(Play.Shown("TileRoot/waitingForOthers"));
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
         }
