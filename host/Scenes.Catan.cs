@@ -24,19 +24,25 @@ namespace Host
             for (int i = 0; i < 4; i++) Make(game.PlayersLayer, "Player" + i, typeof(CatanPlayerControl)).transform.localPosition = SeatCorner(i);
             for (int i = 0; i < 19; i++)
             {
-                Make(game.ResourcesLayer, "Pice" + i, typeof(PiceCoontrol));
-                Make(game.ResourcesTagLayer, "Tag" + i, typeof(ChooseTagControl)).gameObject.SetActive(false);
+                // Each spot's highlight tag, as the game pairs them (GameControl sets the same at its start).
+                Component tag = Make(game.ResourcesTagLayer, "Tag" + i, typeof(ChooseTagControl));
+                tag.gameObject.SetActive(false);
+                Set(Make(game.ResourcesLayer, "Pice" + i, typeof(PiceCoontrol)), "HightlightTagControl", tag);
                 game.NumsLayer.Find("Num" + i);
             }
             for (int i = 0; i < 54; i++)
             {
-                ((BuildControl)Make(game.BuildsLayer, "Build" + i, typeof(BuildControl))).index = i;
-                Make(game.BuildsTagLayer, "Tag" + i, typeof(ChooseTagControl)).gameObject.SetActive(false);
+                Component tag = Make(game.BuildsTagLayer, "Tag" + i, typeof(ChooseTagControl));
+                tag.gameObject.SetActive(false);
+                var build = (BuildControl)Make(game.BuildsLayer, "Build" + i, typeof(BuildControl));
+                build.index = i;
+                Set(build, "HightlightTagControl", tag);
             }
             for (int i = 0; i < 72; i++)
             {
-                Make(game.RoadsLayer, "Road" + i, typeof(RoadControl));
-                Make(game.RoadsTagLayer, "Tag" + i, typeof(ChooseTagControl)).gameObject.SetActive(false);
+                Component tag = Make(game.RoadsTagLayer, "Tag" + i, typeof(ChooseTagControl));
+                tag.gameObject.SetActive(false);
+                Set(Make(game.RoadsLayer, "Road" + i, typeof(RoadControl)), "HightlightTagControl", tag);
             }
             game.Prefabs_Resource = CatanPrefabs(6, "Resource");
             game.Prefabs_Num = CatanPrefabs(10, "Num");

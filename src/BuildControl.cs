@@ -41,14 +41,6 @@ public class BuildControl : MonoBehaviour
 
     }
 
-    /// <summary>
-    /// The road at this spot's index-th road slot.
-    /// </summary>
-    public RoadControl GetRoadControl(int index)
-    {
-        return roadControls[index];
-    }
-
     //显示或隐藏标记，toLight=true点亮标记，toLight=false暗淡标记
     public void ShowTag(bool toLight)
     {//高亮旗子的动作

@@ -69,7 +69,6 @@ namespace CatanIsland
         /// </summary>
         [HideInInspector]
         public List<int> FreeRoadLocations = new List<int>();
-        public BuildControl buildControl;
         public Action<CatanPlayerControl> clickCallback;
 
         public int ResourceCount
