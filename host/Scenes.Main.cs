@@ -56,10 +56,21 @@ namespace Host
             SceneData.Lacks(root.Find("ReUseUI"), "FriendList(Clone)", "FriendChat(Clone)");
             // The main panel has no family page (WebManager looks it up before the friends page).
             SceneData.Lacks(root.Find("MainPanel/UpPanel"), "Gang");
-            // The Info page's ad strip (found by WebManager and InfoDlg under this name): five cells.
-            Transform ads = root.Find("MainPanel/UpPanel/Info/ScrollRect/Viewport/Content/Ads(Clone)");
+            // The Info page's list (InfoDlg.m_view) on its ScrollRect, with its four item prefabs kept under it: the pull-to-refresh
+            // tip, the ad strip with five cells (its copy, "Ads(Clone)", is what WebManager and InfoDlg find), the news row and the load-more footer.
+            var list = (SuperScrollView.LoopListView2)Make(root, "MainPanel/UpPanel/Info/ScrollRect", typeof(SuperScrollView.LoopListView2));
+            Transform ads = list.transform.Find("Ads");
             for (int i = 0; i < 5; i++) ads.Find("Ad" + i).gameObject.AddComponent<MyUGUIEnhanceItem>().transform.Find("Text").GetComponent<Text>();
-            ads.gameObject.AddComponent<AdsScrollView>();
+            foreach (var item in new[] { ("ItemPrefab0", typeof(SuperScrollView.ListItem0)), ("Ads", typeof(AdsScrollView)), ("ListItemUI", typeof(InfoItemUI)), ("ItemPrefab1", typeof(SuperScrollView.ListItem11)) })
+            {
+                GameObject prefab = list.transform.Find(item.Item1).gameObject;
+                prefab.SetActive(false);
+                prefab.GetComponent(item.Item2);
+                prefab.GetComponent<SuperScrollView.LoopListViewItem2>();
+                list.mItemPrefabDataList.Add(new SuperScrollView.ItemPrefabConfData { mItemPrefab = prefab });
+            }
+            SceneData.Lacks(list.transform.Find("Viewport/Content"), "Ads(Clone)");
+            Set(root.Find("MainPanel/UpPanel/Info").GetComponent<InfoDlg>(), "m_view", list);
         }
 
         /// <summary>The competitions panel, hidden until its button: its rows' backgrounds (three, chosen) and cells, and, hidden

@@ -120,13 +120,15 @@ namespace Tests
         public void NoticesPageListsArticlesAndTheAdStrip()
         {
             Session s = PlatformPlay.LogIn();
-            Transform ads = GameObject.Find("Canvas").transform.Find("UIRoot/MainPanel/UpPanel/Info/ScrollRect/Viewport/Content/Ads(Clone)");
             WebServer.SetResponse("GetAds", Play.Ok("[{\"id\":1,\"adContent\":\"新游戏上线\",\"adUrl\":\"http://ads.example/1\",\"adImageUrl\":\"\",\"adType\":1}]"));
             WebServer.SetResponse("GetInfomations", Play.Ok("{\"page\":1,\"total\":1,\"content\":[{\"id\":5,\"infoTitle\":\"周末活动\",\"infoTitleImageUrl\":\"\",\"infoUrl\":\"http://news.example/5\",\"infoOwnerId\":1,\"infoOwner\":\"官方\",\"infoCreateDate\":\"2026-12-01\",\"commentNum\":3,\"infoType\":1,\"gameid\":3}]}"));
             s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Info", "wait 1");
             Assert.Contains("page=1", WebServer.RequestsTo("GetInfomations").Single().ToString());
-            Assert.Equal("周末活动", Play.Text("Canvas/UIRoot/MainPanel/UpPanel/Info/m_view/Viewport/Content/ListItemUI/TextName"));
-            Assert.Equal("官方", Play.Text("Canvas/UIRoot/MainPanel/UpPanel/Info/m_view/Viewport/Content/ListItemUI/Detail/Owener"));
+            // The page's list: the refresh tip, the ad strip, the article, the load-more footer.
+            Transform content = Session.Find("Canvas/UIRoot/MainPanel/UpPanel/Info/ScrollRect/Viewport/Content").transform;
+            Transform ads = content.GetComponentInChildren<AdsScrollView>().transform, row = content.GetComponentInChildren<InfoItemUI>().transform;
+            Assert.Equal((4, 1, 2), (content.childCount, ads.GetSiblingIndex(), row.GetSiblingIndex()));
+            Assert.Equal(("周末活动", "官方"), (row.Find("TextName").GetComponent<UnityEngine.UI.Text>().text, row.Find("Detail/Owener").GetComponent<UnityEngine.UI.Text>().text));
             Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("新游戏上线", ads.Find("Ad" + i + "/Text").GetComponent<UnityEngine.UI.Text>().text));
         }
 
