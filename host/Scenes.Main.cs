@@ -60,6 +60,7 @@ namespace Host
             // tip, the ad strip with five cells (its copy, "Ads(Clone)", is what WebManager and InfoDlg find), the news row and the load-more footer.
             var list = (SuperScrollView.LoopListView2)Make(root, "MainPanel/UpPanel/Info/ScrollRect", typeof(SuperScrollView.LoopListView2));
             Transform ads = list.transform.Find("Ads");
+            SceneData.Lacks(ads.gameObject, typeof(SuperScrollView.ListItem11));   // the strip is no load-more footer (InfoDlg asks it for one)
             for (int i = 0; i < 5; i++) ads.Find("Ad" + i).gameObject.AddComponent<MyUGUIEnhanceItem>().transform.Find("Text").GetComponent<Text>();
             foreach (var item in new[] { ("ItemPrefab0", typeof(SuperScrollView.ListItem0)), ("Ads", typeof(AdsScrollView)), ("ListItemUI", typeof(InfoItemUI)), ("ItemPrefab1", typeof(SuperScrollView.ListItem11)) })
             {

@@ -2,6 +2,7 @@
 // would hold and that nothing in the code creates (the objects found by name, the component that
 // starts the scene). The engine stand-in builds the rest on first use.
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -46,6 +47,8 @@ namespace Host
                 Set(setup, "prefabChangePassword", password);
                 var invitor = Resources.Load<GameObject>("BindInvitor").GetComponent<BindInvitorDlg>();
                 Set(invitor, "invitationCodeInput", invitor.transform.Find("InputField").GetComponent<InputField>());
+                if (!invitor.transform.Cast<Transform>().Any(c => c.name == "ButtonConfirm"))   // wired once: the prefab stays loaded
+                    UnityEditor.Events.UnityEventTools.AddPersistentListener(invitor.transform.Find("ButtonConfirm").gameObject.AddComponent<Button>().onClick, invitor.OnClick_Confirm);
                 Set(setup, "prefabBindInvitor", invitor.gameObject);
                 Set(manager, "prefabSetup", setup.gameObject);
                 Make(Canvas(), "FPS", typeof(FPSShower));

@@ -129,7 +129,7 @@ namespace Tests
             WebServer.SetResponse("BindInvitationCodeService", Play.Ok("\"\""));
             const string dlg = "Canvas/UIRoot/PopWindow/BindInvitor";
             s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Personal", "tap " + Personal + " MainUI_PersonalDlg.OnClick_Setup",
-                "tap Canvas/UIRoot/ReUseUI/SetupDlg SetupDlg.OnClick_BindInvitor", "wait 1", "type " + dlg + "/InputField K8Q2", "tap " + dlg + " BindInvitorDlg.OnClick_Confirm", "wait 1");
+                "tap Canvas/UIRoot/ReUseUI/SetupDlg SetupDlg.OnClick_BindInvitor", "wait 1", "type " + dlg + "/InputField K8Q2", "click " + dlg + "/ButtonConfirm", "wait 1");
             Assert.Contains("\"invitationcode\":\"K8Q2\"", DESEncrypt.Decrypt(WebServer.RequestsTo("BindInvitationCodeService").Single().Body));
             Assert.Contains("绑定成功", Play.Messages());
             Assert.Null(GameObject.Find(dlg));

@@ -126,10 +126,11 @@ namespace Tests
             Assert.Contains("page=1", WebServer.RequestsTo("GetInfomations").Single().ToString());
             // The page's list: the refresh tip, the ad strip, the article, the load-more footer.
             Transform content = Session.Find("Canvas/UIRoot/MainPanel/UpPanel/Info/ScrollRect/Viewport/Content").transform;
-            Transform ads = content.GetComponentInChildren<AdsScrollView>().transform, row = content.GetComponentInChildren<InfoItemUI>().transform;
+            Transform ads = content.Find("Ads(Clone)"), row = content.GetComponentInChildren<InfoItemUI>().transform;
             Assert.Equal((4, 1, 2), (content.childCount, ads.GetSiblingIndex(), row.GetSiblingIndex()));
             Assert.Equal(("周末活动", "官方"), (row.Find("TextName").GetComponent<UnityEngine.UI.Text>().text, row.Find("Detail/Owener").GetComponent<UnityEngine.UI.Text>().text));
             Assert.All(Enumerable.Range(0, 5), i => Assert.Equal("新游戏上线", ads.Find("Ad" + i + "/Text").GetComponent<UnityEngine.UI.Text>().text));
+            Assert.DoesNotContain("点击加载更多", ads.GetComponentsInChildren<UnityEngine.UI.Text>().Select(t => t.text));
         }
 
         [Fact]

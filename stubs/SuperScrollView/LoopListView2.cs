@@ -63,7 +63,6 @@ namespace SuperScrollView
             {
                 GameObject prefab = Prefab(itemPrefabName);
                 GameObject go = Instantiate(prefab, Content, false);
-                go.name = itemPrefabName;
                 item = go.GetComponent<LoopListViewItem2>();
                 item.ItemPrefabName = itemPrefabName;
                 item.ParentListView = this;

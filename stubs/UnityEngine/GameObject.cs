@@ -14,6 +14,7 @@ namespace UnityEngine
         internal bool dontDestroy;
         /// <summary>A prefab: an object outside every scene whose scripts do not run until it is copied.</summary>
         internal bool isAsset;
+        internal HashSet<Type> lackingComponents;   // what the scene declares it does not hold (SceneData.Lacks)
         bool active = true;
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
@@ -74,7 +75,7 @@ namespace UnityEngine
         internal Component GetComponent(Type type, bool add)
         {
             foreach (Component c in components) if (type.IsInstanceOfType(c) && !c.destroyed) return c;
-            return add && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface ? AddComponent(type) : null;
+            return add && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !type.IsInterface && (lackingComponents == null || !lackingComponents.Contains(type)) ? AddComponent(type) : null;
         }
         public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T), true); }
         public Component GetComponent(Type type) { return GetComponent(type, true); }
@@ -178,7 +179,7 @@ namespace UnityEngine
 
         static GameObject CopyNode(GameObject source, Dictionary<Object, Object> map)
         {
-            var go = new GameObject(source.name) { tag = source.tag, layer = source.layer, active = false };
+            var go = new GameObject(source.name) { tag = source.tag, layer = source.layer, active = false, lackingComponents = source.lackingComponents };
             map[source] = go;
             go.transform.CopyFrom(source.transform);
             map[source.transform] = go.transform;

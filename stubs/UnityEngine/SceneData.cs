@@ -23,6 +23,14 @@ namespace UnityEngine
             parent.lacking.UnionWith(names);
         }
 
+        /// <summary>Declares components that the scene's object GO does not hold: GetComponent gives null for them,
+        /// as the engine does, instead of adding them.</summary>
+        public static void Lacks(GameObject go, params Type[] components)
+        {
+            if (go.lackingComponents == null) go.lackingComponents = new HashSet<Type>();
+            go.lackingComponents.UnionWith(components);
+        }
+
         const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Assembly engine = typeof(Object).Assembly;
 

@@ -26,7 +26,7 @@ namespace UnityEngine.UI
 
     public class Button : Selectable, IPointerClickHandler
     {
-        public class ButtonClickedEvent : UnityEvent { }
+        [System.Serializable] public class ButtonClickedEvent : UnityEvent { }
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
         public virtual void OnPointerClick(PointerEventData eventData)
@@ -38,7 +38,7 @@ namespace UnityEngine.UI
 
     public class Toggle : Selectable, IPointerClickHandler
     {
-        public class ToggleEvent : UnityEvent<bool> { }
+        [System.Serializable] public class ToggleEvent : UnityEvent<bool> { }
         bool on;
         ToggleGroup toggleGroup;
         public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
@@ -94,8 +94,8 @@ namespace UnityEngine.UI
 
     public class InputField : Selectable
     {
-        public class OnChangeEvent : UnityEvent<string> { }
-        public class SubmitEvent : UnityEvent<string> { }
+        [System.Serializable] public class OnChangeEvent : UnityEvent<string> { }
+        [System.Serializable] public class SubmitEvent : UnityEvent<string> { }
         string content = "";
         [SerializeField] Text m_TextComponent;
         public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
@@ -124,7 +124,7 @@ namespace UnityEngine.UI
             public OptionData(string text) { this.text = text; }
             public string text { get; set; }
         }
-        public class DropdownEvent : UnityEvent<int> { }
+        [System.Serializable] public class DropdownEvent : UnityEvent<int> { }
 
         [SerializeField] Image m_CaptionImage;
         int selected;
