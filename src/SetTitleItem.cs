@@ -18,26 +18,16 @@ public class SetTitleItem : MonoBehaviour
     public void OnClick_Choose()
     {
         SetTitleDlg dlg = GameObject.Find("Canvas/UIRoot/PopWindow/SetTitleDlg").GetComponent<SetTitleDlg>();
-        // Clears every row first, so at most one row stays checked.
+        // Clears every row first, this one too, so the tapped row is the one checked.
         for (int i = 0; i < transform.parent.childCount; ++i)
         {
             SetTitleItem item = transform.parent.GetChild(i).GetComponent<SetTitleItem>();
             item.imgBtn.sprite = dlg.btnOff;
             item.checkOn = false;
         }
-
-        if (checkOn == false)
-        {
-            checkOn = true;
-            dlg.id = id;
-            imgBtn.sprite = dlg.btnOn;
-        }
-        else
-        {
-            checkOn = false;
-            dlg.id = -1;
-            imgBtn.sprite = dlg.btnOff;
-        }
+        checkOn = true;
+        dlg.id = id;
+        imgBtn.sprite = dlg.btnOn;
     }
 
     void ScrollCellIndex(int idx)
