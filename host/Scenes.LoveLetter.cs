@@ -35,6 +35,10 @@ namespace Host
             for (int code = 2; code <= 8; code++)
                 UnityEditor.Events.UnityEventTools.AddIntPersistentListener(Make(guess.transform, "Mask/BG/Card" + code, typeof(Button)).GetComponent<Button>().onClick, guess.CardClick, code);
             UnityEditor.Events.UnityEventTools.AddPersistentListener(Make(guess.transform, "Mask/BG/ButtonCancel", typeof(Button)).GetComponent<Button>().onClick, guess.CancelClick);
+            // The panel stands as HideGuessPanel leaves it until a Guard opens it: BG up at 842, taking no taps, inactive.
+            guess.transform.Find("Mask/BG").localPosition = Vector3.up * 842;
+            guess.gameObject.AddComponent<CanvasGroup>().blocksRaycasts = false;
+            guess.gameObject.SetActive(false);
             FieldPrefabOf(game, "MessageBoxPrefab").AddComponent<LLMessageBox>();
             FieldPrefabOf(game, "panelConfirmPrefab").AddComponent<LLConfirmController>();
             if (llCards == null)

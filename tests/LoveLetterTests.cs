@@ -125,13 +125,17 @@ namespace Tests
         public void GuardIsSentOnlyWithTheGuessAndCancelTakesItBack()
         {
             var s = MyTurnHolding(8, 1);
+            const string Guess = Root + "/guardGuessRoot/Mask/BG/";
+            Assert.False(Play.Shown(Root + "/guardGuessRoot"));          // no guess panel from the deal
             Drag(s, 1, 1);
             s.Do("wait 2");
             Assert.Empty(Sent());
-            s.Do("click " + Root + "/guardGuessRoot/Mask/BG/ButtonCancel", "wait 2");
+            Assert.True(Enumerable.Range(2, 7).Select(c => "Card" + c).Append("ButtonCancel").All(b => Play.Shown(Guess + b)));
+            s.Do("click " + Guess + "ButtonCancel", "wait 2");
+            Assert.False(Play.Shown(Root + "/guardGuessRoot"));
             Assert.Null(LLGame.GetLLGameScript().handCardRoot.GetComponent<LLHandCardRoot>().PlayOutCardTrans);
             Drag(s, 1, 1);
-            s.Do("wait 2", "click " + Root + "/guardGuessRoot/Mask/BG/Card2", "wait 2");
+            s.Do("wait 2", "click " + Guess + "Card2", "wait 2");
             Assert.Equal(new[] { "{\"code\":1002,\"fromserver\":false,\"body\":\"{\\\"touserid\\\":8,\\\"cardcode\\\":1,\\\"tocardcode\\\":2,\\\"userid\\\":\\\"7\\\"}\"}" }, Sent());
         }
 
