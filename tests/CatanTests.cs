@@ -1,5 +1,5 @@
 // Issue 12: Catan (CatanIsland) online from a hall room, against the computer, and replay (issue 39: from the records page); online bank trade and discard picks (issue 58.1);
-// issue 61: an online discard waits for the server, the road card, the computer game's cards, the scene's hidden toasts and flags.
+// issue 61: an online discard waits for the server, the road card, the computer game's cards, the scene's hidden toasts and flags; issue 72: another seat's bank card.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -209,13 +209,14 @@ namespace Tests
                 Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":1,\"position\":30}"),
                 Play.Msg(202, "{\"nextPlayerId\":9,\"nextSeatNum\":0,\"actionType\":1,\"leftTime\":30}"),
                 Play.Msg(206, "{\"surrenderPlayerId\":0,\"winnerId\":9,\"gamecosttime\":60,\"gameround\":3,\"playerlist\":[{\"playerId\":9,\"score\":10},{\"playerId\":8,\"score\":4}]}")));
-            s.Do("wait 10");
+            // The prompt stands from about 10 s to 13 s into the replay: it is read in the middle.
+            s.Do("wait 11.5");
             GameControl game = Game();
             Assert.Equal(-1, game.meSeat);
             Assert.Equal(new[] { "Cid", "Bob" }, game.playerControls.Select(p => p.nicknameLabel.text));
             Assert.Equal(1, game.buildControls[30].playerSeat);
             Assert.Equal("等待1号玩家放置建筑", Toast());
-            s.Do("wait 18");
+            s.Do("wait 16.5");
             Assert.Equal("Cid", Play.Text("Root/Canvas/GameOver/Players/Player0/TextName"));
             Assert.Empty(GameServer.TakeSent());
             Assert.Empty(EngineLoop.Errors);
@@ -260,7 +261,7 @@ namespace Tests
             string map = Map();
             s.Do("server " + Play.Msg(100, "{\"playerId\":7,\"currentSeatNum\":0,\"actionType\":16,\"robberStay\":9,\"cardsNum\":25,\"hexagonInfo\":"
                 + map.Substring(map.IndexOf('[')).TrimEnd('}') + ",\"playerTableInfos\":[" + Seat(7, 0, "1,1,1,1,1,3,3,5,5,5,5", "12,14", "12,15", "{\"cardType\":2,\"canUse\":true}") + ","
-                + Seat(8, 1, "2,2,2,4,4,4,1,3,5", "30,40", "36,51", "{\"cardType\":3,\"canUse\":true}") + "]}"), "wait 2", "tap Root GameControl.Btn_Bank_Click");
+                + Seat(8, 1, "2,2,2,4,4,4,1,3,5", "30,40", "36,51", "{\"cardType\":3,\"canUse\":true},{\"cardType\":1,\"canUse\":true}") + "]}"), "wait 2", "tap Root GameControl.Btn_Bank_Click");
             Assert.Equal(new[] { "5", "0", "2", "0", "4" }, new[] { "Wood", "Brick", "Sheep", "Rice", "Stone" }.Select(r => Play.Text(buy + "/Btn_Copys/" + r + "/Count")));
             Assert.Equal("count5", Host.Session.Find(buy + "/Btn_Copys/Wood/Digits/[0]").GetComponent<UnityEngine.UI.Image>().sprite.name);
             // 4 wood paid: the own count drops to 1, the payment shows 4; the confirm waits for the bank's brick.
@@ -283,9 +284,11 @@ namespace Tests
             s.Do("tap Root GameControl.Btn_FinishAction_Click");
             Assert.Equal(new[] { 9, 2, 2, 10 }, GameServer.TakeSent().Select(m => (int)LitJson.JsonMapper.ToObject((string)LitJson.JsonMapper.ToObject(m)["body"])["actionType"]));
 
-            // Bob plays a knight (his count shows it), then rolls a 7; Ann, holding 8, discards 4: each pick shows in its count, the confirm only at the fourth.
+            // Bob plays his bank card (Ann's bank dialog stays closed) and a knight (his count shows it), then rolls a 7; Ann, holding 8, discards 4: each pick shows in its count, the confirm only at the fourth.
             s.Do("server " + Play.Msg(202, "{\"nextPlayerId\":8,\"nextSeatNum\":1,\"actionType\":12,\"leftTime\":30}"), "wait 1",
-                "server " + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":9,\"cardIndex\":0}"), "wait 3");
+                "server " + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":9,\"cardIndex\":1}"), "wait 3");
+            Assert.False(Play.Shown(buy));
+            s.Do("server " + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":9,\"cardIndex\":0}"), "wait 3");
             Assert.Equal("侠客 1", Play.Text("Root/PlayersLayer/Player1/riderCountLabel"));
             s.Do("server " + Play.Msg(203, "{\"playerId\":8,\"seatNum\":1,\"actionType\":11,\"dices\":[3,4]}"), "wait 4",
                 "server " + Play.Msg(202, "{\"nextPlayerId\":8,\"nextSeatNum\":1,\"actionType\":15,\"leftTime\":30}"), "wait 1");

@@ -45,7 +45,8 @@ namespace CatanIsland
 							Destroy(usingCard);
 							ToActionState();
 						}
-						Btn_Bank_Click();
+						if (playerSeat == meSeat)
+							Btn_Bank_Click();
 						break;
 
 					case 2:
