@@ -1,6 +1,6 @@
 // The Carcassonne scene: the board (TileRoot with the tile, free-cell, marker-place and marker-border
 // prefabs, and a marker prefab a colour), the camera, and the Canvas dialogs the code finds by name: GameTop,
-// GameBottom, Tutorial (with Hint, and AskGuide whose start button deals the guided round), GameEnd, TileLibrary, HintBG.
+// GameBottom, Tutorial (with Hint, and AskGuide whose start button deals the guided round and whose skip button leaves), GameEnd, TileLibrary, HintBG.
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -46,6 +46,7 @@ namespace Host
             canvas.Find("GameTop/ImageBg/Title").gameObject.AddComponent<Text>();
             var tutorial = canvas.Find("Tutorial").GetComponent<CCS_Tutorial>();
             canvas.Find("Tutorial/AskGuide/ButtonStart").gameObject.AddComponent<Button>().onClick.AddListener(tutorial.OnClick_StartGuide);
+            canvas.Find("Tutorial/AskGuide/ButtonSkip").gameObject.AddComponent<Button>().onClick.AddListener(tutorial.OnClick_Skip);
             canvas.Find("Tutorial/AskGuide").gameObject.SetActive(false);
             canvas.Find("HintBG").gameObject.SetActive(false);
             // The result's score row template: RefreshScoreNormal shows a copy a seat, ResetGameEnd destroys the shown rows.

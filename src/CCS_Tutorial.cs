@@ -1,10 +1,12 @@
 using UnityEngine;
+using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
 /// The Carcassonne tutorial (/Canvas/Tutorial). It walks the player through one round: 4 put the
 /// tile on a free cell, 5 turn it, 6 confirm it, 7 put a marker, 8 confirm the marker. Each step's
 /// prompt is shown in the Hint text; an action for any other step than the expected one is refused.
+/// The ask panel's skip, and the lesson once done, lead the player out.
 /// </summary>
 public class CCS_Tutorial : MonoBehaviour
 {
@@ -45,6 +47,27 @@ public class CCS_Tutorial : MonoBehaviour
         }
     }
 
+    /// <summary>The ask panel's skip button: the player leaves at once.</summary>
+    public void OnClick_Skip()
+    {
+        Leave();
+    }
+
+    /// <summary>Out of the tutorial as the top bar's return leaves a game: the mode back to online,
+    /// then Login during the first-run guide, else Hall.</summary>
+    void Leave()
+    {
+        CCS_Data.runMode = RunMode.Online;
+        if (CommonFunc.GetGuideCache() != null)
+        {
+            SceneManager.LoadScene("Login");
+        }
+        else
+        {
+            SceneManager.LoadScene("Hall");
+        }
+    }
+
     /// <summary>
     /// Whether the action of step nStep may go on. The step the player is at may also be done
     /// again (turning the tile more than once); the next step moves the tutorial on.
@@ -65,6 +88,8 @@ public class CCS_Tutorial : MonoBehaviour
         }
         step++;
         ShowPrompt();
+        // The bottom buttons stay hidden in the lesson: its OK shows for the two steps that ask for it.
+        GameObject.Find("/Canvas").transform.Find("GameBottom/ButtonOK").gameObject.SetActive(step == FirstStep + 2 || step == LastStep);
         return true;
     }
 
@@ -89,6 +114,8 @@ public class CCS_Tutorial : MonoBehaviour
         else
         {
             hint.text = "教学完成！";
+            // The player reads it, then is led out.
+            Invoke("Leave", 2f);
         }
     }
 }

@@ -5,6 +5,7 @@
 // Issue 54: the online result lists one row a seat, no empty row.
 // Issue 58.3: the online result shows the seat's experience, gold and standing; against the computer no team panel and no waiting hint.
 // Issues 62, 66: without teams no team image or panel; a 36-kind 2V2 room made in the create-room dialog (after a game against the computer) starts on kind 24, lays the extra kinds where they fit, and shows the team result.
+// Issue 72.2: the tutorial's ask is skipped (back to the first-run guide); the lesson shows its OK where it asks for it, and once done leads to the Hall.
 using System.Collections.Generic;
 using System.Linq;
 using Host;
@@ -215,7 +216,16 @@ namespace Tests
         [Fact]
         public void TutorialGuidesOneRoundStepByStep()
         {
-            var s = Play.LoggedIn();
+            var s = Play.LoggedIn(loginExtra: ",\"showdialogs\":true");      // a new player in the first-run guide picks Carcassonne's lesson
+            foreach (var (service, answer) in new[] { ("CheckUserInRoomService", Play.Ok("\"\"")), ("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[1]}")), ("_commonres", "bundle"), ("carcassonne", "bundle") })
+                WebServerStandIn.WebServer.SetResponse(service, answer);
+            s.Do("tap Canvas/UIRoot/PopWindow/NewDirDlg NewDirDlg.OnClick_Guide 2", "wait 3");
+            Assert.Equal(RunMode.Tutorial, CCS_Data.runMode);
+            s.Do("click Canvas/Tutorial/AskGuide/ButtonSkip", "wait 1");         // skipped: out at once, back to the guide
+            Assert.Equal(("Login", RunMode.Online), (SceneManager.GetActiveScene().name, CCS_Data.runMode));
+            Assert.True(Play.Shown("Canvas/UIRoot/PopWindow/NewDirDlg/ImageBeginer"));
+
+            s = Play.LoggedIn();
             s.Launch(GameType.Carcassonne);
             s.Do("wait 2");
             Assert.Equal(RunMode.Tutorial, CCS_Data.runMode);
@@ -230,16 +240,21 @@ namespace Tests
             if (off != null) { TapCell(s, off); Assert.Null(Tiles().NewTile); }     // a cell off the lesson's row or column is ignored
             TapCell(s, cells.First(c => c.name.StartsWith("BackTile_0_") || c.name.EndsWith("_1")));
             Assert.Equal("点击地块可以旋转它，让边缘与相邻地块吻合", Hint());
+            Assert.False(Play.Shown("Canvas/GameBottom/ButtonOK"));
             s.Do("tap TileRoot/" + Tiles().NewTile.name + " CCS_TileController.OnMouseUp");
             Assert.Equal("点击确定，放好这张地块", Hint());
+            Assert.True(Play.Shown("Canvas/GameBottom/ButtonOK"));
             s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
             Assert.Equal("点击地块上的圆框，放下一个小人", Hint());
             var border = Tiles().NewTile.GetComponentsInChildren<CCS_FlagBorderController>().First();
             s.Do("touch 500 500");
             s.Do("tap TileRoot/" + Tiles().NewTile.name + "/" + border.name + " CCS_FlagBorderController.OnMouseUp");
             Assert.Equal("点击确定，结束这一回合", Hint());
+            Assert.True(Play.Shown("Canvas/GameBottom/ButtonOK"));
             s.Do("tap Canvas/GameBottom CCS_GameBottomDlg.OnClick_OK", "wait 1");
             Assert.Equal("教学完成！", Hint());
+            s.Do("wait 2");                                                       // the lesson done, the player is led out
+            Assert.Equal(("Hall", RunMode.Online), (SceneManager.GetActiveScene().name, CCS_Data.runMode));
             Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
         }
         [Fact]
