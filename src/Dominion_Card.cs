@@ -124,8 +124,9 @@ public class Dominion_Card : MonoBehaviour, IPointerClickHandler
     }
 
     /// <summary>
-    /// A hand card answers taps unless it is not the player's turn; while playing (DaPai) only
-    /// action cards and treasures are playable.
+    /// A hand card answers taps unless it is not the player's turn; while playing (DaPai)
+    /// treasures are playable, and action cards in the action phase (actions left, not ended);
+    /// the throne room (WangZuo) takes only an action card.
     /// </summary>
     public void SetHandCardBCanBeSelected(HandCardStatus status)
     {
@@ -135,9 +136,11 @@ public class Dominion_Card : MonoBehaviour, IPointerClickHandler
                 bCanBeSelected = false;
                 break;
             case HandCardStatus.DaPai:
-            case HandCardStatus.WangZuo:
                 int type = cardBean.cardtype;
-                bCanBeSelected = type == 1 || type == 2;
+                bCanBeSelected = type == 2 || (type == 1 && Dominion_Data.Instance().actionNum > 0 && !Dominion_Data.Instance().isEndAction);
+                break;
+            case HandCardStatus.WangZuo:
+                bCanBeSelected = cardBean.cardtype == 1;
                 break;
             default:
                 bCanBeSelected = true;

@@ -261,7 +261,9 @@ public class NetRecvMsgDominion : NetRecvMsgBase
         {
             TakeFromPile(data, gaincard);
             Transform pile = anim.GetCardTrans(gaincard);
-            if (viewed && pile != null && Int(data, "gaintohand") == 1) steps.Add(next => anim.GetCardToHand(gaincard, pile, next));
+            // The card flies from the pile into the hand (ChouPai); the pile's count follows the data
+            // (TakeFromPile, RefreshGameCardsNum), as GetCardToHand would lower it a second time.
+            if (viewed && pile != null && Int(data, "gaintohand") == 1) steps.Add(next => anim.ChouPai(new List<int> { gaincard }, next, pile, userid));
             else if (viewed && pile != null) steps.Add(next => anim.LinearMoveCard(pile, anim.transAbandonRoot, true, true, 0.5f, () =>
             {
                 anim.transAbandonRoot.GetComponent<Dominion_AbandonController>().ChangeTopImage(userid);

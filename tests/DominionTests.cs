@@ -106,7 +106,7 @@ namespace Tests
             s.Do("server " + Play.Msg(101, "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true}]}"), "server " + Play.Msg(105, ""), "wait 5");
             Assert.Equal("Dominion", SceneManager.GetActiveScene().name);
             // The computer (userid 0) deals first and sits at seat 1.
-            s.Do("server " + Play.Msg(701, "{" + Supply + "," + Players(P(0, Five), P(7, "127,127,127,127,130")) + ",\"NowActionUserid\":0,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0}"), "wait 8");
+            s.Do("server " + Play.Msg(701, "{" + Supply + "," + Players(P(0, Five), P(7, "102,127,127,127,127")) + ",\"NowActionUserid\":0,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0}"), "wait 8");
             Assert.Equal(Dominion_RunMode.AI, Dominion_Data.runMode);
             Assert.Equal("机器人", Text("UIRoot/Players/TextPlayer1/NickRoot/TextName"));
             Assert.True(Lit(1));
@@ -116,11 +116,15 @@ namespace Tests
             Assert.Equal(new[] { "Copper", "Silver" }, Names("ShownRoot"));
             Assert.Equal(2, Icons(1));
             Assert.Equal("4", Text("HandCardRoot/Copper/front/TextNum"));   // the computer's coins leave Ann's hand as it is
-            s.Do("server " + Play.Msg(712, "{\"NowActionUserid\":7,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0," + Players(P(0, Five, "", "127,127,127,128"), P(7, "127,127,127,127,130")) + "}"), "wait 6");
-            Assert.True(Lit(0) && Shown("ZiDongDaChuQianBi") && Shown("JieShuGouMai"));
+            s.Do("server " + Play.Msg(712, "{\"NowActionUserid\":7,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0," + Players(P(0, Five, "", "127,127,127,128"), P(7, "102,127,127,127,127")) + "}"), "wait 6");
+            Assert.True(Lit(0) && Shown("JieShuXingDong"));
+            s.Do("click Canvas/UIRoot/Actions/JieShuXingDong", "wait 0.5");
+            Assert.True(Shown("ZiDongDaChuQianBi") && Shown("JieShuGouMai"));
+            GameServer.TakeSent();
+            s.Do("click Canvas/HandCardRoot/Card102/front", "wait 1");   // the action phase is over
+            Assert.Empty(GameServer.TakeSent());
             Assert.Equal(5, Icons(1));
             Assert.Empty(Names("ShownRoot"));
-            GameServer.TakeSent();
             s.Do("click Canvas/UIRoot/Actions/ZiDongDaChuQianBi", "wait 1");
             Assert.Equal("{\"code\":706,\"fromserver\":false,\"body\":\"{\\\"userid\\\":\\\"7\\\"}\"}", Seated.SentWith(706));
             Seated.NoErrorsIn("Dominion");
@@ -189,7 +193,7 @@ namespace Tests
         public void OnlineChoicesVassalPlaysTrashGainsAndAnAttackOffersTheReaction()
         {
             var s = Seated.Start(GameType.Dominion);
-            s.Do("server " + Play.Msg(701, "{" + Supply + "," + Players(P(7, "106,114,127,127,130"), P(8, "111,127,127,130,130")) + ",\"NowActionUserid\":7,\"actionNum\":2,\"buyNum\":1,\"goldNum\":0}"), "wait 8");
+            s.Do("server " + Play.Msg(701, "{" + Supply + "," + Players(P(7, "106,114,122,102,102,127,127"), P(8, "111,127,127,130,130")) + ",\"NowActionUserid\":7,\"actionNum\":2,\"buyNum\":1,\"goldNum\":0}"), "wait 8");
             // Card 106 turns an action card, played from its button (the turn's 30 s run: short waits).
             s.Do("click Canvas/HandCardRoot/Card106/front", "server " + Play.Msg(702, "{\"userid\":7,\"cardcode\":106,\"fanpaicardcode\":113,\"isaction\":1}"), "wait 2");
             Assert.True(Shown("DaChuXingDongKa") && Shown("BuDaChu"));
@@ -207,6 +211,17 @@ namespace Tests
             Assert.Contains("{\\\"yichupais\\\":\\\"127\\\",\\\"gaincard\\\":130,\\\"cardcode\\\":114", Seated.SentWith(708));
             s.Do("server " + Play.Msg(708, "{\"userid\":7,\"cardcode\":114,\"yichupais\":[127],\"gaincard\":130}"), "wait 2");
             Assert.Equal("7", Text("ScoreCardRoot/Estate/front/TextNum"));
+            // The throne room (122 here) takes an action card, not a treasure; with no action left a treasure is still played.
+            s.Do("click Canvas/HandCardRoot/Card122/front", "server " + Play.Msg(702, "{\"userid\":7,\"cardcode\":122,\"actionNum\":1,\"wangzuo\":1}"), "wait 1");
+            GameServer.TakeSent();
+            s.Do("click Canvas/HandCardRoot/Copper/front", "wait 1");
+            Assert.Empty(GameServer.TakeSent());
+            s.Do("click Canvas/HandCardRoot/Card102/front", "wait 1");
+            Assert.Contains("{\\\"cardcode\\\":102,\\\"userid\\\":\\\"7\\\",\\\"iswangzuo\\\":true}", Seated.SentWith(702));
+            s.Do("server " + Play.Msg(702, "{\"userid\":7,\"cardcode\":102,\"actionNum\":0}"), "wait 2", "click Canvas/HandCardRoot/Card102/front", "wait 1");
+            Assert.Empty(GameServer.TakeSent());
+            s.Do("click Canvas/HandCardRoot/Copper/front", "wait 1");
+            Assert.Contains("\\\"cardcode\\\":127", Seated.SentWith(702));
             // Bob's attack: Ann holds a reaction card, so she is asked first; not reacting opens the discard.
             s.Do("server " + Play.Msg(712, "{\"NowActionUserid\":8,\"actionNum\":1,\"buyNum\":1,\"goldNum\":0}"), "wait 8",
                 "server " + Play.Msg(702, "{\"userid\":8,\"cardcode\":111,\"attackeduserids\":[7],\"reactuserids\":[7]}"), "wait 3");
