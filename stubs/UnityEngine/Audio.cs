@@ -34,7 +34,7 @@ namespace UnityEngine
         /// <summary>Plays at the given time on the audio clock (here the clock since start), at once if that has passed.</summary>
         public void PlayScheduled(double time)
         {
-            double wait = time - Time.realtimeSinceStartup;
+            double wait = time - Time.realtimeSinceStartupAsDouble;
             if (wait <= 0) Play(); else PlayDelayed((float)wait);
         }
         public void PlayOneShot(AudioClip oneShot) { if (oneShot != null && isActiveAndEnabled) OneShots.Add(oneShot); }

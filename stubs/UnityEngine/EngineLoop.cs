@@ -22,7 +22,7 @@ namespace UnityEngine
         static readonly List<Action> nextFrame = new List<Action>();
         static readonly List<Timer> timers = new List<Timer>();
 
-        class Timer { public float due, repeat; public Action action; public MonoBehaviour owner; public string method; public bool unscaled; }
+        class Timer { public double due; public float repeat; public Action action; public MonoBehaviour owner; public string method; public bool unscaled; }
 
         internal static void Register(Behaviour b) { behaviours.Add(b); }
         internal static void Unregister(Behaviour b) { behaviours.Remove(b); }
@@ -31,11 +31,11 @@ namespace UnityEngine
         /// <summary>Runs the action at the start of the next frame.</summary>
         public static void NextFrame(Action action) { lock (nextFrame) nextFrame.Add(action); }
         /// <summary>Runs the action once the simulated clock has moved the given seconds on.</summary>
-        public static void After(float seconds, Action action) { timers.Add(new Timer { due = Time.time + seconds, repeat = -1f, action = action }); }
+        public static void After(float seconds, Action action) { timers.Add(new Timer { due = Time.timeAsDouble + seconds, repeat = -1f, action = action }); }
 
         internal static void AddInvoke(MonoBehaviour mb, string method, float time, float repeat)
         {
-            timers.Add(new Timer { due = Time.time + time, repeat = repeat, owner = mb, method = method });
+            timers.Add(new Timer { due = Time.timeAsDouble + time, repeat = repeat, owner = mb, method = method });
         }
         internal static void CancelInvoke(MonoBehaviour mb, string method)
         {
@@ -49,8 +49,8 @@ namespace UnityEngine
         /// <summary>Runs frames until the given seconds of real (unscaled) simulated time have passed.</summary>
         public static void RunFor(float seconds)
         {
-            float end = Time.unscaledTime + seconds - FrameStep / 2f;
-            do RunFrame(); while (Time.unscaledTime < end);
+            double end = Time.unscaledTimeAsDouble + seconds - FrameStep / 2f;
+            do RunFrame(); while (Time.unscaledTimeAsDouble < end);
         }
 
         /// <summary>Runs one frame of the player loop.</summary>
@@ -67,7 +67,7 @@ namespace UnityEngine
             foreach (Behaviour b in Live()) if (!b.started && b.isActiveAndEnabled) { b.started = true; Messages.Call(b, "Start", null); }
             foreach (Behaviour b in Live()) if (b.started && b.isActiveAndEnabled) Messages.Call(b, "Update", null);
             StepCoroutines(false);
-            foreach (Timer t in timers.Where(t => t.due <= Time.time).OrderBy(t => t.due).ToArray())
+            foreach (Timer t in timers.Where(t => t.due <= Time.timeAsDouble).OrderBy(t => t.due).ToArray())
             {
                 if (!timers.Contains(t)) continue;
                 if (t.repeat > 0f) t.due += t.repeat; else timers.Remove(t);
@@ -154,7 +154,7 @@ namespace UnityEngine
         readonly MonoBehaviour owner;
         readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         object waiting;
-        float resumeAt;
+        double resumeAt;
         internal string methodName;
         internal IEnumerator Root { get; }
         internal bool Done { get; private set; }
@@ -169,8 +169,8 @@ namespace UnityEngine
             switch (waiting)
             {
                 case WaitForEndOfFrame _: return endOfFrame;
-                case WaitForSeconds _: return !endOfFrame && Time.time >= resumeAt;
-                case WaitForSecondsRealtime _: return !endOfFrame && Time.realtimeSinceStartup >= resumeAt;
+                case WaitForSeconds _: return !endOfFrame && Time.timeAsDouble >= resumeAt;
+                case WaitForSecondsRealtime _: return !endOfFrame && Time.realtimeSinceStartupAsDouble >= resumeAt;
                 case Coroutine other: return !endOfFrame && other.Done;
                 case CustomYieldInstruction custom: return !endOfFrame && !custom.keepWaiting;
                 case AsyncOperation op: return !endOfFrame && op.isDone;
@@ -196,8 +196,8 @@ namespace UnityEngine
                 object y = top.Current;
                 if (y is IEnumerator nested) { stack.Push(nested); continue; }
                 waiting = y;
-                if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
-                else if (y is WaitForSecondsRealtime r) resumeAt = Time.realtimeSinceStartup + r.waitTime;
+                if (y is WaitForSeconds w) resumeAt = Time.timeAsDouble + w.seconds;
+                else if (y is WaitForSecondsRealtime r) resumeAt = Time.realtimeSinceStartupAsDouble + r.waitTime;
                 return;
             }
         }
@@ -248,17 +248,21 @@ namespace UnityEngine
 
     public static class Time
     {
-        static float now, unscaledNow;
+        // Kept in double as the engine keeps them, so a long run's steps are not rounded away.
+        static double now, unscaledNow;
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
-        public static float time { get { return now; } }
-        public static float unscaledTime { get { return unscaledNow; } }
-        public static float realtimeSinceStartup { get { return unscaledNow; } }
-        public static float timeSinceLevelLoad { get { return now - levelLoadTime; } }
+        public static float time { get { return (float)now; } }
+        public static double timeAsDouble { get { return now; } }
+        public static float unscaledTime { get { return (float)unscaledNow; } }
+        public static double unscaledTimeAsDouble { get { return unscaledNow; } }
+        public static float realtimeSinceStartup { get { return (float)unscaledNow; } }
+        public static double realtimeSinceStartupAsDouble { get { return unscaledNow; } }
+        public static float timeSinceLevelLoad { get { return (float)(now - levelLoadTime); } }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
-        internal static float levelLoadTime;
+        internal static double levelLoadTime;
 
         internal static void Advance(float step)
         {

@@ -84,7 +84,7 @@ namespace UnityEngine.SceneManagement
             foreach (GameObject root in roots.ToArray()) if (!root.dontDestroy) Object.DestroyImmediate(root);
             if (old.name != null) sceneUnloaded?.Invoke(old);
             active = new Scene(name);
-            Time.levelLoadTime = Time.time;
+            Time.levelLoadTime = Time.timeAsDouble;
             EngineLoop.Guard(builders[BuildIndex(name)].Value);
             activeSceneChanged?.Invoke(old, active);
             sceneLoaded?.Invoke(active, LoadSceneMode.Single);
