@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 
 /// <summary>
@@ -57,15 +56,7 @@ public class CCS_Tutorial : MonoBehaviour
     /// then Login during the first-run guide, else Hall.</summary>
     void Leave()
     {
-        CCS_Data.runMode = RunMode.Online;
-        if (CommonFunc.GetGuideCache() != null)
-        {
-            SceneManager.LoadScene("Login");
-        }
-        else
-        {
-            SceneManager.LoadScene("Hall");
-        }
+        FindObjectOfType<CCS_GameTopDlg>().OnClick_Return();
     }
 
     /// <summary>
