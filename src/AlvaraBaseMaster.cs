@@ -228,15 +228,17 @@ public abstract class AlvaraBaseMaster
 
                 //玩家信息
                 List<AlvaraBasePlayerBean> playerInfos = GetPlayersInfo();
+                List<Dictionary<string, object>> synchroPlays = new List<Dictionary<string, object>>();
                 foreach (AlvaraBasePlayerBean player in playerInfos)
                 {
-                    room_data.Add("synchroPlay", new Dictionary<string, object>
+                    synchroPlays.Add(new Dictionary<string, object>
                     {
                         { "userid", player.playerId},
                         { "isonline",!player.offLine},
                         { "isrobot",player.isrobot}
                     });
                 }
+                room_data.Add("synchroPlay", synchroPlays);
 
                 //游戏相关数据
                 Dictionary<string, object> recover_data_obj = new Dictionary<string, object>();
@@ -336,11 +338,16 @@ public abstract class AlvaraBaseMaster
 
     /// <summary>
     /// The timer fires at once, then every 1000 ms. Timeout comes at -2, so leftTime 10 times out
-    /// on the twelfth tick, about 11 s after start. mainThreadSynContext is only set by Delay;
-    /// until then ticks run on the pool thread.
+    /// on the twelfth tick, about 11 s after start. mainThreadSynContext is captured here or by
+    /// Delay, whichever runs first; ticks are posted to it.
     /// </summary>
     public void StartTimer()
     {
+        if (mainThreadSynContext == null)
+        {
+            mainThreadSynContext = SynchronizationContext.Current;
+        }
+
         if (timer == null)
         {
             //发送消息
