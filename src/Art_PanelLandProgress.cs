@@ -298,6 +298,10 @@ public class Art_PanelLandProgress : MonoBehaviour
         yield return new WaitForSeconds(0.5f);
 
         Text gold = proTransform[sellerType].transform.Find("TextPrice").GetComponent<Text>();
+        if (!artRankData.ContainsKey(sellerType))
+        {
+            artRankData.Add(sellerType, new TableCardInfo());
+        }
         // historyPrice changes only here, so it becomes the base for the next season's difference.
         artRankData[sellerType].historyPrice += price;
         gold.text = string.Format("{0}W", artRankData[sellerType].historyPrice);
