@@ -276,6 +276,7 @@ public class Art_PanelTable : MonoBehaviour
                     else
                     {
                         curCardData = cardData;
+                        curSecondCardData = null;
                     }
                     isAskForUnion = false;
                 }
