@@ -160,7 +160,9 @@ public class Art_SlideView : MonoBehaviour
         {
             imagePreviewCard.transform.position = slideViewItems[index].GetPreviewPosition();
             imagePreviewCard.transform.localScale = Vector3.one;
-            imagePreviewCard.sprite = Art_SpriteManager.Instance().GetCardSprite(slideViewItems[index].GetCardID());
+            imagePreviewCard.sprite = Art_Game.Instance().IsRunMode(RunMode.Watch)
+                ? Art_SpriteManager.Instance().GetCardBg()
+                : Art_SpriteManager.Instance().GetCardSprite(slideViewItems[index].GetCardID());
         }
 
         // Runs even when index is -1, where slideViewItems[-1] would throw; callers pass the
