@@ -169,7 +169,7 @@ public class AsyncImageDownload : MonoBehaviour
 	{
 		int hashCode = url.GetHashCode ();
 
-        UnityWebRequest www = new UnityWebRequest(url);
+        UnityWebRequest www = new UnityWebRequest("file://" + path + hashCode.ToString());
         DownloadHandlerTexture texDl = new DownloadHandlerTexture(true);
         www.downloadHandler = texDl;
 
@@ -198,7 +198,7 @@ public class AsyncImageDownload : MonoBehaviour
 	{
 		int hashCode = url.GetHashCode ();
 
-        UnityWebRequest www = new UnityWebRequest(url);
+        UnityWebRequest www = new UnityWebRequest("file://" + path + hashCode.ToString());
         DownloadHandlerTexture texDl = new DownloadHandlerTexture(true);
         www.downloadHandler = texDl;
 
@@ -287,7 +287,7 @@ public class AsyncImageDownload : MonoBehaviour
 	{
 		int hashCode = url.GetHashCode ();
 
-        UnityWebRequest www = new UnityWebRequest(url);
+        UnityWebRequest www = new UnityWebRequest("file://" + path + hashCode.ToString());
         DownloadHandlerTexture texDl = new DownloadHandlerTexture(true);
         www.downloadHandler = texDl;
 
