@@ -776,10 +776,11 @@ namespace Avalon
 
             if (parent == null)
             {
-                blockerRect.SetParent(this.transform, false);
+                parent = this.transform;
             }
+            blockerRect.SetParent(parent, false);
 
-            // Made the last sibling so it draws over everything else under the root and takes the
+            // Made the last sibling so it draws over everything else under its parent and takes the
             // raycasts.
             blocker.transform.SetAsLastSibling();
 
