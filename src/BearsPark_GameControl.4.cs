@@ -606,7 +606,7 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
 				GameObject card = CreateAUICard(cardBean);
 				BearsPark_CardUIControl control = card.GetComponent<BearsPark_CardUIControl>();
 				control.bg.enabled = true;
-				control.bean = bean.cards_wwx[bean.cards_wwx.Count - 1];
+				control.bean = cardBean;
 				control.clickCallBack = ClickCardUI;
 				control.num.SetActive(true);
 				control.text_num.text = bean.cards_wwx.Count.ToString();
@@ -720,6 +720,7 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
 				if (canChooseResource[i] == 4)
 				{
 					canChooseResource.RemoveAt(i);
+					i--;
 				}
 			}
 		}
