@@ -278,6 +278,7 @@ public class CCS_CameraController : MonoBehaviour {
         {
             return;
         }
+        deviceOrientation = Input.deviceOrientation;
 
         // Portrait matches canvas width (0), landscape matches height (1). Face up, face down and
         // unknown leave the setting as is.
