@@ -292,6 +292,8 @@ public class CCS_GameTopDlg : MonoBehaviour
         // corner.
         Vector3 p1 = index == -1 ? new Vector3(Screen.width, Screen.height, 0) : transFlag.GetChild(index).position;
         // A target not in the room gives index -1, which GetChild does not accept.
+        if (targetIndex == -1)
+            return;
         Vector3 p2 = transFlag.GetChild(targetIndex).position;
         GiftAnimUtil.Instance().PlayReceiveGiftAnim(p1, p2, receiveGiftData.giftid);
     }
@@ -310,6 +312,8 @@ public class CCS_GameTopDlg : MonoBehaviour
 
         int nTargetIndex = NetManager.Instance().userData.roomMemberDataList.FindIndex(
             (RoomMemberData player) => { return player.userid == receiveGiftData.targetuserid; });
+        if (nTargetIndex == -1)
+            return;
         Transform transFlag = GameObject.Find("Canvas").transform.Find("GameTop").GetComponent<CCS_GameTopDlg>().transPlayer;
         GiftAnimUtil.Instance().PlaySendGiftAnim(transSelectedGift.position, transFlag.GetChild(nTargetIndex).position, receiveGiftData.giftid);
     }
