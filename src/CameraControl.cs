@@ -56,10 +56,10 @@ public class CameraControl : MonoBehaviour
 
     void MoveCamera(Vector2 dp)
     {
-        Vector2 p = transform.position;
+        Vector3 p = transform.position;
         // Touch movement in pixels is scaled by frame time, then each axis is clamped to its
         // range.
-        p += dp * Time.deltaTime;
+        p += (Vector3)(dp * Time.deltaTime);
         transform.position = p;
         if (transform.position.x < xRange[0])
         {
