@@ -332,7 +332,10 @@ public class ChatDlg : MonoBehaviour
         Transform content = goScrollView.Find("Viewport/Content");
 
         List<XLMessageBody> chatDatas = NetManager.Instance().userData.consortiaChats;
-        AddNewScrollItem(content, chatDatas);
+        if (chatDatas != null)
+        {
+            AddNewScrollItem(content, chatDatas);
+        }
 
         yield return null;
         ModifyScrollItemPosition(content);
