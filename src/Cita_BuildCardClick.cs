@@ -79,6 +79,11 @@ public class Cita_BuildCardClick : MonoBehaviour, IPointerDownHandler, IPointerU
 			transform.DOScale(new Vector3(1f, 1f, 1f), 0f);
 			transform.SetSiblingIndex(sibling_index);
 		}
+		HorizontalLayoutGroup hLayout = transform.parent.GetComponentInParent<HorizontalLayoutGroup>();
+		if (hLayout != null)
+		{
+			hLayout.enabled = true;
+		}
 	}
 
 	public void AnimPreviewCard()
