@@ -67,6 +67,7 @@ public class Cita_PanelPreviewOrDestroyCard : MonoBehaviour, IPointerDownHandler
 
 		this.cardNos.Clear();
 		this.cardNos.AddRange(cardNos);
+		select_cardid = -1;
 
 		ShowCardView(cardNos);
 	}
