@@ -69,6 +69,7 @@ public class Cita_PanelTable : MonoBehaviour
 		foreach (GameObject gameObject in array2)
 		{
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			gameObject.GetComponent<Image>().color = Color.white;
 			gameObject.transform.Find("kill").gameObject.SetActive(value: false);
 			gameObject.transform.Find("nomoney").gameObject.SetActive(value: false);
 		}
