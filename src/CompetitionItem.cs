@@ -23,6 +23,7 @@ public class CompetitionItem : MonoBehaviour
     private long endTime;
     private bool bProcessing;
     private enumActionType actionType;
+    private CompetitionInfo actionRace;
 
     /// <summary>
     /// id is the index into the competition list, not a race id. Clicks and post-download steps
@@ -73,6 +74,7 @@ public class CompetitionItem : MonoBehaviour
                 btnAction.interactable = bProcessing;
                 break;
             case 1:
+                btnAction.interactable = true;
                 if (bMyStatus && bGoNext)
                 {
                     actionType = enumActionType.eCompete;
@@ -236,6 +238,7 @@ public class CompetitionItem : MonoBehaviour
     {
         var list = NetManager.Instance().userData.competitionInfoList;
         var c = list[id];
+        actionRace = c;
         switch (actionType)
         {
             case enumActionType.eSignUp:
@@ -288,7 +291,7 @@ public class CompetitionItem : MonoBehaviour
     private void AfterDownloadCompeteAction()
     {
         // Sets the race game and race ids before asking the server to start the match.
-        var c = NetManager.Instance().userData.competitionInfoList[id];
+        var c = actionRace;
         //开始比赛
         NetManager.Instance().userData.competitionGameID = c.raceInfo.gameid;
         NetManager.Instance().userData.competitionRaceID = c.raceInfo.raceid;
@@ -297,7 +300,7 @@ public class CompetitionItem : MonoBehaviour
 
     private void AfterDownloadWatchAction()
     {
-        var c = NetManager.Instance().userData.competitionInfoList[id];
+        var c = actionRace;
         //查看比赛
         NetManager.Instance().userData.gameid = c.raceInfo.gameid;
         NetManager.Instance().userData.competitionRaceID = c.raceInfo.raceid;
