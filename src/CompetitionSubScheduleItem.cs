@@ -130,9 +130,11 @@ public class CompetitionSubScheduleItem : MonoBehaviour
         {
             // Unfinished match. The running score shows once either side has a win; otherwise the
             // "未比赛" label shows.
-            if (g.teams[0].winCount > 0 || g.teams[1].winCount > 0)
+            var win0 = g.teams.Count > 0 ? g.teams[0].winCount : 0;
+            var win1 = g.teams.Count > 1 ? g.teams[1].winCount : 0;
+            if (win0 > 0 || win1 > 0)
             {
-                score.text = string.Format("{0}:{1}", g.teams[0].winCount, g.teams[1].winCount);
+                score.text = string.Format("{0}:{1}", win0, win1);
             } else
             {
                 score.text = "未比赛";
