@@ -71,12 +71,21 @@ public class CreateRoomDlg : MonoBehaviour
     /// </summary>
     void OnEnable()
     {
-        gameMode = 0;
+        gameMode = gameModeList.Count > 0 ? gameModeList[0] : 0;
         teamMode = 0;
-        // Starts at the minimum player count, matching the first number button.
-        maxMemberCount = memberCount[0];
+        if (IsOpen2V2())
+        {
+            for (int i = 0; i < goRoomMode.transform.childCount - 1; i++)
+            {
+                Transform roomChild = goRoomMode.transform.GetChild(i);
+                roomChild.GetComponent<Button>().interactable = i != 0;
+                ChangeBtnStatus(i == 0, roomChild);
+            }
+        }
         minusHeight = 0;
         InitNumList();
+        // Starts at the minimum player count, matching the first number button.
+        maxMemberCount = memberCount[0];
         InitRoundTimeList();
         InitBountyModeList();
         InitCreateRoomCost();
@@ -141,8 +150,9 @@ public class CreateRoomDlg : MonoBehaviour
             if (i < roundTimes.Length)
             {
                 childAt.Find("Text").GetComponent<Text>().text = string.Format("{0}s", roundTimes[i]);
+                if (i == 1) { roundTime = roundTimes[i]; }
             }
-            // The second time option is marked selected. roundTime itself is not changed here.
+            // The second time option is marked selected and roundTime follows it.
             ChangeBtnStatus(i == 1, childAt);
         }
     }
@@ -182,7 +192,7 @@ public class CreateRoomDlg : MonoBehaviour
         Transform childAt = null;
         for (int i = 0; i < bounty.bountyInfoItemList.Count; i++)
         {
-            if(i >= goBountyMode.transform.childCount) { break; }
+            if(i >= goBountyMode.transform.childCount - 1) { break; }
             childAt = goBountyMode.transform.GetChild(i);
             BountyInfoItem item = bounty.bountyInfoItemList[i];
             // rate 0 means a flat reward without score difference. Otherwise the text reads as
@@ -200,7 +210,7 @@ public class CreateRoomDlg : MonoBehaviour
         {
             goBountyMode.transform.GetChild(i).gameObject.SetActive(false);
         }
-        SetBountyBgHeight( Mathf.Min(goBountyMode.transform.childCount, bounty.bountyInfoItemList.Count));
+        SetBountyBgHeight( Mathf.Min(goBountyMode.transform.childCount - 1, bounty.bountyInfoItemList.Count));
     }
 
 
