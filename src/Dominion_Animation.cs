@@ -803,8 +803,9 @@ public class Dominion_Animation : MonoBehaviour
         }
         Transform panelChild = transform.Find("HandCardRoot");
 
-        foreach (Transform childTrans in panelChild)
+        for (int i = panelChild.childCount - 1; i >= 0; i--)
         {
+            Transform childTrans = panelChild.GetChild(i);
             Dominion_Card card = childTrans.GetChild(0).GetComponent<Dominion_Card>();
             if (cardCodes.Contains(card.cardBean.cardcode.ToString()))
             {
@@ -881,7 +882,14 @@ public class Dominion_Animation : MonoBehaviour
                         DaPaiCallback();
                     }
                 };
-                DaPaiMove(cardObj, false, Callback);
+                if (bDaPai)
+                {
+                    DaPaiQueue.Enqueue(new DaPaiMoveBean(cardObj, false, Callback, 0.2f));
+                }
+                else
+                {
+                    DaPaiMove(cardObj, false, Callback);
+                }
             }
             else
             {
@@ -3064,7 +3072,7 @@ public class Dominion_Animation : MonoBehaviour
                       {
                           for (int i = 0; i < count; i++)
                           {
-                              GameObject.DestroyImmediate(abandonRoot.GetChild(i).gameObject);
+                              GameObject.DestroyImmediate(abandonRoot.GetChild(0).gameObject);
                           }
                       }
                       card.transform.SetParent(abandonRoot, true);
