@@ -667,8 +667,11 @@ public class Dominion_GameProcedure : MonoBehaviour
                 TextPlayer.transform.Find("TextScore").GetComponent<Text>().text = $"得分: {playerData.pointNum}";
             //生成每个玩家的卡牌背面
             var _animation = this.transform.GetComponent<Dominion_Animation>();//获取动画部分
-            _animation.InstantiatePlayerCard(dataMember.userid, playerData.handCardList.Count);
-            _animation.ChangeAbandonCardWithUserid(dataMember.userid);
+            if (playerData != null)
+            {
+                _animation.InstantiatePlayerCard(dataMember.userid, playerData.handCardList.Count);
+                _animation.ChangeAbandonCardWithUserid(dataMember.userid);
+            }
             if (CirclePhoto.activeSelf)
             {
                 var _player = CirclePhoto.GetComponent<CircleImage>();
