@@ -275,7 +275,10 @@ public class Dominion_HandCardController:MonoBehaviour{
                 Dominion_Card tmp= child.GetComponentInChildren<Dominion_Card>();
                 if (tmp == null) {
                     // Children without their own card fall back to the "front" card.
-                    tmp = this.transform.Find("front").GetComponent<Dominion_Card>();
+                    Transform front = this.transform.Find("front");
+                    if (front == null)
+                        continue;
+                    tmp = front.GetComponent<Dominion_Card>();
                 }
                 if (tmp.cardBean.cardcode == cardCode){
                     int childCount = tmp.transform.childCount;
@@ -386,8 +389,10 @@ public class Dominion_HandCardController:MonoBehaviour{
             return;
         }
         foreach (Transform child in transform) {
-            // Every child, including "front", must contain a Dominion_Card.
+            // Children without their own Dominion_Card are skipped.
             Dominion_Card tmp = child.GetComponentInChildren<Dominion_Card>();
+            if (tmp == null)
+                continue;
                 // Type 1 cards lose their highlight.
                 if (tmp.cardBean.cardtype == 1) {
                     tmp.Color = Color.clear;
@@ -401,6 +406,8 @@ public class Dominion_HandCardController:MonoBehaviour{
         }
         foreach (Transform child in transform) {
             Dominion_Card tmp = child.GetComponentInChildren<Dominion_Card>();
+            if (tmp == null)
+                continue;
             if (tmp.cardBean.cardtype == 2) {
                 // Type 2 cards glow green only while purchases remain.
                 if (Dominion_Data.Instance().buyNum > 0) {
