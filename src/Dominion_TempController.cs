@@ -249,7 +249,10 @@ public class Dominion_TempController : MonoBehaviour
         yield return new WaitForSeconds(WaitTime);
 
         gameObject.SetActive(false);
-        callback();
+        if (callback != null)
+        {
+            callback();
+        }
     }
 
 
