@@ -345,7 +345,7 @@ public class Duel_EnhanceScrollView : MonoBehaviour
                 if (toLeft && posXValue > lastPosValue)
                 {
                     float currentOffSet = enItem.CenterOffSet;
-                    if (currentOffSet == -0.4)
+                    if (Mathf.Abs(currentOffSet + 0.4f) < 0.001f)
                     {
                         enItem.CenterOffSet = 0.4f;
                     }else
@@ -359,7 +359,7 @@ public class Duel_EnhanceScrollView : MonoBehaviour
                     if (!toLeft && posXValue < lastPosValue)
                     {
                         float currentOffSet = enItem.CenterOffSet;
-                        if (currentOffSet == 0.4)
+                        if (Mathf.Abs(currentOffSet - 0.4f) < 0.001f)
                         {
                             enItem.CenterOffSet = -0.4f;
                         }else
@@ -382,13 +382,13 @@ public class Duel_EnhanceScrollView : MonoBehaviour
                 if (toLeft && posXValue > lastPosValue)
                 {
                     float currentOffSet = enItem.CenterOffSet;
-                    if (currentOffSet == -0.333f)
+                    if (Mathf.Abs(currentOffSet + dFactor) < 0.001f)
                     {
-                        enItem.CenterOffSet = 0.333f;
+                        enItem.CenterOffSet = dFactor;
                     }
                     else
                     {
-                        enItem.CenterOffSet = currentOffSet - 0.333f;
+                        enItem.CenterOffSet = currentOffSet - dFactor;
                     }
 
                 }
@@ -397,13 +397,13 @@ public class Duel_EnhanceScrollView : MonoBehaviour
                     if (!toLeft && posXValue < lastPosValue)
                     {
                         float currentOffSet = enItem.CenterOffSet;
-                        if (currentOffSet == 0.333f)
+                        if (Mathf.Abs(currentOffSet - dFactor) < 0.001f)
                         {
-                            enItem.CenterOffSet = -0.333f;
+                            enItem.CenterOffSet = -dFactor;
                         }
                         else
                         {
-                            enItem.CenterOffSet = currentOffSet + 0.333f;
+                            enItem.CenterOffSet = currentOffSet + dFactor;
                         }
 
                     }
