@@ -35,6 +35,7 @@ public class Duel_PanelPlayerDevelopCard : MonoBehaviour
 
             if (develops.Count <= transform.childCount)
             {
+                InitPanel();
                 for (int i = 0; i < develops.Count; i++)
                 {
                     transform.GetChild(i).gameObject.SetActive(true);
