@@ -104,7 +104,6 @@ public class Duel_TableEraCard : MonoBehaviour
             highLightObject.GetComponent<SpriteRenderer>().sprite = spriteHighLight[(int)HighLightType.Untake];
         }
         // Only the sprite changes here; SetClickEnable decides whether the highlight is shown.
-        highLightObject.SetActive(false);
     }
 
     public void Init(int leftChild, int rightChild)
