@@ -341,7 +341,7 @@ public class Duel_WonderCardHelper
         {
             playerInfo.rGold -= conditionResult.totalCost;
         }
-        if (opPlayerInfo.HasDevelopCard(403))
+        if (opPlayerInfo.HasDevelopCard(403) && conditionResult.canTake)
         {
             // The opponent gets only the gold that was spent on resources.
             opPlayerInfo.rGold += conditionResult.resCost;
