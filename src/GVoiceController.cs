@@ -226,6 +226,10 @@ public class GVoiceController : MonoBehaviour
 			curEvent.roomName = roomName;
             int rlt = sVoiceEngine.JoinTeamRoom(roomName, 10000);
 		}
+		else if (curEvent.status == VoiceStatus.RequestJoin && curEvent.roomName == roomName)
+		{
+			nextEvent.status = VoiceStatus.QuitComplete;
+		}
 		else
 		{
 			nextEvent.status = VoiceStatus.RequestJoin;
@@ -313,6 +317,8 @@ public class GVoiceController : MonoBehaviour
 		}
 		else
 		{
+			curEvent.status = VoiceStatus.QuitComplete;
+			nextEvent.status = VoiceStatus.QuitComplete;
 			string strRltText = "连接语音服务器出现错误";
 			if (GCloudVoiceCompleteCode.GV_ON_NET_ERR == code)
 			{
