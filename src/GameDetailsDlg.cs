@@ -188,6 +188,12 @@ public class GameDetailsDlg : MonoBehaviour
 
         numRecommend.text = data.recommendNum.ToString();
         numNotRecommend.text = data.unRecommendNum.ToString();
+        RecommendHighted = false;
+        textRecommend.color = CommonFunc.HexToColor("888888ff");
+        numRecommend.color = CommonFunc.HexToColor("888888ff");
+        NotRecommendHighted = false;
+        textNotRecommend.color = CommonFunc.HexToColor("888888ff");
+        numNotRecommend.color = CommonFunc.HexToColor("888888ff");
         // recommendStatus 1 means liked, 2 disliked, 0 or any other value neither.
         switch (data.recommendStatus)
         {
