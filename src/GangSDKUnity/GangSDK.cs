@@ -268,7 +268,15 @@ namespace GangSDKUnity {
     private static void gangSDKAddFriendSuccessNativeCallback(string message)
     {
       if (addFriendSuccessCallback != null) {
-        addFriendSuccessCallback();
+        if (IsMainThread) {
+          addFriendSuccessCallback();
+        } else if (uiContext != null) {
+          uiContext.Post((object state) =>{
+            addFriendSuccessCallback();
+          }, null);
+        } else {
+          addFriendSuccessCallback();
+        }
       }
     }
 
@@ -279,7 +287,15 @@ namespace GangSDKUnity {
     private static void gangSDKAddFriendFailureNativeCallback(string message)
     {
       if (addFriendFailureCallback != null) {
-        addFriendFailureCallback(message);
+        if (IsMainThread) {
+          addFriendFailureCallback(message);
+        } else if (uiContext != null) {
+          uiContext.Post((object state) =>{
+            addFriendFailureCallback(message);
+          }, null);
+        } else {
+          addFriendFailureCallback(message);
+        }
       }
     }
 
@@ -402,9 +418,11 @@ namespace GangSDKUnity {
     {
       Debug.Log("GangSDKUnity init");
       uiContext = SynchronizationContext.Current;
+#if UNITY_ANDROID && !UNITY_EDITOR
       using (var androidJavaClass = new AndroidJavaClass ("com.qm.gangsdkunity.GangSDKUnity")) {
         androidJavaClass.CallStatic("initGangSDK",appkey);
       }
+#endif
     }
 
     public static void login(string userid, string nickname, string headIconUrl, int gameLevel, string gameRole, Dictionary<string, object> extParams, GangSDKLoginSuccessCallback success, GangSDKLoginFailureCallback failure)
