@@ -6,14 +6,15 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>
-/// Player dialog. It stores an index into roomMemberDataList, not a user id, and every handler
-/// checks that index against the current list before use.
+/// Player dialog. It stores the user id and looks up its index in roomMemberDataList again,
+/// and every handler checks that index against the current list before use.
 /// </summary>
 public class GiftDlg : MonoBehaviour, IPointerDownHandler 
 {
     [SerializeField] Sprite sprIconDiamond;
     [SerializeField] Sprite sprIconGold;
 	int memberdata_index;
+	int memberdata_userid;
 	public int btn_click_index;
     float lastClickTime;
 
@@ -29,6 +30,7 @@ public class GiftDlg : MonoBehaviour, IPointerDownHandler
 	{
 		gameObject.SetActive(true);
 		// A stale or negative index makes every handler below return without doing anything.
+		this.memberdata_userid = userid;
 		this.memberdata_index = NetManager.Instance().userData.GetIndexOfRoomMemberDataByUserID(userid);
 		WebSendMessage.Instance().SendGetGiftListService();
 	}
@@ -43,6 +45,7 @@ public class GiftDlg : MonoBehaviour, IPointerDownHandler
             return;
         }
 
+        this.memberdata_index = NetManager.Instance().userData.GetIndexOfRoomMemberDataByUserID(this.memberdata_userid);
         List<RoomMemberData> list = NetManager.Instance().userData.roomMemberDataList;
 		if (list.Count <= this.memberdata_index || this.memberdata_index < 0)
 			return;
@@ -66,6 +69,7 @@ public class GiftDlg : MonoBehaviour, IPointerDownHandler
 			return;
 		}
 
+		this.memberdata_index = NetManager.Instance().userData.GetIndexOfRoomMemberDataByUserID(this.memberdata_userid);
 		List<RoomMemberData> list = NetManager.Instance().userData.roomMemberDataList;
 		if (list.Count <= this.memberdata_index || this.memberdata_index < 0)
 			return;
@@ -78,6 +82,7 @@ public class GiftDlg : MonoBehaviour, IPointerDownHandler
 
 	public void OnClick_AddFriend()
 	{
+		this.memberdata_index = NetManager.Instance().userData.GetIndexOfRoomMemberDataByUserID(this.memberdata_userid);
 		List<RoomMemberData> list = NetManager.Instance().userData.roomMemberDataList;
 		if (list.Count <= this.memberdata_index || this.memberdata_index < 0)
 			return;              
@@ -95,6 +100,7 @@ public class GiftDlg : MonoBehaviour, IPointerDownHandler
 		// button, even if this send was rejected.
 		btn_click_index = index;
 
+		this.memberdata_index = NetManager.Instance().userData.GetIndexOfRoomMemberDataByUserID(this.memberdata_userid);
 		List<RoomMemberData> list = NetManager.Instance().userData.roomMemberDataList;
 		List<GiftItemData> giftItemList = NetManager.Instance().userData.giftItemDataList;
 		if (list.Count <= this.memberdata_index || this.memberdata_index < 0)
@@ -110,6 +116,7 @@ public class GiftDlg : MonoBehaviour, IPointerDownHandler
 
 	public void Refresh()
 	{
+		this.memberdata_index = NetManager.Instance().userData.GetIndexOfRoomMemberDataByUserID(this.memberdata_userid);
 		List<RoomMemberData> list = NetManager.Instance().userData.roomMemberDataList;
 		if (list.Count <= this.memberdata_index || this.memberdata_index < 0)
         {
