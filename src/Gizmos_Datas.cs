@@ -368,7 +368,7 @@ public class Gizmos_Datas
             new Gizmos_CardBean() { id=103, level=3, type=(int)Enum_CardType.Build , color=(int)Enum_BallColor.Blue , score = 6 , payColor=(int)Enum_BallColor.Blue, payNum = 6 , skillType = (int)Enum_SkillType.BLUE_BLACK_FREE_LEVEL1,
                 buildCardSkillBean = new Gizmos_BuildCardSkillBean(){blueAppendFreeBuyBuildLevel1Card =true,blackAppendFreeBuyBuildLevel1Card =true} },
             new Gizmos_CardBean() { id=104, level=3, type=(int)Enum_CardType.Build , color=(int)Enum_BallColor.Blue , score = 5 , payColor=(int)Enum_BallColor.Blue, payNum = 5 , skillType = (int)Enum_SkillType.BLUE_RED_SEARCH,
-                buildCardSkillBean = new Gizmos_BuildCardSkillBean(){blackAppendOrder =true,redAppendSearch =true} },
+                buildCardSkillBean = new Gizmos_BuildCardSkillBean(){blueAppendSearch =true,redAppendSearch =true} },
 
              new Gizmos_CardBean() { id= 105, level=3, type=(int)Enum_CardType.Build , color=(int)Enum_BallColor.Yellow , score = 6 , payColor=(int)Enum_BallColor.Yellow, payNum = 6 , skillType = (int)Enum_SkillType.BUILD_CARD2_ADD_2_BALL,
                 buildCardSkillBean = new Gizmos_BuildCardSkillBean(){buildCard2Choose2Ball =true} },
