@@ -334,7 +334,7 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
         if (skillBoxOpen)
         {
             // Opening widens the box by 460 to the left and closing undoes it. ResetTheGame must
-            // subtract the same 460 when it forces the box shut.
+            // add the same 460 back when it forces the box shut.
             transform_skillBox.GetComponent<RectTransform>().offsetMin -= new Vector2(460, 0);
         }
         else
@@ -802,12 +802,12 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
         flag_chooseNum.SetActive(false);
         flag_searchNum.SetActive(false);
 
-        // A box left open is shut by the same 460 shift used when it was opened, before the slots
-        // are cleared.
+        // A box left open is shut by reversing the 460 shift used when it was opened, before the
+        // slots are cleared.
         if (skillBoxOpen)
         {
             skillBoxOpen = false;
-            transform_skillBox.GetComponent<RectTransform>().offsetMin -= new Vector2(460, 0);
+            transform_skillBox.GetComponent<RectTransform>().offsetMin += new Vector2(460, 0);
         }
         CleanSkillBox();
 
