@@ -738,11 +738,10 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
         {
             Gizmos_CardBean cardBean = cardBeans[i];
 
-            // Restoring stops at the first null entry, so later slots stay empty even if non-null
-            // beans follow it.
+            // A null entry leaves its slot empty, and restoring goes on with the later slots.
             if (cardBean == null)
             {
-                return;
+                continue;
             }
 
             switch (cardFrom)
