@@ -866,6 +866,7 @@ public class Gizmos_PayBallsControl : AlvaraBaseControl
         {
             CreatePayBalls(chooseViewBalls[index]);
             buildAction(payBallsList);
+            CloseView();
         }
         view_chooseBalls.SetActive(false);
     }
