@@ -56,7 +56,7 @@ public class Gizmos_ShowCardsBoardControl : MonoBehaviour
                 parentView.GetChild(cardIndex).transform.localScale = parentView.GetChild(cardIndex).transform.localScale * 1.2f;
                 Btn_Build.gameObject.SetActive(true);
                 // With no build right the button stays non-interactable, as CloseView left it.
-                if (playerBean.enableBuildCardNum > 0)
+                if (playerBean.enableBuildCardNum > 0 || (playerBean.enableFreeBuildCard1Num > 0 && playerBean.wantCards[cardIndex].level == 1))
                 {
                     Gizmos_CardBean wantCardBean = playerBean.wantCards[cardIndex];
                     Btn_Build.interactable = Gizmos_Tool.ComputePlayerCanBuildCard(playerBean, wantCardBean, false, false);
@@ -121,8 +121,8 @@ public class Gizmos_ShowCardsBoardControl : MonoBehaviour
             }
 
             Gizmos_CardBean wantCardBean = playerBean.wantCards[cardIndex];
-            // Same rule as HighlightBuildCards. Without a build right the button keeps its
-            // previous state.
+            // Same rule as HighlightBuildCards. Without a build right the button is
+            // disabled.
             bool doHighlight = false;
             if (playerBean.enableBuildCardNum > 0)
             {
@@ -133,6 +133,7 @@ public class Gizmos_ShowCardsBoardControl : MonoBehaviour
                 //免费建卡区一级牌的技能
                 doHighlight = true;
             }
+            Btn_Build.interactable = false;
             if (doHighlight)
             {
                 Btn_Build.interactable = Gizmos_Tool.ComputePlayerCanBuildCard(playerBean, wantCardBean, false, false);
