@@ -391,6 +391,7 @@ public static class Gizmos_Tool
                 }
 
                 var exchangeCard = cantExchangeCards[otherIndex2][0];
+                canExchangeBallNum = 1;
                 if (exchangeCard.exchangeCardSkillBean.exchangeList[0].fromNum == 2 &&
                     (fromBallBeans[otherIndex2][0] + fromBallBeans[otherIndex2][1]) > 1)
                 {
