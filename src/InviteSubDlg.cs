@@ -176,6 +176,7 @@ public class InviteSubDlg : MonoBehaviour
 
     public void GangSDKGetFriendsSuccessCallback()
     {
+        if (1 != userType) return;
         List<FriendData.FriendBean> friendList = FriendData.Instance().FriendDefaultList;
         if (null != friendList && friendList.Count > 0)
         {
