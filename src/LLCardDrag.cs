@@ -72,9 +72,10 @@ public class LLCardDrag : UIBehaviour, IPointerDownHandler, IPointerUpHandler, I
 
     public void OnPointerUp(PointerEventData eventData)
     {
+        bool wasPointerDown = isPointerDown;
         isPointerDown = false;
         pressPosition = Vector2.zero;
-        if (longPressTriggered)
+        if (wasPointerDown && longPressTriggered)
         {
             onLongPressEnd.Invoke();
         } // end of if
@@ -89,9 +90,10 @@ public class LLCardDrag : UIBehaviour, IPointerDownHandler, IPointerUpHandler, I
     {
         // Leaving the card ends the press like a release, so a long press also stops when the
         // pointer slides off.
+        bool wasPointerDown = isPointerDown;
         isPointerDown = false;
         pressPosition = Vector2.zero;
-        if (longPressTriggered)
+        if (wasPointerDown && longPressTriggered)
         {
             onLongPressEnd.Invoke();
         }
