@@ -144,12 +144,12 @@ public class LLGame : MonoBehaviour
             LLData.runMode = LLRunMode.AI;
             giveUpBtn.SetActive(true);
             returnBtn.SetActive(false);
-            if (GVoiceController.Instance().GetMicStatus())
+            if (GVoiceController.Instance() && GVoiceController.Instance().GetMicStatus())
             {
                 GVoiceController.Instance().SwitchMic();
                 buttonSpeak.GetComponent<Image>().sprite = sprSpeakOff;
             }
-            if (GVoiceController.Instance().GetSpeakerStatus())
+            if (GVoiceController.Instance() && GVoiceController.Instance().GetSpeakerStatus())
             {
                 GVoiceController.Instance().SwitchSpeaker();
                 buttonLouder.GetComponent<Image>().sprite = sprLouderOff;
