@@ -112,7 +112,7 @@ public class LLPlayResultController : MonoBehaviour {
                     }
                     else
                     {
-                        if (hasToUserId)
+                        if (hasToUserId && data.Contains(@"tocardcode"))
                         {
                             int guardResult = (int)data[@"tocardcode"];
                             resultTrans.Find("guessCode").GetComponent<Image>().sprite = GuardGuseeCodes[guardResult - 1];
