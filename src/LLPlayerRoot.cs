@@ -951,6 +951,10 @@ public class LLPlayerRoot : MonoBehaviour
             {
                 DestroyImmediate(card.GetComponent<Canvas>());
             }
+            if (null != card.GetComponent<LayoutElement>())
+            {
+                DestroyImmediate(card.GetComponent<LayoutElement>());
+            }
             if (card.GetComponent<BoxCollider2D>())
             {
                 card.GetComponent<BoxCollider2D>().enabled = true;
