@@ -44,7 +44,7 @@ public class LoudspeakerInGame : MonoBehaviour
         go.transform.localPosition = new Vector3(beginPosX, 0, 0);
         go.transform.DOLocalMoveX(endPosX, duringTime).SetEase(Ease.Linear).OnComplete(() =>
         {
-            if (msgRoot.childCount == 2)
+            if (msgRoot.childCount == 1)
             {
                 Destroy(gameObject);
             }
