@@ -143,7 +143,7 @@ public class MapScaler : MonoBehaviour
 
 	public void MoveToPosition(Vector3 toPosition)
 	{
-		targetTransform.Translate(toPosition);
+		targetTransform.position = toPosition;
 	}
 	#endregion
 	
