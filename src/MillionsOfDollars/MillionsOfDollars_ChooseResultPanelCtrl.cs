@@ -16,7 +16,8 @@ namespace MillionsOfDollars
             {
                 // Only the first highlighted role is sent; if none is highlighted the click does
                 // nothing and the panel stays open.
-                if (role.Find("ImageLight").gameObject.activeSelf)
+                Transform light = role.Find("ImageLight");
+                if (light != null && light.gameObject.activeSelf)
                 {
                     gameObject.SetActive(false);
                     // Roles are sent as sibling index plus one, matching the Role enum starting at
