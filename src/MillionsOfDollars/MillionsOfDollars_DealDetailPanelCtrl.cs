@@ -83,7 +83,7 @@ namespace MillionsOfDollars
             dollarNum = 0;
             textNum.text = 0.ToString();
             // Each opening resets the amount to 0, so a cancelled amount is never carried over.
-            textNickName.text = string.Format("<color=E1A039FF>你给予玩家：</color><color=FFFE99FF>{0}</color>\n<color=E1A039FF>以下数额的钱财：</color>", MillionsOfDollars_Data.Instance().playerDataList[toIndex].nickName);
+            textNickName.text = string.Format("<color=#E1A039FF>你给予玩家：</color><color=#FFFE99FF>{0}</color>\n<color=#E1A039FF>以下数额的钱财：</color>", MillionsOfDollars_Data.Instance().playerDataList[toIndex].nickName);
         }
     }
 }
