@@ -713,7 +713,8 @@ namespace MillionsOfDollars
             List<int> roles = MillionsOfDollars_Data.Instance().randomRoles;
             if (animRoot.childCount < roles.Count + 1)
             {
-                for (int i = 0; i < roles.Count - animRoot.childCount + 1; i++)
+                int missing = roles.Count - animRoot.childCount + 1;
+                for (int i = 0; i < missing; i++)
                 {
                     GameObject.Instantiate(cardPrefab, animRoot, false);
                 }
