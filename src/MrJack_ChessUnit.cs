@@ -291,7 +291,10 @@ public class MrJack_ChessUnit : MonoBehaviour
                         }
                     }
                     //点中了小黄车
-                    if (chessUnitKind == ChessUnitKind.PoliceBoardA ||
+                    if (chessUnitKind == ChessUnitKind.Sherlock_Holmes ||
+                    chessUnitKind == ChessUnitKind.John_H_Watson ||
+                    chessUnitKind == ChessUnitKind.Miss_Stealthy ||
+                    chessUnitKind == ChessUnitKind.PoliceBoardA ||
                     chessUnitKind == ChessUnitKind.PoliceBoardB ||
                     chessUnitKind == ChessUnitKind.cap0 ||
                     chessUnitKind == ChessUnitKind.cap1 ||
