@@ -64,8 +64,8 @@ public class MrJack_InnocentCardList : MonoBehaviour
         switch (cmd)
         {
             case CMD.jack_choose_card:
-                // The title depends on the local player's role. Input is unlocked in both
-                // branches.
+                // The title depends on the local player's role. Input is unlocked only for
+                // the Jack player.
                 if (MrJack_GameDefaultManager.Instance._roleKind == RoleKind.Jack)
                 {
                     textObj.GetComponent<Text>().text = "杰克方请随机抽取一张牌，决定杰克的真实身份";
@@ -74,7 +74,7 @@ public class MrJack_InnocentCardList : MonoBehaviour
                 else
                 {
                     textObj.GetComponent<Text>().text = "对手正在选择中......";
-                    SetCardListBlocksRaycasts(true);
+                    SetCardListBlocksRaycasts(false);
                 }
                 break;
             case CMD.holmes_choose_innocent:
