@@ -2022,7 +2022,7 @@ public class MrJack_Map : MonoBehaviour {
                     case ChessUnitKind.John_Smith:
                     {
                         // count caps the visits at the original child count, since a matching lamp
-                        // decrements index and is visited again.
+                        // moves to the end and index is decremented to visit the child in its slot.
                         int count = MrJack_GameDefaultManager._chessTrans.childCount;
 
                         for (int index = 0; index < MrJack_GameDefaultManager._chessTrans.childCount; index++)
@@ -2044,6 +2044,7 @@ public class MrJack_Map : MonoBehaviour {
                                 case ChessUnitKind.light6:
                                     i.GetComponent<MrJack_ChessUnit>()._interactable = true;
                                     i.GetComponent<MrJack_ChessUnit>().ChessIconStartBlink();
+                                    i.transform.SetAsLastSibling();
                                     index -= 1;
                                     break;
                             }
@@ -2074,6 +2075,7 @@ public class MrJack_Map : MonoBehaviour {
                                     {
                                         i.GetComponent<MrJack_ChessUnit>()._interactable = true;
                                         i.GetComponent<MrJack_ChessUnit>().ChessIconStartBlink();
+                                        i.transform.SetAsLastSibling();
                                         index -= 1;
                                     }
 
@@ -2207,8 +2209,8 @@ public class MrJack_Map : MonoBehaviour {
 
                         for (int index = 0; index < MrJack_GameDefaultManager._chessTrans.childCount; index++)
                         {
-                            // count stops the loop after childCount visits, because index -= 1
-                            // stays on the same slot each time a kind matches.
+                            // count stops the loop after childCount visits. Each matching piece
+                            // moves to the end, and index -= 1 revisits the slot it left.
                             if (count == 0)
                             {
                                 break;
@@ -2228,6 +2230,7 @@ public class MrJack_Map : MonoBehaviour {
                                     i.GetComponent<MrJack_ChessUnit>()._interactable = true;
                                     i.GetComponent<MrJack_ChessUnit>().ChessIconStartBlink();
                                     MrJack_GameDefaultManager.Instance.GoodlayCallRole = true;
+                                    i.transform.SetAsLastSibling();
                                     index -= 1;
                                     break;
                             }
