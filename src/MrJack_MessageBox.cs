@@ -135,10 +135,11 @@ using LitJson;
         {
             MrJack_SoundManager.instance.PlayExfSound(MrJack_SoundType.btn_click);
             _showMainBoxBtn.gameObject.SetActive(false);                                             // 将缩小显示按钮隐藏
-            // Restores the box only when its scale is zero, so a second press while already open
-            // starts no new tween.
-            if(((_mainBox.GetComponent<RectTransform>().localScale - Vector3.zero).sqrMagnitude < float.Epsilon))
+            // Restores the box unless it is already at full scale, so a second press while already
+            // open starts no new tween.
+            if(((_mainBox.GetComponent<RectTransform>().localScale - Vector3.one).sqrMagnitude >= float.Epsilon))
             {
+                _mainBox.DOKill();
                 _mainBox.DOScale(Vector3.one, 0.5f);                                                 // 将主框进行放大
                 _mainBox.DOLocalMove(_mainBoxPosition, 0.5f);        // 将主框移动到原来的位置。
             }      
