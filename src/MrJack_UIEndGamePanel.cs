@@ -85,6 +85,7 @@ public class MrJack_UIEndGamePanel : MonoBehaviour
         // than three entries, both buttons keep their prefab state.
         if(awards.Length >= 3 && awards[2] != null)
         {
+            addStanding = int.Parse(awards[2]);
             if (int.Parse(awards[2]) > 0)
             {
                 zsjlButton.gameObject.SetActive(true);
