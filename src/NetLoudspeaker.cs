@@ -285,7 +285,7 @@ public class NetLoudspeaker
 
                 // Only one panel plays per call: Encyclopedia is tried first, then PK, and each
                 // break leaves the switch.
-                Transform transEncyclopedia = transform.Find("Encyclopedia").GetComponentInChildren<NotificationAnimation>().transform;
+                Transform transEncyclopedia = transform.Find("Encyclopedia").GetComponentInChildren<NotificationAnimation>(true).transform;
                 if (transEncyclopedia.gameObject.activeInHierarchy)
                 {
                     NotificationAnimation na1 = transEncyclopedia.GetComponent<NotificationAnimation>();
@@ -302,7 +302,7 @@ public class NetLoudspeaker
                     break;
                 }
                 
-                Transform transPK = transform.Find("PK").GetComponentInChildren<NotificationAnimation>().transform;
+                Transform transPK = transform.Find("PK").GetComponentInChildren<NotificationAnimation>(true).transform;
                 if (transPK.gameObject.activeInHierarchy)
                 {
                     NotificationAnimation na1 = transPK.GetComponent<NotificationAnimation>();
@@ -528,7 +528,7 @@ public class NetLoudspeaker
         tempRoom.nickName = jsData["nickname"].ToString();
         tempRoom.chatService = jsData["chatservice"].ToString();
         // The password is optional; when it is absent the previous value is kept.
-        if (jsData["password"] != null)
+        if (jsData.Keys.Contains("password") && jsData["password"] != null)
             tempRoom.password = jsData["password"].ToString();
 
 
