@@ -410,6 +410,7 @@ public class NetManager
 
         if (client.connectType != XMPPClient.ConnectType.CONNECTED)
         {
+            client.connectCallback = ClientConnectAgainCallback;
             client.connect();
         }
     }
@@ -846,7 +847,7 @@ public class NetManager
     }
 
     /// <summary>
-    /// A shared connection is not reconnected here.
+    /// A shared connection is reconnected here, with both the broadcast and game connect handlers.
     /// </summary>
     public void CheckLoudspeakerClient()
     {
@@ -864,6 +865,15 @@ public class NetManager
             if (loudspeakerClient != client)
             {
                 //长时间不处理消息时会导致与后台的socket断开联系，这时应该递归回主执行的地方去
+                loudspeakerClient.connect();
+            }
+            else
+            {
+                loudspeakerClient.connectCallback -= LoudspeakerConnectAgainCallback;
+                loudspeakerClient.connectCallback -= LoudspeakerConnectCallback;
+                loudspeakerClient.connectCallback += LoudspeakerConnectCallback;
+                loudspeakerClient.connectCallback -= ClientConnectAgainCallback;
+                loudspeakerClient.connectCallback += ClientConnectAgainCallback;
                 loudspeakerClient.connect();
             }
         }
