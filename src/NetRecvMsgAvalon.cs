@@ -187,7 +187,7 @@ public class NetRecvMsgAvalon : NetRecvMsgBase {
 
     /// <summary>
     /// Shows the initial view of the table from a full game snapshot. With isPlayAudio true, the
-    /// queue resumes only after the confirm audio ends; with false, it resumes at once.
+    /// queue resumes only after the confirm audio ends; with false, the caller decides when it resumes.
     /// </summary>
     private void START(MessageBaseBean msg, bool isPlayAudio = true)
     {
@@ -332,10 +332,6 @@ public class NetRecvMsgAvalon : NetRecvMsgBase {
         {
             this.AvalonVoiceCtrl.PlayAudio(audioType.Confirm, MessageEndCallback);
         }
-        else
-        {
-            this.MessageEndCallback();
-        }
     }
 
     /// <summary>
@@ -363,15 +359,16 @@ public class NetRecvMsgAvalon : NetRecvMsgBase {
             this.AvalonVoiceCtrl.PlayAudio(positionSpeaking, null);
             this.AvalonVoiceCtrl.EndMic();
             Avalon_GameRootControl.Instance().ChangeTitle(string.Format("请{0}号玩家发言", positionSpeaking + 1));
-            // This call can already run the next queued message before the speaker icon and leader
-            // updates below are applied.
-            this.MessageEndCallback();
         }
         Avalon_GameRootControl.Instance().ShowPlayerSpeakIcon(positionSpeaking);
 
         int makerID = (int)data["teammaker"];
         Avalon_Data.Instance().makerId = makerID;
         Avalon_GameRootControl.Instance().ShowMakerIcon();
+        if (userIdSpeaking != NetManager.Instance().userData.userid)
+        {
+            this.MessageEndCallback();
+        }
     }
 
     /// <summary>
