@@ -1005,6 +1005,7 @@ public class NetRecvMsgLoveLetter : NetRecvMsgBase
     {
         if (msg.fromserver == false)
         {
+            MessageEndCallback();
             return;
         }
         // Game over clears the queue and the busy flag itself instead of calling
