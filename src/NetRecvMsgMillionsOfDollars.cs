@@ -764,6 +764,7 @@ public class NetRecvMsgMillionsOfDollars : NetRecvMsgBase
         // The current round number is passed to the game-over dialog as pageNum.
         int pageNum = MillionsOfDollars_Data.Instance().gameRound;
         CommonFunc.ShowGameOverDlg("Canvas/GameRoot", isOnline, pageNum, gameResultList);
+        MessageEndCallback();
     }
 
     /// <summary>
