@@ -81,7 +81,7 @@ public class NetSendMsgCitadels
     //发送房间内消息
     private void SendRoomMessage(JsonData sendbody, int code)
     {
-        if (null != sendbody)
+        if (null != sendbody && !sendbody.IsArray)
         {
             // userid is added only when positive.
             if (NetManager.Instance().userData.userid > 0)
