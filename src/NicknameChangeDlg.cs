@@ -45,6 +45,7 @@ public class NicknameChangeDlg : MonoBehaviour
         newGO.name = "NicknameChange";
         newGO.transform.SetParent(transParent, false);
         var nicknameDlg = newGO.GetComponent<NicknameChangeDlg>();
+        nicknameDlg.cost = cost;
         // A cost of zero hides the price and skips setting its text.
         if (cost == 0)
         {
