@@ -194,8 +194,9 @@ public class NotificationDlg : MonoBehaviour
     // 公告消息被点击
     public void OnClick_Text(Transform trans)
     {
-        // The sibling index is shifted down by one to map the clicked item to its record index.
-        var index = trans.GetSiblingIndex() - 1;
+        // The item index of the clicked list item is its record index.
+        var listItem = trans.GetComponentInParent<LoopListViewItem2>();
+        var index = listItem != null ? listItem.ItemIndex : -1;
         if (index < 0 || index >= roomInfoList.Count) return;
 
         if (string.IsNullOrEmpty(roomInfoList[index])) return;
