@@ -147,6 +147,11 @@ public class OtherPlayerDlg : MonoBehaviour
             CurValues.titleBg.SetActive(false);
             CurValues.tTitle.gameObject.SetActive(false);
         }
+        else
+        {
+            CurValues.titleBg.SetActive(true);
+            CurValues.tTitle.gameObject.SetActive(true);
+        }
     }
 
     // 整理列表数据
