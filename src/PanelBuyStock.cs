@@ -37,6 +37,7 @@ public class PanelBuyStock : MonoBehaviour {
 	}
 
 	public void Show(List<StockData> list, int timeout) {
+		stock_index = -1;
 		for (int i = 0; i < stocks.Length; i++) {
 			stocks [i].gameObject.SetActive (false);
 		}
