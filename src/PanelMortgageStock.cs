@@ -66,8 +66,9 @@ public class PanelMortgageStock : MonoBehaviour {
 			StockData stock = new StockData ();
 			stock.flag = index;
 			stock.num = mortgageNum [index];
-			// Every click adds a new entry holding the running count. Three clicks on stock 1 give
-			// entries with num 1, 2 and 3.
+			// Every click replaces the entry for this stock with one holding the running count. Three
+			// clicks on stock 1 leave a single entry with num 3.
+			loanList.RemoveAll (s => s.flag == index);
 			loanList.Add (stock);
 		}
 	}
