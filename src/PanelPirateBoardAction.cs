@@ -22,6 +22,7 @@ public class PanelPirateBoardAction : MonoBehaviour {
 		}
 
 		currentPosition = position;
+		selectedIndex = -1;
 
         list.Clear();
         list.AddRange(ships);
