@@ -25,7 +25,7 @@ public class PanelPutPartnerToShip : MonoBehaviour
         AudioManager_Manila.Instance.PlayExfSound(MNL_MainGame.Instance().resourceRoot.clip_Btn_Click);
         // eventPutPartnerSuccess must have a subscriber. Invoking a null delegate throws
         // NullReferenceException.
-        eventPutPartnerSuccess(targetRedCostButton, true);
+        eventPutPartnerSuccess(targetRedCostButton, targetRedCostButton != null);
         this.Dismiss();
     }
 
@@ -51,6 +51,7 @@ public class PanelPutPartnerToShip : MonoBehaviour
         {
             image.gameObject.SetActive(false);
         }
+        targetRedCostButton = null;
 
         // Skipping the turn closes this dialog as well.
         PanelSkipPutPartner.eventSkipPutpartner += Dismiss;
