@@ -35,7 +35,7 @@ public class RectangleImage : RawImage {
 			float angle = 0;
 			UIVertex vertex;
 			int segements2 = segements + 1;
-			Vector2 pos = Vector2.zero;
+			Vector2 pos = center;
 
 			vertex = new UIVertex();
 			vertex.color = this.color;
@@ -79,7 +79,7 @@ public class RectangleImage : RawImage {
 				vertex = new UIVertex ();
 				vertex.color = this.color;
 				vertex.position = points [i];
-				vertex.uv0 = new Vector4 ((vertex.position.x + w * 0.5f) / w, (vertex.position.y + h * 0.5f) / h);
+				vertex.uv0 = new Vector4 ((vertex.position.x - center.x + w * 0.5f) / w, (vertex.position.y - center.y + h * 0.5f) / h);
 				vh.AddVert (vertex);
 			}
 
