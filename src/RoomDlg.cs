@@ -311,6 +311,10 @@ public class RoomDlg : MonoBehaviour
     public void OnClick_Share()
     {
         AudioManager.Instance().PlayBtnClick();
+        if (globalListener == null)
+        {
+            globalListener = GameObject.Find("GlobalListener").GetComponent<GlobalListener>();
+        }
         globalListener.ShareSDK_Invite(false);
     }
 
