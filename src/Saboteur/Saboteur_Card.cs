@@ -274,7 +274,14 @@ namespace Saboteur
                     break;
             }
 
-            SendAction(data);
+            if (Saboteur_GameData.Instance().runMode == RunMode.Tutorial)
+            {
+                Saboteur_GameGuide.Instance().actionFinishCallback.Invoke(data);
+            }
+            else
+            {
+                SendAction(data);
+            }
         }
 
         //28 29 30
