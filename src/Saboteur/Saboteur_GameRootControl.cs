@@ -790,7 +790,7 @@ namespace Saboteur
                         else
                         {
                             UpdateCardStackCount();
-                            PeekSecondPerson(posIndex, callback); ;
+                            PeekSecondPerson(posIndex, null); ;
                             Debug.Log(string.Format("{0}号玩家偷看了{1}号位置的底牌", playerIndex, posIndex));
                             callback.Invoke();
                         }
