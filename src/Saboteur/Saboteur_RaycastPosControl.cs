@@ -23,9 +23,9 @@ namespace Saboteur
             this.clickPos = clickPos;
             size = clickPos.GetComponent<RectTransform>().rect.size;
             Vector2 pivot = clickPos.GetComponent<RectTransform>().pivot;//item中心点偏移
-            // The offset is a quarter of size per half unit of pivot: pivot (0,0) with size 100×60
-            // adds (25, 15).
-            maskPos = new Vector2(clickPos.position.x + (0.5f - pivot.x) * size.x / 2, clickPos.position.y + (0.5f - pivot.y) * size.y / 2);
+            // The offset is half of size per half unit of pivot: pivot (0,0) with size 100×60
+            // adds (50, 30).
+            maskPos = new Vector2(clickPos.position.x + (0.5f - pivot.x) * size.x, clickPos.position.y + (0.5f - pivot.y) * size.y);
             gameObject.SetActive(true);
         }
 
