@@ -234,7 +234,6 @@ namespace Santorini
 					break;
 				case GameState.UseAbility:
 					hintText.text = "发动英雄卡技能中";
-				    audioPlayer.playSound(audioPlayer.sounds[13]);
 					break;
 				case GameState.ChooseOtherRole:
 					hintText.text = "选择一名对方的建造师";
@@ -1118,7 +1117,7 @@ namespace Santorini
 		                        var playerControl = makingPlayer.GetComponent<PlayerControl>();
 							    if (playerControl.playerChooseIndex== moveInfo.fromindex)
 							    {
-								    putRoleToDesk(players[playerControl.playerIndex], desk[moveInfo.positionindex].GetComponent<DeskControl>(), () => InvokeCompleteMessage(0));
+								    putRoleToDesk(players[playerControl.playerIndex], desk[moveInfo.positionindex].GetComponent<DeskControl>(), () => {});
 							    }
 		                    }
                         }
@@ -1614,6 +1613,7 @@ namespace Santorini
 			// must have set first. A square at floor N keeps that block under level anchor N-1.
 			// Example: floor 2 loses the child of anchor 1 and drops to 1.
 			var bean = desk[currentBuildDeskIndex].GetComponent<DeskControl>();
+			if (!bean.bean.iscap)
 			switch (bean.bean.floor)
 			{
 				case 1:
@@ -2035,6 +2035,16 @@ namespace Santorini
 			{
 				var deskControl = t.GetComponent<DeskControl>();
 				var theTray = desk[deskControl.deskIndex].transform;
+				for (var j = 0; j < theTray.childCount; j++)
+				{
+					var theFloor = theTray.GetChild(j);
+					for (var k = theFloor.childCount - 1; k >= 0; k--)
+					{
+						var oldBlock = theFloor.GetChild(k).gameObject;
+						oldBlock.transform.SetParent(null);
+						Destroy(oldBlock);
+					}
+				}
 				// trays is read by list position, so the server's list must be in the same order
 				// as desk.
 				deskControl.bean = trays[desk.IndexOf(t)];
@@ -2390,8 +2400,8 @@ namespace Santorini
                                 sendMessage(ReceiveMessageType.MessageType_REMOVE_BUILDER, dictionary);
 
                                 thePlayer.transform.gameObject.SetActive(false);
-                                desk[playerPossibleIndex[0]].GetComponent<DeskControl>().bean.userid = -1;
-				                desk[playerPossibleIndex[0]].GetComponent<DeskControl>().hasRole = false;
+                                desk[thePlayer.playerChooseIndex].GetComponent<DeskControl>().bean.userid = -1;
+				                desk[thePlayer.playerChooseIndex].GetComponent<DeskControl>().hasRole = false;
 
                             }
                             else
@@ -2679,7 +2689,6 @@ namespace Santorini
 				else if (state == GameState.BuildCap)
 				{
 					currentBuildDeskIndex = theDesk.deskIndex;//用于点击事件
-                    capcount--;
 					// Card 54 collects two roof squares before sending. The first square is greyed
 					// out and disabled so it cannot be picked twice.
 					if (currentGodCardId == 54)
@@ -2707,6 +2716,7 @@ namespace Santorini
 							btn_useSkill.SetActive(false);
 							btn_endRound.SetActive(false);
 							this.buildCap(deskIndexsForBuildCap);
+							capcount -= deskIndexsForBuildCap.Count;
 
 							var dictionary = new Dictionary<string, object>();
 
@@ -3083,6 +3093,7 @@ namespace Santorini
 
 		    isUseAbility = true;
 		    state = GameState.UseAbility;
+		    audioPlayer.playSound(audioPlayer.sounds[13]);
 		    cancelAllDeskHighLight();
 		    btn_useSkill.SetActive(false);
 			// These cards run the godAction stored at PRE_MOVE through ReceiveBMessage locally,
