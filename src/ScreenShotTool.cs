@@ -4,6 +4,7 @@ using UnityEngine.UI;
 
 public class ScreenShotTool : MonoBehaviour
 {
+    Texture2D lastTex;
     void Start()
     {
     }
@@ -21,6 +22,7 @@ public class ScreenShotTool : MonoBehaviour
         var tex = ScreenCapture.CaptureScreenshotAsTexture();
         // Uses only the 200x200 region starting at pixel (200, 200).
         transform.Find("Image").GetComponent<Image>().sprite = Sprite.Create(tex, new Rect(200, 200, 200, 200), new Vector2(.5f, .5f));
-        Destroy(tex);
+        if (lastTex != null) Destroy(lastTex);
+        lastTex = tex;
     }
 }
