@@ -255,6 +255,10 @@ public class SetupDlg : MonoBehaviour
         {
             globalListener.ShareSDK_AuthorizeLogin(PlatformType.WeChat,OnGetUserInfoResultHandler);
         }
+        else
+        {
+            gameObject.transform.Find("DestroyAccountFail").gameObject.SetActive(true);
+        }
     }
 
     /// <summary>
