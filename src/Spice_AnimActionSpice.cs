@@ -112,7 +112,7 @@ public class Spice_AnimActionSpice
                 GameObject.Destroy(animSpiceObject.gameObject);
             }
         }
-        else
+        else if (cardData.type == 1)
         {
             Spice_Game.Instance().CreateAnimSendbackSpice(userid, allObjectSpiceList);
         }
