@@ -155,6 +155,11 @@ public class Spice_AnimPickTraderCard
             List<Spice_AnimSpiceObject> oldObjectSpiceList = AppearOldObjectSpices();
             yield return AnimGetSpice(paySpiceOnCardList, newObjectSpiceList, oldObjectSpiceList);
         }
+
+        if (eventOnAnimFinish1 != null)
+        {
+            eventOnAnimFinish1(userid, actionData, placeIndex);
+        }
     }
 
     /// <summary>
