@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 using UnityEngine;
 
@@ -350,8 +351,8 @@ public class Spice_GameGuide : MonoBehaviour {
             playerResult.nickname = playerData.nickName;
             playerResult.score = playerData.score;
             playerResult.seatnum = playerData.seatNum;
-            // Every player is marked as a winner in the tutorial result, whatever the score.
-            playerResult.iswin = 1;
+            // The player with the highest score is marked as the winner in the tutorial result.
+            playerResult.iswin = (playerData.score == playerList.Max(p => p.score)) ? 1 : 0;
             if ((null != playerData.skinUrlList) && playerData.skinUrlList.Count > 0) {
                 playerResult.avatarUrl = playerData.skinUrlList[0];
             }
