@@ -145,6 +145,11 @@ public class Spice_PanelSpice : MonoBehaviour {
     // ---------------------------------------------------------------
     public void OnClickOk(int index) {
         // This sends the gems to keep, not the ones being returned.
+        int totalNum = afterSendBackSpice.yellow_num + afterSendBackSpice.red_num + afterSendBackSpice.green_num + afterSendBackSpice.brown_num;
+        if (totalNum > 10) {
+            CommonFunc.ShowMessage("宝石超过10个，请先退回宝石");
+            return;
+        }
         Spice_Game_SendMessage.Instance().SendPlayerSendbackSpiceComplete(afterSendBackSpice);
 
         // 设置隐藏
