@@ -676,7 +676,7 @@ namespace Stockpile
                             Stockpile_PlayerActionBean playerActionBean5 = new Stockpile_PlayerActionBean();
                             playerActionBean5.playerSeat = biddingBeans[4].playerSeat;
                             playerActionBean5.biddingMoney = biddingBeans[4].biddingMoney;
-                            bidding3.Add(playerActionBean5);
+                            bidding4.Add(playerActionBean5);
                         }
 
                         break;
@@ -992,7 +992,7 @@ namespace Stockpile
             {
                 if (biddingArea[i].transform.GetChild(0).childCount > 0)
                 {
-                    for (int j = 0; j < biddingArea[i].transform.GetChild(0).childCount; j++)
+                    for (int j = biddingArea[i].transform.GetChild(0).childCount - 1; j >= 0; j--)
                     {
                         var card_desk = biddingArea[i].transform.GetChild(0).GetChild(j).gameObject;
                         var card_Manager = card_desk.GetComponent<StockpileCardManager>();
