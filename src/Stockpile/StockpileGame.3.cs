@@ -493,8 +493,8 @@ private void sendStartCards(List<Stockpile_CardBean> cardBeanList)
             card_desk.transform.DOMove(biddingArea[index].transform.position, 1f).OnComplete(() =>
             {
                 card_desk.transform.SetParent(biddingArea[index].transform.GetChild(0), false);
-                // Uses the slot's world position as the local position inside the slot's child 0.
-                card_desk.transform.localPosition = biddingArea[index].transform.position;
+                // Places the card on the anchor of the slot's child 0.
+                card_desk.transform.localPosition = Vector3.zero;
                 DrawTheCard(card_desk);
                 deskCardControl.state = StockpileCardManager.CardState.Front;
                 deskCardControl.StartFront();
@@ -706,6 +706,7 @@ private void sendStartCards(List<Stockpile_CardBean> cardBeanList)
                     {
                         // The tutorial card is then also handled by the step checks below, as no
                         // return follows.
+                        playerActionState = 0;
                         cardManager.transform.DOMove(transform.position, 0.5f).OnComplete(() => {
                             playerActionState = 0;
                             cardManager.transform.SetParent(view_playCards.transform.GetChild(1).GetChild(0), false);
