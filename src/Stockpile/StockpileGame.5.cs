@@ -48,7 +48,7 @@ namespace Stockpile {
             for (int i = 0; i < playerManager.transform.GetChild(5).GetChild(3).childCount; i++)
             {
                 GameObject yetDividendCards =  playerManager.transform.GetChild(5).GetChild(3).GetChild(i).gameObject;
-                // Only cards that playerPutActionCard activated for the company that reached the
+                // Only cards that playerPutActionCard activated for the companies that reached the
                 // cap are counted here. Inactive cards belong to other companies.
                 if (yetDividendCards.activeInHierarchy)
                 {
@@ -434,6 +434,7 @@ namespace Stockpile {
                     StartCoroutine(ChangeTextValue());
                     audioPlayer.playSound(Sound_stockpileUp);
                 }
+                bool dividendPaid = false;
                 for (int i = 0; i < companyValue.Count; i++)
                 {
                     // A company at 11 or more pays dividends. Every share card of that company is
@@ -441,6 +442,7 @@ namespace Stockpile {
                     // through showCompanyValue.
                     if (companyValue[i]>=11)
                     {
+                        dividendPaid = true;
                         for (int j = 0; j < playerControls.Count; j++)
                         {
                             if (playerControls[j].transform.GetChild(5).GetChild(3).childCount>0)
@@ -490,19 +492,21 @@ namespace Stockpile {
                             }
 
                         }
-                        for (int j = 0; j < playerControls.Count; j++)
-                        {
-                            if (playerControls[j].playerBean.seatNum!=meSeat)
-                            {
-                                // Runs once for each company that hit the cap. Cards revealed by
-                                // an earlier company stay active, so they can be processed again
-                                // in the same call.
-                                resetYetDividendCards(playerControls[j]);
-                            }
-                        }
                         // showCompanyValue is applied right after processing, so a company is
                         // expected not to match this check again on the next pass.
                         companyValue[i] = showCompanyValue(companyValue[i]);
+                    }
+                }
+                if (dividendPaid)
+                {
+                    for (int j = 0; j < playerControls.Count; j++)
+                    {
+                        if (playerControls[j].playerBean.seatNum!=meSeat)
+                        {
+                            // Runs once after every company that hit the cap has revealed its
+                            // cards, so each revealed card is processed once.
+                            resetYetDividendCards(playerControls[j]);
+                        }
                     }
                 }
             }
@@ -596,7 +600,7 @@ namespace Stockpile {
             for (int i = 0; i < playerManager.transform.GetChild(5).GetChild(3).childCount; i++)
             {
                 GameObject yetDividendCards = playerManager.transform.GetChild(5).GetChild(3).GetChild(i).gameObject;
-                if (yetDividendCards.activeInHierarchy)
+                if (yetDividendCards.activeInHierarchy && !playerManager.playerBean.playerStockCards.Contains(yetDividendCards.GetComponent<StockpileCardManager>().cardBean))
                 {
                     brokenCards.Add(yetDividendCards);
                 }
