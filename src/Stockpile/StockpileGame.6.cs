@@ -540,7 +540,7 @@ namespace Stockpile
             // The share-holder and player coins are parented to this object and start at
             // moneyStartPoint instead.
             money.transform.SetParent(playerManager.transform, true);
-            money.transform.localPosition = playerManager.transform.position;
+            money.transform.position = playerManager.transform.position;
             money.transform.localScale = new Vector3(0.8f, 0.8f);
 
             Sequence s = DOTween.Sequence();
