@@ -745,6 +745,7 @@ public class Stockpile_Master : AlvaraBaseMaster
                             });
                         }
                     });
+                    return;
                 }
             }
 
@@ -793,6 +794,12 @@ public class Stockpile_Master : AlvaraBaseMaster
         var player = playerBeans[actionBean.playerSeat];
         //玩家不是目前行动玩家非法提交
         if (actionBean.playerSeat != nowSeat)
+        {
+            ActionError(player.playerId);
+            return;
+        }
+
+        if (actionBean.nowGameStep != nowGameStep)
         {
             ActionError(player.playerId);
             return;
