@@ -585,11 +585,11 @@ namespace Stones
                                     }
                                 case 11: //取得highlight
                                     {
-                                        // cardid -1 means the bonus round was given up. This path
-                                        // does not complete the message.
+                                        // cardid -1 means the bonus round was given up.
                                         if (chooseResult.cardid == -1)
                                         {
                                             ShowToast("放弃奖励回合");
+                                            InvokeCompleteMessage(0f);
                                         }
                                         else
                                         {
