@@ -1026,9 +1026,9 @@ namespace Stones {
                     //找出拥有这些要塞图标的玩家 玩家身上都有索引
                     GameObject[] thePlayers = players;
                     GameObject targetPlayer = null;
-                    // Only the first player whose userid is in the list is used, so every mark on
-                    // the card gets that player's colour. If no player matches, targetPlayer stays
-                    // null.
+                    // This finds the first player whose userid is in the list. Each mark's owner is
+                    // looked up again in the loop below, and a mark with no matching player keeps
+                    // the default sprite.
                     foreach(GameObject player in thePlayers)
                     {
                         Player playerItem = player.GetComponent<Player>();
@@ -1058,6 +1058,16 @@ namespace Stones {
                         // as many marks as child 6 has children.
                         showCards[targetCard.GetComponent<Card>().index].transform.GetChild(6).GetChild(j).gameObject.SetActive(true);
                         TargetFortress = showCards[targetCard.GetComponent<Card>().index].transform.GetChild(6).GetChild(j).GetComponent<Image>();
+                        targetPlayer = null;
+                        foreach (GameObject player in thePlayers)
+                        {
+                            if (player.GetComponent<Player>().bean.userid == theCard.fortresses[j])
+                            {
+                                targetPlayer = player;
+                                break;
+                            }
+                        }
+                        if (targetPlayer == null) continue;
                         // Seats 0..3 map to yellow, green, blue and red fortresses. Any other seat
                         // keeps the default sprite.
                         switch (targetPlayer.GetComponent<Player>().bean.seatnum)
