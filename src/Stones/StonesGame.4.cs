@@ -220,7 +220,7 @@ namespace Stones
 					return;
 				}
 				// Seed for the cheapest-card search. If slot 0 is empty (its deck ran out) this is
-				// null and GetComponent on it throws.
+				// null and the first non-empty slot becomes the seed.
 				GameObject gameObject2 = showCards[0];
 				foreach (GameObject obj2 in showCards)
 				{
@@ -228,9 +228,9 @@ namespace Stones
 					{
 						// Compares against the running minimum; a strict ">" keeps the earliest
 						// card on ties.
-						Card component2 = gameObject2.GetComponent<Card>();
+						Card component2 = (gameObject2 != null) ? gameObject2.GetComponent<Card>() : null;
 						Card component3 = obj2.GetComponent<Card>();
-						if (component2.bean.stonesNeed() > component3.bean.stonesNeed())
+						if (component2 == null || component2.bean.stonesNeed() > component3.bean.stonesNeed())
 						{
 							gameObject2 = obj2;
 						}
@@ -307,8 +307,7 @@ namespace Stones
 							return;
 						}
 						// Fallback rounds: hasChoose == 0 tries index set 13–15, hasChoose == 1
-						// tries 22–24. Each index minus 10 is a position into arrayList, so
-						// arrayList must hold at least 15 entries here.
+						// tries 22–24. Each index is the gem checked with isStoneTaken.
 						if (hasChoose < 2)
 						{
 							int[] array5 = null;
@@ -339,12 +338,15 @@ namespace Stones
 								if (num6 < array6.Length)
 								{
 									int num7 = array6[num6];
-									if (!isStoneTaken((int)arrayList[num7 - 10]))
+									if (isStoneTaken(num7))
 									{
-										break;
+										num6++;
+										continue;
 									}
-									num6++;
-									continue;
+								}
+								else
+								{
+									break;
 								}
 								// Reached only when some index is free. hasChoose is reset and
 								// then counts the gems actually taken this round, which selects
@@ -353,7 +355,7 @@ namespace Stones
 								int[] array7 = array6;
 								foreach (int num9 in array7)
 								{
-									if (!isStoneTaken((int)arrayList[num9 - 10]))
+									if (!isStoneTaken(num9))
 									{
 										lastTween = addChooseStone(player_turn, num9);
 										hasChoose++;
