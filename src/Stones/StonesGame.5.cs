@@ -171,13 +171,19 @@ namespace Stones
             if (cardNumGold > 0)
                 canUseGoldAndStones[5] += cardNumGold * 2;
 
+            // A card with rcolor N also requires at least two owned cards of colour N, whether or
+            // not gold is used.
+            if ((cardBean.rcolor == 1 && cardNumWhite < 2) || (cardBean.rcolor == 2 && cardNumBlue < 2) || (cardBean.rcolor == 3 && cardNumGreen < 2)
+                || (cardBean.rcolor == 4 && cardNumRed < 2) || (cardBean.rcolor == 5 && cardNumBrown < 2))
+                return false;
+
             if (canUseGoldAndStones[0] + cardNumWhite >= cardBean.white)
             {
                 // A card with rcolor N also requires at least two owned cards of colour N. This is
-                // checked only when that colour is covered without gold.
+                // also checked above for every payment path.
                 if (cardBean.rcolor==1 && cardNumWhite<2)
                     return false;
-                // Special 1/3 cards need at least one owned coloured card of any colour. Like the
+                // Special 1/3 cards need at least one owned coloured card of any colour. Unlike the
                 // rcolor check, this is only tested in branches that need no gold.
                 if ((cardBean.special == 1 || cardBean.special == 3) && cardNumTotal == 0)
                     return false;
