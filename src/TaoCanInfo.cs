@@ -42,14 +42,14 @@ public class CompetitionInfo
 
     /// <summary>
     /// Runs on the finalizer thread at an unpredictable time after the object becomes unreachable.
-    /// It only empties the lists and releases nothing else.
+    /// It only drops its references to the lists and releases nothing else.
     /// </summary>
     ~CompetitionInfo()
     {
-        // Clears only the lists. raceInfo and racePlayer are left as they are.
-        raceStepList.Clear();
-        raceRewardList.Clear();
-        rewardPlayerList.Clear();
+        // Drops only the list references. raceInfo and racePlayer are left as they are.
+        raceStepList = null;
+        raceRewardList = null;
+        rewardPlayerList = null;
     }
 
     /// <summary>
