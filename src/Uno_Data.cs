@@ -192,7 +192,11 @@ public class Uno_Data
 
         // Drawing the last card reshuffles at once, so the count below refers to the new pile.
         if (nIndex == cardIDList.Count - 1)
+        {
             ShuffleCards();
+            cardIDList.Remove(nResult);
+            cardIDList.Remove(Uno_GameController.Instance().curRevealCardID);
+        }
 
         // 刷新牌堆
         Uno_GameController.Instance().RefreshRemainCardCount(cardIDList.Count - nIndex - 1);
