@@ -283,6 +283,11 @@ public class Uno_GameController : MonoBehaviour
 
         yield return waitDot2Second;
 
+        while (cardDealList.Exists(d => d.bUsed))
+        {
+            yield return null;
+        }
+
         for (int k = 0; k < cardDealList.Count; k++)
         {
             Destroy(cardDealList[k].gameObj);
@@ -836,7 +841,6 @@ public class Uno_GameController : MonoBehaviour
                 }
 
                 //------ Cast this card ------
-                player.cardIDList.RemoveAt(player.cardIDList.Count - 1);
                 CastFromOtherPlayer(userid, newCardID);
             }
             else
