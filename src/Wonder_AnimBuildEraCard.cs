@@ -54,10 +54,10 @@ public class Wonder_AnimBuildEraCard
         Wonder_PanelPlayer panelPlayer = Wonder_Game.Instance().GetPanelPlayerByUserid(userid);
         Wonder_PanelPlayer panelPlayer_Left = Wonder_Game.Instance().GetPanelPlayerByUserid(playerData_Left.userid);
         Wonder_PanelPlayer panelPlayer_Right = Wonder_Game.Instance().GetPanelPlayerByUserid(playerData_Right.userid);
-        // Without the builder's panel the coroutine ends here and the finish callback is never
-        // raised.
+        // Without the builder's panel the coroutine raises the finish callback and ends here.
         if (panelPlayer == null)
         {
+            OnAnimFinish();
             yield break;
         }
         Transform transParent = GameObject.Find("Canvas").transform;
