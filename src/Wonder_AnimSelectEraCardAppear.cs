@@ -125,12 +125,13 @@ public class Wonder_AnimSelectEraCardAppear
         }
 
         Wonder_AudioManager.Instance.PlayGame1AudioSource("music_select_cards_appear");
-        // Fades the first seven children of exactly the first three stacks.
-        for (int i = 0; i < 7; i++)
+        // Fades every child of each created stack.
+        foreach (GameObject objectCardStack in objectCardList)
         {
-            objectCardList[0].transform.GetChild(i).GetComponent<Image>().DOColor(new Color32(255, 255, 255, 255), 3);
-            objectCardList[1].transform.GetChild(i).GetComponent<Image>().DOColor(new Color32(255, 255, 255, 255), 3);
-            objectCardList[2].transform.GetChild(i).GetComponent<Image>().DOColor(new Color32(255, 255, 255, 255), 3);
+            for (int i = 0; i < objectCardStack.transform.childCount; i++)
+            {
+                objectCardStack.transform.GetChild(i).GetComponent<Image>().DOColor(new Color32(255, 255, 255, 255), 3);
+            }
         }
         // The stacks are destroyed after 2 seconds while the fade runs 3, so they vanish before
         // reaching full opacity.
