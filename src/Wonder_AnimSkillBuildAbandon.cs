@@ -35,10 +35,11 @@ public class Wonder_AnimSkillBuildAbandon
     {
         var panelPlayer = Wonder_Game.Instance().GetPanelPlayerByUserid(userid);
         var eraCardData = Wonder_EraCardHelper.Instance().GetCardDataByID(eraCardid);
-        // No panel means the player is not shown, so nothing plays and the finish callback never
-        // fires.
+        // No panel means the player is not shown, so nothing plays and the finish callback fires
+        // at once.
         if (panelPlayer == null)
         {
+            OnAnimFinish();
             yield break;
         }
         
