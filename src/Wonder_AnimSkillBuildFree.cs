@@ -38,10 +38,10 @@ public class Wonder_AnimSkillBuildFree
         // The field eraCardData is shadowed by this local and never set.
         var eraCardData = Wonder_EraCardHelper.Instance().GetCardDataByID(eraCardid);
         var panelPlayer = Wonder_Game.Instance().GetPanelPlayerByUserid(userid);
-        // No panel means nothing plays; the coroutine never calls OnAnimFinish on any path, so the
-        // callback does not fire.
+        // No panel means nothing plays, and the finish callback fires at once.
         if (panelPlayer == null)
         {
+            OnAnimFinish();
             yield break;
         }
         
@@ -94,6 +94,7 @@ public class Wonder_AnimSkillBuildFree
         yield return new WaitForSeconds(1.0f);
         
         GameObject.Destroy(objectAnimEraCard);
+        OnAnimFinish();
 
     }
     
