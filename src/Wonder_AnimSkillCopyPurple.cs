@@ -39,6 +39,7 @@ public class Wonder_AnimSkillCopyPurple
         // An id of 0 or less is treated as nothing copied and plays nothing.
         if (panelPlayer == null || eraCardid <= 0)
         {
+            OnAnimFinish();
             yield break;
         }
         
@@ -137,10 +138,12 @@ public class Wonder_AnimSkillCopyPurple
 
         yield return new WaitForSeconds(0.7f);
         
-        // Both temporary cards are removed; the finish callback is never invoked here, and the
-        // target slot is left disabled.
+        // Both temporary cards are removed, the target slot is shown again and the finish callback
+        // is invoked.
         GameObject.Destroy(objectAnimEraCard);
         GameObject.Destroy(objectAnimEraCard1);
+        imageTargetEraCard.enabled = true;
+        OnAnimFinish();
     }
     
     void OnAnimFinish()
