@@ -159,6 +159,11 @@ public class Wonder_PanelBuildNotice2 : MonoBehaviour
         }
 
         // The plan that is sent must be the same one that was displayed.
+        if (buildResult.allBuyResPlans.Count == 0)
+        {
+            Dismiss();
+            return;
+        }
         actionData.buyResPlan = buildResult.allBuyResPlans[0];
         Wonder_Game.Instance().panelSelectEraCard.OnSelectComplete(actionData);
         Dismiss();
