@@ -143,11 +143,11 @@ public class Wonder_PanelSeeAndSelectEraCards : MonoBehaviour
     }
 
     public void OnSelectCard(int index) {
-        // Child indices count the destroyed cards still present this frame, so during a rebuild
-        // the flag may land on an old card.
-        for (int i = 0; i < transEraCards.childCount; i++)
+        // Indices follow objectCardList, which holds only the current cards, not those still
+        // awaiting destruction this frame.
+        for (int i = 0; i < objectCardList.Count; i++)
         {
-            transEraCards.GetChild(i).Find("SelectedFlag").gameObject.SetActive(i == index);
+            objectCardList[i].transform.Find("SelectedFlag").gameObject.SetActive(i == index);
         }
         
         Wonder_EraCard_Data eraCardData = Wonder_EraCardHelper.Instance().GetCardDataByID(toSelectEraCardids[index]);
