@@ -39,6 +39,11 @@ public class XLPhotos
     /// </summary>
     private static XLPhotoCallback xlPhotoCallback;
 
+    /// <summary>
+    /// Held in a static field so the delegate passed to the native side is never collected.
+    /// </summary>
+    private static XLPhotoNitaveCallback xlPhotoNitaveCallback = new XLPhotoNitaveCallback(HandleXLPhotoNitaveCallback);
+
     [DllImport(LIBRARY_NAME, EntryPoint = "showPhotoPicker")]
     private static extern void showPhotoPicker(XLPhotoNitaveCallback callback, int maxSelectedCount, int gifEnable, int cropWidth, int cropHeight);
 
@@ -117,8 +122,8 @@ public class XLPhotos
     {
         Debug.Log("showPhotoPicker");
         xlPhotoCallback = callback;
-        // A new delegate is made for each call and only passed to the native side.
-        showPhotoPicker(new XLPhotoNitaveCallback(HandleXLPhotoNitaveCallback), maxCount, gifEnable, cropWidth, cropHeight);
+        // The same statically held delegate is passed to the native side on every call.
+        showPhotoPicker(xlPhotoNitaveCallback, maxCount, gifEnable, cropWidth, cropHeight);
     }
 
     public static void showPhotoPicker(XLPhotoCallback callback, int maxCount, int cropWidth, int cropHeight)
