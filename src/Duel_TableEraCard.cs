@@ -269,7 +269,7 @@ public class Duel_TableEraCard : MonoBehaviour
             }
             // The opponent receives only the gold this player spent on buying resources, not the
             // card's own gold price.
-            if (opPlayerInfo.HasDevelopCard(403))
+            if (opPlayerInfo.HasDevelopCard(403) && conditionResult.canTake)
             {
                 opPlayerInfo.rGold += conditionResult.resCost;
 
