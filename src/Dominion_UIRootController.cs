@@ -1258,6 +1258,7 @@ public class Dominion_UIRootController : MonoBehaviour
 		Transform giftBtnTrans = giftImgGo.transform.Find("BoomGiftInfo/ImageGiftInfos/Gift" + giftScript.btn_click_index + "/Button" + giftScript.btn_click_index).transform;
 		
 		int playerIndex = Dominion_Data.GetPlayerIndex(receiveGiftData.targetuserid);
+		if (playerIndex == -1) return;
 		Transform t = transform.Find("Players");
 		GiftAnimUtil.Instance().PlaySendGiftAnim(giftBtnTrans.position, t.Find(string.Format("TextPlayer{0}", playerIndex)).position, receiveGiftData.giftid);
 	}
@@ -1265,6 +1266,7 @@ public class Dominion_UIRootController : MonoBehaviour
 	public void PlayDominionGiftAnim(ReceiveGiftData receiveGiftData)
 	{
 		int toPlayerIndex = Dominion_Data.GetPlayerIndex(receiveGiftData.targetuserid);
+		if (toPlayerIndex == -1) return;
 		int fromPlayerIndex = Dominion_Data.GetPlayerIndex(receiveGiftData.userid);
 		Transform t = transform.Find("Players");
 		// For a sender with no seat (index -1), the animation starts from the top-right screen
