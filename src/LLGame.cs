@@ -554,12 +554,16 @@ public class LLGame : MonoBehaviour
         // ends at the target's seat.
         Transform startTransf = MainCanvas.transform.Find("BoomGiftInfo/ImageGiftInfos/Gift" + giftReport.btn_click_index + "/Button" + giftReport.btn_click_index).transform;
         int playerIndex = LLData.GetPlayerIndex(receiveGiftData.targetuserid);
+        if (playerIndex == -1)
+            return;
         Transform playerRoot = transform.Find("PlayerRoot");
         GiftAnimUtil.Instance().PlaySendGiftAnim(startTransf.position, playerRoot.Find(string.Format("{0}", playerIndex)).position, receiveGiftData.giftid);
     }
     public void PlayLLGiftAnim(ReceiveGiftData receiveGiftData)
     {
         int playerIndex1 = LLData.GetPlayerIndex(receiveGiftData.targetuserid);
+        if (playerIndex1 == -1)
+            return;
         int playerIndex2 = LLData.GetPlayerIndex(receiveGiftData.userid);
         Transform playerRoot = transform.Find("PlayerRoot");
         // If the sender has no seat, the animation starts at the top-right corner of the screen,
