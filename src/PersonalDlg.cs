@@ -224,6 +224,8 @@ public class PersonalDlg :  ChangeAvatar
             globalListener.ShareSDK_AuthorizeLogin(PlatformType.QQ, OnGetUserInfoResultHandler);           
         } else if (currentDestroyLogintype == 3) {
             globalListener.ShareSDK_AuthorizeLogin(PlatformType.WeChat, OnGetUserInfoResultHandler);            
+        } else {
+            GameObject.Find("Canvas").transform.Find("DestroyAccountFail").gameObject.SetActive(true);
         }
     }
 
