@@ -187,6 +187,11 @@ namespace Tests
             Assert.Single(Panel(P2).Find("transTopEraCards").GetComponentsInChildren<UnityEngine.UI.Image>(), i => i.sprite != null);   // Bob's new card
             Assert.DoesNotContain(Panel(P1).Find("transTopEraCards").GetComponentsInChildren<UnityEngine.UI.Image>(), i => i.sprite != null);   // Cy sold hers
             Assert.True(Panel(P1).gameObject.activeSelf && Panel(P2).gameObject.activeSelf);
+            // A build from the discard pile: closed and opened again from the skill button, the first card shows as chosen.
+            GameServer.Deliver(Play.Msg(306, "{\"timeout\":30,\"allPlayerOptions\":{\"7\":{\"skillid\":3,\"eraCardList\":[105,131]}}}"));
+            s.Do("wait 2", "tap Canvas/PanelSeeAndSelectEraCards Wonder_PanelSeeAndSelectEraCards.OnClickedClose", "tap Canvas/PanelButtons Wonder_PanelButtons.OnClickButtonSkill");
+            var cards = Object.FindObjectOfType<Wonder_PanelSeeAndSelectEraCards>().transEraCards;
+            Assert.Equal(new[] { true, false }, new[] { 0, 1 }.Select(i => cards.GetChild(i).Find("SelectedFlag").gameObject.activeSelf));
         }
     }
 }
