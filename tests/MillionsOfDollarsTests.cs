@@ -51,6 +51,8 @@ namespace Tests
             Server(ServerCode.DISCUSS_START, new Dictionary<string, object> { { "state", (int)GameState.DISCUSS }, { "playerdollars", "[5,7,5]" }, { "randomroles", "[1,2]" }, { "ticket", 5 } });
             s.Do("wait 8");
             Assert.Equal("谈判阶段，请各方势力在限定时间内进行谈判", Title());
+            // Both drawn roles are dealt face up onto the table's slots.
+            Assert.Equal("card1 card2", MillionsOfDollars_GameRootControl.Instance().table.Find("Roles/Role0").GetComponent<Image>().sprite.name + " " + MillionsOfDollars_GameRootControl.Instance().table.Find("Roles/Role1").GetComponent<Image>().sprite.name);
             // The role list offers the blank and the enabled roles; a pick declares it.
             const string G = "Canvas/GameRoot/";
             s.Do("tap Canvas/GameRoot MillionsOfDollars_GameRootControl.OnClick_Role");
