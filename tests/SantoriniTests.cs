@@ -166,13 +166,18 @@ namespace Tests
         {
             var s = Seated.Start(GameType.Santorini);
             string board = "[{\"floor\":2}," + string.Join(",", Enumerable.Repeat("{\"floor\":0}", 24)) + "]";
-            GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"players\":" + Pair + ",\"gameData\":" + board + ",\"floor1count\":21,\"floor2count\":17,\"floor3count\":14,\"capcount\":18,"
-                + "\"currentCode\":9,\"delay\":12,\"currentCodeData\":{\"userid\":7,\"playerindex\":0,\"possibleindexs\":[3,4]}}"));
+            string sync = Play.Msg(100, "{\"userid\":7,\"players\":" + Pair + ",\"gameData\":" + board + ",\"floor1count\":21,\"floor2count\":17,\"floor3count\":14,\"capcount\":18,"
+                + "\"currentCode\":9,\"delay\":12,\"currentCodeData\":{\"userid\":7,\"playerindex\":0,\"possibleindexs\":[3,4]}}");
+            GameServer.Deliver(sync);
             s.Do("wait 2");
             GameControl g = GameObject.Find("Root").GetComponent<GameControl>();
             Assert.Equal("x17", g.secondFloorsCount.GetComponent<TextMesh>().text);
             Assert.Equal(1, g.desk[0].transform.GetChild(1).childCount);
             Assert.Equal("请移动自己的建造师", Hint(g));
+            // A second sync (the app back from the background) shows the same building, not one more block.
+            GameServer.Deliver(sync);
+            s.Do("wait 2");
+            Assert.Equal(1, g.desk[0].transform.GetChild(1).childCount);
             Assert.Equal("Ann", g.playerInfos[1].transform.GetChild(2).GetComponent<Text>().text);
             Seated.NoErrorsIn("Santorini");
         }
