@@ -134,6 +134,8 @@ namespace Tests
             s.Do("tap Canvas/CreateRoom CreateRoomDlg.OnClick_Create");
             Assert.Contains("房间名字不可为空", Play.Messages());
             Assert.Empty(WebServer.RequestsTo("CreateRoomService"));
+            // A turn time picked and the dialog closed: reopened, it is back on its second option (45 s).
+            s.Do("tap Canvas/CreateRoom CreateRoomDlg.OnClick_ToggleTime 3", "tap Canvas/CreateRoom CreateRoomDlg.OnClick_Close", "tap Canvas/Hall HallDlg.OnClick_CreatRoom");
             WebServer.SetResponse("CreateRoomService", Play.Ok(Room11.Replace("Bob的房间", "宝石局")));
             s.Do("type Canvas/CreateRoom/ImageBG/subRoot/InputFieldRoomName 宝石局", "tap Canvas/CreateRoom CreateRoomDlg.OnClick_Create", "wait 2");
             var sent = LitJson.JsonMapper.ToObject(Body("CreateRoomService"));
@@ -294,6 +296,22 @@ namespace Tests
             Assert.Equal(new[] { "您已经被踢出房间" }, Play.Messages());
             Assert.Null(GameObject.Find("Canvas/Room"));
             Assert.Empty(GameServer.Rooms);
+        }
+
+        [Fact]
+        public void AMemberLeavingWhileAnothersPanelIsOpenLeavesThePanelOnItsPlayer()
+        {
+            Session s = HallWithRoomList();
+            WebServer.SetResponse("JoinRoomService", Play.Ok(Room11));
+            WebServer.SetResponse("GetGiftListService", Play.Ok("[]"));
+            const string cat = "{\"userid\":12,\"nickname\":\"Cat\",\"iconurl\":\"\",\"seatnum\":1,\"isready\":false,\"isonline\":true},";
+            const string dan = "{\"userid\":14,\"nickname\":\"Dan\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":false,\"isonline\":true},";
+            string ann = Players.Replace("\"seatnum\":1", "\"seatnum\":3");
+            s.Do("wait 3", "tap Canvas/Hall/scrollView/Content/RoomItem RoomItem.OnClick_EnterRoom", "wait 2", "server " + Play.Msg(101, ann.Replace("{\"userid\":7", cat + dan + "{\"userid\":7")));
+            // Dan's panel open, Cat leaves: the kick still goes to Dan.
+            s.Do("tap Canvas/Room/PlayerInfoRoot/Seat2 RoomMemberItem.OnClick_Avatar", "wait 1", "server " + Play.Msg(101, ann.Replace("{\"userid\":7", dan + "{\"userid\":7")), "wait 1");
+            s.Do("tap Canvas/Room/ImageGift GiftDlg.OnClick_Kick", "wait 1");
+            Assert.Contains("\"kickuserid\":14", Body("KickUserService"));
         }
 
         [Fact]
