@@ -110,6 +110,24 @@ namespace Tests
         }
 
         [Fact]
+        public void WarlordsPickIsNotKeptWhenTheDestroyViewOpensAgain()
+        {
+            var s = Started(7, Member(7, "Ann", 0) + "," + Member(8, "Bob", 1));
+            GameServer.Deliver(Init(Seat(7, "Ann", 0), Seat(8, "Bob", 1, 2, "12,5")));
+            s.Do("wait 5");
+            GameServer.Deliver(Play.Msg(304, "{\"userid\":7,\"heroid\":8,\"isLast\":false}"));
+            s.Do("wait 4");
+            GameServer.Deliver(Play.Msg(305, "{\"heroid\":8,\"timeout\":30}"));
+            const string Destroy = "tap Canvas/PanelPreviewOrDestroyCard Cita_PanelPreviewOrDestroyCard.";
+            string[] open = { "tap " + P0 + "/Content/Hero/Skill2 Cita_ButtonHeroSkill.OnPointerClick", "tap Canvas/PanelPlayers/PanelPlayer3 Cita_PanelPlayer.OnClickedPanelPlayer" };
+            s.Do("wait 6"); s.Do(open);
+            s.Do(Destroy + "Click_Card 0", Destroy + "Cancle_Destroy");
+            s.Do(open); s.Do(Destroy + "Confirm_DestroyCard");          // nothing picked this time
+            Assert.Contains("请选择需要摧毁的卡牌", Play.Messages());
+            Assert.DoesNotContain(GameServer.TakeSent(), m => m.Contains("\"code\":311"));
+        }
+
+        [Fact]
         public void BackAndFrontAsksToRecoverAndTheSyncRestoresTheTableAndThePlayersTurn()
         {
             var s = Started(7, Member(7, "Ann", 0) + "," + Member(8, "Bob", 1));
@@ -118,7 +136,7 @@ namespace Tests
             Assert.Equal("Citadels", SceneManager.GetActiveScene().name);
             Assert.Contains("\\\"playerid\\\":7", GameServer.TakeSent().Single(m => m.Contains("\"code\":112")));
             string ann = Seat(7, "Ann", 0, 5, "1,5").Replace("\"heroid\":0", "\"heroid\":2"), bob = Seat(8, "Bob", 1, 3).Replace("\"heroid\":0", "\"heroid\":4");
-            GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"gameRecoverData\":{\"currentPlayerId\":7,\"currentHeroId\":2,\"currentCrownPlayerID\":8,\"tableData\":" + Table
+            GameServer.Deliver(Play.Msg(100, "{\"userid\":7,\"gameRecoverData\":{\"currentPlayerId\":7,\"currentHeroId\":2,\"currentCrownPlayerID\":8,\"tableData\":" + Table.Replace("\"showHeroRoles\":[]", "\"showHeroRoles\":[3]")
                 + ",\"playerDataList\":[" + ann + "," + bob + "],\"timeLeft\":20,\"nowMsgCode\":307,\"roundNum\":3}}"));
             s.Do("wait 2");
             Assert.Equal("5", Play.Text(P0 + "/textCoinNum"));
@@ -126,6 +144,12 @@ namespace Tests
             Assert.Equal(3, Cita_Game.Instance().roundNum);
             // Ann's turn resumes after taking income (pickNum 1 in the data: income still open), so the action panel is back.
             Assert.True(Session(Act).GetComponent<Cita_PanelPlayerAction>().btnCoinOrCard.interactable);
+            // The face-up abandoned hero is greyed on the table; the next round's table holds none, so it is plain again.
+            var hero3 = Session("Canvas/PanelTable/Content/Heros/Hero2").GetComponent<UnityEngine.UI.Image>();
+            Assert.NotEqual(Color.white, hero3.color);
+            GameServer.Deliver(Play.Msg(302, "{\"tableData\":" + Table + "}"));
+            s.Do("wait 2");
+            Assert.Equal(Color.white, hero3.color);
             Seated.NoErrorsIn("Cita_");
         }
 
