@@ -150,6 +150,8 @@ namespace Tests
             s.Do(Pick<Spice_TableScoreCard>(47)); step(new[] { Ok, "wait 10" });
             Assert.Equal(11, shown());
             Assert.Equal("76", Play.Text("Canvas/GameOver/Players/Player0/TextScore"));
+            Assert.True(Play.Shown("Canvas/GameOver/Players/Player0/ImageWin"));      // the robot's 51 does not win
+            Assert.False(Play.Shown("Canvas/GameOver/Players/Player1/ImageWin"));
             step(new[] { "tap GameGuide Spice_GameGuide.OnClickNextStep 11", "tap GameGuide Spice_GameGuide.OnClickNextStep 12" });
             Assert.Equal(13, shown());
             Assert.Empty(GameServer.TakeSent().Where(m => m.Contains("\"code\":303")));
