@@ -85,6 +85,8 @@ namespace Tests
             GameServer.Deliver(Play.Msg(8, "{\"userid\":8,\"seatnum\":1}"));
             s.Do("wait 2");
             Assert.Equal("等待2号玩家选!", Toast(game));
+            // Bob gives up his award round; the turn then still comes to Ann.
+            GameServer.Deliver(Play.Msg(9, "{\"userid\":8,\"action\":11,\"cardid\":-1}"));
 
             // Ann's next turn: a card she can't afford, touched, tells her to hold it; held, it is reserved with a gold stone.
             Card Slot(int i) => game.showCardsLayer.GetComponentsInChildren<Card>().Single(c => c.state == CardState.IsShowing && c.index == i);
