@@ -122,6 +122,13 @@ namespace Tests
             GameServer.Deliver(Play.Msg(3, "0"));
             s.Do("wait 1");
             Assert.Equal(new[] { 35, 36 }, lit());
+            // Back in the game after a drop: a level-1 slot the deck left empty stays empty, and the row's later cards show.
+            var rows = new System.Collections.Generic.List<Gizmos_CardBean>();
+            GameServer.Deliver(Play.Msg(100, LitJson.JsonMapper.ToJson(new Gizmos_RecoverDataBean { playerId = 7, cards1 = rows, cards2 = rows, cards3 = rows,
+                cards1_show = new System.Collections.Generic.List<Gizmos_CardBean> { d.cards1[0], null, d.cards1[1], d.cards1[2] }, cards2_show = rows, cards3_show = rows,
+                boxBalls = new System.Collections.Generic.List<int>(), showBalls = new System.Collections.Generic.List<int>(), playersData = g.playerControls.Take(2).Select(p => p.playerBean).ToList() })));
+            s.Do("wait 1");
+            Assert.Equal(new[] { 0, 2, 3 }, UnityEngine.Object.FindObjectsOfType<Gizmos_CardControl>().Where(c => c.cardFrom == 1 && d.cards1.Take(3).Any(x => x.id == c.cardBean.id)).Select(c => c.showCardIndex).OrderBy(i => i));
 
             GameServer.Deliver(Play.Msg(125, "{\"useTime\":75,\"useStep\":6,\"players\":[{\"playerId\":8,\"nickname\":\"Bob\",\"score\":12,\"skinUrlList\":[\"s8\"]},{\"playerId\":7,\"nickname\":\"Ann\",\"score\":7,\"skinUrlList\":[\"s7\"]}]}"));
             s.Do("wait 2");
