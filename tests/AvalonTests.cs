@@ -69,6 +69,13 @@ namespace Tests
             s.Do("wait 5");
             Assert.Equal("等待队长：2号玩家选择队员", Title());
             Assert.Equal("Fay", Root().Find("playerRoot/Player4/TextName").GetComponent<Text>().text);
+            // A rejected team: after its result, Dee speaks, then Dee is made leader; the later message wins.
+            GameServer.Deliver(Play.Msg(1307, "{\"isagree\":2,\"teammaker\":9,\"teamdata\":{\"teammembers\":[0,1]},\"8\":2,\"9\":1,\"10\":2,\"11\":2,\"12\":1}"));
+            GameServer.Deliver(Play.Msg(1301, "{\"userid\":10,\"teammaker\":9}"));
+            GameServer.Deliver(Play.Msg(1303, "{\"state\":2,\"teammaker\":10,\"actionresult\":" + Unplayed + "}"));
+            s.Do("wait 10");
+            Assert.True(Root().Find("playerRoot/Player2/ImageLeader").gameObject.activeSelf);
+            Assert.False(Root().Find("playerRoot/Player2/ImageSpeak").gameObject.activeSelf);
             Transform back = Root().Find("top/ButtonReturn");
             Assert.True(back.gameObject.activeSelf);
 
