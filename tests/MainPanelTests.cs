@@ -99,7 +99,7 @@ namespace Tests
         [Fact]
         public void PersonalPagesButtonsChangeTheNicknameOpenTheTitlesAndTheSettings()
         {
-            Session s = PlatformPlay.LogIn();
+            Session s = PlatformPlay.LogIn(loginExtra: ",\"stone\":10");
             s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Personal");
             Assert.Equal("Ann", Play.Text(Personal + "/Info/TextName"));
             WebServer.SetResponse("ModifyNicknameService", Play.Ok("\"\""));
@@ -119,6 +119,17 @@ namespace Tests
             Assert.Null(GameObject.Find(Personal));
             s.Do("tap Canvas/UIRoot/ReUseUI/SetupDlg SetupDlg.OnClick_Return");
             Assert.True(Session.Find(Personal).activeSelf);
+        }
+
+        [Fact]
+        public void ANicknameChangeCostingMoreGemsThanHeldIsRefusedAndNotSent()
+        {
+            Session s = PlatformPlay.LogIn();
+            const string nickname = "Canvas/UIRoot/PopWindow/NicknameChange";
+            s.Do("tap Canvas/UIRoot/MainPanel MainPanelDlg.OnClick_Page Personal", "tap " + Personal + " MainUI_PersonalDlg.OnClick_ChangeNickname",
+                "type " + nickname + "/inputField Annie", "click " + nickname + "/buttonGo", "wait 1");
+            Assert.Contains("宝石不足", Play.Messages());
+            Assert.Empty(WebServer.RequestsTo("ModifyNicknameService"));
         }
 
         [Fact]
