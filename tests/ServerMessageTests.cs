@@ -87,6 +87,20 @@ namespace Tests
         }
 
         [Fact]
+        public void LostConnectionSharedWithTheGameReconnectsInTheGameAndRejoinsItsRoom()
+        {
+            // The game server is also the loudspeaker's (localhost:5222): one connection for both.
+            Session s = Play.Started(GameType.Uno, "{\"playerlist\":[{\"userid\":7,\"nickname\":\"Ann\",\"iconurl\":\"\",\"seatnum\":0,\"isready\":true,\"isonline\":true,\"skinurl\":[\"\"]}]}");
+            s.Do("wait 3");
+            Assert.Equal("Uno", SceneManager.GetActiveScene().name);
+            s.Do("drop CONNECTION_LOST", "wait 3");
+            Assert.Single(GameServer.Clients);
+            Assert.True(GameServer.Rooms.Single().joined);
+            s.Do("wait 3");
+            Assert.Equal("Uno", SceneManager.GetActiveScene().name);
+        }
+
+        [Fact]
         public void KickFromTheRoomReturnsToLoginAndAKickedConnectionShowsItsDialog()
         {
             Session s = Play.InRoom(GameType.Uno);
