@@ -68,6 +68,7 @@ namespace Tests
             s.Do("tap " + Panel + "/PanelTop/UICardListPanel/RoleCardList/CardList/Sherlock_Holmes MrJack_RoleCard.FrontCardChoosed");
             Assert.Contains("\\\"player_choosed_card\\\":1", GameServer.TakeSent().Single());
             Pick(s, "7", 1);
+            Assert.Contains("\\\"action\\\":\\\"search_route\\\"", GameServer.TakeSent().Single());   // the pick starts the route search, which the room hands back
             Assert.Equal(22, Session.Find(Board + "/route").transform.childCount);   // 19 free cells and Lestrade's, Gull's and Goodley's
             s.Do("click " + Board + "/map/25", "click " + Board + "/map/0", "click " + Board + "/map/51", "wait 1");
             Assert.Equal("你确定要检查莱斯特雷德探长的身份吗？", Play.Text(Panel + "/PanelPopupWindow/UIConfirmWindowPanel/_labelText"));
@@ -83,6 +84,8 @@ namespace Tests
             GameServer.Deliver(Act("{\"action\":\"game_end\",\"userid\":\"7\",\"winner\":0,\"overtype\":2,\"stand_7\":-3}"));
             s.Do("wait 1");
             Assert.Equal("未能抓到真正的杰克，杰克胜利！", Play.Text(Panel + "/PanelPopupWindow/UIEndGamePanel/bg_game_lose(Clone)/EndText(Clone)"));
+            s.Do("click " + Panel + "/PanelPopupWindow/UIEndGamePanel/BtnRoot/ZLBHBtn");
+            Assert.Equal("观看广告可抵消本次减少的3战力", Session.Find("GameOverConfirmDlg").transform.Find("contentFitter").GetComponent<Text>().text);   // the standing lost, as the panel shows it
         }
 
         [Fact]
