@@ -150,6 +150,10 @@ namespace Tests
             Assert.Equal("card_04", Session("Canvas/PanelTable/objectBidPos0/ImageCard").GetComponent<UnityEngine.UI.Image>().sprite.name);
             Assert.Equal("30W", Play.Text(Panels + "Player2/rootPrice/Text"));
             Assert.All(Object.FindObjectsOfType<Art_SlideViewItem>().Where(i => i.transform.parent.name == "HandCards"), i => Assert.Equal("cardBg", i.imageCard.sprite.name));
+            // The season ends: the artist whose sale came before the watcher joined is priced on the market board.
+            GameServer.Deliver(Play.Msg(209, "{\"season\":2,\"currentArtRankingInfo\":[1],\"playerInfo\":{\"8\":1,\"9\":0,\"10\":0},\"artRankingInfo\":{\"1\":30}}"));
+            s.Do("wait 10");
+            Assert.Equal("30W", Play.Text("Canvas/PanelLandProgress/Content/ProGress/Seller1/TextPrice"));
             s.Do("tap Game Art_Game.Btn_BackRoom", "wait 1");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
         }
