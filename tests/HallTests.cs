@@ -104,6 +104,8 @@ namespace Tests
             Assert.Equal("Ann", Play.Text("Canvas/Room/PlayerInfoRoot/Seat1/TextName"));
             s.Do("tap Canvas/Room RoomDlg.OnClick_Ready");
             Assert.Contains("\"isready\":true", Body("ReadyService"));
+            // Share, before the invite dialog was ever opened.
+            s.Do("tap Canvas/Room RoomDlg.OnClick_Share");
         }
 
         [Fact]
