@@ -62,6 +62,8 @@ namespace Tests
             Assert.Equal("Bob", Play.Text("Canvas/GameTop/ImageBg/Player/PlayerInfo1/TextName"));
             Assert.False(Play.Shown("Canvas/GameTop/ImageBg/ImageTeamBlue"));
             Play.GiftFlies(s);
+            s.Do("server " + Play.Msg(104, "{\"userid\":8,\"targetuserid\":9,\"giftid\":1}"), "wait 0.5");   // to a user no longer in the room: no flight
+            Assert.DoesNotContain(EngineLoop.Errors, e => e.StackTrace.Contains("CCS_"));
             Assert.NotNull(Tiles().GetTile(0, 0));
             GameServer.TakeSent();
 
