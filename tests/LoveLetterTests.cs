@@ -103,6 +103,10 @@ namespace Tests
             s.Do("wait 3");                                    // the computer's Guard names Ann's Prince
             Assert.Equal("guess5", Session.Find(Root + "/PlayResultPanel/1/Result/guessCode").GetComponent<Image>().sprite.name);
             s.Do("wait 10");
+            // A second Guard on Ann comes without a guess: its result still closes and the game goes on.
+            GameServer.Deliver(Play.Msg(1005, "{\"userid\":0,\"cardcode\":1,\"playerhandcards\":{\"7\":[5],\"0\":[2,1]}}"));
+            GameServer.Deliver(Play.Msg(1006, "{\"userid\":0,\"cardcode\":1,\"touserid\":7,\"playerhandcards\":{\"7\":[5],\"0\":[2]},\"chupaicards\":[1,1]}"));
+            s.Do("wait 10");
             GameServer.Deliver(Play.Msg(1013, "{\"time\":60,\"turnnum\":2,\"players\":[{\"nickname\":\"Ann\",\"skinurl\":[],\"iconurl\":\"\",\"userid\":7},{\"nickname\":\"机器人\",\"skinurl\":[],\"iconurl\":\"\",\"userid\":0}],\"playerscore\":[7,1],\"sort_7\":1,\"sort_0\":2}"));
             s.Do("wait 2", "tap " + Root + "/GameOver GameOverDlg.OnClick_Confirm", "wait 2");
             Assert.Equal("Hall", SceneManager.GetActiveScene().name);
