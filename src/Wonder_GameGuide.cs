@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -672,8 +673,8 @@ public class Wonder_GameGuide : MonoBehaviour
             // adds 5.
             model.score = playerdata.scoreSet.GetTotalScore() + playerdata.coin / 3;
             model.sortnum = playerdata.seatNum;
-            // Every player is flagged as a winner.
-            model.iswin = 1;
+            // The player with the highest score is flagged as the winner.
+            model.iswin = (model.score == playerDataList.Max(p => p.scoreSet.GetTotalScore() + p.coin / 3)) ? 1 : 0;
 
             if (playerdata.skinUrlList != null && playerdata.skinUrlList.Count > 0)
             {
