@@ -124,16 +124,19 @@ namespace Tests
         [Fact]
         public void PartnerSpotBeyondCoinsAsksToMortgageAShareThenPlaces()
         {
-            var s = Started(init: Poor("1,\"stocks\":[{\"flag\":0,\"num\":1}]"));
+            var s = Started(init: Poor("2,\"stocks\":[{\"flag\":0,\"num\":2}]"));
             GameServer.Deliver(Play.Msg(17, "{\"seatnum\":0,\"timeout\":30}"));
             s.Do("wait 1");
             PlaceOn(s, 4);                                                       // port A costs 4: the share lends 12
             Assert.True(Play.Shown("Game/panelMortgageHintMessage"));
             s.Do("tap Game/panelMortgageHintMessage PanelMortgageHintMessage.Confirm");
-            Assert.Equal("1", Play.Text("Game/panelMortgageStock/textStockHoldNum0"));
-            s.Do("tap Game/panelMortgageStock PanelMortgageStock.OnClick 0", "tap Game/panelMortgageStock PanelMortgageStock.Confirm");
-            Assert.Equal(0, (int)Sent(19)["stocks"][0]["flag"]);
-            GameServer.Deliver(Play.Msg(20, "{\"seatnum\":0,\"money\":15,\"stocks\":[{\"flag\":0,\"num\":1,\"loannum\":1}]}"));
+            Assert.Equal("2", Play.Text("Game/panelMortgageStock/textStockHoldNum0"));
+            s.Do("tap Game/panelMortgageStock PanelMortgageStock.OnClick 0", "tap Game/panelMortgageStock PanelMortgageStock.OnClick 0", "tap Game/panelMortgageStock PanelMortgageStock.Confirm");
+            JsonData loan = Sent(19)["stocks"];
+            Assert.Equal(1, loan.Count);                                         // both shares in one entry
+            Assert.Equal(0, (int)loan[0]["flag"]);
+            Assert.Equal(2, (int)loan[0]["num"]);
+            GameServer.Deliver(Play.Msg(20, "{\"seatnum\":0,\"money\":27,\"stocks\":[{\"flag\":0,\"num\":2,\"loannum\":2}]}"));
             s.Do("wait 1");
             Assert.Equal(4, (int)Sent(18)["position"]);                          // the loan made, the partner goes
         }
@@ -166,6 +169,11 @@ namespace Tests
             Assert.Equal("22", Play.Text(Info + "player1/textGoldNum"));
             Assert.True(Host.Session.Find(Info + "player1/imageDirectorIcon").activeSelf);
             Assert.True(Shown("panelBuyStock"));
+            s.Do("tap Game/panelBuyStock PanelBuyStock.Onclick 1", "tap Game/panelBuyStock PanelBuyStock.Confirm");
+            Assert.Equal(1, (int)Sent(12)["flag"]);
+            GameServer.Deliver(Play.Msg(11, "{\"seatnum\":0,\"stocks\":" + Stocks + ",\"timeout\":30}"));
+            s.Do("wait 1", "tap Game/panelBuyStock PanelBuyStock.Confirm");   // the next offer keeps no earlier pick
+            Assert.DoesNotContain(GameServer.TakeSent(), m => m.Contains("\"code\":12,"));
             s.Do("tap Game/panelBuyStock PanelBuyStock.Cancel");
             Assert.True((bool)Sent(12)["isskip"]);
         }
