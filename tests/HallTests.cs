@@ -262,6 +262,19 @@ namespace Tests
         }
 
         [Fact]
+        public void AFoundMatchWhoseRoomHasNoPasswordJoinsItsRoom()
+        {
+            Session s = PlatformPlay.LogIn();
+            WebServer.SetResponse("GetGameSourceVersion", Play.Ok("{\"sourceversion\":[1]}"));
+            WebServer.SetResponse("_commonres", "bundle");
+            WebServer.SetResponse("stones", "bundle");
+            const string matched = "{\"userId\":7,\"gameId\":3,\"standings\":0,\"startMatchTime\":0,\"iconurl\":\"\",\"rivalLevel\":1,\"gameBountyLevel\":0,\"endMatchTime\":0,\"robot\":false}";
+            s.Do("broadcast {\"code\":1,\"countDown\":10,\"players\":[" + matched + "," + matched.Replace(":7,", ":12,") + "],\"roomInfo\":" + Room11 + "}", "wait 1");
+            Assert.True(GameServer.Rooms.Single().joined);
+            Assert.Equal(11, NetManager.Instance().userData.curRoomData.roomid);
+        }
+
+        [Fact]
         public void EncyclopediaGameShowsItsDetailsAndItsUnlockIsAsked()
         {
             Session s = PlatformPlay.LogIn();
