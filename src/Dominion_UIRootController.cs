@@ -1137,7 +1137,8 @@ public class Dominion_UIRootController : MonoBehaviour
 			{
 				Transform t = transform.Find(string.Format("Players/TextPlayer{0}", index));
 				PlayerData tempPlayerData = Dominion_Data.Instance().GetPlayerDataWithUserid(roomMemberData.userid);
-				t.Find("TextScore").GetComponent<Text>().text = "得分: " + tempPlayerData.pointNum;
+				if (tempPlayerData != null)
+					t.Find("TextScore").GetComponent<Text>().text = "得分: " + tempPlayerData.pointNum;
 				continue;
 			}
 			break;
