@@ -69,6 +69,16 @@ namespace Tests
             Seated.NoErrorsIn("Dominion");
         }
 
+        [Fact]
+        public void SyncWithAMemberWithoutPlayerDataLaysTheTable()
+        {
+            var s = Seated.Start(GameType.Dominion, Seated.Players.Replace("]}", ",{\"userid\":9,\"nickname\":\"Cid\",\"iconurl\":\"\",\"seatnum\":2,\"isready\":true,\"isonline\":true}]}"));
+            GameServer.Deliver(Play.Msg(710, Sync(7)));   // Cid watches: the game has no data for him
+            s.Do("wait 3");
+            Assert.True(Lit(0) && Shown("JieShuGouMai"));
+            Seated.NoErrorsIn("Dominion");
+        }
+
         // The server's game over (125): 12 rounds in 12:34, Bob won, the one who gave up is last.
         static string GameOver(int loser, string name) { return Play.Msg(125, "{\"useStep\":12,\"useTime\":754,\"players\":[{\"userid\":8,\"nickname\":\"Bob\",\"score\":6,\"iswin\":1},{\"userid\":" + loser + ",\"nickname\":\"" + name + "\",\"score\":3,\"iswin\":0}]}"); }
         static bool Over(int seat, string part) { return Object.FindObjectOfType<GameOverDlg>().transform.Find("Players/Player" + seat + "/" + part).gameObject.activeSelf; }
