@@ -1,5 +1,5 @@
-// Issue 7: the Art game (auctions of property cards): online play, the tutorial, watching and replay;
-// issue 40: the bid wheel.
+// The Art game (auctions of property cards): online play, the tutorial, watching and replay;
+// the bid wheel.
 using System.Linq;
 using LitJson;
 using UnityEngine;

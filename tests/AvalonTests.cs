@@ -1,4 +1,4 @@
-// Issue 8: Avalon online (room from the hall, the game server's messages, the leader's team choice); issue 65: the role picker.
+// Avalon online (room from the hall, the game server's messages, the leader's team choice); the role picker.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;

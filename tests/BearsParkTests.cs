@@ -1,5 +1,5 @@
-// Issue 9: BearsPark online from a hall room (the deal made by the game's own master, in the form the
-// server sends it), against the computer, and a record's replay. Issue 58.2: no seat finished, speaking or
+// BearsPark online from a hall room (the deal made by the game's own master, in the form the
+// server sends it), against the computer, and a record's replay. No seat finished, speaking or
 // offline before it is; the turn flag only on the turn seat.
 using System.Linq;
 using LitJson;

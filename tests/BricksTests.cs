@@ -1,4 +1,4 @@
-// Issue 10: Bricks online (room from the hall, the game server's messages, the client's choice) and against the computer.
+// Bricks online (room from the hall, the game server's messages, the client's choice) and against the computer.
 using System.Linq;
 using Bricks;
 using UnityEngine;

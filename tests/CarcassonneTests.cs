@@ -1,11 +1,11 @@
-// Issue 11: Carcassonne — the online game and the game against the computer.
-// Issue 40: at the marker step a tap on a free cell leaves the laid tile where it is.
-// Issue 45: the give-up dialog stays hidden until the give-up button opens it. Issue 46: Cancel at the marker step, then OK, gives the marker step again.
-// Issue 49: placed markers show on their tiles, online and against the computer; a completed feature's markers leave.
-// Issue 54: the online result lists one row a seat, no empty row.
-// Issue 58.3: the online result shows the seat's experience, gold and standing; against the computer no team panel and no waiting hint.
-// Issues 62, 66: without teams no team image or panel; a 36-kind 2V2 room made in the create-room dialog (after a game against the computer) starts on kind 24, lays the extra kinds where they fit, and shows the team result.
-// Issue 72.2: the tutorial's ask is skipped (back to the first-run guide); the lesson shows its OK where it asks for it, and once done leads to the Hall.
+// Carcassonne — the online game and the game against the computer.
+// At the marker step a tap on a free cell leaves the laid tile where it is.
+// The give-up dialog stays hidden until the give-up button opens it. Cancel at the marker step, then OK, gives the marker step again.
+// Placed markers show on their tiles, online and against the computer; a completed feature's markers leave.
+// The online result lists one row a seat, no empty row.
+// The online result shows the seat's experience, gold and standing; against the computer no team panel and no waiting hint.
+// Without teams no team image or panel; a 36-kind 2V2 room made in the create-room dialog (after a game against the computer) starts on kind 24, lays the extra kinds where they fit, and shows the team result.
+// The tutorial's ask is skipped (back to the first-run guide); the lesson shows its OK where it asks for it, and once done leads to the Hall.
 using System.Collections.Generic;
 using System.Linq;
 using Host;

@@ -1,5 +1,5 @@
-// Issue 12: Catan (CatanIsland) online from a hall room, against the computer, and replay (issue 39: from the records page); online bank trade and discard picks (issue 58.1);
-// issue 61: an online discard waits for the server, the road card, the computer game's cards, the scene's hidden toasts and flags; issue 72: another seat's bank card.
+// Catan (CatanIsland) online from a hall room, against the computer, and replay (from the records page); online bank trade and discard picks;
+// an online discard waits for the server, the road card, the computer game's cards, the scene's hidden toasts and flags; another seat's bank card.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;

@@ -1,4 +1,4 @@
-// Issue 13: Citadels — online (with the build rules the action panel enforces and a rejoin's sync),
+// Citadels — online (with the build rules the action panel enforces and a rejoin's sync),
 // against the computer, the tutorial, watching and replay. Messages are made from what
 // EmRecvMsgCitadels parses.
 using System.Linq;

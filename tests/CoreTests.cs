@@ -1,4 +1,4 @@
-// Issues 3 and 30: the start's other paths (saved account, register, passwords, phone, third-party login,
+// The start's other paths (saved account, register, passwords, phone, third-party login,
 // back key) and a game start through the Switch scene.
 using System.Linq;
 using Host;

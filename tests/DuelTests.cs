@@ -1,4 +1,4 @@
-// Issue 15: Duel — online (with the draft rule the wonder panel enforces and a rejoin's sync), the
+// Duel — online (with the draft rule the wonder panel enforces and a rejoin's sync), the
 // robot room, the tutorial, watching and replay. Messages are made from what NetRecvMsgDuel parses.
 using System.Linq;
 using UnityEngine;

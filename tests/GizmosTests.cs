@@ -1,5 +1,5 @@
-// Issue 16: Gizmos online from a hall room, against the computer from the hall's AI game button, and
-// a record's replay. Issue 54: online no seat is covered before it finishes; the own skill box shows only the skills held.
+// Gizmos online from a hall room, against the computer from the hall's AI game button, and
+// a record's replay. Online no seat is covered before it finishes; the own skill box shows only the skills held.
 using System;
 using System.Linq;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 4: the hall and rooms, and web games.
+// The hall and rooms, and web games.
 using System.Linq;
 using Host;
 using UnityEngine;

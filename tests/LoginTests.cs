@@ -1,4 +1,4 @@
-// Issues 3 and 30: the start from Splash, logging in and out.
+// The start from Splash, logging in and out.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;

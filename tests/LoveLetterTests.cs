@@ -1,4 +1,4 @@
-// Issue 17: LoveLetter — the online game and the game against the computer; issue 40: the discard pile's preview; issue 45: its three slots apart.
+// LoveLetter — the online game and the game against the computer; the discard pile's preview; its three slots apart.
 using System.Collections.Generic;
 using System.Linq;
 using Host;

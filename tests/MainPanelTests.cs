@@ -1,4 +1,4 @@
-// Issue 31: the Login scene's main panel as its scene holds it: the all-games list, the encyclopedia,
+// The Login scene's main panel as its scene holds it: the all-games list, the encyclopedia,
 // the newbie reward, the personal page and a game's unlock.
 using System.Linq;
 using Host;

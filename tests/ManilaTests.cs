@@ -1,4 +1,4 @@
-// Issue 18: the Manila game: online play, the tutorial, watching and replay.
+// The Manila game: online play, the tutorial, watching and replay.
 using System.Linq;
 using LitJson;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 19: MillionsOfDollars online (room from the hall, the game server's messages, the client's role choice).
+// MillionsOfDollars online (room from the hall, the game server's messages, the client's role choice).
 // The game server's codes are the ServerCode values chosen this session (none is in the code); the tests use the names.
 using System.Collections.Generic;
 using LitJson;

@@ -1,8 +1,8 @@
-// Issue 20: MrJack — the online game: sides dealt, Jack's identity drawn, the rounds' cards, the result.
-// Issue 34: on the scene's plain board, moves along the shown route, a skill, the other side's move,
+// MrJack — the online game: sides dealt, Jack's identity drawn, the rounds' cards, the result.
+// On the scene's plain board, moves along the shown route, a skill, the other side's move,
 // each end's text, and two turns against the computer.
-// Issue 40: the settings button's give-up, refused on day 1, confirmed and sent after it.
-// Issue 65: the detective's accusation, Jack's exit after day 1, the suspect panel at the day's reveal.
+// The settings button's give-up, refused on day 1, confirmed and sent after it.
+// The detective's accusation, Jack's exit after day 1, the suspect panel at the day's reveal.
 using System.Collections.Generic;
 using System.Linq;
 using Host;

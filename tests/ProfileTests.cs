@@ -1,4 +1,4 @@
-// Issue 5: the player's page, ranks and other players' pages.
+// The player's page, ranks and other players' pages.
 using System.Linq;
 using Host;
 using UnityEngine;

@@ -1,5 +1,5 @@
-// Issue 21: Saboteur online from a hall room (messages in the form of the guide's recorded ones), the
-// tutorial from its start, and a record's replay for a watcher; issue 65: the repair window's tools.
+// Saboteur online from a hall room (messages in the form of the guide's recorded ones), the
+// tutorial from its start, and a record's replay for a watcher; the repair window's tools.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Issue 22: Santorini online (room from the hall, the game server's messages, the client's moves) and against the computer.
+// Santorini online (room from the hall, the game server's messages, the client's moves) and against the computer.
 using System.Linq;
 using Santorini;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Issue 32: the game server's own messages to the connection (host commands broadcast, kick, drop).
+// The game server's own messages to the connection (host commands broadcast, kick, drop).
 using System.Linq;
 using Host;
 using UnityEngine;

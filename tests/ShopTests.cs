@@ -1,4 +1,4 @@
-// Issue 6: the shop, charging and VIP.
+// The shop, charging and VIP.
 using System.Linq;
 using Host;
 using UnityEngine;

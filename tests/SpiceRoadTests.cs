@@ -1,4 +1,4 @@
-// Issue 23: the SpiceRoad game: online play, against the computer, the tutorial, watching and replay.
+// The SpiceRoad game: online play, against the computer, the tutorial, watching and replay.
 using System.Linq;
 using LitJson;
 using UnityEngine;

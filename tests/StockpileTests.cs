@@ -1,6 +1,6 @@
-// Issue 24: Stockpile online (room from the hall, the game server's messages, the client's bid) and against the computer;
-// issue 45: action cards played on the companies chosen online and against the computer, the final count; issue 46: replay, tutorial names;
-// issue 50: watching past a round's reveal to the result, a replay of the viewer's own game.
+// Stockpile online (room from the hall, the game server's messages, the client's bid) and against the computer;
+// action cards played on the companies chosen online and against the computer, the final count; replay, tutorial names;
+// watching past a round's reveal to the result, a replay of the viewer's own game.
 using System.Diagnostics;
 using System.Linq;
 using Stockpile;

@@ -1,5 +1,5 @@
-// Issue 25: Stones online from a hall room, against the computer from the hall's AI game button, and a
-// record's replay from the records page (issue 39); issue 40: a turn's timer running out.
+// Stones online from a hall room, against the computer from the hall's AI game button, and a
+// record's replay from the records page; a turn's timer running out.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,4 @@
-// Issue 26: Uno — the online game, the game against the computer, the tutorial.
+// Uno — the online game, the game against the computer, the tutorial.
 using System.Collections.Generic;
 using System.Linq;
 using Host;

@@ -1,4 +1,4 @@
-// Issue 27: Wonder — online (with the build rules the card panel enforces and a rejoin's sync), the
+// Wonder — online (with the build rules the card panel enforces and a rejoin's sync), the
 // robot room, the tutorial, watching and replay. Messages are made from what NetRecvMsgWonder parses.
 using System.Linq;
 using UnityEngine;
