@@ -1,5 +1,5 @@
 // The Stones scene: Canvas/Root (found by path by NetRecvMsgStones) with its StonesGame, laid out
-// by child index as StonesGame.6.cs documents: four player panels (hidden until a seat uses one;
+// by child index as StonesGame.Table.cs documents: four player panels (hidden until a seat uses one;
 // child 0 turn ring, child 1 choose box with a card slot and three stone slots, child 7 fortress
 // count, child 8 skill mark), the guide's pages, the card group's face-up slots, draw piles, noble and reserve slots (and the east
 // layout's), the result panel's four rows (ten cells each, read by index), and the prefabs (cards
