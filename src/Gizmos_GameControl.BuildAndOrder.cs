@@ -94,13 +94,13 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 				wantedCards.Remove(card);
 				for (int i = 0; i < wantedCards.Count; i++)
 				{
-					GameObject obj = wantedCards[i];
+					GameObject wantedCard = wantedCards[i];
 					Vector3 position = transform_wantCards.position;
 					position = layer_activeShow.transform.InverseTransformPoint(position);
 					// The remaining reserved cards are relaid 20 units apart, stepping left; for
 					// example, index 2 sits 40 left of the anchor.
 					position.x -= i * 20;
-					obj.transform.localPosition = position;
+					wantedCard.transform.localPosition = position;
 				}
 			}
 			break;
@@ -135,18 +135,18 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 			card.transform.DOLocalRotate(new Vector3(0f, 90f, 0f), 0.3f).onComplete = delegate
 			{
 				Object.Destroy(card);
-				GameObject gameObject = CreateACard(cardBean);
-				gameObject.transform.SetParent(layer_activeShow, false);
+				GameObject faceUpCard = CreateACard(cardBean);
+				faceUpCard.transform.SetParent(layer_activeShow, false);
 				// Object.Destroy only takes effect at the end of the frame, so the old card's
 				// position can still be read here.
-				gameObject.transform.position = card.transform.position;
-				gameObject.transform.eulerAngles = new Vector3(0f, 90f, 0f);
+				faceUpCard.transform.position = card.transform.position;
+				faceUpCard.transform.eulerAngles = new Vector3(0f, 90f, 0f);
 				// Reassigning the captured card makes the inner callback animate and destroy the
 				// replacement rather than the destroyed original.
-				card = gameObject;
+				card = faceUpCard;
 				cardControl = card.GetComponent<Gizmos_CardControl>();
 				card.transform.SetAsLastSibling();
-				DOTween.Sequence().Append(gameObject.transform.DORotate(Vector3.zero, 0.3f)).AppendInterval(0.3f)
+				DOTween.Sequence().Append(faceUpCard.transform.DORotate(Vector3.zero, 0.3f)).AppendInterval(0.3f)
 					.Append(card.transform.DOMove(playerControl.image_card_num1.transform.position, buildDuration))
 					.Join(card.transform.DOScale(0.8f, buildDuration))
 					.AppendInterval(0.5f)
@@ -239,11 +239,11 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 		if (cardBean == nowCardBean)
 		{
 			// The card that was just built is passed over, so it never triggers its own effect.
-			int num = playerBean.buildCards.IndexOf(cardBean);
-			if (num != playerBean.buildCards.Count - 1)
+			int buildIndex = playerBean.buildCards.IndexOf(cardBean);
+			if (buildIndex != playerBean.buildCards.Count - 1)
 			{
-				num++;
-				StartBuildBoom(seatNum, playerBean.buildCards[num], isOrder, nowCardBean);
+				buildIndex++;
+				StartBuildBoom(seatNum, playerBean.buildCards[buildIndex], isOrder, nowCardBean);
 			}
 			else
 			{
@@ -257,11 +257,11 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 			{
 				// The position is looked up again after the effect finishes, so the walk continues
 				// from wherever the card sits now. IndexOf finds the first match only.
-				int num2 = playerBean.buildCards.IndexOf(cardBean);
-				if (num2 != playerBean.buildCards.Count - 1)
+				int buildIndex = playerBean.buildCards.IndexOf(cardBean);
+				if (buildIndex != playerBean.buildCards.Count - 1)
 				{
-					num2++;
-					StartBuildBoom(seatNum, playerBean.buildCards[num2], isOrder, nowCardBean);
+					buildIndex++;
+					StartBuildBoom(seatNum, playerBean.buildCards[buildIndex], isOrder, nowCardBean);
 				}
 				else
 				{
@@ -272,11 +272,11 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 		}
 		else
 		{
-			int num = playerBean.buildCards.IndexOf(cardBean);
-			if (num != playerBean.buildCards.Count - 1)
+			int buildIndex = playerBean.buildCards.IndexOf(cardBean);
+			if (buildIndex != playerBean.buildCards.Count - 1)
 			{
-				num++;
-				StartBuildBoom(seatNum, playerBean.buildCards[num], isOrder, nowCardBean);
+				buildIndex++;
+				StartBuildBoom(seatNum, playerBean.buildCards[buildIndex], isOrder, nowCardBean);
 			}
 			else
 			{
@@ -290,56 +290,56 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 	{
 		// When a card was taken from the search, one fewer card goes back. For example, with
 		// searchMaxNum 3 and a card taken, 2 cards move from the top to the bottom.
-		int num = 1;
+		int takenNum = 1;
 		if (isClose)
 		{
-			num = 0;
+			takenNum = 0;
 		}
-		List<GameObject> list = null;
-		// nowSearchCardFrom must be 5, 6 or 7; any other value leaves list null.
+		List<GameObject> pile = null;
+		// nowSearchCardFrom must be 5, 6 or 7; any other value leaves pile null.
 		switch (nowSearchCardFrom)
 		{
 		case 5:
-			list = cards1;
+			pile = cards1;
 			break;
 		case 6:
-			list = cards2;
+			pile = cards2;
 			break;
 		case 7:
-			list = cards3;
+			pile = cards3;
 			break;
 		}
 		// Each pass moves the current top card, the last element, to index 0. The loop stops early
 		// if the pile empties.
-		for (int i = 0; i < playerBean.searchMaxNum - num; i++)
+		for (int i = 0; i < playerBean.searchMaxNum - takenNum; i++)
 		{
-			if (list.Count <= 0)
+			if (pile.Count <= 0)
 			{
 				break;
 			}
-			GameObject item = list[list.Count - 1];
-			list.Remove(item);
-			list.Insert(0, item);
+			GameObject item = pile[pile.Count - 1];
+			pile.Remove(item);
+			pile.Insert(0, item);
 		}
-		Vector3 zero = Vector3.zero;
+		Vector3 pilePosition = Vector3.zero;
 		switch (nowSearchCardFrom)
 		{
 		case 5:
-			zero = transform_deskCard1.position;
+			pilePosition = transform_deskCard1.position;
 			break;
 		case 6:
-			zero = transform_deskCard2.position;
+			pilePosition = transform_deskCard2.position;
 			break;
 		case 7:
-			zero = transform_deskCard3.position;
+			pilePosition = transform_deskCard3.position;
 			break;
 		}
-		for (int j = 0; j < list.Count; j++)
+		for (int j = 0; j < pile.Count; j++)
 		{
-			Vector3 position = zero;
-			GameObject obj = list[j];
-			obj.transform.position = position;
-			position = obj.transform.localPosition;
+			Vector3 position = pilePosition;
+			GameObject pileCard = pile[j];
+			pileCard.transform.position = position;
+			position = pileCard.transform.localPosition;
 			// The first five cards fan right by 3 each (0 to 12). Deeper cards all sit at 12,
 			// level with the fifth.
 			if (j < 5)
@@ -351,12 +351,12 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 				position.x += 12f;
 			}
 			// The top card is lifted by 6 so it stands out.
-			if (j == list.Count - 1)
+			if (j == pile.Count - 1)
 			{
 				position.y += 6f;
 			}
-			obj.transform.localPosition = position;
-			obj.transform.SetSiblingIndex(j);
+			pileCard.transform.localPosition = position;
+			pileCard.transform.SetSiblingIndex(j);
 		}
 		nowSearchCardFrom = 0;
 	}
@@ -420,29 +420,29 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 			card.transform.DOLocalRotate(new Vector3(0f, 90f, 0f), 0.3f).onComplete = delegate
 			{
 				Object.Destroy(card);
-				GameObject gameObject = CreateACard(cardBean);
-				gameObject.transform.SetParent(layer_activeShow, false);
-				gameObject.transform.position = card.transform.position;
-				gameObject.transform.eulerAngles = new Vector3(0f, 90f, 0f);
-				card = gameObject;
+				GameObject faceUpCard = CreateACard(cardBean);
+				faceUpCard.transform.SetParent(layer_activeShow, false);
+				faceUpCard.transform.position = card.transform.position;
+				faceUpCard.transform.eulerAngles = new Vector3(0f, 90f, 0f);
+				card = faceUpCard;
 				cardControl = card.GetComponent<Gizmos_CardControl>();
 				card.transform.SetAsLastSibling();
-				DOTween.Sequence().Append(gameObject.transform.DORotate(Vector3.zero, 0.3f)).AppendInterval(0.3f)
+				DOTween.Sequence().Append(faceUpCard.transform.DORotate(Vector3.zero, 0.3f)).AppendInterval(0.3f)
 					.onComplete = delegate
 				{
 					Sequence sequence = DOTween.Sequence();
 					if (seatNum == meSeat)
 					{
-						Vector3 position2 = transform_wantCards.position;
-						position2 = layer_activeShow.transform.InverseTransformPoint(position2);
+						Vector3 wantPosition = transform_wantCards.position;
+						wantPosition = layer_activeShow.transform.InverseTransformPoint(wantPosition);
 						// The offset is computed before Add, so the new card takes the slot for
 						// index wantedCards.Count.
-						position2.x -= wantedCards.Count * 20;
+						wantPosition.x -= wantedCards.Count * 20;
 						// Marks the card as coming from the reserve, code 4.
 						cardControl.cardFrom = 4;
 						wantedCards.Add(card);
 						RefreshSiblingIndexs(wantedCards);
-						sequence.Append(card.transform.DOScale(0.325f, 0.5f)).Join(card.transform.DOLocalMove(position2, 0.5f));
+						sequence.Append(card.transform.DOScale(0.325f, 0.5f)).Join(card.transform.DOLocalMove(wantPosition, 0.5f));
 					}
 					else
 					{
@@ -527,11 +527,11 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 		{
 			PlayerBoomACard(seatNum, cardBean, 0, false, null, delegate
 			{
-				int num2 = playerBean.orderCards.IndexOf(cardBean);
-				if (num2 != playerBean.orderCards.Count - 1)
+				int orderIndex = playerBean.orderCards.IndexOf(cardBean);
+				if (orderIndex != playerBean.orderCards.Count - 1)
 				{
-					num2++;
-					StartOrderBoom(seatNum, playerBean.orderCards[num2]);
+					orderIndex++;
+					StartOrderBoom(seatNum, playerBean.orderCards[orderIndex]);
 				}
 				else
 				{
@@ -542,11 +542,11 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 		}
 		else
 		{
-			int num = playerBean.orderCards.IndexOf(cardBean);
-			if (num != playerBean.orderCards.Count - 1)
+			int orderIndex = playerBean.orderCards.IndexOf(cardBean);
+			if (orderIndex != playerBean.orderCards.Count - 1)
 			{
-				num++;
-				StartOrderBoom(seatNum, playerBean.orderCards[num]);
+				orderIndex++;
+				StartOrderBoom(seatNum, playerBean.orderCards[orderIndex]);
 			}
 			else
 			{
@@ -562,10 +562,10 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 	/// </summary>
 	private void RefreshSiblingIndexs(List<GameObject> cards)
 	{
-		int num = layer_activeShow.childCount;
+		int childCount = layer_activeShow.childCount;
 		for (int i = 0; i < cards.Count; i++)
 		{
-			cards[i].transform.SetSiblingIndex(num - 1 - i);
+			cards[i].transform.SetSiblingIndex(childCount - 1 - i);
 		}
 	}
 }
