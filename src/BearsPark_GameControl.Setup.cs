@@ -138,8 +138,8 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
             var playerMap = transform_playersMaps[j];
 
             //删除角色的标牌(地图和放置的牌)
-            int childCount3 = playerMap.GetChild(0).childCount;
-            for (int i = 0; i < childCount3; i++)
+            int childCount = playerMap.GetChild(0).childCount;
+            for (int i = 0; i < childCount; i++)
             {
                 // Unity's Destroy is deferred to the end of the frame, so the child count read
                 // above and the GetChild(i) indices stay valid for the whole loop even though each
@@ -147,8 +147,8 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
                 GameObject.Destroy(playerMap.GetChild(0).GetChild(i).gameObject);
             }
 
-            childCount3 = playerMap.GetChild(1).childCount;
-            for (int i = 0; i < childCount3; i++)
+            childCount = playerMap.GetChild(1).childCount;
+            for (int i = 0; i < childCount; i++)
             {
                 GameObject.Destroy(playerMap.GetChild(1).GetChild(i).gameObject);
             }
@@ -557,8 +557,8 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
 
         var theImage = theGoldCard.GetComponent<Image>();
         theImage.sprite = goldSprites_UI[theGoldCardBean.type-1];
-        var theImage2 = theGoldCard.transform.GetChild(0).GetComponent<Text>();
-        theImage2.text = theGoldCardBean.score.ToString();
+        var scoreText = theGoldCard.transform.GetChild(0).GetComponent<Text>();
+        scoreText.text = theGoldCardBean.score.ToString();
         return theGoldCard;
     }
 
