@@ -260,8 +260,8 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
                 }
                 break;
             case MsgType.GamePlayerAction:
-                Gizmos_PlayerActionBean player = JsonMapper.ToObject<Gizmos_PlayerActionBean>(msg.body);
-                PlayerAction(player);
+                Gizmos_PlayerActionBean actionBean = JsonMapper.ToObject<Gizmos_PlayerActionBean>(msg.body);
+                PlayerAction(actionBean);
                 // 操作完成通知
                 InvokeCompleteMessage(0);
                 break;
@@ -290,8 +290,8 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
                                 PlayerAddScore(i, playerControl.playerBean.BallNum);
                                 if (i == this.playerControls.Count - 1 && (j == playerControl.playerBean.appendCards.Count - 1))
                                 {
-                                    Gizmos_GameOverBean player2 = JsonMapper.ToObject<Gizmos_GameOverBean>(msg.body);
-                                    ShowGameOver(player2);
+                                    Gizmos_GameOverBean gameOverBean = JsonMapper.ToObject<Gizmos_GameOverBean>(msg.body);
+                                    ShowGameOver(gameOverBean);
                                 }
                             }
                             else if (appendCardSkillBean.addScoreEqualScoreCardsNum)
@@ -304,22 +304,22 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
                                 PlayerAddScoreCard(i, playerControl.playerBean.scoreCardsNum);
                                 if (i == this.playerControls.Count - 1 && (j == playerControl.playerBean.appendCards.Count - 1))
                                 {
-                                    Gizmos_GameOverBean player3 = JsonMapper.ToObject<Gizmos_GameOverBean>(msg.body);
-                                    ShowGameOver(player3);
+                                    Gizmos_GameOverBean gameOverBean = JsonMapper.ToObject<Gizmos_GameOverBean>(msg.body);
+                                    ShowGameOver(gameOverBean);
                                 }
                             }
                             else if (i == this.playerControls.Count - 1 && (j == playerControl.playerBean.appendCards.Count - 1))
                             {
-                                Gizmos_GameOverBean player4 = JsonMapper.ToObject<Gizmos_GameOverBean>(msg.body);
-                                ShowGameOver(player4);
+                                Gizmos_GameOverBean gameOverBean = JsonMapper.ToObject<Gizmos_GameOverBean>(msg.body);
+                                ShowGameOver(gameOverBean);
                             }
 
                         }
                     }
                     else if (i == this.playerControls.Count - 1)
                     {
-                        Gizmos_GameOverBean player5 = JsonMapper.ToObject<Gizmos_GameOverBean>(msg.body);
-                        ShowGameOver(player5);
+                        Gizmos_GameOverBean gameOverBean = JsonMapper.ToObject<Gizmos_GameOverBean>(msg.body);
+                        ShowGameOver(gameOverBean);
                     }
                 }
                 break;
