@@ -17,18 +17,18 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl {
                 }
             }
         }
-        UnityEngine.Vector3 theV = createCard_hold.transform.position + pDelta;
-        UnityEngine.Vector3 worldPositionV3 = MainCamera.WorldToScreenPoint(theV);
+        UnityEngine.Vector3 movedPosition = createCard_hold.transform.position + pDelta;
+        UnityEngine.Vector3 screenPosition = MainCamera.WorldToScreenPoint(movedPosition);
         UnityEngine.Vector3 topLeft = view_touchMarker.GetChild(0).position;
         UnityEngine.Vector3 bottomRight = view_touchMarker.GetChild(1).position;
 
         // The move is rejected unless the new screen position lies strictly inside the box spanned
         // by the two marker children. Child 0 must have the smaller x and y.
-        if (worldPositionV3.x <= topLeft.x || worldPositionV3.x >= bottomRight.x || worldPositionV3.y <= topLeft.y || worldPositionV3.y >= bottomRight.y) {
+        if (screenPosition.x <= topLeft.x || screenPosition.x >= bottomRight.x || screenPosition.y <= topLeft.y || screenPosition.y >= bottomRight.y) {
             return;
         }
 
-        createCard_hold.transform.position = theV;
+        createCard_hold.transform.position = movedPosition;
         createCard_hold.btn_Sure.SetActive(false);
 
         // This also clears coverPices, so a drag that finds no fit leaves no stale cover from an
@@ -136,9 +136,9 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl {
             // The map is moved only if at least one of the watched player's maps would stay inside
             // the touch box. This keeps the board from being dragged fully off screen.
             for (int i = 0; i < transform_playersMaps[watchSeat].GetChild(0).childCount; i++) {
-                UnityEngine.Vector3 theV = transform_playersMaps[watchSeat].GetChild(0).GetChild(i).position + pDelta;
-                UnityEngine.Vector3 worldPositionV3 = MainCamera.WorldToScreenPoint(theV);
-                if (worldPositionV3.x > topLeft.x && worldPositionV3.x < bottomRight.x && worldPositionV3.y > topLeft.y && worldPositionV3.y < bottomRight.y) {
+                UnityEngine.Vector3 movedPosition = transform_playersMaps[watchSeat].GetChild(0).GetChild(i).position + pDelta;
+                UnityEngine.Vector3 screenPosition = MainCamera.WorldToScreenPoint(movedPosition);
+                if (screenPosition.x > topLeft.x && screenPosition.x < bottomRight.x && screenPosition.y > topLeft.y && screenPosition.y < bottomRight.y) {
                     moveFlag = true;
                     break;
                 }
@@ -708,15 +708,15 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl {
     private void PrePutMap(int[] mapPutPosition) {
         ShowMapsChooseSides(false);
         choosedMapPutPosition = mapPutPosition;
-        BearsPark_MapBean r_mapBean = null;
+        BearsPark_MapBean mapBean = null;
         foreach (BearsPark_MapBean item in players[meSeat].bean.maps) {
-            // Uses the first map of the chosen type. If the player has none, r_mapBean stays null.
+            // Uses the first map of the chosen type. If the player has none, mapBean stays null.
             if (item.type == choosedMapType) {
-                r_mapBean = item;
+                mapBean = item;
                 break;
             }
         }
-        UnityEngine.GameObject go = CreateAMap(r_mapBean);
+        UnityEngine.GameObject go = CreateAMap(mapBean);
         BearsPark_MapControl mapControl = go.GetComponent<BearsPark_MapControl>();
         mapControl.playerSeat = meSeat;
         createMap_hold = mapControl;
@@ -746,13 +746,13 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl {
         mapControl.cancelCallBack = CancelPutMap;
 
         go.transform.SetParent(transform_playersMaps[meSeat].GetChild(0), false);
-        UnityEngine.Vector3 tempV3 = go.transform.position;
+        UnityEngine.Vector3 mapPosition = go.transform.position;
         // Grid cells are 2.48 local units apart. For example, cell (2, -1) is placed at (4.96,
         // -2.48).
-        tempV3.x = mapPutPosition[0] * 2.48f;
-        tempV3.y = mapPutPosition[1] * 2.48f;
-        tempV3.z = 0f;
-        go.transform.localPosition = tempV3;
+        mapPosition.x = mapPutPosition[0] * 2.48f;
+        mapPosition.y = mapPutPosition[1] * 2.48f;
+        mapPosition.z = 0f;
+        go.transform.localPosition = mapPosition;
     }
 
 
@@ -842,18 +842,18 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl {
         // Only the first child of each slot is destroyed, and empty slots are skipped.
         int childCount = view_cards.transform.GetChild(1).childCount;
         for (int i = 0; i < childCount; i++) {
-            Transform theT = view_cards.transform.GetChild(1).GetChild(i);
-            if (theT.childCount > 0) {
-                UnityEngine.Object.Destroy(theT.GetChild(0).gameObject);
+            Transform slot = view_cards.transform.GetChild(1).GetChild(i);
+            if (slot.childCount > 0) {
+                UnityEngine.Object.Destroy(slot.GetChild(0).gameObject);
             }
         }
 
         view_map.SetActive(false);
         childCount = view_map.transform.GetChild(1).childCount;
         for (int i = 0; i < childCount; i++) {
-            Transform theT = view_map.transform.GetChild(1).GetChild(i);
-            if (theT.childCount > 0) {
-                UnityEngine.Object.Destroy(theT.GetChild(0).gameObject);
+            Transform slot = view_map.transform.GetChild(1).GetChild(i);
+            if (slot.childCount > 0) {
+                UnityEngine.Object.Destroy(slot.GetChild(0).gameObject);
             }
         }
 
