@@ -330,24 +330,24 @@ namespace CatanIsland
             // Leading zeros are skipped, but a tens digit of zero is also skipped, so 105 shows as
             // "15". The ones digit is always drawn, so 0 shows "0". Values of 1000 and above index
             // timeNums out of range.
-            int num1 = num / 100;
-            int num2 = (num % 100) / 10;
-            int num3 = num % 10;
-            if (num1 > 0)
+            int hundreds = num / 100;
+            int tens = (num % 100) / 10;
+            int ones = num % 10;
+            if (hundreds > 0)
             {
-                GameObject numImg1 = Instantiate(Prefab_timeNum);
-                numImg1.GetComponent<Image>().sprite = timeNums[num1];
-                numImg1.transform.SetParent(timeView.transform);
+                GameObject hundredsImg = Instantiate(Prefab_timeNum);
+                hundredsImg.GetComponent<Image>().sprite = timeNums[hundreds];
+                hundredsImg.transform.SetParent(timeView.transform);
             }
-            if (num2 > 0)
+            if (tens > 0)
             {
-                GameObject numImg2 = Instantiate(Prefab_timeNum);
-                numImg2.GetComponent<Image>().sprite = timeNums[num2];
-                numImg2.transform.SetParent(timeView.transform);
+                GameObject tensImg = Instantiate(Prefab_timeNum);
+                tensImg.GetComponent<Image>().sprite = timeNums[tens];
+                tensImg.transform.SetParent(timeView.transform);
             }
-            GameObject numImg3 = Instantiate(Prefab_timeNum);
-            numImg3.GetComponent<Image>().sprite = timeNums[num3];
-            numImg3.transform.SetParent(timeView.transform);
+            GameObject onesImg = Instantiate(Prefab_timeNum);
+            onesImg.GetComponent<Image>().sprite = timeNums[ones];
+            onesImg.transform.SetParent(timeView.transform);
         }
 
 
