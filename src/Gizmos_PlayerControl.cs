@@ -99,10 +99,10 @@ public class Gizmos_PlayerControl : AlvaraBasePlayerControl
         if(playerBean.scoreCardsNum > 9)
         {
             image_cardScore_num2.gameObject.SetActive(true);
-            int num1 = playerBean.scoreCardsNum/ 10;
-            int num2 = playerBean.scoreCardsNum % 10;
-            image_cardScore_num1.sprite = numSprites[num1];
-            image_cardScore_num2.sprite = numSprites[num2];
+            int tens = playerBean.scoreCardsNum/ 10;
+            int ones = playerBean.scoreCardsNum % 10;
+            image_cardScore_num1.sprite = numSprites[tens];
+            image_cardScore_num2.sprite = numSprites[ones];
         }
         else
         {
@@ -118,10 +118,10 @@ public class Gizmos_PlayerControl : AlvaraBasePlayerControl
         if(playerBean.searchMaxNum > 9)
         {
             image_search_num2.gameObject.SetActive(true);
-            int num1 = playerBean.searchMaxNum / 10;
-            int num2 = playerBean.searchMaxNum % 10;
-            image_search_num1.sprite = bigNumSprites[num1];
-            image_search_num2.sprite = bigNumSprites[num2];
+            int tens = playerBean.searchMaxNum / 10;
+            int ones = playerBean.searchMaxNum % 10;
+            image_search_num1.sprite = bigNumSprites[tens];
+            image_search_num2.sprite = bigNumSprites[ones];
         }
         else
         {
@@ -134,10 +134,10 @@ public class Gizmos_PlayerControl : AlvaraBasePlayerControl
         if(playerBean.CardNum > 9)
         {
             image_card_num1.gameObject.SetActive(true);
-            int num1 = playerBean.CardNum / 10;
-            int num2 = playerBean.CardNum % 10;
-            image_card_num1.sprite = bigNumSprites[num1];
-            image_card_num2.sprite = bigNumSprites[num2];
+            int tens = playerBean.CardNum / 10;
+            int ones = playerBean.CardNum % 10;
+            image_card_num1.sprite = bigNumSprites[tens];
+            image_card_num2.sprite = bigNumSprites[ones];
         }
         else
         {
@@ -148,10 +148,10 @@ public class Gizmos_PlayerControl : AlvaraBasePlayerControl
         if(playerBean.black > 9)
         {
             image_black_num2.gameObject.SetActive(true);
-            int num1 = playerBean.black / 10;
-            int num2 = playerBean.black % 10;
-            image_black_num1.sprite = numSprites[num1];
-            image_black_num2.sprite = numSprites[num2];
+            int tens = playerBean.black / 10;
+            int ones = playerBean.black % 10;
+            image_black_num1.sprite = numSprites[tens];
+            image_black_num2.sprite = numSprites[ones];
         }
         else
         {
@@ -162,10 +162,10 @@ public class Gizmos_PlayerControl : AlvaraBasePlayerControl
         if(playerBean.blue > 9)
         {
             image_blue_num2.gameObject.SetActive(true);
-            int num1 = playerBean.blue / 10;
-            int num2 = playerBean.blue % 10;
-            image_blue_num1.sprite = numSprites[num1];
-            image_blue_num2.sprite = numSprites[num2];
+            int tens = playerBean.blue / 10;
+            int ones = playerBean.blue % 10;
+            image_blue_num1.sprite = numSprites[tens];
+            image_blue_num2.sprite = numSprites[ones];
         }
         else
         {
@@ -176,10 +176,10 @@ public class Gizmos_PlayerControl : AlvaraBasePlayerControl
         if (playerBean.yellow > 9)
         {
             image_yellow_num2.gameObject.SetActive(true);
-            int num1 = playerBean.yellow / 10;
-            int num2 = playerBean.yellow % 10;
-            image_yellow_num1.sprite = numSprites[num1];
-            image_yellow_num2.sprite = numSprites[num2];
+            int tens = playerBean.yellow / 10;
+            int ones = playerBean.yellow % 10;
+            image_yellow_num1.sprite = numSprites[tens];
+            image_yellow_num2.sprite = numSprites[ones];
         }
         else
         {
@@ -190,10 +190,10 @@ public class Gizmos_PlayerControl : AlvaraBasePlayerControl
         if(playerBean.red > 9)
         {
             image_red_num2.gameObject.SetActive(true);
-            int num1 = playerBean.red / 10;
-            int num2 = playerBean.red % 10;
-            image_red_num1.sprite = numSprites[num1];
-            image_red_num2.sprite = numSprites[num2];
+            int tens = playerBean.red / 10;
+            int ones = playerBean.red % 10;
+            image_red_num1.sprite = numSprites[tens];
+            image_red_num2.sprite = numSprites[ones];
         }
         else
         {
@@ -206,10 +206,10 @@ public class Gizmos_PlayerControl : AlvaraBasePlayerControl
         if(playerBean.BallNum > 9)
         {
             image_ball_num1.gameObject.SetActive(true);
-            int num1 = playerBean.BallNum / 10;
-            int num2 = playerBean.BallNum % 10;
-            image_ball_num1.sprite = numSprites[num1];
-            image_ball_num2.sprite = numSprites[num2];
+            int tens = playerBean.BallNum / 10;
+            int ones = playerBean.BallNum % 10;
+            image_ball_num1.sprite = numSprites[tens];
+            image_ball_num2.sprite = numSprites[ones];
         }
         else
         {
@@ -221,10 +221,10 @@ public class Gizmos_PlayerControl : AlvaraBasePlayerControl
         if(playerBean.ballMaxNum > 9)
         {
             image_ball_num4.gameObject.SetActive(true);
-            int num1 = playerBean.ballMaxNum / 10;
-            int num2 = playerBean.ballMaxNum % 10;
-            image_ball_num3.sprite = numSprites[num1];
-            image_ball_num4.sprite = numSprites[num2];
+            int tens = playerBean.ballMaxNum / 10;
+            int ones = playerBean.ballMaxNum % 10;
+            image_ball_num3.sprite = numSprites[tens];
+            image_ball_num4.sprite = numSprites[ones];
         }
         else
         {
