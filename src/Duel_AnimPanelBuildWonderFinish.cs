@@ -9,7 +9,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Duel_AnimPanelBuildWonderFinish : MonoBehaviour
 {
-    public delegate void EventAnimFinish(int playerId, int eraCard, int wonderCard);
+    public delegate void EventAnimFinish(int wonderCard, int playerId, int eraCard);
     public EventAnimFinish eventAnimFinish;
     private int wonderCard;
     private int playerId;
