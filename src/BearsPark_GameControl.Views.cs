@@ -438,8 +438,8 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
 			ShowToast("此模式不支持分享");
 			return;
 		}
-		GlobalListener holdSDk = GameObject.Find("GlobalListener").GetComponent<GlobalListener>();
-		holdSDk.ShareSDK_ShareScore();
+		GlobalListener globalListener = GameObject.Find("GlobalListener").GetComponent<GlobalListener>();
+		globalListener.ShareSDK_ShareScore();
 	}
 
 	/// <summary>
@@ -475,19 +475,19 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
 							X++;
 							break;
 					}
-					BearsPark_MapControl m = null;
-					foreach (var m0 in player.maps)
+					BearsPark_MapControl neighbour = null;
+					foreach (var otherMap in player.maps)
 					{
-						if (m0.bean.placeXy[0] == X && m0.bean.placeXy[1] == Y)
+						if (otherMap.bean.placeXy[0] == X && otherMap.bean.placeXy[1] == Y)
 						{
-							m = m0;
+							neighbour = otherMap;
 							break;
 						}
 					}
 					// The down side is never offered on row Y = 0, so the park cannot grow below
 					// the starting row. For example, a map at (0,0) with a neighbour at (1,0)
 					// offers only up and left.
-					if (m == null && (map.bean.placeXy[1] != 0 || i != 1))
+					if (neighbour == null && (map.bean.placeXy[1] != 0 || i != 1))
 					{
 						map.chooseSides[i].SetActive(true);
 					}
