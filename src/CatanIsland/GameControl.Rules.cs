@@ -302,22 +302,22 @@ namespace CatanIsland
             foreach (var road in player.buildedRoadsList)
             {
                 //左边建筑起算
-                var list = ComputeLengthStartFromRoad(playerSeat, road, false, new List<RoadControl>() {road});
+                var leftList = ComputeLengthStartFromRoad(playerSeat, road, false, new List<RoadControl>() {road});
                 if (longestList == null)
                 {
-                    longestList = list;
+                    longestList = leftList;
                 }
-                else if (list.Count > longestList.Count)
+                else if (leftList.Count > longestList.Count)
                 {
-                    longestList = list;
+                    longestList = leftList;
                 }
 
                 //右边建筑起算
-                var list2 = ComputeLengthStartFromRoad(playerSeat, road, true, new List<RoadControl>() {road});
+                var rightList = ComputeLengthStartFromRoad(playerSeat, road, true, new List<RoadControl>() {road});
                 // longestList is never null here, because the left-end pass above always sets it.
-                if (list2.Count > longestList.Count)
+                if (rightList.Count > longestList.Count)
                 {
-                    longestList = list2;
+                    longestList = rightList;
                 }
             }
 
