@@ -125,9 +125,9 @@ public static class Gizmos_Tool
                     {
                         for (var i = cantExchangeCards[index].Count - 1; i >= 0; i--)
                         {
-                            var item2 = cantExchangeCards[index][i];
-                            if ((item2.exchangeCardSkillBean.exchangeList[0].toNum != 2 &&
-                                 item2.exchangeCardSkillBean.exchangeList[0].fromColor != 5) || i == 0)
+                            var compareCard = cantExchangeCards[index][i];
+                            if ((compareCard.exchangeCardSkillBean.exchangeList[0].toNum != 2 &&
+                                 compareCard.exchangeCardSkillBean.exchangeList[0].fromColor != 5) || i == 0)
                             {
                                 cantExchangeCards[index].Insert(i, exchangeCard);
                                 break;
@@ -223,7 +223,7 @@ public static class Gizmos_Tool
         }
 
         // Slot index of the colour that pays for the card, from 0 to 3.
-        var index2 = payColor - 1;
+        var payIndex = payColor - 1;
 
         // The full search tries to free any-colour conversions by first turning other colours into
         // more tokens. The simple mode skips this step.
@@ -239,26 +239,26 @@ public static class Gizmos_Tool
             };
             // The pay colour is left out, because this step only looks at the colours that will be
             // converted away.
-            otherIndex.Remove(index2);
+            otherIndex.Remove(payIndex);
 
-            foreach (var otherIndex2 in otherIndex)
+            foreach (var fromIndex in otherIndex)
             {
                 var canExchangeBallNum = 0;
-                foreach (var cantExchangeCard in cantExchangeCards[otherIndex2])
+                foreach (var cantExchangeCard in cantExchangeCards[fromIndex])
                 {
                     canExchangeBallNum += cantExchangeCard.exchangeCardSkillBean.exchangeList[0].toNum;
                 }
 
                 var theOneCanExchangeAvailable = false;
-                while (exchangeCards[otherIndex2].Count > 0 &&
+                while (exchangeCards[fromIndex].Count > 0 &&
                        theOneCanExchangeAvailable == false &&
                        canExchangeBallNum > 1)
                 {
                     theOneCanExchangeAvailable = true;
-                    var otherTotalBallNum = fromBallBeans[otherIndex2][0] + fromBallBeans[otherIndex2][1];
+                    var otherTotalBallNum = fromBallBeans[fromIndex][0] + fromBallBeans[fromIndex][1];
                     if (otherTotalBallNum > 0)
                     {
-                        var exchangeCard = exchangeCards[otherIndex2][0];
+                        var exchangeCard = exchangeCards[fromIndex][0];
                         exchangeCards[0].Remove(exchangeCard);
                         exchangeCards[1].Remove(exchangeCard);
                         exchangeCards[2].Remove(exchangeCard);
@@ -266,14 +266,14 @@ public static class Gizmos_Tool
                         // A fixed conversion turns one token into two, so the net gain is one. If
                         // no converted token exists yet, an owned token is used up to make two
                         // converted ones.
-                        if (fromBallBeans[otherIndex2][0] > 0)
+                        if (fromBallBeans[fromIndex][0] > 0)
                         {
-                            fromBallBeans[otherIndex2][0]++;
+                            fromBallBeans[fromIndex][0]++;
                         }
                         else
                         {
-                            fromBallBeans[otherIndex2][1]--;
-                            fromBallBeans[otherIndex2][0] += 2;
+                            fromBallBeans[fromIndex][1]--;
+                            fromBallBeans[fromIndex][0] += 2;
                         }
 
                         theOneCanExchangeAvailable = false;
@@ -287,48 +287,48 @@ public static class Gizmos_Tool
                         2,
                         3
                     };
-                    useIndex.Remove(otherIndex2);
+                    useIndex.Remove(fromIndex);
 
-                    foreach (var useIndex2 in useIndex)
+                    foreach (var sourceIndex in useIndex)
                     {
                         var canDo = false;
-                        foreach (var cantExchangeCard in cantExchangeCards[useIndex2])
+                        foreach (var cantExchangeCard in cantExchangeCards[sourceIndex])
                         {
-                            if (cantExchangeCards[otherIndex2].Contains(cantExchangeCard) == false)
+                            if (cantExchangeCards[fromIndex].Contains(cantExchangeCard) == false)
                             {
                                 canDo = true;
                                 break;
                             }
                         }
 
-                        if (canDo && fromBallBeans[useIndex2][0] + fromBallBeans[useIndex2][1] > 0)
+                        if (canDo && fromBallBeans[sourceIndex][0] + fromBallBeans[sourceIndex][1] > 0)
                         {
-                            var theOneCanExchange = cantExchangeCards[useIndex2][0];
-                            var useIndex3 = new List<int>()
+                            var theOneCanExchange = cantExchangeCards[sourceIndex][0];
+                            var rivalIndexes = new List<int>()
                             {
                                 0,
                                 1,
                                 2,
                                 3
                             };
-                            useIndex3.Remove(otherIndex2);
-                            foreach (var useIndex4 in useIndex3)
+                            rivalIndexes.Remove(fromIndex);
+                            foreach (var rivalIndex in rivalIndexes)
                             {
-                                if (exchangeCards[useIndex4].Count > 0 &&
-                                    fromBallBeans[useIndex4][0] + fromBallBeans[useIndex4][1] == 0)
+                                if (exchangeCards[rivalIndex].Count > 0 &&
+                                    fromBallBeans[rivalIndex][0] + fromBallBeans[rivalIndex][1] == 0)
                                 {
-                                    var exchange_beans52_ToCantExchangeBalance = 0;
-                                    foreach (var exchangeBean in cantExchangeCards[otherIndex2])
+                                    var cantExchangeBalance = 0;
+                                    foreach (var exchangeBean in cantExchangeCards[fromIndex])
                                     {
-                                        exchange_beans52_ToCantExchangeBalance +=
+                                        cantExchangeBalance +=
                                             exchangeBean.exchangeCardSkillBean.exchangeList[0].toNum;
                                     }
 
                                     // The conversion is held back when another colour with no
                                     // tokens needs more fixed cards and the any-colour balance
                                     // exceeds this colour's.
-                                    if (exchangeCards[useIndex4].Count > exchangeCards[otherIndex2].Count &&
-                                        exchange_beans52_ToCantExchangeBalance > canExchangeBallNum)
+                                    if (exchangeCards[rivalIndex].Count > exchangeCards[fromIndex].Count &&
+                                        cantExchangeBalance > canExchangeBallNum)
                                     {
                                         theOneCanExchange = null;
                                         break;
@@ -338,13 +338,13 @@ public static class Gizmos_Tool
 
                             if (theOneCanExchange != null)
                             {
-                                if (fromBallBeans[useIndex2][0] > 0)
+                                if (fromBallBeans[sourceIndex][0] > 0)
                                 {
-                                    fromBallBeans[useIndex2][0]--;
+                                    fromBallBeans[sourceIndex][0]--;
                                 }
                                 else
                                 {
-                                    fromBallBeans[useIndex2][1]--;
+                                    fromBallBeans[sourceIndex][1]--;
                                 }
 
                                 // A card may appear in several slots, so it is removed from all
@@ -353,12 +353,12 @@ public static class Gizmos_Tool
                                 cantExchangeCards[1].Remove(theOneCanExchange);
                                 cantExchangeCards[2].Remove(theOneCanExchange);
                                 cantExchangeCards[3].Remove(theOneCanExchange);
-                                var exchangeCard = exchangeCards[otherIndex2][0];
+                                var exchangeCard = exchangeCards[fromIndex][0];
                                 exchangeCards[0].Remove(exchangeCard);
                                 exchangeCards[1].Remove(exchangeCard);
                                 exchangeCards[2].Remove(exchangeCard);
                                 exchangeCards[3].Remove(exchangeCard);
-                                fromBallBeans[otherIndex2][0] += 2;
+                                fromBallBeans[fromIndex][0] += 2;
                                 theOneCanExchangeAvailable = false;
                                 break;
                             }
@@ -376,41 +376,41 @@ public static class Gizmos_Tool
             2,
             3
         };
-        allIndex.Remove(index2);
-        foreach (var otherIndex2 in allIndex)
+        allIndex.Remove(payIndex);
+        foreach (var fromIndex in allIndex)
         {
             // Each any-colour card moves one token, or two when its source count is 2 and at least
             // two tokens remain.
             var canExchangeBallNum = 1;
-            var copyCardPayNum2 = cantExchangeCards[otherIndex2].Count;
-            for (var index3 = 0; index3 < copyCardPayNum2; index3++)
+            var anyColorCardNum = cantExchangeCards[fromIndex].Count;
+            for (var j = 0; j < anyColorCardNum; j++)
             {
-                if (fromBallBeans[otherIndex2][0] + fromBallBeans[otherIndex2][1] <= 0)
+                if (fromBallBeans[fromIndex][0] + fromBallBeans[fromIndex][1] <= 0)
                 {
                     break;
                 }
 
-                var exchangeCard = cantExchangeCards[otherIndex2][0];
+                var exchangeCard = cantExchangeCards[fromIndex][0];
                 canExchangeBallNum = 1;
                 if (exchangeCard.exchangeCardSkillBean.exchangeList[0].fromNum == 2 &&
-                    (fromBallBeans[otherIndex2][0] + fromBallBeans[otherIndex2][1]) > 1)
+                    (fromBallBeans[fromIndex][0] + fromBallBeans[fromIndex][1]) > 1)
                 {
                     canExchangeBallNum = 2;
                 }
 
                 for (var i = 0; i < canExchangeBallNum; i++)
                 {
-                    if (fromBallBeans[otherIndex2][0] > 0)
+                    if (fromBallBeans[fromIndex][0] > 0)
                     {
-                        fromBallBeans[otherIndex2][0]--;
+                        fromBallBeans[fromIndex][0]--;
                     }
                     else
                     {
-                        fromBallBeans[otherIndex2][1]--;
+                        fromBallBeans[fromIndex][1]--;
                     }
                 }
 
-                fromBallBeans[index2][0] += canExchangeBallNum;
+                fromBallBeans[payIndex][0] += canExchangeBallNum;
 
                 cantExchangeCards[0].Remove(exchangeCard);
                 cantExchangeCards[1].Remove(exchangeCard);
@@ -422,23 +422,23 @@ public static class Gizmos_Tool
         // 碎银
         {
             // The count is captured first because the loop removes cards from the list it reads.
-            var copyCardPayNum2 = exchangeCards[index2].Count;
-            for (var i = 0; i < copyCardPayNum2; i++)
+            var fixedCardNum = exchangeCards[payIndex].Count;
+            for (var i = 0; i < fixedCardNum; i++)
             {
-                var exchangeCard = exchangeCards[index2][0];
-                if (fromBallBeans[index2][0] + fromBallBeans[index2][1] <= 0)
+                var exchangeCard = exchangeCards[payIndex][0];
+                if (fromBallBeans[payIndex][0] + fromBallBeans[payIndex][1] <= 0)
                 {
                     break;
                 }
 
-                if (fromBallBeans[index2][0] > 0)
+                if (fromBallBeans[payIndex][0] > 0)
                 {
-                    fromBallBeans[index2][0]++;
+                    fromBallBeans[payIndex][0]++;
                 }
                 else
                 {
-                    fromBallBeans[index2][1]--;
-                    fromBallBeans[index2][0] += 2;
+                    fromBallBeans[payIndex][1]--;
+                    fromBallBeans[payIndex][0] += 2;
                 }
 
                 exchangeCards[0].Remove(exchangeCard);
@@ -449,7 +449,7 @@ public static class Gizmos_Tool
         }
         // True when the pay colour's owned and converted tokens together reach the discounted
         // price.
-        return (fromBallBeans[index2][0] + fromBallBeans[index2][1]) >= copyCardPayNum;
+        return (fromBallBeans[payIndex][0] + fromBallBeans[payIndex][1]) >= copyCardPayNum;
     }
 
     /// <summary>
@@ -566,9 +566,9 @@ public static class Gizmos_Tool
                     {
                         for (var i = cantExchangeCards[index].Count - 1; i >= 0; i--)
                         {
-                            var item2 = cantExchangeCards[index][i];
-                            if ((item2.exchangeCardSkillBean.exchangeList[0].toNum != 2 &&
-                                 item2.exchangeCardSkillBean.exchangeList[0].fromColor != 5) || i == 0)
+                            var compareCard = cantExchangeCards[index][i];
+                            if ((compareCard.exchangeCardSkillBean.exchangeList[0].toNum != 2 &&
+                                 compareCard.exchangeCardSkillBean.exchangeList[0].fromColor != 5) || i == 0)
                             {
                                 cantExchangeCards[index].Insert(i, exchangeCard);
                                 break;
@@ -654,7 +654,7 @@ public static class Gizmos_Tool
             payColor = maxExchangeBallNum;
         }
 
-        var index2 = payColor - 1;
+        var payIndex = payColor - 1;
 
         // Tokens of the pay colour the player owns. If these already cover the price, no
         // conversion is used.
@@ -685,43 +685,43 @@ public static class Gizmos_Tool
                 2,
                 3
             };
-            otherIndex.Remove(index2);
+            otherIndex.Remove(payIndex);
 
-            foreach (var otherIndex2 in otherIndex)
+            foreach (var fromIndex in otherIndex)
             {
                 // Conversion stops as soon as the pay colour covers the price, so surplus cards
                 // stay unused.
-                while (copyCardPayNum > (fromBallBeans[index2][0] + fromBallBeans[index2][1]) &&
-                       cantExchangeCards[otherIndex2].Count > 0 &&
-                       (fromBallBeans[otherIndex2][0] + fromBallBeans[otherIndex2][1]) > 0)
+                while (copyCardPayNum > (fromBallBeans[payIndex][0] + fromBallBeans[payIndex][1]) &&
+                       cantExchangeCards[fromIndex].Count > 0 &&
+                       (fromBallBeans[fromIndex][0] + fromBallBeans[fromIndex][1]) > 0)
                 {
-                    var useCard = cantExchangeCards[otherIndex2][0];
+                    var useCard = cantExchangeCards[fromIndex][0];
                     var canExchangeBallNum = 1;
                     if (useCard.exchangeCardSkillBean.exchangeList[0].fromNum == 2 &&
-                        (fromBallBeans[otherIndex2][0] + fromBallBeans[otherIndex2][1]) > 1)
+                        (fromBallBeans[fromIndex][0] + fromBallBeans[fromIndex][1]) > 1)
                     {
                         canExchangeBallNum = 2;
                     }
 
                     for (var i = 0; i < canExchangeBallNum; i++)
                     {
-                        if (fromBallBeans[otherIndex2][0] > 0)
+                        if (fromBallBeans[fromIndex][0] > 0)
                         {
-                            fromBallBeans[otherIndex2][0]--;
+                            fromBallBeans[fromIndex][0]--;
                         }
                         else
                         {
-                            fromBallBeans[otherIndex2][1]--;
+                            fromBallBeans[fromIndex][1]--;
                         }
                     }
 
-                    fromBallBeans[index2][0] += canExchangeBallNum;
+                    fromBallBeans[payIndex][0] += canExchangeBallNum;
                     // cardIndex is the card's position in playerBean.exchangeCards, and useBall
                     // and toBall are colour numbers from 1 to 4.
                     buildBall.useCardActions.Add(new Gizmos_PayBallCardActionBean()
                     {
                         cardIndex = playerBean.exchangeCards.IndexOf(useCard),
-                        useBall = otherIndex2 + 1,
+                        useBall = fromIndex + 1,
                         toBall = payColor,
                         num = canExchangeBallNum,
                     });
@@ -733,21 +733,21 @@ public static class Gizmos_Tool
             }
 
             // Every fixed same-colour conversion is used here, even after the price is covered.
-            while (exchangeCards[index2].Count > 0)
+            while (exchangeCards[payIndex].Count > 0)
             {
-                var useCard = exchangeCards[index2][0];
+                var useCard = exchangeCards[payIndex][0];
                 exchangeCards[0].Remove(useCard);
                 exchangeCards[1].Remove(useCard);
                 exchangeCards[2].Remove(useCard);
                 exchangeCards[3].Remove(useCard);
-                if (fromBallBeans[index2][0] > 0)
+                if (fromBallBeans[payIndex][0] > 0)
                 {
-                    fromBallBeans[index2][0]++;
+                    fromBallBeans[payIndex][0]++;
                 }
                 else
                 {
-                    fromBallBeans[index2][1]--;
-                    fromBallBeans[index2][0] += 2;
+                    fromBallBeans[payIndex][1]--;
+                    fromBallBeans[payIndex][0] += 2;
                 }
 
                 buildBall.useCardActions.Add(new Gizmos_PayBallCardActionBean()
@@ -757,20 +757,20 @@ public static class Gizmos_Tool
                 });
             }
 
-            var otherIndex3 = new List<int>()
+            var otherColors = new List<int>()
             {
                 1,
                 2,
                 3,
                 4
             };
-            otherIndex3.Remove(payColor);
-            foreach (var otherIndex2 in otherIndex3)
+            otherColors.Remove(payColor);
+            foreach (var otherColor in otherColors)
             {
                 // Owned tokens of this colour that conversions consumed, found as the player's
                 // count minus what is left in [1]. Each one is listed as a token to pay.
                 var canExchangeBallNum = 0;
-                switch (otherIndex2)
+                switch (otherColor)
                 {
                     case 1:
                         canExchangeBallNum = playerBean.black - fromBallBeans[0][1];
@@ -809,7 +809,7 @@ public static class Gizmos_Tool
 
             // The rest of the price comes from owned pay-colour tokens. For example, price 4 with
             // 3 converted tokens adds one owned token.
-            var bossExchangeBallNum = copyCardPayNum - fromBallBeans[index2][0];
+            var bossExchangeBallNum = copyCardPayNum - fromBallBeans[payIndex][0];
             for (var i = 0; i < bossExchangeBallNum; i++)
             {
                 buildBall.payBalls.Add(payColor);
