@@ -50,18 +50,18 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
                 {
                     // Neighbours are checked straight up, down, left and right only; diagonal
                     // contact does not count.
-                    int ty2 = ty + 1;
-                    BearsPark_MapPiceBean pice2 = null;
+                    int neighbourY = ty + 1;
+                    BearsPark_MapPiceBean neighbourPice = null;
                     foreach (var mapPiceControl in allPiceControlInHolder)
                     {
-                        if (tx == mapPiceControl.bean.mapXy[0] && ty2 == mapPiceControl.bean.mapXy[1])
+                        if (tx == mapPiceControl.bean.mapXy[0] && neighbourY == mapPiceControl.bean.mapXy[1])
                         {
-                            pice2 = mapPiceControl.bean;
+                            neighbourPice = mapPiceControl.bean;
                             break;
                         }
                     }
 
-                    if (pice2!=null && pice2.filled)
+                    if (neighbourPice!=null && neighbourPice.filled)
                     {
                         notDeny = true;
                     }
@@ -69,17 +69,17 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
                 
                 if (!notDeny)
                 {
-                    int ty2 = ty - 1;
-                    BearsPark_MapPiceBean pice2 = null;
+                    int neighbourY = ty - 1;
+                    BearsPark_MapPiceBean neighbourPice = null;
                     foreach (var mapPiceControl in allPiceControlInHolder)
                     {
-                        if (tx == mapPiceControl.bean.mapXy[0] && ty2 == mapPiceControl.bean.mapXy[1])
+                        if (tx == mapPiceControl.bean.mapXy[0] && neighbourY == mapPiceControl.bean.mapXy[1])
                         {
-                            pice2 = mapPiceControl.bean;
+                            neighbourPice = mapPiceControl.bean;
                             break;
                         }
                     }
-                    if (pice2!=null && pice2.filled)
+                    if (neighbourPice!=null && neighbourPice.filled)
                     {
                         notDeny = true;
                     }
@@ -87,17 +87,17 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
                 
                 if (!notDeny)
                 {
-                    int tx2 = tx - 1;
-                    BearsPark_MapPiceBean pice2 = null;
+                    int neighbourX = tx - 1;
+                    BearsPark_MapPiceBean neighbourPice = null;
                     foreach (var mapPiceControl in allPiceControlInHolder)
                     {
-                        if (tx2 == mapPiceControl.bean.mapXy[0] && ty == mapPiceControl.bean.mapXy[1])
+                        if (neighbourX == mapPiceControl.bean.mapXy[0] && ty == mapPiceControl.bean.mapXy[1])
                         {
-                            pice2 = mapPiceControl.bean;
+                            neighbourPice = mapPiceControl.bean;
                             break;
                         }
                     }
-                    if (pice2!=null && pice2.filled)
+                    if (neighbourPice!=null && neighbourPice.filled)
                     {
                         notDeny = true;
                     }
@@ -105,17 +105,17 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
                 
                 if (!notDeny)
                 {
-                    int tx2 = tx + 1;
-                    BearsPark_MapPiceBean pice2 = null;
+                    int neighbourX = tx + 1;
+                    BearsPark_MapPiceBean neighbourPice = null;
                     foreach (var mapPiceControl in allPiceControlInHolder)
                     {
-                        if (tx2 == mapPiceControl.bean.mapXy[0] && ty == mapPiceControl.bean.mapXy[1])
+                        if (neighbourX == mapPiceControl.bean.mapXy[0] && ty == mapPiceControl.bean.mapXy[1])
                         {
-                            pice2 = mapPiceControl.bean;
+                            neighbourPice = mapPiceControl.bean;
                             break;
                         }
                     }
-                    if (pice2!=null && pice2.filled)
+                    if (neighbourPice!=null && neighbourPice.filled)
                     {
                         notDeny = true;
                     }
@@ -573,27 +573,27 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
             #region 恢复记分牌
             foreach (var scoreCard in player.bean.scoreCards)
             {
-                var ai = CreateAScoreCard(scoreCard);
+                var scoreCardGo = CreateAScoreCard(scoreCard);
                 Transform cardHolderTransform = transform_playersMaps[i].GetChild(1);
-                ai.transform.SetParent(cardHolderTransform, false);
-                BearsPark_MapPiceControl theMapControl = null;
+                scoreCardGo.transform.SetParent(cardHolderTransform, false);
+                BearsPark_MapPiceControl scorePice = null;
                 foreach (var mapPiceControl in players[i].mapPiceControls)
                 {
                     if (mapPiceControl.bean.mapXy[0] == scoreCard.xyOnMap[0] &&
                         mapPiceControl.bean.mapXy[1] == scoreCard.xyOnMap[1])
                     {
-                        theMapControl = mapPiceControl;
+                        scorePice = mapPiceControl;
                     }
                 }
 
-                // Score cards are centred on their cell. A missing cell leaves theMapControl null
+                // Score cards are centred on their cell. A missing cell leaves scorePice null
                 // and throws here.
-                Vector3 newPosition = theMapControl.transform.position;
-                Vector3 cardPosition = ai.transform.position;
+                Vector3 newPosition = scorePice.transform.position;
+                Vector3 cardPosition = scoreCardGo.transform.position;
                 cardPosition.x = newPosition.x;
                 cardPosition.y = newPosition.y;
                 cardPosition.z = cardHolderTransform.position.z;
-                ai.transform.position = cardPosition;
+                scoreCardGo.transform.position = cardPosition;
             }
 
             #endregion
