@@ -280,10 +280,9 @@ namespace Stones
 							(int)arrayList[1],
 							(int)arrayList[2]
 							};
-							int[] array4 = array3;
 							for (int i = 0; i < 3; i++)
 							{
-								int num5 = array4[i];
+								int num5 = array3[i];
 								lastTween = addChooseStone(player_turn, num5);
 							}
 							if (lastTween != null)
@@ -329,15 +328,14 @@ namespace Stones
 								24
 								};
 							}
-							int[] array6 = array5;
 							int num6 = 0;
 							// Looks for the first index whose gem is still available; if all are
 							// taken the loop exits without choosing.
 							while (true)
 							{
-								if (num6 < array6.Length)
+								if (num6 < array5.Length)
 								{
-									int num7 = array6[num6];
+									int num7 = array5[num6];
 									if (isStoneTaken(num7))
 									{
 										num6++;
@@ -352,8 +350,7 @@ namespace Stones
 								// then counts the gems actually taken this round, which selects
 								// the next round's index set.
 								hasChoose = 0;
-								int[] array7 = array6;
-								foreach (int num9 in array7)
+								foreach (int num9 in array5)
 								{
 									if (!isStoneTaken(num9))
 									{
@@ -1125,8 +1122,7 @@ namespace Stones
 			// Tapping a gem already picked puts it back instead of picking another.
 			if (stoneScript.choosed)
 			{
-				GameObject gameObject = stoneScript.gameObject;
-				sendBackStone(gameObject);
+				sendBackStone(stoneScript.gameObject);
 				return;
 			}
 			// Picking a gem cancels any pending card choice, reserve or purchase, and its gold
