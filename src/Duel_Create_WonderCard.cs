@@ -25,28 +25,28 @@ public class Duel_Create_WonderCard
             return null;
         }
         Duel_WonderCard_Data WonderCard = new Duel_WonderCard_Data();
-        string[] array = cardStr.Split(':');
+        string[] fields = cardStr.Split(':');
         // A record must split into exactly 13 colon-separated fields; any other count returns a
         // card with default fields instead of failing.
-        if (array != null && array.Length == 13)
+        if (fields != null && fields.Length == 13)
         {
-            WonderCard.ID = int.Parse(array[0]);
-            WonderCard.name = array[1];
+            WonderCard.ID = int.Parse(fields[0]);
+            WonderCard.name = fields[1];
             // Empty fields such as an absent or-resource list become null arrays, while the
             // integer fields use int.Parse and throw on empty or non-numeric text.
-            WonderCard.need.resources = SplitToArray(array[2]);
-            WonderCard.worth.gold = int.Parse(array[3]);
-            WonderCard.worth.oppoLoseGold = int.Parse(array[4]);
-            WonderCard.worth.score = int.Parse(array[5]);
-            WonderCard.worth.conflict = int.Parse(array[6]);
-            WonderCard.worth.oneAbandonDevelopSignIn3 = int.Parse(array[7]);
-            WonderCard.worth.orResources = SplitToArray(array[8]);
-            WonderCard.worth.onceMore = int.Parse(array[9]);
-            WonderCard.worth.oppoLoseOneElement = int.Parse(array[10]);
-            WonderCard.worth.oneAbandonCard = int.Parse(array[11]);
+            WonderCard.need.resources = SplitToArray(fields[2]);
+            WonderCard.worth.gold = int.Parse(fields[3]);
+            WonderCard.worth.oppoLoseGold = int.Parse(fields[4]);
+            WonderCard.worth.score = int.Parse(fields[5]);
+            WonderCard.worth.conflict = int.Parse(fields[6]);
+            WonderCard.worth.oneAbandonDevelopSignIn3 = int.Parse(fields[7]);
+            WonderCard.worth.orResources = SplitToArray(fields[8]);
+            WonderCard.worth.onceMore = int.Parse(fields[9]);
+            WonderCard.worth.oppoLoseOneElement = int.Parse(fields[10]);
+            WonderCard.worth.oneAbandonCard = int.Parse(fields[11]);
             // The description is the last field, so it must not contain a colon or the field count
             // stops being 13.
-            WonderCard.description = array[12];
+            WonderCard.description = fields[12];
         }    
         return WonderCard;
     }
@@ -60,13 +60,13 @@ public class Duel_Create_WonderCard
         {
             return null;
         }
-        string[] array = str.Split(',');
-        int[] array2 = new int[array.Length];
-        for (int i = 0; i < array.Length; i++)
+        string[] parts = str.Split(',');
+        int[] values = new int[parts.Length];
+        for (int i = 0; i < parts.Length; i++)
         {
-            array2[i] = int.Parse(array[i]);
+            values[i] = int.Parse(parts[i]);
         }
-        return array2;
+        return values;
     }
 
     /// <summary>
