@@ -762,10 +762,10 @@ namespace Stockpile
             //隐藏当前卡牌是否展示的标识
             for (int i = 0; i < comPanyValueLayer.transform.childCount; i++)
             {
-                GameObject flag_down = comPanyValueLayer.transform.GetChild(i).GetChild(2).gameObject;
-                GameObject flag_up = comPanyValueLayer.transform.GetChild(i).GetChild(3).gameObject;
-                flag_down.transform.gameObject.SetActive(false);
-                flag_up.transform.gameObject.SetActive(false);
+                GameObject upFlag = comPanyValueLayer.transform.GetChild(i).GetChild(2).gameObject;
+                GameObject downFlag = comPanyValueLayer.transform.GetChild(i).GetChild(3).gameObject;
+                upFlag.transform.gameObject.SetActive(false);
+                downFlag.transform.gameObject.SetActive(false);
             }
             // The selection flags are cleared before this check, so cancelling with no card or no
             // company still leaves the screen tidy.
