@@ -402,7 +402,7 @@ namespace CatanIsland
 					// Btn_Cancel_Click clears it.
 					actionBeanHold = new PlayerActionBean();
 					actionBeanHold.playerId = NetManager.Instance().userData.userid;
-					actionBeanHold.actionType = 8;
+					actionBeanHold.actionType = (int)PlayerBehavior.BUYCARD;
 
 					view_Sure.SetActive(true);
 					break;

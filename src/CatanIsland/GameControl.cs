@@ -689,7 +689,7 @@ namespace CatanIsland
                             }
                             guideView.transform.GetChild(4).gameObject.SetActive(false);
                         }
-                        actionBeanHold.actionType = 1;
+                        actionBeanHold.actionType = (int)PlayerBehavior.BUILD;
                     }
                     break;
                 case 2:
@@ -702,14 +702,14 @@ namespace CatanIsland
                             }
                             guideView.transform.GetChild(4).gameObject.SetActive(false);
                         }
-                        actionBeanHold.actionType = 3;
+                        actionBeanHold.actionType = (int)PlayerBehavior.LEVELUP;
                     }
                     break;
                 case 3:
                     {
                         // Robbery: the target's seat and id come from whoever owns the clicked
                         // build.
-                        actionBeanHold.actionType = 7;
+                        actionBeanHold.actionType = (int)PlayerBehavior.ROBFROMTHETOP;
                         actionBeanHold.robPlayerSeat = buildControl.playerSeat;
                         // playerControls is indexed by seat, so this relies on the build's seat
                         // being below playerNum.
@@ -733,7 +733,7 @@ namespace CatanIsland
             }
             actionBeanHold = new PlayerActionBean();
             actionBeanHold.playerId = NetManager.Instance().userData.userid;
-            actionBeanHold.actionType = 2;
+            actionBeanHold.actionType = (int)PlayerBehavior.ROAD;
             actionBeanHold.position = roadControls.IndexOf(roadControl);
             view_Sure.SetActive(true);
         }
@@ -742,7 +742,7 @@ namespace CatanIsland
         {
             actionBeanHold = new PlayerActionBean();
             actionBeanHold.playerId = NetManager.Instance().userData.userid;
-            actionBeanHold.actionType = 6;
+            actionBeanHold.actionType = (int)PlayerBehavior.ROB;
             actionBeanHold.position = piceCoontrols.IndexOf(piceControl);
             view_Sure.SetActive(true);
         }
@@ -758,7 +758,7 @@ namespace CatanIsland
             actionBeanHold = new PlayerActionBean();
             actionBeanHold.playerId = NetManager.Instance().userData.userid;
             // Action code 4 is used for bank trades, as the existing comment notes.
-            actionBeanHold.actionType = 4; // 这个序号是为了兼容之前的客户端服务端
+            actionBeanHold.actionType = (int)PlayerBehavior.EXCHANGE; // 这个序号是为了兼容之前的客户端服务端
             actionBeanHold.castoff = payResources;
             actionBeanHold.resource = new List<int> { buyResource, };
             // Online moves are sent to the room as code 301 with the action as a JSON string body.
@@ -787,7 +787,7 @@ namespace CatanIsland
             ToForbidActionState();
             actionBeanHold = new PlayerActionBean();
             actionBeanHold.playerId = NetManager.Instance().userData.userid;
-            actionBeanHold.actionType = 9;
+            actionBeanHold.actionType = (int)PlayerBehavior.USECARD;
             actionBeanHold.cardIndex = cardIndex;
             if (GameSettingControl.Instance().mode == GameMode.Online)
             {
