@@ -851,10 +851,10 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
             if (playerBean.black > 9)
             {
                 image_blackBall_num2.gameObject.SetActive(true);
-                int ball_num2 = playerBean.black / 10;
-                int ball_num1 = playerBean.black % 10;
-                image_blackBall_num1.sprite = numSprites[ball_num2];
-                image_blackBall_num2.sprite = numSprites[ball_num1];
+                int tens = playerBean.black / 10;
+                int ones = playerBean.black % 10;
+                image_blackBall_num1.sprite = numSprites[tens];
+                image_blackBall_num2.sprite = numSprites[ones];
             }
             else
             {
@@ -865,10 +865,10 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
             if (playerBean.blue > 9)
             {
                 image_blueBall_num2.gameObject.SetActive(true);
-                int ball_num2 = playerBean.blue / 10;
-                int ball_num1 = playerBean.blue % 10;
-                image_blueBall_num1.sprite = numSprites[ball_num2];
-                image_blueBall_num2.sprite = numSprites[ball_num1];
+                int tens = playerBean.blue / 10;
+                int ones = playerBean.blue % 10;
+                image_blueBall_num1.sprite = numSprites[tens];
+                image_blueBall_num2.sprite = numSprites[ones];
             }
             else
             {
@@ -879,10 +879,10 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
             if (playerBean.yellow > 9)
             {
                 image_yellowBall_num2.gameObject.SetActive(true);
-                int ball_num2 = playerBean.yellow / 10;
-                int ball_num1 = playerBean.yellow % 10;
-                image_yellowBall_num1.sprite = numSprites[ball_num2];
-                image_yellowBall_num2.sprite = numSprites[ball_num1];
+                int tens = playerBean.yellow / 10;
+                int ones = playerBean.yellow % 10;
+                image_yellowBall_num1.sprite = numSprites[tens];
+                image_yellowBall_num2.sprite = numSprites[ones];
             }
             else
             {
@@ -893,10 +893,10 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
             if (playerBean.red > 9)
             {
                 image_redBall_num2.gameObject.SetActive(true);
-                int ball_num2 = playerBean.red / 10;
-                int ball_num1 = playerBean.red % 10;
-                image_redBall_num1.sprite = numSprites[ball_num2];
-                image_redBall_num2.sprite = numSprites[ball_num1];
+                int tens = playerBean.red / 10;
+                int ones = playerBean.red % 10;
+                image_redBall_num1.sprite = numSprites[tens];
+                image_redBall_num2.sprite = numSprites[ones];
             }
             else
             {
@@ -909,10 +909,10 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
             if (playerBean.BallNum > 9)
             {
                 image_allBall_num1.gameObject.SetActive(true);
-                int ball_num2 = playerBean.BallNum / 10;
-                int ball_num1 = playerBean.BallNum % 10;
-                image_allBall_num1.sprite = numSprites[ball_num2];
-                image_allBall_num2.sprite = numSprites[ball_num1];
+                int tens = playerBean.BallNum / 10;
+                int ones = playerBean.BallNum % 10;
+                image_allBall_num1.sprite = numSprites[tens];
+                image_allBall_num2.sprite = numSprites[ones];
             }
             else
             {
@@ -925,10 +925,10 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
             if (playerBean.ballMaxNum > 9)
             {
                 image_allBall_num4.gameObject.SetActive(true);
-                int ball_num2 = playerBean.ballMaxNum / 10;
-                int ball_num1 = playerBean.ballMaxNum % 10;
-                image_allBall_num3.sprite = numSprites[ball_num2];
-                image_allBall_num4.sprite = numSprites[ball_num1];
+                int tens = playerBean.ballMaxNum / 10;
+                int ones = playerBean.ballMaxNum % 10;
+                image_allBall_num3.sprite = numSprites[tens];
+                image_allBall_num4.sprite = numSprites[ones];
             }
             else
             {
