@@ -373,7 +373,7 @@ public partial class BearsPark_GameControl : AlvaraNormalGameControl
             }
         }
 
-        timeNow = (float)recoverBean.leftTime;
+        timeNow = recoverBean.leftTime;
         // This sets turnSeat, which the state restore further down depends on. It also shows the
         // full configured timeout on the player's label, while timeNow takes the server's
         // leftTime.
