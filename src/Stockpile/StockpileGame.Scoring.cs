@@ -261,9 +261,9 @@ namespace Stockpile
         {
             for (int i = 0; i < playerControls.Count; i++)
             {
-                Transform playerManager = playerControls[i].transform;
-                playerManager.GetChild(7).gameObject.SetActive(false);
-                playerManager.GetChild(7).GetComponent<Text>().text = null;
+                Transform playerTransform = playerControls[i].transform;
+                playerTransform.GetChild(7).gameObject.SetActive(false);
+                playerTransform.GetChild(7).GetComponent<Text>().text = null;
             }
         }
         /// <summary>
