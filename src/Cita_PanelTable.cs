@@ -55,18 +55,15 @@ public class Cita_PanelTable : MonoBehaviour
 
 	public void InitView()
 	{
-		Image[] array = abandonHeroUp;
-		foreach (Image image in array)
+		foreach (Image image in abandonHeroUp)
 		{
 			image.gameObject.SetActive(value: false);
 		}
-		array = abandonHeroDown;
-		foreach (Image image2 in array)
+		foreach (Image image2 in abandonHeroDown)
 		{
 			image2.gameObject.SetActive(value: false);
 		}
-		GameObject[] array2 = objectHeroCards;
-		foreach (GameObject gameObject in array2)
+		foreach (GameObject gameObject in objectHeroCards)
 		{
 			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
 			gameObject.GetComponent<Image>().color = Color.white;
@@ -195,8 +192,7 @@ public class Cita_PanelTable : MonoBehaviour
 	{
 		if (objectHeroCards != null)
 		{
-			GameObject[] array = objectHeroCards;
-			foreach (GameObject gameObject in array)
+			foreach (GameObject gameObject in objectHeroCards)
 			{
 				gameObject.SetActive(visible);
 			}
@@ -255,8 +251,7 @@ public class Cita_PanelTable : MonoBehaviour
 	public Image GetUnVisbleAbandonHeroImage()
 	{
 		Image image = null;
-		Image[] array = abandonHeroDown;
-		foreach (Image image2 in array)
+		foreach (Image image2 in abandonHeroDown)
 		{
 			if (!image2.gameObject.activeInHierarchy)
 			{
