@@ -266,7 +266,7 @@ namespace CatanIsland
                                     List<PiceCoontrol> resPices = new List<PiceCoontrol>();
                                     foreach (var pCtrl in buildControls[actionBean.position].piceCoontrols)
                                     {
-                                        if (pCtrl.resourceType!=0)
+                                        if (pCtrl.resourceType!=(int)PiceType.BLUEOCEAN)
                                         {
                                             resPices.Add(pCtrl);
                                         }
