@@ -795,15 +795,15 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
     /// </summary>
     private void RecoverShowBalls(List<int> balls)
     {
-        foreach (var item in balls)
+        foreach (var ballType in balls)
         {
-            GameObject card = CreateABall(item, true);
-            Gizmos_BallControl ballControl = card.GetComponent<Gizmos_BallControl>();
+            GameObject ball = CreateABall(ballType, true);
+            Gizmos_BallControl ballControl = ball.GetComponent<Gizmos_BallControl>();
 
-            card.transform.SetParent(layer_activeShow, false);
-            card.transform.position = transform_balls[showBalls.Count].position;
+            ball.transform.SetParent(layer_activeShow, false);
+            ball.transform.position = transform_balls[showBalls.Count].position;
 
-            showBalls.Add(card);
+            showBalls.Add(ball);
         }
     }
 
