@@ -22,30 +22,30 @@ namespace Stones
 				SkillCardBean skillCardBean = skillBeans[i];
 				if (skillCardBean != null)
 				{
-					GameObject gameObject = UnityEngine.Object.Instantiate(Prefab_skillcard);
-					Image component = gameObject.GetComponent<Image>();
+					GameObject skillCardObj = UnityEngine.Object.Instantiate(Prefab_skillcard);
+					Image skillBg = skillCardObj.GetComponent<Image>();
 					switch (skillCardBean.id)
 					{
 						case 1:
-							component.sprite = bg_skill1;
+							skillBg.sprite = bg_skill1;
 							break;
 						case 2:
-							component.sprite = bg_skill2;
+							skillBg.sprite = bg_skill2;
 							break;
 						case 3:
-							component.sprite = bg_skill3;
+							skillBg.sprite = bg_skill3;
 							break;
 						case 4:
-							component.sprite = bg_skill4;
+							skillBg.sprite = bg_skill4;
 							break;
 						case 5:
-							component.sprite = bg_skill5;
+							skillBg.sprite = bg_skill5;
 							break;
 						default:
 							break;
 					}
-					Transform transform = null;
-					int[] array = new int[5]
+					Transform costIcon = null;
+					int[] costs = new int[5]
 					{
 					skillCardBean.white,
 					skillCardBean.blue,
@@ -53,58 +53,58 @@ namespace Stones
 					skillCardBean.red,
 					skillCardBean.brown
 					};
-					int num = 0;
-					int num2 = 0;
-					while (num2 < array.Length)
+					int costSlot = 0;
+					int colorIndex = 0;
+					while (colorIndex < costs.Length)
 					{
-						int num3 = array[num2];
-						if (num3 > 0)
+						int cost = costs[colorIndex];
+						if (cost > 0)
 						{
-							Transform child = gameObject.transform.GetChild(num);
-							child.gameObject.SetActive(value: true);
-							transform = child.GetChild(0);
-							Text component2 = child.GetChild(1).GetComponent<Text>();
-							component2.text = num3.ToString();
-							Image component3 = transform.GetComponent<Image>();
-							switch (num2)
+							Transform costView = skillCardObj.transform.GetChild(costSlot);
+							costView.gameObject.SetActive(value: true);
+							costIcon = costView.GetChild(0);
+							Text costText = costView.GetChild(1).GetComponent<Text>();
+							costText.text = cost.ToString();
+							Image costImage = costIcon.GetComponent<Image>();
+							switch (colorIndex)
 							{
 								case 0:
-									component3.sprite = bg_whiteCardNum;
-									component2.color = CommonFunc.HexToColor("717171FF");
+									costImage.sprite = bg_whiteCardNum;
+									costText.color = CommonFunc.HexToColor("717171FF");
 									break;
 								case 1:
-									component3.sprite = bg_blueCardNum;
-									component2.color = CommonFunc.HexToColor("AEFCFFFF");
+									costImage.sprite = bg_blueCardNum;
+									costText.color = CommonFunc.HexToColor("AEFCFFFF");
 									break;
 								case 2:
-									component3.sprite = bg_greenCardNum;
-									component2.color = CommonFunc.HexToColor("E3FFBCFF");
+									costImage.sprite = bg_greenCardNum;
+									costText.color = CommonFunc.HexToColor("E3FFBCFF");
 									break;
 								case 3:
-									component3.sprite = bg_redCardNum;
-									component2.color = CommonFunc.HexToColor("FFD7B6FF");
+									costImage.sprite = bg_redCardNum;
+									costText.color = CommonFunc.HexToColor("FFD7B6FF");
 									break;
 								case 4:
-									component3.sprite = bg_brownCardNum;
-									component2.color = CommonFunc.HexToColor("FFB866FF");
+									costImage.sprite = bg_brownCardNum;
+									costText.color = CommonFunc.HexToColor("FFB866FF");
 									break;
 								default:
 									break;
 							}
-							num++;
+							costSlot++;
 						}
-						num2++;
+						colorIndex++;
 					}
-					SkillCard component4 = gameObject.GetComponent<SkillCard>();
-					component4.bean = skillCardBean;
-					component4.longTapCallBack = new Action<SkillCard>(longTapSkillCard);
-					showSkills[i] = gameObject;
-					Transform transform2 = cardGroup.transform.GetChild(32 + i);
-					gameObject.transform.SetParent(stonesLayer.transform, worldPositionStays: false);
-					gameObject.transform.localPosition = transform2.localPosition;
+					SkillCard skillCard = skillCardObj.GetComponent<SkillCard>();
+					skillCard.bean = skillCardBean;
+					skillCard.longTapCallBack = new Action<SkillCard>(longTapSkillCard);
+					showSkills[i] = skillCardObj;
+					Transform skillSlot = cardGroup.transform.GetChild(32 + i);
+					skillCardObj.transform.SetParent(stonesLayer.transform, worldPositionStays: false);
+					skillCardObj.transform.localPosition = skillSlot.localPosition;
 					if (animated)
 					{
-						DOTween.Sequence().Append(gameObject.transform.DOScale(1.1f, AnimationTime)).Append(gameObject.transform.DOScale(1f, AnimationTime));
+						DOTween.Sequence().Append(skillCardObj.transform.DOScale(1.1f, AnimationTime)).Append(skillCardObj.transform.DOScale(1f, AnimationTime));
 					}
 				}
 			}
@@ -114,8 +114,8 @@ namespace Stones
 		{
 			for (int i = 0; i < GameRuleSetting.instance().gameRule.num; i++)
 			{
-				GameObject gameObject = playersLayer.transform.GetChild(i).GetChild(8).gameObject;
-				gameObject.SetActive(value: true);
+				GameObject skillMark = playersLayer.transform.GetChild(i).GetChild(8).gameObject;
+				skillMark.SetActive(value: true);
 			}
 		}
 
@@ -161,17 +161,17 @@ namespace Stones
 				state = GameState.Wait;
 				Player computer = player_turn.GetComponent<Player>();
 				UserActionBean actionBean = computer.actionBean;
-				GameObject gameObject = null;
+				GameObject affordableCard = null;
 				// Scans the face-up rows in slot order, so the lowest-index affordable card is
 				// bought, not the best one.
-				foreach (GameObject obj in showCards)
+				foreach (GameObject cardObj in showCards)
 				{
-					if (obj != null)
+					if (cardObj != null)
 					{
-						Card component = obj.GetComponent<Card>();
-						if (judgeCard(player_turn, component.bean))
+						Card card = cardObj.GetComponent<Card>();
+						if (judgeCard(player_turn, card.bean))
 						{
-							gameObject = obj;
+							affordableCard = cardObj;
 							break;
 						}
 					}
@@ -186,9 +186,9 @@ namespace Stones
 						break;
 					}
 				}
-				if (gameObject != null)
+				if (affordableCard != null)
 				{
-					Card cardScript = gameObject.GetComponent<Card>();
+					Card cardScript = affordableCard.GetComponent<Card>();
 					{
 						// The action runs in the choose-box tween's onComplete; if OpenChooseBox
 						// returns null nothing is scheduled and the turn stalls in GameState.Wait.
@@ -208,10 +208,10 @@ namespace Stones
 				}
 				if (cardReach_order != null)
 				{
-					Tweener tweener2 = OpenChooseBox(player_turn);
-					if (tweener2 != null)
+					Tweener tweener = OpenChooseBox(player_turn);
+					if (tweener != null)
 					{
-						tweener2.onComplete = delegate
+						tweener.onComplete = delegate
 						{
 							AddWanted(computer, cardReach_order);
 							clickRejectCard();
@@ -221,37 +221,37 @@ namespace Stones
 				}
 				// Seed for the cheapest-card search. If slot 0 is empty (its deck ran out) this is
 				// null and the first non-empty slot becomes the seed.
-				GameObject gameObject2 = showCards[0];
-				foreach (GameObject obj2 in showCards)
+				GameObject cheapestCard = showCards[0];
+				foreach (GameObject cardObj in showCards)
 				{
-					if (obj2 != null)
+					if (cardObj != null)
 					{
 						// Compares against the running minimum; a strict ">" keeps the earliest
 						// card on ties.
-						Card component2 = (gameObject2 != null) ? gameObject2.GetComponent<Card>() : null;
-						Card component3 = obj2.GetComponent<Card>();
-						if (component2 == null || component2.bean.stonesNeed() > component3.bean.stonesNeed())
+						Card cheapest = (cheapestCard != null) ? cheapestCard.GetComponent<Card>() : null;
+						Card card = cardObj.GetComponent<Card>();
+						if (cheapest == null || cheapest.bean.stonesNeed() > card.bean.stonesNeed())
 						{
-							gameObject2 = obj2;
+							cheapestCard = cardObj;
 						}
 					}
 				}
-				Card cardScript2 = gameObject2.GetComponent<Card>();
+				Card cheapestCardScript = cheapestCard.GetComponent<Card>();
 				// Reserve branch: e.g. 8 gems held and 2 reserves, so the computer reserves the
 				// cheapest face-up card instead of taking more gems.
 				if (computer.bean.stones.allStoneNum() >= 8 && computer.bean.wanteds.Count < 3)
 				{
-					if (cardScript2 != null)
+					if (cheapestCardScript != null)
 					{
 						// isWanted is set before cardClick so the click reserves the card rather
 						// than buying it.
 						actionBean.isWanted = true;
-						Tweener tweener2 = OpenChooseBox(player_turn);
-						if (tweener2 != null)
+						Tweener tweener = OpenChooseBox(player_turn);
+						if (tweener != null)
 						{
-							tweener2.onComplete = delegate
+							tweener.onComplete = delegate
 							{
-								cardScript2.cardClick();
+								cheapestCardScript.cardClick();
 							};
 						}
 						return;
@@ -262,34 +262,34 @@ namespace Stones
 					// Counts gems taken in the current fallback round; it starts at 0 and the
 					// delegate below re-runs itself through tween callbacks.
 					int hasChoose = 0;
-					Tweener tweener2 = OpenChooseBox(player_turn);
+					Tweener tweener = OpenChooseBox(player_turn);
 					TweenCallback action = null;
 					// action is declared before it is assigned so the delegate can chain itself
 					// onto lastTween.onComplete.
 					action = delegate
 					{
 						Tween lastTween = null;
-						ArrayList arrayList = judgeStone(computer);
+						ArrayList stoneChoices = judgeStone(computer);
 						// judgeStone's first three entries are taken as three distinct gem picks;
 						// with at least three the turn takes them and then buys, reserves or ends.
-						if (arrayList.Count >= 3)
+						if (stoneChoices.Count >= 3)
 						{
-							int[] array3 = new int[3]
+							int[] picks = new int[3]
 							{
-							(int)arrayList[0],
-							(int)arrayList[1],
-							(int)arrayList[2]
+							(int)stoneChoices[0],
+							(int)stoneChoices[1],
+							(int)stoneChoices[2]
 							};
 							for (int i = 0; i < 3; i++)
 							{
-								int num5 = array3[i];
-								lastTween = addChooseStone(player_turn, num5);
+								int stoneIndex = picks[i];
+								lastTween = addChooseStone(player_turn, stoneIndex);
 							}
 							if (lastTween != null)
 							{
 								lastTween.onComplete += delegate
 								{
-									if (cardScript2 == null)
+									if (cheapestCardScript == null)
 									{
 										EndTurn();
 									}
@@ -299,7 +299,7 @@ namespace Stones
 									}
 									else
 									{
-										cardScript2.cardClick();
+										cheapestCardScript.cardClick();
 									}
 								};
 							}
@@ -309,10 +309,10 @@ namespace Stones
 						// tries 22–24. Each index is the gem checked with isStoneTaken.
 						if (hasChoose < 2)
 						{
-							int[] array5 = null;
+							int[] candidates = null;
 							if (hasChoose == 0)
 							{
-								array5 = new int[3]
+								candidates = new int[3]
 								{
 								13,
 								14,
@@ -321,24 +321,24 @@ namespace Stones
 							}
 							if (hasChoose == 1)
 							{
-								array5 = new int[3]
+								candidates = new int[3]
 								{
 								22,
 								23,
 								24
 								};
 							}
-							int num6 = 0;
+							int candidateIndex = 0;
 							// Looks for the first index whose gem is still available; if all are
 							// taken the loop exits without choosing.
 							while (true)
 							{
-								if (num6 < array5.Length)
+								if (candidateIndex < candidates.Length)
 								{
-									int num7 = array5[num6];
-									if (isStoneTaken(num7))
+									int stoneIndex = candidates[candidateIndex];
+									if (isStoneTaken(stoneIndex))
 									{
-										num6++;
+										candidateIndex++;
 										continue;
 									}
 								}
@@ -350,11 +350,11 @@ namespace Stones
 								// then counts the gems actually taken this round, which selects
 								// the next round's index set.
 								hasChoose = 0;
-								foreach (int num9 in array5)
+								foreach (int stoneIndex in candidates)
 								{
-									if (!isStoneTaken(num9))
+									if (!isStoneTaken(stoneIndex))
 									{
-										lastTween = addChooseStone(player_turn, num9);
+										lastTween = addChooseStone(player_turn, stoneIndex);
 										hasChoose++;
 									}
 								}
@@ -372,9 +372,9 @@ namespace Stones
 							EndTurn();
 						}
 					};
-					// The first round starts only after the choose box has opened; tweener2 must
+					// The first round starts only after the choose box has opened; tweener must
 					// be non-null here, unlike the other branches.
-					tweener2.onComplete = action;
+					tweener.onComplete = action;
 					return;
 				}
 			}
@@ -382,10 +382,10 @@ namespace Stones
 
 		private void HighlightTurePlayer(GameObject thePlayer)
 		{
-			foreach (GameObject gameObject in players)
+			foreach (GameObject player in players)
 			{
 				// Child 0 of each player panel is the turn highlight; exactly one panel shows it.
-				gameObject.transform.GetChild(0).gameObject.SetActive(gameObject == thePlayer);
+				player.transform.GetChild(0).gameObject.SetActive(player == thePlayer);
 			}
 		}
 
@@ -396,21 +396,21 @@ namespace Stones
 		/// </summary>
 		private Tweener otherPlayerChooseOrder(GameObject thePlayer, CardBean bean)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(Prefab_card);
-			Image component = gameObject.GetComponent<Image>();
+			GameObject cardObj = UnityEngine.Object.Instantiate(Prefab_card);
+			Image cardBg = cardObj.GetComponent<Image>();
 			switch (bean.fcolor)
 			{
 				case 1:
 					switch (bean.level)
 					{
 						case 1:
-							component.sprite = bg_white1;
+							cardBg.sprite = bg_white1;
 							break;
 						case 2:
-							component.sprite = bg_white2;
+							cardBg.sprite = bg_white2;
 							break;
 						case 3:
-							component.sprite = bg_white3;
+							cardBg.sprite = bg_white3;
 							break;
 						default:
 							break;
@@ -420,13 +420,13 @@ namespace Stones
 					switch (bean.level)
 					{
 						case 1:
-							component.sprite = bg_blue1;
+							cardBg.sprite = bg_blue1;
 							break;
 						case 2:
-							component.sprite = bg_blue2;
+							cardBg.sprite = bg_blue2;
 							break;
 						case 3:
-							component.sprite = bg_blue3;
+							cardBg.sprite = bg_blue3;
 							break;
 						default:
 							break;
@@ -436,13 +436,13 @@ namespace Stones
 					switch (bean.level)
 					{
 						case 1:
-							component.sprite = bg_green1;
+							cardBg.sprite = bg_green1;
 							break;
 						case 2:
-							component.sprite = bg_green2;
+							cardBg.sprite = bg_green2;
 							break;
 						case 3:
-							component.sprite = bg_green3;
+							cardBg.sprite = bg_green3;
 							break;
 						default:
 							break;
@@ -452,13 +452,13 @@ namespace Stones
 					switch (bean.level)
 					{
 						case 1:
-							component.sprite = bg_red1;
+							cardBg.sprite = bg_red1;
 							break;
 						case 2:
-							component.sprite = bg_red2;
+							cardBg.sprite = bg_red2;
 							break;
 						case 3:
-							component.sprite = bg_red3;
+							cardBg.sprite = bg_red3;
 							break;
 						default:
 							break;
@@ -468,13 +468,13 @@ namespace Stones
 					switch (bean.level)
 					{
 						case 1:
-							component.sprite = bg_brown1;
+							cardBg.sprite = bg_brown1;
 							break;
 						case 2:
-							component.sprite = bg_brown2;
+							cardBg.sprite = bg_brown2;
 							break;
 						case 3:
-							component.sprite = bg_brown3;
+							cardBg.sprite = bg_brown3;
 							break;
 						default:
 							break;
@@ -485,56 +485,56 @@ namespace Stones
 			}
 			if (bean.score > 0)
 			{
-				Transform child = gameObject.transform.GetChild(0);
-				child.gameObject.SetActive(value: true);
-				Image component2 = child.GetComponent<Image>();
+				Transform scoreBadge = cardObj.transform.GetChild(0);
+				scoreBadge.gameObject.SetActive(value: true);
+				Image scoreImage = scoreBadge.GetComponent<Image>();
 				switch (bean.score)
 				{
 					case 1:
-						component2.sprite = num1_stone;
+						scoreImage.sprite = num1_stone;
 						break;
 					case 2:
-						component2.sprite = num2_stone;
+						scoreImage.sprite = num2_stone;
 						break;
 					case 3:
-						component2.sprite = num3_stone;
+						scoreImage.sprite = num3_stone;
 						break;
 					case 4:
-						component2.sprite = num4_stone;
+						scoreImage.sprite = num4_stone;
 						break;
 					case 5:
-						component2.sprite = num5_stone;
+						scoreImage.sprite = num5_stone;
 						break;
 					case 6:
-						component2.sprite = num6_stone;
+						scoreImage.sprite = num6_stone;
 						break;
 					case 7:
-						component2.sprite = num7_stone;
+						scoreImage.sprite = num7_stone;
 						break;
 					default:
 						break;
 				}
 			}
-			// Special 1 and 2 replace the background; 3–5 turn on badges under child 7.
+			// Special 1 and 2 replace the background; 3–5 turn on badges under scoreBadge 7.
 			if (bean.special > 0)
 			{
-				Transform child2 = gameObject.transform.GetChild(7);
+				Transform specialMarks = cardObj.transform.GetChild(7);
 				switch (bean.special)
 				{
 					case 1:
-						component.sprite = bg_anyColor1;
+						cardBg.sprite = bg_anyColor1;
 						break;
 					case 2:
-						component.sprite = bg_goldCard;
+						cardBg.sprite = bg_goldCard;
 						break;
 					case 3:
-						child2.GetChild(0).gameObject.SetActive(value: true);
+						specialMarks.GetChild(0).gameObject.SetActive(value: true);
 						break;
 					case 4:
-						child2.GetChild(2).gameObject.SetActive(value: true);
+						specialMarks.GetChild(2).gameObject.SetActive(value: true);
 						break;
 					case 5:
-						child2.GetChild(1).gameObject.SetActive(value: true);
+						specialMarks.GetChild(1).gameObject.SetActive(value: true);
 						break;
 					default:
 						break;
@@ -546,22 +546,22 @@ namespace Stones
 					switch (bean.fcolor)
 					{
 						case 1:
-							component.sprite = bg_whiteEast2;
+							cardBg.sprite = bg_whiteEast2;
 							break;
 						case 2:
-							component.sprite = bg_blueEast2;
+							cardBg.sprite = bg_blueEast2;
 							break;
 						case 3:
-							component.sprite = bg_greenEast2;
+							cardBg.sprite = bg_greenEast2;
 							break;
 						case 4:
-							component.sprite = bg_redEast2;
+							cardBg.sprite = bg_redEast2;
 							break;
 						case 5:
-							component.sprite = bg_brownEast2;
+							cardBg.sprite = bg_brownEast2;
 							break;
 						case 6:
-							component.sprite = bg_anyColor2;
+							cardBg.sprite = bg_anyColor2;
 							break;
 						default:
 							break;
@@ -575,22 +575,22 @@ namespace Stones
 				switch (bean.fcolor)
 				{
 					case 1:
-						component.sprite = bg_whiteEast2;
+						cardBg.sprite = bg_whiteEast2;
 						break;
 					case 2:
-						component.sprite = bg_blueEast2;
+						cardBg.sprite = bg_blueEast2;
 						break;
 					case 3:
-						component.sprite = bg_greenEast2;
+						cardBg.sprite = bg_greenEast2;
 						break;
 					case 4:
-						component.sprite = bg_redEast2;
+						cardBg.sprite = bg_redEast2;
 						break;
 					case 5:
-						component.sprite = bg_brownEast2;
+						cardBg.sprite = bg_brownEast2;
 						break;
 					case 6:
-						component.sprite = bg_anyColor2;
+						cardBg.sprite = bg_anyColor2;
 						break;
 					default:
 						break;
@@ -598,12 +598,12 @@ namespace Stones
 			}
 			if (bean.rcolor > 0)
 			{
-				Transform child3 = gameObject.transform.GetChild(7).GetChild(3);
-				child3.gameObject.SetActive(value: true);
+				Transform requiredColorMarks = cardObj.transform.GetChild(7).GetChild(3);
+				requiredColorMarks.gameObject.SetActive(value: true);
 				Image image = null;
-				for (int i = 0; i < child3.childCount; i++)
+				for (int i = 0; i < requiredColorMarks.childCount; i++)
 				{
-					image = child3.GetChild(i).GetChild(0).GetComponent<Image>();
+					image = requiredColorMarks.GetChild(i).GetChild(0).GetComponent<Image>();
 					switch (bean.rcolor)
 					{
 						case 1:
@@ -626,8 +626,8 @@ namespace Stones
 					}
 				}
 			}
-			Transform transform = null;
-			int[] array = new int[5]
+			Transform costIcon = null;
+			int[] costs = new int[5]
 			{
 			bean.white,
 			bean.blue,
@@ -635,53 +635,53 @@ namespace Stones
 			bean.red,
 			bean.brown
 			};
-			// Cost slots start at child 1 because child 0 is the score badge; non-zero costs fill
+			// Cost slots start at scoreBadge 1 because scoreBadge 0 is the score badge; non-zero costs fill
 			// consecutive slots, so a card costing only red and brown uses children 1 and 2.
-			int num = 1;
-			for (int j = 0; j < array.Length; j++)
+			int costSlot = 1;
+			for (int j = 0; j < costs.Length; j++)
 			{
-				int num2 = array[j];
-				if (num2 > 0)
+				int cost = costs[j];
+				if (cost > 0)
 				{
-					Transform child4 = gameObject.transform.GetChild(num);
-					child4.gameObject.SetActive(value: true);
-					transform = child4.GetChild(0);
-					Text component3 = child4.GetChild(1).GetComponent<Text>();
-					component3.text = num2.ToString();
-					Image component4 = transform.GetComponent<Image>();
+					Transform costView = cardObj.transform.GetChild(costSlot);
+					costView.gameObject.SetActive(value: true);
+					costIcon = costView.GetChild(0);
+					Text costText = costView.GetChild(1).GetComponent<Text>();
+					costText.text = cost.ToString();
+					Image costImage = costIcon.GetComponent<Image>();
 					switch (j)
 					{
 						case 0:
-							component4.sprite = bg_whiteStoneNum;
-							component3.color = CommonFunc.HexToColor("717171FF");
+							costImage.sprite = bg_whiteStoneNum;
+							costText.color = CommonFunc.HexToColor("717171FF");
 							break;
 						case 1:
-							component4.sprite = bg_blueStoneNum;
-							component3.color = CommonFunc.HexToColor("AEFCFFFF");
+							costImage.sprite = bg_blueStoneNum;
+							costText.color = CommonFunc.HexToColor("AEFCFFFF");
 							break;
 						case 2:
-							component4.sprite = bg_greenStoneNum;
-							component3.color = CommonFunc.HexToColor("E3FFBCFF");
+							costImage.sprite = bg_greenStoneNum;
+							costText.color = CommonFunc.HexToColor("E3FFBCFF");
 							break;
 						case 3:
-							component4.sprite = bg_redStoneNum;
-							component3.color = CommonFunc.HexToColor("FFD7B6FF");
+							costImage.sprite = bg_redStoneNum;
+							costText.color = CommonFunc.HexToColor("FFD7B6FF");
 							break;
 						case 4:
-							component4.sprite = bg_brownStoneNum;
-							component3.color = CommonFunc.HexToColor("FFB866FF");
+							costImage.sprite = bg_brownStoneNum;
+							costText.color = CommonFunc.HexToColor("FFB866FF");
 							break;
 						default:
 							break;
 					}
-					num++;
+					costSlot++;
 				}
 			}
-			Card component5 = gameObject.GetComponent<Card>();
-			component5.bean = bean;
-			component5.index = 100;
-			component5.state = CardState.IsOrder;
-			return ChooseOrderCard(thePlayer, gameObject);
+			Card card = cardObj.GetComponent<Card>();
+			card.bean = bean;
+			card.index = 100;
+			card.state = CardState.IsOrder;
+			return ChooseOrderCard(thePlayer, cardObj);
 		}
 
 		/// <summary>
@@ -691,17 +691,17 @@ namespace Stones
 		/// </summary>
 		private Sequence addCard(int index)
 		{
-			GameObject gameObject = null;
-			GameObject gameObject2 = null;
+			GameObject deckCard = null;
+			GameObject nextDeckCard = null;
 			if (index < 4)
 			{
 				if (level3Cards.Count > 0)
 				{
-					gameObject = level3Cards[level3Cards.Count - 1];
+					deckCard = level3Cards[level3Cards.Count - 1];
 					level3Cards.RemoveAt(level3Cards.Count - 1);
 					if (level3Cards.Count > 0)
 					{
-						gameObject2 = level3Cards[level3Cards.Count - 1];
+						nextDeckCard = level3Cards[level3Cards.Count - 1];
 					}
 				}
 			}
@@ -709,11 +709,11 @@ namespace Stones
 			{
 				if (level2Cards.Count > 0)
 				{
-					gameObject = level2Cards[level2Cards.Count - 1];
+					deckCard = level2Cards[level2Cards.Count - 1];
 					level2Cards.RemoveAt(level2Cards.Count - 1);
 					if (level2Cards.Count > 0)
 					{
-						gameObject2 = level2Cards[level2Cards.Count - 1];
+						nextDeckCard = level2Cards[level2Cards.Count - 1];
 					}
 				}
 			}
@@ -721,11 +721,11 @@ namespace Stones
 			{
 				if (level1Cards.Count > 0)
 				{
-					gameObject = level1Cards[level1Cards.Count - 1];
+					deckCard = level1Cards[level1Cards.Count - 1];
 					level1Cards.RemoveAt(level1Cards.Count - 1);
 					if (level1Cards.Count > 0)
 					{
-						gameObject2 = level1Cards[level1Cards.Count - 1];
+						nextDeckCard = level1Cards[level1Cards.Count - 1];
 					}
 				}
 			}
@@ -733,11 +733,11 @@ namespace Stones
 			{
 				if (level3Cards_east.Count > 0)
 				{
-					gameObject = level3Cards_east[level3Cards_east.Count - 1];
+					deckCard = level3Cards_east[level3Cards_east.Count - 1];
 					level3Cards_east.RemoveAt(level3Cards_east.Count - 1);
 					if (level3Cards_east.Count > 0)
 					{
-						gameObject2 = level3Cards_east[level3Cards_east.Count - 1];
+						nextDeckCard = level3Cards_east[level3Cards_east.Count - 1];
 					}
 				}
 			}
@@ -745,59 +745,59 @@ namespace Stones
 			{
 				if (level2Cards_east.Count > 0)
 				{
-					gameObject = level2Cards_east[level2Cards_east.Count - 1];
+					deckCard = level2Cards_east[level2Cards_east.Count - 1];
 					level2Cards_east.RemoveAt(level2Cards_east.Count - 1);
 					if (level2Cards_east.Count > 0)
 					{
-						gameObject2 = level2Cards_east[level2Cards_east.Count - 1];
+						nextDeckCard = level2Cards_east[level2Cards_east.Count - 1];
 					}
 				}
 			}
 			else if (15 < index && index < 18 && level1Cards_east.Count > 0)
 			{
-				gameObject = level1Cards_east[level1Cards_east.Count - 1];
+				deckCard = level1Cards_east[level1Cards_east.Count - 1];
 				level1Cards_east.RemoveAt(level1Cards_east.Count - 1);
 				if (level1Cards_east.Count > 0)
 				{
-					gameObject2 = level1Cards_east[level1Cards_east.Count - 1];
+					nextDeckCard = level1Cards_east[level1Cards_east.Count - 1];
 				}
 			}
-			if (gameObject == null)
+			if (deckCard == null)
 			{
 				return null;
 			}
-			if (gameObject2 != null)
+			if (nextDeckCard != null)
 			{
-				Vector3 localPosition = gameObject2.transform.localPosition;
+				Vector3 localPosition = nextDeckCard.transform.localPosition;
 				localPosition.x += 4f;
 				localPosition.y -= 4f;
-				gameObject2.transform.localPosition = localPosition;
+				nextDeckCard.transform.localPosition = localPosition;
 			}
-			GameObject gameObject3 = UnityEngine.Object.Instantiate(Prefab_card);
+			GameObject cardObj = UnityEngine.Object.Instantiate(Prefab_card);
 			if (needShowEastCard)
 			{
 				// With 18 slots the cards are scaled by 0.93 to fit the wider layout.
-				gameObject3.transform.localScale = new Vector3(gameObject3.transform.localScale.x * 0.93f, gameObject3.transform.localScale.y * 0.93f, 1f);
+				cardObj.transform.localScale = new Vector3(cardObj.transform.localScale.x * 0.93f, cardObj.transform.localScale.y * 0.93f, 1f);
 			}
-			Transform transform = null;
+			Transform slot = null;
 			// Slot anchors come from cardGroup_east when the East rows are shown, so the same
 			// index maps to a different position.
-			transform = ((!needShowEastCard) ? cardGroup.transform.GetChild(index) : cardGroup_east.transform.GetChild(index));
-			CardBean bean = gameObject.GetComponent<Card>().bean;
-			Image component = gameObject3.GetComponent<Image>();
+			slot = ((!needShowEastCard) ? cardGroup.transform.GetChild(index) : cardGroup_east.transform.GetChild(index));
+			CardBean bean = deckCard.GetComponent<Card>().bean;
+			Image cardBg = cardObj.GetComponent<Image>();
 			switch (bean.fcolor)
 			{
 				case 1:
 					switch (bean.level)
 					{
 						case 1:
-							component.sprite = bg_white1;
+							cardBg.sprite = bg_white1;
 							break;
 						case 2:
-							component.sprite = bg_white2;
+							cardBg.sprite = bg_white2;
 							break;
 						case 3:
-							component.sprite = bg_white3;
+							cardBg.sprite = bg_white3;
 							break;
 						default:
 							break;
@@ -807,13 +807,13 @@ namespace Stones
 					switch (bean.level)
 					{
 						case 1:
-							component.sprite = bg_blue1;
+							cardBg.sprite = bg_blue1;
 							break;
 						case 2:
-							component.sprite = bg_blue2;
+							cardBg.sprite = bg_blue2;
 							break;
 						case 3:
-							component.sprite = bg_blue3;
+							cardBg.sprite = bg_blue3;
 							break;
 						default:
 							break;
@@ -823,13 +823,13 @@ namespace Stones
 					switch (bean.level)
 					{
 						case 1:
-							component.sprite = bg_green1;
+							cardBg.sprite = bg_green1;
 							break;
 						case 2:
-							component.sprite = bg_green2;
+							cardBg.sprite = bg_green2;
 							break;
 						case 3:
-							component.sprite = bg_green3;
+							cardBg.sprite = bg_green3;
 							break;
 						default:
 							break;
@@ -839,13 +839,13 @@ namespace Stones
 					switch (bean.level)
 					{
 						case 1:
-							component.sprite = bg_red1;
+							cardBg.sprite = bg_red1;
 							break;
 						case 2:
-							component.sprite = bg_red2;
+							cardBg.sprite = bg_red2;
 							break;
 						case 3:
-							component.sprite = bg_red3;
+							cardBg.sprite = bg_red3;
 							break;
 						default:
 							break;
@@ -855,13 +855,13 @@ namespace Stones
 					switch (bean.level)
 					{
 						case 1:
-							component.sprite = bg_brown1;
+							cardBg.sprite = bg_brown1;
 							break;
 						case 2:
-							component.sprite = bg_brown2;
+							cardBg.sprite = bg_brown2;
 							break;
 						case 3:
-							component.sprite = bg_brown3;
+							cardBg.sprite = bg_brown3;
 							break;
 						default:
 							break;
@@ -872,31 +872,31 @@ namespace Stones
 			}
 			if (bean.score > 0)
 			{
-				Transform child = gameObject3.transform.GetChild(0);
-				child.gameObject.SetActive(value: true);
-				Image component2 = child.GetComponent<Image>();
+				Transform scoreBadge = cardObj.transform.GetChild(0);
+				scoreBadge.gameObject.SetActive(value: true);
+				Image scoreImage = scoreBadge.GetComponent<Image>();
 				switch (bean.score)
 				{
 					case 1:
-						component2.sprite = num1_stone;
+						scoreImage.sprite = num1_stone;
 						break;
 					case 2:
-						component2.sprite = num2_stone;
+						scoreImage.sprite = num2_stone;
 						break;
 					case 3:
-						component2.sprite = num3_stone;
+						scoreImage.sprite = num3_stone;
 						break;
 					case 4:
-						component2.sprite = num4_stone;
+						scoreImage.sprite = num4_stone;
 						break;
 					case 5:
-						component2.sprite = num5_stone;
+						scoreImage.sprite = num5_stone;
 						break;
 					case 6:
-						component2.sprite = num6_stone;
+						scoreImage.sprite = num6_stone;
 						break;
 					case 7:
-						component2.sprite = num7_stone;
+						scoreImage.sprite = num7_stone;
 						break;
 					default:
 						break;
@@ -904,23 +904,23 @@ namespace Stones
 			}
 			if (bean.special > 0)
 			{
-				Transform child2 = gameObject3.transform.GetChild(7);
+				Transform specialMarks = cardObj.transform.GetChild(7);
 				switch (bean.special)
 				{
 					case 1:
-						component.sprite = bg_anyColor1;
+						cardBg.sprite = bg_anyColor1;
 						break;
 					case 2:
-						component.sprite = bg_goldCard;
+						cardBg.sprite = bg_goldCard;
 						break;
 					case 3:
-						child2.GetChild(0).gameObject.SetActive(value: true);
+						specialMarks.GetChild(0).gameObject.SetActive(value: true);
 						break;
 					case 4:
-						child2.GetChild(2).gameObject.SetActive(value: true);
+						specialMarks.GetChild(2).gameObject.SetActive(value: true);
 						break;
 					case 5:
-						child2.GetChild(1).gameObject.SetActive(value: true);
+						specialMarks.GetChild(1).gameObject.SetActive(value: true);
 						break;
 					default:
 						break;
@@ -930,22 +930,22 @@ namespace Stones
 					switch (bean.fcolor)
 					{
 						case 1:
-							component.sprite = bg_whiteEast2;
+							cardBg.sprite = bg_whiteEast2;
 							break;
 						case 2:
-							component.sprite = bg_blueEast2;
+							cardBg.sprite = bg_blueEast2;
 							break;
 						case 3:
-							component.sprite = bg_greenEast2;
+							cardBg.sprite = bg_greenEast2;
 							break;
 						case 4:
-							component.sprite = bg_redEast2;
+							cardBg.sprite = bg_redEast2;
 							break;
 						case 5:
-							component.sprite = bg_brownEast2;
+							cardBg.sprite = bg_brownEast2;
 							break;
 						case 6:
-							component.sprite = bg_anyColor2;
+							cardBg.sprite = bg_anyColor2;
 							break;
 						default:
 							break;
@@ -957,22 +957,22 @@ namespace Stones
 				switch (bean.fcolor)
 				{
 					case 1:
-						component.sprite = bg_whiteEast2;
+						cardBg.sprite = bg_whiteEast2;
 						break;
 					case 2:
-						component.sprite = bg_blueEast2;
+						cardBg.sprite = bg_blueEast2;
 						break;
 					case 3:
-						component.sprite = bg_greenEast2;
+						cardBg.sprite = bg_greenEast2;
 						break;
 					case 4:
-						component.sprite = bg_redEast2;
+						cardBg.sprite = bg_redEast2;
 						break;
 					case 5:
-						component.sprite = bg_brownEast2;
+						cardBg.sprite = bg_brownEast2;
 						break;
 					case 6:
-						component.sprite = bg_anyColor2;
+						cardBg.sprite = bg_anyColor2;
 						break;
 					default:
 						break;
@@ -980,12 +980,12 @@ namespace Stones
 			}
 			if (bean.rcolor > 0)
 			{
-				Transform child3 = gameObject3.transform.GetChild(7).GetChild(3);
-				child3.gameObject.SetActive(value: true);
+				Transform requiredColorMarks = cardObj.transform.GetChild(7).GetChild(3);
+				requiredColorMarks.gameObject.SetActive(value: true);
 				Image image = null;
-				for (int i = 0; i < child3.childCount; i++)
+				for (int i = 0; i < requiredColorMarks.childCount; i++)
 				{
-					image = child3.GetChild(i).GetChild(0).GetComponent<Image>();
+					image = requiredColorMarks.GetChild(i).GetChild(0).GetComponent<Image>();
 					switch (bean.rcolor)
 					{
 						case 1:
@@ -1008,8 +1008,8 @@ namespace Stones
 					}
 				}
 			}
-			Transform transform2 = null;
-			int[] array = new int[5]
+			Transform costIcon = null;
+			int[] costs = new int[5]
 			{
 			bean.white,
 			bean.blue,
@@ -1017,71 +1017,71 @@ namespace Stones
 			bean.red,
 			bean.brown
 			};
-			int num = 1;
-			for (int j = 0; j < array.Length; j++)
+			int costSlot = 1;
+			for (int j = 0; j < costs.Length; j++)
 			{
-				int num2 = array[j];
-				if (num2 > 0)
+				int cost = costs[j];
+				if (cost > 0)
 				{
-					Transform child4 = gameObject3.transform.GetChild(num);
-					child4.gameObject.SetActive(value: true);
-					transform2 = child4.GetChild(0);
-					Text component3 = child4.GetChild(1).GetComponent<Text>();
-					component3.text = num2.ToString();
-					Image component4 = transform2.GetComponent<Image>();
+					Transform costView = cardObj.transform.GetChild(costSlot);
+					costView.gameObject.SetActive(value: true);
+					costIcon = costView.GetChild(0);
+					Text costText = costView.GetChild(1).GetComponent<Text>();
+					costText.text = cost.ToString();
+					Image costImage = costIcon.GetComponent<Image>();
 					switch (j)
 					{
 						case 0:
-							component4.sprite = bg_whiteStoneNum;
-							component3.color = CommonFunc.HexToColor("717171FF");
+							costImage.sprite = bg_whiteStoneNum;
+							costText.color = CommonFunc.HexToColor("717171FF");
 							break;
 						case 1:
-							component4.sprite = bg_blueStoneNum;
-							component3.color = CommonFunc.HexToColor("AEFCFFFF");
+							costImage.sprite = bg_blueStoneNum;
+							costText.color = CommonFunc.HexToColor("AEFCFFFF");
 							break;
 						case 2:
-							component4.sprite = bg_greenStoneNum;
-							component3.color = CommonFunc.HexToColor("E3FFBCFF");
+							costImage.sprite = bg_greenStoneNum;
+							costText.color = CommonFunc.HexToColor("E3FFBCFF");
 							break;
 						case 3:
-							component4.sprite = bg_redStoneNum;
-							component3.color = CommonFunc.HexToColor("FFD7B6FF");
+							costImage.sprite = bg_redStoneNum;
+							costText.color = CommonFunc.HexToColor("FFD7B6FF");
 							break;
 						case 4:
-							component4.sprite = bg_brownStoneNum;
-							component3.color = CommonFunc.HexToColor("FFB866FF");
+							costImage.sprite = bg_brownStoneNum;
+							costText.color = CommonFunc.HexToColor("FFB866FF");
 							break;
 						default:
 							break;
 					}
-					num++;
+					costSlot++;
 				}
 			}
-			Card component5 = gameObject3.GetComponent<Card>();
-			component5.bean = bean;
-			component5.index = index;
-			component5.state = CardState.IsShowing;
-			component5.clickCallBack = new Action<Card>(clickCard);
-			component5.longTapCallBack = new Action<Card>(longTapCard);
-			showCards[index] = gameObject3;
+			Card card = cardObj.GetComponent<Card>();
+			card.bean = bean;
+			card.index = index;
+			card.state = CardState.IsShowing;
+			card.clickCallBack = new Action<Card>(clickCard);
+			card.longTapCallBack = new Action<Card>(longTapCard);
+			showCards[index] = cardObj;
 			// Newly dealt cards follow the current highlight state, which is on only during the
 			// human's turn.
 			HandleCardHighlight(index_turn == meSeat);
 			// The card starts turned 60° about Y at the deck's position. The deck object is
 			// destroyed once its world position has been copied.
-			gameObject3.transform.Rotate(new Vector3(0f, 60f, 0f));
-			gameObject3.transform.SetParent(showCardsLayer.transform, worldPositionStays: false);
-			gameObject3.transform.localPosition = showCardsLayer.transform.InverseTransformPoint(gameObject.transform.position);
-			UnityEngine.Object.Destroy(gameObject);
-			gameObject3.transform.SetAsLastSibling();
+			cardObj.transform.Rotate(new Vector3(0f, 60f, 0f));
+			cardObj.transform.SetParent(showCardsLayer.transform, worldPositionStays: false);
+			cardObj.transform.localPosition = showCardsLayer.transform.InverseTransformPoint(deckCard.transform.position);
+			UnityEngine.Object.Destroy(deckCard);
+			cardObj.transform.SetAsLastSibling();
 			Sequence sequence = DOTween.Sequence();
 			// Flip and a 70-unit slide out of the deck run together, then the card moves to its
 			// slot; callers can chain on the returned sequence.
-			sequence.Join(gameObject3.transform.DORotate(new Vector3(0f, 0f, 0f), AnimationTime));
-			Vector3 localPosition2 = gameObject3.transform.localPosition;
-			localPosition2.x += 70f;
-			sequence.Join(gameObject3.transform.DOMove(showCardsLayer.transform.TransformPoint(localPosition2), AnimationTime));
-			return sequence.Append(gameObject3.transform.DOMove(transform.position, AnimationTime));
+			sequence.Join(cardObj.transform.DORotate(new Vector3(0f, 0f, 0f), AnimationTime));
+			Vector3 slidePosition = cardObj.transform.localPosition;
+			slidePosition.x += 70f;
+			sequence.Join(cardObj.transform.DOMove(showCardsLayer.transform.TransformPoint(slidePosition), AnimationTime));
+			return sequence.Append(cardObj.transform.DOMove(slot.position, AnimationTime));
 		}
 
 		private void clickStone(Stone stoneScript)
@@ -1129,19 +1129,19 @@ namespace Stones
 			// gem, because one turn cannot mix the two actions.
 			if (actionBean.card_click != null)
 			{
-				Card component = actionBean.card_click.GetComponent<Card>();
-				if (component.state == CardState.IsOrder)
+				Card clickedCard = actionBean.card_click.GetComponent<Card>();
+				if (clickedCard.state == CardState.IsOrder)
 				{
 					SendBackOrderCard();
-					if (component.bean.special == 1 || component.bean.special == 3)
+					if (clickedCard.bean.special == 1 || clickedCard.bean.special == 3)
 					{
 						view_choosePasteCard.SetActive(value: false);
 					}
 				}
-				else if (component.state == CardState.IsShowing)
+				else if (clickedCard.state == CardState.IsShowing)
 				{
 					sendBackCard();
-					if (component.bean.special == 1 || component.bean.special == 3)
+					if (clickedCard.bean.special == 1 || clickedCard.bean.special == 3)
 					{
 						view_choosePasteCard.SetActive(value: false);
 					}
