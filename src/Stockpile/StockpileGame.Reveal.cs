@@ -581,7 +581,7 @@ namespace Stockpile
                                     Stockpile_CardBean cardBean = playerManager.playerBean.playerStockCards[j];
                                     if (cardBean.company == companyCardManager.cardBean.company)
                                     {
-                                        GameObject money = GameObject.Instantiate(prefab_money) as GameObject;
+                                        GameObject money = GameObject.Instantiate(prefab_money);
                                         money.transform.SetParent(gameObject.transform, false);
                                         money.transform.localPosition = moneyStartPoint.transform.localPosition;
 
