@@ -55,20 +55,20 @@ public class Cita_PanelTable : MonoBehaviour
 
 	public void InitView()
 	{
-		foreach (Image image in abandonHeroUp)
+		foreach (Image imageUp in abandonHeroUp)
 		{
-			image.gameObject.SetActive(value: false);
+			imageUp.gameObject.SetActive(value: false);
 		}
-		foreach (Image image2 in abandonHeroDown)
+		foreach (Image imageDown in abandonHeroDown)
 		{
-			image2.gameObject.SetActive(value: false);
+			imageDown.gameObject.SetActive(value: false);
 		}
-		foreach (GameObject gameObject in objectHeroCards)
+		foreach (GameObject objectHeroCard in objectHeroCards)
 		{
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.GetComponent<Image>().color = Color.white;
-			gameObject.transform.Find("kill").gameObject.SetActive(value: false);
-			gameObject.transform.Find("nomoney").gameObject.SetActive(value: false);
+			objectHeroCard.transform.localScale = new Vector3(1f, 1f, 1f);
+			objectHeroCard.GetComponent<Image>().color = Color.white;
+			objectHeroCard.transform.Find("kill").gameObject.SetActive(value: false);
+			objectHeroCard.transform.Find("nomoney").gameObject.SetActive(value: false);
 		}
 		killedHeroid = -1;
 		stealedHeroid = -1;
@@ -192,9 +192,9 @@ public class Cita_PanelTable : MonoBehaviour
 	{
 		if (objectHeroCards != null)
 		{
-			foreach (GameObject gameObject in objectHeroCards)
+			foreach (GameObject objectHeroCard in objectHeroCards)
 			{
-				gameObject.SetActive(visible);
+				objectHeroCard.SetActive(visible);
 			}
 		}
 	}
@@ -250,15 +250,15 @@ public class Cita_PanelTable : MonoBehaviour
 	/// </summary>
 	public Image GetUnVisbleAbandonHeroImage()
 	{
-		Image image = null;
-		foreach (Image image2 in abandonHeroDown)
+		Image unvisibleImage = null;
+		foreach (Image imageDown in abandonHeroDown)
 		{
-			if (!image2.gameObject.activeInHierarchy)
+			if (!imageDown.gameObject.activeInHierarchy)
 			{
-				image = image2;
+				unvisibleImage = imageDown;
 				break;
 			}
 		}
-		return image;
+		return unvisibleImage;
 	}
 }
