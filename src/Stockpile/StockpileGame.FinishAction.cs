@@ -262,10 +262,10 @@ namespace Stockpile
                         {
                             stockCardBean.stockpileCards = putStockpileCardBean.GetRange(0, putStockpileCardBean.Count);
                         }
-                        AlvaraBaseMessageBean alvaraBaseMessageBean4 = new AlvaraBaseMessageBean();
-                        alvaraBaseMessageBean4.code = 301;
-                        alvaraBaseMessageBean4.body = JsonMapper.ToJson(stockCardBean);
-                        string stockCardMessage = JsonMapper.ToJson(alvaraBaseMessageBean4);
+                        AlvaraBaseMessageBean stockCardMessageBean = new AlvaraBaseMessageBean();
+                        stockCardMessageBean.code = 301;
+                        stockCardMessageBean.body = JsonMapper.ToJson(stockCardBean);
+                        string stockCardMessage = JsonMapper.ToJson(stockCardMessageBean);
                         SendMsg(stockCardMessage);
                         // Cashing in pays the company's current value per card, twice that for a
                         // double card. For example, a double card in a company worth 7 pays 14.
@@ -301,16 +301,16 @@ namespace Stockpile
                 {
                     // The bid is sent first, then this player's price buttons in the chosen area
                     // are locked below the chosen price level.
-                    AlvaraBaseMessageBean alvaraBaseMessageBean2 = new AlvaraBaseMessageBean();
-                    alvaraBaseMessageBean2.code = 301;
+                    AlvaraBaseMessageBean biddingMessageBean = new AlvaraBaseMessageBean();
+                    biddingMessageBean.code = 301;
                     Stockpile_PlayerActionBean biddingBean = new Stockpile_PlayerActionBean();
                     biddingBean.playerId = NetManager.Instance().userData.userid;
                     biddingBean.playerSeat = meSeat;
                     biddingBean.nowGameStep = nowGameStep;
                     biddingBean.biddingIndex = click_biddingIndex;
                     biddingBean.biddingMoney = click_biddingMoney;
-                    alvaraBaseMessageBean2.body = JsonMapper.ToJson(biddingBean);
-                    string biddingMessage = JsonMapper.ToJson(alvaraBaseMessageBean2);
+                    biddingMessageBean.body = JsonMapper.ToJson(biddingBean);
+                    string biddingMessage = JsonMapper.ToJson(biddingMessageBean);
                     SendMsg(biddingMessage);
                     // Maps a bid amount to its button index: 0,1,3,6,10,15,20,25 map to 0..7. Any
                     // other amount leaves -1, so no button is locked.
@@ -357,8 +357,8 @@ namespace Stockpile
             {
                 // Step 6 sends the chosen front and back start cards, then moves each into its
                 // chosen bidding area.
-                AlvaraBaseMessageBean alvaraBaseMessageBean3 = new AlvaraBaseMessageBean();
-                alvaraBaseMessageBean3.code = 301;
+                AlvaraBaseMessageBean startCardMessageBean = new AlvaraBaseMessageBean();
+                startCardMessageBean.code = 301;
                 Stockpile_PlayerActionBean startCardBean = new Stockpile_PlayerActionBean();
                 startCardBean.playerId = NetManager.Instance().userData.userid;
                 startCardBean.playerSeat = meSeat;
@@ -367,8 +367,8 @@ namespace Stockpile
                 startCardBean.backCardId = backCardId;
                 startCardBean.fontCardIndex = fontCardIndex;
                 startCardBean.backCardIndex = backCardIndex;
-                alvaraBaseMessageBean3.body = JsonMapper.ToJson(startCardBean);
-                string startCardMessage = JsonMapper.ToJson(alvaraBaseMessageBean3);
+                startCardMessageBean.body = JsonMapper.ToJson(startCardBean);
+                string startCardMessage = JsonMapper.ToJson(startCardMessageBean);
                 SendMsg(startCardMessage);
                 GameObject fontCard = null;
                 // If no start card has the sent id, fontCard stays null and the next line throws.
