@@ -514,8 +514,8 @@ namespace Bricks
             // the first 4, which leaves the right count when each list holds 7 entries. Plate
             // positions follow the same pattern with 10 entries and then 8, and the last kept
             // entry is the centre plate.
-            int num = GameSettingControl.Instance().playerNum;
-            switch (num)
+            int playerNum = GameSettingControl.Instance().playerNum;
+            switch (playerNum)
             {
                 case 2:
                     GameObject homeInfo1 = homeInfos[1];
