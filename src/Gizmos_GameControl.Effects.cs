@@ -569,21 +569,21 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
     {
         // ballIndex must be a valid index into boxBallsData. The ball is taken out of the box
         // before it is given to the player.
-        int b = boxBallsData[ballIndex];
+        int ball = boxBallsData[ballIndex];
 
         boxBallsData.RemoveAt(ballIndex);
 
         Gizmos_PlayerControl playerControl = playerControls[seatNum];
-        playerControl.playerBean.AddBall(b);
+        playerControl.playerBean.AddBall(ball);
         // One pending random draw is used up per call.
         playerControl.playerBean.randomBallNum--;
 
-        GameObject newBall = CreateABall(b, false);
+        GameObject newBall = CreateABall(ball, false);
         newBall.transform.SetParent(layer_activeShow, false);
         newBall.transform.position = transform_ballBox.position;
 
         Transform target = null;
-        switch (b)
+        switch (ball)
         {
             case 1: target = playerControl.image_black_num1.transform; break;
             case 2: target = playerControl.image_blue_num1.transform; break;
