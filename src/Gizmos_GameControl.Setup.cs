@@ -61,8 +61,8 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
     {
         // The count is taken before the loop. Removing surplus panels shrinks playerControls but
         // still runs one pass for each original panel.
-        int playerHand = playerControls.Count;
-        for (int i = 0; i < playerHand; i++)
+        int panelCount = playerControls.Count;
+        for (int i = 0; i < panelCount; i++)
         {
             Gizmos_PlayerControl c = null;
             if (i < playerNum)
@@ -1016,7 +1016,7 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
         {
             return;
         }
-        bool flag = true;
+        bool allowed = true;
 
         // In the tutorial a ball can be taken only at its guided step; at that step the hint is
         // hidden first.
@@ -1028,13 +1028,13 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
             }
             else
             {
-                flag = false;
+                allowed = false;
             }
         }
 
         Gizmos_PlayerBean playerBean = playerControls[meSeat].playerBean;
 
-        if (flag && playerActionState == 1 && playerBean.enableChooseBallNum > 0)//行动允许次数大于0则
+        if (allowed && playerActionState == 1 && playerBean.enableChooseBallNum > 0)//行动允许次数大于0则
         {
             switch (ball.ball)
             {
