@@ -178,7 +178,7 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
 
     private List<GameObject> TableCards()
     {
-        List<GameObject> list = new List<GameObject>();
+        List<GameObject> cards = new List<GameObject>();
         foreach (List<GameObject> row in new List<List<GameObject>> { cards1_show, cards2_show, cards3_show, wantedCards })
         {
             if (row == null)
@@ -186,10 +186,10 @@ public partial class Gizmos_GameControl : AlvaraBaseGameControl
             foreach (GameObject card in row)
             {
                 if (card != null)
-                    list.Add(card);
+                    cards.Add(card);
             }
         }
-        return list;
+        return cards;
     }
 
     /// <summary>
