@@ -120,11 +120,11 @@ namespace Stones
                         InvokeCompleteMessage(0f);
                         return;
                     }
-                    PlayerBean playerBean2 = JsonMapper.ToObject<PlayerBean>(receiveMessageBean.body);
+                    PlayerBean playerBean = JsonMapper.ToObject<PlayerBean>(receiveMessageBean.body);
                     //在多玩家中是最后选择的玩家
                     foreach (GameObject go in players)
                     {
-                        if (go.GetComponent<Player>().bean.userid == playerBean2.userid)
+                        if (go.GetComponent<Player>().bean.userid == playerBean.userid)
                         {
                             // Moving the current player's panel to the last sibling draws it above
                             // the other panels.
@@ -136,10 +136,10 @@ namespace Stones
                     // Both timer fields get the room timeout so the turn countdown starts full.
                     timeNow = GameRuleSetting.instance().room.timeout;
                     timeAll = GameRuleSetting.instance().room.timeout;
-                    index_turn = playerBean2.seatnum;
+                    index_turn = playerBean.seatnum;
                     // Child 0 of a player panel is taken as the turn indicator image.
-                    GameObject gameObject = players[index_turn].transform.GetChild(0).gameObject;
-                    img_turn = gameObject.GetComponent<Image>();
+                    GameObject turnRing = players[index_turn].transform.GetChild(0).gameObject;
+                    img_turn = turnRing.GetComponent<Image>();
                     // firstSeat is recorded once, from the first turn seen, and is used after a
                     // resync to decide who still gets a final turn once someone reaches 15 points.
                     if (firstSeat == -1)
@@ -148,7 +148,7 @@ namespace Stones
                     }
                     // The local player is identified by user id, not seat, because seats come from
                     // the server bean.
-                    if (playerBean2.userid == NetManager.Instance().userData.userid)
+                    if (playerBean.userid == NetManager.Instance().userData.userid)
                     {
                         // The state only becomes PlayerTurn in Online and History modes; other
                         // modes keep their state but still reset hasPost and highlight cards.
@@ -262,10 +262,10 @@ namespace Stones
                                     }
                                 case 2: //payStone
                                     {
-                                        Tweener tweener3 = OpenChooseBox(thePlayer);
-                                        if (tweener3 != null)
+                                        Tweener tweener = OpenChooseBox(thePlayer);
+                                        if (tweener != null)
                                         {
-                                            tweener3.onComplete = delegate
+                                            tweener.onComplete = delegate
                                             {
                                                 InvokeCompleteMessage(0f);
                                             };
@@ -317,17 +317,17 @@ namespace Stones
                                         // player's later animations.
                                         actionBean.isWanted = true;
 
-                                        Tweener tweener4 = OpenChooseBox(thePlayer);
-                                        if (tweener4 != null)
+                                        Tweener tweener = OpenChooseBox(thePlayer);
+                                        if (tweener != null)
                                         {
-                                            tweener4.onComplete = delegate
+                                            tweener.onComplete = delegate
                                             {
                                                 InvokeCompleteMessage(0f);
                                             };
                                         }
                                         else
                                         {
-                                            Tweener tweener5 = playerChooseCard(thePlayer, chooseResult.cardid);
+                                            Tweener cardMove = playerChooseCard(thePlayer, chooseResult.cardid);
                                             // A reservation that also grants gold flies one gold
                                             // stone alongside the card; that tween is not waited
                                             // on.
@@ -335,7 +335,7 @@ namespace Stones
                                             {
                                                 playerChooseStone(thePlayer, 20);
                                             }
-                                            tweener5.onComplete = delegate
+                                            cardMove.onComplete = delegate
                                             {
                                                 InvokeCompleteMessage(2f);
                                             };
@@ -375,23 +375,23 @@ namespace Stones
                                             playerScript.actionBean.pasteColor = chooseResult.ccolor;
 
                                         //需要弹出给宝石窗口
-                                        Tweener tweener6 = OpenChooseBox(thePlayer);
-                                        if (tweener6 != null)
+                                        Tweener tweener = OpenChooseBox(thePlayer);
+                                        if (tweener != null)
                                         {
-                                            tweener6.onComplete = delegate
+                                            tweener.onComplete = delegate
                                             {
                                                 InvokeCompleteMessage(0f);
                                             };
                                         }
                                         else
                                         {
-                                            Tweener tweener7 = null;
+                                            Tweener orderCardMove = null;
                                             //如果这个玩家是me
                                             if (thePlayer == me)
                                             {
                                                 // For the local player cardid indexes cards_order,
                                                 // the local list of reserved cards.
-                                                tweener7 = ChooseOrderCard(thePlayer, cards_order[chooseResult.cardid]);
+                                                orderCardMove = ChooseOrderCard(thePlayer, cards_order[chooseResult.cardid]);
                                             }
                                             else //其他玩家
                                             {
@@ -411,9 +411,9 @@ namespace Stones
                                                     }
                                                 }
 
-                                                tweener7 = otherPlayerChooseOrder(thePlayer, theCardBean);
+                                                orderCardMove = otherPlayerChooseOrder(thePlayer, theCardBean);
                                             }
-                                            tweener7.onComplete = delegate
+                                            orderCardMove.onComplete = delegate
                                             {
                                                 InvokeCompleteMessage(2f);
                                             };
@@ -517,10 +517,10 @@ namespace Stones
                                     {
                                         actionBean.isWanted = true;
 
-                                        Tweener tweener8 = OpenChooseBox(thePlayer);
-                                        if (tweener8 != null)
+                                        Tweener tweener = OpenChooseBox(thePlayer);
+                                        if (tweener != null)
                                         {
-                                            tweener8.onComplete = delegate
+                                            tweener.onComplete = delegate
                                             {
                                                 InvokeCompleteMessage(0f);
                                             };
@@ -529,12 +529,12 @@ namespace Stones
                                         {
                                             // The east-door variant in case 18 follows the same
                                             // flow with east cards.
-                                            Sequence sequence2 = PlayerOrderInCards(thePlayer, chooseResult.cardid);
+                                            Sequence sequence = PlayerOrderInCards(thePlayer, chooseResult.cardid);
                                             if (chooseResult.gold > 0)
                                             {
                                                 playerChooseStone(thePlayer, 20);
                                             }
-                                            sequence2.onComplete = delegate
+                                            sequence.onComplete = delegate
                                             {
                                                 InvokeCompleteMessage(1.5f);
                                             };
@@ -593,10 +593,10 @@ namespace Stones
                                         }
                                         else
                                         {
-                                            Tweener tweener9 = OpenChooseBox(thePlayer);
-                                            if (tweener9 != null)
+                                            Tweener tweener = OpenChooseBox(thePlayer);
+                                            if (tweener != null)
                                             {
-                                                tweener9.onComplete = delegate
+                                                tweener.onComplete = delegate
                                                 {
                                                     InvokeCompleteMessage(0f);
                                                 };
@@ -622,43 +622,43 @@ namespace Stones
                                 // but completes after 2 seconds.
                                 case 13: //预约宝石
                                     {
-                                        Tweener tweener10 = OpenChooseBox(thePlayer);
-                                        if (tweener10 != null)
+                                        Tweener tweener = OpenChooseBox(thePlayer);
+                                        if (tweener != null)
                                         {
-                                            tweener10.onComplete = delegate
+                                            tweener.onComplete = delegate
                                             {
                                                 InvokeCompleteMessage(0f);
                                             };
                                         }
                                         else
                                         {
-                                            Sequence sequence3 = DOTween.Sequence();
+                                            Sequence sequence = DOTween.Sequence();
                                             int i = chooseResult.white;
                                             for (; i > 0; i--)
                                             {
-                                                sequence3.Append(playerChooseStone(thePlayer));
+                                                sequence.Append(playerChooseStone(thePlayer));
                                             }
                                             i = chooseResult.blue;
                                             for (; i > 0; i--)
                                             {
-                                                sequence3.Append(playerChooseStone(thePlayer, 16));
+                                                sequence.Append(playerChooseStone(thePlayer, 16));
                                             }
                                             i = chooseResult.green;
                                             for (; i > 0; i--)
                                             {
-                                                sequence3.Append(playerChooseStone(thePlayer, 17));
+                                                sequence.Append(playerChooseStone(thePlayer, 17));
                                             }
                                             i = chooseResult.red;
                                             for (; i > 0; i--)
                                             {
-                                                sequence3.Append(playerChooseStone(thePlayer, 18));
+                                                sequence.Append(playerChooseStone(thePlayer, 18));
                                             }
                                             i = chooseResult.brown;
                                             for (; i > 0; i--)
                                             {
-                                                sequence3.Append(playerChooseStone(thePlayer, 19));
+                                                sequence.Append(playerChooseStone(thePlayer, 19));
                                             }
-                                            sequence3.onComplete = delegate
+                                            sequence.onComplete = delegate
                                             {
                                                 InvokeCompleteMessage(2f);
                                             };
@@ -671,10 +671,10 @@ namespace Stones
                                         // fetch case.
                                         thePlayer.GetComponent<Player>().actionBean.pasteColor = chooseResult.ccolor;
 
-                                        Tweener tweener11 = OpenChooseBox(thePlayer);
-                                        if (tweener11 != null)
+                                        Tweener tweener = OpenChooseBox(thePlayer);
+                                        if (tweener != null)
                                         {
-                                            tweener11.onComplete = delegate
+                                            tweener.onComplete = delegate
                                             {
                                                 InvokeCompleteMessage(0f);
                                             };
@@ -702,23 +702,23 @@ namespace Stones
                                 {
                                     actionBean.isWanted = true;
 
-                                    Tweener tweener12 = OpenChooseBox(thePlayer);
-                                    if (tweener12 != null)
+                                    Tweener tweener = OpenChooseBox(thePlayer);
+                                    if (tweener != null)
                                     {
-                                        tweener12.onComplete = delegate
+                                        tweener.onComplete = delegate
                                         {
                                             InvokeCompleteMessage(0f);
                                         };
                                     }
                                     else
                                     {
-                                        Sequence sequence2 = PlayerOrderInEastCards(thePlayer, chooseResult.cardid);
+                                        Sequence sequence = PlayerOrderInEastCards(thePlayer, chooseResult.cardid);
                                         if (chooseResult.gold > 0)
                                         {
                                             playerChooseStone(thePlayer, 20);
                                         }
 
-                                        sequence2.onComplete = delegate
+                                        sequence.onComplete = delegate
                                         {
                                             InvokeCompleteMessage(1.5f);
                                         };
@@ -947,8 +947,8 @@ namespace Stones
                         }
 
                         index_turn = synData.player.seatnum;
-                        GameObject gameObject = players[index_turn].transform.GetChild(0).gameObject;
-                        img_turn = gameObject.GetComponent<Image>();
+                        GameObject turnRing = players[index_turn].transform.GetChild(0).gameObject;
+                        img_turn = turnRing.GetComponent<Image>();
                         // Reaching 15 points starts the final round; after reconnecting, players
                         // who already had their last turn get covered.
                         bool have15Points = false;
@@ -962,27 +962,27 @@ namespace Stones
                         }
                         if (have15Points)//在游戏结束时断线
                         {
-                            GameObject player17 = players[index_turn];
+                            GameObject turnPlayer = players[index_turn];
                             // If the turn has moved past the first seat, the previous seat,
                             // wrapping from 0 to the last of num players, has finished its last
                             // turn. For num 4 and index_turn 0 that is seat 3.
                             if (index_turn != firstSeat)
                             {
-                                GameObject player16 = null;
+                                GameObject previousPlayer = null;
                                 if (index_turn == 0)
                                 {
-                                    player16 = players[GameRuleSetting.instance().gameRule.num - 1];
+                                    previousPlayer = players[GameRuleSetting.instance().gameRule.num - 1];
                                 }
                                 else
                                 {
-                                    player16 = players[index_turn - 1];
+                                    previousPlayer = players[index_turn - 1];
                                 }
-                                coverPlayer(true, player16);
+                                coverPlayer(true, previousPlayer);
                             }
                             // In sync actions 8 and 11 the current player is also covered.
                             if (synData.action == 8 || synData.action == 11)//选卡或者奖励回合
                             {
-                                coverPlayer(true, player17);
+                                coverPlayer(true, turnPlayer);
                             }
                         }
                         timeNow = synData.timeout;
@@ -1210,8 +1210,8 @@ namespace Stones
                     timeNow = 10f;
                     timeAll = 10f;
                     index_turn = playerBean.seatnum;
-                    GameObject gameObject = players[index_turn].transform.GetChild(0).gameObject;
-                    img_turn = gameObject.GetComponent<Image>();
+                    GameObject turnRing = players[index_turn].transform.GetChild(0).gameObject;
+                    img_turn = turnRing.GetComponent<Image>();
                     if (firstSeat == -1)
                     {
                         firstSeat = index_turn;
@@ -1309,8 +1309,8 @@ namespace Stones
                         InvokeCompleteMessage(0f);
                         return;
                     }
-                    PlayerBean playerBean5 = JsonMapper.ToObject<PlayerBean>(receiveMessageBean.body);
-                    int userid = playerBean5.userid;
+                    PlayerBean playerBean = JsonMapper.ToObject<PlayerBean>(receiveMessageBean.body);
+                    int userid = playerBean.userid;
                     // Only my own recovery triggers a resync; the message is completed only for
                     // other players.
                     if (userid == NetManager.Instance().userData.userid)
