@@ -2069,26 +2069,26 @@ namespace Bricks
         /// </summary>
         void InitSingleGameBrakeData()
         {
-            List<int> temp = new List<int>();
+            List<int> tileColors = new List<int>();
             for (int color = 0; color < 5; color++)
             {
                 for (int i = 0; i < 20; i++)
                 {
-                    temp.Add(color);
+                    tileColors.Add(color);
                 }
             }
             for (int i = 0; i < 100; i++)
             {
                 int sourceIndex = UnityEngine.Random.Range(0, 100);
                 int targetIndex = UnityEngine.Random.Range(0, 100);
-                int temporaryValue = temp[sourceIndex];
-                temp[sourceIndex] = temp[targetIndex];
-                temp[targetIndex] = temporaryValue;
+                int temporaryValue = tileColors[sourceIndex];
+                tileColors[sourceIndex] = tileColors[targetIndex];
+                tileColors[targetIndex] = temporaryValue;
             }
             brakesData = new List<BrakeBean>();
-            for (int i = 0; i < temp.Count; i++)
+            for (int i = 0; i < tileColors.Count; i++)
             {
-                brakesData.Add(new BrakeBean() { tiling = temp[i] });
+                brakesData.Add(new BrakeBean() { tiling = tileColors[i] });
             }
         }
         /// <summary>
