@@ -55,15 +55,14 @@ namespace Stockpile
             Btn_FinishAction.transform.gameObject.SetActive(false);
             view_playCards.transform.gameObject.SetActive(false);
             StockpilePlayerManager playerController = playerControls[meSeat];
-            int gameStep = nowGameStep;
             StockpileCardManager cardManager;
             // Step 6 places the start cards, step 7 places a bid, step 8 plays action cards and
             // step 9 cashes in stock cards.
-            if (gameStep != 6)
+            if (nowGameStep != 6)
             {
-                if (gameStep != 7)
+                if (nowGameStep != 7)
                 {
-                    if (gameStep == 8)
+                    if (nowGameStep == 8)
                     {
                         AlvaraBaseMessageBean alvaraBaseMessageBean = new AlvaraBaseMessageBean();
                         alvaraBaseMessageBean.code = 301;
@@ -251,7 +250,7 @@ namespace Stockpile
                                 .text = showCompanyValue(companyValue[companyIndex]).ToString();
                         }
                     }
-                    else if (gameStep == 9)
+                    else if (nowGameStep == 9)
                     {
                         Stockpile_PlayerActionBean stockCardBean = new Stockpile_PlayerActionBean();
                         stockCardBean.stockpileCards = new List<Stockpile_CardBean>();
