@@ -2317,20 +2317,20 @@ namespace Bricks
                 theChoosedBrake.transform.SetParent(theChoosedBrakePos,false);
 
                 choosedNum.SetActive(true);
-                GameObject num1 = choosedNum.transform.GetChild(0).gameObject;
-                GameObject num2 = choosedNum.transform.GetChild(1).gameObject;
+                GameObject objectDigit1 = choosedNum.transform.GetChild(0).gameObject;
+                GameObject objectDigit2 = choosedNum.transform.GetChild(1).gameObject;
                 int daigit1 = chooseNum / 10;
                 int digit2 = chooseNum % 10;
                 if (daigit1 > 0)
                 {
-                    num1.GetComponent<Image>().sprite = blackNums[daigit1];
-                    num2.SetActive(true);
-                    num2.GetComponent<Image>().sprite = blackNums[digit2];
+                    objectDigit1.GetComponent<Image>().sprite = blackNums[daigit1];
+                    objectDigit2.SetActive(true);
+                    objectDigit2.GetComponent<Image>().sprite = blackNums[digit2];
                 }
                 else
                 {
-                    num1.GetComponent<Image>().sprite = blackNums[digit2];
-                    num2.SetActive(false);
+                    objectDigit1.GetComponent<Image>().sprite = blackNums[digit2];
+                    objectDigit2.SetActive(false);
                 }
             }
             else
@@ -2434,20 +2434,20 @@ namespace Bricks
                     if (brakeNums[i] > 1)
                     {
                         view_showDish.transform.GetChild(0).GetChild(i).GetChild(1).gameObject.SetActive(true);
-                        GameObject num1 = view_showDish.transform.GetChild(0).GetChild(i).GetChild(1).GetChild(0).gameObject;
-                        GameObject num2 = view_showDish.transform.GetChild(0).GetChild(i).GetChild(1).GetChild(1).gameObject;
+                        GameObject objectDigit1 = view_showDish.transform.GetChild(0).GetChild(i).GetChild(1).GetChild(0).gameObject;
+                        GameObject objectDigit2 = view_showDish.transform.GetChild(0).GetChild(i).GetChild(1).GetChild(1).gameObject;
                         int daigit1 = brakeNums[i] / 10;
                         int digit2 = brakeNums[i] % 10;
                         if (daigit1 > 0)
                         {
-                            num1.GetComponent<Image>().sprite = blackNums[daigit1];
-                            num2.SetActive(true);
-                            num2.GetComponent<Image>().sprite = blackNums[digit2];
+                            objectDigit1.GetComponent<Image>().sprite = blackNums[daigit1];
+                            objectDigit2.SetActive(true);
+                            objectDigit2.GetComponent<Image>().sprite = blackNums[digit2];
                         }
                         else
                         {
-                            num1.GetComponent<Image>().sprite = blackNums[digit2];
-                            num2.SetActive(false);
+                            objectDigit1.GetComponent<Image>().sprite = blackNums[digit2];
+                            objectDigit2.SetActive(false);
                         }
                     }
                 }
