@@ -569,16 +569,16 @@ namespace Stockpile {
             }
             // Type 3 cards in the acting player's hand are destroyed once the action card is
             // resolved.
-            StockpilePlayerManager playerManager1 = playerControls[actionBean.playerSeat];
-            for (int i = 0; i < playerManager1.transform.GetChild(5).GetChild(3).childCount; i++)
+            StockpilePlayerManager playerManager = playerControls[actionBean.playerSeat];
+            for (int i = 0; i < playerManager.transform.GetChild(5).GetChild(3).childCount; i++)
             {
-                GameObject card =  playerManager1.transform.GetChild(5).GetChild(3).GetChild(i).gameObject;
+                GameObject card =  playerManager.transform.GetChild(5).GetChild(3).GetChild(i).gameObject;
                 if (card.GetComponent<StockpileCardManager>().cardBean.type==3)
                 {
                     Destroy(card);
                 }
             }
-            if (playerManager1.playerBean.seatNum == meSeat)
+            if (playerManager.playerBean.seatNum == meSeat)
             {
                 resetStockpileCard(meSeat);
             }
