@@ -47,12 +47,12 @@ namespace Stockpile {
             List<GameObject> yetDividendCards_active = new List<GameObject>();
             for (int i = 0; i < playerManager.transform.GetChild(5).GetChild(3).childCount; i++)
             {
-                GameObject yetDividendCards =  playerManager.transform.GetChild(5).GetChild(3).GetChild(i).gameObject;
+                GameObject card =  playerManager.transform.GetChild(5).GetChild(3).GetChild(i).gameObject;
                 // Only cards that playerPutActionCard activated for the companies that reached the
                 // cap are counted here. Inactive cards belong to other companies.
-                if (yetDividendCards.activeInHierarchy)
+                if (card.activeInHierarchy)
                 {
-                    yetDividendCards_active.Add(yetDividendCards);
+                    yetDividendCards_active.Add(card);
                 }
             }
             if (yetDividendCards_active.Count > 0)
@@ -599,10 +599,10 @@ namespace Stockpile {
             List<GameObject> brokenCards = new List<GameObject>();
             for (int i = 0; i < playerManager.transform.GetChild(5).GetChild(3).childCount; i++)
             {
-                GameObject yetDividendCards = playerManager.transform.GetChild(5).GetChild(3).GetChild(i).gameObject;
-                if (yetDividendCards.activeInHierarchy && !playerManager.playerBean.playerStockCards.Contains(yetDividendCards.GetComponent<StockpileCardManager>().cardBean))
+                GameObject card = playerManager.transform.GetChild(5).GetChild(3).GetChild(i).gameObject;
+                if (card.activeInHierarchy && !playerManager.playerBean.playerStockCards.Contains(card.GetComponent<StockpileCardManager>().cardBean))
                 {
-                    brokenCards.Add(yetDividendCards);
+                    brokenCards.Add(card);
                 }
             }
             if (brokenCards.Count > 0)
