@@ -153,14 +153,14 @@ namespace Stockpile
                 audioPlayer.playSound(Sound_stockpileUp);
             if (delta < 0)
                 audioPlayer.playSound(Sound_stockpileDown);
-            int temp = 0;
-            temp = minCompany;
+            int shownValue = 0;
+            shownValue = minCompany;
             // The loop runs |max - min| times, so the label ends exactly on maxCompany. The
             // assignment after the loop still sets the final text when there are no steps.
             for (int i = 0; i < Math.Abs(maxCompany - minCompany); i++)
             {
-                temp += delta;
-                changeCompanyText.GetComponent<Text>().text = temp.ToString();
+                shownValue += delta;
+                changeCompanyText.GetComponent<Text>().text = shownValue.ToString();
                 yield return new WaitForSeconds(0.1f);
             }
             // This writes the final value even if the loop ran no steps.
@@ -209,12 +209,12 @@ namespace Stockpile
                 audioPlayer.playSound(Sound_coinCost);
             }
 
-            int temp = 0;
-            temp = minCompany;
+            int shownValue = 0;
+            shownValue = minCompany;
             for (int i = 0; i < Math.Abs(maxCompany - minCompany) ; i++)
             {
-                temp += delta;
-                changeCompanyText.GetComponent<Text>().text = temp.ToString();
+                shownValue += delta;
+                changeCompanyText.GetComponent<Text>().text = shownValue.ToString();
                 yield return new WaitForSeconds(0.2f);
             }
             // The final value is written even when no steps ran.
