@@ -251,9 +251,9 @@ namespace Stockpile
                 // front. For example, [A,B,C,D] becomes [D,A,B,C].
                 for (int i = 0; i < playerControls.Count - 1; i++)
                 {
-                    StockpilePlayerManager temp = playerControls[0];
-                    playerControls.Remove(temp);
-                    playerControls.Add(temp);
+                    StockpilePlayerManager player = playerControls[0];
+                    playerControls.Remove(player);
+                    playerControls.Add(player);
                 }
                 // After the rotation, seat sprites and seat numbers are renumbered by the new list
                 // order.
