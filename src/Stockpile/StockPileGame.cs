@@ -511,7 +511,7 @@ namespace Stockpile
                     HighlightTurnPlayer(false);
                     view_nowRound.SetActive(false);
                     Stockpile_GameOverBean over = JsonMapper.ToObject<Stockpile_GameOverBean>(msgBean.body);
-                    List<PlayerGameResult> opprs = new List<PlayerGameResult>();
+                    List<PlayerGameResult> resultList = new List<PlayerGameResult>();
                     for (int i = 0; i < over.players.Count; i++)
                     {
                         // The step count shown in the result dialog is fixed by player count: 3
@@ -545,7 +545,7 @@ namespace Stockpile
                         }
                         // sortnum is the list position. The first skin URL is used as the avatar,
                         // so each player's skinUrlList needs at least one entry.
-                        opprs.Add(new PlayerGameResult
+                        resultList.Add(new PlayerGameResult
                         {
                             userid = p.playerId,
                             sortnum = i,
@@ -559,7 +559,7 @@ namespace Stockpile
                     }
                     // Unlike the other codes, game over does not call InvokeCompleteMessage. Play
                     // continues only through the dialog's continue callback.
-                    CommonFunc.ShowGameOverDlg("Canvas/Root", mode == RunMode.Online, over.useStep, opprs, over.useTime, () =>
+                    CommonFunc.ShowGameOverDlg("Canvas/Root", mode == RunMode.Online, over.useStep, resultList, over.useTime, () =>
                     {
                         Btn_Continue_Click();
                     });
