@@ -26,7 +26,7 @@ namespace Stockpile
         private string GuidePage(int step, int round)
         {
             Stockpile_Datas datas = new Stockpile_Datas();
-            int num = AlvaraBaseGameControl.playerNum;
+            int playerCount = AlvaraBaseGameControl.playerNum;
 
             Stockpile_RecoverDataBean bean = new Stockpile_RecoverDataBean();
             bean.playerId = -1000;
@@ -43,14 +43,14 @@ namespace Stockpile
             bean.showCompanyCards = new List<Stockpile_CardBean>();
             bean.showForecastCards = new List<Stockpile_CardBean>();
             bean.showActionCards = new List<Stockpile_CardBean>();
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < playerCount; i++)
             {
                 bean.showCompanyCards.Add(datas.cardsCompany[i]);
                 bean.showForecastCards.Add(datas.cardsForecast[i]);
             }
 
             bean.playersData = new List<Stockpile_PlayerBean>();
-            for (int seat = 0; seat < num; seat++)
+            for (int seat = 0; seat < playerCount; seat++)
             {
                 Stockpile_PlayerBean player = new Stockpile_PlayerBean();
                 player.seatNum = seat;
@@ -71,9 +71,9 @@ namespace Stockpile
                 }
                 bean.playersData.Add(player);
             }
-            if (bean.biddingBeans.Count > num)
+            if (bean.biddingBeans.Count > playerCount)
             {
-                bean.biddingBeans.RemoveRange(num, bean.biddingBeans.Count - num);
+                bean.biddingBeans.RemoveRange(playerCount, bean.biddingBeans.Count - playerCount);
             }
 
             AlvaraBaseMessageBean message = new AlvaraBaseMessageBean();
