@@ -91,19 +91,19 @@ namespace Stockpile
             playerControl.playerBean.playerStockCards.Add(deskCardControl.cardBean);
 
 
-            var moneySeq = DOTween.Sequence();
+            var cardSeq = DOTween.Sequence();
             if (seatNum == meSeat)
             {
-                moneySeq.Append(card_desk.transform.DOMove(myHandCardsPoint.transform.position, 0.5f));
+                cardSeq.Append(card_desk.transform.DOMove(myHandCardsPoint.transform.position, 0.5f));
             }
             else
             {
-                moneySeq.Append(card_desk.transform.DOMove(playerControl.transform.position, 0.5f));
+                cardSeq.Append(card_desk.transform.DOMove(playerControl.transform.position, 0.5f));
             }
             // Money for this seat is dealt alongside the card, so each seat gets both in one
             // round.
             StartCoroutine(sendStartMoneyToPlayer(seatNum));
-            moneySeq.onComplete = () =>
+            cardSeq.onComplete = () =>
             {
                 // Child 5, 3 of the player view is the stock-card slot; resetting localPosition to
                 // zero puts the card on that slot's anchor.
@@ -226,13 +226,13 @@ private void sendStartCards(List<Stockpile_CardBean> cardBeanList)
                     view_showMyCardsLayer.transform.gameObject.SetActive(true);
                     DrawTheCard(card_desk);
                     Transform pMyCardsPos = view_showMyCardsLayer.transform.GetChild(1).transform;
-                    var moneySeq = DOTween.Sequence();
-                    moneySeq.Append(card_desk.transform.DOMove(pMyCardsPos.position, 0.7f));
-                    moneySeq.Join(card_desk.transform.DOScale(new Vector3(1.5f, 1.5f), 0.5f));
+                    var cardSeq = DOTween.Sequence();
+                    cardSeq.Append(card_desk.transform.DOMove(pMyCardsPos.position, 0.7f));
+                    cardSeq.Join(card_desk.transform.DOScale(new Vector3(1.5f, 1.5f), 0.5f));
                     // The card stays enlarged for the local player for 2.5 s, then settles into
                     // the company-card position.
-                    moneySeq.AppendInterval(2.5f);
-                    moneySeq.onComplete = () =>
+                    cardSeq.AppendInterval(2.5f);
+                    cardSeq.onComplete = () =>
                     {
                         card_desk.transform.DOMove(myCompanyCardsPoint.transform.position, 0.5f);
                         card_desk.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
@@ -258,11 +258,11 @@ private void sendStartCards(List<Stockpile_CardBean> cardBeanList)
                 {
                     DrawTheCard(card_desk);
                     Transform pMyCardsPos = view_showMyCardsLayer.transform.GetChild(2).transform;
-                    var moneySeq = DOTween.Sequence();
-                    moneySeq.Append(card_desk.transform.DOMove(pMyCardsPos.position, 0.7f));
-                    moneySeq.Join(card_desk.transform.DOScale(new Vector3(1.5f, 1.5f), 0.5f));
-                    moneySeq.AppendInterval(2f);
-                    moneySeq.onComplete = () =>
+                    var cardSeq = DOTween.Sequence();
+                    cardSeq.Append(card_desk.transform.DOMove(pMyCardsPos.position, 0.7f));
+                    cardSeq.Join(card_desk.transform.DOScale(new Vector3(1.5f, 1.5f), 0.5f));
+                    cardSeq.AppendInterval(2f);
+                    cardSeq.onComplete = () =>
                     {
                         card_desk.transform.DOMove(myForecastCardsPoint.transform.position, 0.7f);
                         card_desk.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
@@ -319,13 +319,13 @@ private void sendStartCards(List<Stockpile_CardBean> cardBeanList)
                     Transform pMyCardsPos = view_showMyCardsLayer.transform.GetChild(1).transform;
                     Transform pMyCardsPos2 = view_showMyCardsLayer.transform.GetChild(2).transform;
 
-                    var moneySeq = DOTween.Sequence();
-                    moneySeq.Append(companyCard.transform.DOMove(pMyCardsPos.position, 1f));
-                    moneySeq.Join(forecastCard.transform.DOMove(pMyCardsPos2.position, 0.8f));
-                    moneySeq.Join(companyCard.transform.DOScale(new Vector3(1.5f, 1.5f), 0.5f));
-                    moneySeq.Join(forecastCard.transform.DOScale(new Vector3(1.5f, 1.5f), 0.5f));
-                    moneySeq.AppendInterval(2f);
-                    moneySeq.onComplete = () =>
+                    var cardSeq = DOTween.Sequence();
+                    cardSeq.Append(companyCard.transform.DOMove(pMyCardsPos.position, 1f));
+                    cardSeq.Join(forecastCard.transform.DOMove(pMyCardsPos2.position, 0.8f));
+                    cardSeq.Join(companyCard.transform.DOScale(new Vector3(1.5f, 1.5f), 0.5f));
+                    cardSeq.Join(forecastCard.transform.DOScale(new Vector3(1.5f, 1.5f), 0.5f));
+                    cardSeq.AppendInterval(2f);
+                    cardSeq.onComplete = () =>
                     {
                         companyCard.transform.DOMove(cardsCompanyPoint.transform.position, 0.5f);
                         companyCard.transform.DOScale(new Vector3(1, 1, 1), 0.5f);
