@@ -316,12 +316,12 @@ private void sendStartCards(List<Stockpile_CardBean> cardBeanList)
                     // Reuses the "my cards" preview layer and retitles it for the public
                     // information.
                     showMyCardLayerTitle.GetComponent<Text>().text = "公共资讯如下";
-                    Transform pMyCardsPos = view_showMyCardsLayer.transform.GetChild(1).transform;
-                    Transform pMyCardsPos2 = view_showMyCardsLayer.transform.GetChild(2).transform;
+                    Transform companyCardPos = view_showMyCardsLayer.transform.GetChild(1).transform;
+                    Transform forecastCardPos = view_showMyCardsLayer.transform.GetChild(2).transform;
 
                     var cardSeq = DOTween.Sequence();
-                    cardSeq.Append(companyCard.transform.DOMove(pMyCardsPos.position, 1f));
-                    cardSeq.Join(forecastCard.transform.DOMove(pMyCardsPos2.position, 0.8f));
+                    cardSeq.Append(companyCard.transform.DOMove(companyCardPos.position, 1f));
+                    cardSeq.Join(forecastCard.transform.DOMove(forecastCardPos.position, 0.8f));
                     cardSeq.Join(companyCard.transform.DOScale(new Vector3(1.5f, 1.5f), 0.5f));
                     cardSeq.Join(forecastCard.transform.DOScale(new Vector3(1.5f, 1.5f), 0.5f));
                     cardSeq.AppendInterval(2f);
