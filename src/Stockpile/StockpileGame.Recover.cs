@@ -633,50 +633,50 @@ namespace Stockpile
                     case 0:
                         if (biddingBeans[0].playerSeat > -1)
                         {
-                            Stockpile_PlayerActionBean playerActionBean1 = new Stockpile_PlayerActionBean();
-                            playerActionBean1.playerSeat = biddingBeans[0].playerSeat;
-                            playerActionBean1.biddingMoney = biddingBeans[0].biddingMoney;
-                            bidding0.Add(playerActionBean1);
+                            Stockpile_PlayerActionBean restoredBid = new Stockpile_PlayerActionBean();
+                            restoredBid.playerSeat = biddingBeans[0].playerSeat;
+                            restoredBid.biddingMoney = biddingBeans[0].biddingMoney;
+                            bidding0.Add(restoredBid);
                         }
 
                         break;
                     case 1:
                         if (biddingBeans[1].playerSeat > -1)
                         {
-                            Stockpile_PlayerActionBean playerActionBean2 = new Stockpile_PlayerActionBean();
-                            playerActionBean2.playerSeat = biddingBeans[1].playerSeat;
-                            playerActionBean2.biddingMoney = biddingBeans[1].biddingMoney;
-                            bidding1.Add(playerActionBean2);
+                            Stockpile_PlayerActionBean restoredBid = new Stockpile_PlayerActionBean();
+                            restoredBid.playerSeat = biddingBeans[1].playerSeat;
+                            restoredBid.biddingMoney = biddingBeans[1].biddingMoney;
+                            bidding1.Add(restoredBid);
                         }
 
                         break;
                     case 2:
                         if (biddingBeans[2].playerSeat > -1)
                         {
-                            Stockpile_PlayerActionBean playerActionBean3 = new Stockpile_PlayerActionBean();
-                            playerActionBean3.playerSeat = biddingBeans[2].playerSeat;
-                            playerActionBean3.biddingMoney = biddingBeans[2].biddingMoney;
-                            bidding2.Add(playerActionBean3);
+                            Stockpile_PlayerActionBean restoredBid = new Stockpile_PlayerActionBean();
+                            restoredBid.playerSeat = biddingBeans[2].playerSeat;
+                            restoredBid.biddingMoney = biddingBeans[2].biddingMoney;
+                            bidding2.Add(restoredBid);
                         }
 
                         break;
                     case 3:
                         if (biddingBeans[3].playerSeat > -1)
                         {
-                            Stockpile_PlayerActionBean playerActionBean4 = new Stockpile_PlayerActionBean();
-                            playerActionBean4.playerSeat = biddingBeans[3].playerSeat;
-                            playerActionBean4.biddingMoney = biddingBeans[3].biddingMoney;
-                            bidding3.Add(playerActionBean4);
+                            Stockpile_PlayerActionBean restoredBid = new Stockpile_PlayerActionBean();
+                            restoredBid.playerSeat = biddingBeans[3].playerSeat;
+                            restoredBid.biddingMoney = biddingBeans[3].biddingMoney;
+                            bidding3.Add(restoredBid);
                         }
 
                         break;
                     case 4:
                         if (biddingBeans[4].playerSeat > -1)
                         {
-                            Stockpile_PlayerActionBean playerActionBean5 = new Stockpile_PlayerActionBean();
-                            playerActionBean5.playerSeat = biddingBeans[4].playerSeat;
-                            playerActionBean5.biddingMoney = biddingBeans[4].biddingMoney;
-                            bidding4.Add(playerActionBean5);
+                            Stockpile_PlayerActionBean restoredBid = new Stockpile_PlayerActionBean();
+                            restoredBid.playerSeat = biddingBeans[4].playerSeat;
+                            restoredBid.biddingMoney = biddingBeans[4].biddingMoney;
+                            bidding4.Add(restoredBid);
                         }
 
                         break;
