@@ -24,6 +24,8 @@ namespace Tests
         {
             foreach (System.Type manager in new[] { typeof(NetManager), typeof(WebManager) })
                 manager.GetField("instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
+            // The voice library's engine is the process's own: a new run starts with none (no room, no pending completion).
+            typeof(gcloud_voice.IGCloudVoice.GCloudVoice).GetField("engine", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             if (!keepPrefs) PlayerPrefs.DeleteAll();
             var session = new Session(Output);
             session.Start();
