@@ -673,8 +673,6 @@ public class Wonder_GameGuide : MonoBehaviour
             // adds 5.
             model.score = playerdata.scoreSet.GetTotalScore() + playerdata.coin / 3;
             model.sortnum = playerdata.seatNum;
-            // The player with the highest score is flagged as the winner.
-            model.iswin = (model.score == playerDataList.Max(p => p.scoreSet.GetTotalScore() + p.coin / 3)) ? 1 : 0;
 
             if (playerdata.skinUrlList != null && playerdata.skinUrlList.Count > 0)
             {
@@ -683,6 +681,9 @@ public class Wonder_GameGuide : MonoBehaviour
 
             resultlist.Add(model);
         }
+        // The player with the highest score is flagged as the winner.
+        int topScore = resultlist.Max(r => r.score);
+        resultlist.ForEach(r => r.iswin = r.score == topScore ? 1 : 0);
         // Orders the results by original seat, so the local player comes first.
         resultlist.Sort((PlayerGameResult x, PlayerGameResult y) => { return x.sortnum.CompareTo(y.sortnum); });
         return resultlist;
