@@ -29,15 +29,21 @@ public class Art_SlideViewItem : MonoBehaviour, IPointerEnterHandler, IPointerDo
     bool isInit = false;
 
     /// <summary>
-    /// Runs lazily on the first pointer enter and caches the card's rest position. It also turns
-    /// off the hand's HorizontalLayoutGroup so items stay put; Refresh_HandCard turns it back on.
+    /// Runs lazily on the first pointer enter (or table card press) and caches the card's rest
+    /// position. It also turns off the hand's HorizontalLayoutGroup so items stay put;
+    /// Refresh_HandCard turns it back on. Later calls do nothing.
     /// </summary>
     public void Init()
     {
+        if (isInit)
+        {
+            return;
+        }
+
         handCardPostion = imageCard.transform.position;
         Canvas canvas = GameObject.Find("Canvas").GetComponent<Canvas>();
-        // The preview size is given in canvas units and converted to screen pixels here. Init must
-        // run only once per item, or the size is scaled again each call.
+        // The preview size is given in canvas units and converted to screen pixels here, once per
+        // item.
         largeHandCard_Width *= canvas.scaleFactor;
         largeHandCard_Height *= canvas.scaleFactor;
 

@@ -88,6 +88,19 @@ namespace Tests
         }
 
         [Fact]
+        public void PressingTheTableCardAgainLeavesTheHandPreviewWhereItWas()
+        {
+            var s = Dealt();
+            const string First = "click Canvas/PanelPlayerSelfInfo/HandCards/[1] 0.5", TableCard = "click Canvas/PanelTable/slideViewTableCards0";
+            Transform preview = Object.FindObjectOfType<Art_SlideView>().imagePreviewCard.transform;
+            s.Do(First);
+            Vector3 shown = preview.position;
+            DragToTable(s, 4);
+            s.Do("wait 1", TableCard, TableCard, First);   // the card on the table pressed twice, then the hand's first card held
+            Assert.Equal(shown, preview.position);
+        }
+
+        [Fact]
         public void BidsOnTheWheelReachTheServerAsChosenAndOneNotAboveTheCurrentIsRefused()
         {
             var s = Dealt();
