@@ -40,12 +40,12 @@ public class Duel_PanelPlayerInfo : MonoBehaviour
         gamePanel[1] = transform.Find("PanelPage/ResourceInfo").gameObject;
         gamePanel[2] = transform.Find("PanelPage/Card").gameObject;
 
-        // Child panels are reset after the resource refresh, so any wonder hint state set here is
-        // cleared by InitPanel right after.
-        Refresh_ResPanel(Duel_Game.Instance().GetSelfPlayerInfo());
+        // Child panels are reset before the resource refresh, so the develop cards and wonder hints
+        // it shows are kept.
         panelPlayerWondersCard.InitPanel();
         panelPlayerEraCard.InitPanel();
         panelPlayerDevelopCard.InitPanel();
+        Refresh_ResPanel(Duel_Game.Instance().GetSelfPlayerInfo());
 
         UpdateSpeakStatus(false);
         UpdateOfflineStatus(false);
