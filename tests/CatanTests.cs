@@ -310,6 +310,22 @@ namespace Tests
         }
 
         [Fact]
+        public void OnlineKnightPlayedByThePlayerWithNoHolderTakesTheRiderFlag()
+        {
+            var s = Started();
+            // The server's snapshot: Ann's turn to act, with a knight card; nobody holds the flag.
+            string map = Map();
+            s.Do("server " + Play.Msg(100, "{\"playerId\":7,\"currentSeatNum\":0,\"actionType\":16,\"robberStay\":9,\"cardsNum\":25,\"hexagonInfo\":"
+                + map.Substring(map.IndexOf('[')).TrimEnd('}') + ",\"playerTableInfos\":[" + Seat(7, 0, "1,1", "12,14", "12,15", "{\"cardType\":3,\"canUse\":true}") + ","
+                + Seat(8, 1, "2,2", "30,40", "36,51") + "]}"), "wait 2");
+            s.Do("tap Root GameControl.Btn_UseCards_Click", "click Root/useCardControl/cardsLayer/0", "tap Root/useCardControl ViewUseCardControl.Btn_sure_Click", "wait 1.5");
+            Assert.Equal("你获得了最多侠客卡标记", Play.Text("Root/toast/Text"));
+            s.Do("wait 1.5");
+            Assert.True(Play.Shown("Root/RiderFlag"));
+            Assert.Empty(EngineLoop.Errors);
+        }
+
+        [Fact]
         public void SetupOffersOnlySpotsAwayFromBuildingsAndRoadsBesideOwnVillage()
         {
             var s = Started();

@@ -73,18 +73,18 @@ namespace CatanIsland
 						useCardControl.isOn = false;
 						playerControls[playerSeat].riderNum++;
 						RefreshPlayerInfo(playerSeat);
-						// The comparison uses >=, so matching the current holder's count passes
-						// this check.
-						if (playerControls[playerSeat].riderNum >= playerControls[playerControls[playerSeat].MostRiderSeat].riderNum)
+						// The holder is the table's riderSeat (-1: nobody yet). The comparison uses >=,
+						// so matching the current holder's count passes this check.
+						if (riderSeat == -1 || playerControls[playerSeat].riderNum >= playerControls[riderSeat].riderNum)
 						{
-							if (playerSeat == meSeat)
+							if (playerSeat == meSeat && riderSeat == meSeat)
 							{
 								ShowToast("你现在已经拥有最多侠客卡标记");
 								HighlightCanRobeBuilds(true);
 							}
 							else
 							{
-								playerControls[playerSeat].MostRiderSeat = playerSeat;
+								riderSeat = playerSeat;
 								PlayerOwnRiderFlag(playerSeat, () =>
 								{
 									HighlightCanRobeBuilds(true);
