@@ -727,16 +727,16 @@ public class Wonder_Game : UnityEngine.MonoBehaviour, INetRecvMsgWonderCallback
         }
 
         // This indexes the function the player has just built. It relies on the first pass of
-        // UpdateAllPlayerInfoByActionData having already appended the function id, so Count - 1
-        // points at the new entry. If this is called without that pass, it reads the function one
-        // step behind, or index -1 when the list is empty.
+        // UpdateAllPlayerInfoByActionData (or the action animation) having already appended the
+        // function id, so Count - 1 points at the new entry. If this is called without that pass,
+        // it reads the function one step behind, or index -1 when the list is empty.
         Wonder_TribeCard_Data.Function function = tribeCard.functionList[playerData.functionList.Count - 1];
         //玩家建造的卡牌
-        if (!playerData.functionList.Contains(actionData.functionid))
+        // The action animation has registered the skill already for the three players on screen;
+        // the others' is registered here.
+        if (!playerData.skillDataDict.ContainsKey(function.worth.skillData.skillid.ToString()))
         {
-            playerData.functionList.Add(actionData.functionid);
-            // Skills with id 0 or 3 are not registered in skillDataDict. The Add call throws if
-            // the same skill id is already present.
+            // Skills with id 0 or 3 are not registered in skillDataDict.
             if (function.worth.skillData.skillid != 0 && function.worth.skillData.skillid != 3)
             {
                 playerData.skillDataDict.Add(function.worth.skillData.skillid.ToString(), function.worth.skillData);

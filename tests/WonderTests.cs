@@ -193,5 +193,31 @@ namespace Tests
             var cards = Object.FindObjectOfType<Wonder_PanelSeeAndSelectEraCards>().transEraCards;
             Assert.Equal(new[] { true, false }, new[] { 0, 1 }.Select(i => cards.GetChild(i).Find("SelectedFlag").gameObject.activeSelf));
         }
+
+        [Fact]
+        public void ASeatOffScreenGainsTheSkillOfTheTribeFunctionItBuilds()
+        {
+            // Four seats: Ann sees Dan (left) and Bob (right); Cy, across, has no panel.
+            var s = Play.InRoom(GameType.Wonder);
+            GameServer.Deliver(Play.Msg(101, "{\"playerlist\":[" + Member(7, "Ann", 0) + "," + Member(8, "Bob", 1) + "," + Member(9, "Cy", 2) + "," + Member(10, "Dan", 3) + "]}"));
+            s.Do("wait 1");
+            GameServer.Deliver(Play.Msg(105, ""));
+            s.Do("wait 5");
+            GameServer.Deliver(Play.Msg(301, "{\"playerDatas\":[" + Seat(7, "Ann", 0) + "," + Seat(8, "Bob", 1) + "," + Seat(9, "Cy", 2) + "," + Seat(10, "Dan", 3)
+                + "],\"tableData\":{\"eraAge\":1,\"roundNum\":1,\"gameSeatNums\":[0,1,2,3],\"gameTribeIDs\":[1,2,7,3]}}"));
+            s.Do("wait 10");
+            GameServer.Deliver(Play.Msg(302, "{\"timeout\":30}"));
+            foreach (var (u, t) in new[] { (7, 102), (8, 103), (9, 113), (10, 105) })
+                GameServer.Deliver(Play.Msg(303, "{\"userid\":" + u + ",\"tribeCardid\":" + t + ",\"allPlayerResults\":[]}"));
+            s.Do("wait 3");
+            // Cy builds his tribe's first function (3 points), then its second: any science symbol, worth 1 point alone.
+            foreach (int f in new[] { 1, 2 })
+            {
+                GameServer.Deliver(Play.Msg(305, "{\"userid\":7,\"isAllComplete\":true,\"allPlayerResults\":{" + Act(7, 3, 142 + f) + "," + Act(8, 3, 105 + f) + ","
+                    + Act(9, 2, 120 + f).Replace("}", ",\"functionid\":" + f + "}") + "," + Act(10, 3, 104 + f) + "}}"));
+                s.Do("wait 25");
+            }
+            Assert.Equal("4", Play.Text("Canvas/PanelRank/Seats/Seat2/Score"));
+        }
     }
 }
