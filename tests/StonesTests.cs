@@ -116,6 +116,22 @@ namespace Tests
         }
 
         [Fact]
+        public void AnotherPlayersReservedCardBoughtGivesTheFortressesOfThatCard()
+        {
+            var game = Dealt(out Host.Session s);
+            int id = game.showCardsLayer.GetComponentsInChildren<Card>().Single(c => c.state == CardState.IsShowing && c.index == 1).bean.id;
+            void Bob(string move) { GameServer.Deliver(Play.Msg(8, "{\"userid\":8,\"seatnum\":1}")); GameServer.Deliver(Play.Msg(9, "{\"userid\":8," + move + "}")); s.Do("wait 5"); }
+            Bob("\"action\":3,\"cardid\":0");          // Bob reserves the cards in slots 0 and 1
+            Bob("\"action\":3,\"cardid\":1");
+            Bob("\"action\":8,\"cardid\":0");          // and puts a fortress on the card dealt into slot 0
+            Assert.Equal("2", Play.Text("Canvas/Root/playersLayer/Player1/C7"));
+            Bob("\"action\":4,\"cardid\":0");          // He buys his first reserved card, which holds no fortress,
+            Bob("\"action\":4,\"cardid\":100,\"id\":" + id);   // then the other, named by its id.
+            Assert.Empty(EngineLoop.Errors);
+            Assert.Equal(new[] { "2", "0" }, new[] { "C7", "Info/Wanted" }.Select(t => Play.Text("Canvas/Root/playersLayer/Player1/" + t)));
+        }
+
+        [Fact]
         public void TwoVsTwoRoomResultShowsTheVsView()
         {
             var game = Dealt(out Host.Session s, team: 1, seats: 4);

@@ -418,11 +418,11 @@ namespace Stones
                                                 InvokeCompleteMessage(2f);
                                             };
                                         }
-                                        // This looks up showCards with the same cardid used for
-                                        // the reservation list.
-                                        if (showCards[chooseResult.cardid].GetComponent<Card>().bean.fortresses.Count > 0)
+                                        // The fortresses are those of the reserved card just
+                                        // bought, which ChooseOrderCard made the player's card_click.
+                                        if (actionBean.card_click.GetComponent<Card>().bean.fortresses.Count > 0)
                                         {
-                                            thePlayer.GetComponent<Player>().bean.fortressNum += showCards[chooseResult.cardid]
+                                            thePlayer.GetComponent<Player>().bean.fortressNum += actionBean.card_click
                                                 .GetComponent<Card>()
                                                 .bean.fortresses.Count;
                                             ShowPlayerFortressNum(thePlayer);
